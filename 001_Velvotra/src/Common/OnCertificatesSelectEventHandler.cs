@@ -1,0 +1,5 @@
+namespace Velvotra.Common
+{
+    // Обработчик события выбора сертификатов
+    public delegate void OnCertificatesSelectEventHandler(object sender, OnCertificatesSelectEventArgs e);
+}

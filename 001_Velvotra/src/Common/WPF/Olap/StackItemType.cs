@@ -1,0 +1,8 @@
+namespace Velvotra.Common.WPF.Olap
+{
+    public enum StackItemType
+    {
+        Measures = 1,
+        Properties = 2
+    }
+}

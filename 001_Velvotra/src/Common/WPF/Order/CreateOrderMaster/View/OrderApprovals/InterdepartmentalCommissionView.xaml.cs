@@ -1,0 +1,17 @@
+using System.Windows.Controls;
+using Velvotra.Common.WPF.BaseItems;
+
+namespace Velvotra.Common.WPF.Order.CreateOrderMaster.View.OrderApprovals
+{
+    /// <summary>
+    /// Interaction logic for InterdepartmentalCommissionView.xaml
+    /// </summary>
+    public partial class InterdepartmentalCommissionView : UserControl
+    {
+        public InterdepartmentalCommissionView()
+        {
+            // Creates the commission members grid and its table view named in XAML.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
+
+namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
+{
+    /// <summary>
+    /// Adds no flags, so the base class rules apply unchanged.
+    /// </summary>
+    public class UniformLotCriteriaMasterItemAllowEditTools : OrderMasterItemAllowEditTools
+    {
+        public UniformLotCriteriaMasterItemAllowEditTools(UniformLotCriteriaMasterItemVM vm)
+            : base(vm)
+        {
+        }
+    }
+}

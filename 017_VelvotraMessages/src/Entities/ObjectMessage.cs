@@ -1,0 +1,51 @@
+using System.Data.Common;
+using System.IO;
+using Velvotra.Serialization;
+
+namespace Velvotra.Messages.Entities
+{
+    public class ObjectMessage : ISerializableListItem
+	{
+        #region Constructor
+        public ObjectMessage()
+        {
+        }
+
+        public ObjectMessage(Stream stream)
+        {
+            var reader = new BinaryReader(stream);
+            // The order is text, then a presence flag, then the optional id. Text written as null
+            // comes back as an empty string.
+            Text = reader.ReadString();
+            if (reader.ReadBoolean())
+                ObjectId = reader.ReadInt32();
+        }
+
+        #endregion
+
+        #region Methods
+        public string Text { get; set; }
+        public int? ObjectId { get; set; }
+        public void Write(Stream stream)
+        {
+            // Writing goes through Read, which is the method that actually emits the bytes, with
+            // the same layout the stream constructor reads.
+            Read(stream);
+        }
+
+        public void Read(Stream stream)
+        {
+            var bw = new BinaryWriter(stream);
+            bw.Write(Text ?? string.Empty);
+            bw.Write(ObjectId.HasValue);
+            if(ObjectId.HasValue)
+                bw.Write(ObjectId.Value);
+        }
+
+        public ISerializableListItem OutRead(Stream stream)
+        {
+            return new ObjectMessage(stream);
+        }
+        #endregion
+    }
+}
