@@ -27,7 +27,7 @@ namespace Velvotra.ClientMail
 			if (_addressBook == null) throw new ApplicationException("Ошибка загрузки почтовой системы.");
 			if (Parameters.Instance.Contains("MailMessageMaxSize"))
 			{
-				int v = Utils.ParseStringOfSize(Parameters.Instance.GetValue("MailMessageMaxSize"));
+				int v = Velvotra.Common.Utils.ParseStringOfSize(Parameters.Instance.GetValue("MailMessageMaxSize"));
 				if (v <= 0)
 					Trace.WriteLine("Invalid max message size, use default size", "[Mail]");
 				else
@@ -46,7 +46,7 @@ namespace Velvotra.ClientMail
 		public long MaxSize { get { return _messageMaxSize; } }
 		public MailAddressBook AddressBook { get { return _addressBook; } }
 
-		public event Velvotra.Common.ShowedMessageEventHandler ShowError;
+		public event Velvotra.Common.TransportErrorEventHandler ShowError;
 
 		/// <summary>
 		/// Опрашивает почтовые ящики для получения новых сообщений
@@ -260,7 +260,7 @@ namespace Velvotra.ClientMail
 					if (pos >= 0)
 					{
 						string s = str.Substring(3, pos - 3);
-						if (Utils.StringIsInt32(s))
+						if (Velvotra.Common.Utils.StringIsInt32(s))
 							n = int.Parse(s);
 					}
 
@@ -324,7 +324,7 @@ namespace Velvotra.ClientMail
 		{
 			if (ShowError != null)
 			{
-				ShowedMessageEventArgs e = new ShowedMessageEventArgs(caption, message,  details);
+				TransportErrorEventArgs e = new TransportErrorEventArgs(caption, message,  details);
 				ShowError(e);
 			}
 		}

@@ -274,7 +274,7 @@ namespace Velvotra.ClientMail
 			foreach(ShortMessage shortMessage in folder)
 			{
 				item = new ListViewItem(new string[] { shortMessage.From, shortMessage.Subject,
-                    shortMessage.Date.ToString(), Utils.ToHumanReadableSize(shortMessage.Length), shortMessage.To } );
+                    shortMessage.Date.ToString(), Velvotra.Common.Utils.ToHumanReadableSize(shortMessage.Length), shortMessage.To } );
 				// Unread letters are shown in bold. LoadSelectedMessageInfo switches an item to
 				// the regular font when the letter is first shown.
 				item.Font = shortMessage.IsNotRead ? _messageNewFont : _messageFont;

@@ -136,7 +136,7 @@ namespace Velvotra.ClientMail
                 // A non-null policiesString is an error text, and signing stops. resignCurrent is
                 // true when the chosen certificate has already signed this message, and the user
                 // is asked before signing again.
-                bool resignCurrent = MailCryptoProvider.SelectContainer(_message, out certificateId, out policiesString);
+                bool resignCurrent = MailCryptoProvider.SelectContainer(_message, ref certificateId, ref policiesString);
 
                 if (policiesString != null)
                 {
@@ -167,7 +167,7 @@ namespace Velvotra.ClientMail
                     return;
                 // The value is taken as ticks, the unit of the DateTime(long) constructor.
                 DateTime now = new DateTime(UIntDate);
-                MailCryptoProvider.SignMessage(_message, now, certificateId, false, out policiesString);
+                MailCryptoProvider.SignMessage(_message, now, certificateId, false, ref policiesString);
             }
             finally
             {

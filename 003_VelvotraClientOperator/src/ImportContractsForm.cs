@@ -31,7 +31,7 @@ namespace Velvotra.Client.Operator
             }
             else //иначе - предоставляем пользователю выбрать заказчика из реестра любого Уполномоченного органа
             {
-                var ag = Common.GlobalOperatorInfo.SelectedAuthorizedAgency;
+                var ag = Velvotra.Common.GlobalOperatorInfo.SelectedAuthorizedAgency;
                 // Without a selected agency, -1 is passed to the registry dialog.
                 int agId = ag == null ? -1 : ag.Id;
                 Common.CustomerDirForm dlg = new Common.CustomerDirForm("Реестр Заказчиков. Выбор заказчика:") { AuthorizedAgency = agId, AllowSelect = true };

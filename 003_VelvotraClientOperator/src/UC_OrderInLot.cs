@@ -1839,7 +1839,7 @@ namespace Velvotra.Client.Operator {
       var aa = GlobalOperatorInfo.SelectedAuthorizedAgency;
       var aaId = aa == null ? -1 : aa.Id;
       // The commission form is opened modeless. -1 stands for no authorized agency.
-      CommissionMembersForm cmform = new CommissionMembersForm(comp_id, aaId);
+      var cmform = new Velvotra.Common.Commission.CommissionMembersForm(comp_id, aaId, (int)compRow["Type"]);
 			cmform.Show();
 		}
 

@@ -905,7 +905,7 @@ namespace Velvotra.Client.Operator
                 return;
             using (MessagesListForm msg = new MessagesListForm())
             {
-                Velvotra.Client.Operator.StructuredTextReport.RQ rqOrder = new Velvotra.Client.Operator.StructuredTextReport.RQ();
+                Velvotra.Common.WPF.Tools.StructuredTextReport.RQ rqOrder = new Velvotra.Common.WPF.Tools.StructuredTextReport.RQ();
                 if (rqOrder.Load(Convert.ToInt32(dr["Order_Id"]), OperatorConfig.Instance.Common.Transport.UserId))
                 {
                     string path = (String.IsNullOrEmpty(OperatorConfig.Instance.ReportFilePath))
@@ -935,7 +935,7 @@ namespace Velvotra.Client.Operator
                 return;
             try
             {
-                Velvotra.Client.Operator.StructuredTextReport.AC ac = new Velvotra.Client.Operator.StructuredTextReport.AC();
+                Velvotra.Common.WPF.Tools.StructuredTextReport.AC ac = new Velvotra.Common.WPF.Tools.StructuredTextReport.AC();
                 String name = OperatorConfig.Instance.Common.Transport.UserId;
                 ac.Load(Convert.ToInt32(dr["Order_Id"]), name);
                 if (OperatorConfig.Instance.Elements.Contains("ReportFilePath"))

@@ -104,7 +104,7 @@ namespace CompetiotionOrdersLibrary
 			}
 		}
 
-		public object VotingResults
+		public object VotingResultsData
 		{
             get
             {
@@ -383,6 +383,29 @@ namespace CompetiotionOrdersLibrary
                 }
 			    Close();
             }
+		}
+
+		/// <summary>
+		/// Adds to the first band of the lots grid the voting columns of the first row that are not there yet
+		/// (comment columns stay hidden) and opens the voting block once there is something to vote on.
+		/// </summary>
+		private void SetColumnsToOrderLotsGrid()
+		{
+			var votingResults = VotingResultsData as ObservableCollection<DynamicDictionary>;
+			if (votingResults == null || votingResults.Count == 0)
+				return;
+			foreach (var columnName in votingResults[0].Columns.Where(name => !name.EndsWith("Comment") && IsColumnAbsent(name)))
+				dgLots.Bands[0].Columns.Add(columnName == "UserId"
+					? new GridColumn { FieldName = columnName, Header = "Член комиссии", UnboundType = DevExpress.Data.UnboundColumnType.Object }
+					: new GridColumn
+					{
+						FieldName = columnName,
+						Header = columnName,
+						UnboundType = DevExpress.Data.UnboundColumnType.Object,
+						HeaderTemplate = (DataTemplate)dgLots.Resources["LotVotingHeaderTemplate"],
+						CellTemplate = (DataTemplate)dgLots.Resources["MemberVotingCellTemplate"]
+					});
+			VotingBlockWidth = new GridLength(1, GridUnitType.Star);
 		}
 
 		#region BinaryExpression

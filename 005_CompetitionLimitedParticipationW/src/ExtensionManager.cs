@@ -222,6 +222,28 @@ namespace CompetitionLimitedParticipationWelteTroExtension
         public void RunServerExtension(string methodName, params object[] value)
         {
         }
+
+        /// <summary>
+        /// Открывает окно заявок конкурса с обработчиками этого расширения (вызывается из реестра торгов).
+        /// </summary>
+        /// <param name="value">0 - Ид конкурса, 1 - имя файла dll Регион (пусто - Region.dll), 2 - тип конкурса, 3 - Ид площадки</param>
+        public void RunClientExtension(params object[] value)
+        {
+            ThemeManager.ApplicationThemeName = "DXStyle";
+            _competitionId = 0;
+            if (value != null && value.Length > 1 && int.TryParse(value[0].ToString(), out _competitionId) && _competitionId > 0)
+            {
+                _regionDll = string.IsNullOrEmpty((value[1] ?? string.Empty).ToString()) ? "Region.dll" : value[1].ToString();
+                _wndCandidateCovers = new Wnd_CandidateCovers(_competitionId, _competitionType)
+                {
+                    OrderLotsViewOnCellValueChanged = dgOrderLotsView_OnCellValueChanged,
+                    EvalutionCriteriaOnClick = btnEvalutionCriteria_OnClick,
+                    AddOrderOnItemClick = biAddOrder_OnItemClick,
+                    RegionDll = _regionDll
+                };
+                _wndCandidateCovers.ShowDialog();
+            }
+        }
         
         #endregion
 
@@ -455,10 +477,10 @@ namespace CompetitionLimitedParticipationWelteTroExtension
                 wnd.ucVoting.CheckVotingData = CheckVotingData;
                 wnd.ucEvalutionCriteria.CompetitionId = _competitionId;
                 wnd.ucEvalutionCriteria.CompetitionType = _competitionType;
-                wnd.ucEvalutionCriteria.EvalutionCriteriaMode = _votingSessionData.VotingTypeId == VotingTypeFirstPart ? EvalutionCriteriaMode.FirstSession
+                wnd.ucEvalutionCriteria.EvalutionCriteriaMode = _votingSessionData.VotingTypeId == VotingTypeFirstPart ? EvalutionCriteriaMode.Session1
                                                                                                                                                  : _votingSessionData.VotingTypeId == VotingTypeSecondPart 
-                                                                                                                                                                        ? EvalutionCriteriaMode.SecondSession 
-                                                                                                                                                                        : EvalutionCriteriaMode.ThirdSession;
+                                                                                                                                                                        ? EvalutionCriteriaMode.Session2 
+                                                                                                                                                                        : EvalutionCriteriaMode.Session3;
                 // The criteria panel is hidden only for the second part.
                 wnd.ucEvalutionCriteria.Visibility = _votingSessionData.VotingTypeId == VotingTypeSecondPart ? Visibility.Collapsed : Visibility.Visible;
 

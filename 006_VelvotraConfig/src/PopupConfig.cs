@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Drawing;
 using System.ComponentModel;
 
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 using Velvotra.XmlConfig;
 
 namespace Velvotra.Config

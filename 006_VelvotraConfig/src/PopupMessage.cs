@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 
 namespace Velvotra.Config
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Text;
-using VelvotraCommon.Security;
 using Velvotra.XmlConfig;
 using VelvotraCommon;
 

@@ -29,7 +29,7 @@ internal partial class Module1
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe void *_getFiberPtrId();
 
-  [DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+  [DllImport("msvcrt.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern void _amsg_exit(int p0);
@@ -38,247 +38,247 @@ internal partial class Module1
   [SuppressUnmanagedCodeSecurity]
   public static extern void __security_init_cookie();
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("kernel32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern void Sleep(uint p0);
 
-  [DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+  [DllImport("msvcrt.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern void ThrowModuleLoadException(string p0, Exception p1);
 
-  [DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+  [DllImport("msvcrt.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern void ThrowModuleLoadException(string p0);
 
-  [DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+  [DllImport("msvcrt.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern void ThrowModuleLoadFailure();
 
-  [DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+  [DllImport("msvcrt.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern void ThrowNestedModuleLoadException(Exception p0, Exception p1);
 
-  [DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+  [DllImport("msvcrt.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern void RegisterModuleUninitializer(EventHandler p0);
 
-  [DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+  [DllImport("msvcrt.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern void _cexit();
 
-  [DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+  [DllImport("msvcrt.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe void *_encode_pointer(void *p0);
 
-  [DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+  [DllImport("msvcrt.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe void *_decode_pointer(void *p0);
 
-  [DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+  [DllImport("msvcrt.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe void *_encoded_null();
 
-  [DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+  [DllImport("msvcrt.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS *p0);
 
-  [DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+  [DllImport("msvcrt.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="??2@YAPAXI@Z", SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe void *@new(uint p0);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern int CryptDestroyKey(uint p0);
 
-  [DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+  [DllImport("msvcrt.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="??3@YAXPAX@Z", SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe void delete(void *p0);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("crypt32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptImportPublicKeyInfoEx(uint p0, uint p1, _CERT_PUBLIC_KEY_INFO *p2, uint p3, uint p4, void *p5, uint *p6);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern int CryptReleaseContext(uint p0, uint p1);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("crypt32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe uint CertNameToStrW(uint p0, _CRYPTOAPI_BLOB *p1, uint p2, char *p3, uint p4);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptAcquireContextW(uint *p0, char *p1, char *p2, uint p3, uint p4);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptExportKey(uint p0, uint p1, uint p2, uint p3, byte *p4, uint *p5);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("kernel32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int lstrcmpA(sbyte *p0, sbyte *p1);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("crypt32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe _CERT_CONTEXT *CertCreateCertificateContext(uint p0, byte *p1, uint p2);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("crypt32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe _CERT_CONTEXT *CertEnumCertificatesInStore(void *p0, _CERT_CONTEXT *p1);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("crypt32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CertSaveStore(void *p0, uint p1, uint p2, uint p3, void *p4, uint p5);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("crypt32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CertAddCertificateContextToStore(void *p0, _CERT_CONTEXT *p1, uint p2, _CERT_CONTEXT **p3);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("crypt32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe void *CertOpenStore(sbyte *p0, uint p1, uint p2, uint p3, void *p4);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("crypt32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CertDeleteCertificateFromStore(_CERT_CONTEXT *p0);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("crypt32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptVerifyDetachedMessageSignature(_CRYPT_VERIFY_MESSAGE_PARA *p0, uint p1, byte *p2, uint p3, uint p4, byte **p5, uint *p6, _CERT_CONTEXT **p7);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptGetUserKey(uint p0, uint p1, uint *p2);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptDecrypt(uint p0, uint p1, int p2, uint p3, byte *p4, uint *p5);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptEncrypt(uint p0, uint p1, int p2, uint p3, byte *p4, uint *p5, uint p6);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("kernel32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern uint GetLastError();
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptGetProvParam(uint p0, uint p1, byte *p2, uint *p3, uint p4);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("crypt32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptSignMessage(_CRYPT_SIGN_MESSAGE_PARA *p0, int p1, uint p2, byte **p3, uint *p4, byte *p5, uint *p6);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptGetKeyParam(uint p0, uint p1, byte *p2, uint *p3, uint p4);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("kernel32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int lstrlenA(sbyte *p0);
 
-  [DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+  [DllImport("msvcrt.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe void *memcpy(void *p0, void *p1, uint p2);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptHashData(uint p0, byte *p1, uint p2, uint p3);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern int CryptDestroyHash(uint p0);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptCreateHash(uint p0, uint p1, uint p2, uint p3, uint *p4);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptImportKey(uint p0, byte *p1, uint p2, uint p3, uint p4, uint *p5);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptSignHashW(uint p0, uint p1, char *p2, uint p3, byte *p4, uint *p5);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptVerifySignatureW(uint p0, byte *p1, uint p2, uint p3, char *p4, uint p5);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptGetHashParam(uint p0, uint p1, byte *p2, uint *p3, uint p4);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("kernel32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern void SetLastError(uint p0);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("kernel32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int lstrlenW(char *p0);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptGenKey(uint p0, uint p1, uint p2, uint *p3);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("advapi32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe int CryptSetKeyParam(uint p0, uint p1, byte *p2, uint p3);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("kernel32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe void *LocalFree(void *p0);
 
-  [DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true)]
+  [DllImport("kernel32.dll", CallingConvention=CallingConvention.StdCall, SetLastError=true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [SuppressUnmanagedCodeSecurity]
   public static extern unsafe uint FormatMessageW(uint p0, void *p1, uint p2, uint p3, char *p4, uint p5, sbyte **p6);
@@ -592,7 +592,7 @@ internal partial class Module1
   internal static bool HasDomain()
     {
     int b;
-    if (dc() == null)
+    if (GetDomainHandle() == null)
       {
       b = 0;
       }

@@ -90,6 +90,25 @@ namespace ElectronicAuctionELLELIAClientExtension
         {
         }
 
+        /// <summary>
+        /// Открывает окно заявок конкурса с обработчиками этого расширения (вызывается из реестра торгов).
+        /// </summary>
+        /// <param name="value">0 - Ид конкурса, 1 - имя файла dll Регион (пусто - Region.dll), 2 - тип конкурса, 3 - Ид площадки</param>
+        public void RunClientExtension(params object[] value)
+        {
+            ThemeManager.ApplicationThemeName = "DXStyle";
+            _competitionId = 0;
+            if (value != null && value.Length > 1 && int.TryParse(value[0].ToString(), out _competitionId) && _competitionId > 0)
+            {
+                _wndCandidateCovers = new Wnd_CandidateCovers(_competitionId, _competitionType)
+                {
+                    OrderLotsViewOnCellValueChanged = dgOrderLotsView_OnCellValueChanged,
+                    VotingOnClick = btnVoting_OnClick
+                };
+                _wndCandidateCovers.ShowDialog();
+            }
+        }
+
         public void dgOrderLotsView_OnCellValueChanged(object sender, CellValueChangedEventArgs e)
         {
             if (e.OldValue != e.Value)

@@ -549,6 +549,22 @@ namespace Velvotra.Mail
             }
         }
 
+        /// <summary>
+        /// Параметр модуля: минимальный период проверки входящих писем, в минутах
+        /// </summary>
+        public Int64 MinimalTimeoutCheckingNewMail
+        {
+            get { return MinimalGettingNewMailPeriod / TimeSpan.TicksPerMinute; }
+        }
+
+        /// <summary>
+        /// Параметр модуля: разрешено ли прикреплять документы к письмам
+        /// </summary>
+        public Boolean CanAttachDocumentsInMail
+        {
+            get { return _commonData.Parametrs.ContainsKey("CanAttachDocumentsInMail") && Convert.ToBoolean(_commonData.Parametrs["CanAttachDocumentsInMail"]); }
+        }
+
 
         /// <summary>
         /// Обработчик таймера проверки новых писем

@@ -53,7 +53,7 @@ namespace Velvotra.Messages
         public ErrorMessage()
         {
             Text = string.Empty;
-            Type = Velvotra.Common.MessageType.Unknow;
+            Type = Velvotra.Common.MessageType.Unknown;
             Comment = string.Empty;
             FieldName = string.Empty;
         }
@@ -107,13 +107,13 @@ namespace Velvotra.Messages
                 case "warning":
                     return Velvotra.Common.MessageType.Warning;
                 case "info":
-                    return Velvotra.Common.MessageType.Info;
+                    return Velvotra.Common.MessageType.Information;
                 case "information":
-                    return Velvotra.Common.MessageType.Info;
+                    return Velvotra.Common.MessageType.Information;
                 case "accept":
                     return Velvotra.Common.MessageType.Accept;
                 default:
-                    return Velvotra.Common.MessageType.Unknow;
+                    return Velvotra.Common.MessageType.Unknown;
             }
         }
 

@@ -3,7 +3,7 @@ using System.Data.Common;
 using System.IO;
 using System.Runtime.Serialization;
 using Velvotra.Common;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 
 namespace Velvotra.Messages
 {

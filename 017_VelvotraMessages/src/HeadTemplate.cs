@@ -1,9 +1,8 @@
 using System;
 using System.IO;
 using System.Runtime.Serialization;
-using Common;
 using Velvotra.Common;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 
 namespace Velvotra.Messages
 {

@@ -137,7 +137,7 @@ namespace Velvotra.Messages {
             // UnsignedDate (flag plus Int64), Actual, Certificate_Id, FileName (flag plus string),
             // document id.
             BinaryWriter writer = new BinaryWriter(stream);
-            writer.Write(System.Convert.ToInt32((global::Velvotra.Messages.UnitState)(this.State)));
+            writer.Write(System.Convert.ToInt32((global::Velvotra.UnitState)(this.State)));
             writer.Write(this.InterdepartmentalComissionSessionDocSign_Id);
             // SignedBy and Certificate_Id have no null flag and are written as plain strings.
             writer.Write(this.SignedBy);
@@ -160,7 +160,7 @@ namespace Velvotra.Messages {
         /// </summary>
         public virtual void Read(Stream stream) {
             BinaryReader reader = new BinaryReader(stream);
-            this.State = (global::Velvotra.Messages.UnitState)(reader.ReadInt32());
+            this.State = (global::Velvotra.UnitState)(reader.ReadInt32());
             this.InterdepartmentalComissionSessionDocSign_Id = reader.ReadInt32();
             this.SignedBy = reader.ReadString();
             this.SignedDate = new DateTime(reader.ReadInt64());

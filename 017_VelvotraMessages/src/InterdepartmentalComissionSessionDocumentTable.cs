@@ -129,7 +129,7 @@ namespace Velvotra.Messages {
             // EditDate ticks, FileName. A reader that expects any other order or type will misread
             // every later field.
             BinaryWriter writer = new BinaryWriter(stream);
-            writer.Write(System.Convert.ToInt32((global::Velvotra.Messages.UnitState)(this.State)));
+            writer.Write(System.Convert.ToInt32((global::Velvotra.UnitState)(this.State)));
             writer.Write(this.InterdepartmentalComissionSessionDocument_Id);
             writer.Write(this.InterdepartmentalComissionSessionDocumentType_Id);
             writer.Write(this.InterdepartmentalComissionSession_Id);
@@ -154,7 +154,7 @@ namespace Velvotra.Messages {
             BinaryReader reader = new BinaryReader(stream);
             // Read must mirror Write exactly. Each field is read in the same order and with the
             // same width.
-            this.State = (global::Velvotra.Messages.UnitState)(reader.ReadInt32());
+            this.State = (global::Velvotra.UnitState)(reader.ReadInt32());
             this.InterdepartmentalComissionSessionDocument_Id = reader.ReadInt32();
             this.InterdepartmentalComissionSessionDocumentType_Id = reader.ReadInt32();
             this.InterdepartmentalComissionSession_Id = reader.ReadInt32();
@@ -204,7 +204,7 @@ namespace Velvotra.Messages {
         /// Сбрасывает состояние объекта в состояние по-умолчанию (Unchanged)
         /// </summary>
         public void ApplyChanges() {
-            this.State = global::Velvotra.Messages.UnitState.Unchanged;
+            this.State = global::Velvotra.UnitState.Unchanged;
         }
     }
 }

@@ -78,7 +78,7 @@ namespace Velvotra.Messages {
             // Layout: State, type id, DisplayedName, DocType_Name. The two names have no null
             // flags.
             BinaryWriter writer = new BinaryWriter(stream);
-            writer.Write(System.Convert.ToInt32((global::Velvotra.Messages.UnitState)(this.State)));
+            writer.Write(System.Convert.ToInt32((global::Velvotra.UnitState)(this.State)));
             writer.Write(this.InterdepartmentalComissionSessionDocumentType_Id);
             writer.Write(this.DisplayedName);
             writer.Write(this.DocType_Name);
@@ -90,7 +90,7 @@ namespace Velvotra.Messages {
         public virtual void Read(Stream stream) {
             // Reads the fields in the same order and with the same widths as Write.
             BinaryReader reader = new BinaryReader(stream);
-            this.State = (global::Velvotra.Messages.UnitState)(reader.ReadInt32());
+            this.State = (global::Velvotra.UnitState)(reader.ReadInt32());
             this.InterdepartmentalComissionSessionDocumentType_Id = reader.ReadInt32();
             this.DisplayedName = reader.ReadString();
             this.DocType_Name = reader.ReadString();

@@ -5,9 +5,7 @@ using System.Runtime.Serialization;
 using System.IO;
 using System.Data.Common;
 using Velvotra.Common;
-using Velvotra.Common.Constants;
-using Velvotra.Entities;
-using Velvotra.Entities.Helpers;
+using static Velvotra.Common.Constants;
 using Velvotra.Messages.Entities;
 using Velvotra.Serialization;
 

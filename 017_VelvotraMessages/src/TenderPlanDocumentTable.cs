@@ -8,7 +8,6 @@ using static Velvotra.Serialization.ISerializable;
 
 using Velvotra.Messages.Entities;
 
-using Common;
 
 namespace Velvotra.Messages
 {

@@ -4,8 +4,6 @@ using System.IO;
 using System.Data.Common;
 using Velvotra.Common;
 using Velvotra.Serialization;
-using Velvotra.Entities;
-using Velvotra.Entities.Helpers;
 
 namespace Velvotra.Messages
 {

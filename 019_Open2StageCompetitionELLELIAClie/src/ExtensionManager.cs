@@ -64,6 +64,28 @@ namespace Open2StageCompetitionELLELIAClientExtension
 
         }
 
+        /// <summary>
+        /// Открывает окно заявок конкурса с обработчиками этого расширения (вызывается из реестра торгов).
+        /// </summary>
+        /// <param name="value">0 - Ид конкурса, 1 - имя файла dll Регион (пусто - Region.dll), 2 - тип конкурса, 3 - Ид площадки</param>
+        public void RunClientExtension(params object[] value)
+        {
+            ThemeManager.ApplicationThemeName = "DXStyle";
+            _competitionId = 0;
+            if (value != null && value.Length > 1 && int.TryParse(value[0].ToString(), out _competitionId) && _competitionId > 0)
+            {
+                _regionDll = string.IsNullOrEmpty((value[1] ?? string.Empty).ToString()) ? "Region.dll" : value[1].ToString();
+                _wndCandidateCovers = new Wnd_CandidateCovers(_competitionId, MainCompetitionType)
+                {
+                    OrderLotsViewOnCellValueChanged = dgOrderLotsView_OnCellValueChanged,
+                    EvalutionCriteriaOnClick = btnEvalutionCriteria_OnClick,
+                    AddOrderOnItemClick = biAddOrder_OnItemClick,
+                    RegionDll = _regionDll
+                };
+                _wndCandidateCovers.ShowDialog();
+            }
+        }
+
         #endregion
 
         private readonly string[] _competitionTypes =
@@ -248,7 +270,7 @@ namespace Open2StageCompetitionELLELIAClientExtension
                     {
                         CompetitionId = _competitionId,
                         CompetitionType = MainCompetitionType,
-                        EvalutionCriteriaMode = _votingSessionData.VotingTypeId == VotingTypeFirstPart ? EvalutionCriteriaMode.OfferVoting : EvalutionCriteriaMode.CandidateVoting
+                        EvalutionCriteriaMode = _votingSessionData.VotingTypeId == VotingTypeFirstPart ? EvalutionCriteriaMode.Session1 : EvalutionCriteriaMode.Session2
                     }
                 };
                 // The first stage hides the voting block by giving it zero width.

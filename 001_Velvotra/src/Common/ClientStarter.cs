@@ -11,6 +11,7 @@ using Velvotra.Cryptography;
 using Velvotra.Cryptography.Providers;
 using Velvotra.Messages;
 using Velvotra.Security;
+using Velvotra.Starter;
 using Velvotra.Transport.Client;
 using Velvotra.XmlConfig;
 

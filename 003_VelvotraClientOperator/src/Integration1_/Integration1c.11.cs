@@ -7,7 +7,7 @@ using Velvotra.Messages.Entities;
 
 namespace Velvotra.Client.Operator.Integration1с
 {
-    public class Integration1c
+    public partial class Integration1c
     {
         /// <summary>
         /// Returns lots keyed by tender GUID, then by lot GUID. Only the first lot seen for a pair

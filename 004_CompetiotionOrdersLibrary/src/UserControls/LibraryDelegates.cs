@@ -1,6 +1,5 @@
 using CompetiotionOrdersLibrary.Tools;
 using Velvotra.Messages.Covers;
-using Velvotra.Messages.Organizations;
 using Velvotra.Messages.Votings;
 using System.Collections.Generic;
 using System.Windows.Controls;

@@ -1,6 +1,11 @@
 namespace Velvotra.Controls
 {
 	/// <summary>
+	/// Обработчик события над записью
+	/// </summary>
+	public delegate void GLItemEventHandler(object sender, GLItemEventArgs e);
+
+	/// <summary>
 	/// Summary description for GLItemEventArgs.
 	/// </summary>
 	public class GLItemEventArgs

@@ -1,6 +1,11 @@
 namespace Velvotra.Controls
 {
   /// <summary>
+  /// Обработчик события над записями
+  /// </summary>
+  public delegate void GLItemListEventHandler(object sender, GLItemListEventArgs e);
+
+  /// <summary>
   /// Аргументы сообщения.
   /// </summary>
   public class GLItemListEventArgs

@@ -271,7 +271,7 @@ namespace Velvotra.Mail.CommonData
             {
                 // A forward with signatures keeps title and text unchanged, so the signed content
                 // stays as it was.
-                msgForward.TypeOfChild = TypeOfMessage.ForwardWithSignature;
+                msgForward.TypeOfChild = TypeOfMessage.ForwardSubscribed;
             }
             else
             {

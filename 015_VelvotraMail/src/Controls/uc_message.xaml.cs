@@ -12,8 +12,6 @@ using Velvotra.Mail.CommonData;
 using Velvotra.Mail.Objects;
 using Velvotra.Cryptography.Providers;
 using Velvotra.Cryptography;
-using Velvotra.Cryptography.Common;
-using Velvotra.Mail.Sertificates;
 using System.Linq;
 
 namespace Velvotra.Mail.Controls

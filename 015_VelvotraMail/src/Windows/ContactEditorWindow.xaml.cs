@@ -1,7 +1,6 @@
 using Velvotra.Messages.Entities.MailObjects;
 using Velvotra.Mail.CommonData;
 using System.Windows;
-using Velvotra.Mail.Mail;
 
 namespace Velvotra.Mail.Windows
 {

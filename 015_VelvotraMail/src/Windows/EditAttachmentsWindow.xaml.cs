@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using Velvotra.Mail.Mail.Controls;
 using Velvotra.Messages.Entities.MailObjects;
 using System.Collections.Generic;
 using System.Windows;

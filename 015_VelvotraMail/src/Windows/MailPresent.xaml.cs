@@ -1,10 +1,6 @@
-using Velvotra.Commands.Entities;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Common;
 using Velvotra.Messages.Entities.MailObjects;
-using Velvotra.Mail.GUI.forms;
-using Velvotra.Mail.GUI.interfaces;
-using Velvotra.Mail.Utilities;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
+using Velvotra.Messages.Entities.CompetitionDocuments;
 
 namespace Velvotra.Messages.CandidateDocuments
 {

@@ -1,6 +1,6 @@
 using System.Data;
 using System.IO;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 
 namespace Velvotra.Messages.Entities
 {

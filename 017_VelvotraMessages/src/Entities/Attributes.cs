@@ -7,7 +7,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Velvotra.Common;
 using Velvotra.Serialization;
-using VelvotraDataSet;
 using static Velvotra.Common.Constants;
 
 namespace Velvotra.Messages.Entities

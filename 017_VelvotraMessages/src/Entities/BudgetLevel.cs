@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Runtime.Serialization;
-using ISerializable = Velvotra.Serialization.ISerializable;
 
 namespace Velvotra.Messages.Entities
 {

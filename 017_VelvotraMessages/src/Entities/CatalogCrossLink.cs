@@ -1,5 +1,5 @@
 using Velvotra.Common;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 using Velvotra.Messages.Catalog;
 using Velvotra.Serialization;
 using System;

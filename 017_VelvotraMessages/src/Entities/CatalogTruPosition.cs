@@ -6,7 +6,6 @@ using Velvotra.Serialization;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.MeasureUnits;
-using Velvotra.Messages.Tru;
 
 namespace Velvotra.Messages.Entities
 {

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Runtime.Serialization;
-using ISerializable = Velvotra.Serialization.ISerializable;
 
 namespace Velvotra.Messages.Entities
 {

@@ -4,7 +4,6 @@ using System.Data;
 using System.IO;
 using System.Runtime.Serialization;
 using Velvotra.Serialization;
-using ISerializable = Velvotra.Serialization.ISerializable;
 
 namespace Velvotra.Messages.Entities
 {

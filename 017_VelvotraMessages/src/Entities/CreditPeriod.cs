@@ -1,4 +1,3 @@
-using Velvotra.Messages.CabinetService;
 using Velvotra.Serialization;
 using System;
 using System.Data;

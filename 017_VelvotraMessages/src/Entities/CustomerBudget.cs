@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Text;
-using Velvotra.Extensions;
 namespace Velvotra.Messages.Entities
 {
     [DataContract]

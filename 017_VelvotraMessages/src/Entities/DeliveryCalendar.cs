@@ -1,4 +1,3 @@
-using Velvotra.Client.Utility.Entities;
 using System;
 using System.Collections.Generic;
 using System.Data;

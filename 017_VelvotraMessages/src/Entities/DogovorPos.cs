@@ -4,6 +4,7 @@ namespace Velvotra.Messages.Entities
     using System;
     using System.IO;
     using System.Runtime.Serialization;
+    using ISerializable = Velvotra.Serialization.ISerializable;
 
     /// <summary>
     /// Contract line item with a classifier node, amounts and a change state. The binary layout of

@@ -5,6 +5,7 @@ namespace Velvotra.Messages.Entities
     using System.Data;
     using System.IO;
     using System.Runtime.Serialization;
+    using ISerializable = Velvotra.Serialization.ISerializable;
 
     /// <summary>
     /// Budget code allocation of a contract by year and sum, with a change state.
@@ -86,6 +87,20 @@ namespace Velvotra.Messages.Entities
             if (this.TypeBudget != null)
                 this.TypeBudget.Write(stream);
             writer.Write((int)this.State);
+        }
+
+        public DogovorQualifier(Stream stream)
+        {
+            var reader = new BinaryReader(stream);
+            _id = reader.ReadInt32();
+            _dogovorId = reader.ReadInt32();
+            _year = reader.ReadInt32();
+            _summ = reader.ReadDecimal();
+            _code = reader.ReadString();
+            _rezume = reader.ReadString();
+            _typeBudgetId = reader.ReadInt32();
+            this.TypeBudget = reader.ReadBoolean() ? new TypeBudget(stream) : null;
+            this.State = (UnitState)reader.ReadInt32();
         }
         #region Свойства
 

@@ -4,6 +4,7 @@ namespace Velvotra.Messages.Entities
     using System.Data.Common;
     using System.IO;
     using System.Runtime.Serialization;
+    using ISerializable = Velvotra.Serialization.ISerializable;
 
     /// <summary>
     /// Read-only contract status, loaded either from a database reader or from a binary stream.

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 
 using Velvotra.Common;
-using Velvotra.Messages.Analytic;
 using v = Velvotra.Common.Parameters.Is;
 using s = Velvotra.Messages.Localize.Strings;
 using Velvotra.Messages.Catalog;

@@ -1,7 +1,6 @@
 using Velvotra.Common;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 using Velvotra.Messages.Entities.FullOrderDataFolder.InterdepartmentalCommissions;
-using Velvotra.Messages.Order.Grbs;
 using Velvotra.Messages.Orders;
 using System;
 using System.Collections.Generic;

@@ -4,6 +4,7 @@ namespace Velvotra.Messages.Entities
     using System;
     using System.IO;
     using System.Runtime.Serialization;
+    using ISerializable = Velvotra.Serialization.ISerializable;
 
     /// <summary>
     /// Procurement ground with an optional competition subtype.

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 
 namespace Velvotra.Messages.Entities
 {

@@ -1,4 +1,3 @@
-using Velvotra.Messages.Entities.Completion;
 using Velvotra.Messages.Votings;
 using System.Collections.Generic;
 

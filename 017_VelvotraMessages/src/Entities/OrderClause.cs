@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Velvotra.Common;
 using Velvotra.Serialization;
-using Velvotra.Utils;
 using System.Runtime.Serialization;
 
 namespace Velvotra.Messages.Entities

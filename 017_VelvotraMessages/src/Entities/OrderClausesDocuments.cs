@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Velvotra.Common;
 using Velvotra.Serialization;
-using Velvotra.Utils;
 using System.Runtime.Serialization;
 using System.IO;
 

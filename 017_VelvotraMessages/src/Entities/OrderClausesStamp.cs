@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Velvotra.Common;
 using Velvotra.Serialization;
-using Velvotra.Utils;
 using System.Runtime.Serialization;
 
 namespace Velvotra.Messages.Entities

@@ -9,7 +9,7 @@ namespace Velvotra.Messages.Entities
     /// Commission member of an order, with contact and certificate details. The stream layout is
     /// its own; Read and Write must list fields in the same order.
     /// </summary>
-    public class OrderComissionInfo : BaseDataClass, Velvotra.Serialization.ISerializableListItem, Velvotra.Serialization.ISerializable
+    public class OrderComissionInfo : BaseDataClass, ISerializableListItem, Velvotra.Serialization.ISerializable
     {
         #region Fields
 

@@ -1,7 +1,6 @@
 using Velvotra.Serialization;
 using System;
 using System.IO;
-using Velvotra.Messages.CabinetService;
 using System.Runtime.Serialization;
 
 namespace Velvotra.Messages.Entities

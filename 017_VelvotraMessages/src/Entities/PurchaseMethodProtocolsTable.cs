@@ -3,7 +3,6 @@ using System.Data.Common;
 using System.Data;
 using System.IO;
 using System.Runtime.Serialization;
-using Velvotra.Client.Utility.Entities;
 
 namespace Velvotra.Messages.Entities
 {

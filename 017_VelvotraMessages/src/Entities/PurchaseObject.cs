@@ -8,7 +8,7 @@ namespace Velvotra.Messages.Entities
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Design", "CA1720:Имена параметров не должны содержать тип", Justification = "<Ожидание>")]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Minor Code Smell", "S101:Types should be named in PascalCase", Justification = "<Ожидание>")]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Major Code Smell", "S1939:Inheritance list should not be redundant", Justification = "<Ожидание>")]
-    public class PurchaseObject : Velvotra.Serialization.ISerializableListItem, Velvotra.Serialization.ISerializable
+    public class PurchaseObject : ISerializableListItem, Velvotra.Serialization.ISerializable
     {
         /// <summary>
         /// Used when creating an item to fill in by hand; the stream constructor fills it from

@@ -77,7 +77,7 @@ namespace Velvotra.Messages.Entities
             get { return CustomerCode + FunctionalClassification + TargetArticle + CostsType + Kosgu + AdditionalClassification; }
             // SetState gets the old composed code. SplitQualifier then fills the parts using the
             // current Year, so Year must already hold the intended value when Code is assigned.
-            set { SetState(Code, value); Utils.SplitQualifier(value, Year, this); }
+            set { SetState(Code, value); Velvotra.Common.Utils.SplitQualifier(value, Year, this); }
         }
 
         /// <summary>
@@ -407,15 +407,15 @@ namespace Velvotra.Messages.Entities
         public bool IsEmptyCode(QualifierType type)
         {
             if (type == QualifierType.CustomerCode)
-                return Utils.IsEmptyCode(CustomerCode, (int)type);
+                return Velvotra.Common.Utils.IsEmptyCode(CustomerCode, (int)type);
             if (type == QualifierType.FunctionalClassification)
-                return Utils.IsEmptyCode(FunctionalClassification, (int)type);
+                return Velvotra.Common.Utils.IsEmptyCode(FunctionalClassification, (int)type);
             if (type == QualifierType.TargetArticle)
-                return Utils.IsEmptyCode(TargetArticle, (int)type);
+                return Velvotra.Common.Utils.IsEmptyCode(TargetArticle, (int)type);
             if (type == QualifierType.CostsType)
-                return Utils.IsEmptyCode(CostsType, (int)type);
+                return Velvotra.Common.Utils.IsEmptyCode(CostsType, (int)type);
             if (type == QualifierType.KOSGU)
-                return Utils.IsEmptyCode(Kosgu, (int)type);
+                return Velvotra.Common.Utils.IsEmptyCode(Kosgu, (int)type);
             return false;
         }
 

@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using System.IO;
-using Common.Serializer;
 using Velvotra.Serialization;
 
 namespace Velvotra.Messages.Entities

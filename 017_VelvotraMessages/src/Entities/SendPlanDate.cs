@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Common.Serializer;
 using Velvotra.Common;
 using Velvotra.Serialization;
 

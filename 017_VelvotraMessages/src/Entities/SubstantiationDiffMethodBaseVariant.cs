@@ -7,7 +7,7 @@ namespace Velvotra.Messages.Entities
     [DataContract]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Minor Code Smell", "S101:Types should be named in PascalCase", Justification = "<Ожидание>")]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Major Code Smell", "S1939:Inheritance list should not be redundant", Justification = "<Ожидание>")]
-    public class SubstantiationDiffMethodBaseVariant : Velvotra.Serialization.ISerializableListItem, Velvotra.Serialization.ISerializable
+    public class SubstantiationDiffMethodBaseVariant : ISerializableListItem, Velvotra.Serialization.ISerializable
     {
         #region Properties
         [DataMember(Name = "Id")]

@@ -11,14 +11,14 @@ namespace Velvotra.Messages.Entities
     /// Value of one document attribute for a uniform entity, with an optional customer.
     /// </summary>
     [DataContract]
-    public class UniformEntity_Head : BaseDataClass, ISerializableListItem
+    public class Uniform_Head : BaseDataClass, ISerializableListItem
     {
-        public UniformEntity_Head()
+        public Uniform_Head()
         {
             base.SetUnchangedState();
         }
 
-        public UniformEntity_Head(Stream stream)
+        public Uniform_Head(Stream stream)
         {
             Read(stream);
         }
@@ -100,7 +100,7 @@ namespace Velvotra.Messages.Entities
 
         public ISerializableListItem OutRead(Stream stream)
         {
-            return new UniformEntity_Head(stream);
+            return new Uniform_Head(stream);
         }
 
         /// <summary>

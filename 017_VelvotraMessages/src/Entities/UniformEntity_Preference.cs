@@ -10,13 +10,13 @@ namespace Velvotra.Messages.Entities
     /// fields and must stay in step between WriteUniform and ReadUniform.
     /// </summary>
     [DataContract]
-    public class UniformEntity_Preference : BaseDataClass, ISerializableListItem
+    public class Uniform_Preference : BaseDataClass, ISerializableListItem
     {
-        public UniformEntity_Preference()
+        public Uniform_Preference()
         {
             base.SetUnchangedState();
         }
-        public UniformEntity_Preference(Stream stream)
+        public Uniform_Preference(Stream stream)
         {
             Read(stream);
         }
@@ -62,7 +62,7 @@ namespace Velvotra.Messages.Entities
             _writer.Write(this.UniformEntity_Id);
             _writer.Write(this.Preference_Id);
             _writer.Write(this.Preference_Type_Id);
-            Common.IOUtils.WriteNullable(_writer, this.Comment);
+            Velvotra.Common.IOUtils.WriteNullable(_writer, this.Comment);
         }
 
         public override void Read(Stream stream)
@@ -83,12 +83,12 @@ namespace Velvotra.Messages.Entities
             this.UniformEntity_Id = _reader.ReadInt32();
             this.Preference_Id = _reader.ReadInt32();
             this.Preference_Type_Id = _reader.ReadInt32();
-            this.Comment = Common.IOUtils.ReadNullableString(_reader);
+            this.Comment = Velvotra.Common.IOUtils.ReadNullableString(_reader);
         }
 
         public ISerializableListItem OutRead(Stream stream)
         {
-            return new UniformEntity_Preference(stream);
+            return new Uniform_Preference(stream);
         }
 
         /// <summary>

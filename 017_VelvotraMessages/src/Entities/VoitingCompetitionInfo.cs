@@ -3,7 +3,6 @@ using System.IO;
 using System.Runtime.Serialization;
 using Velvotra.Messages.Votings;
 using Velvotra.Serialization;
-using Velvotra.Serialization.Binary;
 
 namespace Velvotra.Messages.Entities {
   /// <summary>

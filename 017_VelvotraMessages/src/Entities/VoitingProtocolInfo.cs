@@ -1,9 +1,6 @@
 using Velvotra.Common;
-using Velvotra.Messages.Entities.Reference.Protocol;
-using Velvotra.Messages.Messages;
 using Velvotra.Messages.Votings;
 using Velvotra.Serialization;
-using Velvotra.Serialization.Binary;
 using System.IO;
 using System.Runtime.Serialization;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Velvotra.Serialization;
 using Velvotra.Messages.Covers;
-using Velvotra.Messages.DocFlow;
 using Velvotra.Messages.Votings;
 
 namespace Velvotra.Messages.Entities

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
-using Velvotra.Common.Constants;
-using Velvotra.Messages.Entities.Packages;
-using Velvotra.Messages.Messages._CreateMessageResult;
+using static Velvotra.Common.Constants;
 using Velvotra.Messages.Votings;
 using Velvotra.Serialization;
 

@@ -3,7 +3,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using Velvotra.Common;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 using Velvotra.Messages.Entities.Votings;
 using VotingRow = Velvotra.Messages.Entities.Votings.VotingRow;
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Runtime.Serialization;
 using Velvotra.Serialization;
-using VelvotraDataSet;
 
 namespace Velvotra.Messages.OrderDocuments
 {

@@ -143,7 +143,7 @@ namespace Velvotra.Messages.Orders
         /// </summary>
         private void ChangeState()
         {
-            if (_state == UnitState.NotChanged)
+            if (_state == UnitState.Unchanged)
                 _state = UnitState.Changed;
         }
 
@@ -177,7 +177,7 @@ namespace Velvotra.Messages.Orders
             // changes; other lists are not checked.
             get
             {
-                if (_state != UnitState.NotChanged)
+                if (_state != UnitState.Unchanged)
                     return true;
                 if (_lots.Any(lot => lot.HasChanges))
                     return true;

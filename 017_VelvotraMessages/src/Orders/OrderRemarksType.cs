@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Common.ChangeControl;
 using Velvotra.Messages.Entities;
 using Velvotra.Serialization;
-using WebEntities.Velvotra.WebEntities;
-using WebEntities.Velvotra.WebEntities.Compatibles;
 
 namespace Velvotra.Messages.Orders
 {

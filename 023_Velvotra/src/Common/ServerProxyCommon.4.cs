@@ -22,7 +22,7 @@ namespace Velvotra.Common
     /// different runtime type from the server throws InvalidCastException at the call site. For
     /// example, an array where a List is expected will fail.
     /// </summary>
-    public class ServerProxyCommon : ServerProxyTransport
+    public partial class ServerProxyCommon : ServerProxyTransport
     {
         /// <summary>
         /// Reads the OOS field list. The cast needs the server to return exactly an OOSField array.

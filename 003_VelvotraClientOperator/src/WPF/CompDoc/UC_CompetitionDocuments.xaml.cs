@@ -167,7 +167,7 @@ namespace Velvotra.Client.Operator.WPF.CompDoc
         /// <summary>
         /// Событие, вызываемое при выборе документов для просмотра закупок
         /// </summary>
-        public event EventHandler<DocumentsSelectedEventArgs> DocumentsSelected;
+        public event EventHandler<Velvotra.Common.WPF.Tools.InternalClasses.DocumentsSelectedEventArgs> DocumentsSelected;
 
         #endregion
 
@@ -750,7 +750,7 @@ namespace Velvotra.Client.Operator.WPF.CompDoc
 
             if (DocumentsSelected != null)
             {
-                DocumentsSelected(this, new DocumentsSelectedEventArgs(idCompetitions));
+                DocumentsSelected(this, new Velvotra.Common.WPF.Tools.InternalClasses.DocumentsSelectedEventArgs(idCompetitions));
             }
         }
 

@@ -63,7 +63,7 @@ namespace Velvotra.Cryptography.Providers.CryptoProInternals
             if (!CryptoAPI.CryptGetProvParam(_providerContext.Handle, CryptoAPI.ProviderParameter.PP_ENUMCONTAINERS, builder, ref _maxLength, (_current == null) ? CryptoAPI.CryptGetProvParamFlags.CRYPT_FIRST : CryptoAPI.CryptGetProvParamFlags.CRYPT_NEXT))
             {
                 int lastError = System.Runtime.InteropServices.Marshal.GetLastWin32Error();
-                if (lastError == ErrorCodes.ERROR_NO_MORE_ITEMS)
+                if (lastError == (int)CryptoAPI.WinErrors.ERROR_NO_MORE_ITEMS)
                 {
                     return false;
                 }

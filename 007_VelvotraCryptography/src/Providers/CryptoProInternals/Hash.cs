@@ -104,7 +104,7 @@ namespace Velvotra.Cryptography.Providers.CryptoProInternals
                 if (!CryptoAPI.CryptVerifySignature(_hashHandle, signature, (uint)signature.Length, key.Handle, IntPtr.Zero, 0))
                 {
                     int lastError = System.Runtime.InteropServices.Marshal.GetLastWin32Error();
-                    if (lastError == ErrorCodes.NTE_BAD_SIGNATURE)
+                    if (lastError == (int)CryptoAPI.WinErrors.NTE_BAD_SIGNATURE)
                     {
                         return false;
                     }

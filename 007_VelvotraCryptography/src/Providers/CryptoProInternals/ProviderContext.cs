@@ -25,15 +25,15 @@ namespace Velvotra.Cryptography.Providers.CryptoProInternals
 			{
 				case GostProvType.PROV_GOST_2001_DH:
 					ctxProv = CryptoProConstants.CP_GR3410_2001_PROV;
-					provider = CryptoAPI.ProviderType.PROV_GOST_2001_DH;
+					provider = CryptoProConstants.PROV_GOST_2001_DH;
 					break;
 				case GostProvType.PROV_GOST_2012_256:
 					ctxProv = CryptoProConstants.CP_GR3410_2012_PROV;
-					provider = CryptoAPI.ProviderType.PROV_GOST_2012_256;
+					provider = CryptoProConstants.PROV_GOST_2012_256;
 					break;
 				case GostProvType.PROV_GOST_2012_512:
 					ctxProv = CryptoProConstants.CP_GR3410_2012_STRONG_PROV;
-					provider = CryptoAPI.ProviderType.PROV_GOST_2012_512;
+					provider = CryptoProConstants.PROV_GOST_2012_512;
 					break;
 			}
 

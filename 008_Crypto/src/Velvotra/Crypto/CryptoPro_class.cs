@@ -8,7 +8,7 @@ namespace Velvotra.Crypto
 {
     // - class CryptoPro - begin
 
-	public sealed	class	CryptoPro : IDisposable
+	public sealed	partial	class	CryptoPro : IDisposable
 	{
 		public	void Dispose()
 		{

@@ -63,12 +63,12 @@ namespace Velvotra.Crypto
             releaseContext=false;
             hProvider = hProv;
             certificateList = new System.Collections.Hashtable();
-            hCertStore = Module1.CertOpenStore(8,65537,hProvider,24576,fileName);
+            hCertStore = Module1.CertOpenStore((sbyte*)8,65537,hProvider,24576,fileName);
             
             if (hCertStore==null)
                 Module1.ThrowStdException();
 
-            Module1.fill(hProv,certificateList,hCertStore);
+            Module1.AddStoreCertificates(hProv,certificateList,hCertStore);
         }
 
         unsafe internal CertStore(uint hProv, sbyte* fileName)
@@ -76,12 +76,12 @@ namespace Velvotra.Crypto
             releaseContext=false;
             hProvider = hProv;
             certificateList = new System.Collections.Hashtable();
-            hCertStore = Module1.CertOpenStore(7,65537,hProvider,24576,fileName);
+            hCertStore = Module1.CertOpenStore((sbyte*)7,65537,hProvider,24576,fileName);
             
             if (hCertStore==null)
                 Module1.ThrowStdException();
 
-            Module1.fill(hProv,certificateList,hCertStore);
+            Module1.AddStoreCertificates(hProv,certificateList,hCertStore);
         }
 
         public virtual void Dispose()

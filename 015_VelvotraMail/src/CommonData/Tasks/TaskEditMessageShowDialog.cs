@@ -83,9 +83,9 @@ namespace Velvotra.Mail.CommonData.Tasks
             _messageOriginalCopy = new Message(_messageOriginal);
 
             // Only NEW messages are marked read; others open without a store write.
-            if (_messageToEdit.State == MessageState.NEW) // если не прочитано
+            if (_messageToEdit.State == MessageState.New) // если не прочитано
             {
-                _messageToEdit.State = MessageState.READ;
+                _messageToEdit.State = MessageState.Read;
                 // An existing first-read date is kept.
                 if (!_messageToEdit.DateOfFirstRead.HasValue)
                     _messageToEdit.DateOfFirstRead = CommonFunctions.GetCurrentDateAndTime();
@@ -100,7 +100,7 @@ namespace Velvotra.Mail.CommonData.Tasks
                 }
                 // Copied only after the store accepted the change.
                 _messageOriginal.DateOfFirstRead = _messageToEdit.DateOfFirstRead;
-                _messageOriginal.State = MessageState.READ;
+                _messageOriginal.State = MessageState.Read;
             }
 
             // Code 10 opens the dialog on the starting thread.

@@ -33,7 +33,7 @@ namespace Velvotra.Mail.CommonData.Tasks
         public override void BackGroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             // Top-level folders only; subfolders are not walked here, unlike TaskLogin.
-            System.Collections.ObjectModel.ObservableCollection<MessagesFolder> folders = CommonData.DatabaseAdapter.GetFolders();
+            System.Collections.Generic.IEnumerable<MessagesFolder> folders = CommonData.DatabaseAdapter.GetFolders();
             foreach (MessagesFolder mf in folders)
             {
                 // Called from the worker thread, and adds to whatever folders are already held, so

@@ -33,7 +33,7 @@ namespace Velvotra.Mail.CommonData.Tasks
         public override void BackGroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             // Only the returned folders get headers; subfolders are not walked here.
-            System.Collections.ObjectModel.ObservableCollection<MessagesFolder> folders = CommonData.DatabaseAdapter.GetFolders();
+            System.Collections.Generic.IEnumerable<MessagesFolder> folders = CommonData.DatabaseAdapter.GetFolders();
             foreach (MessagesFolder mf in folders)
             {
                 // The folder must be added first so the lookup on the next line can find it by ID.

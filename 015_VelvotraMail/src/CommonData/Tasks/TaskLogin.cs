@@ -105,7 +105,7 @@ namespace Velvotra.Mail.CommonData.Tasks
             {
                 // Runs on the starting thread, so the window stays blocked while folders and
                 // headers load.
-                System.Collections.ObjectModel.ObservableCollection<MessagesFolder> folders = CommonData.DatabaseAdapter.GetFolders();
+                System.Collections.Generic.IEnumerable<MessagesFolder> folders = CommonData.DatabaseAdapter.GetFolders();
                 foreach (MessagesFolder mf in folders)
                 {
                     _commonData.AddMessagesFolder(mf);

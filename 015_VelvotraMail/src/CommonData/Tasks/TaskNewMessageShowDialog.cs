@@ -62,7 +62,7 @@ namespace Velvotra.Mail.CommonData.Tasks
             if (e.ProgressPercentage == 10) // нужно показать диалоговое окно нового сообщения
             {
                 // The new message starts as READ with its first-read date set to now.
-                _newMessage.State = MessageState.READ;
+                _newMessage.State = MessageState.Read;
                 _newMessage.DateOfFirstRead = CommonFunctions.GetCurrentDateAndTime();
                 // The same instance is passed as edit, original and snapshot; it is opened as a
                 // draft that can be sent but not answered or forwarded, with folder ID -1.

@@ -6,7 +6,6 @@ using Velvotra.Serialization;
 using Velvotra.CompetitionDocuments;
 using System.Security.Authentication;
 using System.Linq;
-using Common;
 using Velvotra.Common;
 
 namespace Velvotra.Messages.Entities.CompetitionCommission

@@ -5,7 +5,6 @@ using System.IO;
 using Velvotra.Serialization;
 using Velvotra.CompetitionDocuments;
 using System.Linq;
-using Common;
 using Velvotra.Common;
 
 namespace Velvotra.Messages.Entities.CompetitionCommission

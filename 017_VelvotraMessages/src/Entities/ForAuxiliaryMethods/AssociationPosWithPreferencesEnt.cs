@@ -1,4 +1,3 @@
-using ISerializable = Velvotra.Serialization.ISerializable;
 using System.Runtime.Serialization;
 using System.IO;
 

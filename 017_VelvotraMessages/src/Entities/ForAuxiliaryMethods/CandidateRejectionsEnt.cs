@@ -1,4 +1,3 @@
-using ISerializable = Velvotra.Serialization.ISerializable;
 using System;
 using System.IO;
 using System.Runtime.Serialization;

@@ -110,7 +110,7 @@ namespace Velvotra.Messages.Entities.Integration1с
             {
                 // Assigning Code splits the value back into the six parts. It passes the current
                 // Year, so Year must already be set before Code is assigned.
-                Utils.SplitQualifier(value, Year, this);
+                Velvotra.Common.Utils.SplitQualifier(value, Year, this);
             }
         }
 

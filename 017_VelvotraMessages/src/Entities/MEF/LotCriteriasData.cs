@@ -4,6 +4,7 @@ namespace Velvotra.Messages.Entities.MEF
     using System.Collections.ObjectModel;
     using System.IO;
     using System.Runtime.Serialization;
+    using ISerializable = Velvotra.Serialization.ISerializable;
 
     [DataContract]
     public class LotCriteriasData : ISerializable

@@ -6,6 +6,7 @@ namespace Velvotra.Messages.Entities.MEF
     using System.IO;
     using System.Linq;
     using System.Runtime.Serialization;
+    using ISerializable = Velvotra.Serialization.ISerializable;
 
     [DataContract]
     public class LotEvalutionCriteriasData : ObservableCollection<LotCriteriasData>, ISerializable

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Data;
 using System.IO;
 using System.Linq;
-using Serializator;
 using Velvotra.Messages.Catalog;
 
 namespace Velvotra.Messages.Entities.Plan

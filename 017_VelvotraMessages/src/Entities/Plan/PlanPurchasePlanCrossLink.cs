@@ -2,7 +2,6 @@ namespace Velvotra.Messages.Entities.Plan
 {
     using System.Data;
     using System.IO;
-    using Common.Entities;
 
     /// <summary>
     /// Links a plan position to a purchase position by their root ids.

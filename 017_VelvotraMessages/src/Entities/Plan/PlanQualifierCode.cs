@@ -5,7 +5,6 @@ using Velvotra.Serialization;
 using System.Collections.Generic;
 using System.IO;
 using System.ComponentModel;
-using ISerializable = Velvotra.Serialization.ISerializable;
 
 namespace Velvotra.Messages.Entities.Plan
 {

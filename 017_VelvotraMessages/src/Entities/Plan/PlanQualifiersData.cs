@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using Velvotra.Common;
-using Client.Common;
 using System.ComponentModel;
 using System.Data;
 

@@ -3,7 +3,6 @@ namespace Velvotra.Messages.Entities.Plan
     using System.Collections.Generic;
     using System.Data;
     using System.IO;
-    using Common.Entities;
     using JetBrains.Annotations;
 
     public class PlanSubstantiation : BaseDataClass

@@ -3,7 +3,6 @@ using System.IO;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
 using Velvotra.Common;
-using Velvotra.DataSet.Data.Common;
 using Velvotra.Serialization;
 
 namespace Velvotra.Messages.Entities.Plan

@@ -1,8 +1,6 @@
 using Velvotra.Common;
 using Velvotra.Messages.Entities.Plan.Plan2014;
-using Velvotra.Messages.Entities.Staff;
 using Velvotra.Serialization;
-using VelvotraDataSet;
 using System;
 using System.Collections.Generic;
 using System.Data;

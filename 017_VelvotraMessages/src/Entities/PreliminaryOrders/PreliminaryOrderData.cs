@@ -1,6 +1,5 @@
 using Velvotra.Common;
 using Velvotra.Messages.CandidateDocuments;
-using Velvotra.Messages.Entities.AuthorizedOfContacts;
 using Velvotra.Messages.Entities.Plan;
 using Velvotra.Messages.Entities.PreliminaryOrders;
 using System;

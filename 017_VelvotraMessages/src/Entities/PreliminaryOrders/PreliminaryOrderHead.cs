@@ -1,4 +1,4 @@
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 using Velvotra.Serialization;
 using System.IO;
 using System.Runtime.Serialization;

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 
-using Common;
 using System.Data;
 using Velvotra.Common;
-using Velvotra.Common.Entities;
 
 namespace Velvotra.Messages.Entities.PurchasePlan
 {

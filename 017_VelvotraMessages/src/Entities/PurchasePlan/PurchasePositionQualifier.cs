@@ -48,7 +48,7 @@ namespace Velvotra.Messages.Entities.PurchasePlan
             {
                 // Splits the code back into its parts using Year, so Year should be set before
                 // Code.
-                Utils.SplitQualifier(value, Year, this);
+                Velvotra.Common.Utils.SplitQualifier(value, Year, this);
             }
         }
 

@@ -35,7 +35,7 @@ namespace Velvotra.Messages.Entities.PurchasePlan223
 			get { return CustomerCode+ FunctionalClassification + TargetArticle + CostsType + Kosgu + AdditionalClassification; }
 			// The setter splits the value using the current Year, so Year should be set before
 			// Code.
-			set { Utils.SplitQualifier(value,Year,this);}
+			set { Velvotra.Common.Utils.SplitQualifier(value,Year,this);}
 		}
 
 		/// <summary>

@@ -1,4 +1,3 @@
-using Velvotra.Messages.Attributes;
 using System.Collections.Generic;
 using System.IO;
 

@@ -225,7 +225,7 @@ namespace Velvotra.Admin
                 // matches the pre-order layout.
                 pending.Push(new KeyValuePair<PermissionsFolder, int>(top.Key, top.Value - 1));
                 // Placeholder values; ReadContent overwrites every field right after this.
-                PermissionsFolder childFolder = new PermissionsFolder(0, null, null, null, null, false);
+                PermissionsFolder childFolder = new PermissionsFolder(0, null, null, null, false);
                 int grandChildCount = childFolder.ReadContent(reader);
                 top.Key.AddChildFolder(childFolder);
                 pending.Push(new KeyValuePair<PermissionsFolder, int>(childFolder, grandChildCount));

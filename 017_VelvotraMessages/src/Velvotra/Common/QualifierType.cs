@@ -8,7 +8,7 @@ namespace Velvotra.Common
         /// <summary>
         /// Код заказчика
         /// </summary>
-        CustomerCodes = 0,
+        CustomerCode = 0,
 
         /// <summary>
         /// Целевая статья

@@ -2,6 +2,7 @@ using Velvotra.Cryptography;
 using Velvotra.Cryptography.Providers;
 using Velvotra.Messages;
 using Velvotra.XmlConfig.CommonConfigs;
+using CryptoSystem = Velvotra.XmlConfig.CommonConfigs.CryptoSystem;
 using Velvotra.Serialization;
 using System;
 using Velvotra.Transport.Contracts;
@@ -18,7 +19,6 @@ using System.Text;
 using Velvotra.Common;
 using System.ComponentModel;
 using Velvotra.Transport.Client.WcfHacks;
-using Velvotra.Common.WcfExtensions;
 using System.Net;
 using System.Net.Sockets;
 
@@ -75,7 +75,7 @@ namespace Velvotra.Transport.Client
             {
                 case CryptoSystem.CryptoPro:
 
-                    _cryptoProvider = new CryptoProProvider(_config.EncryptionConfig.CryptoPro.ContainerName);
+                    _cryptoProvider = new CryptoProProvider(_config.EncryptionConfig.CryptoPro.ContainerName, false);
 
                     if (_cryptoProvider.GetProviderType() == "CryptoPro_2001_DH")
                     {
@@ -123,7 +123,7 @@ namespace Velvotra.Transport.Client
                     _serverCertificate = _cryptoProvider.GetProviderCertificate(); // в этом случае сервер и клиент имеют одинаковые ключи
                     break;
 
-                case CryptoSystem.RsaCsp:
+                case CryptoSystem.RSA:
 
                     _cryptoProvider = new RsaCryptoProvider(_config.EncryptionConfig.CryptoPro.ContainerName);
                     if (_config.UseCryptoSystemInfo)
@@ -274,7 +274,7 @@ namespace Velvotra.Transport.Client
 
             if (encryptedReply.ErrorMessage != null)
             {
-                reply = new ServerReply(ReplyHeader.Error, encryptedReply.ErrorMessage, ServerUtcTime);
+                reply = new ServerReply(ReplyHeader.ServerExecuteError, encryptedReply.ErrorMessage, ServerUtcTime);
             }
             else
             {
@@ -559,7 +559,7 @@ namespace Velvotra.Transport.Client
             ServerReply reply = null;
             if (encryptedReply.ErrorMessage != null)
             {
-                reply = new ServerReply(ReplyHeader.Error, encryptedReply.ErrorMessage, ServerUtcTime);
+                reply = new ServerReply(ReplyHeader.ServerExecuteError, encryptedReply.ErrorMessage, ServerUtcTime);
             }
             else
             {
@@ -611,7 +611,7 @@ namespace Velvotra.Transport.Client
 
             if (message.ErrorMessage != null)
             {
-                reply = new ServerReply(ReplyHeader.Error, message.ErrorMessage, ServerUtcTime);
+                reply = new ServerReply(ReplyHeader.ServerExecuteError, message.ErrorMessage, ServerUtcTime);
             }
             else
             {

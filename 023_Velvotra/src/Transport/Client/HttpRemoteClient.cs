@@ -110,7 +110,7 @@ namespace Velvotra.Transport.Client
 		private void CreateChannel()
 		{
 			_channel = new HttpClientChannel(System.Guid.NewGuid().ToString(), new BinaryClientFormatterSinkProvider());
-			_serverUrl = string.Format("http://{0}:{1}/{2}", _config.Current.Address, _config.Current.Port, _config.Current.Uri);
+			_serverUrl = string.Format("http://{0}:{1}/{2}", _config.Current.Address, _config.Current.Port, _config.Current.ServerName);
 		}
 
 		private void SetChannelProxy()

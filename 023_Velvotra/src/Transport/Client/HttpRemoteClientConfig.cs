@@ -1,6 +1,7 @@
 using Velvotra.XmlConfig;
 using System;
 using System.ComponentModel;
+using System.Net;
 
 namespace Velvotra.Transport.Client {
     public class HttpRemoteClientConfig:XConfig {
@@ -38,6 +39,20 @@ namespace Velvotra.Transport.Client {
             Port = port;
             UserName = user;
             Passowrd = password;
+        }
+
+        /// <summary>
+        /// Прокси по настройкам (системный или заданный адресом); null, если прокси не включен.
+        /// </summary>
+        public WebProxy CreateProxy() {
+            if ( !Enabled )
+                return null;
+
+            WebProxy proxy = UseSystemProxy ? WebProxy.GetDefaultProxy() : new WebProxy(Address, Port);
+            if ( NeedsAuthentication )
+                proxy.Credentials = new NetworkCredential(UserName, Passowrd);
+
+            return proxy;
         }
 
         /// <summary>

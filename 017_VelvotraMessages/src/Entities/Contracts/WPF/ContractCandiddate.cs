@@ -1,4 +1,3 @@
-using Velvotra.Extensions;
 using System.Data;
 using System.IO;
 using System.Runtime.Serialization;

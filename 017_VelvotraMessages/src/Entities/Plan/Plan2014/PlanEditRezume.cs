@@ -2,6 +2,7 @@ namespace Velvotra.Messages.Entities.Plan.Plan2014 {
     using System;
     using System.IO;
     using System.Runtime.Serialization;
+    using ISerializable = Velvotra.Serialization.ISerializable;
     using Velvotra.Serialization;
 
     [DataContract]

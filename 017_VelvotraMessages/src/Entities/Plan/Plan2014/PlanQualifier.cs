@@ -74,7 +74,7 @@ namespace Velvotra.Messages.Entities.Plan.Plan2014
         public string GeneralCode
         {
             get { return CustomerCode + FunctionalClassification + TargetArticle + CostsType; }
-            set { Common.Utils.SplitQualifier(value, Year, this); }
+            set { Velvotra.Common.Utils.SplitQualifier(value, Year, this); }
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace Velvotra.Messages.Entities.Plan.Plan2014
             }
             set 
             {
-                Utils.SplitQualifier(value, Year, this);
+                Velvotra.Common.Utils.SplitQualifier(value, Year, this);
             }
         }
 

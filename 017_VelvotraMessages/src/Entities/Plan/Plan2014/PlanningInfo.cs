@@ -6,7 +6,6 @@ using Velvotra.Messages.Catalog;
 using Velvotra.Messages.Entities.PurchasePlan;
 using Velvotra.Messages.MeasureUnits;
 using System.Linq;
-using VelvotraDataSet;
 
 namespace Velvotra.Messages.Entities.Plan.Plan2014
 {

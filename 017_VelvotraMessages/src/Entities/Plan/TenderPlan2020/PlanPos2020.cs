@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 
 namespace Velvotra.Messages.Entities.Plan.TenderPlan2020
 {

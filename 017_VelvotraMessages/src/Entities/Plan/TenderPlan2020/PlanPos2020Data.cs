@@ -1,5 +1,4 @@
 using Velvotra.Common;
-using Velvotra.Common.Qualifiers;
 using Velvotra.Messages.Entities.CoopCompTemplate;
 using System;
 using System.Collections.Generic;
@@ -357,7 +356,7 @@ namespace Velvotra.Messages.Entities.Plan.TenderPlan2020
         /// </summary>
         public bool AnyEmptyQualifierCode()
         {
-            return Qualifiers.Any(p => !p.IsDeleted && p.IsEmptyCode(QualifierType.CustomerCodes)
+            return Qualifiers.Any(p => !p.IsDeleted && p.IsEmptyCode(QualifierType.CustomerCode)
                                                     && p.IsEmptyCode(QualifierType.FunctionalClassification)
                                                     && p.IsEmptyCode(QualifierType.TargetArticle));
         }

@@ -1,5 +1,4 @@
-using Velvotra.Common.Constants;
-using Velvotra.Messages.Attributes;
+using static Velvotra.Common.Constants;
 using Velvotra.Messages.Votings;
 using System;
 using System.Collections.Generic;

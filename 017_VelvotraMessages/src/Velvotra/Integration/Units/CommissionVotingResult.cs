@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Runtime.Serialization;
-using Velvotra.Integration.Utils;
 using System.Xml.Linq;
 
 namespace Velvotra.Integration.Units

@@ -2,7 +2,6 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Xml.Linq;
 using System.Collections.Generic;
-using Velvotra.Integration.Utils;
 
 namespace Velvotra.Integration.Units
 {

@@ -1,6 +1,5 @@
 using System.IO;
 using Velvotra.Serialization;
-using Velvotra.Integration.Utils;
 
 namespace Velvotra.Integration.Units
 {

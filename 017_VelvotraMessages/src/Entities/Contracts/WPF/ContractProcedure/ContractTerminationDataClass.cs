@@ -4,7 +4,6 @@ using System.Data;
 using System.IO;
 using System.Runtime.Serialization;
 using Velvotra.Common;
-using Velvotra.Messages.Entities.Contracts.WPF.ContractCreate;
 
 namespace Velvotra.Messages.Entities.Contracts.WPF.ContractProcedure
 {

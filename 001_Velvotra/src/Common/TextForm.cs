@@ -1,0 +1,50 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Velvotra.Common
+{
+    /// <summary>
+    /// Просмотр и правка длинного текста. По OK в TextValue остается введенный текст.
+    /// </summary>
+    public class TextForm : Form
+    {
+        private readonly TextBox _textBox = new TextBox { Dock = DockStyle.Fill, Multiline = true, ScrollBars = ScrollBars.Both, AcceptsReturn = true };
+        private readonly Button _ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Right };
+
+        public TextForm()
+        {
+            ClientSize = new Size(600, 400);
+            StartPosition = FormStartPosition.CenterScreen;
+            var cancel = new Button { Text = "Отмена", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
+            var buttons = new Panel { Dock = DockStyle.Bottom, Height = 28 };
+            buttons.Controls.Add(_ok);
+            buttons.Controls.Add(cancel);
+            CancelButton = cancel;
+            Controls.Add(_textBox);
+            Controls.Add(buttons);
+        }
+
+        public string TextValue
+        {
+            get { return _textBox.Text; }
+            set { _textBox.Text = value; }
+        }
+
+        public string FormCaption
+        {
+            get { return Text; }
+            set { Text = value; }
+        }
+
+        // только просмотр: текст не правится, OK скрыт
+        public bool ReadOnly
+        {
+            get { return _textBox.ReadOnly; }
+            set
+            {
+                _textBox.ReadOnly = value;
+                _ok.Visible = !value;
+            }
+        }
+    }
+}

@@ -1,0 +1,163 @@
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Velvotra.Common;
+using Velvotra.Messages.Entities;
+using Velvotra.Messages.Entities.CommonData;
+
+namespace Velvotra
+{
+    /// <summary>
+    /// Позиция заявки (закупки). Отрицательный Id — ещё не сохранённая позиция.
+    /// В потоке: состояние строки, поля в порядке объявления (необязательные — с флагом наличия),
+    /// затем число свойств и свойства в форме PositionProperty.
+    /// </summary>
+    public class Position : BaseDataClass
+    {
+        public int Id { get; set; }
+        public int ParentId { get; set; }
+        public int Number { get; set; }
+        public string Name { get; set; }
+        public decimal? Quantity { get; set; }
+        public decimal? Price { get; set; }
+        public int? OkpdId { get; set; }
+        public string OkpdCode { get; set; }
+        public string OkpdName { get; set; }
+        public int? OkvedId { get; set; }
+        public string OkvedCode { get; set; }
+        public string OkvedName { get; set; }
+        public int? EnumOkeuId { get; set; }
+        public string EnumOkeuName { get; set; }
+        public int? RecipientId { get; set; }
+        public string RecipientName { get; set; }
+        public int? GroupId { get; set; }
+        public bool DrugPurchase { get; set; }
+        public bool HasNumericAmount { get; set; }
+        public bool MedicalProduct { get; set; }
+        public bool ProductCompetitionGroup { get; set; }
+
+        /// <summary>
+        /// Свойства позиции (единицы измерения, характеристики и др.).
+        /// </summary>
+        public List<PositionProperty> Properties { get; set; } = new List<PositionProperty>();
+
+        public bool IsNew
+        {
+            get { return RowState == DataRowState.Added; }
+        }
+
+        public bool IsDeleted
+        {
+            get { return RowState == DataRowState.Deleted; }
+        }
+
+        public Position()
+        {
+        }
+
+        public Position(Stream stream)
+        {
+            Read(stream);
+        }
+
+        /// <summary>
+        /// Значение свойства с данным Id; null, если свойства нет или оно удалено.
+        /// </summary>
+        public string GetPropertyValue(int propertyId)
+        {
+            return Properties.FirstOrDefault(p => p.PropertyId == propertyId && p.RowState != DataRowState.Deleted)?.Value;
+        }
+
+        /// <summary>
+        /// Помечает позицию (и её свойства) как новую.
+        /// </summary>
+        public void New()
+        {
+            RowState = DataRowState.Added;
+            Properties.ForEach(p => p.RowState = DataRowState.Added);
+        }
+
+        /// <summary>
+        /// Копия позиции с новым Id, как новая: свойства копируются и привязываются к новой позиции.
+        /// </summary>
+        public Position GetCopy(int newId)
+        {
+            Position copy = (Position)MemberwiseClone();
+            copy.Id = newId;
+            copy.Properties = Properties.Where(p => p.RowState != DataRowState.Deleted)
+                .Select(p => new PositionProperty { PropertyId = p.PropertyId, PositionId = newId, Name = p.Name, Value = p.Value })
+                .ToList();
+            copy.New();
+            return copy;
+        }
+
+        public override void ApplyChanges()
+        {
+            Properties.RemoveAll(p => p.RowState == DataRowState.Deleted);
+            Properties.ForEach(p => p.ApplyChanges());
+            base.ApplyChanges();
+        }
+
+        public override void Read(Stream stream)
+        {
+            base.Read(stream);
+            BinaryReader r = _reader;
+            Id = r.ReadInt32();
+            ParentId = r.ReadInt32();
+            Number = r.ReadInt32();
+            Name = r.ReadNullableString();
+            Quantity = r.ReadNullableDecimal();
+            Price = r.ReadNullableDecimal();
+            OkpdId = r.ReadNullableInt();
+            OkpdCode = r.ReadNullableString();
+            OkpdName = r.ReadNullableString();
+            OkvedId = r.ReadNullableInt();
+            OkvedCode = r.ReadNullableString();
+            OkvedName = r.ReadNullableString();
+            EnumOkeuId = r.ReadNullableInt();
+            EnumOkeuName = r.ReadNullableString();
+            RecipientId = r.ReadNullableInt();
+            RecipientName = r.ReadNullableString();
+            GroupId = r.ReadNullableInt();
+            DrugPurchase = r.ReadBoolean();
+            HasNumericAmount = r.ReadBoolean();
+            MedicalProduct = r.ReadBoolean();
+            ProductCompetitionGroup = r.ReadBoolean();
+            int count = r.ReadInt32();
+            Properties = new List<PositionProperty>();
+            for (int i = 0; i < count; i++)
+                Properties.Add(new PositionProperty(stream));
+        }
+
+        public override void Write(Stream stream)
+        {
+            base.Write(stream);
+            BinaryWriter w = _writer;
+            w.Write(Id);
+            w.Write(ParentId);
+            w.Write(Number);
+            w.WriteNullable(Name);
+            w.WriteNullable(Quantity);
+            w.WriteNullable(Price);
+            w.WriteNullable(OkpdId);
+            w.WriteNullable(OkpdCode);
+            w.WriteNullable(OkpdName);
+            w.WriteNullable(OkvedId);
+            w.WriteNullable(OkvedCode);
+            w.WriteNullable(OkvedName);
+            w.WriteNullable(EnumOkeuId);
+            w.WriteNullable(EnumOkeuName);
+            w.WriteNullable(RecipientId);
+            w.WriteNullable(RecipientName);
+            w.WriteNullable(GroupId);
+            w.Write(DrugPurchase);
+            w.Write(HasNumericAmount);
+            w.Write(MedicalProduct);
+            w.Write(ProductCompetitionGroup);
+            w.Write(Properties.Count);
+            foreach (PositionProperty property in Properties)
+                property.Write(stream);
+        }
+    }
+}

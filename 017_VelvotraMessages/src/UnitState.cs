@@ -1,0 +1,15 @@
+namespace Velvotra
+{
+    /// <summary>
+    /// Состояние объекта относительно сохранённого на сервере. Пишется в поток как Int32.
+    /// Undefined означает "состояние не задано" (например, "оставить как у источника" при копировании).
+    /// </summary>
+    public enum UnitState
+    {
+        Unchanged = 0,
+        Added = 1,
+        Changed = 2,
+        Deleted = 3,
+        Undefined = -1
+    }
+}
