@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Velvotra.Common;
+using Velvotra.Common.WPF.ParticipantsApplications.Services;
 using Velvotra.Messages.Covers;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Votings;

@@ -1,6 +1,8 @@
 // Stands in for the DevExpress suite (DevExpress.Xpf.Core), not the real library: only the members the project uses.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -8,12 +10,22 @@ using System.Windows.Markup;
 
 [assembly: XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/core", "DevExpress.Xpf.Core")]
 
+namespace DevExpress
+{
+    /// <summary>Registers the stand-in's dependency properties.</summary>
+    internal static class Dp
+    {
+        public static DependencyProperty Of<TOwner, T>(string name) { return DependencyProperty.Register(name, typeof(T), typeof(TOwner)); }
+        public static DependencyProperty Of<TOwner, T>(string name, T defaultValue) { return DependencyProperty.Register(name, typeof(T), typeof(TOwner), new PropertyMetadata(defaultValue)); }
+    }
+}
+
 namespace DevExpress.Xpf.Core
 {
     public class DXWindow : Window
     {
-        public static readonly DependencyProperty ShowIconProperty = DependencyProperty.Register("ShowIcon", typeof(bool), typeof(DXWindow), new PropertyMetadata(true));
-        public bool ShowIcon { get { return (bool)GetValue(ShowIconProperty); } set { SetValue(ShowIconProperty, value); } }
+        public static readonly DependencyProperty ShowIconProperty = Dp.Of<DXWindow, bool>("ShowIcon", true);
+        public bool ShowIcon { get => (bool)GetValue(ShowIconProperty); set => SetValue(ShowIconProperty, value); }
     }
 
     public static class DXMessageBox
@@ -53,7 +65,6 @@ namespace DevExpress.Xpf.Core
     {
         public static readonly DependencyProperty DropTargetFactoryProperty = DependencyProperty.RegisterAttached("DropTargetFactory", typeof(IDropTargetFactory), typeof(DragManager));
         public static void SetDropTargetFactory(DependencyObject d, IDropTargetFactory value) { d.SetValue(DropTargetFactoryProperty, value); }
-        public static IDropTargetFactory GetDropTargetFactory(DependencyObject d) { return (IDropTargetFactory)d.GetValue(DropTargetFactoryProperty); }
     }
 
     public static class ThemeManager
@@ -62,7 +73,6 @@ namespace DevExpress.Xpf.Core
 
         public static readonly DependencyProperty ThemeNameProperty = DependencyProperty.RegisterAttached("ThemeName", typeof(string), typeof(ThemeManager));
         public static void SetThemeName(DependencyObject d, string value) { d.SetValue(ThemeNameProperty, value); }
-        public static string GetThemeName(DependencyObject d) { return (string)d.GetValue(ThemeNameProperty); }
     }
 
     public class SimpleButton : Button
@@ -71,14 +81,13 @@ namespace DevExpress.Xpf.Core
 
     public class LoadingDecorator : Decorator
     {
-        public static readonly DependencyProperty IsSplashScreenShownProperty = DependencyProperty.Register("IsSplashScreenShown", typeof(bool?), typeof(LoadingDecorator));
-        public bool? IsSplashScreenShown { get { return (bool?)GetValue(IsSplashScreenShownProperty); } set { SetValue(IsSplashScreenShownProperty, value); } }
+        public static readonly DependencyProperty IsSplashScreenShownProperty = Dp.Of<LoadingDecorator, bool?>("IsSplashScreenShown");
+        public bool? IsSplashScreenShown { get => (bool?)GetValue(IsSplashScreenShownProperty); set => SetValue(IsSplashScreenShownProperty, value); }
     }
 
     public class WaitIndicator : ContentControl
     {
-        public static readonly DependencyProperty DeferedVisibilityProperty = DependencyProperty.Register("DeferedVisibility", typeof(bool), typeof(WaitIndicator));
-        public bool DeferedVisibility { get { return (bool)GetValue(DeferedVisibilityProperty); } set { SetValue(DeferedVisibilityProperty, value); } }
+        public bool DeferedVisibility { get; set; }
     }
 
     public class RadioButtonList : ListBox
@@ -140,6 +149,25 @@ namespace DevExpress.Xpf.Core.Native
                     return found;
             }
             return null;
+        }
+    }
+
+    public static class VisualTreeExtensions
+    {
+        /// <summary>The elements of the visual tree under element, depth first (element itself first if asked).</summary>
+        public static IEnumerable<DependencyObject> VisualChildren(this DependencyObject element, bool includeSelf)
+        {
+            if (includeSelf)
+                yield return element;
+            for (int i = 0; i < System.Windows.Media.VisualTreeHelper.GetChildrenCount(element); i++)
+                foreach (var child in System.Windows.Media.VisualTreeHelper.GetChild(element, i).VisualChildren(true))
+                    yield return child;
+        }
+
+        /// <summary>The first element under element (itself included) whose Name is name, or null.</summary>
+        public static FrameworkElement GetElementByName(this DependencyObject element, string name)
+        {
+            return element.VisualChildren(true).OfType<FrameworkElement>().FirstOrDefault(e => e.Name == name);
         }
     }
 

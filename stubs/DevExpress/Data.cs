@@ -4,8 +4,8 @@ using System.Collections.Generic;
 
 namespace DevExpress.Data
 {
-    public enum SummaryItemType { Sum, Min, Max, Count, Average, Custom, None }
-    public enum UnboundColumnType { Bound, Integer, Decimal, DateTime, String, Boolean, Object }
+    public enum SummaryItemType { Sum, Count, Custom }
+    public enum UnboundColumnType { Integer, String, Boolean, Object }
     public enum ColumnSortOrder { None, Ascending, Descending }
 
     public class CustomSummaryEventArgs : EventArgs
@@ -42,15 +42,14 @@ namespace DevExpress.Utils
 
 namespace DevExpress.XtraEditors.DXErrorProvider
 {
-    public enum ErrorType { None, Default, Information, Warning, Critical, User1, User2, User3, User4, User5, User6, User7, User8, User9 }
+    public enum ErrorType { None, Critical }
 }
 
 namespace DevExpress.Data.Filtering
 {
-    public enum FilterCondition { Contains, StartsWith, Like, Default, Equals }
+    public enum FilterCondition { Contains, Default }
 
-    public enum BinaryOperatorType { Equal, NotEqual, Greater, Less, LessOrEqual, GreaterOrEqual }
-    public enum GroupOperatorType { And, Or }
+    public enum BinaryOperatorType { Equal, Less, GreaterOrEqual }
 
     public abstract class CriteriaOperator
     {
@@ -91,7 +90,6 @@ namespace DevExpress.Data.Filtering
     {
         private readonly CriteriaOperatorCollection operands = new CriteriaOperatorCollection();
         public CriteriaOperatorCollection Operands { get { return operands; } }
-        public GroupOperatorType OperatorType { get; set; }
     }
 }
 

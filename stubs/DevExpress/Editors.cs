@@ -12,8 +12,8 @@ using DevExpress.Xpf.Editors.Settings;
 
 namespace DevExpress.Xpf.Editors
 {
-    public enum MaskType { None, DateTime, DateTimeAdvancingCaret, Numeric, RegEx, Regular, Simple, TimeSpan, TimeSpanAdvancingCaret }
-    public enum GlyphKind { None, User, Custom, Regular, Cancel, Apply, Up, Down, Left, Right, Plus, Minus, Redo, Undo, Refresh, Search, NextPage, PrevPage, Last, First, Edit, DropDown }
+    public enum MaskType { None, Numeric, Simple }
+    public enum GlyphKind { None, Regular, Cancel, Apply, Plus, Search }
 
     public class EditValueChangedEventArgs : RoutedEventArgs
     {
@@ -30,8 +30,7 @@ namespace DevExpress.Xpf.Editors
 
     public class ValidationEventArgs : RoutedEventArgs
     {
-        public ValidationEventArgs(object value) { Value = value; IsValid = true; }
-        public object Value { get; private set; }
+        public ValidationEventArgs() { IsValid = true; }
         public bool IsValid { get; set; }
         public object ErrorContent { get; set; }
         public DevExpress.XtraEditors.DXErrorProvider.ErrorType ErrorType { get; set; }
@@ -62,14 +61,14 @@ namespace DevExpress.Xpf.Editors
 
     public class ButtonInfo : FrameworkContentElement
     {
-        public static readonly DependencyProperty ContentProperty = DependencyProperty.Register("Content", typeof(object), typeof(ButtonInfo));
-        public object Content { get { return GetValue(ContentProperty); } set { SetValue(ContentProperty, value); } }
-        public static readonly DependencyProperty GlyphKindProperty = DependencyProperty.Register("GlyphKind", typeof(GlyphKind), typeof(ButtonInfo));
-        public GlyphKind GlyphKind { get { return (GlyphKind)GetValue(GlyphKindProperty); } set { SetValue(GlyphKindProperty, value); } }
-        public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register("IsChecked", typeof(bool?), typeof(ButtonInfo));
-        public bool? IsChecked { get { return (bool?)GetValue(IsCheckedProperty); } set { SetValue(IsCheckedProperty, value); } }
-        public static readonly DependencyProperty VisibilityProperty = DependencyProperty.Register("Visibility", typeof(Visibility), typeof(ButtonInfo));
-        public Visibility Visibility { get { return (Visibility)GetValue(VisibilityProperty); } set { SetValue(VisibilityProperty, value); } }
+        public static readonly DependencyProperty ContentProperty = Dp.Of<ButtonInfo, object>("Content");
+        public object Content { get => GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
+        public static readonly DependencyProperty GlyphKindProperty = Dp.Of<ButtonInfo, GlyphKind>("GlyphKind");
+        public GlyphKind GlyphKind { get => (GlyphKind)GetValue(GlyphKindProperty); set => SetValue(GlyphKindProperty, value); }
+        public static readonly DependencyProperty IsCheckedProperty = Dp.Of<ButtonInfo, bool?>("IsChecked");
+        public bool? IsChecked { get => (bool?)GetValue(IsCheckedProperty); set => SetValue(IsCheckedProperty, value); }
+        public static readonly DependencyProperty VisibilityProperty = Dp.Of<ButtonInfo, Visibility>("Visibility");
+        public Visibility Visibility { get => (Visibility)GetValue(VisibilityProperty); set => SetValue(VisibilityProperty, value); }
         public event RoutedEventHandler Click;
     }
 
@@ -85,18 +84,18 @@ namespace DevExpress.Xpf.Editors
         public static readonly DependencyProperty EditValueProperty = DependencyProperty.Register("EditValue", typeof(object), typeof(BaseEdit),
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
                 (d, e) => ((BaseEdit)d).RaiseEvent(new EditValueChangedEventArgs(e.OldValue, e.NewValue) { RoutedEvent = EditValueChangedEvent })));
-        public object EditValue { get { return GetValue(EditValueProperty); } set { SetValue(EditValueProperty, value); } }
-        public static readonly DependencyProperty IsReadOnlyProperty = DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(BaseEdit));
-        public bool IsReadOnly { get { return (bool)GetValue(IsReadOnlyProperty); } set { SetValue(IsReadOnlyProperty, value); } }
-        public static readonly DependencyProperty ShowBorderProperty = DependencyProperty.Register("ShowBorder", typeof(bool), typeof(BaseEdit), new PropertyMetadata(true));
-        public bool ShowBorder { get { return (bool)GetValue(ShowBorderProperty); } set { SetValue(ShowBorderProperty, value); } }
+        public object EditValue { get => GetValue(EditValueProperty); set => SetValue(EditValueProperty, value); }
+        public static readonly DependencyProperty IsReadOnlyProperty = Dp.Of<BaseEdit, bool>("IsReadOnly");
+        public bool IsReadOnly { get => (bool)GetValue(IsReadOnlyProperty); set => SetValue(IsReadOnlyProperty, value); }
+        public static readonly DependencyProperty ShowBorderProperty = Dp.Of<BaseEdit, bool>("ShowBorder", true);
+        public bool ShowBorder { get => (bool)GetValue(ShowBorderProperty); set => SetValue(ShowBorderProperty, value); }
         public event EditValueChangingEventHandler EditValueChanging;
         public event ValidationEventHandler Validate;
 
-        /// <summary>Raises Validate for the current EditValue and tells whether the handlers found it valid.</summary>
+        /// <summary>Raises Validate and tells whether the handlers found the editor's value valid.</summary>
         public bool DoValidate()
         {
-            var e = new ValidationEventArgs(EditValue);
+            var e = new ValidationEventArgs();
             Validate?.Invoke(this, e);
             return e.IsValid;
         }
@@ -104,28 +103,28 @@ namespace DevExpress.Xpf.Editors
 
     public class TextEditBase : BaseEdit
     {
-        public static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(string), typeof(TextEditBase));
-        public string Text { get { return (string)GetValue(TextProperty); } set { SetValue(TextProperty, value); } }
+        public static readonly DependencyProperty TextProperty = Dp.Of<TextEditBase, string>("Text");
+        public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
     }
 
     public class TextEdit : TextEditBase
     {
-        public static readonly DependencyProperty MaskProperty = DependencyProperty.Register("Mask", typeof(string), typeof(TextEdit));
-        public string Mask { get { return (string)GetValue(MaskProperty); } set { SetValue(MaskProperty, value); } }
-        public static readonly DependencyProperty MaskTypeProperty = DependencyProperty.Register("MaskType", typeof(MaskType), typeof(TextEdit));
-        public MaskType MaskType { get { return (MaskType)GetValue(MaskTypeProperty); } set { SetValue(MaskTypeProperty, value); } }
-        public static readonly DependencyProperty MaskUseAsDisplayFormatProperty = DependencyProperty.Register("MaskUseAsDisplayFormat", typeof(bool), typeof(TextEdit));
-        public bool MaskUseAsDisplayFormat { get { return (bool)GetValue(MaskUseAsDisplayFormatProperty); } set { SetValue(MaskUseAsDisplayFormatProperty, value); } }
-        public static readonly DependencyProperty AcceptsReturnProperty = DependencyProperty.Register("AcceptsReturn", typeof(bool), typeof(TextEdit));
-        public bool AcceptsReturn { get { return (bool)GetValue(AcceptsReturnProperty); } set { SetValue(AcceptsReturnProperty, value); } }
-        public static readonly DependencyProperty TextWrappingProperty = DependencyProperty.Register("TextWrapping", typeof(TextWrapping), typeof(TextEdit));
-        public TextWrapping TextWrapping { get { return (TextWrapping)GetValue(TextWrappingProperty); } set { SetValue(TextWrappingProperty, value); } }
-        public static readonly DependencyProperty MaxLengthProperty = DependencyProperty.Register("MaxLength", typeof(int), typeof(TextEdit));
-        public int MaxLength { get { return (int)GetValue(MaxLengthProperty); } set { SetValue(MaxLengthProperty, value); } }
-        public static readonly DependencyProperty NullTextProperty = DependencyProperty.Register("NullText", typeof(string), typeof(TextEdit));
-        public string NullText { get { return (string)GetValue(NullTextProperty); } set { SetValue(NullTextProperty, value); } }
-        public static readonly DependencyProperty EditValueTypeProperty = DependencyProperty.Register("EditValueType", typeof(Type), typeof(TextEdit));
-        public Type EditValueType { get { return (Type)GetValue(EditValueTypeProperty); } set { SetValue(EditValueTypeProperty, value); } }
+        public static readonly DependencyProperty MaskProperty = Dp.Of<TextEdit, string>("Mask");
+        public string Mask { get => (string)GetValue(MaskProperty); set => SetValue(MaskProperty, value); }
+        public static readonly DependencyProperty MaskTypeProperty = Dp.Of<TextEdit, MaskType>("MaskType");
+        public MaskType MaskType { get => (MaskType)GetValue(MaskTypeProperty); set => SetValue(MaskTypeProperty, value); }
+        public static readonly DependencyProperty MaskUseAsDisplayFormatProperty = Dp.Of<TextEdit, bool>("MaskUseAsDisplayFormat");
+        public bool MaskUseAsDisplayFormat { get => (bool)GetValue(MaskUseAsDisplayFormatProperty); set => SetValue(MaskUseAsDisplayFormatProperty, value); }
+        public static readonly DependencyProperty AcceptsReturnProperty = Dp.Of<TextEdit, bool>("AcceptsReturn");
+        public bool AcceptsReturn { get => (bool)GetValue(AcceptsReturnProperty); set => SetValue(AcceptsReturnProperty, value); }
+        public static readonly DependencyProperty TextWrappingProperty = Dp.Of<TextEdit, TextWrapping>("TextWrapping");
+        public TextWrapping TextWrapping { get => (TextWrapping)GetValue(TextWrappingProperty); set => SetValue(TextWrappingProperty, value); }
+        public static readonly DependencyProperty MaxLengthProperty = Dp.Of<TextEdit, int>("MaxLength");
+        public int MaxLength { get => (int)GetValue(MaxLengthProperty); set => SetValue(MaxLengthProperty, value); }
+        public static readonly DependencyProperty NullTextProperty = Dp.Of<TextEdit, string>("NullText");
+        public string NullText { get => (string)GetValue(NullTextProperty); set => SetValue(NullTextProperty, value); }
+        public static readonly DependencyProperty EditValueTypeProperty = Dp.Of<TextEdit, Type>("EditValueType");
+        public Type EditValueType { get => (Type)GetValue(EditValueTypeProperty); set => SetValue(EditValueTypeProperty, value); }
     }
 
     [ContentProperty("Buttons")]
@@ -133,24 +132,24 @@ namespace DevExpress.Xpf.Editors
     {
         private readonly ButtonInfoCollection buttons = new ButtonInfoCollection();
         public ButtonInfoCollection Buttons { get { return buttons; } }
-        public static readonly DependencyProperty AllowDefaultButtonProperty = DependencyProperty.Register("AllowDefaultButton", typeof(bool), typeof(ButtonEdit), new PropertyMetadata(true));
-        public bool AllowDefaultButton { get { return (bool)GetValue(AllowDefaultButtonProperty); } set { SetValue(AllowDefaultButtonProperty, value); } }
-        public static readonly DependencyProperty ShowDefaultButtonProperty = DependencyProperty.Register("ShowDefaultButton", typeof(bool), typeof(ButtonEdit), new PropertyMetadata(true));
-        public bool ShowDefaultButton { get { return (bool)GetValue(ShowDefaultButtonProperty); } set { SetValue(ShowDefaultButtonProperty, value); } }
-        public static readonly DependencyProperty IsTextEditableProperty = DependencyProperty.Register("IsTextEditable", typeof(bool), typeof(ButtonEdit), new PropertyMetadata(true));
-        public bool IsTextEditable { get { return (bool)GetValue(IsTextEditableProperty); } set { SetValue(IsTextEditableProperty, value); } }
-        public static readonly DependencyProperty ShowEditorButtonsProperty = DependencyProperty.Register("ShowEditorButtons", typeof(bool), typeof(ButtonEdit), new PropertyMetadata(true));
-        public bool ShowEditorButtons { get { return (bool)GetValue(ShowEditorButtonsProperty); } set { SetValue(ShowEditorButtonsProperty, value); } }
+        public static readonly DependencyProperty AllowDefaultButtonProperty = Dp.Of<ButtonEdit, bool>("AllowDefaultButton", true);
+        public bool AllowDefaultButton { get => (bool)GetValue(AllowDefaultButtonProperty); set => SetValue(AllowDefaultButtonProperty, value); }
+        public static readonly DependencyProperty ShowDefaultButtonProperty = Dp.Of<ButtonEdit, bool>("ShowDefaultButton", true);
+        public bool ShowDefaultButton { get => (bool)GetValue(ShowDefaultButtonProperty); set => SetValue(ShowDefaultButtonProperty, value); }
+        public static readonly DependencyProperty IsTextEditableProperty = Dp.Of<ButtonEdit, bool>("IsTextEditable", true);
+        public bool IsTextEditable { get => (bool)GetValue(IsTextEditableProperty); set => SetValue(IsTextEditableProperty, value); }
+        public static readonly DependencyProperty ShowEditorButtonsProperty = Dp.Of<ButtonEdit, bool>("ShowEditorButtons", true);
+        public bool ShowEditorButtons { get => (bool)GetValue(ShowEditorButtonsProperty); set => SetValue(ShowEditorButtonsProperty, value); }
         public event RoutedEventHandler DefaultButtonClick;
         public event SpinEventHandler Spin;
     }
 
     public class PopupBaseEdit : ButtonEdit
     {
-        public static readonly DependencyProperty PopupContentTemplateProperty = DependencyProperty.Register("PopupContentTemplate", typeof(ControlTemplate), typeof(PopupBaseEdit));
-        public ControlTemplate PopupContentTemplate { get { return (ControlTemplate)GetValue(PopupContentTemplateProperty); } set { SetValue(PopupContentTemplateProperty, value); } }
-        public static readonly DependencyProperty ShowSizeGripProperty = DependencyProperty.Register("ShowSizeGrip", typeof(bool), typeof(PopupBaseEdit));
-        public bool ShowSizeGrip { get { return (bool)GetValue(ShowSizeGripProperty); } set { SetValue(ShowSizeGripProperty, value); } }
+        public static readonly DependencyProperty PopupContentTemplateProperty = Dp.Of<PopupBaseEdit, ControlTemplate>("PopupContentTemplate");
+        public ControlTemplate PopupContentTemplate { get => (ControlTemplate)GetValue(PopupContentTemplateProperty); set => SetValue(PopupContentTemplateProperty, value); }
+        public static readonly DependencyProperty ShowSizeGripProperty = Dp.Of<PopupBaseEdit, bool>("ShowSizeGrip");
+        public bool ShowSizeGrip { get => (bool)GetValue(ShowSizeGripProperty); set => SetValue(ShowSizeGripProperty, value); }
         public event OpenPopupEventHandler PopupOpening;
         public event ClosePopupEventHandler PopupClosing;
 
@@ -163,19 +162,19 @@ namespace DevExpress.Xpf.Editors
     {
         private readonly ObservableCollection<object> items = new ObservableCollection<object>();
         public ObservableCollection<object> Items { get { return items; } }
-        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(object), typeof(LookUpEditBase));
-        public object ItemsSource { get { return GetValue(ItemsSourceProperty); } set { SetValue(ItemsSourceProperty, value); } }
-        public static readonly DependencyProperty DisplayMemberProperty = DependencyProperty.Register("DisplayMember", typeof(string), typeof(LookUpEditBase));
-        public string DisplayMember { get { return (string)GetValue(DisplayMemberProperty); } set { SetValue(DisplayMemberProperty, value); } }
-        public static readonly DependencyProperty ValueMemberProperty = DependencyProperty.Register("ValueMember", typeof(string), typeof(LookUpEditBase));
-        public string ValueMember { get { return (string)GetValue(ValueMemberProperty); } set { SetValue(ValueMemberProperty, value); } }
-        public static readonly DependencyProperty StyleSettingsProperty = DependencyProperty.Register("StyleSettings", typeof(BaseEditStyleSettings), typeof(LookUpEditBase));
-        public BaseEditStyleSettings StyleSettings { get { return (BaseEditStyleSettings)GetValue(StyleSettingsProperty); } set { SetValue(StyleSettingsProperty, value); } }
+        public static readonly DependencyProperty ItemsSourceProperty = Dp.Of<LookUpEditBase, object>("ItemsSource");
+        public object ItemsSource { get => GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
+        public static readonly DependencyProperty DisplayMemberProperty = Dp.Of<LookUpEditBase, string>("DisplayMember");
+        public string DisplayMember { get => (string)GetValue(DisplayMemberProperty); set => SetValue(DisplayMemberProperty, value); }
+        public static readonly DependencyProperty ValueMemberProperty = Dp.Of<LookUpEditBase, string>("ValueMember");
+        public string ValueMember { get => (string)GetValue(ValueMemberProperty); set => SetValue(ValueMemberProperty, value); }
+        public static readonly DependencyProperty StyleSettingsProperty = Dp.Of<LookUpEditBase, BaseEditStyleSettings>("StyleSettings");
+        public BaseEditStyleSettings StyleSettings { get => (BaseEditStyleSettings)GetValue(StyleSettingsProperty); set => SetValue(StyleSettingsProperty, value); }
         public static readonly DependencyProperty SelectedIndexProperty = DependencyProperty.Register("SelectedIndex", typeof(int), typeof(LookUpEditBase),
             new PropertyMetadata(-1, (d, e) => ((LookUpEditBase)d).SelectedIndexChanged?.Invoke(d, new RoutedEventArgs())));
-        public int SelectedIndex { get { return (int)GetValue(SelectedIndexProperty); } set { SetValue(SelectedIndexProperty, value); } }
-        public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register("SelectedItem", typeof(object), typeof(LookUpEditBase));
-        public object SelectedItem { get { return GetValue(SelectedItemProperty); } set { SetValue(SelectedItemProperty, value); } }
+        public int SelectedIndex { get => (int)GetValue(SelectedIndexProperty); set => SetValue(SelectedIndexProperty, value); }
+        public static readonly DependencyProperty SelectedItemProperty = Dp.Of<LookUpEditBase, object>("SelectedItem");
+        public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
         public event RoutedEventHandler SelectedIndexChanged;
     }
 
@@ -193,26 +192,25 @@ namespace DevExpress.Xpf.Editors
 
     public class MemoEdit : PopupBaseEdit
     {
-        public static readonly DependencyProperty MemoTextWrappingProperty = DependencyProperty.Register("MemoTextWrapping", typeof(TextWrapping), typeof(MemoEdit));
-        public TextWrapping MemoTextWrapping { get { return (TextWrapping)GetValue(MemoTextWrappingProperty); } set { SetValue(MemoTextWrappingProperty, value); } }
-        public static readonly DependencyProperty ShowIconProperty = DependencyProperty.Register("ShowIcon", typeof(bool), typeof(MemoEdit), new PropertyMetadata(true));
-        public bool ShowIcon { get { return (bool)GetValue(ShowIconProperty); } set { SetValue(ShowIconProperty, value); } }
+        public static readonly DependencyProperty MemoTextWrappingProperty = Dp.Of<MemoEdit, TextWrapping>("MemoTextWrapping");
+        public TextWrapping MemoTextWrapping { get => (TextWrapping)GetValue(MemoTextWrappingProperty); set => SetValue(MemoTextWrappingProperty, value); }
+        public static readonly DependencyProperty ShowIconProperty = Dp.Of<MemoEdit, bool>("ShowIcon", true);
+        public bool ShowIcon { get => (bool)GetValue(ShowIconProperty); set => SetValue(ShowIconProperty, value); }
     }
 
     public class SpinEdit : ButtonEdit
     {
-        public static readonly DependencyProperty IsFloatValueProperty = DependencyProperty.Register("IsFloatValue", typeof(bool), typeof(SpinEdit), new PropertyMetadata(true));
-        public bool IsFloatValue { get { return (bool)GetValue(IsFloatValueProperty); } set { SetValue(IsFloatValueProperty, value); } }
-        public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(decimal), typeof(SpinEdit));
-        public decimal Value { get { return (decimal)GetValue(ValueProperty); } set { SetValue(ValueProperty, value); } }
-        public static readonly DependencyProperty MinValueProperty = DependencyProperty.Register("MinValue", typeof(decimal?), typeof(SpinEdit));
-        public decimal? MinValue { get { return (decimal?)GetValue(MinValueProperty); } set { SetValue(MinValueProperty, value); } }
+        public static readonly DependencyProperty IsFloatValueProperty = Dp.Of<SpinEdit, bool>("IsFloatValue", true);
+        public bool IsFloatValue { get => (bool)GetValue(IsFloatValueProperty); set => SetValue(IsFloatValueProperty, value); }
+        public decimal Value { get; set; }
+        public static readonly DependencyProperty MinValueProperty = Dp.Of<SpinEdit, decimal?>("MinValue");
+        public decimal? MinValue { get => (decimal?)GetValue(MinValueProperty); set => SetValue(MinValueProperty, value); }
     }
 
     public class CheckEdit : BaseEdit
     {
-        public static readonly DependencyProperty ContentProperty = DependencyProperty.Register("Content", typeof(object), typeof(CheckEdit));
-        public object Content { get { return GetValue(ContentProperty); } set { SetValue(ContentProperty, value); } }
+        public static readonly DependencyProperty ContentProperty = Dp.Of<CheckEdit, object>("Content");
+        public object Content { get => GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
         public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register("IsChecked", typeof(bool?), typeof(CheckEdit),
             new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) =>
             {
@@ -220,43 +218,43 @@ namespace DevExpress.Xpf.Editors
                 if (e.NewValue as bool? == true) edit.Checked?.Invoke(edit, new RoutedEventArgs());
                 else if (e.NewValue as bool? == false) edit.Unchecked?.Invoke(edit, new RoutedEventArgs());
             }));
-        public bool? IsChecked { get { return (bool?)GetValue(IsCheckedProperty); } set { SetValue(IsCheckedProperty, value); } }
+        public bool? IsChecked { get => (bool?)GetValue(IsCheckedProperty); set => SetValue(IsCheckedProperty, value); }
         public event RoutedEventHandler Checked;
         public event RoutedEventHandler Unchecked;
-        public static readonly DependencyProperty IsThreeStateProperty = DependencyProperty.Register("IsThreeState", typeof(bool), typeof(CheckEdit));
-        public bool IsThreeState { get { return (bool)GetValue(IsThreeStateProperty); } set { SetValue(IsThreeStateProperty, value); } }
+        public static readonly DependencyProperty IsThreeStateProperty = Dp.Of<CheckEdit, bool>("IsThreeState");
+        public bool IsThreeState { get => (bool)GetValue(IsThreeStateProperty); set => SetValue(IsThreeStateProperty, value); }
     }
 
     public class ListBoxEdit : BaseEdit
     {
-        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(object), typeof(ListBoxEdit));
-        public object ItemsSource { get { return GetValue(ItemsSourceProperty); } set { SetValue(ItemsSourceProperty, value); } }
-        public static readonly DependencyProperty DisplayMemberProperty = DependencyProperty.Register("DisplayMember", typeof(string), typeof(ListBoxEdit));
-        public string DisplayMember { get { return (string)GetValue(DisplayMemberProperty); } set { SetValue(DisplayMemberProperty, value); } }
-        public static readonly DependencyProperty ItemTemplateProperty = DependencyProperty.Register("ItemTemplate", typeof(DataTemplate), typeof(ListBoxEdit));
-        public DataTemplate ItemTemplate { get { return (DataTemplate)GetValue(ItemTemplateProperty); } set { SetValue(ItemTemplateProperty, value); } }
-        public static readonly DependencyProperty SelectionModeProperty = DependencyProperty.Register("SelectionMode", typeof(SelectionMode), typeof(ListBoxEdit));
-        public SelectionMode SelectionMode { get { return (SelectionMode)GetValue(SelectionModeProperty); } set { SetValue(SelectionModeProperty, value); } }
-        public static readonly DependencyProperty StyleSettingsProperty = DependencyProperty.Register("StyleSettings", typeof(BaseEditStyleSettings), typeof(ListBoxEdit));
-        public BaseEditStyleSettings StyleSettings { get { return (BaseEditStyleSettings)GetValue(StyleSettingsProperty); } set { SetValue(StyleSettingsProperty, value); } }
+        public static readonly DependencyProperty ItemsSourceProperty = Dp.Of<ListBoxEdit, object>("ItemsSource");
+        public object ItemsSource { get => GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
+        public static readonly DependencyProperty DisplayMemberProperty = Dp.Of<ListBoxEdit, string>("DisplayMember");
+        public string DisplayMember { get => (string)GetValue(DisplayMemberProperty); set => SetValue(DisplayMemberProperty, value); }
+        public static readonly DependencyProperty ItemTemplateProperty = Dp.Of<ListBoxEdit, DataTemplate>("ItemTemplate");
+        public DataTemplate ItemTemplate { get => (DataTemplate)GetValue(ItemTemplateProperty); set => SetValue(ItemTemplateProperty, value); }
+        public static readonly DependencyProperty SelectionModeProperty = Dp.Of<ListBoxEdit, SelectionMode>("SelectionMode");
+        public SelectionMode SelectionMode { get => (SelectionMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
+        public static readonly DependencyProperty StyleSettingsProperty = Dp.Of<ListBoxEdit, BaseEditStyleSettings>("StyleSettings");
+        public BaseEditStyleSettings StyleSettings { get => (BaseEditStyleSettings)GetValue(StyleSettingsProperty); set => SetValue(StyleSettingsProperty, value); }
         private readonly ObservableCollection<object> items = new ObservableCollection<object>();
         private readonly ObservableCollection<object> selectedItems = new ObservableCollection<object>();
         public ObservableCollection<object> Items { get { return items; } }
         public IList SelectedItems { get { return selectedItems; } }
         public static readonly DependencyProperty SelectedIndexProperty = DependencyProperty.Register("SelectedIndex", typeof(int), typeof(ListBoxEdit),
             new PropertyMetadata(-1, (d, e) => ((ListBoxEdit)d).SelectedIndexChanged?.Invoke(d, new RoutedEventArgs())));
-        public int SelectedIndex { get { return (int)GetValue(SelectedIndexProperty); } set { SetValue(SelectedIndexProperty, value); } }
-        public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register("SelectedItem", typeof(object), typeof(ListBoxEdit));
-        public object SelectedItem { get { return GetValue(SelectedItemProperty); } set { SetValue(SelectedItemProperty, value); } }
+        public int SelectedIndex { get => (int)GetValue(SelectedIndexProperty); set => SetValue(SelectedIndexProperty, value); }
+        public static readonly DependencyProperty SelectedItemProperty = Dp.Of<ListBoxEdit, object>("SelectedItem");
+        public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
         public event RoutedEventHandler SelectedIndexChanged;
     }
 
     public class SearchControl : ButtonEdit
     {
-        public static readonly DependencyProperty ColumnProviderProperty = DependencyProperty.Register("ColumnProvider", typeof(object), typeof(SearchControl));
-        public object ColumnProvider { get { return GetValue(ColumnProviderProperty); } set { SetValue(ColumnProviderProperty, value); } }
-        public static readonly DependencyProperty FilterCriteriaProperty = DependencyProperty.Register("FilterCriteria", typeof(object), typeof(SearchControl));
-        public object FilterCriteria { get { return GetValue(FilterCriteriaProperty); } set { SetValue(FilterCriteriaProperty, value); } }
+        public static readonly DependencyProperty ColumnProviderProperty = Dp.Of<SearchControl, object>("ColumnProvider");
+        public object ColumnProvider { get => GetValue(ColumnProviderProperty); set => SetValue(ColumnProviderProperty, value); }
+        public static readonly DependencyProperty FilterCriteriaProperty = Dp.Of<SearchControl, object>("FilterCriteria");
+        public object FilterCriteria { get => GetValue(FilterCriteriaProperty); set => SetValue(FilterCriteriaProperty, value); }
     }
 
     public class SelectorEditColumnProvider : DependencyObject
@@ -318,36 +316,36 @@ namespace DevExpress.Xpf.Editors.Settings
 {
     public abstract class BaseEditSettings : DependencyObject
     {
-        public static readonly DependencyProperty DisplayFormatProperty = DependencyProperty.Register("DisplayFormat", typeof(string), typeof(BaseEditSettings));
-        public string DisplayFormat { get { return (string)GetValue(DisplayFormatProperty); } set { SetValue(DisplayFormatProperty, value); } }
+        public static readonly DependencyProperty DisplayFormatProperty = Dp.Of<BaseEditSettings, string>("DisplayFormat");
+        public string DisplayFormat { get => (string)GetValue(DisplayFormatProperty); set => SetValue(DisplayFormatProperty, value); }
     }
 
     public class TextEditSettings : BaseEditSettings
     {
-        public static readonly DependencyProperty MaskProperty = DependencyProperty.Register("Mask", typeof(string), typeof(TextEditSettings));
-        public string Mask { get { return (string)GetValue(MaskProperty); } set { SetValue(MaskProperty, value); } }
-        public static readonly DependencyProperty MaskTypeProperty = DependencyProperty.Register("MaskType", typeof(DevExpress.Xpf.Editors.MaskType), typeof(TextEditSettings));
-        public DevExpress.Xpf.Editors.MaskType MaskType { get { return (DevExpress.Xpf.Editors.MaskType)GetValue(MaskTypeProperty); } set { SetValue(MaskTypeProperty, value); } }
-        public static readonly DependencyProperty MaskUseAsDisplayFormatProperty = DependencyProperty.Register("MaskUseAsDisplayFormat", typeof(bool), typeof(TextEditSettings));
-        public bool MaskUseAsDisplayFormat { get { return (bool)GetValue(MaskUseAsDisplayFormatProperty); } set { SetValue(MaskUseAsDisplayFormatProperty, value); } }
+        public static readonly DependencyProperty MaskProperty = Dp.Of<TextEditSettings, string>("Mask");
+        public string Mask { get => (string)GetValue(MaskProperty); set => SetValue(MaskProperty, value); }
+        public static readonly DependencyProperty MaskTypeProperty = Dp.Of<TextEditSettings, DevExpress.Xpf.Editors.MaskType>("MaskType");
+        public DevExpress.Xpf.Editors.MaskType MaskType { get => (DevExpress.Xpf.Editors.MaskType)GetValue(MaskTypeProperty); set => SetValue(MaskTypeProperty, value); }
+        public static readonly DependencyProperty MaskUseAsDisplayFormatProperty = Dp.Of<TextEditSettings, bool>("MaskUseAsDisplayFormat");
+        public bool MaskUseAsDisplayFormat { get => (bool)GetValue(MaskUseAsDisplayFormatProperty); set => SetValue(MaskUseAsDisplayFormatProperty, value); }
     }
 
     public class CheckEditSettings : BaseEditSettings
     {
-        public static readonly DependencyProperty HorizontalContentAlignmentProperty = DependencyProperty.Register("HorizontalContentAlignment", typeof(HorizontalAlignment), typeof(CheckEditSettings));
-        public HorizontalAlignment HorizontalContentAlignment { get { return (HorizontalAlignment)GetValue(HorizontalContentAlignmentProperty); } set { SetValue(HorizontalContentAlignmentProperty, value); } }
+        public static readonly DependencyProperty HorizontalContentAlignmentProperty = Dp.Of<CheckEditSettings, HorizontalAlignment>("HorizontalContentAlignment");
+        public HorizontalAlignment HorizontalContentAlignment { get => (HorizontalAlignment)GetValue(HorizontalContentAlignmentProperty); set => SetValue(HorizontalContentAlignmentProperty, value); }
     }
 
     public class ComboBoxEditSettings : BaseEditSettings
     {
-        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(object), typeof(ComboBoxEditSettings));
-        public object ItemsSource { get { return GetValue(ItemsSourceProperty); } set { SetValue(ItemsSourceProperty, value); } }
-        public static readonly DependencyProperty DisplayMemberProperty = DependencyProperty.Register("DisplayMember", typeof(string), typeof(ComboBoxEditSettings));
-        public string DisplayMember { get { return (string)GetValue(DisplayMemberProperty); } set { SetValue(DisplayMemberProperty, value); } }
-        public static readonly DependencyProperty ValueMemberProperty = DependencyProperty.Register("ValueMember", typeof(string), typeof(ComboBoxEditSettings));
-        public string ValueMember { get { return (string)GetValue(ValueMemberProperty); } set { SetValue(ValueMemberProperty, value); } }
-        public static readonly DependencyProperty IsTextEditableProperty = DependencyProperty.Register("IsTextEditable", typeof(bool), typeof(ComboBoxEditSettings), new PropertyMetadata(true));
-        public bool IsTextEditable { get { return (bool)GetValue(IsTextEditableProperty); } set { SetValue(IsTextEditableProperty, value); } }
+        public static readonly DependencyProperty ItemsSourceProperty = Dp.Of<ComboBoxEditSettings, object>("ItemsSource");
+        public object ItemsSource { get => GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
+        public static readonly DependencyProperty DisplayMemberProperty = Dp.Of<ComboBoxEditSettings, string>("DisplayMember");
+        public string DisplayMember { get => (string)GetValue(DisplayMemberProperty); set => SetValue(DisplayMemberProperty, value); }
+        public static readonly DependencyProperty ValueMemberProperty = Dp.Of<ComboBoxEditSettings, string>("ValueMember");
+        public string ValueMember { get => (string)GetValue(ValueMemberProperty); set => SetValue(ValueMemberProperty, value); }
+        public static readonly DependencyProperty IsTextEditableProperty = Dp.Of<ComboBoxEditSettings, bool>("IsTextEditable", true);
+        public bool IsTextEditable { get => (bool)GetValue(IsTextEditableProperty); set => SetValue(IsTextEditableProperty, value); }
     }
 
     public class DateEditSettings : TextEditSettings
@@ -356,7 +354,7 @@ namespace DevExpress.Xpf.Editors.Settings
 
     public class SpinEditSettings : TextEditSettings
     {
-        public static readonly DependencyProperty MinValueProperty = DependencyProperty.Register("MinValue", typeof(decimal?), typeof(SpinEditSettings));
-        public decimal? MinValue { get { return (decimal?)GetValue(MinValueProperty); } set { SetValue(MinValueProperty, value); } }
+        public static readonly DependencyProperty MinValueProperty = Dp.Of<SpinEditSettings, decimal?>("MinValue");
+        public decimal? MinValue { get => (decimal?)GetValue(MinValueProperty); set => SetValue(MinValueProperty, value); }
     }
 }

@@ -6,9 +6,9 @@ using System.IO;
 
 namespace DevExpress.Export.Xl
 {
-    public enum XlDocumentFormat { Xls, Xlsx }
-    public enum XlThemeColor { None, Light1, Accent2 }
-    public enum XlFontSchemeStyles { None, Major, Minor }
+    public enum XlDocumentFormat { Xls }
+    public enum XlThemeColor { Light1, Accent2 }
+    public enum XlFontSchemeStyles { None }
 
     public class XlColor
     {

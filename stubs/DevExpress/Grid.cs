@@ -18,15 +18,15 @@ using DevExpress.Xpf.Editors.Settings;
 
 namespace DevExpress.Xpf.Grid
 {
-    public enum AutoGenerateColumnsMode { None, AddNew, KeepOld, RemoveOld }
-    public enum MultiSelectMode { None, Row, Cell, MultipleRow }
-    public enum FixedStyle { None, Left, Right }
-    public enum GridViewNavigationStyle { Row, Cell, None }
-    public enum CellsResizeMode { None, Both, Row, Column }
-    public enum ShowSearchPanelMode { Default, Always, Never }
+    public enum AutoGenerateColumnsMode { None, AddNew }
+    public enum MultiSelectMode { None, Row }
+    public enum FixedStyle { None, Left }
+    public enum GridViewNavigationStyle { Row, Cell }
+    public enum CellsResizeMode { None, Both }
+    public enum ShowSearchPanelMode { Always }
     public enum FilterBoxControlSelectionMode { None, SelectedRow }
-    public enum GridSummaryItemAlignment { Default, Left, Right }
-    public enum ExceptionMode { DisplayError, ThrowException, NoAction, Ignore }
+    public enum GridSummaryItemAlignment { Right }
+    public enum ExceptionMode { NoAction }
 
     /// <summary>Columns by position, or by FieldName through the string indexer.</summary>
     public class ColumnCollectionBase<TColumn> : ObservableCollection<TColumn> where TColumn : ColumnBase
@@ -63,58 +63,51 @@ namespace DevExpress.Xpf.Grid
 
     public abstract class ColumnBase : FrameworkContentElement
     {
-        public static readonly DependencyProperty FieldNameProperty = DependencyProperty.Register("FieldName", typeof(string), typeof(ColumnBase));
-        public string FieldName { get { return (string)GetValue(FieldNameProperty); } set { SetValue(FieldNameProperty, value); } }
-        public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(ColumnBase));
-        public object Header { get { return GetValue(HeaderProperty); } set { SetValue(HeaderProperty, value); } }
-        public static readonly DependencyProperty HeaderTemplateProperty = DependencyProperty.Register("HeaderTemplate", typeof(DataTemplate), typeof(ColumnBase));
-        public DataTemplate HeaderTemplate { get { return (DataTemplate)GetValue(HeaderTemplateProperty); } set { SetValue(HeaderTemplateProperty, value); } }
-        public static readonly DependencyProperty CellTemplateProperty = DependencyProperty.Register("CellTemplate", typeof(DataTemplate), typeof(ColumnBase));
-        public DataTemplate CellTemplate { get { return (DataTemplate)GetValue(CellTemplateProperty); } set { SetValue(CellTemplateProperty, value); } }
-        public static readonly DependencyProperty CellTemplateSelectorProperty = DependencyProperty.Register("CellTemplateSelector", typeof(DataTemplateSelector), typeof(ColumnBase));
-        public DataTemplateSelector CellTemplateSelector { get { return (DataTemplateSelector)GetValue(CellTemplateSelectorProperty); } set { SetValue(CellTemplateSelectorProperty, value); } }
-        public static readonly DependencyProperty EditSettingsProperty = DependencyProperty.Register("EditSettings", typeof(BaseEditSettings), typeof(ColumnBase));
-        public BaseEditSettings EditSettings { get { return (BaseEditSettings)GetValue(EditSettingsProperty); } set { SetValue(EditSettingsProperty, value); } }
-        public static readonly DependencyProperty AllowEditingProperty = DependencyProperty.Register("AllowEditing", typeof(DevExpress.Utils.DefaultBoolean), typeof(ColumnBase), new PropertyMetadata(DevExpress.Utils.DefaultBoolean.Default));
-        public DevExpress.Utils.DefaultBoolean AllowEditing { get { return (DevExpress.Utils.DefaultBoolean)GetValue(AllowEditingProperty); } set { SetValue(AllowEditingProperty, value); } }
-        public static readonly DependencyProperty ReadOnlyProperty = DependencyProperty.Register("ReadOnly", typeof(bool), typeof(ColumnBase));
-        public bool ReadOnly { get { return (bool)GetValue(ReadOnlyProperty); } set { SetValue(ReadOnlyProperty, value); } }
-        public static readonly DependencyProperty VisibleProperty = DependencyProperty.Register("Visible", typeof(bool), typeof(ColumnBase), new PropertyMetadata(true));
-        public bool Visible { get { return (bool)GetValue(VisibleProperty); } set { SetValue(VisibleProperty, value); } }
-        public static readonly DependencyProperty WidthProperty = DependencyProperty.Register("Width", typeof(double), typeof(ColumnBase), new PropertyMetadata(double.NaN));
-        public double Width { get { return (double)GetValue(WidthProperty); } set { SetValue(WidthProperty, value); } }
-        public static readonly DependencyProperty MinWidthProperty = DependencyProperty.Register("MinWidth", typeof(double), typeof(ColumnBase));
-        public double MinWidth { get { return (double)GetValue(MinWidthProperty); } set { SetValue(MinWidthProperty, value); } }
-        public static readonly DependencyProperty FixedProperty = DependencyProperty.Register("Fixed", typeof(FixedStyle), typeof(ColumnBase));
-        public FixedStyle Fixed { get { return (FixedStyle)GetValue(FixedProperty); } set { SetValue(FixedProperty, value); } }
-        public static readonly DependencyProperty UnboundTypeProperty = DependencyProperty.Register("UnboundType", typeof(UnboundColumnType), typeof(ColumnBase));
-        public UnboundColumnType UnboundType { get { return (UnboundColumnType)GetValue(UnboundTypeProperty); } set { SetValue(UnboundTypeProperty, value); } }
-        public static readonly DependencyProperty ActiveFilterEnabledProperty = DependencyProperty.Register("ActiveFilterEnabled", typeof(bool), typeof(ColumnBase), new PropertyMetadata(true));
-        public bool ActiveFilterEnabled { get { return (bool)GetValue(ActiveFilterEnabledProperty); } set { SetValue(ActiveFilterEnabledProperty, value); } }
-        public static readonly DependencyProperty AutoFilterRowCellStyleProperty = DependencyProperty.Register("AutoFilterRowCellStyle", typeof(Style), typeof(ColumnBase));
-        public Style AutoFilterRowCellStyle { get { return (Style)GetValue(AutoFilterRowCellStyleProperty); } set { SetValue(AutoFilterRowCellStyleProperty, value); } }
-        public static readonly DependencyProperty AutoFilterValueProperty = DependencyProperty.Register("AutoFilterValue", typeof(object), typeof(ColumnBase));
-        public object AutoFilterValue { get { return GetValue(AutoFilterValueProperty); } set { SetValue(AutoFilterValueProperty, value); } }
-        public static readonly DependencyProperty ShowInCustomizationFormProperty = DependencyProperty.Register("ShowInCustomizationForm", typeof(bool), typeof(ColumnBase), new PropertyMetadata(true));
-        public bool ShowInCustomizationForm { get { return (bool)GetValue(ShowInCustomizationFormProperty); } set { SetValue(ShowInCustomizationFormProperty, value); } }
-        public static readonly DependencyProperty BindingProperty = DependencyProperty.Register("Binding", typeof(BindingBase), typeof(ColumnBase));
-        public BindingBase Binding { get { return (BindingBase)GetValue(BindingProperty); } set { SetValue(BindingProperty, value); } }
-        public static readonly DependencyProperty HorizontalHeaderContentAlignmentProperty = DependencyProperty.Register("HorizontalHeaderContentAlignment", typeof(HorizontalAlignment), typeof(ColumnBase));
-        public HorizontalAlignment HorizontalHeaderContentAlignment { get { return (HorizontalAlignment)GetValue(HorizontalHeaderContentAlignmentProperty); } set { SetValue(HorizontalHeaderContentAlignmentProperty, value); } }
-        public static readonly DependencyProperty CellStyleProperty = DependencyProperty.Register("CellStyle", typeof(Style), typeof(ColumnBase));
-        public Style CellStyle { get { return (Style)GetValue(CellStyleProperty); } set { SetValue(CellStyleProperty, value); } }
-        public static readonly DependencyProperty AllowAutoFilterProperty = DependencyProperty.Register("AllowAutoFilter", typeof(bool), typeof(ColumnBase), new PropertyMetadata(true));
-        public bool AllowAutoFilter { get { return (bool)GetValue(AllowAutoFilterProperty); } set { SetValue(AllowAutoFilterProperty, value); } }
-        public static readonly DependencyProperty FixedWidthProperty = DependencyProperty.Register("FixedWidth", typeof(bool), typeof(ColumnBase));
-        public bool FixedWidth { get { return (bool)GetValue(FixedWidthProperty); } set { SetValue(FixedWidthProperty, value); } }
-        public static readonly DependencyProperty ShowInColumnChooserProperty = DependencyProperty.Register("ShowInColumnChooser", typeof(bool), typeof(ColumnBase), new PropertyMetadata(true));
-        public bool ShowInColumnChooser { get { return (bool)GetValue(ShowInColumnChooserProperty); } set { SetValue(ShowInColumnChooserProperty, value); } }
-        public static readonly DependencyProperty AllowMovingProperty = DependencyProperty.Register("AllowMoving", typeof(DevExpress.Utils.DefaultBoolean), typeof(ColumnBase), new PropertyMetadata(DevExpress.Utils.DefaultBoolean.Default));
-        public DevExpress.Utils.DefaultBoolean AllowMoving { get { return (DevExpress.Utils.DefaultBoolean)GetValue(AllowMovingProperty); } set { SetValue(AllowMovingProperty, value); } }
-        public static readonly DependencyProperty AllowResizingProperty = DependencyProperty.Register("AllowResizing", typeof(DevExpress.Utils.DefaultBoolean), typeof(ColumnBase), new PropertyMetadata(DevExpress.Utils.DefaultBoolean.Default));
-        public DevExpress.Utils.DefaultBoolean AllowResizing { get { return (DevExpress.Utils.DefaultBoolean)GetValue(AllowResizingProperty); } set { SetValue(AllowResizingProperty, value); } }
-        public static readonly DependencyProperty AllowSortingProperty = DependencyProperty.Register("AllowSorting", typeof(DevExpress.Utils.DefaultBoolean), typeof(ColumnBase), new PropertyMetadata(DevExpress.Utils.DefaultBoolean.Default));
-        public DevExpress.Utils.DefaultBoolean AllowSorting { get { return (DevExpress.Utils.DefaultBoolean)GetValue(AllowSortingProperty); } set { SetValue(AllowSortingProperty, value); } }
+        public static readonly DependencyProperty FieldNameProperty = Dp.Of<ColumnBase, string>("FieldName");
+        public string FieldName { get => (string)GetValue(FieldNameProperty); set => SetValue(FieldNameProperty, value); }
+        public static readonly DependencyProperty HeaderProperty = Dp.Of<ColumnBase, object>("Header");
+        public object Header { get => GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
+        public static readonly DependencyProperty HeaderTemplateProperty = Dp.Of<ColumnBase, DataTemplate>("HeaderTemplate");
+        public DataTemplate HeaderTemplate { get => (DataTemplate)GetValue(HeaderTemplateProperty); set => SetValue(HeaderTemplateProperty, value); }
+        public static readonly DependencyProperty CellTemplateProperty = Dp.Of<ColumnBase, DataTemplate>("CellTemplate");
+        public DataTemplate CellTemplate { get => (DataTemplate)GetValue(CellTemplateProperty); set => SetValue(CellTemplateProperty, value); }
+        public static readonly DependencyProperty CellTemplateSelectorProperty = Dp.Of<ColumnBase, DataTemplateSelector>("CellTemplateSelector");
+        public DataTemplateSelector CellTemplateSelector { get => (DataTemplateSelector)GetValue(CellTemplateSelectorProperty); set => SetValue(CellTemplateSelectorProperty, value); }
+        public static readonly DependencyProperty EditSettingsProperty = Dp.Of<ColumnBase, BaseEditSettings>("EditSettings");
+        public BaseEditSettings EditSettings { get => (BaseEditSettings)GetValue(EditSettingsProperty); set => SetValue(EditSettingsProperty, value); }
+        public static readonly DependencyProperty AllowEditingProperty = Dp.Of<ColumnBase, DevExpress.Utils.DefaultBoolean>("AllowEditing", DevExpress.Utils.DefaultBoolean.Default);
+        public DevExpress.Utils.DefaultBoolean AllowEditing { get => (DevExpress.Utils.DefaultBoolean)GetValue(AllowEditingProperty); set => SetValue(AllowEditingProperty, value); }
+        public static readonly DependencyProperty ReadOnlyProperty = Dp.Of<ColumnBase, bool>("ReadOnly");
+        public bool ReadOnly { get => (bool)GetValue(ReadOnlyProperty); set => SetValue(ReadOnlyProperty, value); }
+        public static readonly DependencyProperty VisibleProperty = Dp.Of<ColumnBase, bool>("Visible", true);
+        public bool Visible { get => (bool)GetValue(VisibleProperty); set => SetValue(VisibleProperty, value); }
+        public static readonly DependencyProperty WidthProperty = Dp.Of<ColumnBase, double>("Width", double.NaN);
+        public double Width { get => (double)GetValue(WidthProperty); set => SetValue(WidthProperty, value); }
+        public static readonly DependencyProperty MinWidthProperty = Dp.Of<ColumnBase, double>("MinWidth");
+        public double MinWidth { get => (double)GetValue(MinWidthProperty); set => SetValue(MinWidthProperty, value); }
+        public static readonly DependencyProperty FixedProperty = Dp.Of<ColumnBase, FixedStyle>("Fixed");
+        public FixedStyle Fixed { get => (FixedStyle)GetValue(FixedProperty); set => SetValue(FixedProperty, value); }
+        public static readonly DependencyProperty UnboundTypeProperty = Dp.Of<ColumnBase, UnboundColumnType>("UnboundType");
+        public UnboundColumnType UnboundType { get => (UnboundColumnType)GetValue(UnboundTypeProperty); set => SetValue(UnboundTypeProperty, value); }
+        public static readonly DependencyProperty ActiveFilterEnabledProperty = Dp.Of<ColumnBase, bool>("ActiveFilterEnabled", true);
+        public bool ActiveFilterEnabled { get => (bool)GetValue(ActiveFilterEnabledProperty); set => SetValue(ActiveFilterEnabledProperty, value); }
+        public static readonly DependencyProperty AutoFilterRowCellStyleProperty = Dp.Of<ColumnBase, Style>("AutoFilterRowCellStyle");
+        public Style AutoFilterRowCellStyle { get => (Style)GetValue(AutoFilterRowCellStyleProperty); set => SetValue(AutoFilterRowCellStyleProperty, value); }
+        public static readonly DependencyProperty AutoFilterValueProperty = Dp.Of<ColumnBase, object>("AutoFilterValue");
+        public object AutoFilterValue { get => GetValue(AutoFilterValueProperty); set => SetValue(AutoFilterValueProperty, value); }
+        public static readonly DependencyProperty ShowInCustomizationFormProperty = Dp.Of<ColumnBase, bool>("ShowInCustomizationForm", true);
+        public bool ShowInCustomizationForm { get => (bool)GetValue(ShowInCustomizationFormProperty); set => SetValue(ShowInCustomizationFormProperty, value); }
+        /// <summary>The binding that gives the column its cell values (a plain property: XAML sets the Binding object itself).</summary>
+        public BindingBase Binding { get; set; }
+        public HorizontalAlignment HorizontalHeaderContentAlignment { get; set; }
+        public Style CellStyle { get; set; }
+        public bool AllowAutoFilter { get; set; } = true;
+        public bool FixedWidth { get; set; }
+        public bool ShowInColumnChooser { get; set; } = true;
+        public DevExpress.Utils.DefaultBoolean AllowMoving { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
+        public DevExpress.Utils.DefaultBoolean AllowResizing { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
+        public static readonly DependencyProperty AllowSortingProperty = Dp.Of<ColumnBase, DevExpress.Utils.DefaultBoolean>("AllowSorting", DevExpress.Utils.DefaultBoolean.Default);
+        public DevExpress.Utils.DefaultBoolean AllowSorting { get => (DevExpress.Utils.DefaultBoolean)GetValue(AllowSortingProperty); set => SetValue(AllowSortingProperty, value); }
         public object HeaderCaption { get { return Header; } }
         public Type FieldType { get; set; }
         public int VisibleIndex { get; set; }
@@ -127,22 +120,20 @@ namespace DevExpress.Xpf.Grid
     {
         private readonly GridColumnCollection columns = new GridColumnCollection();
         public GridColumnCollection Columns { get { return columns; } }
-        public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register("Header", typeof(object), typeof(GridControlBand));
-        public object Header { get { return GetValue(HeaderProperty); } set { SetValue(HeaderProperty, value); } }
-        public static readonly DependencyProperty HeaderTemplateProperty = DependencyProperty.Register("HeaderTemplate", typeof(DataTemplate), typeof(GridControlBand));
-        public DataTemplate HeaderTemplate { get { return (DataTemplate)GetValue(HeaderTemplateProperty); } set { SetValue(HeaderTemplateProperty, value); } }
-        public static readonly DependencyProperty VisibleProperty = DependencyProperty.Register("Visible", typeof(bool), typeof(GridControlBand), new PropertyMetadata(true));
-        public bool Visible { get { return (bool)GetValue(VisibleProperty); } set { SetValue(VisibleProperty, value); } }
-        public static readonly DependencyProperty MinWidthProperty = DependencyProperty.Register("MinWidth", typeof(double), typeof(GridControlBand));
-        public double MinWidth { get { return (double)GetValue(MinWidthProperty); } set { SetValue(MinWidthProperty, value); } }
-        public static readonly DependencyProperty HorizontalHeaderContentAlignmentProperty = DependencyProperty.Register("HorizontalHeaderContentAlignment", typeof(HorizontalAlignment), typeof(GridControlBand));
-        public HorizontalAlignment HorizontalHeaderContentAlignment { get { return (HorizontalAlignment)GetValue(HorizontalHeaderContentAlignmentProperty); } set { SetValue(HorizontalHeaderContentAlignmentProperty, value); } }
+        public static readonly DependencyProperty HeaderProperty = Dp.Of<GridControlBand, object>("Header");
+        public object Header { get => GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
+        public static readonly DependencyProperty HeaderTemplateProperty = Dp.Of<GridControlBand, DataTemplate>("HeaderTemplate");
+        public DataTemplate HeaderTemplate { get => (DataTemplate)GetValue(HeaderTemplateProperty); set => SetValue(HeaderTemplateProperty, value); }
+        public static readonly DependencyProperty VisibleProperty = Dp.Of<GridControlBand, bool>("Visible", true);
+        public bool Visible { get => (bool)GetValue(VisibleProperty); set => SetValue(VisibleProperty, value); }
+        public static readonly DependencyProperty MinWidthProperty = Dp.Of<GridControlBand, double>("MinWidth");
+        public double MinWidth { get => (double)GetValue(MinWidthProperty); set => SetValue(MinWidthProperty, value); }
+        public HorizontalAlignment HorizontalHeaderContentAlignment { get; set; }
     }
 
     public class GridColumn : ColumnBase
     {
-        public static readonly DependencyProperty GroupIndexProperty = DependencyProperty.Register("GroupIndex", typeof(int), typeof(GridColumn), new PropertyMetadata(-1));
-        public int GroupIndex { get { return (int)GetValue(GroupIndexProperty); } set { SetValue(GroupIndexProperty, value); } }
+        public int GroupIndex { get; set; } = -1;
         public bool IsGrouped { get { return GroupIndex >= 0; } }
     }
 
@@ -152,16 +143,15 @@ namespace DevExpress.Xpf.Grid
 
     public class GridSummaryItem : DependencyObject
     {
-        public static readonly DependencyProperty FieldNameProperty = DependencyProperty.Register("FieldName", typeof(string), typeof(GridSummaryItem));
-        public string FieldName { get { return (string)GetValue(FieldNameProperty); } set { SetValue(FieldNameProperty, value); } }
-        public static readonly DependencyProperty DisplayFormatProperty = DependencyProperty.Register("DisplayFormat", typeof(string), typeof(GridSummaryItem));
-        public string DisplayFormat { get { return (string)GetValue(DisplayFormatProperty); } set { SetValue(DisplayFormatProperty, value); } }
-        public static readonly DependencyProperty SummaryTypeProperty = DependencyProperty.Register("SummaryType", typeof(SummaryItemType), typeof(GridSummaryItem));
-        public SummaryItemType SummaryType { get { return (SummaryItemType)GetValue(SummaryTypeProperty); } set { SetValue(SummaryTypeProperty, value); } }
-        public static readonly DependencyProperty AlignmentProperty = DependencyProperty.Register("Alignment", typeof(GridSummaryItemAlignment), typeof(GridSummaryItem));
-        public GridSummaryItemAlignment Alignment { get { return (GridSummaryItemAlignment)GetValue(AlignmentProperty); } set { SetValue(AlignmentProperty, value); } }
-        public static readonly DependencyProperty VisibleProperty = DependencyProperty.Register("Visible", typeof(bool), typeof(GridSummaryItem), new PropertyMetadata(true));
-        public bool Visible { get { return (bool)GetValue(VisibleProperty); } set { SetValue(VisibleProperty, value); } }
+        public static readonly DependencyProperty FieldNameProperty = Dp.Of<GridSummaryItem, string>("FieldName");
+        public string FieldName { get => (string)GetValue(FieldNameProperty); set => SetValue(FieldNameProperty, value); }
+        public static readonly DependencyProperty DisplayFormatProperty = Dp.Of<GridSummaryItem, string>("DisplayFormat");
+        public string DisplayFormat { get => (string)GetValue(DisplayFormatProperty); set => SetValue(DisplayFormatProperty, value); }
+        public static readonly DependencyProperty SummaryTypeProperty = Dp.Of<GridSummaryItem, SummaryItemType>("SummaryType");
+        public SummaryItemType SummaryType { get => (SummaryItemType)GetValue(SummaryTypeProperty); set => SetValue(SummaryTypeProperty, value); }
+        public GridSummaryItemAlignment Alignment { get; set; }
+        public static readonly DependencyProperty VisibleProperty = Dp.Of<GridSummaryItem, bool>("Visible", true);
+        public bool Visible { get => (bool)GetValue(VisibleProperty); set => SetValue(VisibleProperty, value); }
     }
 
     public abstract class DataControlBase : Control
@@ -172,32 +162,29 @@ namespace DevExpress.Xpf.Grid
         public IList SelectedItems { get { return selectedItems; } }
 
         public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(object), typeof(DataControlBase),
-            new PropertyMetadata(null, (d, e) => ((DataControlBase)d).ItemsSourceChanged?.Invoke(d, new ItemsSourceChangedEventArgs(e.OldValue, e.NewValue))));
-        public object ItemsSource { get { return GetValue(ItemsSourceProperty); } set { SetValue(ItemsSourceProperty, value); } }
+            new PropertyMetadata(null, (d, e) => ((DataControlBase)d).ItemsSourceChanged?.Invoke(d, new ItemsSourceChangedEventArgs())));
+        public object ItemsSource { get => GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
         public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register("SelectedItem", typeof(object), typeof(DataControlBase),
-            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((DataControlBase)d).SelectedItemChanged?.Invoke(d, new SelectedItemChangedEventArgs(e.OldValue, e.NewValue))));
-        public object SelectedItem { get { return GetValue(SelectedItemProperty); } set { SetValue(SelectedItemProperty, value); } }
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((DataControlBase)d).SelectedItemChanged?.Invoke(d, new SelectedItemChangedEventArgs(e.NewValue))));
+        public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
         public static readonly DependencyProperty CurrentItemProperty = DependencyProperty.Register("CurrentItem", typeof(object), typeof(DataControlBase),
-            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((DataControlBase)d).CurrentItemChanged?.Invoke(d, new CurrentItemChangedEventArgs(e.OldValue, e.NewValue))));
-        public object CurrentItem { get { return GetValue(CurrentItemProperty); } set { SetValue(CurrentItemProperty, value); } }
-        public static readonly DependencyProperty CurrentColumnProperty = DependencyProperty.Register("CurrentColumn", typeof(ColumnBase), typeof(DataControlBase));
-        public ColumnBase CurrentColumn { get { return (ColumnBase)GetValue(CurrentColumnProperty); } set { SetValue(CurrentColumnProperty, value); } }
-        public static readonly DependencyProperty AutoGenerateColumnsProperty = DependencyProperty.Register("AutoGenerateColumns", typeof(AutoGenerateColumnsMode), typeof(DataControlBase));
-        public AutoGenerateColumnsMode AutoGenerateColumns { get { return (AutoGenerateColumnsMode)GetValue(AutoGenerateColumnsProperty); } set { SetValue(AutoGenerateColumnsProperty, value); } }
-        public static readonly DependencyProperty EnableSmartColumnsGenerationProperty = DependencyProperty.Register("EnableSmartColumnsGeneration", typeof(bool), typeof(DataControlBase));
-        public bool EnableSmartColumnsGeneration { get { return (bool)GetValue(EnableSmartColumnsGenerationProperty); } set { SetValue(EnableSmartColumnsGenerationProperty, value); } }
-        public static readonly DependencyProperty SelectionModeProperty = DependencyProperty.Register("SelectionMode", typeof(MultiSelectMode), typeof(DataControlBase));
-        public MultiSelectMode SelectionMode { get { return (MultiSelectMode)GetValue(SelectionModeProperty); } set { SetValue(SelectionModeProperty, value); } }
-        public static readonly DependencyProperty ShowLoadingPanelProperty = DependencyProperty.Register("ShowLoadingPanel", typeof(bool), typeof(DataControlBase));
-        public bool ShowLoadingPanel { get { return (bool)GetValue(ShowLoadingPanelProperty); } set { SetValue(ShowLoadingPanelProperty, value); } }
-        public static readonly DependencyProperty ViewProperty = DependencyProperty.Register("View", typeof(DataViewBase), typeof(DataControlBase));
-        public DataViewBase View { get { return (DataViewBase)GetValue(ViewProperty); } set { SetValue(ViewProperty, value); } }
-        public static readonly DependencyProperty FilterStringProperty = DependencyProperty.Register("FilterString", typeof(string), typeof(DataControlBase));
-        public string FilterString { get { return (string)GetValue(FilterStringProperty); } set { SetValue(FilterStringProperty, value); } }
-        public static readonly DependencyProperty FilterCriteriaProperty = DependencyProperty.Register("FilterCriteria", typeof(CriteriaOperator), typeof(DataControlBase));
-        public CriteriaOperator FilterCriteria { get { return (CriteriaOperator)GetValue(FilterCriteriaProperty); } set { SetValue(FilterCriteriaProperty, value); } }
-        public static readonly DependencyProperty IsFilterEnabledProperty = DependencyProperty.Register("IsFilterEnabled", typeof(bool), typeof(DataControlBase), new PropertyMetadata(true));
-        public bool IsFilterEnabled { get { return (bool)GetValue(IsFilterEnabledProperty); } set { SetValue(IsFilterEnabledProperty, value); } }
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((DataControlBase)d).CurrentItemChanged?.Invoke(d, new CurrentItemChangedEventArgs())));
+        public object CurrentItem { get => GetValue(CurrentItemProperty); set => SetValue(CurrentItemProperty, value); }
+        public ColumnBase CurrentColumn { get; set; }
+        public static readonly DependencyProperty AutoGenerateColumnsProperty = Dp.Of<DataControlBase, AutoGenerateColumnsMode>("AutoGenerateColumns");
+        public AutoGenerateColumnsMode AutoGenerateColumns { get => (AutoGenerateColumnsMode)GetValue(AutoGenerateColumnsProperty); set => SetValue(AutoGenerateColumnsProperty, value); }
+        public static readonly DependencyProperty EnableSmartColumnsGenerationProperty = Dp.Of<DataControlBase, bool>("EnableSmartColumnsGeneration");
+        public bool EnableSmartColumnsGeneration { get => (bool)GetValue(EnableSmartColumnsGenerationProperty); set => SetValue(EnableSmartColumnsGenerationProperty, value); }
+        public static readonly DependencyProperty SelectionModeProperty = Dp.Of<DataControlBase, MultiSelectMode>("SelectionMode");
+        public MultiSelectMode SelectionMode { get => (MultiSelectMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
+        public static readonly DependencyProperty ShowLoadingPanelProperty = Dp.Of<DataControlBase, bool>("ShowLoadingPanel");
+        public bool ShowLoadingPanel { get => (bool)GetValue(ShowLoadingPanelProperty); set => SetValue(ShowLoadingPanelProperty, value); }
+        public static readonly DependencyProperty ViewProperty = Dp.Of<DataControlBase, DataViewBase>("View");
+        public DataViewBase View { get => (DataViewBase)GetValue(ViewProperty); set => SetValue(ViewProperty, value); }
+        public string FilterString { get; set; }
+        public static readonly DependencyProperty FilterCriteriaProperty = Dp.Of<DataControlBase, CriteriaOperator>("FilterCriteria");
+        public CriteriaOperator FilterCriteria { get => (CriteriaOperator)GetValue(FilterCriteriaProperty); set => SetValue(FilterCriteriaProperty, value); }
+        public bool IsFilterEnabled { get; set; } = true;
         /// <summary>The stand-in keeps no rows: the number of visible rows is 0.</summary>
         public int VisibleRowCount { get { return 0; } }
 
@@ -249,7 +236,7 @@ namespace DevExpress.Xpf.Grid
         public object GetRowByListIndex(int listSourceRowIndex) { return null; }
         public int GetRowHandleByListIndex(int listIndex) { return InvalidRowHandle; }
         public int GetRowLevelByRowHandle(int rowHandle) { return 0; }
-        public bool IsGroupRowHandle(int rowHandle) { return rowHandle < 0 && rowHandle != InvalidRowHandle; }
+        public bool IsGroupRowHandle(int rowHandle) { return false; }
         public bool IsMasterRowExpanded(int rowHandle, object detailDescriptor = null) { return false; }
         public bool IsValidRowHandle(int rowHandle) { return false; }
         public void RefreshRow(int rowHandle) { }
@@ -269,40 +256,36 @@ namespace DevExpress.Xpf.Grid
 
     public abstract class DataViewBase : Control
     {
-        public static readonly DependencyProperty AllowEditingProperty = DependencyProperty.Register("AllowEditing", typeof(bool), typeof(DataViewBase), new PropertyMetadata(true));
-        public bool AllowEditing { get { return (bool)GetValue(AllowEditingProperty); } set { SetValue(AllowEditingProperty, value); } }
-        public static readonly DependencyProperty AllowSortingProperty = DependencyProperty.Register("AllowSorting", typeof(bool), typeof(DataViewBase), new PropertyMetadata(true));
-        public bool AllowSorting { get { return (bool)GetValue(AllowSortingProperty); } set { SetValue(AllowSortingProperty, value); } }
-        public static readonly DependencyProperty AllowColumnFilteringProperty = DependencyProperty.Register("AllowColumnFiltering", typeof(bool), typeof(DataViewBase), new PropertyMetadata(true));
-        public bool AllowColumnFiltering { get { return (bool)GetValue(AllowColumnFilteringProperty); } set { SetValue(AllowColumnFilteringProperty, value); } }
-        public static readonly DependencyProperty AllowColumnMovingProperty = DependencyProperty.Register("AllowColumnMoving", typeof(bool), typeof(DataViewBase), new PropertyMetadata(true));
-        public bool AllowColumnMoving { get { return (bool)GetValue(AllowColumnMovingProperty); } set { SetValue(AllowColumnMovingProperty, value); } }
-        public static readonly DependencyProperty AllowMoveColumnToDropAreaProperty = DependencyProperty.Register("AllowMoveColumnToDropArea", typeof(bool), typeof(DataViewBase), new PropertyMetadata(true));
-        public bool AllowMoveColumnToDropArea { get { return (bool)GetValue(AllowMoveColumnToDropAreaProperty); } set { SetValue(AllowMoveColumnToDropAreaProperty, value); } }
-        public static readonly DependencyProperty ShowTotalSummaryProperty = DependencyProperty.Register("ShowTotalSummary", typeof(bool), typeof(DataViewBase));
-        public bool ShowTotalSummary { get { return (bool)GetValue(ShowTotalSummaryProperty); } set { SetValue(ShowTotalSummaryProperty, value); } }
-        public static readonly DependencyProperty NavigationStyleProperty = DependencyProperty.Register("NavigationStyle", typeof(GridViewNavigationStyle), typeof(DataViewBase));
-        public GridViewNavigationStyle NavigationStyle { get { return (GridViewNavigationStyle)GetValue(NavigationStyleProperty); } set { SetValue(NavigationStyleProperty, value); } }
-        public static readonly DependencyProperty SearchStringProperty = DependencyProperty.Register("SearchString", typeof(string), typeof(DataViewBase));
-        public string SearchString { get { return (string)GetValue(SearchStringProperty); } set { SetValue(SearchStringProperty, value); } }
-        public static readonly DependencyProperty SearchPanelAllowFilterProperty = DependencyProperty.Register("SearchPanelAllowFilter", typeof(bool), typeof(DataViewBase), new PropertyMetadata(true));
-        public bool SearchPanelAllowFilter { get { return (bool)GetValue(SearchPanelAllowFilterProperty); } set { SetValue(SearchPanelAllowFilterProperty, value); } }
-        public static readonly DependencyProperty ShowSearchPanelModeProperty = DependencyProperty.Register("ShowSearchPanelMode", typeof(ShowSearchPanelMode), typeof(DataViewBase));
-        public ShowSearchPanelMode ShowSearchPanelMode { get { return (ShowSearchPanelMode)GetValue(ShowSearchPanelModeProperty); } set { SetValue(ShowSearchPanelModeProperty, value); } }
-        public static readonly DependencyProperty ShowSearchPanelCloseButtonProperty = DependencyProperty.Register("ShowSearchPanelCloseButton", typeof(bool), typeof(DataViewBase), new PropertyMetadata(true));
-        public bool ShowSearchPanelCloseButton { get { return (bool)GetValue(ShowSearchPanelCloseButtonProperty); } set { SetValue(ShowSearchPanelCloseButtonProperty, value); } }
-        public static readonly DependencyProperty ShowSearchPanelFindButtonProperty = DependencyProperty.Register("ShowSearchPanelFindButton", typeof(bool), typeof(DataViewBase));
-        public bool ShowSearchPanelFindButton { get { return (bool)GetValue(ShowSearchPanelFindButtonProperty); } set { SetValue(ShowSearchPanelFindButtonProperty, value); } }
-        public static readonly DependencyProperty ShowSearchPanelNavigationButtonsProperty = DependencyProperty.Register("ShowSearchPanelNavigationButtons", typeof(bool), typeof(DataViewBase));
-        public bool ShowSearchPanelNavigationButtons { get { return (bool)GetValue(ShowSearchPanelNavigationButtonsProperty); } set { SetValue(ShowSearchPanelNavigationButtonsProperty, value); } }
-        public static readonly DependencyProperty ShowLoadingPanelProperty = DependencyProperty.Register("ShowLoadingPanel", typeof(bool), typeof(DataViewBase));
-        public bool ShowLoadingPanel { get { return (bool)GetValue(ShowLoadingPanelProperty); } set { SetValue(ShowLoadingPanelProperty, value); } }
-        public static readonly DependencyProperty FocusedRowHandleProperty = DependencyProperty.Register("FocusedRowHandle", typeof(int), typeof(DataViewBase));
-        public int FocusedRowHandle { get { return (int)GetValue(FocusedRowHandleProperty); } set { SetValue(FocusedRowHandleProperty, value); } }
-        public static readonly DependencyProperty ShowAutoFilterRowProperty = DependencyProperty.Register("ShowAutoFilterRow", typeof(bool), typeof(DataViewBase));
-        public bool ShowAutoFilterRow { get { return (bool)GetValue(ShowAutoFilterRowProperty); } set { SetValue(ShowAutoFilterRowProperty, value); } }
-        public static readonly DependencyProperty SearchPanelFindFilterProperty = DependencyProperty.Register("SearchPanelFindFilter", typeof(FilterCondition), typeof(DataViewBase));
-        public FilterCondition SearchPanelFindFilter { get { return (FilterCondition)GetValue(SearchPanelFindFilterProperty); } set { SetValue(SearchPanelFindFilterProperty, value); } }
+        public static readonly DependencyProperty AllowEditingProperty = Dp.Of<DataViewBase, bool>("AllowEditing", true);
+        public bool AllowEditing { get => (bool)GetValue(AllowEditingProperty); set => SetValue(AllowEditingProperty, value); }
+        public static readonly DependencyProperty AllowSortingProperty = Dp.Of<DataViewBase, bool>("AllowSorting", true);
+        public bool AllowSorting { get => (bool)GetValue(AllowSortingProperty); set => SetValue(AllowSortingProperty, value); }
+        public static readonly DependencyProperty AllowColumnFilteringProperty = Dp.Of<DataViewBase, bool>("AllowColumnFiltering", true);
+        public bool AllowColumnFiltering { get => (bool)GetValue(AllowColumnFilteringProperty); set => SetValue(AllowColumnFilteringProperty, value); }
+        public bool AllowColumnMoving { get; set; } = true;
+        public bool AllowMoveColumnToDropArea { get; set; } = true;
+        public static readonly DependencyProperty ShowTotalSummaryProperty = Dp.Of<DataViewBase, bool>("ShowTotalSummary");
+        public bool ShowTotalSummary { get => (bool)GetValue(ShowTotalSummaryProperty); set => SetValue(ShowTotalSummaryProperty, value); }
+        public static readonly DependencyProperty NavigationStyleProperty = Dp.Of<DataViewBase, GridViewNavigationStyle>("NavigationStyle");
+        public GridViewNavigationStyle NavigationStyle { get => (GridViewNavigationStyle)GetValue(NavigationStyleProperty); set => SetValue(NavigationStyleProperty, value); }
+        public static readonly DependencyProperty SearchStringProperty = Dp.Of<DataViewBase, string>("SearchString");
+        public string SearchString { get => (string)GetValue(SearchStringProperty); set => SetValue(SearchStringProperty, value); }
+        public static readonly DependencyProperty SearchPanelAllowFilterProperty = Dp.Of<DataViewBase, bool>("SearchPanelAllowFilter", true);
+        public bool SearchPanelAllowFilter { get => (bool)GetValue(SearchPanelAllowFilterProperty); set => SetValue(SearchPanelAllowFilterProperty, value); }
+        public static readonly DependencyProperty ShowSearchPanelModeProperty = Dp.Of<DataViewBase, ShowSearchPanelMode>("ShowSearchPanelMode");
+        public ShowSearchPanelMode ShowSearchPanelMode { get => (ShowSearchPanelMode)GetValue(ShowSearchPanelModeProperty); set => SetValue(ShowSearchPanelModeProperty, value); }
+        public static readonly DependencyProperty ShowSearchPanelCloseButtonProperty = Dp.Of<DataViewBase, bool>("ShowSearchPanelCloseButton", true);
+        public bool ShowSearchPanelCloseButton { get => (bool)GetValue(ShowSearchPanelCloseButtonProperty); set => SetValue(ShowSearchPanelCloseButtonProperty, value); }
+        public static readonly DependencyProperty ShowSearchPanelFindButtonProperty = Dp.Of<DataViewBase, bool>("ShowSearchPanelFindButton");
+        public bool ShowSearchPanelFindButton { get => (bool)GetValue(ShowSearchPanelFindButtonProperty); set => SetValue(ShowSearchPanelFindButtonProperty, value); }
+        public static readonly DependencyProperty ShowSearchPanelNavigationButtonsProperty = Dp.Of<DataViewBase, bool>("ShowSearchPanelNavigationButtons");
+        public bool ShowSearchPanelNavigationButtons { get => (bool)GetValue(ShowSearchPanelNavigationButtonsProperty); set => SetValue(ShowSearchPanelNavigationButtonsProperty, value); }
+        public static readonly DependencyProperty ShowLoadingPanelProperty = Dp.Of<DataViewBase, bool>("ShowLoadingPanel");
+        public bool ShowLoadingPanel { get => (bool)GetValue(ShowLoadingPanelProperty); set => SetValue(ShowLoadingPanelProperty, value); }
+        public int FocusedRowHandle { get; set; }
+        public static readonly DependencyProperty ShowAutoFilterRowProperty = Dp.Of<DataViewBase, bool>("ShowAutoFilterRow");
+        public bool ShowAutoFilterRow { get => (bool)GetValue(ShowAutoFilterRowProperty); set => SetValue(ShowAutoFilterRowProperty, value); }
+        public FilterCondition SearchPanelFindFilter { get; set; }
         public DataControlBase DataControl { get; set; }
         public DataViewBase FocusedView { get { return this; } }
         public bool IsEditing { get; private set; }
@@ -327,24 +310,23 @@ namespace DevExpress.Xpf.Grid
 
     public class TableView : DataViewBase
     {
-        public static readonly DependencyProperty AutoWidthProperty = DependencyProperty.Register("AutoWidth", typeof(bool), typeof(TableView));
-        public bool AutoWidth { get { return (bool)GetValue(AutoWidthProperty); } set { SetValue(AutoWidthProperty, value); } }
-        public static readonly DependencyProperty AllowGroupingProperty = DependencyProperty.Register("AllowGrouping", typeof(bool), typeof(TableView), new PropertyMetadata(true));
-        public bool AllowGrouping { get { return (bool)GetValue(AllowGroupingProperty); } set { SetValue(AllowGroupingProperty, value); } }
-        public static readonly DependencyProperty ShowGroupPanelProperty = DependencyProperty.Register("ShowGroupPanel", typeof(bool), typeof(TableView), new PropertyMetadata(true));
-        public bool ShowGroupPanel { get { return (bool)GetValue(ShowGroupPanelProperty); } set { SetValue(ShowGroupPanelProperty, value); } }
-        public static readonly DependencyProperty ShowGroupedColumnsProperty = DependencyProperty.Register("ShowGroupedColumns", typeof(bool), typeof(TableView));
-        public bool ShowGroupedColumns { get { return (bool)GetValue(ShowGroupedColumnsProperty); } set { SetValue(ShowGroupedColumnsProperty, value); } }
-        public static readonly DependencyProperty ShowBandsInCustomizationFormProperty = DependencyProperty.Register("ShowBandsInCustomizationForm", typeof(bool), typeof(TableView), new PropertyMetadata(true));
-        public bool ShowBandsInCustomizationForm { get { return (bool)GetValue(ShowBandsInCustomizationFormProperty); } set { SetValue(ShowBandsInCustomizationFormProperty, value); } }
-        public static readonly DependencyProperty ShowBandsInGroupColumnChooserProperty = DependencyProperty.Register("ShowBandsInGroupColumnChooser", typeof(bool), typeof(TableView), new PropertyMetadata(true));
-        public bool ShowBandsInGroupColumnChooser { get { return (bool)GetValue(ShowBandsInGroupColumnChooserProperty); } set { SetValue(ShowBandsInGroupColumnChooserProperty, value); } }
-        public static readonly DependencyProperty ResizeCellsModeProperty = DependencyProperty.Register("ResizeCellsMode", typeof(CellsResizeMode), typeof(TableView));
-        public CellsResizeMode ResizeCellsMode { get { return (CellsResizeMode)GetValue(ResizeCellsModeProperty); } set { SetValue(ResizeCellsModeProperty, value); } }
-        public static readonly DependencyProperty FilterBoxControlSelectionModeProperty = DependencyProperty.Register("FilterBoxControlSelectionMode", typeof(FilterBoxControlSelectionMode), typeof(TableView));
-        public FilterBoxControlSelectionMode FilterBoxControlSelectionMode { get { return (FilterBoxControlSelectionMode)GetValue(FilterBoxControlSelectionModeProperty); } set { SetValue(FilterBoxControlSelectionModeProperty, value); } }
-        public static readonly DependencyProperty RowStyleProperty = DependencyProperty.Register("RowStyle", typeof(Style), typeof(TableView));
-        public Style RowStyle { get { return (Style)GetValue(RowStyleProperty); } set { SetValue(RowStyleProperty, value); } }
+        public static readonly DependencyProperty AutoWidthProperty = Dp.Of<TableView, bool>("AutoWidth");
+        public bool AutoWidth { get => (bool)GetValue(AutoWidthProperty); set => SetValue(AutoWidthProperty, value); }
+        public static readonly DependencyProperty AllowGroupingProperty = Dp.Of<TableView, bool>("AllowGrouping", true);
+        public bool AllowGrouping { get => (bool)GetValue(AllowGroupingProperty); set => SetValue(AllowGroupingProperty, value); }
+        public static readonly DependencyProperty ShowGroupPanelProperty = Dp.Of<TableView, bool>("ShowGroupPanel", true);
+        public bool ShowGroupPanel { get => (bool)GetValue(ShowGroupPanelProperty); set => SetValue(ShowGroupPanelProperty, value); }
+        public static readonly DependencyProperty ShowGroupedColumnsProperty = Dp.Of<TableView, bool>("ShowGroupedColumns");
+        public bool ShowGroupedColumns { get => (bool)GetValue(ShowGroupedColumnsProperty); set => SetValue(ShowGroupedColumnsProperty, value); }
+        public static readonly DependencyProperty ShowBandsInCustomizationFormProperty = Dp.Of<TableView, bool>("ShowBandsInCustomizationForm", true);
+        public bool ShowBandsInCustomizationForm { get => (bool)GetValue(ShowBandsInCustomizationFormProperty); set => SetValue(ShowBandsInCustomizationFormProperty, value); }
+        public static readonly DependencyProperty ShowBandsInGroupColumnChooserProperty = Dp.Of<TableView, bool>("ShowBandsInGroupColumnChooser", true);
+        public bool ShowBandsInGroupColumnChooser { get => (bool)GetValue(ShowBandsInGroupColumnChooserProperty); set => SetValue(ShowBandsInGroupColumnChooserProperty, value); }
+        public static readonly DependencyProperty ResizeCellsModeProperty = Dp.Of<TableView, CellsResizeMode>("ResizeCellsMode");
+        public CellsResizeMode ResizeCellsMode { get => (CellsResizeMode)GetValue(ResizeCellsModeProperty); set => SetValue(ResizeCellsModeProperty, value); }
+        public static readonly DependencyProperty FilterBoxControlSelectionModeProperty = Dp.Of<TableView, FilterBoxControlSelectionMode>("FilterBoxControlSelectionMode");
+        public FilterBoxControlSelectionMode FilterBoxControlSelectionMode { get => (FilterBoxControlSelectionMode)GetValue(FilterBoxControlSelectionModeProperty); set => SetValue(FilterBoxControlSelectionModeProperty, value); }
+        public Style RowStyle { get; set; }
         public GridControl Grid { get { return DataControl as GridControl; } }
 
         public event InvalidRowExceptionEventHandler InvalidRowException;
@@ -363,14 +345,13 @@ namespace DevExpress.Xpf.Grid
     {
         private readonly List<TreeListNode> nodes = new List<TreeListNode>();
         public IList<TreeListNode> Nodes { get { return nodes; } }
-        public static readonly DependencyProperty AutoWidthProperty = DependencyProperty.Register("AutoWidth", typeof(bool), typeof(TreeListView));
-        public bool AutoWidth { get { return (bool)GetValue(AutoWidthProperty); } set { SetValue(AutoWidthProperty, value); } }
-        public static readonly DependencyProperty KeyFieldNameProperty = DependencyProperty.Register("KeyFieldName", typeof(string), typeof(TreeListView));
-        public string KeyFieldName { get { return (string)GetValue(KeyFieldNameProperty); } set { SetValue(KeyFieldNameProperty, value); } }
-        public static readonly DependencyProperty ParentFieldNameProperty = DependencyProperty.Register("ParentFieldName", typeof(string), typeof(TreeListView));
-        public string ParentFieldName { get { return (string)GetValue(ParentFieldNameProperty); } set { SetValue(ParentFieldNameProperty, value); } }
-        public static readonly DependencyProperty FocusedNodeProperty = DependencyProperty.Register("FocusedNode", typeof(TreeListNode), typeof(TreeListView));
-        public TreeListNode FocusedNode { get { return (TreeListNode)GetValue(FocusedNodeProperty); } set { SetValue(FocusedNodeProperty, value); } }
+        public static readonly DependencyProperty AutoWidthProperty = Dp.Of<TreeListView, bool>("AutoWidth");
+        public bool AutoWidth { get => (bool)GetValue(AutoWidthProperty); set => SetValue(AutoWidthProperty, value); }
+        public static readonly DependencyProperty KeyFieldNameProperty = Dp.Of<TreeListView, string>("KeyFieldName");
+        public string KeyFieldName { get => (string)GetValue(KeyFieldNameProperty); set => SetValue(KeyFieldNameProperty, value); }
+        public static readonly DependencyProperty ParentFieldNameProperty = Dp.Of<TreeListView, string>("ParentFieldName");
+        public string ParentFieldName { get => (string)GetValue(ParentFieldNameProperty); set => SetValue(ParentFieldNameProperty, value); }
+        public TreeListNode FocusedNode { get; set; }
         public new event TreeListCellValueChangedEventHandler CellValueChanging;
         public event TreeListCustomColumnSortEventHandler CustomColumnSort;
         public event TreeListNodeFilterEventHandler CustomNodeFilter;
@@ -404,7 +385,7 @@ namespace DevExpress.Xpf.Grid
         public ColumnBase Column { get; set; }
     }
 
-    public enum IndicatorState { None, Focused, Changed, NewItemRow, Editing, Error, FocusedError, AutoFilterRow }
+    public enum IndicatorState { None, AutoFilterRow }
 
     public class RowData : DependencyObject
     {
@@ -443,7 +424,6 @@ namespace DevExpress.Xpf.Grid
     {
         public static readonly DependencyProperty AddNewColumnsProperty = DependencyProperty.RegisterAttached("AddNewColumns", typeof(bool), typeof(DataControlSerializationOptions), new PropertyMetadata(true));
         public static void SetAddNewColumns(DependencyObject d, bool value) { d.SetValue(AddNewColumnsProperty, value); }
-        public static bool GetAddNewColumns(DependencyObject d) { return (bool)d.GetValue(AddNewColumnsProperty); }
     }
 
     public class RowControl : ContentControl
@@ -478,15 +458,11 @@ namespace DevExpress.Xpf.Grid
 
     public class CurrentItemChangedEventArgs : RoutedEventArgs
     {
-        public CurrentItemChangedEventArgs(object oldItem, object newItem) { OldItem = oldItem; NewItem = newItem; }
-        public object OldItem { get; private set; }
-        public object NewItem { get; private set; }
     }
 
     public class SelectedItemChangedEventArgs : RoutedEventArgs
     {
-        public SelectedItemChangedEventArgs(object oldItem, object newItem) { OldItem = oldItem; NewItem = newItem; }
-        public object OldItem { get; private set; }
+        public SelectedItemChangedEventArgs(object newItem) { NewItem = newItem; }
         public object NewItem { get; private set; }
     }
 
@@ -496,9 +472,6 @@ namespace DevExpress.Xpf.Grid
 
     public class ItemsSourceChangedEventArgs : RoutedEventArgs
     {
-        public ItemsSourceChangedEventArgs(object oldItemsSource, object newItemsSource) { OldItemsSource = oldItemsSource; NewItemsSource = newItemsSource; }
-        public object OldItemsSource { get; private set; }
-        public object NewItemsSource { get; private set; }
     }
 
     public class CustomColumnSortEventArgs : EventArgs
@@ -631,7 +604,7 @@ namespace DevExpress.Xpf.Grid.LookUp
 {
     public class LookUpEdit : DevExpress.Xpf.Editors.LookUpEditBase
     {
-        public static readonly DependencyProperty AutoPopulateColumnsProperty = DependencyProperty.Register("AutoPopulateColumns", typeof(bool), typeof(LookUpEdit));
-        public bool AutoPopulateColumns { get { return (bool)GetValue(AutoPopulateColumnsProperty); } set { SetValue(AutoPopulateColumnsProperty, value); } }
+        public static readonly DependencyProperty AutoPopulateColumnsProperty = Dp.Of<LookUpEdit, bool>("AutoPopulateColumns");
+        public bool AutoPopulateColumns { get => (bool)GetValue(AutoPopulateColumnsProperty); set => SetValue(AutoPopulateColumnsProperty, value); }
     }
 }

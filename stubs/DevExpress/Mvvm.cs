@@ -23,9 +23,9 @@ namespace DevExpress.Mvvm.Native
 
 namespace DevExpress.Mvvm
 {
-    public enum MessageButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 }
-    public enum MessageIcon { None = 0, Error = 16, Question = 32, Warning = 48, Information = 64 }
-    public enum MessageResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 }
+    public enum MessageButton { OK = 0, OKCancel = 1 }
+    public enum MessageIcon { Error = 16, Question = 32, Warning = 48 }
+    public enum MessageResult { None = 0, OK = 1 }
 
     public interface IMessageBoxService
     {

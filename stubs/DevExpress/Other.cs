@@ -15,8 +15,7 @@ namespace DevExpress.Xpf.Ribbon
 {
     public class RibbonPropertyChangedEventArgs : RoutedEventArgs
     {
-        public RibbonPropertyChangedEventArgs(object oldValue, object newValue) { OldValue = oldValue; NewValue = newValue; }
-        public object OldValue { get; private set; }
+        public RibbonPropertyChangedEventArgs(object newValue) { NewValue = newValue; }
         public object NewValue { get; private set; }
     }
 
@@ -28,8 +27,8 @@ namespace DevExpress.Xpf.Ribbon
         private readonly ObservableCollection<RibbonPageCategoryBase> categories = new ObservableCollection<RibbonPageCategoryBase>();
         public ObservableCollection<RibbonPageCategoryBase> Categories { get { return categories; } }
         public static readonly DependencyProperty SelectedPageProperty = DependencyProperty.Register("SelectedPage", typeof(RibbonPage), typeof(RibbonControl),
-            new PropertyMetadata(null, (d, e) => ((RibbonControl)d).SelectedPageChanged?.Invoke(d, new RibbonPropertyChangedEventArgs(e.OldValue, e.NewValue))));
-        public RibbonPage SelectedPage { get { return (RibbonPage)GetValue(SelectedPageProperty); } set { SetValue(SelectedPageProperty, value); } }
+            new PropertyMetadata(null, (d, e) => ((RibbonControl)d).SelectedPageChanged?.Invoke(d, new RibbonPropertyChangedEventArgs(e.NewValue))));
+        public RibbonPage SelectedPage { get => (RibbonPage)GetValue(SelectedPageProperty); set => SetValue(SelectedPageProperty, value); }
         public event RibbonPropertyChangedEventHandler SelectedPageChanged;
     }
 
@@ -49,8 +48,8 @@ namespace DevExpress.Xpf.Ribbon
     {
         private readonly ObservableCollection<RibbonPageGroup> groups = new ObservableCollection<RibbonPageGroup>();
         public ObservableCollection<RibbonPageGroup> Groups { get { return groups; } }
-        public static readonly DependencyProperty CaptionProperty = DependencyProperty.Register("Caption", typeof(object), typeof(RibbonPage));
-        public object Caption { get { return GetValue(CaptionProperty); } set { SetValue(CaptionProperty, value); } }
+        public static readonly DependencyProperty CaptionProperty = Dp.Of<RibbonPage, object>("Caption");
+        public object Caption { get => GetValue(CaptionProperty); set => SetValue(CaptionProperty, value); }
     }
 
     [ContentProperty("ItemLinks")]
@@ -58,10 +57,10 @@ namespace DevExpress.Xpf.Ribbon
     {
         private readonly BarItemLinkCollection itemLinks = new BarItemLinkCollection();
         public BarItemLinkCollection ItemLinks { get { return itemLinks; } }
-        public static readonly DependencyProperty CaptionProperty = DependencyProperty.Register("Caption", typeof(string), typeof(RibbonPageGroup));
-        public string Caption { get { return (string)GetValue(CaptionProperty); } set { SetValue(CaptionProperty, value); } }
-        public static readonly DependencyProperty IsVisibleProperty = DependencyProperty.Register("IsVisible", typeof(bool), typeof(RibbonPageGroup), new PropertyMetadata(true));
-        public bool IsVisible { get { return (bool)GetValue(IsVisibleProperty); } set { SetValue(IsVisibleProperty, value); } }
+        public static readonly DependencyProperty CaptionProperty = Dp.Of<RibbonPageGroup, string>("Caption");
+        public string Caption { get => (string)GetValue(CaptionProperty); set => SetValue(CaptionProperty, value); }
+        public static readonly DependencyProperty IsVisibleProperty = Dp.Of<RibbonPageGroup, bool>("IsVisible", true);
+        public bool IsVisible { get => (bool)GetValue(IsVisibleProperty); set => SetValue(IsVisibleProperty, value); }
     }
 }
 
@@ -73,8 +72,8 @@ namespace DevExpress.Xpf.LayoutControl
 
     public class LayoutControl : LayoutGroup
     {
-        public static readonly DependencyProperty PaddingProperty = DependencyProperty.Register("Padding", typeof(Thickness), typeof(LayoutControl));
-        public Thickness Padding { get { return (Thickness)GetValue(PaddingProperty); } set { SetValue(PaddingProperty, value); } }
+        public static readonly DependencyProperty PaddingProperty = Dp.Of<LayoutControl, Thickness>("Padding");
+        public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
         public static readonly DependencyProperty AllowHorizontalSizingProperty = DependencyProperty.RegisterAttached("AllowHorizontalSizing", typeof(bool), typeof(LayoutControl));
         public static void SetAllowHorizontalSizing(DependencyObject d, bool value) { d.SetValue(AllowHorizontalSizingProperty, value); }
         public static bool GetAllowHorizontalSizing(DependencyObject d) { return (bool)d.GetValue(AllowHorizontalSizingProperty); }
@@ -85,8 +84,8 @@ namespace DevExpress.Xpf.LayoutControl
 
     public class LayoutItem : ContentControl
     {
-        public static readonly DependencyProperty LabelProperty = DependencyProperty.Register("Label", typeof(object), typeof(LayoutItem));
-        public object Label { get { return GetValue(LabelProperty); } set { SetValue(LabelProperty, value); } }
+        public static readonly DependencyProperty LabelProperty = Dp.Of<LayoutItem, object>("Label");
+        public object Label { get => GetValue(LabelProperty); set => SetValue(LabelProperty, value); }
     }
 }
 
@@ -95,10 +94,10 @@ namespace DevExpress.Xpf.Charts
     [ContentProperty("Diagram")]
     public class ChartControl : Control
     {
-        public static readonly DependencyProperty DataSourceProperty = DependencyProperty.Register("DataSource", typeof(object), typeof(ChartControl));
-        public object DataSource { get { return GetValue(DataSourceProperty); } set { SetValue(DataSourceProperty, value); } }
-        public static readonly DependencyProperty DiagramProperty = DependencyProperty.Register("Diagram", typeof(Diagram), typeof(ChartControl));
-        public Diagram Diagram { get { return (Diagram)GetValue(DiagramProperty); } set { SetValue(DiagramProperty, value); } }
+        public static readonly DependencyProperty DataSourceProperty = Dp.Of<ChartControl, object>("DataSource");
+        public object DataSource { get => GetValue(DataSourceProperty); set => SetValue(DataSourceProperty, value); }
+        public static readonly DependencyProperty DiagramProperty = Dp.Of<ChartControl, Diagram>("Diagram");
+        public Diagram Diagram { get => (Diagram)GetValue(DiagramProperty); set => SetValue(DiagramProperty, value); }
     }
 
     public abstract class Diagram : FrameworkContentElement
@@ -107,18 +106,18 @@ namespace DevExpress.Xpf.Charts
 
     public class XYDiagram2D : Diagram
     {
-        public static readonly DependencyProperty SeriesDataMemberProperty = DependencyProperty.Register("SeriesDataMember", typeof(string), typeof(XYDiagram2D));
-        public string SeriesDataMember { get { return (string)GetValue(SeriesDataMemberProperty); } set { SetValue(SeriesDataMemberProperty, value); } }
-        public static readonly DependencyProperty SeriesTemplateProperty = DependencyProperty.Register("SeriesTemplate", typeof(Series), typeof(XYDiagram2D));
-        public Series SeriesTemplate { get { return (Series)GetValue(SeriesTemplateProperty); } set { SetValue(SeriesTemplateProperty, value); } }
+        public static readonly DependencyProperty SeriesDataMemberProperty = Dp.Of<XYDiagram2D, string>("SeriesDataMember");
+        public string SeriesDataMember { get => (string)GetValue(SeriesDataMemberProperty); set => SetValue(SeriesDataMemberProperty, value); }
+        public static readonly DependencyProperty SeriesTemplateProperty = Dp.Of<XYDiagram2D, Series>("SeriesTemplate");
+        public Series SeriesTemplate { get => (Series)GetValue(SeriesTemplateProperty); set => SetValue(SeriesTemplateProperty, value); }
     }
 
     public abstract class Series : FrameworkContentElement
     {
-        public static readonly DependencyProperty ArgumentDataMemberProperty = DependencyProperty.Register("ArgumentDataMember", typeof(string), typeof(Series));
-        public string ArgumentDataMember { get { return (string)GetValue(ArgumentDataMemberProperty); } set { SetValue(ArgumentDataMemberProperty, value); } }
-        public static readonly DependencyProperty ValueDataMemberProperty = DependencyProperty.Register("ValueDataMember", typeof(string), typeof(Series));
-        public string ValueDataMember { get { return (string)GetValue(ValueDataMemberProperty); } set { SetValue(ValueDataMemberProperty, value); } }
+        public static readonly DependencyProperty ArgumentDataMemberProperty = Dp.Of<Series, string>("ArgumentDataMember");
+        public string ArgumentDataMember { get => (string)GetValue(ArgumentDataMemberProperty); set => SetValue(ArgumentDataMemberProperty, value); }
+        public static readonly DependencyProperty ValueDataMemberProperty = Dp.Of<Series, string>("ValueDataMember");
+        public string ValueDataMember { get => (string)GetValue(ValueDataMemberProperty); set => SetValue(ValueDataMemberProperty, value); }
     }
 
     public class BarSideBySideSeries2D : Series
@@ -130,7 +129,7 @@ namespace DevExpress.Xpf.PivotGrid
 {
     public class PivotFieldListControl : Control
     {
-        public static readonly DependencyProperty OwnerProperty = DependencyProperty.Register("Owner", typeof(object), typeof(PivotFieldListControl));
-        public object Owner { get { return GetValue(OwnerProperty); } set { SetValue(OwnerProperty, value); } }
+        public static readonly DependencyProperty OwnerProperty = Dp.Of<PivotFieldListControl, object>("Owner");
+        public object Owner { get => GetValue(OwnerProperty); set => SetValue(OwnerProperty, value); }
     }
 }

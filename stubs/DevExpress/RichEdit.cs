@@ -8,7 +8,7 @@ using DevExpress.XtraRichEdit.API.Native;
 
 namespace DevExpress.XtraRichEdit
 {
-    public enum DocumentFormat { Undefined, PlainText, Rtf, Html, OpenXml, Doc }
+    public enum DocumentFormat { Rtf, OpenXml, Doc }
 
     public class RichEditDocumentServer : IDisposable
     {
@@ -25,22 +25,19 @@ namespace DevExpress.XtraRichEdit
 namespace DevExpress.XtraRichEdit.API.Native
 {
     public enum TableBorderLineStyle { None, Single }
-    public enum UnderlineType { None, Single }
-    public enum WidthType { None, Auto, FiftiethsOfPercent, Fixed }
+    public enum UnderlineType { None }
+    public enum WidthType { FiftiethsOfPercent }
 
     public delegate void TableCellProcessorDelegate(TableCell cell, int rowIndex, int cellIndex);
 
     public class DocumentPosition
     {
-        public DocumentPosition(int toInt) { ToInt = toInt; }
-        public int ToInt { get; private set; }
     }
 
     public class DocumentRange
     {
-        public DocumentRange(DocumentPosition start, int length) { Start = start; Length = length; }
+        public DocumentRange(DocumentPosition start) { Start = start; }
         public DocumentPosition Start { get; private set; }
-        public int Length { get; private set; }
     }
 
     public class Bookmark
@@ -52,8 +49,6 @@ namespace DevExpress.XtraRichEdit.API.Native
 
     public class CharacterProperties
     {
-        public CharacterProperties(DocumentRange range) { Range = range; }
-        public DocumentRange Range { get; private set; }
         public bool? Bold { get; set; }
         public bool? Italic { get; set; }
         public UnderlineType? Underline { get; set; }
@@ -96,7 +91,7 @@ namespace DevExpress.XtraRichEdit.API.Native
             cells = new TableCell[rowCount, columnCount];
             for (int r = 0; r < rowCount; r++)
                 for (int c = 0; c < columnCount; c++)
-                    cells[r, c] = new TableCell(new DocumentRange(pos, 0));
+                    cells[r, c] = new TableCell(new DocumentRange(pos));
         }
 
         public TableBorders Borders { get { return borders; } }
@@ -114,13 +109,13 @@ namespace DevExpress.XtraRichEdit.API.Native
     {
         private readonly List<Bookmark> bookmarks = new List<Bookmark>();
         public IList<Bookmark> Bookmarks { get { return bookmarks; } }
-        public DocumentRange Range { get { return new DocumentRange(new DocumentPosition(0), 0); } }
+        public DocumentRange Range { get { return new DocumentRange(new DocumentPosition()); } }
 
-        public DocumentRange InsertText(DocumentPosition pos, string text) { return new DocumentRange(pos, text == null ? 0 : text.Length); }
+        public DocumentRange InsertText(DocumentPosition pos, string text) { return new DocumentRange(pos); }
         public Table InsertTable(DocumentPosition pos, int rowCount, int columnCount) { return new Table(pos, rowCount, columnCount); }
         public void InsertImage(DocumentPosition pos, Image image) { }
         public void RemoveBookmark(Bookmark bookmark) { bookmarks.Remove(bookmark); }
-        public CharacterProperties BeginUpdateCharacters(DocumentRange range) { return new CharacterProperties(range); }
+        public CharacterProperties BeginUpdateCharacters(DocumentRange range) { return new CharacterProperties(); }
         public void EndUpdateCharacters(CharacterProperties properties) { }
         public void AppendDocumentContent(DocumentRange range) { }
     }

@@ -7,8 +7,8 @@ using System.Linq;
 
 namespace DevExpress.Spreadsheet
 {
-    public enum DocumentFormat { Undefined, Xls, Xlsx, OpenXml }
-    public enum SpreadsheetHorizontalAlignment { General, Left, Center, Right }
+    public enum DocumentFormat { OpenXml }
+    public enum SpreadsheetHorizontalAlignment { Center }
     public enum BuiltInTableStyleId { TableStyleMedium9 }
 
     public class Alignment
@@ -54,13 +54,11 @@ namespace DevExpress.Spreadsheet
 
     public class TableStyle
     {
-        public TableStyle(BuiltInTableStyleId id) { Id = id; }
-        public BuiltInTableStyleId Id { get; private set; }
     }
 
     public class TableStyleCollection
     {
-        public TableStyle this[BuiltInTableStyleId id] { get { return new TableStyle(id); } }
+        public TableStyle this[BuiltInTableStyleId id] { get { return new TableStyle(); } }
     }
 
     public class TableColumn

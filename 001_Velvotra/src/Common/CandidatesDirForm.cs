@@ -8,7 +8,6 @@ using Velvotra.Common.Candidates;
 using Velvotra.Common.Properties;
 using Velvotra.Controls;
 using Velvotra.DataSets;
-using Velvotra.Entities;
 using Velvotra.Messages.Candidates;
 using Velvotra.Messages.Entities;
 using Velvotra.Security;

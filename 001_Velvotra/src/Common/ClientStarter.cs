@@ -14,6 +14,7 @@ using Velvotra.Security;
 using Velvotra.Starter;
 using Velvotra.Transport.Client;
 using Velvotra.XmlConfig;
+using CommonConfigs = Velvotra.XmlConfig.CommonConfigs;
 
 namespace Velvotra.Common
 {
@@ -135,15 +136,7 @@ namespace Velvotra.Common
                     }
                     else
                     {
-                        Wnd_HttpProxyAuth wndAuth = new Wnd_HttpProxyAuth(proxy.Address, proxy.User);
-                        // If the dialog is cancelled, the stored user and password stay unchanged
-                        // and are still passed to the proxy settings below.
-                        if (wndAuth.ShowDialog() == true)
-                        {
-                            proxy.User = wndAuth.GetUser();
-                            proxy.Password = wndAuth.GetPassword();
-                            proxy.SavePassword = wndAuth.SavePassword();
-                        }
+                        RequestProxyCredentials(proxy);
                     }
 
                     // The config is written only when the user chose to save the password, so an
@@ -169,6 +162,20 @@ namespace Velvotra.Common
             if (!string.IsNullOrEmpty(_host.SelectedServerGroup.CertSerialNumber2012Strong))
             {
                 ClientTransportConfig.Instance.ServerCertificateSerialNumber2012Strong = _host.SelectedServerGroup.CertSerialNumber2012Strong;
+            }
+        }
+
+        // WPF dialog in its own method, so that Init runs (and is compiled) where WPF is absent.
+        private static void RequestProxyCredentials(HttpProxyConfig proxy)
+        {
+            Wnd_HttpProxyAuth wndAuth = new Wnd_HttpProxyAuth(proxy.Address, proxy.User);
+            // If the dialog is cancelled, the stored user and password stay unchanged
+            // and are still passed to the proxy settings below.
+            if (wndAuth.ShowDialog() == true)
+            {
+                proxy.User = wndAuth.GetUser();
+                proxy.Password = wndAuth.GetPassword();
+                proxy.SavePassword = wndAuth.SavePassword();
             }
         }
 
@@ -242,7 +249,7 @@ namespace Velvotra.Common
                 PrepareCryptoProCredentials();
             }
 
-            if (ClientTransportConfig.Instance.EncryptionConfig.ActiveSystem == CommonConfigs.CryptoSystem.Rsa)
+            if (ClientTransportConfig.Instance.EncryptionConfig.ActiveSystem == CommonConfigs.CryptoSystem.RSA)
             {
                 PrepareRsaCredentials();
             }

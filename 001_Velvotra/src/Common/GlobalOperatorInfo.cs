@@ -15,6 +15,7 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Velvotra.Client.Common.WPF.Candidates;
 using Velvotra.Common.WPF.Tools;
+using DXMessages = Velvotra.Common.WPF.Tools.DXMessages;
 using Velvotra.Messages;
 using Velvotra.Messages.Candidates;
 using Velvotra.Messages.Entities;
@@ -212,7 +213,7 @@ namespace Velvotra.Common
 
     private static DataSet ServerProxyCommon_Instance_GetCustomerDocTypes_Store = null;
 
-    public static DataSet ServerProxyCommon_Instance_GetCustomerDocTypes(Window _write_this_here_)
+    public static DataSet ServerProxyCommon_Instance_GetCustomerDocTypes(Window _write_this_here_ = null)
     {
       if (ServerProxyCommon_Instance_GetCustomerDocTypes_Store == null)
       {
@@ -406,7 +407,7 @@ namespace Velvotra.Common
 
     private static Preference[] ServerProxyCommon_Instance_FetchPreferences_Store = null;
 
-    public static Preference[] ServerProxyCommon_Instance_FetchPreferences(Window _write_this_here_)
+    public static Preference[] ServerProxyCommon_Instance_FetchPreferences(Window _write_this_here_ = null)
     {
       if (ServerProxyCommon_Instance_FetchPreferences_Store == null)
       {
@@ -423,7 +424,7 @@ namespace Velvotra.Common
 
     private static Preference[] ServerProxyCommon_Instance_FetchConstraint_Store = null;
 
-    public static Preference[] ServerProxyCommon_Instance_FetchConstraint(Window _write_this_here_)
+    public static Preference[] ServerProxyCommon_Instance_FetchConstraint(Window _write_this_here_ = null)
     {
       if (ServerProxyCommon_Instance_FetchConstraint_Store == null)
       {

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Interop;
 using Velvotra.Common.Properties;
-using Velvotra.Common.Reporting;
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Config;
 using Velvotra.Controls;

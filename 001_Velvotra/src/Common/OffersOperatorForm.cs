@@ -5,10 +5,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Linq;
-using Velvotra.Common.Abstractions;
 using Velvotra.DataSets;
-using Velvotra.HelperClasses;
-using Velvotra.Transport.Protocol;
 
 namespace Velvotra.Common
 {

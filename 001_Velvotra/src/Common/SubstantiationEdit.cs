@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using Velvotra.Common.WPF.Candidate;
 using Velvotra.Messages;
 
 namespace Velvotra.Common {

@@ -22,6 +22,25 @@ namespace Velvotra.Common
             CancelButton = cancel;
             Controls.Add(_textBox);
             Controls.Add(buttons);
+            ShowMessage = true;
+            _textBox.TextChanged += textBox_TextChanged;
+        }
+
+        // предупреждать, когда текст достиг наибольшей длины
+        public bool ShowMessage { get; set; }
+
+        public int MaxTextLenght
+        {
+            get { return _textBox.MaxLength; }
+            set { _textBox.MaxLength = value; }
+        }
+
+        private void textBox_TextChanged(object sender, System.EventArgs e)
+        {
+            if (ShowMessage && !_textBox.ReadOnly && _textBox.Text.Length >= _textBox.MaxLength)
+            {
+                MessageBox.Show(this, string.Format("Длина текста не может превышать {0} символов.", _textBox.MaxLength), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
         }
 
         public string TextValue

@@ -12,7 +12,6 @@ using Velvotra.Security;
 using Velvotra.Messages.Lots;
 using ClientCommon;
 using Velvotra.Messages;
-using Velvotra.Common.Orgs;
 
 namespace Velvotra.Common
 {

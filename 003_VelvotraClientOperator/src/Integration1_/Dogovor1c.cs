@@ -9,7 +9,6 @@ using Velvotra.Common;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Integration1с;
-using Velvotra.Messages.ImportContractsConfirmMessage;
 
 
 namespace Velvotra.Client.Operator.Integration1с

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Velvotra.Client.Operator.Planing;
 using Velvotra.Common;
 using Velvotra.Messages.Entities.Integration1с;
 

@@ -1,20 +1,10 @@
-using DevExpress.Data.Async.Helpers;
-using DevExpress.Data.Linq;
 using Velvotra.Common;
-using Velvotra.Common.Calculation;
-using Velvotra.Common.IntegrationCommon;
-using Velvotra.Common.LogEventType;
 using Velvotra.Messages;
-using Velvotra.Messages.Config;
-using Velvotra.Messages.Items;
 using Velvotra.Messages.Orders;
-using Velvotra.Messages.Supplies.ProtocolsCommon;
-using Velvotra.Messages.Supplies.ProtocolsCommon.AuctionConclusion;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using Velvotra.Calculation;
 using System.Security.Policy;
 
 namespace Velvotra.Client.Operator.Integration1с

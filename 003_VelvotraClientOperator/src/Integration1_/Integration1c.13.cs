@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using Velvotra.Client.Operator.XtraSpreadsheet;
 using Velvotra.Common;
-using Velvotra.Common.Models.Integration1c;
 using Velvotra.Messages;
 using Velvotra.Messages.Orders;
 

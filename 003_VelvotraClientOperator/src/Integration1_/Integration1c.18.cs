@@ -7,7 +7,6 @@ using Velvotra.Messages.Entities;
 using Velvotra.Common;
 using System.Xml.Linq;
 using System.IO;
-using Velvotra.xmlConfig;
 
 namespace Velvotra.Client.Operator.Integration1с
 {

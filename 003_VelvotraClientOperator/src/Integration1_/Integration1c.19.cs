@@ -5,6 +5,7 @@ using System.Linq;
 
 namespace Velvotra.Client.Operator.Integration1с
 {
+    using Common = Velvotra.Common;  // Common.ServerProxyCommon below, not the namespace Velvotra.Client.Common
     public partial class Integration1c
     {
         /// <summary>

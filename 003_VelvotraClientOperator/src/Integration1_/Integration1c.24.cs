@@ -11,10 +11,8 @@ using Velvotra.Messages.Entities;
 
 using Velvotra.Messages;
 
-using Velvotra.Messages.Requests;
 
 
-using Messages;
 
 using Velvotra.Common;
 

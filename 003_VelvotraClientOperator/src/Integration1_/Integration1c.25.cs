@@ -3,15 +3,12 @@
 
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
-using Velvotra.Messages.KIB8;
 using Velvotra.Common;
-using Velvotra.Client.Controls;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows;
-using Velvotra.Client.Operator.HelperClasses;
 using System.Windows.Controls;
 using DevExpress.Xpf.Core;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Velvotra.Client.Operator.ViewModel;
 using Velvotra.Common;
 using Velvotra.Config;
 using Velvotra.Messages.Entities;

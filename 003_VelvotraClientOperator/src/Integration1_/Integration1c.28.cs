@@ -1,8 +1,6 @@
 using Velvotra.Common;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
-using VelvotraClientOperator;
-using VelvotraClientOperator.UCDailyBalances;
 using Velvotra.Client.Operator.WPF.Contracts;
 using Velvotra.Client.Operator.WPF.Dogovors;
 using Velvotra.Client.Operator.WPF.Orders;
@@ -13,7 +11,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using System.Windows.Forms;
-using Common;
+using System.Xml.Linq;
 
 namespace Velvotra.Client.Operator.Integration1с
 {
@@ -423,6 +421,84 @@ namespace Velvotra.Client.Operator.Integration1с
         #endregion
 
         #region IMPORT1C
+        /// <summary>
+        /// Загрузка файла обмена из 1С: объекты файла читаются в x1cObj и сохраняются загрузчиком
+        /// того реестра, из которого вызван импорт. Пустой результат — ничего не загружено.
+        /// </summary>
+        public string import1c(object sender, string fileName)
+        {
+            List<x1cObj> xmlObj = read1cXml(fileName);
+            if (sender is UC_ContractsDirectory) return Save1cXmlContract(xmlObj);
+            if (sender is UC_DogovorQualifiers) return Save1cDogovorQualifiersXml(xmlObj);
+            if (sender is UC_Plan) return Save1cPlanXml(xmlObj);
+            if (sender is UCOrders) return Save1cXmlOrder(xmlObj);
+            if (sender is UC_Competitions) return Save1cXmlCompetition(xmlObj);
+            return null;
+        }
+
+        /// <summary>
+        /// Читает объекты ("Объект") файла обмена 1С. Записи наборов записей и табличных частей
+        /// становятся отдельными элементами с именем набора. Правила обмена ("ПравилаОбмена")
+        /// сохраняются в PravObmena.xml для последующей выгрузки (create1cXML).
+        /// </summary>
+        public static List<x1cObj> read1cXml(string fileName)
+        {
+            List<x1cObj> xmlObj = new List<x1cObj>();
+            foreach (XElement obj in XElement.Load(fileName).Elements())
+            {
+                if (obj.Name == "Объект")
+                {
+                    x1cObj x1CObj = new x1cObj();
+                    x1CObj.Npp = (string)obj.Attribute("Нпп");
+                    x1CObj.Type = (string)obj.Attribute("Тип");
+                    x1CObj.PravName = (string)obj.Attribute("ИмяПравила");
+                    x1CObj.RecordsSet = new List<x1cRecordsSet>();
+                    x1CObj.TablePart = new List<x1cTablePart>();
+                    foreach (XElement el in obj.Elements())
+                    {
+                        string name = (string)el.Attribute("Имя");
+                        if (el.Name == "Ссылка")
+                            x1CObj.Link = read1cLink(el);
+                        else if (el.Name == "Свойство")
+                            x1CObj.Elements.Add(read1cProp(el));
+                        else if (el.Name == "НаборЗаписей")
+                            foreach (XElement record in el.Elements())
+                                x1CObj.RecordsSet.Add(new x1cRecordsSet(name, record.Elements().Select(read1cProp).ToList()));
+                        else if (el.Name == "ТабличнаяЧасть")
+                            foreach (XElement record in el.Elements())
+                                x1CObj.TablePart.Add(new x1cTablePart(name, record.Elements().Select(read1cProp).ToList()));
+                    }
+                    xmlObj.Add(x1CObj);
+                }
+                else if (obj.Name == "ПравилаОбмена")
+                {
+                    Directory.CreateDirectory(Environment.CurrentDirectory + "\\1cIntegration");
+                    obj.Save(Environment.CurrentDirectory + "\\1cIntegration\\PravObmena.xml");
+                }
+            }
+            return xmlObj;
+        }
+
+        // Свойство: ссылка на объект ("Ссылка") или значение ("Значение"; "Пусто" даёт пустую строку)
+        private static x1cProp read1cProp(XElement property)
+        {
+            x1cProp prop = new x1cProp((string)property.Attribute("Имя"), (string)property.Attribute("Тип"), null);
+            XElement link = property.Element("Ссылка");
+            if (link != null)
+                prop.Link = read1cLink(link);
+            else
+                prop.Value = property.Value;
+            return prop;
+        }
+
+        private static x1cLink read1cLink(XElement link)
+        {
+            x1cLink x1CLink = new x1cLink();
+            x1CLink.Npp = (string)link.Attribute("Нпп");
+            x1CLink.Props.AddRange(link.Elements().Select(read1cProp));
+            return x1CLink;
+        }
+
         public void Export1с(object sender)
         {
 

@@ -1,6 +1,5 @@
 using Velvotra.Common;
 using Velvotra.Messages.Entities;
-using Velvotra.Names;
 
 using System;
 using System.Collections.Generic;

@@ -1,15 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Velvotra.Client.Operator.Velvotra.Common;
 using Velvotra.Common;
-using Velvotra.Common.Common;
-using Velvotra.Common.Logging;
-using Velvotra.Messages.Common.Operator.Contract;
-using Velvotra.Messages.Contianers;
 using Velvotra.Messages.Entities;
-using Velvotra.Messages.Exchange.Common;
-using Velvotra.Client.Operator.Models;
 
 namespace Velvotra.Client.Operator.Integration1с
 {

@@ -1,8 +1,6 @@
 using Velvotra.Common;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
-using VelvotraClientOperator;
-using VelvotraClientOperator.UCDailyBalances;
 using Velvotra.Client.Operator.WPF.Contracts;
 using Velvotra.Client.Operator.WPF.Dogovors;
 using Velvotra.Client.Operator.WPF.Orders;
@@ -10,7 +8,6 @@ using Velvotra.Client.Operator.WPF.Planning;
 using Velvotra.Client.Operator.WPF.Competitions;
 using System;
 using System.Windows.Forms;
-using Common;
 
 namespace Velvotra.Client.Operator.Integration1с
 {

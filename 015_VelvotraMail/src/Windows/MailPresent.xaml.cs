@@ -1,5 +1,4 @@
 using Velvotra.Messages.Entities;
-using Velvotra.Messages.Entities.Common;
 using Velvotra.Messages.Entities.MailObjects;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Text;
 
 using Velvotra.Common;
-using Velvotra.Common.SaleService;
 using Velvotra.Messages;
 using Velvotra.DataSets;
 

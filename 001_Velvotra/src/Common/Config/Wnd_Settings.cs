@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
-using System.Windows.Data;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
 using Velvotra.XmlConfig;
 
 namespace Velvotra.Config
@@ -11,11 +10,13 @@ namespace Velvotra.Config
     /// <summary>
     /// Окно настроек: по вкладке на каждый раздел конфигурации (и вложенные разделы), для которого
     /// зарегистрирована страница. Изменения применяются по OK, затем вызывается SaveConfig.
+    /// Окно и страницы - WinForms, чтобы настройки и запуск не зависели от WPF.
     /// </summary>
-    public class Wnd_Settings : Window
+    public class Wnd_Settings : Form
     {
         private static readonly Dictionary<Guid, UC_ConfigPage> _pages = new Dictionary<Guid, UC_ConfigPage>();
         private readonly List<UC_ConfigPage> _shown = new List<UC_ConfigPage>();
+        private readonly TabControl _tabs = new TabControl { Dock = DockStyle.Fill };
 
         public event EventHandler SaveConfig;
 
@@ -26,37 +27,36 @@ namespace Velvotra.Config
 
         public Wnd_Settings(XConfig config)
         {
-            Title = "Настройки";
-            Width = 500;
-            Height = 450;
-            WindowStartupLocation = WindowStartupLocation.CenterScreen;
+            Text = "Настройки";
+            ClientSize = new Size(500, 450);
+            StartPosition = FormStartPosition.CenterScreen;
 
-            var tabs = new TabControl();
-            AddPages(tabs, config);
+            AddPages(config);
 
-            var ok = new Button { Content = "OK", Width = 80, Margin = new Thickness(5), IsDefault = true };
-            var cancel = new Button { Content = "Отмена", Width = 80, Margin = new Thickness(5), IsCancel = true };
+            var ok = new Button { Text = "OK", Dock = DockStyle.Right };
+            var cancel = new Button { Text = "Отмена", Dock = DockStyle.Right, DialogResult = DialogResult.Cancel };
             ok.Click += ok_Click;
+            var buttons = new Panel { Dock = DockStyle.Bottom, Height = 28 };
+            buttons.Controls.Add(ok);
+            buttons.Controls.Add(cancel);
+            AcceptButton = ok;
+            CancelButton = cancel;
 
-            var buttons = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right };
-            buttons.Children.Add(ok);
-            buttons.Children.Add(cancel);
-            DockPanel.SetDock(buttons, Dock.Bottom);
-
-            var root = new DockPanel();
-            root.Children.Add(buttons);
-            root.Children.Add(tabs);
-            Content = root;
+            Controls.Add(_tabs);
+            Controls.Add(buttons);
         }
 
-        private void AddPages(TabControl tabs, XConfig config)
+        private void AddPages(XConfig config)
         {
             UC_ConfigPage page;
             if (_pages.TryGetValue(config.GetType().GUID, out page) && !_shown.Contains(page))
             {
                 page.Fill(config);
                 _shown.Add(page);
-                tabs.Items.Add(new TabItem { Header = config.Name, Content = page });
+                var tab = new TabPage(config.Name);
+                page.Dock = DockStyle.Fill;
+                tab.Controls.Add(page);
+                _tabs.TabPages.Add(tab);
             }
 
             // вложенные разделы - открытые свойства типа XConfig
@@ -66,18 +66,18 @@ namespace Velvotra.Config
                 {
                     var sub = property.GetValue(config, null) as XConfig;
                     if (sub != null)
-                        AddPages(tabs, sub);
+                        AddPages(sub);
                 }
             }
         }
 
-        private void ok_Click(object sender, RoutedEventArgs e)
+        private void ok_Click(object sender, EventArgs e)
         {
             foreach (var page in _shown)
                 page.Apply();
 
             SaveConfig?.Invoke(this, EventArgs.Empty);
-            DialogResult = true;
+            DialogResult = DialogResult.OK;
         }
     }
 
@@ -86,39 +86,55 @@ namespace Velvotra.Config
     /// </summary>
     public class UC_ConfigPage : UserControl
     {
-        private readonly List<BindingExpressionBase> _bindings = new List<BindingExpressionBase>();
+        private readonly Dictionary<PropertyInfo, Control> _editors = new Dictionary<PropertyInfo, Control>();
+        private XConfig _config;
 
         internal void Fill(XConfig config)
         {
-            _bindings.Clear();
-            var panel = new StackPanel { Margin = new Thickness(10) };
+            _config = config;
+            _editors.Clear();
+            Controls.Clear();
+            var panel = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoScroll = true };
             foreach (var property in config.GetType().GetProperties())
             {
                 if (!property.CanWrite || property.GetIndexParameters().Length > 0 || property.Name == "Name")
                     continue;
 
-                var binding = new Binding(property.Name) { Source = config, UpdateSourceTrigger = UpdateSourceTrigger.Explicit };
+                Control editor;
                 if (property.PropertyType == typeof(bool))
                 {
-                    var box = new CheckBox { Content = property.Name, Margin = new Thickness(0, 3, 0, 3) };
-                    _bindings.Add(box.SetBinding(ToggleButton.IsCheckedProperty, binding));
-                    panel.Children.Add(box);
+                    editor = new CheckBox { Text = property.Name, AutoSize = true, Checked = (bool)property.GetValue(config, null) };
                 }
                 else if (property.PropertyType == typeof(string) || property.PropertyType == typeof(int))
                 {
-                    var box = new TextBox();
-                    _bindings.Add(box.SetBinding(TextBox.TextProperty, binding));
-                    panel.Children.Add(new TextBlock { Text = property.Name, Margin = new Thickness(0, 3, 0, 0) });
-                    panel.Children.Add(box);
+                    panel.Controls.Add(new Label { Text = property.Name, AutoSize = true });
+                    editor = new TextBox { Width = 300, Text = Convert.ToString(property.GetValue(config, null)) };
                 }
+                else
+                {
+                    continue;
+                }
+                _editors.Add(property, editor);
+                panel.Controls.Add(editor);
             }
-            Content = new ScrollViewer { Content = panel };
+            Controls.Add(panel);
         }
 
         internal void Apply()
         {
-            foreach (var binding in _bindings)
-                binding.UpdateSource();
+            foreach (var pair in _editors)
+            {
+                var checkBox = pair.Value as CheckBox;
+                object value = checkBox != null ? (object)checkBox.Checked : pair.Value.Text;
+                if (pair.Key.PropertyType == typeof(int))
+                {
+                    int number;
+                    if (!int.TryParse(pair.Value.Text, out number))
+                        continue;
+                    value = number;
+                }
+                pair.Key.SetValue(_config, value, null);
+            }
         }
     }
 

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using Velvotra.Common;
-using Velvotra.Common.Controls;
 using Velvotra.Security;
 using Velvotra.Messages.ContractProjects;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Velvotra.Security;
-using Velvotra.Security.Tools;
 
 namespace Velvotra.Common.OpenAuction
 {

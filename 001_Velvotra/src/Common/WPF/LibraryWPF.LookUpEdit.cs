@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Editors;
-using Velvotra.Common.Controls.WPF;
 using System;
 using System.Data;
 using System.Windows;

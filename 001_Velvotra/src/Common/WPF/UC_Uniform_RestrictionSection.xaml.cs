@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 using DevExpress.Xpf.Grid;
-using Velvotra.Common.CommandWpf;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using System.Windows.Controls;

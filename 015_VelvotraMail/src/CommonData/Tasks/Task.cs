@@ -1,6 +1,5 @@
 using System;
 
-using Velvotra.Messages.Entities.Common;
 using Velvotra.Messages.Entities.MailObjects;
 
 using System.ComponentModel;

@@ -2,7 +2,6 @@ using System.ComponentModel;
 
 using System.Net.Sockets;
 
-using Velvotra.Messages.Entities.Common;
 using Velvotra.Messages.Entities.MailObjects;
 
 namespace Velvotra.Mail.CommonData.Tasks

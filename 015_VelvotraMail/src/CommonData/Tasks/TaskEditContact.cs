@@ -3,7 +3,6 @@ using System;
 using System.Threading;
 using System.ComponentModel;
 
-using Velvotra.Messages.Entities.Common;
 using Velvotra.Messages.Entities.MailObjects;
 
 namespace Velvotra.Mail.CommonData.Tasks

@@ -1,4 +1,3 @@
-using Velvotra.Messages.Entities.Common;
 using Velvotra.Messages.Entities.MailObjects;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 
-using Velvotra.Messages.Entities.Common;
 using Velvotra.Messages.Entities.MailObjects;
 
 namespace Velvotra.Mail.CommonData.Tasks

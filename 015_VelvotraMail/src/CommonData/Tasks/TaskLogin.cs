@@ -4,7 +4,6 @@ using System.Threading;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 
-using Velvotra.Messages.Entities.Common;
 using Velvotra.Messages.Entities.MailObjects;
 
 namespace Velvotra.Mail.CommonData.Tasks

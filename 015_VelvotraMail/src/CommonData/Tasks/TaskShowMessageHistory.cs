@@ -1,6 +1,5 @@
 using Velvotra.Mail.Objects;
 using Velvotra.Mail.Windows;
-using Velvotra.Messages.Entities.Common;
 using Velvotra.Messages.Entities.MailObjects;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

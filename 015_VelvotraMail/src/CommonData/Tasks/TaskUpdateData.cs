@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 
-using Velvotra.Messages.Entities.Common;
 using Velvotra.Messages.Entities.MailObjects;
 
 namespace Velvotra.Mail.CommonData.Tasks

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using System.ComponentModel;
 
-using Velvotra.Messages.Entities.Common;
 using Velvotra.Messages.Entities.MailObjects;
 
 namespace Velvotra.Mail.CommonData.Tasks

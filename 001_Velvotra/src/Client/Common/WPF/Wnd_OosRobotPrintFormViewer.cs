@@ -5,17 +5,14 @@ using System.Windows.Controls;
 using System.ComponentModel.Composition;
 using Velvotra.Common;
 using Velvotra.Security;
-using Velvotra.ClientUIModel;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.PivotGrid;
 using DevExpress.Xpf.LayoutControl;
 using DevExpress.Spreadsheet;
-using Velvotra.Client.Common.Model;
 
  using System.IO;
-using Velvotra.ClientUIMessages;
 
 namespace Velvotra.Client.Common.WPF
 {

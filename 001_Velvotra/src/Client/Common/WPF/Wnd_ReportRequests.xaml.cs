@@ -3,7 +3,6 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.PivotGrid;
 using DevExpress.XtraPrinting;
 using Velvotra.Client.Common;
-using Velvotra.Client.Common.PelvitixWinForm;
 using Velvotra.Common;
 using Velvotra.Messages.Entities;
 using System;

@@ -4,7 +4,6 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.PivotGrid;
 using DevExpress.XtraPrinting;
 using Velvotra.Client.Common;
-using Velvotra.Client.Common.PelvitixWinForm;
 using Velvotra.Common;
 using System;
 using System.Collections.Generic;

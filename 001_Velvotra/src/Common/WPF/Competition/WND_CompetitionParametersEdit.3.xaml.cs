@@ -13,7 +13,6 @@ using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.LayoutControl;
 using Velvotra.Client.Common.WPF.Competition.ViewModel;
-using Velvotra.Client.Common.WPF.Competition.Factory;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid.TreeList;
 using Velvotra.Client.Common.WPF.Competition;
@@ -27,8 +26,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Forms; // For BindingSource
 using System.Windows.Input;
-using VelvotraCompetition;
-using VelvotraImportExport.OperatorCommon;
 using Velvotra.Security;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;

@@ -13,8 +13,6 @@ using DevExpress.Xpf.Core.Native;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using Velvotra.Common.WPF.Customer;
-using Velvotra.Common.WPF.OKU.OKU_Enum;
-using Velvotra.Common.WPF.OKU_UOT.OKU_UOT_Enum;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Messages;
 using Velvotra.Messages.Competition;
@@ -32,7 +30,6 @@ using DataTable = System.Data.DataTable;
 using DataView = System.Data.DataView;
 using MessageBox = System.Windows.MessageBox;
 using Velvotra.Messages.Check_Competition_Params;
-using Velvotra.Common.WPF.ContractsPlan;
 
 namespace Velvotra.Common.WPF.Competition
 {

@@ -12,24 +12,16 @@ namespace Velvotra.Common.WPF.Competition
     using System.Windows.Controls.Primitives;
     using System.Windows.Forms;
     using Velvotra.Common.Competition;
-    using Velvotra.Common.Competition.WPF.Excel;
-    using Velvotra.Common.Competition.WPF.Tools.AccountWithdrawal.Generator;
-    using Velvotra.Common.General.WPF.Dialogs;
-    using Velvotra.Common.Messages.Exceptions.Common;
     using Velvotra.Common.WPF.Tools;
-    using Velvotra.TransportClient;
     using Velvotra.Messages;
     using Velvotra.Messages.Entities;
     using Velvotra.Messages.Lots;
     using Velvotra.Messages.MeasureUnits;
     using Velvotra.Security;
-    using Velvotra.Common.Competition.WPF.OrderCard;
 
     using DevExpress.Xpf.Editors.Validation.Native;
     using DevExpress.Xpf.Grid;
     using DevExpress.Xpf.Core.ConditionalFormatting;
-    using Velvotra.Common.InformationMessage;
-    using Velvotra.Common.Extensions;
     using DevExpress.Xpf.LayoutControl;
     using SupplierQualificationRequirement;
     using System.Data.SqlClient;

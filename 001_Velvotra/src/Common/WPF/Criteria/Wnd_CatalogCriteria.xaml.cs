@@ -1,4 +1,3 @@
-using Velvotra.Common.WPF.Criteria.ViewModel;
 using DevExpress.Xpf.Grid;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;

@@ -1,4 +1,3 @@
-using Velvotra.Common.WPF.Criteria.ViewModel;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using System;

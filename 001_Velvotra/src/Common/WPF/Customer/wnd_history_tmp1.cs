@@ -9,15 +9,12 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Velvotra.Messages.Entities;
 using System.Windows.Media;
-using Velvotra.Common.Messages;
 using DevExpress.Xpf.LayoutControl;
-using Velvotra.Common.WPF.DocumentPreView;
 using Microsoft.Win32;
 using DevExpress.Xpf.Grid;
 using Velvotra.Common.WPF.Signs;
 using Velvotra.Messages.Entities.Bases;
 using Velvotra.Security;
-using Velvotra.Signers;
 
 namespace Velvotra.Common.WPF.Customer
 {

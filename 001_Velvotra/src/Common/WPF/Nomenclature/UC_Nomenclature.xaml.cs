@@ -14,14 +14,12 @@ using DevExpress.Xpf.Grid;
 using Velvotra.Common.WPF.CommonForms;
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Common.WPF.Tools;
-using Velvotra.Common.WPF.Tools.Extensions;
 using Velvotra.Common.WPF.Tools.InternalControls;
 using Velvotra.Common.WPF.Tools.ViewModels;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Interfaces;
 using Velvotra.Security;
-using Velvotra.Transport.DevExpressXpf.Client;
 
 namespace Velvotra.Common.WPF.Nomenclature
 {

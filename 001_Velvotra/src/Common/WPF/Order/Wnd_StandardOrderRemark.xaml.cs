@@ -9,7 +9,6 @@ using Velvotra.Common.WPF.Tools;
 using Velvotra.Messages;
 using Velvotra.Messages.Orders;
 using Velvotra.Security;
-using Velvotra.Tools;
 
 namespace Velvotra.Common.WPF.Order
 {

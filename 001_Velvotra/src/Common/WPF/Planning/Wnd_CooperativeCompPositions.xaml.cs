@@ -16,8 +16,6 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Popups;
 using DevExpress.Xpf.Grid;
 using Velvotra.Common.WPF.Config;
-using Velvotra.Common.WPF.CoopCompTemplate;
-using Velvotra.Common.WPF.Positions;
 using Velvotra.Common.WPF.Tools.InternalControls;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities.Interfaces;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using Velvotra.Common.WPF.TradePlatforms;
 using Velvotra.Messages.Votings;
 using Velvotra.Security;
 

@@ -1,5 +1,4 @@
 using Replication.Classes;
-using Velvotra.AInterfaces;
 using Velvotra.Common.WPF.Tools.ViewModels;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;

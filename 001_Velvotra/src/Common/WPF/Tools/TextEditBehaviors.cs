@@ -1,4 +1,3 @@
-using Velvotra.Common.UDSeverProxy;
 using System;
 using System.Linq;
 using System.Text;

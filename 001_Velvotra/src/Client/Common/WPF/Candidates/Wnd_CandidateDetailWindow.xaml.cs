@@ -12,7 +12,6 @@ using System.Windows.Media;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
-using Velvotra.Client.WPF.Common.Utils;
 using Velvotra.Common;
 using Velvotra.Controls;
 using Velvotra.Messages;

@@ -1,7 +1,6 @@
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.DataSource;
 using Velvotra.Common.WPF.Tools.FileSending;
-using Velvotra.Common.WPF.Tools.FileSending.SigningFile.DetailViewer;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using System;

@@ -4,10 +4,8 @@ using Velvotra.Common.WPF.Tools.DataSource;
 using Velvotra.Common.WPF.Tools.Command;
 using System.Windows;
 using System.Linq.Expressions;
-using Velvotra.Common.WPF.Tools.Messenger;
 using Velvotra.Messages.Core;
 using Velvotra.Common.WPF.Tools.PropertyNotification;
-using Velvotra.Common.WPF.Tools.Messenger.Msg;
 
 namespace Velvotra.Common.WPF.AttachedDocuments.DataModel
 {

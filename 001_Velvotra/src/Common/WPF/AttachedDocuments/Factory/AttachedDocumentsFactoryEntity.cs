@@ -1,8 +1,6 @@
 using Velvotra.Common.WPF.AttachedDocuments.DataModel;
 using Velvotra.Common.WPF.AttachedDocuments.ViewModel;
 using Velvotra.Common.WPF.Tools.Factory;
-using Velvotra.Common.WPF.WorkProcess.ProcessManage.ViewModel;
-using Velvotra.Common.WPF.WorkProcess.ProcessManage;
 using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common.WPF.AttachedDocuments.Factory

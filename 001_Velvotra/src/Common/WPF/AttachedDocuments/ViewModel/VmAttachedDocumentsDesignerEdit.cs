@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.IO;
 using Velvotra.Common.WPF.Tools.PropertyNotification;
-using Velvotra.Common.WPF.Tools.Extend;
 using Velvotra.Common.WPF.Tools.Command;
 using Velvotra.Common.WPF.Tools.DataSource;
 using Velvotra.Messages.Entities;

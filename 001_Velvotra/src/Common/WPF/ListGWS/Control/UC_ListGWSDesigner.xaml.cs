@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Grid;
-using Velvotra.Common.WPF.ListGWS.Model;
 using System.Windows;
 using System.Windows.Controls;
 

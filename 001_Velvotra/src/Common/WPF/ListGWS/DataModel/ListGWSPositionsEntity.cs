@@ -1,8 +1,6 @@
 using Velvotra.Common.WPF.Tools.DataSource;
-using Velvotra.Common.WPF.Tools.DataStorage;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
-using VelvotraWPF.MessageBox;
 using System.Linq;
 
 namespace Velvotra.Common.WPF.ListGWS.DataModel

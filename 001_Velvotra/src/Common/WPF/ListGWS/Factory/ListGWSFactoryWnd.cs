@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows;
-using Velvotra.ComManager;
 using Velvotra.Common.WPF.AttachedDocuments.Factory;
 using Velvotra.Common.WPF.AttachedDocuments.Partition;
 using Velvotra.Common.WPF.Customer;

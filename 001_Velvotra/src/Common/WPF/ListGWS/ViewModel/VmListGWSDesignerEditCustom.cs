@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Core;
 using Velvotra.Common.WPF.ListGWS.DataModel;
 using Velvotra.Common.WPF.ListGWS.Factory;
-using Velvotra.Common.WPF.ListGWS.Utils;
 using Velvotra.Common.WPF.Tools.Behavior;
 using Velvotra.Common.WPF.Tools.Command;
 using Velvotra.Common.WPF.Tools.PropertyAttribute;

@@ -1,5 +1,4 @@
 using DevExpress.Xpf.PivotGrid.OLAP.Mdx;
-using Velvotra.Common.WPF.GroupOrderTypes.Views;
 using Velvotra.Common.WPF.Tools.ViewModels;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Orders;

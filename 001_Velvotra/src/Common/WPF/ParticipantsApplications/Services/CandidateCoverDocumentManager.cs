@@ -1,4 +1,3 @@
-using Velvotra.Common.Common;
 using Velvotra.Common.WPF.CompCovers;
 using Velvotra.Common.WPF.CompetitionDocuments;
 using Velvotra.Common.WPF.ParticipantsApplications.Services.Interfaces;

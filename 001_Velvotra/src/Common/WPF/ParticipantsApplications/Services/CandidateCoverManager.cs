@@ -1,7 +1,6 @@
 using Velvotra.Messages.Covers2022;
 using System;
 using System.Linq;
-using Velvotra.Common.WPF.Candidate;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Security;
 using System.Windows;

@@ -1,5 +1,3 @@
-using Velvotra.Common.WPF.ParticipantsApplications.Model;
-using Velvotra.Common.WPF.ParticipantsApplications.ViewModel;
 using Velvotra.Common.WPF.Tools.FileSending;
 using Velvotra.Messages.Covers2022;
 

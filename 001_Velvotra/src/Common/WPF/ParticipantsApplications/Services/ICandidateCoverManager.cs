@@ -1,5 +1,3 @@
-using Velvotra.Common.WPF.ParticipantsApplications.Model;
-using Velvotra.Common.WPF.ParticipantsApplications.ViewModel;
 using Velvotra.Messages.Covers2022;
 
 namespace Velvotra.Common.WPF.ParticipantsApplications.Services

@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Grid;
 using Velvotra.Common.WPF.Tools;
-using Velvotra.Common.WPF.Tools.Controls;
 using Velvotra.Messages;
 using Velvotra.Security;
 using System.Linq;

@@ -1,4 +1,3 @@
-using Velvotra.Common.WPF.PriceHistoryEsklp;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 

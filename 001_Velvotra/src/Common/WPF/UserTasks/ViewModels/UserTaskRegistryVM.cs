@@ -1,5 +1,4 @@
 using DevExpress.Mvvm;
-using Velvotra.Common.CustomEventArgs;
 using Velvotra.Common.WPF.Tools.DXMessages;
 using Velvotra.Common.WPF.Tools.ViewModels;
 using Velvotra.Common.WPF.UserTasks.Service;

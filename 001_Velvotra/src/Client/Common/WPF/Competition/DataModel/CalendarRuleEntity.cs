@@ -1,7 +1,6 @@
 using DevExpress.Utils;
 using DevExpress.Xpf.Grid;
 using Velvotra.Common.WPF.Tools.DataSource;
-using Velvotra.Common.WPF.Tools.Utilities;
 using Velvotra.Messages;
 using System;
 using System.Collections.Generic;

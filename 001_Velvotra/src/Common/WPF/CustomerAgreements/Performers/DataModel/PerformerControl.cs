@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.DataSource;
-using Velvotra.Common.WPF.Tools.DataSource.Data;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.CustomerAgreements;

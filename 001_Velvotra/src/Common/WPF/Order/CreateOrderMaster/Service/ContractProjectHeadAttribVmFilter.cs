@@ -1,8 +1,5 @@
 using DevExpress.Mvvm.POCO;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.Service;
-using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
-using Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel.Interfaces;
-using Velvotra.Linq;
 using Velvotra.Messages.Entities;
 using System.Reflection;
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
-using Velvotra.Common.WPF.BaseItems;
 
 namespace Velvotra.Common.WPF.Order.CreateOrderMaster.View
 {

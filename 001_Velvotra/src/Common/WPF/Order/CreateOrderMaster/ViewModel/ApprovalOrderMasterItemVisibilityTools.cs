@@ -1,4 +1,3 @@
-using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
 using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel

@@ -4,6 +4,7 @@ using Velvotra.Common.WPF.Order.CreateOrderMaster.Service;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.Service.Interfaces;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel.HeadAttribs;
 using Velvotra.Common.WPF.Tools;
+using DXMessages = Velvotra.Common.WPF.Tools.DXMessages;
 using Velvotra.Common.WPF.Tools.ViewModels;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
@@ -16,13 +17,10 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
 using DevExpress.Office;
 using DevExpress.XtraPrinting.Native;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using Velvotra.Data.ViewModel.Reports;
-using Velvotra.Reports;
 
 namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
 {

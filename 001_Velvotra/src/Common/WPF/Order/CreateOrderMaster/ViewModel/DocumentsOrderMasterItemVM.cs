@@ -1,6 +1,5 @@
 using Velvotra.Common.WPF.Order.CreateOrderMaster.Service;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.Service.Interfaces;
-using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
 using Velvotra.Common.WPF.Tools.ViewModels;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;

@@ -1,4 +1,3 @@
-using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
 
 namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
 {

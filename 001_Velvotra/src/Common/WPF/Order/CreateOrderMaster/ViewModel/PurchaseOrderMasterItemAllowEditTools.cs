@@ -1,5 +1,4 @@
 using System.Linq;
-using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
 using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel

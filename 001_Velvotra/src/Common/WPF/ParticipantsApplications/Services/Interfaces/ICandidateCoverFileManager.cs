@@ -1,4 +1,3 @@
-using Velvotra.Common.WPF.ParticipantsApplications.Model;
 using Velvotra.Messages.Covers2022;
 
 namespace Velvotra.Common.WPF.ParticipantsApplications.Services.Interfaces

@@ -1,5 +1,4 @@
 using Velvotra.Common.WPF.ParticipantsApplications.Services;
-using Velvotra.Common.WPF.ParticipantsApplications.Services.CandidateCoverVmFactories;
 using Velvotra.Common.WPF.ParticipantsApplications.Services.Interfaces;
 using Velvotra.Common.WPF.ParticipantsApplications.ViewModels.CandidateCoversVms.CoverVMs;
 using Velvotra.Common.WPF.Tools.ViewModels;

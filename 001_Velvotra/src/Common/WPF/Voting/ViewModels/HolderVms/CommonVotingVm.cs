@@ -2,7 +2,6 @@
 
 using DevExpress.Mvvm;
 using Velvotra.Common.WPF.Voting.Infrastructure.Services.Inerfaces;
-using Velvotra.Common.WPF.Voting.ViewModels.VoteVms;
 using Velvotra.Security;
 
 #endregion

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Velvotra.Common.WPF.BaseItems;
 
 namespace Velvotra.Common.WPF.Order.CreateOrderMaster.View.OrderApprovals
 {

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Velvotra.Common.WPF.BaseItems;
 
 namespace Velvotra.Common.WPF.Order.CreateOrderMaster.View.OrderApprovals
 {

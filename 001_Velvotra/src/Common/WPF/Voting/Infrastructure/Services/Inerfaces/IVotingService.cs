@@ -1,4 +1,3 @@
-using Velvotra.Common.WPF.Voting.ViewModels.VoteVms;
 using Velvotra.Messages.Entities.Votings.Voting2022;
 using Velvotra.Common.WPF.Voting.ViewModels.HolderVms;
 
