@@ -1,3 +1,5 @@
+namespace Velvotra.Integration.Units
+{
 /// <summary>
 /// Типы файлов документов, прикладываемых в ЕИС
 /// </summary>
@@ -25,4 +27,5 @@ public enum FileType
     AuctionProtocol2 = 19,
     AuctionProtocol1WhithScanDoc = 23,
     AuctionProtocol2WhithScanDoc = 24
+}
 }

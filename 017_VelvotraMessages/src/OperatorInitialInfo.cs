@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Velvotra.Messages.Entities;
 using Velvotra.Serialization;
+using UITableSettings = Velvotra.Messages.Entities.UITableSettings;
 
 namespace Velvotra.Messages
 {

@@ -38,6 +38,11 @@ namespace Velvotra
         public bool ProductCompetitionGroup { get; set; }
 
         /// <summary>
+        /// Число дочерних узлов ОКПД позиции с признаком медицинского изделия.
+        /// </summary>
+        public int CountMedicalProductChild { get; set; }
+
+        /// <summary>
         /// Свойства позиции (единицы измерения, характеристики и др.).
         /// </summary>
         public List<PositionProperty> Properties { get; set; } = new List<PositionProperty>();
@@ -92,6 +97,17 @@ namespace Velvotra
             return copy;
         }
 
+        /// <summary>
+        /// Переводит позицию в закупку лекарств (или обратно); смена признака — изменение позиции.
+        /// </summary>
+        public void CovertTo(bool drugPurchase)
+        {
+            if (DrugPurchase == drugPurchase)
+                return;
+            DrugPurchase = drugPurchase;
+            SetModify();
+        }
+
         public override void ApplyChanges()
         {
             Properties.RemoveAll(p => p.RowState == DataRowState.Deleted);
@@ -124,6 +140,7 @@ namespace Velvotra
             HasNumericAmount = r.ReadBoolean();
             MedicalProduct = r.ReadBoolean();
             ProductCompetitionGroup = r.ReadBoolean();
+            CountMedicalProductChild = r.ReadInt32();
             int count = r.ReadInt32();
             Properties = new List<PositionProperty>();
             for (int i = 0; i < count; i++)
@@ -155,6 +172,7 @@ namespace Velvotra
             w.Write(HasNumericAmount);
             w.Write(MedicalProduct);
             w.Write(ProductCompetitionGroup);
+            w.Write(CountMedicalProductChild);
             w.Write(Properties.Count);
             foreach (PositionProperty property in Properties)
                 property.Write(stream);

@@ -49,7 +49,7 @@ namespace Velvotra.Common
         private void ok_Click(object sender, EventArgs e)
         {
             ClientTransportConfig.Instance.UserId = _userBox.Text.Trim();
-            // TODO: пароль передается транспорту, когда в ClientTransportConfig появится его место (023)
+            // пароль: в ClientTransportConfig (023) для него пока нет места, передать его транспорту нечем
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using Velvotra.Common;
 
@@ -5,13 +6,16 @@ namespace Velvotra.Messages.Catalog
 {
     /// <summary>
     /// Элемент классификатора (ОКПД и др.): Id, код, наименование и признаки узла (больше 0 — признак установлен).
-    /// В потоке: Id, код и наименование с флагами наличия, затем признаки по порядку объявления.
+    /// В потоке: Id, код и наименование с флагами наличия, затем признаки по порядку объявления и тип классификатора.
     /// </summary>
     public class CatalogItem : Velvotra.Serialization.ISerializable
     {
         public int Id { get; set; }
         public string Code { get; set; }
         public string Name { get; set; }
+
+        /// <summary>Классификатор, к которому относится узел</summary>
+        public CatalogMetaType CatalogType { get; set; } = CatalogMetaType.Undefined;
 
         public int IdenticalPlaceCode { get; set; }
         public int ForOnlineCompetition { get; set; }
@@ -34,6 +38,9 @@ namespace Velvotra.Messages.Catalog
         public int IndustrialGoodsBanSpecial { get; set; }
         public int IndustrialGoodsRestriction { get; set; }
         public int RussianPurchaseRequired { get; set; }
+
+        /// <summary>Свойства узла с их перечислениями (заполняет клиент из справочника; в поток не пишутся).</summary>
+        public List<PositionProperty> Properties { get; } = new List<PositionProperty>();
 
         public CatalogItem()
         {
@@ -59,6 +66,7 @@ namespace Velvotra.Messages.Catalog
             FoodIndustry = flags[12]; ElectronicProducts = flags[13]; WoodEconomy = flags[14];
             SportsGuns = flags[15]; StorageSystems = flags[16]; IndustrialGoodsBan = flags[17];
             IndustrialGoodsBanSpecial = flags[18]; IndustrialGoodsRestriction = flags[19]; RussianPurchaseRequired = flags[20];
+            CatalogType = (CatalogMetaType)reader.ReadInt32();
         }
 
         public void Write(Stream stream)
@@ -79,6 +87,7 @@ namespace Velvotra.Messages.Catalog
                 StorageSystems, IndustrialGoodsBan, IndustrialGoodsBanSpecial, IndustrialGoodsRestriction, RussianPurchaseRequired
             })
                 writer.Write(flag);
+            writer.Write((int)CatalogType);
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using Velvotra.Messages.CandidateDocuments;
 using Velvotra.Messages.Entities;
+using Velvotra.Messages.Entities.CompetitionDocuments;
 using Velvotra.Messages.Votings;
 
 namespace Velvotra.Messages.Covers2022
@@ -94,7 +95,7 @@ namespace Velvotra.Messages.Covers2022
 			PreferencesList = GetCollectionFromStream<MyItems>(stream);
 			OfferItogRejectReasons = GetCollectionFromStream<VoteRejectReason>(stream);
 
-			OffersReasonsData = new OffersReasonsData(stream);
+			OffersReasonsData = new OffersReasonsData(_reader);
 			OrdersReasonsData = new CandidateAccessReasonsData(stream);
 		}
 

@@ -67,8 +67,8 @@ namespace Velvotra.Messages.Entities
             {
                 // When no total was entered, the total equals the auto-sum, so no warning appears.
                 // Two nulls also compare equal under lifted !=.
-                return (Common.Parameters.Is.UseCatalogMNNPackaging2Quantity &&
-                        Common.Parameters.Is.EditCatalogMNNPackaging1Quantity &&
+                return (Parameters.Is.UseCatalogMNNPackaging2Quantity &&
+                        Parameters.Is.EditCatalogMNNPackaging1Quantity &&
                         this.PackagingSummaryQuantity_AutoSum != this.PackagingSummaryQuantity) ? "(!) " : null;
             }
         }

@@ -4,8 +4,6 @@ using System.Data;
 using System.Linq;
 
 using Velvotra.Common;
-using v = Velvotra.Common.Parameters.Is;
-using s = Velvotra.Messages.Localize.Strings;
 using Velvotra.Messages.Catalog;
 
 namespace Velvotra.Messages.Entities
@@ -213,7 +211,7 @@ namespace Velvotra.Messages.Entities
         /// and no marker appears.
         /// </summary>
         public string PackagingSummaryQuantityOnlyCheckWarning =>
-        v.UseCatalogMNNPackaging2Quantity && v.EditCatalogMNNPackaging1Quantity && PackagingSummaryQuantity_AutoSum != PackagingSummaryQuantity ? "(!) " : null;
+        Parameters.Is.UseCatalogMNNPackaging2Quantity && Parameters.Is.EditCatalogMNNPackaging1Quantity && PackagingSummaryQuantity_AutoSum != PackagingSummaryQuantity ? "(!) " : null;
         /// <summary>
         /// Formats the summary with 4 decimals after any marker, for example "(!) 30.0000". The
         /// result is an empty string when there is no marker and no value.

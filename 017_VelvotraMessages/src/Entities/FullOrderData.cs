@@ -10,6 +10,7 @@ using System.Linq;
 
 namespace Velvotra.Messages.Entities
 {
+    using Common = Velvotra.Common;
 	/// <summary>
 	/// Holds one procurement order with all its child collections. Scalar setters report to
 	/// SetState so RowState can track edits, and the stream form written by Write must be read back

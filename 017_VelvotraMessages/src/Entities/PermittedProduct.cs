@@ -4,6 +4,7 @@ using Velvotra.Common;
 
 namespace Velvotra.Messages.Entities
 {
+    using Common = Velvotra.Common;
 	/// <summary>
 	/// Планируемая закупка общего листа закупаемых медизделий по itemGuid
 	/// </summary>
@@ -127,27 +128,27 @@ namespace Velvotra.Messages.Entities
 		{
 			base.Read(stream);
 			this.PermittedProductId = _reader.ReadInt32();
-			this.AthCode = Velvotra.Common.IOUtils.ReadNullableString(_reader);
-			this.CatalogMNNId = Velvotra.Common.IOUtils.ReadNullableInt32(_reader);
-			this.OkpdId = Velvotra.Common.IOUtils.ReadNullableInt32(_reader);
-			this.TruId = Velvotra.Common.IOUtils.ReadNullableInt32(_reader);
-			this.TradeName = Velvotra.Common.IOUtils.ReadNullableString(_reader);
-			this.IsJNVLP = Velvotra.Common.IOUtils.ReadNullableBoolean(_reader);
-			this.IsSMP = Velvotra.Common.IOUtils.ReadNullableBoolean(_reader);
+			this.AthCode = Common.IOUtils.ReadNullableString(_reader);
+			this.CatalogMNNId = Common.IOUtils.ReadNullableInt32(_reader);
+			this.OkpdId = Common.IOUtils.ReadNullableInt32(_reader);
+			this.TruId = Common.IOUtils.ReadNullableInt32(_reader);
+			this.TradeName = Common.IOUtils.ReadNullableString(_reader);
+			this.IsJNVLP = Common.IOUtils.ReadNullableBoolean(_reader);
+			this.IsSMP = Common.IOUtils.ReadNullableBoolean(_reader);
 			// A boolean flag precedes the value. When the flag is false, nothing follows and
 			// PlannedDate keeps the value it had before the read.
 			if (_reader.ReadBoolean())
 			{
-				this.PlannedDate = Velvotra.Common.IOUtils.ReadDateTime(_reader);
+				this.PlannedDate = Common.IOUtils.ReadDateTime(_reader);
 			}
-			this.MedicalForm = Velvotra.Common.IOUtils.ReadNullableString(_reader);
+			this.MedicalForm = Common.IOUtils.ReadNullableString(_reader);
 			if (_reader.ReadBoolean())
 			{
 				this.PlannedPrice = _reader.ReadDecimal();
 			}
-			this.MedicalProductCategoryId = Velvotra.Common.IOUtils.ReadNullableInt32(_reader);
-			this.IMNGroup = Velvotra.Common.IOUtils.ReadNullableString(_reader);
-			this.IsLs = Velvotra.Common.IOUtils.ReadNullableBoolean(_reader);
+			this.MedicalProductCategoryId = Common.IOUtils.ReadNullableInt32(_reader);
+			this.IMNGroup = Common.IOUtils.ReadNullableString(_reader);
+			this.IsLs = Common.IOUtils.ReadNullableBoolean(_reader);
 			DosageGRLSValue = IOUtils.ReadNullableString(_reader);
 			PrimaryPackagingName = IOUtils.ReadNullableString(_reader);
 			if (_reader.ReadBoolean())
@@ -178,29 +179,29 @@ namespace Velvotra.Messages.Entities
 			base.Write(stream);
 			// This is a plain Int32 with no presence flag, so the default of -1 is sent as is.
 			_writer.Write(this.PermittedProductId);
-			Velvotra.Common.IOUtils.WriteNullable(_writer, this.AthCode);
-			Velvotra.Common.IOUtils.WriteNullable(_writer, this.CatalogMNNId);
-			Velvotra.Common.IOUtils.WriteNullable(_writer, this.OkpdId);
-			Velvotra.Common.IOUtils.WriteNullable(_writer, this.TruId);
-			Velvotra.Common.IOUtils.WriteNullable(_writer, this.TradeName);
-			Velvotra.Common.IOUtils.WriteNullable(_writer, this.IsJNVLP);
-			Velvotra.Common.IOUtils.WriteNullable(_writer, this.IsSMP);
+			Common.IOUtils.WriteNullable(_writer, this.AthCode);
+			Common.IOUtils.WriteNullable(_writer, this.CatalogMNNId);
+			Common.IOUtils.WriteNullable(_writer, this.OkpdId);
+			Common.IOUtils.WriteNullable(_writer, this.TruId);
+			Common.IOUtils.WriteNullable(_writer, this.TradeName);
+			Common.IOUtils.WriteNullable(_writer, this.IsJNVLP);
+			Common.IOUtils.WriteNullable(_writer, this.IsSMP);
 			// The flag is written first and the value only when it is present, matching the
 			// ReadBoolean guards in Read.
 			_writer.Write(PlannedDate != null);
 			if (this.PlannedDate != null)
 			{
-				Velvotra.Common.IOUtils.Write(_writer, this.PlannedDate.Value);
+				Common.IOUtils.Write(_writer, this.PlannedDate.Value);
 			}
-			Velvotra.Common.IOUtils.WriteNullable(_writer, this.MedicalForm);
+			Common.IOUtils.WriteNullable(_writer, this.MedicalForm);
 			_writer.Write(PlannedPrice != null);
 			if (this.PlannedPrice != null)
 			{
 				_writer.Write(this.PlannedPrice.Value);
 			}
-			Velvotra.Common.IOUtils.WriteNullable(_writer, this.MedicalProductCategoryId);
-			Velvotra.Common.IOUtils.WriteNullable(_writer, this.IMNGroup);
-			Velvotra.Common.IOUtils.WriteNullable(_writer, this.IsLs);
+			Common.IOUtils.WriteNullable(_writer, this.MedicalProductCategoryId);
+			Common.IOUtils.WriteNullable(_writer, this.IMNGroup);
+			Common.IOUtils.WriteNullable(_writer, this.IsLs);
 			IOUtils.WriteNullable(_writer, DosageGRLSValue);
 			IOUtils.WriteNullable(_writer, PrimaryPackagingName);
 			_writer.Write(Packaging1Quantity != null);

@@ -3,6 +3,7 @@ using System.ComponentModel;
 
 namespace Velvotra.Messages.Entities
 {
+    using Common = Velvotra.Common;
 	// Цель: идентификация потребности для заключения предварительного договора по ЛС и ИМН свободно 
 	//       в имеющихся справочниках без учета классификаторов
 
@@ -53,24 +54,24 @@ namespace Velvotra.Messages.Entities
 			base.Read(stream);
 			this.Id = _reader.ReadInt32();
 			this.Number = _reader.ReadInt32();
-			this.Name = Velvotra.Common.IOUtils.ReadNullableString(_reader);
+			this.Name = Common.IOUtils.ReadNullableString(_reader);
 			// IsLs is a plain bool here, unlike the nullable IsLs of PermittedProduct, so one
 			// value is always written and read.
 			this.IsLs = _reader.ReadBoolean();
 			// TS and PlannedDate go through the IOUtils nullable date helpers on both sides. Those
 			// helpers decide how absence is encoded, so the read and write calls must stay paired.
-			this.TS = Velvotra.Common.IOUtils.ReadNullableDateTime(_reader);
-			this.PlannedDate = Velvotra.Common.IOUtils.ReadNullableDateTime(_reader);
+			this.TS = Common.IOUtils.ReadNullableDateTime(_reader);
+			this.PlannedDate = Common.IOUtils.ReadNullableDateTime(_reader);
 		}
 		public override void Write(System.IO.Stream stream)
 		{
 			base.Write(stream);
 			_writer.Write(this.Id);
 			_writer.Write(this.Number);
-			Velvotra.Common.IOUtils.WriteNullable(_writer, this.Name);
+			Common.IOUtils.WriteNullable(_writer, this.Name);
 			_writer.Write(this.IsLs);
-			Velvotra.Common.IOUtils.WriteNullable(_writer, this.TS);
-			Velvotra.Common.IOUtils.WriteNullable(_writer, this.PlannedDate);
+			Common.IOUtils.WriteNullable(_writer, this.TS);
+			Common.IOUtils.WriteNullable(_writer, this.PlannedDate);
 		}
 	}
 }

@@ -418,7 +418,7 @@ namespace Velvotra.Messages.Entities
 			if (type == SubstantiationSourceType.Undetermined)
 			{
 				type = method.MethodType == SubstantiationMethodType.Different
-						   ? SubstantiationSourceType.Other
+						   ? SubstantiationSourceType.Different
 						   : SubstantiationSourceType.SingleBasicSource;
 			}
 
@@ -1978,6 +1978,11 @@ namespace Velvotra.Messages.Entities
         public static bool IsVirtualSubstantiationSource(SubstantiationSourceType type) => false;
 
         #region Строительство
+
+        // Коды вида работ и вида документа метода обоснования (значения в коде не приведены)
+        private enum DeliveryWorkType { ProductsAndWorks }
+
+        private enum DocumentType { ProjectCostEstimate }
 
         /// <summary>
         /// Проверяет совместимость видов работ и методов обоснования НМЦ

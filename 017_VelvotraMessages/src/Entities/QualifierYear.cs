@@ -5,6 +5,7 @@ using Velvotra.Common;
 
 namespace Velvotra.Messages.Entities
 {
+    using Utils = Velvotra.Common.Utils;
     /// <summary>
     /// One budget classification line for one year. Tracked setters call SetState before storing,
     /// so RowState follows edits. LimitSum, LimitBalance, Balance, the project names, Comment, the
@@ -77,7 +78,7 @@ namespace Velvotra.Messages.Entities
             get { return CustomerCode + FunctionalClassification + TargetArticle + CostsType + Kosgu + AdditionalClassification; }
             // SetState gets the old composed code. SplitQualifier then fills the parts using the
             // current Year, so Year must already hold the intended value when Code is assigned.
-            set { SetState(Code, value); Velvotra.Common.Utils.SplitQualifier(value, Year, this); }
+            set { SetState(Code, value); Utils.SplitQualifier(value, Year, this); }
         }
 
         /// <summary>
@@ -407,15 +408,15 @@ namespace Velvotra.Messages.Entities
         public bool IsEmptyCode(QualifierType type)
         {
             if (type == QualifierType.CustomerCode)
-                return Velvotra.Common.Utils.IsEmptyCode(CustomerCode, (int)type);
+                return Utils.IsEmptyCode(CustomerCode, (int)type);
             if (type == QualifierType.FunctionalClassification)
-                return Velvotra.Common.Utils.IsEmptyCode(FunctionalClassification, (int)type);
+                return Utils.IsEmptyCode(FunctionalClassification, (int)type);
             if (type == QualifierType.TargetArticle)
-                return Velvotra.Common.Utils.IsEmptyCode(TargetArticle, (int)type);
+                return Utils.IsEmptyCode(TargetArticle, (int)type);
             if (type == QualifierType.CostsType)
-                return Velvotra.Common.Utils.IsEmptyCode(CostsType, (int)type);
+                return Utils.IsEmptyCode(CostsType, (int)type);
             if (type == QualifierType.KOSGU)
-                return Velvotra.Common.Utils.IsEmptyCode(Kosgu, (int)type);
+                return Utils.IsEmptyCode(Kosgu, (int)type);
             return false;
         }
 

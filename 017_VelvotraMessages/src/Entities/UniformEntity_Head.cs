@@ -7,6 +7,7 @@ using System.Runtime.Serialization;
 
 namespace Velvotra.Messages.Entities
 {
+    using Common = Velvotra.Common;
     /// <summary>
     /// Value of one document attribute for a uniform entity, with an optional customer.
     /// </summary>
@@ -104,6 +105,20 @@ namespace Velvotra.Messages.Entities
         }
 
         /// <summary>
+        /// Копия значения; с asNew — как новая строка (Id = -1, Added).
+        /// </summary>
+        public Uniform_Head GetCopy(bool asNew)
+        {
+            Uniform_Head copy = (Uniform_Head)MemberwiseClone();
+            if (asNew)
+            {
+                copy.Id = -1;
+                copy.RowState = System.Data.DataRowState.Added;
+            }
+            return copy;
+        }
+
+        /// <summary>
         /// New rows send the owning keys but no Id; existing rows send Id and only the editable
         /// values. typeEnum is not read here.
         /// </summary>
@@ -147,7 +162,9 @@ namespace Velvotra.Messages.Entities
         {
             ForOrder = 0,
             ForCompetition = 1,
-            ForCoopCompTemplate = 2
+            ForCoopCompTemplate = 2,
+            Order = ForOrder,
+            Competition = ForCompetition
         }
     }
 }

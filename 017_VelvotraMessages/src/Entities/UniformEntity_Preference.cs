@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 
 namespace Velvotra.Messages.Entities
 {
+    using Common = Velvotra.Common;
     /// <summary>
     /// Record linking a uniform entity to a preference; the binary layout follows the base class
     /// fields and must stay in step between WriteUniform and ReadUniform.
@@ -12,6 +13,16 @@ namespace Velvotra.Messages.Entities
     [DataContract]
     public class Uniform_Preference : BaseDataClass, ISerializableListItem
     {
+        public enum TypeEnum
+        {
+            Edit = 0,
+            Competition = 1,
+            Template = 2,
+            // имена Uniform_Head.TypeEnum (окно параметров интеграции сопоставляет режимы по имени)
+            ForOrder = Edit,
+            ForCompetition = Competition
+        }
+
         public Uniform_Preference()
         {
             base.SetUnchangedState();
@@ -62,7 +73,7 @@ namespace Velvotra.Messages.Entities
             _writer.Write(this.UniformEntity_Id);
             _writer.Write(this.Preference_Id);
             _writer.Write(this.Preference_Type_Id);
-            Velvotra.Common.IOUtils.WriteNullable(_writer, this.Comment);
+            Common.IOUtils.WriteNullable(_writer, this.Comment);
         }
 
         public override void Read(Stream stream)
@@ -83,12 +94,23 @@ namespace Velvotra.Messages.Entities
             this.UniformEntity_Id = _reader.ReadInt32();
             this.Preference_Id = _reader.ReadInt32();
             this.Preference_Type_Id = _reader.ReadInt32();
-            this.Comment = Velvotra.Common.IOUtils.ReadNullableString(_reader);
+            this.Comment = Common.IOUtils.ReadNullableString(_reader);
         }
 
         public ISerializableListItem OutRead(Stream stream)
         {
             return new Uniform_Preference(stream);
+        }
+
+        /// <summary>
+        /// Копия связи; с asNew — как новая строка (Added).
+        /// </summary>
+        public Uniform_Preference GetCopy(bool asNew)
+        {
+            Uniform_Preference copy = (Uniform_Preference)MemberwiseClone();
+            if (asNew)
+                copy.RowState = System.Data.DataRowState.Added;
+            return copy;
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ namespace Velvotra.Messages.Orders
     using Velvotra.Serialization;
     using Velvotra.Common;
     using Velvotra.Messages.Catalog;
+    using Velvotra.Messages.Entities.Plan.Plan2014;
 
 	
 	[DataContract]
@@ -91,7 +92,7 @@ namespace Velvotra.Messages.Orders
         private List<Performer> _performers = new List<Performer>();
 
         [DataMember(Name = "_unusedPlan")]
-        private List<PlanPosition> _unusedPlan = new List<PlanPosition>();
+        private List<PlanningPosition> _unusedPlan = new List<PlanningPosition>();
 
         [DataMember(Name = "_orderPlan")]
         private List<PlacingPlan> _orderPlan = new List<PlacingPlan>();
@@ -407,7 +408,7 @@ namespace Velvotra.Messages.Orders
         }
 
         [DataMember(Name = "UnusedPlan")]
-        public List<PlanPosition> UnusedPlan
+        public List<PlanningPosition> UnusedPlan
         {
             get { return _unusedPlan; }
             private set { }
@@ -563,7 +564,7 @@ namespace Velvotra.Messages.Orders
             
             for (int i = br.ReadInt32(); i > 0; i--)
 			{
-				_unusedPlan.Add(new PlanPosition(stream));
+				_unusedPlan.Add(new PlanningPosition(stream));
 			}
             
             for (int i = br.ReadInt32(); i > 0; i--)

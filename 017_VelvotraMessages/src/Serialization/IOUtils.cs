@@ -55,6 +55,11 @@ namespace Velvotra.Common
             return ReadNullableInt(reader);
         }
 
+        public static long? ReadNullableInt64(this BinaryReader reader)
+        {
+            return reader.ReadBoolean() ? reader.ReadInt64() : (long?)null;
+        }
+
         public static decimal? ReadNullableDecimal(this BinaryReader reader)
         {
             return reader.ReadBoolean() ? reader.ReadDecimal() : (decimal?)null;

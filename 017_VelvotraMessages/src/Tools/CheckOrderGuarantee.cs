@@ -37,9 +37,9 @@ namespace Velvotra.Messages.Tools
             // upward it is 0.5 to 5. Both limits are inclusive, and deleted guarantees are
             // ignored.
             if (((order.OrderSum < 20000000) && order.Guarantees.FirstOrDefault(x => x.IsDeleted == false && x.GuaranteeType == GuaranteeTypes.OfferGuarantee &&
-                   (x.Percent < 0.5M || x.Percent > 1))) != null ||
+                   (x.Percent < 0.5M || x.Percent > 1)) != null) ||
                 ((order.OrderSum >= 20000000) && order.Guarantees.FirstOrDefault(x => x.IsDeleted == false && x.GuaranteeType == GuaranteeTypes.OfferGuarantee &&
-                   (x.Percent < 0.5M || x.Percent > 5))) != null)
+                   (x.Percent < 0.5M || x.Percent > 5)) != null))
             {
                 // One message is added no matter how many guarantees are out of range.
                 output.Add(new ErrorMessage("Размер обеспечения заявки устанавливается в размере 0,5-1%, если НМЦК менее 20 млн. руб., в размере 0,5-5%, если НМЦК более 20 млн. руб", MessageType.Error));

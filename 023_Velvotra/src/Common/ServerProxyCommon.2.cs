@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using Velvotra.Transport.Client;
 using Velvotra.Messages;
-using Velvotra.Exceptions;
-using Velvotra.Messages.Entities.Catalogs;
 using Velvotra.Messages.Entities.Plan;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Plan.TenderPlan2020;

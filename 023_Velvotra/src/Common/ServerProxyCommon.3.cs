@@ -3,16 +3,10 @@ using System.Xml;
 using System.Collections.Generic;
 using System.Data;
 using Velvotra.Transport.Client;
-using Velvotra.XmlConfig.Client;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
-using Velvotra.Messages.Entities.Client;
-using Xml = Velvotra.Messages.Entities.Xml;
-using License = Velvotra.Messages.Entities.Client;
 using Velvotra.Messages.Entities.MailObjects;
 using Velvotra.Messages.Entities.Plan.Plan2014;
-using Velvotra.Messages.Entities.Approvals;
-using Velvotra.Messages.Entities.Election;
 
 namespace Velvotra.Common
 {

@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.ServiceModel;
 using System.Data;
 
-using Velvotra.Common.ProtocolFormation;
 using Velvotra.Transport.Client;
 using Velvotra.Common;
 using Velvotra.Transport;
 using Velvotra.Messages;
 using Velvotra.Messages.Catalog;
 using Velvotra.Messages.Entities;
-using Velvotra.Messages.Reports;
-using Velvotra.Messages.Rg3Params;
 using Velvotra.Messages.Entities.Bases;
 using Velvotra.Messages.Entities.CoopCompTemplate;
 using Velvotra.Messages.Entities.PurchasePlan;

@@ -8,13 +8,9 @@ using Velvotra.Cryptography;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Bases;
-using Velvotra.Messages.Entities.Client;
 using Velvotra.Messages.Entities.Contracts.WPF;
 using Velvotra.Messages.Entities.Contracts.WPF.ContractProcedure;
-using Velvotra.Messages.Entities.Purchase;
-using Velvotra.Messages.Entities.Purchase.WPF;
 using Velvotra.Transport.Client;
-using Velvotra.Transport.Client.BackgroundWorkers;
 using System.Data;
 
 namespace Velvotra.Common

@@ -1,7 +1,10 @@
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using Velvotra.Messages.Entities;
 
-namespace Velvotra.Messages.Entities.CommonData
+// One class for the plan, order and lot positions' properties (the orders and 1C code name it Velvotra.Common.PositionProperty).
+namespace Velvotra.Common
 {
     public class PositionProperty : BaseDataClass
     {
@@ -29,6 +32,30 @@ namespace Velvotra.Messages.Entities.CommonData
         /// Наименование свойства
         /// </summary>
         public string Name { get; set; }
+
+        /// <summary>
+        /// Ид свойства (как его называют заявки и лоты)
+        /// </summary>
+        public int ID
+        {
+            get { return PropertyId; }
+            set { PropertyId = value; }
+        }
+
+        /// <summary>
+        /// Тип свойства: "E" — перечисление, "S" — текст
+        /// </summary>
+        public string Type { get; set; }
+
+        /// <summary>
+        /// Значения перечисления
+        /// </summary>
+        public List<PropertyEnum> Enums { get; } = new List<PropertyEnum>();
+
+        public bool HasChanges
+        {
+            get { return HasChanged(); }
+        }
 
         /// <summary>
         /// Значение свойства
@@ -67,6 +94,15 @@ namespace Velvotra.Messages.Entities.CommonData
         {
         }
 
+        public PositionProperty(int id, string name, string type, string value = null)
+            : base()
+        {
+            PropertyId = id;
+            Name = name;
+            Type = type;
+            _value = value;
+        }
+
         #endregion
 
         #region БД
@@ -90,6 +126,10 @@ namespace Velvotra.Messages.Entities.CommonData
             writer.Write(this.PositionId);
             writer.Write(this.Name ?? string.Empty);
             writer.Write(this.Value ?? string.Empty);
+            writer.Write(this.Type ?? string.Empty);
+            writer.Write(this.Enums.Count);
+            foreach (PropertyEnum propertyEnum in this.Enums)
+                writer.Write(propertyEnum.Value ?? string.Empty);
         }
 
         public override void Read(BinaryReader reader)
@@ -99,6 +139,10 @@ namespace Velvotra.Messages.Entities.CommonData
             PositionId = reader.ReadInt32();
             Name = reader.ReadString();
             Value = reader.ReadString();
+            Type = reader.ReadString();
+            Enums.Clear();
+            for (int count = reader.ReadInt32(); count > 0; count--)
+                Enums.Add(new PropertyEnum { Value = reader.ReadString() });
             // The stored state overrides whatever the Value setter set.
             RowState = rowState;
         }
@@ -127,6 +171,7 @@ namespace Velvotra.Messages.Entities.CommonData
                 Name = this.Name,
                 PositionId = this.PositionId,
                 PropertyId = this.PropertyId,
+                Type = this.Type,
                 _value = this._value,
                 RowState = asNew ? DataRowState.Added : this.RowState
             };

@@ -1,4 +1,5 @@
 using Velvotra.Messages.Entities.CommonData;
+using Velvotra.Common;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;

@@ -8,7 +8,7 @@ namespace Velvotra.Messages.Entities.CompetitionDocuments
     /// CompetitionType.
     /// </summary>
     [DataContract]
-    public class DocumentType : BaseDataClass
+    public class DocumentType : BaseDataClass, ISerializableListItem
     {
         #region Свойства и переменные
 
@@ -106,6 +106,16 @@ namespace Velvotra.Messages.Entities.CompetitionDocuments
 
             // Consumes exactly an int, a string and a bool from the reader.
             Read(_reader);
+        }
+
+        public override void Read(Stream stream)
+        {
+            Read(new BinaryReader(stream));
+        }
+
+        public ISerializableListItem OutRead(Stream stream)
+        {
+            return new DocumentType(stream);
         }
 
         public override void Read(BinaryReader reader)

@@ -1499,12 +1499,12 @@ namespace Velvotra.Messages.Entities.CoopCompTemplate
 
             foreach (var catalogCrossLink in Order_Head)
             {
-                catalogCrossLink.Uniform_Id = Id;
+                catalogCrossLink.UniformEntity_Id = Id;
             }
 
             foreach (var catalogCrossLink in Order_HeadContractProject)
             {
-                catalogCrossLink.Uniform_Id = Id;
+                catalogCrossLink.UniformEntity_Id = Id;
             }
 
             foreach (var execution in DeliveryStages)
@@ -1524,15 +1524,15 @@ namespace Velvotra.Messages.Entities.CoopCompTemplate
 
             foreach (var s in RestrictionSection)
             {
-                s.Uniform_Id = Id;
+                s.UniformEntity_Id = Id;
             }
             foreach (var s in Uniform_CustomerRequirement)
             {
-                s.Uniform_Id = Id;
+                s.UniformEntity_Id = Id;
             }
             foreach (var s in Uniform_Preference)
             {
-                s.Uniform_Id = Id;
+                s.UniformEntity_Id = Id;
             }
 
             if (DeliveryCalendar != null)

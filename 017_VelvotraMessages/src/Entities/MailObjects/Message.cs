@@ -176,7 +176,7 @@ namespace Velvotra.Messages.Entities.MailObjects
             _toNamesAsString = br.ReadString();
             _date = new DateTime(br.ReadInt64());
             _text = br.ReadString();
-            _state = br.ReadInt32() == 1 ? MessageState.Read : MessageState.Unread;
+            _state = br.ReadInt32() == 1 ? MessageState.Read : MessageState.New;
             _important = br.ReadBoolean();
             _title = br.ReadString();
 

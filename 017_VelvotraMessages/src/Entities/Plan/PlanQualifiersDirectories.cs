@@ -2,7 +2,7 @@ namespace Velvotra.Messages.Entities.Plan
 {
     using System.Collections.Generic;
     using System.IO;
-    using Common;
+    using Velvotra.Common;
 
     /// <summary>
     /// Serializes three directory lists in a fixed order; the stream constructor must read them

@@ -1,0 +1,15 @@
+using System;
+using System.Data;
+
+namespace Velvotra.Common
+{
+    /// <summary>
+    /// Строка справочника, которую обработчик добавляет, правит или удаляет, и итог действия.
+    /// </summary>
+    public class DirectoryListEventArgs : EventArgs
+    {
+        public DataRow Row { get; set; }
+
+        public bool Success { get; set; }
+    }
+}

@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Security.Cryptography.X509Certificates;
+using Velvotra.Common;
+using Velvotra.Cryptography.Providers;
+using Velvotra.Messages;
+using Velvotra.ServerStub;
+using Velvotra.Transport.Client;
+using Xunit;
+
+namespace Velvotra.Tests.Server
+{
+    /// <summary>
+    /// Клиентская сторона (ClientTransportService, ServerProxyCommon, TestXor) против подмены сервера
+    /// приложений stubs/Server с ее файлом data.xml.
+    /// </summary>
+    public class ServerStubTests
+    {
+        // Ключ и сертификат TestXor (ресурсов testXorKey/testXorCertificate в репозитории нет).
+        private static readonly byte[] XorKey = { 0x5A, 0x13, 0xC7, 0x01, 0xEE, 0x42 };
+        private static readonly X509Certificate2 XorCertificate = new X509Certificate2(Convert.FromBase64String(
+            "MIIBazCCARWgAwIBAgICflcwDQYJKoZIhvcNAQELBQAwEjEQMA4GA1UEAwwHVGVzdFhvcjAgFw0yNjEyMTMyMTMwNTdaGA8yMTI2MTExOTIxMzA1N1owEjEQMA4GA1UEAwwHVGVzdFhvcjBcMA0GCSqGSIb3DQEBAQUAA0sAMEgCQQDMIYr9pZw8EJxG1oxVzx17SdrZ4kMnbTpzPop86rixQKeDSqyByzzwYDvn37KQ0e1gTuOw53LkMZ/v1YkpvjfxAgMBAAGjUzBRMB0GA1UdDgQWBBShz73WrPUEF2XuSBMG3I5oFIgqwTAfBgNVHSMEGDAWgBShz73WrPUEF2XuSBMG3I5oFIgqwTAPBgNVHRMBAf8EBTADAQH/MA0GCSqGSIb3DQEBCwUAA0EAIXjIAiKasGTUTu2KyrxfCbuBuD0JAWgeTKlDlqmwMltP8YglvVQsLDE0lPkOkYelpg/QUv/Wu52+gtwPxkfY2w=="));
+
+        private static readonly Lazy<string> Port = new Lazy<string>(StartServer);
+
+        private static TestXorProvider CreateXor()
+        {
+            var provider = new TestXorProvider();
+            Set(provider, "_testXorKey", XorKey);
+            Set(provider, "_localCertificate", XorCertificate);
+            return provider;
+        }
+
+        private static void Set(object target, string field, object value) =>
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+
+        private static string StartServer()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+            listener.Stop();
+
+            string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.xml");
+            Program.Start(port, "Transport", CreateXor(), new ServerOperations(data));
+            return port;
+        }
+
+        /// <summary>
+        /// Транспорт клиента со своими настройками (сервер из host.xml: 127.0.0.1, порт, Transport)
+        /// и ключом TestXor, как его выбирает InitCryptoSystem.
+        /// </summary>
+        private static ClientTransportService Connect(ClientTransportService transport)
+        {
+            var config = new ClientTransportConfig { Timeout = 20, RepeatRequestMaxCount = 0 };
+            ((HttpRemoteClientConfig)config.ProtocolConfig).AddServer("127.0.0.1", Port.Value, "Transport");
+            Set(transport, "_config", config);
+            Set(transport, "_cryptoProvider", CreateXor());
+            Set(transport, "_serverCertificate", XorCertificate);
+            transport.Connect();
+            return transport;
+        }
+
+        [Fact]
+        public void RightPasswordIsAuthorized()
+        {
+            ServerReply reply = Connect(new ClientTransportService()).Send(new ServerRequest("operator", "operator", ServerRequest.AUTHORIZE_METHOD));
+
+            Assert.Equal(ReplyHeader.OK, reply.Header);
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefusedWithServerMessage()
+        {
+            ServerReply reply = Connect(new ClientTransportService()).Send(new ServerRequest("operator", "wrong", ServerRequest.AUTHORIZE_METHOD));
+
+            Assert.Equal(ReplyHeader.InvalidPassword, reply.Header);
+            Assert.Equal("Неверный пароль.", reply.ErrorMessage);
+        }
+
+        [Fact]
+        public void UnservedOperationReachesCallerNamed()
+        {
+            var proxy = new ServerProxyCommon();
+            Connect((ClientTransportService)typeof(ServerProxyTransport)
+                .GetField("_transport", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(proxy));
+
+            var ex = Assert.Throws<ClientTransportException>(() => proxy.GetLastCoverRegNumber("01", "99"));
+            Assert.Equal("Операция 'GetLastCoverRegNumber' сервером не поддерживается.", ex.Message);
+        }
+    }
+}
