@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Velvotra.Controls;
 using Velvotra.Common;
 using Velvotra.Messages.CandidateDocuments;
+using Velvotra.Messages.Entities.CompetitionDocuments;
 using Velvotra.Security;
 #endregion Using directives
 

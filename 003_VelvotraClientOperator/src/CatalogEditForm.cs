@@ -601,7 +601,7 @@ namespace Velvotra.Client.Operator
                 if (assem != null)
                 {
                     Type type_ = assem.GetType(
-                        "RegionDLL.CatalogCode");
+                        "Velvotra.RegionDLL.CatalogCode");
                     if (type_ != null)
                     {
                         MethodInfo mi = type_.GetMethod(

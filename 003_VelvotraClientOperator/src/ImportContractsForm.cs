@@ -27,7 +27,7 @@ namespace Velvotra.Client.Operator
             //если только свои заказчики - то используем заказчика текущего организатора
             if (PermissionSet.LocalPermissions["Operators", "AssociateWithCustomer"])
             {
-                customerId = Common.GlobalClientInfo.CustomerId;
+                customerId = Velvotra.Common.GlobalClientInfo.CustomerId;
             }
             else //иначе - предоставляем пользователю выбрать заказчика из реестра любого Уполномоченного органа
             {

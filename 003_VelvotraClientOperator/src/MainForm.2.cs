@@ -50,7 +50,6 @@ using Velvotra.Common.WPF.UserTasks.ViewModels;
 using Velvotra.Common.CustomEventArgs;
 using Velvotra.Config.FormControls;
 using Velvotra.Documents.Logic;
-using Velvotra.Transport.Client.DataProviders;
 using Label = System.Windows.Controls.Label;
 
 namespace Velvotra.Client.Operator

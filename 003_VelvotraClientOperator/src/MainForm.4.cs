@@ -6,7 +6,7 @@ using Velvotra.Client.Operator.WPF;
 using Velvotra.Client.Operator.WPF.CheckList;
 using Velvotra.Client.Operator.WPF.CoopCompTemplate;
 using Velvotra.Common;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Config;
 using Velvotra.Security;

@@ -31,7 +31,7 @@ using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Config;
 using Velvotra.Common;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 using ClientCommon;
 
 namespace Velvotra.Client.Operator

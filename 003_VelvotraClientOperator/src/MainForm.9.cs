@@ -9,7 +9,7 @@ using Velvotra.Common;
 using Velvotra.Common.WPF;
 using Velvotra.Common.WPF.Criteria;
 using Velvotra.Client.Common.WPF;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 using Velvotra.Client.Operator.WPF;
 using System.Linq;
 using Velvotra.Messages;

@@ -8,6 +8,7 @@ using System.Windows.Markup;
 using Velvotra.Client.Common;
 using Velvotra.Common;
 using Velvotra.Controls;
+using Velvotra.Starter;
 
 namespace Velvotra.Client.Operator
 {

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Velvotra.Common.Exceptions;
 using Velvotra.Common;
 
 namespace Velvotra.Client.Operator

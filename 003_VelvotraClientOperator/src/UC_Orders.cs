@@ -8,7 +8,7 @@ using Velvotra.Common;
 using Velvotra.Controls;
 using Velvotra.Security;
 using System.Text;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 using SD = System.Drawing;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Orders;

@@ -10,6 +10,10 @@ namespace Velvotra
         Added = 1,
         Changed = 2,
         Deleted = 3,
-        Undefined = -1
+        Undefined = -1,
+        // имена, под которыми часть кода (003, 001) пишет те же состояния
+        New = Added,
+        Insert = Added,
+        Delete = Deleted
     }
 }

@@ -17,9 +17,9 @@ namespace Velvotra.Client.Operator.Integration1с
         /// Builds funding plans from purchase documents that are not archived, not marked for
         /// deletion and not flagged as requests, keyed by lot GUID and then by budget code GUID.
         /// </summary>
-        public Dictionary<string, Dictionary<string, Messages.PlacingPlan>> GetCompetitionPlansFrom1cXmlObj(List<x1cObj> xmlObj)
+        public Dictionary<string, Dictionary<string, PlacingPlan>> GetCompetitionPlansFrom1cXmlObj(List<x1cObj> xmlObj)
         {
-            Dictionary<string, Dictionary<string, Messages.PlacingPlan>> result = new Dictionary<string, Dictionary<string, Messages.PlacingPlan>>();
+            Dictionary<string, Dictionary<string, PlacingPlan>> result = new Dictionary<string, Dictionary<string, PlacingPlan>>();
 
             // The filter treats a missing status, deletion or request element as passing, so
             // documents lacking these fields are included.

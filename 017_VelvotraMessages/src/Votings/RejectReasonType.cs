@@ -13,6 +13,11 @@ namespace Velvotra.Messages.Votings
         /// <summary>
         /// Предложение
         /// </summary>
-        Offer = 2
+        Offer = 2,
+
+        /// <summary>
+        /// Вторые части
+        /// </summary>
+        SecondPart = 3
     }
 }

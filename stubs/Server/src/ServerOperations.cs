@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Xml;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.UITableSettings;
@@ -17,6 +18,8 @@ namespace Velvotra.ServerStub
     /// </summary>
     public class ServerOperations
     {
+        private const string DataFileComment = " Данные подмены сервера приложений (stubs/Server): пользователи, разрешения, параметры, справочники ";
+
         private readonly string _dataFile;
         private readonly DataSet _data = new DataSet();
 
@@ -145,7 +148,11 @@ namespace Velvotra.ServerStub
         private void Save()
         {
             _data.AcceptChanges();
-            _data.WriteXml(_dataFile, XmlWriteMode.WriteSchema);
+            using (XmlWriter writer = XmlWriter.Create(_dataFile, new XmlWriterSettings { Indent = true, OmitXmlDeclaration = true }))
+            {
+                writer.WriteComment(DataFileComment);
+                _data.WriteXml(writer, XmlWriteMode.WriteSchema);
+            }
         }
     }
 }

@@ -16,6 +16,7 @@ namespace Velvotra.Config
     {
         private static readonly Dictionary<Guid, UC_ConfigPage> _pages = new Dictionary<Guid, UC_ConfigPage>();
         private readonly List<UC_ConfigPage> _shown = new List<UC_ConfigPage>();
+        private readonly HashSet<XConfig> _visited = new HashSet<XConfig>();
         private readonly TabControl _tabs = new TabControl { Dock = DockStyle.Fill };
 
         public event EventHandler SaveConfig;
@@ -48,6 +49,10 @@ namespace Velvotra.Config
 
         private void AddPages(XConfig config)
         {
+            // разделы могут ссылаться друг на друга (например, активный раздел криптосистемы)
+            if (!_visited.Add(config))
+                return;
+
             UC_ConfigPage page;
             if (_pages.TryGetValue(config.GetType().GUID, out page) && !_shown.Contains(page))
             {

@@ -1,4 +1,4 @@
-using Constants = Velvotra.Messages.Tools.Constants;
+using Constants = Velvotra.Common.Constants;
 
 namespace Velvotra.Common.Order
 {

@@ -1,5 +1,5 @@
 using System;
-using Constants = Velvotra.Messages.Tools.Constants;
+using Constants = Velvotra.Common.Constants;
 
 namespace Velvotra.Common.Order
 {

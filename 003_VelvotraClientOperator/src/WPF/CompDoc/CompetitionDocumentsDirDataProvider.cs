@@ -4,7 +4,7 @@ using System.Data;
 using System.Linq;
 using Velvotra.Common;
 using Velvotra.Messages;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 
 namespace Velvotra.Client.Operator.WPF.CompDoc
 {

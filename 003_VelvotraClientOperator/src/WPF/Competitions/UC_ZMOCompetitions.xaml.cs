@@ -661,7 +661,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
             DataRowView focusedRow = this.dgMain.CurrentItem as DataRowView;
             if (focusedRow != null)
             {
-                new Wnd_Uniform_Head(Uniform_Head.TypeEnum.kCompetititons, Convert.ToInt32(focusedRow.Row["Comp_Id"])).ShowDialog();
+                new Wnd_Uniform_Head(Uniform_Head.TypeEnum.ForCompetition, Convert.ToInt32(focusedRow.Row["Comp_Id"])).ShowDialog();
             }
         }
 
@@ -907,7 +907,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
                         string reportMaker = string.Format(
                                 "Количество ЗМО, сменивших статус: {0}; Количество ЗМО с ошибкой: {1};", openedCompIds.Count,
                                 webErrorCount);
-                        errors.Add(new ErrorMessage(reportMaker, MessageType.Info));
+                        errors.Add(new ErrorMessage(reportMaker, MessageType.Information));
                         GeneralMethods.ShowCheckResults(errors);
                         // The grid is reloaded even when some tenders failed, so that the statuses
                         // that did change become visible.
@@ -1137,7 +1137,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
                 // reported per tender and does not stop the remaining rows.
                 if (ServerProxyCommon.Instance.AddCompetitionSign(Convert.ToInt32(focusedRow["Comp_Id"]), certificate.RawData, data, dataSignature))
                 {
-                    errors.Add(new ErrorMessage(string.Format("Торги {0} успешно подписаны.", focusedRow["CompCode"]), MessageType.Info));
+                    errors.Add(new ErrorMessage(string.Format("Торги {0} успешно подписаны.", focusedRow["CompCode"]), MessageType.Information));
                 }
                 else
                 {

@@ -21,7 +21,7 @@ using DevExpress.XtraSpreadsheet;
 using Velvotra.Client.Operator.WPF.Contracts;
 using Velvotra.Client.Operator.WPF.Integration1c;
 using Velvotra.Common;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 using Velvotra.Common.Contracts;
 using Velvotra.Common.Helpers;
 using Velvotra.Common.WPF.Contracts;

@@ -43,7 +43,7 @@ using System.Windows.Threading;
 using Velvotra.Common.WPF.History;
 using Velvotra.Common.WPF.RestrictionSection;
 using Velvotra.Messages.Entities.CoopCompTemplate.PlanCoopComp;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 using Velvotra.Messages.Entities.Service;
 using UcDateSetter = Velvotra.Common.WPF.Tools.UcDateSetter;
 using Orientation = System.Windows.Controls.Orientation;

@@ -13,7 +13,7 @@ namespace Velvotra.Client.Operator.WPF.Orders {
     using DevExpress.Xpf.Core.Native;
     using DevExpress.Xpf.Grid;
     using Velvotra.Common;
-    using Velvotra.Common.Constants;
+    using static Velvotra.Common.Constants;
     using Velvotra.Common.WPF.Tools;
     using Velvotra.Messages;
     using Velvotra.Security;

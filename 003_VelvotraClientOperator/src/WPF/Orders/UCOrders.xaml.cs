@@ -25,7 +25,7 @@ using Velvotra.Common.WPF.Tools.InternalControls;
 using DevExpress.Xpf.Core.Serialization;
 using Velvotra.Config.XmlConfig;
 using Velvotra.Messages;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Enums.Order;
 using Velvotra.Messages.Entities.Interfaces;

@@ -9,7 +9,7 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using Velvotra.Common;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 using Velvotra.Common.Order;
 using Velvotra.Common.WPF.Commission;
 using Velvotra.Common.WPF.Customer;

@@ -5,7 +5,7 @@ using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
 using Velvotra.ClientOperator.Proxy;
 using Velvotra.Common;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 using Velvotra.Common.TransportClasses;
 using Velvotra.Common.WPF;
 using Velvotra.Common.WPF.Tools;

@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
 using DevExpress.Xpf.Core;
-using Velvotra.Common.Events;
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Common;
 using Velvotra.Messages.Entities;

@@ -68,6 +68,27 @@ namespace Velvotra.Messages.Entities.CompetitionDocuments
 
         #endregion
 
+        public bool IsNew => IsAddedState();
+
+        public bool IsDeleted => IsDeletedState();
+
+        /// <summary>
+        /// Состояние строки по признаку изменения; новая и удалённая строки своё состояние сохраняют
+        /// </summary>
+        public void SetStated(bool changed)
+        {
+            if (IsDeletedOrDetachedState() || IsAddedState()) return;
+            if (changed) SetModifiedState(); else SetUnchangedState();
+        }
+
+        /// <summary>
+        /// Отмена удаления
+        /// </summary>
+        public void UnDelete()
+        {
+            SetUndeleteState();
+        }
+
         /// <summary>
         /// Базовый конструктор
         /// </summary>

@@ -8,6 +8,13 @@ namespace Velvotra.Common
         OfferGuarantee = 1,
         ContractGuarantee = 2,
         WarrantyGuarantee = 3,
-        Prepayment = 4
+        Prepayment = 4,
+        // имена, под которыми интеграция с 1С (003) пишет обеспечение заявки и контракта
+        ApplicationSecurity = OfferGuarantee,
+        OrderGuarantee = OfferGuarantee,
+        Requests = OfferGuarantee,
+        ContractSecurity = ContractGuarantee,
+        ExecutionGuarantee = ContractGuarantee,
+        Contract = ContractGuarantee
     }
 }

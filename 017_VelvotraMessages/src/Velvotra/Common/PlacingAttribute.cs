@@ -17,6 +17,20 @@ namespace Velvotra.Common
         {
         }
 
+        public PlacingAttribute(PlacingAttributeInfo info)
+        {
+            Attribute = info;
+        }
+
+        /// <summary>
+        /// Атрибут, заданный своим именем (интеграция с 1С): имя хранится в поле атрибута.
+        /// </summary>
+        public string CustomName
+        {
+            get { return Attribute?.FieldName; }
+            set { Attribute.FieldName = value; }
+        }
+
         public PlacingAttribute(Stream stream)
         {
             BinaryReader reader = new BinaryReader(stream);

@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Input;
-using DevExpress.Docs;
-using DevExpress.XtraPrinting;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Tools;
 

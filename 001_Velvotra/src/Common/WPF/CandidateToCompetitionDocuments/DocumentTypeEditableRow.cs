@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Velvotra.Messages.CandidateDocuments;
+using Velvotra.Messages.Entities.CompetitionDocuments;
 using System.ComponentModel;
 using System.Windows.Input;
 using Velvotra.Common.WPF.Tools.ViewModels;

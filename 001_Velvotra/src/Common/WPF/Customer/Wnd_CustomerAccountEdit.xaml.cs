@@ -68,7 +68,7 @@ namespace Velvotra.Common.WPF.Customer
         public Wnd_CustomerAccountEdit()
         {
             InitializeComponent();
-            Config.VelvotraHelpProvider.AddHelpProvider(this, "Wnd_CustomerAccountEdit");
+            Velvotra.Config.VelvotraHelpProvider.AddHelpProvider(this, "Wnd_CustomerAccountEdit");
         }
 
         public Wnd_CustomerAccountEdit(CustomerAccount account)

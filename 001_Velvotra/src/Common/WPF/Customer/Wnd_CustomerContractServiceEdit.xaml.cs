@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using Velvotra.Messages.Entities;
 using Velvotra.Security;
-using SystemUUID = Velvotra.Messages.SystemUUID;
+using SystemUUID = Velvotra.Common.SystemUUID;
 
 namespace Velvotra.Common.WPF.Customer
 {

@@ -1,4 +1,3 @@
-using Common;
 using Velvotra.Messages.Entities;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Velvotra.Common;
-using Velvotra.Common.Constants;
+using static Velvotra.Common.Constants;
 using Velvotra.Common.Metadata;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Messages.Entities;

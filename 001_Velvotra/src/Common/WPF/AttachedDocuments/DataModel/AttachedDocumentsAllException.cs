@@ -4,7 +4,6 @@ using Velvotra.Common.WPF.Tools.DataSource;
 using Velvotra.Common.WPF.Tools.Command;
 using System.Windows;
 using System.Linq.Expressions;
-using Velvotra.Messages.Core;
 using Velvotra.Common.WPF.Tools.PropertyNotification;
 
 namespace Velvotra.Common.WPF.AttachedDocuments.DataModel

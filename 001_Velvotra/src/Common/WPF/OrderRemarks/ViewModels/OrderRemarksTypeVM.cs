@@ -1,4 +1,3 @@
-using DevExpress.Xpf.PivotGrid.OLAP.Mdx;
 using Velvotra.Common.WPF.Tools.ViewModels;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Orders;

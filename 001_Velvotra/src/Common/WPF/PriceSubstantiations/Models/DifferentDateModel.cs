@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Velvotra.Messages.Entities;
-using Velvotra.Messages.Entities.Extensions;
 
 namespace Velvotra.Common.WPF.PriceSubstantiations.Models
 {
@@ -75,7 +74,7 @@ namespace Velvotra.Common.WPF.PriceSubstantiations.Models
 
             // Only the first source of the different-dates type receives the edits; when there is
             // none, the address fields are dropped.
-            var source = priceSubstantiation.GetSources(method.Id, SubstantiationSourceType.ObtainingByDifferentDates)?.FirstOrDefault();
+            var source = priceSubstantiation.GetSources(method.Id, SubstantiationSourceType.Different)?.FirstOrDefault();
             if (source != null)
             {
                 source.SourceAddress = SourceAddress;

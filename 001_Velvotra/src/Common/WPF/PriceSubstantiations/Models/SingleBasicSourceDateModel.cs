@@ -14,9 +14,9 @@ namespace Velvotra.Common.WPF.PriceSubstantiations.Models
         /// <summary>
         /// Standard gets the norm document label; every other type gets the tariff label.
         /// </summary>
-        public string BasicDocumentType => this._methodType == SubstantiationMethodType.Standard ? "Документ, утверждающий норматив" : "Документ, утверждающий тариф";
+        public string BasicDocumentType => this._methodType == SubstantiationMethodType.Normative ? "Документ, утверждающий норматив" : "Документ, утверждающий тариф";
 
-        public bool VisibleBasicDocumentType => this._methodType == SubstantiationMethodType.Standard || this._methodType == SubstantiationMethodType.SingleSupplier;        
+        public bool VisibleBasicDocumentType => this._methodType == SubstantiationMethodType.Normative || this._methodType == SubstantiationMethodType.Tariff;        
 
         public string SourceAddress { get; set; }
 
@@ -46,7 +46,7 @@ namespace Velvotra.Common.WPF.PriceSubstantiations.Models
 
             // Writes only into an existing single-offer source; when none exists these fields are
             // not saved. IsFileLoaded and FilePathName are not written back.
-            var basicSource = priceSubstantiation.GetSources(method.Id, SubstantiationSourceType.SingleOffer)?.FirstOrDefault();
+            var basicSource = priceSubstantiation.GetSources(method.Id, SubstantiationSourceType.SingleBasicSource)?.FirstOrDefault();
             if (basicSource != null)
             {
                 basicSource.BasicDocumentName = this.BasicDocumentName;

@@ -270,8 +270,8 @@ namespace Velvotra.Common.WPF.PriceSubstantiations.Models
         /// </summary>
         public void CommitChanges(SubstantiationMethod method, PriceSubstantiation priceSubstantiation)
         {
-            var source = priceSubstantiation.GetSources(method.Id, SubstantiationSourceType.SingleOffer)?.FirstOrDefault() 
-                            ?? priceSubstantiation.AddSource(method, SubstantiationSourceType.SingleOffer);
+            var source = priceSubstantiation.GetSources(method.Id, SubstantiationSourceType.SingleBasicSource)?.FirstOrDefault() 
+                            ?? priceSubstantiation.AddSource(method, SubstantiationSourceType.SingleBasicSource);
 
             // Ids are copied into a new list first because deleting positions changes the stored
             // pairs being read.

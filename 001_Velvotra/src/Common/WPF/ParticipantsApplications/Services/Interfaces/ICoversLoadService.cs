@@ -3,7 +3,6 @@ using Velvotra.Common.WPF.Tools.InternalControls;
 using Velvotra.Messages;
 using Velvotra.Messages.Covers2022;
 using Velvotra.Messages.Entities;
-using Velvotra.Messages.Entities.FullOrderData;
 using Velvotra.Messages.Entities.FullOrderDataFolder.InterdepartmentalCommissions;
 using System.Collections.Generic;
 

@@ -6,7 +6,6 @@ using Xunit;
 
 namespace Velvotra.Tests.Integration1c
 {
-    // Not compiled yet (.later): needs 003 ClientOperator to build. Rename to .cs and reference 003 then.
     public class Integration1cMappingTests
     {
         // Two purchase documents of a 1C exchange file: a live request and an archived one.

@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Windows.Forms;
+
+namespace Velvotra.Common
+{
+    /// <summary>
+    /// Строки таблицы, показанной в DataGrid (WinForms): текущая и выделенные.
+    /// </summary>
+    public static class DataGridUtils
+    {
+        /// <summary>
+        /// Строка под курсором сетки; null, если в сетке нет строк.
+        /// </summary>
+        public static DataRow GetCurrentRow(DataGrid grid)
+        {
+            CurrencyManager cm = (CurrencyManager)grid.BindingContext[grid.DataSource, grid.DataMember];
+            if (cm.Count == 0 || cm.Position < 0)
+                return null;
+            return ((DataRowView)cm.Current).Row;
+        }
+
+        /// <summary>
+        /// Строки, выделенные в сетке, в порядке отображения.
+        /// </summary>
+        public static List<DataRow> GetSelectedRows(CurrencyManager cm, DataGrid grid)
+        {
+            List<DataRow> rows = new List<DataRow>();
+            for (int i = 0; i < cm.Count; i++)
+            {
+                if (grid.IsSelected(i))
+                    rows.Add(((DataRowView)cm.List[i]).Row);
+            }
+            return rows;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Velvotra.Common
+{
+    // Данные события выбора сертификатов (см. OnCertificatesSelectEventHandler)
+    public class OnCertificatesSelectEventArgs : EventArgs
+    {
+    }
+}
