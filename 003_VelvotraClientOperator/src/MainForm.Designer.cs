@@ -417,6 +417,33 @@ namespace Velvotra.Client.Operator//Клиент для сотрудника о�
             }
         }
 
+        // Вызов стоит в InitializeTabs (M2) и в отладочном менеджере вкладок; сама вкладка написана по обработчикам ниже.
+        internal void InitializeDogovorQualifiersTab()
+        {
+            if (Security.PermissionSet.LocalPermissions["Dogovor", "UseDogovorQualifiers"])
+            {
+                TabPage tabPage = new TabPage("Реестр договоров")
+                {
+                    Name = _DOGOVOR_QUALIFIERS_TAB_PAGE
+                };
+
+                ucDogovorQualifiers = new WPF.Dogovors.UC_DogovorQualifiers();
+                System.Windows.Forms.Integration.ElementHost host = new System.Windows.Forms.Integration.ElementHost
+                {
+                    Dock = System.Windows.Forms.DockStyle.Fill,
+                    Child = ucDogovorQualifiers
+                };
+                ucDogovorQualifiers.OrderLinkCellClick += ucDogovorQualifiers_OrderCellClick;
+                ucDogovorQualifiers.CompetitionLinkCellClick += UcDogovorQualifiers_CompetitionCellClick;
+                ucDogovorQualifiers.PlanLinkPlanCellClick += UcDogovorQualifiers_PlanCellClick;
+                ucDogovorQualifiers.QualifierCodePlanDogovorCellClick += UcDogovorQualifiers_PlanDogovorCellClick;
+                ucDogovorQualifiers.DogovorTicketClick += TicketCreate_Click;
+                tabPage.Controls.Add(host);
+                mainTabControl.Controls.Add(tabPage);
+                tabPage.Tag = ucDogovorQualifiers;
+            }
+        }
+
         private void ucDogovorQualifiers_OrderCellClick(object sender, System.EventArgs e)
         {
             if (e is Common.WPF.Tools.CellClickEventArgs)

@@ -5,7 +5,7 @@ namespace Velvotra.Messages
 
     /// <summary>
     /// Вид закупки (строка справочника, как Competition_StatusTable).
-    /// В потоке: состояние, код вида, наименование с флагом наличия.
+    /// В потоке: состояние, код вида, наименование с флагом наличия, EnableCompetition, Visible.
     /// </summary>
     public class Competition_TypeTable : ISerializableListItem
     {
@@ -22,12 +22,18 @@ namespace Velvotra.Messages
 
         public string Competition_Type_Text { get; set; }
 
+        public bool EnableCompetition { get; set; }
+
+        public bool Visible { get; set; }
+
         public void Write(Stream stream)
         {
             var writer = new BinaryWriter(stream);
             writer.Write((int)this.State);
             writer.Write(this.Competition_Type);
             writer.WriteNullable(this.Competition_Type_Text);
+            writer.Write(this.EnableCompetition);
+            writer.Write(this.Visible);
         }
 
         public void Read(Stream stream)
@@ -36,6 +42,8 @@ namespace Velvotra.Messages
             this.State = (Velvotra.UnitState)reader.ReadInt32();
             this.Competition_Type = reader.ReadInt32();
             this.Competition_Type_Text = reader.ReadNullableString();
+            this.EnableCompetition = reader.ReadBoolean();
+            this.Visible = reader.ReadBoolean();
         }
 
         public ISerializableListItem OutRead(Stream stream)

@@ -14,6 +14,8 @@ namespace Velvotra
         // имена, под которыми часть кода (003, 001) пишет те же состояния
         New = Added,
         Insert = Added,
-        Delete = Deleted
+        Delete = Deleted,
+        None = Unchanged,
+        NoAction = Unchanged
     }
 }

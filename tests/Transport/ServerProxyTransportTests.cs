@@ -1,12 +1,11 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
-using System.Security.Cryptography.X509Certificates;
 using System.ServiceModel;
 using Velvotra.Common;
 using Velvotra.Cryptography.Providers;
 using Velvotra.Messages;
+using Velvotra.ServerStub;
 using Velvotra.Transport.Client;
 using Velvotra.Transport.Contracts;
 using Xunit;
@@ -19,11 +18,6 @@ namespace Velvotra.Tests.Transport
     /// </summary>
     public class ServerProxyTransportTests
     {
-        // Ключ и сертификат TestXor (ресурсов Resources.testXorKey/testXorCertificate в репозитории нет).
-        private static readonly byte[] XorKey = { 0x5A, 0x13, 0xC7, 0x01, 0xEE, 0x42 };
-        private static readonly X509Certificate2 XorCertificate = new X509Certificate2(Convert.FromBase64String(
-            "MIIBazCCARWgAwIBAgICflcwDQYJKoZIhvcNAQELBQAwEjEQMA4GA1UEAwwHVGVzdFhvcjAgFw0yNjEyMTMyMTMwNTdaGA8yMTI2MTExOTIxMzA1N1owEjEQMA4GA1UEAwwHVGVzdFhvcjBcMA0GCSqGSIb3DQEBAQUAA0sAMEgCQQDMIYr9pZw8EJxG1oxVzx17SdrZ4kMnbTpzPop86rixQKeDSqyByzzwYDvn37KQ0e1gTuOw53LkMZ/v1YkpvjfxAgMBAAGjUzBRMB0GA1UdDgQWBBShz73WrPUEF2XuSBMG3I5oFIgqwTAfBgNVHSMEGDAWgBShz73WrPUEF2XuSBMG3I5oFIgqwTAPBgNVHRMBAf8EBTADAQH/MA0GCSqGSIb3DQEBCwUAA0EAIXjIAiKasGTUTu2KyrxfCbuBuD0JAWgeTKlDlqmwMltP8YglvVQsLDE0lPkOkYelpg/QUv/Wu52+gtwPxkfY2w=="));
-
         private static readonly Lazy<ServiceHost> Host = new Lazy<ServiceHost>(StartHost);
         private static Func<ServerRequest, ServerReply> _answer;
         private static ServerRequest _lastRequest;
@@ -32,8 +26,8 @@ namespace Velvotra.Tests.Transport
         [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
         private class LoopbackService : ITransportService
         {
-            private readonly TransportServerDispatcher _dispatcher =
-                new TransportServerDispatcher(CreateXor(), r => _answer(_lastRequest = r));
+            private readonly ServerDispatcher _dispatcher =
+                new ServerDispatcher(new TestXorProvider(), r => _answer(_lastRequest = r));
 
             public EncryptedReply DispatchRequest(EncryptedRequest request)
             {
@@ -46,17 +40,6 @@ namespace Velvotra.Tests.Transport
             public EncryptedReply DispatchRequestDuplex(EncryptedRequest request) => DispatchRequest(request);
         }
 
-        private static TestXorProvider CreateXor()
-        {
-            var provider = new TestXorProvider();
-            Set(provider, "_testXorKey", XorKey);
-            Set(provider, "_localCertificate", XorCertificate);
-            return provider;
-        }
-
-        private static void Set(object target, string field, object value) =>
-            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-
         private static ServiceHost StartHost()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -68,6 +51,7 @@ namespace Velvotra.Tests.Transport
             config.UserId = "tester";
             config.Timeout = 20;
             config.RepeatRequestMaxCount = 0;
+            config.EncryptionConfig.ActiveSystem = Velvotra.XmlConfig.CommonConfigs.CryptoSystem.TestXor;
             ((HttpRemoteClientConfig)config.ProtocolConfig).AddServer("127.0.0.1", port.ToString(), "Test");
 
             var host = new ServiceHost(new LoopbackService(), new Uri("http://127.0.0.1:" + port + "/Ellelia"));
@@ -83,11 +67,7 @@ namespace Velvotra.Tests.Transport
             _changeReplySignature = changeReplySignature;
 
             ServerProxyCommon.Instantiate();
-            // То, что InitCryptoSystem делает для TestXor, но с ключом и сертификатом теста.
-            object transport = typeof(ServerProxyTransport).GetField("_transport", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(ServerProxyCommon.Instance);
-            Set(transport, "_cryptoProvider", CreateXor());
-            Set(transport, "_serverCertificate", XorCertificate);
+            ServerProxyCommon.Instance.InitCryptoSystem();
             ServerProxyCommon.Instance.Connect();
             return ServerProxyCommon.Instance;
         }
@@ -118,10 +98,22 @@ namespace Velvotra.Tests.Transport
         public void AuthorizeRefusalReturnsServerText()
         {
             ServerProxyCommon proxy = Connect(r => new ServerReply(ReplyHeader.InvalidPassword, "Неверный пароль", DateTime.UtcNow));
+            ClientTransportConfig.Instance.Password = "secret";
 
             Assert.False(proxy.Authorize(out string error));
             Assert.Equal("Неверный пароль", error);
             Assert.Equal(ServerRequest.AUTHORIZE_METHOD, _lastRequest.Method);
+            Assert.Equal("secret", _lastRequest.PasswordHash);
+        }
+
+        [Fact]
+        public void CertificateTimeIsCheckedAgainstServerTime()
+        {
+            ServerProxyCommon proxy = Connect(r => new ServerReply(null, new DateTime(2020, 6, 1, 0, 0, 0, DateTimeKind.Utc)));
+            proxy.GetLastCoverRegNumber("01", "99");
+
+            Assert.True(proxy.SatisfyCertificateTimeAction(new DateTime(2020, 1, 1), new DateTime(2021, 1, 1)));
+            Assert.False(proxy.SatisfyCertificateTimeAction(new DateTime(2020, 7, 1), new DateTime(2021, 1, 1)));
         }
 
         [Fact]

@@ -44,8 +44,8 @@ namespace Velvotra.Common
       {
         var message = _messages[pair];
         // A link re-added after deletion returns to NoAction instead of being sent twice.
-        if (message.State == Velvotra.Messages.UnitState.Deleted)
-          message.State = Velvotra.Messages.UnitState.NoAction;
+        if (message.State == UnitState.Deleted)
+          message.State = UnitState.NoAction;
       }
       else
         _messages.Add(pair, new Velvotra.Messages.CrossCompGroupCatalog(groupId, nodeId));
@@ -59,10 +59,10 @@ namespace Velvotra.Common
         var message = _messages[pair];
         // A link added since the last save was never stored, so it is dropped instead of being
         // marked Deleted.
-        if (message.State == Velvotra.Messages.UnitState.Added)
+        if (message.State == UnitState.Added)
           _messages.Remove(pair);
         else
-          message.State = Velvotra.Messages.UnitState.Deleted;
+          message.State = UnitState.Deleted;
       }
     }
 
@@ -74,19 +74,19 @@ namespace Velvotra.Common
     private bool HasCrossLink(int groupId, int nodeId)
     {
       var pair = new Pair<int, int>(groupId, nodeId);
-      return _messages.ContainsKey(pair) && _messages[pair].State != Velvotra.Messages.UnitState.Deleted;
+      return _messages.ContainsKey(pair) && _messages[pair].State != UnitState.Deleted;
     }
 
     public void Save()
     {
       // Lazy query: it runs again after the save, so the same modified messages are reset before
       // their state changes.
-      var modifiedMessages = _messages.Values.Where(m => m.State != Velvotra.Messages.UnitState.NoAction);
+      var modifiedMessages = _messages.Values.Where(m => m.State != UnitState.NoAction);
       var success = ServerProxyCommon.Instance.SaveCompetitionGroupCatalog(modifiedMessages.ToArray());
       // A false or null result leaves the states as they were, so the next Save sends them again.
       if (success.HasValue && success.Value)
         foreach (var m in modifiedMessages)
-          m.State = Velvotra.Messages.UnitState.NoAction;
+          m.State = UnitState.NoAction;
     }
   }
 }

@@ -48,7 +48,7 @@ namespace Velvotra.Common
             // GetDeliveryWorks would fail on. They are replaced with catalog items tagged with
             // their integer id.
             lvDeliveryWorks.Items.Clear();
-            foreach (Velvotra.Messages.Entities.DeliveryWorks dw in Velvotra.Messages.Catalogs.Catalogs.DeliveryWorks)
+            foreach (Velvotra.Messages.Entities.DeliveryWorks dw in Catalogs.DeliveryWorks)
             {
                 // Entries that are no longer actual stay listed, marked with a suffix, so earlier
                 // choices can still be shown and ticked.

@@ -9,7 +9,7 @@ using Velvotra.Messages.Orders;
 using Velvotra.Security;
 using Velvotra.Transport.Client;
 
-using Constants = Velvotra.Messages.Orders.Constants;
+using Constants = Velvotra.Common.Constants;
 
 namespace Velvotra.Common
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using Velvotra.DataSets.OrderDS;
+using static Velvotra.DataSets.OrderDS;
 
 namespace Velvotra.Common
 {

@@ -21,6 +21,8 @@ namespace Velvotra.Messages.Entities
             get { return RowState == DataRowState.Added; }
         }
 
+        public bool IsDeleted => RowState == DataRowState.Deleted;
+
         public BaseIdDataClass()
         {
         }

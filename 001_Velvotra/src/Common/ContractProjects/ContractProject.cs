@@ -3,6 +3,7 @@ using System.Linq;
 using Velvotra.Messages.ContractProjects;
 
 namespace Velvotra.Common.ContractProjects {
+	using Data = Velvotra.Messages.ContractProjects.Data;
 	/// <summary>
 	/// Header is loaded at construction; the data message is fetched only by LoadData.
 	/// </summary>

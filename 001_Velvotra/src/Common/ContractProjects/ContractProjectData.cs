@@ -4,6 +4,7 @@ using System.Linq;
 using Velvotra.Messages.ContractProjects;
 
 namespace Velvotra.Common.ContractProjects {
+	using Data = Velvotra.Messages.ContractProjects.Data;
 	/// <summary>
 	/// Wraps one draft's data message and its attached documents; price edits go straight into the
 	/// message, document changes are tracked per document.

@@ -24,7 +24,7 @@ namespace Velvotra.Common.ContractProjects {
 			public DownloadingException(Exception innerException) : base(String.Format("Попытка загрузить документ завершилась неуспешно: {0}", innerException.Message), innerException) { }
 		}
 
-		private Velvotra.Messages.UnitState _state;
+		private UnitState _state;
 		private string _filePath;
 		private int? _id;
 		private int _contractProjectId;

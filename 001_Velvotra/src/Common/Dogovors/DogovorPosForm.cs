@@ -7,7 +7,6 @@ using Velvotra.Common.WPF.Tools.InternalControls;
 using Velvotra.DataSets;
 using Velvotra.Messages;
 using Velvotra.Messages.Catalog;
-using Velvotra.Messages.Cryptography;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.MeasureUnits;
 

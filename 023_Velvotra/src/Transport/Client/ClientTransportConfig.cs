@@ -29,6 +29,9 @@ namespace Velvotra.Transport.Client
 
         public string UserId { get; set; }
 
+        // Пароль, введенный при входе; не сохраняется.
+        public string Password { get; set; }
+
         public bool UseLoginPassword { get; set; }
 
         /// <summary>

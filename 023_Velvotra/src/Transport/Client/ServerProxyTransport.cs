@@ -62,6 +62,18 @@ namespace Velvotra.Transport.Client
             return ServerUtcTime.ToLocalTime().Ticks;
         }
 
+        /// <summary>
+        /// Время сервера входит в срок действия сертификата; без времени сервера - нет.
+        /// </summary>
+        public bool SatisfyCertificateTimeAction(DateTime notBefore, DateTime notAfter)
+        {
+            long ticks = GetServerDateTime();
+            if (ticks < 0)
+                return false;
+            DateTime now = new DateTime(ticks);
+            return now >= notBefore && now <= notAfter;
+        }
+
         public void Connect()
         {
             _transport.Connect();
@@ -125,7 +137,7 @@ namespace Velvotra.Transport.Client
 
         private static ServerRequest CreateRequest(string method, object[] args)
         {
-            return new ServerRequest(ClientTransportConfig.Instance.UserId, null, method, args ?? new object[] { null });
+            return new ServerRequest(ClientTransportConfig.Instance.UserId, ClientTransportConfig.Instance.Password, method, args ?? new object[] { null });
         }
 
         /// <summary>

@@ -17,7 +17,6 @@ using Velvotra.Controls;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Security;
-using Сметаклиент;
 
 namespace Velvotra.Client.Common.WPF.Candidates
 {

@@ -6,7 +6,6 @@ using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using System.Data;
 using System.Linq;
-using Velvotra.Messages.ServerMethod.ListGWS;
 
 namespace Velvotra.Common.WPF.ListGWS.DataModel
 {
@@ -43,7 +42,7 @@ namespace Velvotra.Common.WPF.ListGWS.DataModel
 
         #region cross
 
-        protected CrossEntity<Customer> CrossCustomers = new CrossEntity<Customer>
+        protected CrossEntity<Velvotra.Messages.Customer> CrossCustomers = new CrossEntity<Velvotra.Messages.Customer>
         {
             GetId = s => s.Id,
             GetTitle = s => s.FullName

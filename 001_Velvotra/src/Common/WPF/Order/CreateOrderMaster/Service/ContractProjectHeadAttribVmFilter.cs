@@ -1,4 +1,3 @@
-using DevExpress.Mvvm.POCO;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.Service;
 using Velvotra.Messages.Entities;
 using System.Reflection;

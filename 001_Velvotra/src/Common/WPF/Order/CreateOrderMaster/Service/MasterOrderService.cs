@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
@@ -10,7 +9,6 @@ using DevExpress.XtraSpreadsheet;
 using Velvotra.Common.WPF.PriceSubstantiations;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Messages;
-using Velvotra.Messages.Catalogs;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.MeasureUnits;
 using Velvotra.Messages.Orders;

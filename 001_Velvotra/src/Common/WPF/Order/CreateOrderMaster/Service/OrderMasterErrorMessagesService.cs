@@ -47,8 +47,8 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.Service
         {
             ServiceData.ErrorMessages.Clear();
             List<ErrorMessage> messages = new List<ErrorMessage> {
-                new ErrorMessage("test\n\test", MessageType.Error, "123") {FieldName = nameof(ServiceData.Positions)},
-                new ErrorMessage("test\n\test", MessageType.Error, "123") {FieldName = nameof(ServiceData.Qualifiers)}
+                new ErrorMessage("test\n\test", MessageType.Error, "123") {FieldName = nameof(orderData.Positions)},
+                new ErrorMessage("test\n\test", MessageType.Error, "123") {FieldName = nameof(orderData.Qualifiers)}
             };
             ServiceData.ErrorMessages = messages;
             return messages;

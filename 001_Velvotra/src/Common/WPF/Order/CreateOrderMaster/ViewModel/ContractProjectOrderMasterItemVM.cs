@@ -17,8 +17,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using DevExpress.Office;
-using DevExpress.XtraPrinting.Native;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 

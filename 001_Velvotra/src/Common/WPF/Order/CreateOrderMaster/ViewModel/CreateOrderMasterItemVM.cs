@@ -14,8 +14,6 @@ using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.FullOrderDataFolder.InterdepartmentalCommissions;
 using Velvotra.Messages.Orders;
 using Velvotra.Messages.Tools;
-using Uniform;
-using ViewModels.Globals;
 
 namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
 {
