@@ -1,4 +1,3 @@
-using System.Reflection;
 using System.Text;
 using Velvotra.Cryptography.Providers;
 using Xunit;
@@ -7,19 +6,10 @@ namespace Velvotra.Tests.Crypto
 {
     public class TestXorProviderTests
     {
-        // The key resource (Resources.testXorKey) is not in the repo; the test supplies its own key.
-        private static TestXorProvider CreateProvider()
-        {
-            var provider = new TestXorProvider();
-            typeof(TestXorProvider).GetField("_testXorKey", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(provider, new byte[] { 0x5A, 0x13, 0xC7, 0x01, 0xEE });
-            return provider;
-        }
-
         [Fact]
         public void SignsVerifiesAndRejectsChangedBuffer()
         {
-            var provider = CreateProvider();
+            var provider = new TestXorProvider();
             byte[] data = Encoding.UTF8.GetBytes("request");
             byte[] signature = provider.EvaluateSignature(data);
 
@@ -31,7 +21,7 @@ namespace Velvotra.Tests.Crypto
         [Fact]
         public void EncryptsAndDecrypts()
         {
-            var provider = CreateProvider();
+            var provider = new TestXorProvider();
             byte[] data = Encoding.UTF8.GetBytes("сообщение серверу");
             byte[] encrypted = provider.EncryptData(data, null);
 

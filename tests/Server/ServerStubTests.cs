@@ -3,7 +3,6 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Security.Cryptography.X509Certificates;
 using Velvotra.Common;
 using Velvotra.Cryptography.Providers;
 using Velvotra.Messages;
@@ -19,20 +18,7 @@ namespace Velvotra.Tests.Server
     /// </summary>
     public class ServerStubTests
     {
-        // Ключ и сертификат TestXor (ресурсов testXorKey/testXorCertificate в репозитории нет).
-        private static readonly byte[] XorKey = { 0x5A, 0x13, 0xC7, 0x01, 0xEE, 0x42 };
-        private static readonly X509Certificate2 XorCertificate = new X509Certificate2(Convert.FromBase64String(
-            "MIIBazCCARWgAwIBAgICflcwDQYJKoZIhvcNAQELBQAwEjEQMA4GA1UEAwwHVGVzdFhvcjAgFw0yNjEyMTMyMTMwNTdaGA8yMTI2MTExOTIxMzA1N1owEjEQMA4GA1UEAwwHVGVzdFhvcjBcMA0GCSqGSIb3DQEBAQUAA0sAMEgCQQDMIYr9pZw8EJxG1oxVzx17SdrZ4kMnbTpzPop86rixQKeDSqyByzzwYDvn37KQ0e1gTuOw53LkMZ/v1YkpvjfxAgMBAAGjUzBRMB0GA1UdDgQWBBShz73WrPUEF2XuSBMG3I5oFIgqwTAfBgNVHSMEGDAWgBShz73WrPUEF2XuSBMG3I5oFIgqwTAPBgNVHRMBAf8EBTADAQH/MA0GCSqGSIb3DQEBCwUAA0EAIXjIAiKasGTUTu2KyrxfCbuBuD0JAWgeTKlDlqmwMltP8YglvVQsLDE0lPkOkYelpg/QUv/Wu52+gtwPxkfY2w=="));
-
         private static readonly Lazy<string> Port = new Lazy<string>(StartServer);
-
-        private static TestXorProvider CreateXor()
-        {
-            var provider = new TestXorProvider();
-            Set(provider, "_testXorKey", XorKey);
-            Set(provider, "_localCertificate", XorCertificate);
-            return provider;
-        }
 
         private static void Set(object target, string field, object value) =>
             target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
@@ -45,7 +31,7 @@ namespace Velvotra.Tests.Server
             listener.Stop();
 
             string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.xml");
-            Program.Start(port, "Transport", CreateXor(), new ServerOperations(data));
+            Program.Start(port, "Transport", new TestXorProvider(), new ServerOperations(data));
             return port;
         }
 
@@ -58,8 +44,9 @@ namespace Velvotra.Tests.Server
             var config = new ClientTransportConfig { Timeout = 20, RepeatRequestMaxCount = 0 };
             ((HttpRemoteClientConfig)config.ProtocolConfig).AddServer("127.0.0.1", Port.Value, "Transport");
             Set(transport, "_config", config);
-            Set(transport, "_cryptoProvider", CreateXor());
-            Set(transport, "_serverCertificate", XorCertificate);
+            var provider = new TestXorProvider();
+            Set(transport, "_cryptoProvider", provider);
+            Set(transport, "_serverCertificate", provider.GetProviderCertificate());
             transport.Connect();
             return transport;
         }

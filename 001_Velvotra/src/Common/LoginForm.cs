@@ -49,7 +49,7 @@ namespace Velvotra.Common
         private void ok_Click(object sender, EventArgs e)
         {
             ClientTransportConfig.Instance.UserId = _userBox.Text.Trim();
-            // пароль: в ClientTransportConfig (023) для него пока нет места, передать его транспорту нечем
+            ClientTransportConfig.Instance.Password = _passwordBox.Text;
         }
     }
 }

@@ -9,6 +9,7 @@ using System.Collections.Specialized;
 using System.Security.Cryptography.X509Certificates;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Cryptography.Providers;
+using Velvotra.Messages.CompetitionDocuments;
 using Velvotra.Security;
 
 namespace Velvotra.Common.CompetitionDocuments
