@@ -16,6 +16,7 @@ namespace Velvotra.Tests.Transport
     /// ServerProxyCommon → ServerProxyTransport → ClientTransportService (WCF BasicHttpBinding, TestXor)
     /// против петлевого ITransportService в этом же процессе.
     /// </summary>
+    [Collection("ClientStarter")]  // shares ClientTransportConfig.Instance with the starter tests
     public class ServerProxyTransportTests
     {
         private static readonly Lazy<ServiceHost> Host = new Lazy<ServiceHost>(StartHost);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Velvotra.Common;
 using Velvotra.Config;
 using Velvotra.Transport.Client;
@@ -8,6 +9,7 @@ using Xunit;
 
 namespace Velvotra.Tests.ClientCommon
 {
+    [Collection("ClientStarter")]
     public class ClientStarterTests : IDisposable
     {
         // ClientStarter is abstract: the program's subclass (OperatorStarter, 003) loads its own section;
@@ -40,6 +42,8 @@ namespace Velvotra.Tests.ClientCommon
         public void Dispose()
         {
             Directory.Delete(_dir, true);
+            // Init fills the process-wide transport settings (user, servers): the next test starts from fresh ones.
+            typeof(ClientTransportConfig).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         [Fact]

@@ -1,0 +1,15 @@
+namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
+{
+    /// <summary>
+    /// Страница ошибок доступна всегда.
+    /// </summary>
+    public class ErrorMessagesOrderMasterItemAllowEditTools : OrderMasterItemAllowEditTools
+    {
+        public ErrorMessagesOrderMasterItemAllowEditTools(CreateOrderMasterItemVM viewmModel)
+            : base(viewmModel)
+        {
+        }
+
+        public bool ErrorMessages => true;
+    }
+}
