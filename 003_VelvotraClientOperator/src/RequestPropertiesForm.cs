@@ -8,7 +8,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Velvotra.Common;
 using Velvotra.Controls;
-using Velvotra.DataSets.CatalogDS;
+using static Velvotra.DataSets.CatalogDS;
 
 #endregion
 

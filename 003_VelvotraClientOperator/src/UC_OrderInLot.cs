@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
 using Velvotra.DataSets;
-using Velvotra.DataSets.OrderDSTableAdapters;
 using Velvotra.Common;
 using Velvotra.Security;
 

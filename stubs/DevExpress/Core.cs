@@ -39,6 +39,7 @@ namespace DevExpress.Xpf.Core
         public static MessageBoxResult Show(Window owner, string messageBoxText, string caption) { return MessageBox.Show(owner, messageBoxText, caption); }
         public static MessageBoxResult Show(Window owner, string messageBoxText, string caption, MessageBoxButton button) { return MessageBox.Show(owner, messageBoxText, caption, button); }
         public static MessageBoxResult Show(Window owner, string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon) { return MessageBox.Show(owner, messageBoxText, caption, button, icon); }
+        public static MessageBoxResult Show(FrameworkElement owner, string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon) { return MessageBox.Show(Window.GetWindow(owner), messageBoxText, caption, button, icon); }
     }
 
     public class DXTabControl : TabControl

@@ -3,8 +3,6 @@ using System.Windows.Forms;
 
 using Velvotra.Controls;
 using Velvotra.DataSets;
-using Velvotra.DataSets.MessageDS;
-using Messages;
 
 namespace Velvotra.Common
 {

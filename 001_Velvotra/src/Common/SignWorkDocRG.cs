@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using Velvotra.DataSets.CompetitionsDS;
+using static Velvotra.DataSets.CompetitionsDS;
 
 namespace Velvotra.Common
 {

@@ -8,15 +8,15 @@ using System.Windows.Forms;
 
 namespace Velvotra.Controls
 {
-	public enum GLGridLines { gridBoth, gridNone }
+	public enum GLGridLines { gridBoth, gridNone, glNone, Vertical }
 
-	public enum GLGridLineStyles { gridSolid }
+	public enum GLGridLineStyles { gridSolid, glGrid, Solid }
 
-	public enum GLGridTypes { gridOnExists }
+	public enum GLGridTypes { gridOnExists, glGrid, Columns }
 
-	public enum SortTypes { MergeSort }
+	public enum SortTypes { MergeSort, SortByColumn }
 
-	public enum GLActivatedEmbeddedTypes { None, TextBox, ComboBox }
+	public enum GLActivatedEmbeddedTypes { None, TextBox, ComboBox, MultilineTextbox, DropDownList }
 
 	/// <summary>
 	/// Колонка списка
@@ -183,6 +183,20 @@ namespace Velvotra.Controls
 				Item?.Invalidate();
 			}
 		}
+
+		/// <summary>
+		/// Элемент управления, показываемый в ячейке вместо текста
+		/// </summary>
+		public Control Control
+		{
+			get { return _control; }
+			set
+			{
+				_control = value;
+				Item?.Invalidate();
+			}
+		}
+		private Control _control;
 	}
 
 	/// <summary>
@@ -521,6 +535,7 @@ namespace Velvotra.Controls
 			}
 
 			// Строки
+			var shownControls = new Dictionary<Control, Rectangle>();
 			int rowsBottom = top;
 			for (int i = FirstVisible; i < Items.Count && rowsBottom < ClientSize.Height; i++)
 			{
@@ -536,7 +551,9 @@ namespace Velvotra.Controls
 					GLColumn column = Columns[c];
 					var cell = new Rectangle(x, rowsBottom, column.Width, ItemHeight);
 					GLSubItem subItem = item.SubItems[c];
-					if (column.CheckBoxes)
+					if (subItem.Control != null)
+						shownControls.Add(subItem.Control, cell);
+					else if (column.CheckBoxes)
 					{
 						var box = Align(new Size(13, 13), cell, column.CheckBoxAlignment);
 						ControlPaint.DrawCheckBox(g, box, subItem.Checked ? ButtonState.Checked : ButtonState.Normal);
@@ -550,11 +567,13 @@ namespace Velvotra.Controls
 				rowsBottom += ItemHeight;
 			}
 
+			PlaceCellControls(shownControls);
+
 			// Сетка: только по существующим строкам
-			if (GridLines == GLGridLines.gridBoth)
+			if (GridLines == GLGridLines.gridBoth || GridLines == GLGridLines.Vertical)
 				using (var pen = new Pen(GridColor))
 				{
-					for (int y = top + ItemHeight; y <= rowsBottom; y += ItemHeight)
+					for (int y = top + ItemHeight; y <= rowsBottom && GridLines == GLGridLines.gridBoth; y += ItemHeight)
 						g.DrawLine(pen, BorderPadding, y - 1, rowsRight, y - 1);
 					x = BorderPadding;
 					foreach (GLColumn column in Columns)
@@ -590,15 +609,120 @@ namespace Velvotra.Controls
 		}
 		#endregion painting
 
+		/// <summary>
+		/// Показывает элементы ячеек (GLSubItem.Control) видимых строк поверх их ячеек, прочие прячет
+		/// </summary>
+		private void PlaceCellControls(Dictionary<Control, Rectangle> shown)
+		{
+			foreach (Control control in new List<Control>(_cellControls))
+				if (!shown.ContainsKey(control))
+				{
+					control.Visible = false;
+					_cellControls.Remove(control);
+				}
+			foreach (KeyValuePair<Control, Rectangle> pair in shown)
+			{
+				if (pair.Key.Parent != this)
+					Controls.Add(pair.Key);
+				_cellControls.Add(pair.Key);
+				Rectangle cell = pair.Value;
+				cell.Inflate(-1, -1);
+				if (pair.Key.Bounds != cell)
+					pair.Key.Bounds = cell;
+				pair.Key.Visible = true;
+			}
+		}
+		private readonly HashSet<Control> _cellControls = new HashSet<Control>();
+
+		#region embedded editors
+		/// <summary>
+		/// Редактор ячейки создан и показан; обработчик может заполнить его (например, список ComboBox)
+		/// </summary>
+		public event EmbeddedControlEventHandler EmbeddedControlActivating;
+
+		/// <summary>
+		/// Редактор ячейки закрывается; при Success текст редактора уже записан в ячейку
+		/// </summary>
+		public event EmbeddedControlEventHandler EmbeddedControlDeactivating;
+
+		private Control _embedded;
+		private GLItem _embeddedItem;
+		private int _embeddedColumn;
+
+		private void ActivateEmbedded(GLItem item, int column, Rectangle cell)
+		{
+			GLActivatedEmbeddedTypes type = Columns[column].ActivatedEmbeddedType;
+			Control editor;
+			if (type == GLActivatedEmbeddedTypes.ComboBox || type == GLActivatedEmbeddedTypes.DropDownList)
+				editor = new ComboBox { DropDownStyle = type == GLActivatedEmbeddedTypes.DropDownList ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown };
+			else
+				editor = new TextBox { Multiline = type == GLActivatedEmbeddedTypes.MultilineTextbox, BorderStyle = BorderStyle.FixedSingle };
+			editor.Text = item.SubItems[column].Text;
+			if (type == GLActivatedEmbeddedTypes.MultilineTextbox)
+				cell.Height = Math.Max(cell.Height, ItemHeight * 4);
+			editor.Bounds = cell;
+			_embedded = editor;
+			_embeddedItem = item;
+			_embeddedColumn = column;
+			Controls.Add(editor);
+			EmbeddedControlActivating?.Invoke(this, new EmbeddedControlEventArgs(editor, item, column, false));
+			if (editor is ComboBox && ((ComboBox)editor).SelectedIndex < 0)
+				((ComboBox)editor).SelectedIndex = ((ComboBox)editor).FindStringExact(item.SubItems[column].Text);
+			editor.KeyDown += EmbeddedKeyDown;
+			editor.LostFocus += (s, e) => { if (_embedded == s) DestroyActivatedEmbedded(true); };
+			editor.Focus();
+		}
+
+		private void EmbeddedKeyDown(object sender, KeyEventArgs e)
+		{
+			if (e.KeyCode == Keys.Escape)
+				DestroyActivatedEmbedded(false);
+			else if (e.KeyCode == Keys.Enter && !(sender is TextBox && ((TextBox)sender).Multiline && !e.Control))
+				DestroyActivatedEmbedded(true);
+			else
+				return;
+			e.Handled = e.SuppressKeyPress = true;
+		}
+
+		/// <summary>
+		/// Закрывает открытый редактор ячейки; при success его текст записывается в ячейку
+		/// </summary>
+		public void DestroyActivatedEmbedded(bool success)
+		{
+			Control editor = _embedded;
+			if (editor == null)
+				return;
+			_embedded = null;
+			if (success)
+				_embeddedItem.SubItems[_embeddedColumn].Text = editor.Text;
+			EmbeddedControlDeactivating?.Invoke(this, new EmbeddedControlEventArgs(editor, _embeddedItem, _embeddedColumn, success));
+			Controls.Remove(editor);
+			editor.Dispose();
+			Focus();
+		}
+		#endregion embedded editors
+
 		#region mouse and keyboard
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			Focus();
+			DestroyActivatedEmbedded(true);
 			int index = RowAt(e.Y);
 			if (index >= 0)
 			{
 				GLItem item = Items[index];
 				int column = ColumnAt(e.X);
+				if (column >= 0 && Columns[column].ActivatedEmbeddedType != GLActivatedEmbeddedTypes.None && !ReadOnly && !Columns[column].ReadOnly
+					&& item.Selected && e.Button == MouseButtons.Left)
+				{
+					int left = BorderPadding;
+					for (int c = 0; c < column; c++)
+						left += Columns[c].Width;
+					int top = BorderPadding + HeaderHeight + (index - FirstVisible) * ItemHeight;
+					ActivateEmbedded(item, column, new Rectangle(left, top, Columns[column].Width, ItemHeight));
+					base.OnMouseDown(e);
+					return;
+				}
 				if (column >= 0 && Columns[column].CheckBoxes && !ReadOnly && !Columns[column].ReadOnly)
 					item.SubItems[column].Checked = !item.SubItems[column].Checked;
 

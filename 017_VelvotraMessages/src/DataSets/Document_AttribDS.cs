@@ -27,6 +27,8 @@ namespace Velvotra.DataSets
                 Columns.Add("DocumentAttrib_Id", typeof(int));
                 Columns.Add("Name", typeof(string));
                 Columns.Add("Type", typeof(int));
+                Columns.Add("Parent", typeof(int));
+                Columns.Add("FieldName", typeof(string));
             }
 
             public Document_AttribRow this[int index] => (Document_AttribRow)Rows[index];
@@ -59,6 +61,12 @@ namespace Velvotra.DataSets
             {
                 get => (int)this["Type"];
                 set => this["Type"] = value;
+            }
+
+            public int Parent
+            {
+                get => (int)this["Parent"];
+                set => this["Parent"] = value;
             }
         }
     }

@@ -1210,9 +1210,9 @@ namespace Velvotra.Common
             return (bool)CallMethod("SendDocumentPart", new object[] { value, filepart });
         }
 
-        public Guid SendDocumentToFolderFirstPart(string belongsTo, string folderName, string text, byte[] partCurrent, int partsCount)
+        public Guid? SendDocumentToFolderFirstPart(string belongsTo, string folderName, string text, byte[] partCurrent, int partsCount)
         {
-            return (Guid)CallMethod("SendDocumentToFolderFirstPart", new object[] { belongsTo, folderName, text, partCurrent, partsCount });
+            return (Guid?)CallMethod("SendDocumentToFolderFirstPart", new object[] { belongsTo, folderName, text, partCurrent, partsCount });
         }
 
         public void SendQuotationQueryOffer(int cover_Id, byte[] rawData)
@@ -1820,9 +1820,9 @@ namespace Velvotra.Common
             return (PlacingWay[])CallMethod("GetPlacingWays");
         }
 
-        public PlacementFeature[] GetPlacementFeatures()
+        public List<PlacementFeature> GetPlacementFeatures()
         {
-            return (PlacementFeature[])CallMethod("GetPlacementFeatures");
+            return (List<PlacementFeature>)CallMethod("GetPlacementFeatures");
         }
 
         public OrderRejectionHistory GetOrderRejectionHistory(string tableName, int id)

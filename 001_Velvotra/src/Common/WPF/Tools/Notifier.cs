@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.ComponentModel;
 using System.Linq;
 using DevExpress.Utils;

@@ -31,6 +31,7 @@ namespace Velvotra.Common.WPF.Tools.DataSource
 	[Flags]
 	public enum EntitySettings
 	{
+		NotHasSettings = 0x00,
 		Append = 0x01,
 		Update = 0x02
 	}

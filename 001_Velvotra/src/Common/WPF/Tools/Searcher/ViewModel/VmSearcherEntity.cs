@@ -15,7 +15,7 @@ namespace Velvotra.Common.WPF.Tools.Searcher.ViewModel
 
 		bool _isSelected;
 
-		public SearcherEntity(SearcherEntity<T> parent)
+		public SearcherEntity(SearcherEntity<T> parent = null)
 			: base(parent)
 		{ }
 
