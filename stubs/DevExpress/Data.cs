@@ -111,3 +111,12 @@ namespace DevExpress.Data.Filtering.Helpers
         }
     }
 }
+
+namespace DevExpress.Xpf.Data
+{
+    public class RowHandle
+    {
+        public RowHandle(int value) { Value = value; }
+        public int Value { get; private set; }
+    }
+}

@@ -1,18 +1,12 @@
 using System.IO;
-using Velvotra.Common;
 
 namespace Velvotra.Messages.Entities
 {
     /// <summary>
     /// Обоснование выбора способа определения поставщика (элемент справочника).
-    /// В потоке: Id, наименование с флагом наличия.
     /// </summary>
-    public class CompetitionTypeJustification : ISerializableListItem
+    public class CompetitionTypeJustification : IdNameListItem
     {
-        public int Id { get; set; }
-
-        public string Name { get; set; }
-
         public CompetitionTypeJustification()
         {
         }
@@ -22,23 +16,9 @@ namespace Velvotra.Messages.Entities
             Read(stream);
         }
 
-        public void Read(Stream stream)
-        {
-            BinaryReader reader = new BinaryReader(stream);
-            Id = reader.ReadInt32();
-            Name = reader.ReadNullableString();
-        }
-
-        public ISerializableListItem OutRead(Stream stream)
+        public override ISerializableListItem OutRead(Stream stream)
         {
             return new CompetitionTypeJustification(stream);
-        }
-
-        public void Write(Stream stream)
-        {
-            BinaryWriter writer = new BinaryWriter(stream);
-            writer.Write(Id);
-            writer.WriteNullable(Name);
         }
     }
 }

@@ -1,18 +1,12 @@
 using System.IO;
-using Velvotra.Common;
 
 namespace Velvotra.Messages.Entities
 {
     /// <summary>
     /// Доступность данных по индикатору (элемент справочника; на него ссылается UniformLotCriteria.CriteriaCharacteristicAvail_Id).
-    /// В потоке: Id, наименование с флагом наличия.
     /// </summary>
-    public class CriteriaCharacteristicAvail : ISerializableListItem
+    public class CriteriaCharacteristicAvail : IdNameListItem
     {
-        public int Id { get; set; }
-
-        public string Name { get; set; }
-
         public CriteriaCharacteristicAvail()
         {
         }
@@ -22,23 +16,9 @@ namespace Velvotra.Messages.Entities
             Read(stream);
         }
 
-        public void Read(Stream stream)
-        {
-            BinaryReader reader = new BinaryReader(stream);
-            Id = reader.ReadInt32();
-            Name = reader.ReadNullableString();
-        }
-
-        public ISerializableListItem OutRead(Stream stream)
+        public override ISerializableListItem OutRead(Stream stream)
         {
             return new CriteriaCharacteristicAvail(stream);
-        }
-
-        public void Write(Stream stream)
-        {
-            BinaryWriter writer = new BinaryWriter(stream);
-            writer.Write(Id);
-            writer.WriteNullable(Name);
         }
     }
 }

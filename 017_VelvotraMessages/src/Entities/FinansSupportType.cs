@@ -1,18 +1,12 @@
 using System.IO;
-using Velvotra.Common;
 
 namespace Velvotra.Messages.Entities
 {
     /// <summary>
     /// Вид финансового обеспечения (элемент справочника).
-    /// В потоке: Id, наименование с флагом наличия.
     /// </summary>
-    public class FinansSupportType : ISerializableListItem
+    public class FinansSupportType : IdNameListItem
     {
-        public int Id { get; set; }
-
-        public string Name { get; set; }
-
         public FinansSupportType()
         {
         }
@@ -22,23 +16,9 @@ namespace Velvotra.Messages.Entities
             Read(stream);
         }
 
-        public void Read(Stream stream)
-        {
-            BinaryReader reader = new BinaryReader(stream);
-            Id = reader.ReadInt32();
-            Name = reader.ReadNullableString();
-        }
-
-        public ISerializableListItem OutRead(Stream stream)
+        public override ISerializableListItem OutRead(Stream stream)
         {
             return new FinansSupportType(stream);
-        }
-
-        public void Write(Stream stream)
-        {
-            BinaryWriter writer = new BinaryWriter(stream);
-            writer.Write(Id);
-            writer.WriteNullable(Name);
         }
     }
 }

@@ -567,7 +567,7 @@ namespace Velvotra.Common.WPF.Tools.InternalClasses
 
         #region Хэлперы
 
-        public void UpdateExpressions() { Utils.UpdateExpressions(_dataSet); }
+        public void UpdateExpressions() { Velvotra.Common.Utils.UpdateExpressions(_dataSet); }
         public Boolean HasChanges { get { return _dataSet.HasChanges(); } }
         public void RejectChanges() { _dataSet.RejectChanges(); }
 
