@@ -16,6 +16,11 @@ namespace Velvotra
         Insert = Added,
         Delete = Deleted,
         None = Unchanged,
-        NoAction = Unchanged
+        NoAction = Unchanged,
+        Add = Added,
+        Modified = Changed,
+        Unmodified = Unchanged,
+        // Unstate у сущностей WPF — "состояние сброшено": строка не считается изменённой
+        Unstate = Unchanged
     }
 }

@@ -26,7 +26,7 @@ namespace Velvotra.Common
 		{
 			Trace.WriteLine(ex.ToString(), "[HandleError]");
 			if (ds != null)
-				ds.PrintDataSetErrors();
+				Utils.PrintDataSetErrors(ds);
 
 			ExceptionMessage(ex, "Ошибка", false);
 		}
@@ -487,15 +487,15 @@ namespace Velvotra.Common
 
 				ClientDS.AcceptChanges();
 
-				ClientDS.UpdateExpressions();
+				Utils.UpdateExpressions(ClientDS);
 			}
 		}
 
 		public static DataView CopyTableInControlTag(Control cntrl, DataTable dt)
 		{
 			DataSet ds = dt.DataSet.Copy();
-			ds.UpdateExpressions(); // Вычисляем все Expr.
-			ds.ClearExpressions(); // Удаляем все Expr.
+			Utils.UpdateExpressions(ds); // Вычисляем все Expr.
+			Utils.ClearExpressions(ds); // Удаляем все Expr.
 			DataTable tab = ds.Tables[dt.TableName].Copy();
 			cntrl.Tag = tab;
 			return new DataView((DataTable)cntrl.Tag);

@@ -8,7 +8,10 @@ namespace Velvotra.Common
         Information,
         Warning,
         Error,
+        ERROR = Error,
         Accept,
+        // Success — то же, что Accept (сообщение об успешном выполнении)
+        Success = Accept,
         Unknown
     }
 }

@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.PivotGrid;
-using DevExpress.XtraPrinting;
 using Velvotra.Client.Common;
 using Velvotra.Common;
 using Velvotra.Messages.Entities;
@@ -14,7 +13,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using static Velvotra.Client.Common.ClientFilter;
 
 namespace Velvotra.Client.Common.WPF
 {

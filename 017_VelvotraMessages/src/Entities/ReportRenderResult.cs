@@ -1,0 +1,24 @@
+using System;
+
+namespace Velvotra.Messages.Entities
+{
+    /// <summary>
+    /// Результат формирования отчета: файл отчета или причина, по которой он не сформирован.
+    /// </summary>
+    [Serializable]
+    public class ReportRenderResult
+    {
+        public enum RenderError
+        {
+            None,
+            TooLong,
+            UnknownParameter,
+            Timeout,
+            Unknown
+        }
+
+        public RenderError Error { get; set; }
+
+        public byte[] ReportBody { get; set; }
+    }
+}
