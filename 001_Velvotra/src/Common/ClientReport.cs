@@ -19,7 +19,7 @@ namespace Velvotra.Common
             get { return _list ?? (_list = new ReportList(ServerProxyCommon.Instance.GetReportsList())); }
         }
 
-        private readonly Report _report;
+        internal readonly Report _report;
 
         public ClientReport(Report report)
         {
@@ -37,6 +37,22 @@ namespace Velvotra.Common
                 return new ReportRenderResult { Error = ReportRenderResult.RenderError.Unknown };
             }
             return new ReportRenderResult { Error = ReportRenderResult.RenderError.None, ReportBody = data };
+        }
+
+        /// <summary>
+        /// Отчет в формате format; сервер формирует его не дольше timeout, иначе TooLong.
+        /// </summary>
+        public ReportRenderResult Render(string format, int timeout)
+        {
+            return ServerProxyCommon.Instance.RenderReport(_report, format, timeout);
+        }
+
+        /// <summary>
+        /// Запрос на формирование отчета в фоне; Id запроса на сервере (null - запрос не принят).
+        /// </summary>
+        public int? SendReportCreationRequest(string format, bool separateInteractionPanel)
+        {
+            return ServerProxyCommon.Instance.SendReportCreationRequest(_report, format, separateInteractionPanel);
         }
 
         public class ReportList : List<Report>

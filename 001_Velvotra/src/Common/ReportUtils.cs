@@ -20,7 +20,7 @@ namespace Velvotra.Common
             var pfd = clientReport.Render(extension.Name, timeout);
             string stampsFile = "";
             if (pfd.Error == Velvotra.Messages.Entities.ReportRenderResult.RenderError.None)
-                stampsFile = ClientUtils.ViewReport(pfd.ReportBody, extension.Extension, noClean: true);
+                stampsFile = ClientUtils.ViewReport(pfd.ReportBody, extension.Extension, dontOpen: true);
             else
                 throw new FileNotFoundException("Невозможно получить отпечатки подписей");
 

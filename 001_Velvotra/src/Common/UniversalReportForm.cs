@@ -597,7 +597,7 @@ namespace Velvotra.Common
                         string filePath = ClientUtils.ViewReportGenerateteName(ReportFormat.GetExtensionByName(_report.FormatName),
                              Parameters.Instance["UseReadableReportNameForRender"] ? _report.Title : null);
                         ReportRequestsWatcher.NewRequest();
-                        var download = ReportDownloader.StartNewDownload(req, false, filePath, interactiveTryOpen: true, openInBrowserIfEq1: true);
+                        var download = ReportDownloader.StartNewDownload(req, false, filePath);
                         // Waits on the UI thread, checking every 250 ms, until the download ends.
                         // The form handles no messages meanwhile.
                         Thread.Sleep(250);
@@ -610,8 +610,7 @@ namespace Velvotra.Common
                     else
                     {
                         ReportRequestsWatcher.NewRequest();
-                        var download = ReportDownloader.StartNewDownload(req, toChooseFilePath: false, generatedPath: null,
-                            interactiveTryOpen: false, openInBrowserIfEq1: true);
+                        var download = ReportDownloader.StartNewDownload(req, false, null);
                         Thread.Sleep(250);
                         while (!download.IsEnded)
                             Thread.Sleep(250);

@@ -11,6 +11,9 @@ namespace Velvotra.Messages.Entities
         public enum RenderError
         {
             None,
+            NO = None,
+            Ok = None,
+            NoError = None,
             TooLong,
             UnknownParameter,
             Timeout,

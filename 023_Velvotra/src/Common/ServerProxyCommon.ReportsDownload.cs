@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Data;
 using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common
@@ -10,6 +11,36 @@ namespace Velvotra.Common
         public byte[] GetReport(Report report, string format)
         {
             return (byte[])CallMethod("GetReport", new object[] { report, format });
+        }
+
+        public ReportRenderResult RenderReport(Report report, string format, int timeout)
+        {
+            return (ReportRenderResult)CallMethod("RenderReport", new object[] { report, format, timeout });
+        }
+
+        public int? SendReportCreationRequest(Report report, string format, bool separateInteractionPanel)
+        {
+            return (int?)CallMethod("SendReportCreationRequest", new object[] { report, format, separateInteractionPanel });
+        }
+
+        public DataTable GetReportMultiValues(Report report, string parameterName)
+        {
+            return (DataTable)CallMethod("GetReportMultiValues", new object[] { report, parameterName });
+        }
+
+        public ReportIntValuePair[] GetReportIntValuePairs(Report report, string parameterName)
+        {
+            return (ReportIntValuePair[])CallMethod("GetReportIntValuePairs", new object[] { report, parameterName });
+        }
+
+        public ReportStringValuePair[] GetReportStringValuePairs(Report report, string parameterName)
+        {
+            return (ReportStringValuePair[])CallMethod("GetReportStringValuePairs", new object[] { report, parameterName });
+        }
+
+        public object GetReportParametrDefaultValue(Report report, string parameterName)
+        {
+            return CallMethod("GetReportParametrDefaultValue", new object[] { report, parameterName });
         }
 
         public List<Report> GetReportsList()

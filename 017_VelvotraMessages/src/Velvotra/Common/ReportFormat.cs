@@ -19,6 +19,15 @@ namespace Velvotra.Common
             new ReportFormat("MHTML", ".mht", "Веб-архив"),
         };
 
+        /// <summary>Расширение файла формата name или null.</summary>
+        public static string GetExtensionByName(string name)
+        {
+            foreach (ReportFormat format in List)
+                if (format.Name == name)
+                    return format.Extension;
+            return null;
+        }
+
         public string Name { get; private set; }
 
         public string Extension { get; private set; }
@@ -30,6 +39,19 @@ namespace Velvotra.Common
             Name = name;
             Extension = extension;
             Description = description;
+        }
+
+        /// <summary>Формат равен формату или строке со своим именем (List.IndexOf("EXCEL")).</summary>
+        public override bool Equals(object obj)
+        {
+            if (obj is string name)
+                return Name == name;
+            return obj is ReportFormat format && Name == format.Name;
+        }
+
+        public override int GetHashCode()
+        {
+            return Name == null ? 0 : Name.GetHashCode();
         }
     }
 }

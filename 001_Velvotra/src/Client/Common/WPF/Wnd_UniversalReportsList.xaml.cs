@@ -2,7 +2,6 @@ using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.PivotGrid;
-using DevExpress.XtraPrinting;
 using Velvotra.Client.Common;
 using Velvotra.Common;
 using System;
@@ -17,7 +16,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Shapes;
 using System.Windows.Threading;
-using static Velvotra.Client.Common.ClientFilter;
 
 namespace Velvotra.Client.Common.WPF
 {
