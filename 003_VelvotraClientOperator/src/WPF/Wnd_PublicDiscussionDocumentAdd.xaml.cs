@@ -18,7 +18,7 @@ namespace Velvotra.Client.Operator.WPF
         public Wnd_PublicDiscussionDocumentAdd()
         {
             InitializeComponent();
-            _document = new PublicDiscussionDocument {Visible = true, State = Messages.UnitState.Insert};
+            _document = new PublicDiscussionDocument {Visible = true, State = UnitState.Insert};
         }
 
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
@@ -92,7 +92,7 @@ namespace Velvotra.Client.Operator.WPF
                 Document.TempFilePath = Document.Path;
                 // Insert is set again because the list window treats Insert as not yet stored on
                 // the server.
-                Document.State = Messages.UnitState.Insert;
+                Document.State = UnitState.Insert;
                 DialogResult = true;
             }
         }
