@@ -30,9 +30,7 @@ namespace Velvotra.DataSets
                 : base("Catalog", b => new CatalogRow(b), true, "Node_Id", typeof(int), "Code", typeof(string), "Node_Name", typeof(string),
                        "Node_Parent_Id", typeof(int), "Node_Type", typeof(byte))  // имя последнего столбца вызывающие не называют
             {
-                Columns[0].AutoIncrement = true;
-                Columns[0].AutoIncrementSeed = -1;
-                Columns[0].AutoIncrementStep = -1;
+                NegativeKeys(Columns[0]);
             }
 
             public CatalogRow FindByNode_Id(int Node_Id) => Find(Node_Id);

@@ -50,9 +50,7 @@ namespace Velvotra.DataSets
                        "Type", typeof(int), "Name", typeof(string), "Parent", typeof(int))
             {
                 // Новые строки получают отрицательные ключи до сохранения на сервере.
-                Columns["Comp_Head_Id"].AutoIncrement = true;
-                Columns["Comp_Head_Id"].AutoIncrementSeed = -1;
-                Columns["Comp_Head_Id"].AutoIncrementStep = -1;
+                NegativeKeys(Columns["Comp_Head_Id"]);
             }
 
             public Comp_HeadRow NewComp_HeadRow() => (Comp_HeadRow)NewRow();

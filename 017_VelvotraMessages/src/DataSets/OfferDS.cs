@@ -45,9 +45,7 @@ namespace Velvotra.DataSets
                        "Lot_Pos_Id", typeof(int), "Node_Id", typeof(int), "Node_Name", typeof(string), "Price", typeof(decimal),
                        "Quantity", typeof(decimal), "LotPrice", typeof(decimal), "LotQuantity", typeof(decimal))
             {
-                Columns[0].AutoIncrement = true;
-                Columns[0].AutoIncrementSeed = -1;
-                Columns[0].AutoIncrementStep = -1;
+                NegativeKeys(Columns[0]);
                 Columns.Add("Sum", typeof(decimal), "Price * Quantity");
                 Columns.Add("LotSum", typeof(decimal), "LotPrice * LotQuantity");
             }

@@ -108,9 +108,7 @@ namespace Velvotra.DataSets
                        "FieldName", typeof(string), "Parent", typeof(int), "Attrib_BoolValue", typeof(bool),
                        "Attrib_TextValue", typeof(string), "Required", typeof(bool), "Criteria", typeof(bool))
             {
-                Columns[0].AutoIncrement = true;
-                Columns[0].AutoIncrementSeed = -1;
-                Columns[0].AutoIncrementStep = -1;
+                NegativeKeys(Columns[0]);
             }
 
             public Order_HeadRow NewOrder_HeadRow() => (Order_HeadRow)NewRow();
@@ -142,9 +140,7 @@ namespace Velvotra.DataSets
                        "FieldName", typeof(string), "Parent", typeof(int), "Attrib_BoolValue", typeof(bool),
                        "Attrib_TextValue", typeof(string), "Required", typeof(bool), "Criteria", typeof(bool))
             {
-                Columns[0].AutoIncrement = true;
-                Columns[0].AutoIncrementSeed = -1;
-                Columns[0].AutoIncrementStep = -1;
+                NegativeKeys(Columns[0]);
             }
 
             public Order_Lot_HeadRow NewOrder_Lot_HeadRow() => (Order_Lot_HeadRow)NewRow();

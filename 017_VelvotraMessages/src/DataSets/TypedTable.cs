@@ -21,6 +21,14 @@ namespace Velvotra.DataSets
 
         public R this[int index] => (R)Rows[index];
 
+        /// <summary>Новые строки получают отрицательные ключи (-1, -2, …) до сохранения на сервере.</summary>
+        protected static void NegativeKeys(DataColumn column)
+        {
+            column.AutoIncrement = true;
+            column.AutoIncrementSeed = -1;
+            column.AutoIncrementStep = -1;
+        }
+
         protected R Find(object key) => (R)Rows.Find(key);
 
         public IEnumerator GetEnumerator() => Rows.GetEnumerator();
