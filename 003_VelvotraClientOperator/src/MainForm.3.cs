@@ -42,6 +42,7 @@ using Velvotra.Client.Operator.WPF.PublicDiscussions;
 
 namespace Velvotra.Client.Operator
 {
+    using Common = Velvotra.Common; // inside the namespace: Common.X means Velvotra.Common, not Velvotra.Client.Common
     public partial class MainForm : System.Windows.Forms.Form
     {
         private void GotoTabForCompetitionType(object sender, EventArgs e)

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 
 namespace Velvotra.Client.Operator//Клиент для сотрудника отдела закупки
 {
+    using Common = Velvotra.Common; // inside the namespace: Common.X means Velvotra.Common, not Velvotra.Client.Common
     public partial class MainForm : Form
     {
         internal void InitializeCustomerReportsTab()
@@ -291,7 +292,7 @@ namespace Velvotra.Client.Operator//Клиент для сотрудника о�
 
         internal void InitializeCustomersAgreementsTab()
         {
-            if (Security.PermissionSet.LocalCustomerAgreementsPermissions["UseCustomerAgreementsRegister"])
+            if (Security.PermissionSet.LocalPermissions["CustomerAgreements", "UseCustomerAgreementsRegister"])
             {
                 TabPage customersAgreementsListTabPage = new TabPage("Реестр соглашений")
                 {

@@ -162,17 +162,17 @@ namespace Velvotra.Client.Operator
         private CandidatesDirForm _canddf;
         private RegionsDirectForm _rdf;
         private object _getcompetitionmistakes;
-        private readonly TimeSpan _timeoutDoc = new TimeSpan(0, 10, 0); // 10 min
-        private readonly TimeSpan _timeoutCompDoc = new TimeSpan(0, 10, 0); // 10 min
-        private readonly TimeSpan _timeoutNewOrders = new TimeSpan(0, 10, 0); // 10 min
+        private TimeSpan _timeoutDoc = new TimeSpan(0, 10, 0); // 10 min
+        private TimeSpan _timeoutCompDoc = new TimeSpan(0, 10, 0); // 10 min
+        private TimeSpan _timeoutNewOrders = new TimeSpan(0, 10, 0); // 10 min
         private readonly TimeSpan _timeoutEndEditOrders = new TimeSpan(0, 10, 0); // 10 min
         private TimeSpan _timeoutNewMail = new TimeSpan(0, 10, 0); // 10 min
         /// <summary>
         /// Reminders use 30 minutes; every other poll interval here is 10 minutes.
         /// </summary>
         private readonly TimeSpan _timeoutRemindersForOrders = new TimeSpan(0, 30, 0); // 30 min
-        private readonly TimeSpan _timeoutNewComplains = new TimeSpan(0, 10, 0); // 10 min
-        private readonly TimeSpan _timeoutOrdersConsideration = new TimeSpan(0, 10, 0); // 10 min
+        private TimeSpan _timeoutNewComplains = new TimeSpan(0, 10, 0); // 10 min
+        private TimeSpan _timeoutOrdersConsideration = new TimeSpan(0, 10, 0); // 10 min
         private TimeSpan _timeoutCheckingRuntimeUserMessage = new TimeSpan(0, 10, 0); // 10 min
 
         private Wnd_Reminders _wndWndReminderForm;

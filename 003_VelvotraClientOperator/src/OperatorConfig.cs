@@ -1,4 +1,5 @@
 // Written from its callers (missing in the first commit): the operator client's settings in config.xml.
+using System.Xml.Linq;
 using Velvotra.Config;
 using Velvotra.XmlConfig;
 
@@ -10,6 +11,7 @@ namespace Velvotra.Client.Operator
     public class OperatorConfig : XConfig
     {
         private readonly ClientConfig _common = new ClientConfig();
+        private static string _fileName;
 
         public OperatorConfig()
             : base("ClientOperator")
@@ -23,8 +25,23 @@ namespace Velvotra.Client.Operator
             get { return _common; }
         }
 
+        // проверять обновления при запуске
+        public bool AutoCheckUpdates { get; set; }
+
+        // вкладка главного окна при запуске (имя вкладки или "lastOpened")
+        public string StartupPage { get; set; }
+
+        // содержимое GUI.xml: задает главное окно при запуске, в файл настроек не пишется
+        public XDocument GUIConfig { get; set; }
+
+        public static void WriteInstance()
+        {
+            Instance.Write(_fileName);
+        }
+
         public static void Init(string fileName)
         {
+            _fileName = fileName;
             Instance = new OperatorConfig();
             Instance.Load(fileName);
             ClientConfig.Instance = Instance.Common;
@@ -32,11 +49,15 @@ namespace Velvotra.Client.Operator
 
         protected override void BeforeWrite()
         {
+            Attributes.SetValue("autoCheckUpdates", AutoCheckUpdates);
+            Elements.SetValue("StartupPage", StartupPage ?? string.Empty);
             _subConfigs.Replace(_common);
         }
 
         protected override void AfterRead()
         {
+            AutoCheckUpdates = Attributes.GetBool("autoCheckUpdates");
+            StartupPage = Elements.GetString("StartupPage");
             _subConfigs.Replace(_common);
             LoadSubConfigs();
         }

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Velvotra.Client.Operator.WPF.Quotationquery;
 using Velvotra.Common;
-using Velvotra.Common.WPF.Candidate;
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Controls;
 using Velvotra.Messages;
@@ -121,7 +120,7 @@ namespace Velvotra.Client.Operator
 
         private void bSelectCandidate_Click(object sender, EventArgs e)
         {
-            if (Parameters.Instance[nameof(Parameters.UseDevExCandidateWindows)])
+            if (Parameters.Instance["UseDevExCandidateWindows"])
             {
                 var dialogForm = new Wnd_CandidatesDir();
                 var result = dialogForm.ShowDialog();
@@ -1333,7 +1332,7 @@ namespace Velvotra.Client.Operator
             }
 
             QuotationQuery qq = (QuotationQuery)dgvQuotationQuery.CurrentRow.DataBoundItem;
-            if (Parameters.Instance[nameof(Parameters.UseDevExCandidateWindows)])
+            if (Parameters.Instance["UseDevExCandidateWindows"])
             {
                 var dialogForm = new Wnd_CandidatesDir();
                 var result = dialogForm.ShowDialog();

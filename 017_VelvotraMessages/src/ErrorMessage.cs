@@ -20,6 +20,13 @@ namespace Velvotra.Messages
             FieldName = string.Empty;
         }
 
+        /// <summary>
+        /// Сообщение без указания вида считается ошибкой (UC_OrderDocuments: подпись не выполнена).
+        /// </summary>
+        public ErrorMessage(string text) : this(text, Velvotra.Common.MessageType.Error)
+        {
+        }
+
         public ErrorMessage(string text, string type)
         {
             Text = text;

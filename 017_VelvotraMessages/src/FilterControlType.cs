@@ -21,6 +21,59 @@ namespace Velvotra.Messages
         ComboBoxTypeOnlyOne = 12,
         NumericEditType = 13,
         DoublePeriodType = 14,
-        CatalogType = 15
+        CatalogType = 15,
+        // Виды фильтров панели реестров WPF (CustomFilterControl: ключи шаблонов совпадают с именами)
+        NotSet,
+        InputText,
+        InputTextWithButton,
+        MultiLineTextControl,
+        StrictControl,
+        ButInpUd,
+        BoolBtn,
+        DateTime,
+        ComboBox,
+        ButtonCheckBox,
+        ChechBox,
+        DecimalPeriod,
+        DoublePeriod,
+        KBKControl,
+        TextWithSpinEdit,
+        ComboBoxMulty,
+        // Текстовый фильтр с условием (UC_Plan: наименования заказчиков, ОКПД, проекта)
+        TextCondition,
+        // Виды фильтров реестров закупок, документации, шаблонов, проверочных листов и шаблонов отчетов
+        AutoSearchControl,
+        NumberControl,
+        CheckBoxListBoxEdit,
+        Alphanumeric,
+        MultiText,
+        CheckBoxList,
+        akTextBox,
+        akMultiEdit,
+        AutoCompleteTextBox,
+        Single,
+        // Виды фильтров реестров оператора (UC_Limits, UC_Complains, UC_PurchasePlan, UC_CustomerReports, UС_AnalyticsReestr, UC_PreliminaryOrder, UC_RequestQuotations)
+        Value,
+        EnumType,
+        KBK,
+        CustomersDataCeil,
+        EisReestrNumber,
+        DropDownList,
+        TextComparison,
+        ButtonEdit,
+        NumberAndList,
+        Button,
+        // Виды фильтров реестров документов заказов, общественных обсуждений, предложений и договоров (UC_OrderDocuments, UC_PublicDiscussions, UC_OfferPrice, UC_DogovorQualifiers)
+        CheckListBox,
+        StringPart,
+        String,
+        AutoCompletedComboBox,
+        YearMonth,
+        // Номера в реестре контрактов (UC_ContractsDirectory)
+        CustomNumbers,
+        // Текстовый фильтр реестра заявок (UCOrders: реестровый номер, ИКЗ, годы)
+        Text,
+        // Текстовый фильтр с отменой ввода (UC_Ticket: наименование заказчика)
+        TextBoxUndo
     }
 }

@@ -58,6 +58,11 @@ namespace Velvotra.Messages
             }
         }
 
+        /// <summary>
+        /// Задаётся в разметке реестра (UC_ContractsDirectory): сбрасывать ли вместе с фильтром и закреплённые фильтры.
+        /// </summary>
+        public bool IsDisposingFrozenFilters { get; set; }
+
         public FilterDictionary()
         {
             InternalData = new Dictionary<string, FilterData>();

@@ -5,7 +5,7 @@ namespace Velvotra.Messages
 {
     /// <summary>
     /// Преимущество (или ограничение, требование) справочника: Id, наименование и вид.
-    /// В потоке: Id, наименование с флагом наличия, вид.
+    /// В потоке: Id, наименование с флагом наличия, вид, AllowComment, NotForIntegration.
     /// </summary>
     public class Preference : Velvotra.Serialization.ISerializable
     {
@@ -14,6 +14,12 @@ namespace Velvotra.Messages
         public string Name { get; set; }
 
         public PreferenceType Type { get; set; }
+
+        /// <summary>К преимуществу в строке плана можно написать комментарий</summary>
+        public bool AllowComment { get; set; }
+
+        /// <summary>Не передаётся при интеграции (ЕИС)</summary>
+        public bool NotForIntegration { get; set; }
 
         public Preference()
         {
@@ -25,6 +31,8 @@ namespace Velvotra.Messages
             Id = reader.ReadInt32();
             Name = reader.ReadNullableString();
             Type = (PreferenceType)reader.ReadInt32();
+            AllowComment = reader.ReadBoolean();
+            NotForIntegration = reader.ReadBoolean();
         }
 
         public void Write(Stream stream)
@@ -33,6 +41,8 @@ namespace Velvotra.Messages
             writer.Write(Id);
             writer.WriteNullable(Name);
             writer.Write((int)Type);
+            writer.Write(AllowComment);
+            writer.Write(NotForIntegration);
         }
     }
 }

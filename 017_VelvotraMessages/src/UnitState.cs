@@ -21,6 +21,8 @@ namespace Velvotra
         Modified = Changed,
         Unmodified = Unchanged,
         // Unstate у сущностей WPF — "состояние сброшено": строка не считается изменённой
-        Unstate = Unchanged
+        Unstate = Unchanged,
+        // Default у связей строки плана (PreferenceView) — отменить пометку удаления
+        Default = Unchanged
     }
 }

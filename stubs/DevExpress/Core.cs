@@ -40,6 +40,10 @@ namespace DevExpress.Xpf.Core
         public static MessageBoxResult Show(Window owner, string messageBoxText, string caption, MessageBoxButton button) { return MessageBox.Show(owner, messageBoxText, caption, button); }
         public static MessageBoxResult Show(Window owner, string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon) { return MessageBox.Show(owner, messageBoxText, caption, button, icon); }
         public static MessageBoxResult Show(FrameworkElement owner, string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon) { return MessageBox.Show(Window.GetWindow(owner), messageBoxText, caption, button, icon); }
+        public static MessageBoxResult Show(FrameworkElement owner, string messageBoxText) { return MessageBox.Show(Window.GetWindow(owner), messageBoxText); }
+        public static MessageBoxResult Show(FrameworkElement owner, string messageBoxText, string caption) { return MessageBox.Show(Window.GetWindow(owner), messageBoxText, caption); }
+        public static MessageBoxResult Show(FrameworkElement owner, string messageBoxText, string caption, MessageBoxButton button) { return MessageBox.Show(Window.GetWindow(owner), messageBoxText, caption, button); }
+        public static MessageBoxResult Show(FrameworkElement owner, string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon, MessageBoxResult defaultResult) { return MessageBox.Show(Window.GetWindow(owner), messageBoxText, caption, button, icon, defaultResult); }
     }
 
     public class DXTabControl : TabControl
@@ -116,10 +120,14 @@ namespace DevExpress.Xpf.Core.Serialization
 {
     public class XtraShouldSerializeCollectionItemEventArgs : RoutedEventArgs
     {
+        public object Item { get; set; }
+        public bool ShouldSerialize { get; set; } = true;
     }
 
     public class XtraCreateCollectionItemEventArgs : RoutedEventArgs
     {
+        public string CollectionName { get; set; }
+        public object CollectionItem { get; set; }
     }
 
     public delegate void XtraShouldSerializeCollectionItemEventHandler(object sender, XtraShouldSerializeCollectionItemEventArgs e);

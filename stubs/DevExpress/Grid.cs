@@ -304,6 +304,8 @@ namespace DevExpress.Xpf.Grid
         public void ShowEditor() { }
         public void PostEditor() { }
         public void ShowSearchPanel(bool moveFocusToSearchPanel) { }
+        public void ShowColumnChooser() { }
+        public void ShowPrintPreview(FrameworkElement owner) { }
         public FrameworkElement GetRowElementByRowHandle(int rowHandle) { return null; }
         public int GetRowHandleByMouseEventArgs(MouseEventArgs e) { return DataControlBase.InvalidRowHandle; }
     }
@@ -312,6 +314,7 @@ namespace DevExpress.Xpf.Grid
     {
         public static readonly DependencyProperty AutoWidthProperty = Dp.Of<TableView, bool>("AutoWidth");
         public bool AutoWidth { get => (bool)GetValue(AutoWidthProperty); set => SetValue(AutoWidthProperty, value); }
+        public bool PrintAutoWidth { get; set; } = true;
         public static readonly DependencyProperty AllowGroupingProperty = Dp.Of<TableView, bool>("AllowGrouping", true);
         public bool AllowGrouping { get => (bool)GetValue(AllowGroupingProperty); set => SetValue(AllowGroupingProperty, value); }
         public static readonly DependencyProperty ShowGroupPanelProperty = Dp.Of<TableView, bool>("ShowGroupPanel", true);

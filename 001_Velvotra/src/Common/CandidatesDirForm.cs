@@ -130,7 +130,7 @@ namespace Velvotra.Common
 			dgtsCandidates.MappingName = "Candidate";
 			dgtsCandidates.ReadOnly = true;
 		    
-            dgtsCandidates.AddFilter(true, "Visible", FilterType.Boolean, "Visible", typeof(Boolean), "=", "true");
+            dgtsCandidates.AddFilter(true, "Visible", FilterType.Boolean, "Visible", typeof(Boolean), "=", "true", 0);
 
 			dgCandidates.TableStyles.AddRange(new DataGridTableStyle[] { dgtsCandidates });
 		}
@@ -800,7 +800,7 @@ namespace Velvotra.Common
                 return;
             }
             // As above, an open window keeps its first tax number and is only brought forward.
-            if (cdrj == null || cdrj.IsDisposed)
+            if (cdrj == null || !cdrj.IsLoaded)
             {
                 cdrj = new CandidateRejections(currCandidate.INN);
                 cdrj.Show();

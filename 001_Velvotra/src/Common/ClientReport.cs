@@ -26,6 +26,11 @@ namespace Velvotra.Common
             _report = report;
         }
 
+        public ReportParameterCollection Parameters
+        {
+            get { return _report.Parameters; }
+        }
+
         /// <summary>
         /// Отчет в формате format; ответ сервера, начинающийся с "Err", - текст ошибки.
         /// </summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace Velvotra.Common
@@ -12,12 +13,27 @@ namespace Velvotra.Common
         /// <summary>
         /// Строка под курсором сетки; null, если в сетке нет строк.
         /// </summary>
-        public static DataRow GetCurrentRow(DataGrid grid)
+        public static DataRow GetCurrentRow(this DataGrid grid)
         {
             CurrencyManager cm = (CurrencyManager)grid.BindingContext[grid.DataSource, grid.DataMember];
             if (cm.Count == 0 || cm.Position < 0)
                 return null;
             return ((DataRowView)cm.Current).Row;
+        }
+
+        /// <summary>
+        /// Номера строк (с firstNumber + 1) в заголовках видимых строк сетки; вызывается из Paint.
+        /// </summary>
+        public static void NumerateRows(DataGrid grid, Graphics graphics, int firstNumber = 0)
+        {
+            CurrencyManager cm = (CurrencyManager)grid.BindingContext[grid.DataSource, grid.DataMember];
+            for (int i = 0; i < cm.Count; i++)
+            {
+                Rectangle cell = grid.GetCellBounds(i, 0);
+                if (cell.Bottom < 0 || cell.Top > grid.Height)
+                    continue;
+                graphics.DrawString((firstNumber + i + 1).ToString(), grid.Font, Brushes.Black, 2, cell.Top + 2);
+            }
         }
 
         /// <summary>

@@ -99,7 +99,7 @@ namespace Velvotra.Common
         {
             switch (type)
             {
-                case MessageType.Info:
+                case MessageType.Information:
                     {
                         return 0;
                     }
@@ -107,7 +107,7 @@ namespace Velvotra.Common
                     {
                         return 1;
                     }
-                case MessageType.Critical:
+                case MessageType.Error:
                     {
                         return 2;
                     }

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Timers;
 using Velvotra.Messages;
-using Messages;
 
 namespace Velvotra.Common
 {

@@ -70,6 +70,20 @@ namespace Velvotra.Client.Operator.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
+        internal static System.Drawing.Bitmap Fenlador_x300 {
+            get {
+                object obj = ResourceManager.GetObject("Fenlador_x300", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        internal static System.Drawing.Bitmap RalrolioRepublic {
+            get {
+                object obj = ResourceManager.GetObject("RalrolioRepublic", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
         internal static System.Drawing.Bitmap AltaiRepublic {
             get {
                 object obj = ResourceManager.GetObject("AltaiRepublic", resourceCulture);

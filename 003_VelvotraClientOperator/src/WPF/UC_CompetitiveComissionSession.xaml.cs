@@ -24,6 +24,7 @@ using Velvotra.Security;
 using CellClickEventArgs = Velvotra.Common.WPF.Tools.CellClickEventArgs;
 using ErrorMessage = Velvotra.Messages.ErrorMessage;
 using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Core.Native;
 using Wnd_ParticipantsApplications = Velvotra.Common.WPF.ParticipantsApplications.Wnd_ParticipantsApplications;
 
 namespace Velvotra.Client.Operator.WPF

@@ -1,4 +1,3 @@
-using DevExpress.Data.Mvvm;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,12 +16,10 @@ using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.InternalControls;
 using Velvotra.Client.Operator.WPF.Planning;
 using Velvotra.Client.Operator.WPF.Orders;
-using Velvotra.Client.Operator.WPF.Tendering;
 using Velvotra.Client.Operator.WPF.PurchasePlan;
 using DevExpress.Xpf.Editors;
 using Velvotra.Common;
 using Velvotra.Config;
-using Velvotra.Client.Operator.Tools;
 using Velvotra.DataSets;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities.Plan.TenderPlan2020;
@@ -38,6 +35,7 @@ using Velvotra.Security;
 
 namespace Velvotra.Client.Operator.WPF
 {
+    using Common = Velvotra.Common;  // Common.WPF / Common.Utils below, not the namespace Velvotra.Client.Common
     /// <summary>
     /// Логика взаимодействия для UC_PreliminaryOrder.xaml
     /// </summary>

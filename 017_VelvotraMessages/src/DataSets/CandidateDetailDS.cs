@@ -39,7 +39,9 @@ namespace Velvotra.DataSets
             internal CandidateRow(DataRowBuilder builder) : base(builder) { }
 
             public int Candidate_Id { get => (int)this["Candidate_Id"]; set => this["Candidate_Id"] = value; }
+            public string Candidate_Name { get => (string)this["Candidate_Name"]; set => this["Candidate_Name"] = value; }
             public string INN { get => (string)this["INN"]; set => this["INN"] = value; }
+            public string FullName { get => (string)this["FullName"]; set => this["FullName"] = value; }
 
             public bool IsINNNull() => IsNull("INN");
         }

@@ -14,7 +14,7 @@ namespace Velvotra.DataSets
 
         public CatalogMnnItemDataTable CatalogMnnItem { get; }
 
-        public DataTable Order { get; } = new DataTable("Order");
+        public OrderDataTable Order { get; } = new OrderDataTable();
 
         public Order_HeadDataTable Order_Head { get; } = new Order_HeadDataTable();
 
@@ -97,6 +97,25 @@ namespace Velvotra.DataSets
             public bool IsRegistrationNumberNull() => IsNull("RegistrationNumber");
 
             public bool IsMnnNameNull() => IsNull("MnnName");
+        }
+
+        /// <summary>Заявка; прочие столбцы приходят с данными сервера (Merge).</summary>
+        public class OrderDataTable : TypedTable<OrderRow>
+        {
+            public OrderDataTable()
+                : base("Order", b => new OrderRow(b), false, "Order_Id", typeof(int), "Cust_Id", typeof(int))
+            {
+            }
+
+            public OrderRow NewOrderRow() => (OrderRow)NewRow();
+        }
+
+        public class OrderRow : DataRow
+        {
+            internal OrderRow(DataRowBuilder builder) : base(builder) { }
+
+            public int Order_Id { get => (int)this["Order_Id"]; set => this["Order_Id"] = value; }
+            public int Cust_Id { get => (int)this["Cust_Id"]; set => this["Cust_Id"] = value; }
         }
 
         /// <summary>Атрибуты (шапка) заявки; новые строки получают отрицательные ключи до сохранения.</summary>

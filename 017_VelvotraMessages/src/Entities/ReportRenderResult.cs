@@ -14,7 +14,9 @@ namespace Velvotra.Messages.Entities
             NO = None,
             Ok = None,
             NoError = None,
+            ReportIsReady = None,
             TooLong,
+            AddedInBackgroundTasks = TooLong,
             UnknownParameter,
             Timeout,
             Unknown

@@ -90,7 +90,7 @@ namespace Velvotra.Common.ContractProjects {
 
             try {
                 this._contractProject.SendToEtp();
-                GetMessageList().AddMessage("Проект контракта приготовлен к отправке на ЭТП.", MessageType.Confirmation);
+                GetMessageList().AddMessage("Проект контракта приготовлен к отправке на ЭТП.", MessageType.Accept);
             } catch(ContractProject.SendToEtpException ex) {
                 GetMessageList().AddMessage(string.Format("Не удалось подготовить проект контракта к отправке из-за ошибки: {0}",
                                                           ex.Message), MessageType.Error);
@@ -129,7 +129,7 @@ namespace Velvotra.Common.ContractProjects {
 
         private void OnDocumentSaved(ContractProjectDocument doc, string errorMessage) {
             if(errorMessage == null) {
-                GetMessageList().AddMessage(System.IO.Path.GetFileName(doc.UserFileName) + " - Сохранен", MessageType.Confirmation);
+                GetMessageList().AddMessage(System.IO.Path.GetFileName(doc.UserFileName) + " - Сохранен", MessageType.Accept);
             } else {
                 GetMessageList().AddMessage(string.Format("Ошибка сохранения файла \"{0}\": {1}", System.IO.Path.GetFileName(doc.UserFileName),
                                                            errorMessage), MessageType.Error);
@@ -138,7 +138,7 @@ namespace Velvotra.Common.ContractProjects {
 
 
         private void OnDocumentDeleted(ContractProjectDocument doc) {
-            GetMessageList().AddMessage(System.IO.Path.GetFileName(doc.UserFileName) + " - удален", MessageType.Confirmation);
+            GetMessageList().AddMessage(System.IO.Path.GetFileName(doc.UserFileName) + " - удален", MessageType.Accept);
         }
 
         private MessagesListForm GetMessageList() {

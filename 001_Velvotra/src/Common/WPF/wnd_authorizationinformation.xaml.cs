@@ -83,7 +83,7 @@ namespace Velvotra.Common.WPF
 			{ "CN", "Заказчик, осуществляющий закупки в соответствии с частью 4.1 статьи 15 Федерального закона № 44-ФЗ" },
 		};
 
-		public Wnd_AuthorizationInformation(int? customerId)
+		public Wnd_AuthorizationInformation(int? customerId = null)
 		{
 			InitializeComponent();
 			this.customerId = customerId;

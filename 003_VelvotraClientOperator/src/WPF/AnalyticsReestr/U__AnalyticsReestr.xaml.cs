@@ -3,13 +3,9 @@ using Velvotra.Client.Operator;
 using Velvotra.Common;
 using Velvotra.Common.WPF;
 using Velvotra.Common.WPF.Tools;
-using Velvotra.Common.WPF.Tools.FilterControls;
 using Velvotra.Config;
-using Velvotra.Contract.Primitives;
-using Velvotra.DataBase;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities.Interfaces;
-using Velvotra.Messages.Entities.Utils;
 using Velvotra.Security;
 using System;
 using System.Data;
@@ -19,6 +15,7 @@ using System.Windows.Input;
 
 namespace Velvotra.Client.Operator.WPF.AnalyticsReestr
 {
+    using Common = Velvotra.Common;  // Common.WPF / Common.Parameters below, not the namespace Velvotra.Client.Common
     /// <summary>
     /// Interaction logic for UС_AnalyticsReestr.xaml
     /// </summary>

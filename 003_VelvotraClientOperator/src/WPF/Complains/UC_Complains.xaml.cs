@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Grid;
-using Velvotra.Client.Marketing.AdMarketing;
 using Velvotra.Common;
 using Velvotra.Common.WPF;
 using Velvotra.Common.WPF.Tools;
@@ -550,7 +549,7 @@ namespace Velvotra.Client.Operator.WPF.Complains
 
                 if (data != null)
                 {
-                    Common.WPF.Customer.Wnd_History wnd = new Common.WPF.Customer.Wnd_History(data);
+                    Velvotra.Common.WPF.Customer.Wnd_History wnd = new Velvotra.Common.WPF.Customer.Wnd_History(data);
                     wnd.Title = "История жалобы";
                     wnd.ShowData = true;
                     wnd.OwnerAny = this;

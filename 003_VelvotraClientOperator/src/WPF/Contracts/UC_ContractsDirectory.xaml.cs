@@ -23,11 +23,9 @@ using Velvotra.Client.Operator.WPF.Integration1c;
 using Velvotra.Common;
 using static Velvotra.Common.Constants;
 using Velvotra.Common.Contracts;
-using Velvotra.Common.Helpers;
 using Velvotra.Common.WPF.Contracts;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.InternalControls;
-using Velvotra.Common.WPF.Tools.Native;
 using Velvotra.Cryptography.Providers;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
@@ -40,6 +38,7 @@ using CheckBox = System.Windows.Controls.CheckBox;
 using MenuItem = System.Windows.Controls.MenuItem;
 using MessageBox = DevExpress.Xpf.Core.DXMessageBox;
 using Window = System.Windows.Window;
+using DXMessages = Velvotra.Common.WPF.Tools.DXMessages;
 
 namespace Velvotra.Client.Operator.WPF.Contracts
 {

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using DevExpress.Xpf.Grid;
-using Velvotra.Client.Operator.WPF.EssentialMedicinesDir;
 using Velvotra.Common.WPF.Tools.InternalControls;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;

@@ -16,6 +16,7 @@ using DevExpress.Utils;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Core.Native;
+using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
 using Velvotra.Client.Operator.WPF.Integration1c;
 using Velvotra.Client.Operator.WPF.Planning;

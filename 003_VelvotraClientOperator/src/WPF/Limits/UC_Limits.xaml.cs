@@ -18,7 +18,6 @@ using Velvotra.Common;
 using Velvotra.Common.WPF;
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Common.WPF.Tools;
-using Velvotra.Common.WPF.KBKUI;
 using Velvotra.Common.WPF.Tools.InternalControls;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
@@ -26,7 +25,6 @@ using Velvotra.Messages.Entities.Interfaces;
 using Velvotra.Messages.Entities.Plan.TenderPlan2020;
 using Velvotra.Messages.Entities.PurchasePlan;
 using Velvotra.Security;
-using Customer = Velvotra.Common.Customer;
 using System.Windows.Input;
 using Velvotra.Common.WPF.Limits;
 namespace Velvotra.Client.Operator.WPF.Limits

@@ -11,10 +11,7 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Core.Native;
 using DevExpress.Xpf.Core.Serialization;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.TreeList;
-using Velvotra.Client.Operator.WPF.Correspondence.CorrespondenceCreation;
 using Velvotra.Common;
-using Velvotra.Common.WPF.InternalControls;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.InternalControls;
 using Velvotra.Config;
@@ -206,7 +203,7 @@ namespace Velvotra.Client.Operator.WPF.OrderDocuments
 
         public event EventHandler OrderDocumentOrderCellClick;
 
-        protected virtual void OnOrderDocumentOrderCellClick(object sender, Common.WPF.Tools.CellClickEventArgs e)
+        protected virtual void OnOrderDocumentOrderCellClick(object sender, Velvotra.Common.WPF.Tools.CellClickEventArgs e)
         {
             if (OrderDocumentOrderCellClick != null)
                 OrderDocumentOrderCellClick(sender, e);

@@ -14,12 +14,10 @@ using Velvotra.Client.Operator.WPF.Orders.Wnd;
 using Velvotra.Client.Operator.WPF.Planning;
 using Velvotra.Common;
 using Velvotra.Common.OrderDoc;
-using Velvotra.Common.Sender1C;
 using Velvotra.Common.WPF;
 using Velvotra.Common.WPF.Order;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.InternalControls;
-using Velvotra.Common.WPF.WinFormsConfig;
 using Velvotra.DataSets;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
@@ -112,7 +110,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
                 return;
             }
             //если заявка не новая, предлагаем создать из неё новую заявку (см. описание задачи 11496).
-            if (Common.Parameters.Instance["UseLinkedOrders"] && !Equals(drv["Order_Status"], "NEW"))
+            if (Velvotra.Common.Parameters.Instance["UseLinkedOrders"] && !Equals(drv["Order_Status"], "NEW"))
             {
                 MessageBoxResult dialogResult = DXMessageBox.Show(
                     "Создать заявку из не состоявшейся заявки?",
@@ -391,7 +389,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
 
                 List<System.Windows.Controls.Control> itemsToCustomValues =
                     new List<System.Windows.Controls.Control>();
-                string inputConfigXml = Common.Parameters.Instance.GetValue("MikOrderSendWindowConfig");
+                string inputConfigXml = Velvotra.Common.Parameters.Instance.GetValue("MikOrderSendWindowConfig");
                 // Without the MikOrderSendWindowConfig parameter the send tab gets no input fields
                 // and no send button, and the window is never shown.
                 if (inputConfigXml != null)
@@ -712,12 +710,190 @@ namespace Velvotra.Client.Operator.WPF.Orders
             // The customer details are merged into a new data set and its expressions are
             // refreshed before the edit check reads them.
             customerDs.Merge(ServerProxyCommon.Instance.GetCustomerDetails(Convert.ToInt32(order["Cust_Id"])));
-            Utils.UpdateExpressions(customerDs);
+            Velvotra.Common.Utils.UpdateExpressions(customerDs);
 
             bool allowEditAdditionalDocs = CheckAllowEditAditionalDocs(order, customerDs);
 
             return new OrderDocumentsManager(Convert.ToInt32(order["Order_Id"]), !allowEditAdditionalDocs,
                 Convert.ToString(order["Order_Status"]), Convert.ToInt32(order["Competition_Type"]), false);
+        }
+
+        /// <summary>
+        /// Признак системы Миварел: колонкам национальных проектов задаётся свой стиль.
+        /// </summary>
+        private bool IsMivarel => SystemUUID.IsMivarel;
+
+        /// <summary>
+        /// Открыть текущую заявку на редактирование (как в реестре предварительных заявок: реквизиты
+        /// заказчика в новом OrderDS и строка-носитель Cust_Id/Order_Id); после закрытия окна реестр обновляется.
+        /// </summary>
+        private void Edit()
+        {
+            DataRowView order = dgMain.CurrentItem as DataRowView;
+            if (order == null)
+                return;
+            int custId = Convert.ToInt32(order["Cust_Id"]);
+            var ds = new OrderDS();
+            ds.Merge(ServerProxyCommon.Instance.GetCustomerDetails(custId));
+            Velvotra.Common.Utils.UpdateExpressions(ds);
+            OrderDS.OrderRow row = new OrderDS().Order.NewOrderRow();
+            row.Cust_Id = custId;
+            row.Order_Id = Convert.ToInt32(order["Order_Id"]);
+            _wndOrderEdit = new Wnd_OrderEdit(ds, row)
+            {
+                OperatorId = OperatorConfig.Instance.Common.Transport.UserId,
+                CustomerId = custId,
+                AccessOwnerChange = PermissionSet.LocalPermissions["Order", "ChangeOwner"],
+                HavePermissionToSetOwner = HavePermissionToSetOwner
+            };
+            _wndOrderEdit.ShowDialog();
+            RefreshData();
+        }
+
+        private void btnEdit_Click(object sender, RoutedEventArgs e)
+        {
+            Edit();
+        }
+
+        /// <summary>
+        /// Регистрация выбранных заявок.
+        /// </summary>
+        private void btnRegistaration_Click(object sender, RoutedEventArgs e)
+        {
+            if (dgMain.SelectedItems.Count > 0)
+            {
+                var wnd = new Wnd_OrderRegistrationEdit(dgMain.SelectedItems.Cast<DataRowView>().Select(row => Convert.ToInt32(row["Order_Id"])).ToArray());
+                if (wnd.ShowDialog() == true)
+                    RefreshData();
+            }
+        }
+
+        /// <summary>
+        /// Перевод текущей заявки в статус status. Текст ошибки сервера показывается пользователю.
+        /// </summary>
+        private void SignChangeStatusForCurrentOrder(string status)
+        {
+            int? orderId = dgMain_CurrentItem_Row_Order_Id;
+            if (orderId == null)
+            {
+                MessageBox.Show("Не выбрана заявка.");
+                return;
+            }
+            string errorMessage = ClientUtils.ChangeOrderStatus(new[] { orderId.Value }, status, null);
+            if (!string.IsNullOrEmpty(errorMessage))
+                DXMessageBox.Show(this, errorMessage, "Смена статуса заявки", MessageBoxButton.OK, MessageBoxImage.Error);
+            else
+                RefreshData();
+        }
+
+        /// <summary>
+        /// Пользователи выбранного уполномоченного органа из UsersEtalon (таблица tableName, пересоздаётся при каждом вызове).
+        /// </summary>
+        private DataTable PrepareUsersTable(string tableName)
+        {
+            var fullDataset = (DataSet)(DataContext as System.Windows.Data.ObjectDataProvider).Data;
+            var fullList = fullDataset.Tables["UsersEtalon"];
+
+            var filteredList = new DataTable(tableName);
+            filteredList.Columns.Add("User_Id", typeof(String));
+            filteredList.Columns.Add("User_Name", typeof(String));
+            filteredList.Columns.Add("Full_Name", typeof(String));
+
+            if (GlobalOperatorInfo.SelectedAuthorizedAgency != null && fullList != null)
+            {
+                foreach (var user in fullList.AsEnumerable().Where(row => row.Field<Int32?>("User_Org_Id") == GlobalOperatorInfo.SelectedAuthorizedAgency.Id))
+                    filteredList.LoadDataRow(new object[] { user.Field<String>("User_Id"), user.Field<String>("User_Name"), user.Field<String>("Full_Name") }, false);
+            }
+
+            if (fullDataset.Tables.Contains(tableName))
+                fullDataset.Tables.Remove(tableName);
+            fullDataset.Tables.Add(filteredList);
+
+            CustomFilterControl.InsertNullAvailableCheckBoxListItem(filteredList, "User_Id", "Full_Name");
+            return filteredList;
+        }
+
+        /// <summary>
+        /// Исполнители (фильтр по исполнителю, смена исполнителя).
+        /// </summary>
+        private DataTable PrepareAndGetUsersList()
+        {
+            return PrepareUsersTable("Users");
+        }
+
+        /// <summary>
+        /// Пользователи для фильтра по сотруднику отдела, сформировавшего заявку.
+        /// </summary>
+        private DataTable PrepareAndGetUserOtdelFormList()
+        {
+            return PrepareUsersTable("UsersOtdelForm");
+        }
+
+        /// <summary>
+        /// Значение колонки columnName строки источника с индексом listSourceRowIndex (null, если колонки нет).
+        /// </summary>
+        private object GetSourceCellValue(int listSourceRowIndex, string columnName)
+        {
+            var row = dgMain.GetRowByListIndex(listSourceRowIndex) as DataRowView;
+            if (row != null && row.Row.Table.Columns.Contains(columnName))
+                return row[columnName];
+            return null;
+        }
+
+        /// <summary>
+        /// Фильтр "по заявке" для связанного реестра: Order_Id выбранной строки.
+        /// </summary>
+        private FilterData GetOrderIdFilterData(DataRowView row)
+        {
+            return new FilterData(null, null, null) { TextValue = row["Order_Id"].ToString(), FieldName = "OrderId" };
+        }
+
+        private void OrderIdCell_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            if (sender is Label && dgMain.SelectedItem is DataRowView)
+                Edit();
+        }
+
+        private void PurchasePlanCell_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            if (sender is Label && dgMain.SelectedItem is DataRowView row)
+                OnOrderPurchasePlanCellClick(this, new CellClickEventArgs { Source = this, FilterData = GetOrderIdFilterData(row) });
+        }
+
+        private void CoopCompTemplateCell_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            if (sender is Label && dgMain.SelectedItem is DataRowView row)
+            {
+                var filterData = GetOrderIdFilterData(row);
+                // "0" - типовой шаблон (заявка не на совместные торги), "1" - шаблон совместных торгов.
+                filterData.TextValueEx = (row.Row.Table.Columns.Contains("IsCooperativeCompetiton") && row["IsCooperativeCompetiton"] as bool? != true) ? "0" : "1";
+                OnOrderCoopCompTemplateCellClick(this, new CellClickEventArgs { Source = this, FilterData = filterData });
+            }
+        }
+
+        private void PreliminaryOrderCell_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            if (sender is Label && dgMain.SelectedItem is DataRowView row)
+                OnOrderPreliminaryOrderCellClick(this, new CellClickEventArgs { Source = this, FilterData = GetOrderIdFilterData(row) });
+        }
+
+        private void DogovorCell_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            if (sender is Label && dgMain.SelectedItem is DataRowView row)
+                OnOrderDogovorCellClick(this, new CellClickEventArgs { Source = this, FilterData = GetOrderIdFilterData(row) });
+        }
+
+        /// <summary>
+        /// Переход к предыдущей заявке: реестр фильтруется по её номеру из колонки PreviousOrderLink.
+        /// </summary>
+        private void PreviousOrderCell_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            if (!(sender is Label) || !(dgMain.SelectedItem is DataRowView row) || row.Row.IsNull("PreviousOrderLink"))
+                return;
+            ClearFilter();
+            FilterDictionary["Order_Id"] = new FilterData(null, null, null) { TextValue = row["PreviousOrderLink"].ToString(), FieldName = "Order_Id" };
+            RefreshAutoFilterRowValues();
+            RefreshData();
         }
     }
 }

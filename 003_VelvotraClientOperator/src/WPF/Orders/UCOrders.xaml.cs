@@ -12,58 +12,22 @@ using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
 using Microsoft.Win32;
-using Velvotra.Client.Operator.WPF.Autorizations;
-using Velvotra.Client.Operator.WPF.Certificates;
-using Velvotra.Client.Operator.WPF.CompetitionDirectory;
-using Velvotra.Client.Operator.WPF.OLD_wpf.WPF;
-using Velvotra.Client.Operator.WPF.PlanningDirectory;
-using Velvotra.Client.Operator.WPF.Tickets;
-using Velvotra.Client.Operator.WPF.PurchasePlanning;
 using Velvotra.Common;
 using Velvotra.Common.WPF;
 using Velvotra.Common.WPF.Tools.InternalControls;
 using DevExpress.Xpf.Core.Serialization;
-using Velvotra.Config.XmlConfig;
 using Velvotra.Messages;
 using static Velvotra.Common.Constants;
 using Velvotra.Messages.Entities;
-using Velvotra.Messages.Entities.Enums.Order;
 using Velvotra.Messages.Entities.Interfaces;
+using OrderCategory = Velvotra.Entities.OrderCategory;
 using Velvotra.Security;
-using Wnd_OrderEdit = Velvotra.Client.Operator.WPF.OrderEdit.Wnd_OrderEdit;
 using Velvotra.Common.WPF.Tools;
 using System.Linq.Expressions;
 using System.Diagnostics.Contracts;
 using Velvotra.Config;
-using Velvotra.Client.Operator.WPF.Autorizations.Controls;
-using Velvotra.Client.Operator.WPF.OrderDisableProtokols;
-using Velvotra.Client.Operator.WPF.OrderHistory;
-using Velvotra.Client.Operator.WPF.OrderPublishNotice;
-using Velvotra.Client.Operator.WPF.OrderSignature;
-using Velvotra.Client.Operator.WPF.OrderStatus;
-using Velvotra.Client.Operator.WPF.OrderUploadFile;
-using Velvotra.Client.Operator.WPF.RecallForRevision;
-using Velvotra.Client.Operator.WPF.UCCompetition;
-using Velvotra.Client.Operator.WPF.UCOrdersCkeckLinks;
-using Velvotra.Client.Operator.WPF.UCOrdersOffers;
 using Velvotra.Messages.Tools;
-using Velvotra.Common.WPF.ServerProxy;
-using Velvotra.Client.Operator.WPF.OLD_wpf.Orders;
-using Velvotra.Client.Operator.WPF.CoordinationTemplates;
-using Wnd_FilterEdit = Velvotra.Client.Operator.WPF.Orders.Wnd_FilterEdit;
-using Velvotra.Client.Operator.WPF.Dictionaries;
-using Velvotra.Client.Operator.WPF.FeedBackPresenters;
-using Velvotra.Client.Operator.WPF.CompetitionDirectory.Dialogs;
-using Velvotra.Common.Logging;
-using Velvotra.Client.Operator.WPF.WorkFlow;
 using System.ComponentModel.Design;
-using Wnd_OrderCreate = Velvotra.Client.Operator.WPF.OrderEdit.Wnd_OrderCreate;
-using Velvotra.Client.Operator.WPF.OLD_wpf.Frames;
-using Velvotra.Client.Operator.WPF.OrderAdditionalFrame;
-using Velvotra.Client.Operator.WPF.OrderCreation;
-using Velvotra.Client.Operator.WPF.OrderSignature.SignAndChangeStatus;
-using Velvotra.Client.Operator.WPF.OrderSignature.SignApproved;
-using Velvotra.Client.Operator.WPF.UCWorkFlow;
 
 namespace Velvotra.Client.Operator.WPF.Orders
 {
@@ -121,6 +85,14 @@ namespace Velvotra.Client.Operator.WPF.Orders
         public override AsyncObjectDataProvider InternalDataProvider
         {
             get { return (AsyncObjectDataProvider)Resources["GridData"]; }
+        }
+
+        /// <summary>
+        /// Справочники фильтров реестра (ресурс AdditionalData разметки).
+        /// </summary>
+        private System.Windows.Data.ObjectDataProvider AdditionalData
+        {
+            get { return (System.Windows.Data.ObjectDataProvider)Resources["AdditionalData"]; }
         }
 
         /// <summary>

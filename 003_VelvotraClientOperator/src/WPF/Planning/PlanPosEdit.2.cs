@@ -10,15 +10,12 @@ using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
-using Velvotra.Client.Operator.WPF.Common;
 using Velvotra.Common;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Plan;
 using Velvotra.Messages.Entities.Plan.Plan2014;
 using Velvotra.Messages.Entities.PurchasePlan;
-using Velvotra.Messages.Plan;
-using Velvotra.Messages.Plan.Base;
 
 // ReSharper disable once CheckNamespace
 namespace Velvotra.Client.Operator.WPF.Planning

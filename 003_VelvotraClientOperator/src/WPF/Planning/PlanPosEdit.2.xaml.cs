@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
-using Velvotra.Client.Operator.WPF.Classes.Plan;
 using Velvotra.Common;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities.Plan;

@@ -11,26 +11,16 @@ using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
-using EIS.MainDBClasses;
 using PopupWindows;
 using Velvotra.Common;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Customer;
-using Velvotra.Common.WPF.Customer.Data;
-using Velvotra.Common.WPF.PlanPos;
-using Velvotra.Common.IO;
-using Velvotra.Common.Network;
 using Velvotra.Common.Order;
-using Velvotra.Common.WPF.Planning;
-using Velvotra.Common.WPF.Plugins;
-using Velvotra.Common.WPF.Requirement;
-using Velvotra.Common.WPF.WorkContract;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Plan;
 using Velvotra.Messages.Entities.Plan.Plan2014;
 using Velvotra.Security;
-using Velvotra.Client.Operator.WPF.Customer;
 using Velvotra.Client.Operator.WPF.Planning;
 
 #endregion

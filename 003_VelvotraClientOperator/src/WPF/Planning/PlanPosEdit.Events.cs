@@ -10,15 +10,11 @@ using System.Data;
 
 
 using System.Windows.Input;
-using Velvotra.Messages.Tru.Reports;
-using Velvotra.Messages.Entities.Cap;
 using Velvotra.Messages.Entities.Plan;
 using Velvotra.Messages.Entities.Plan.Plan2014;
 using Velvotra.Messages.Entities.CommonData;
 using Velvotra.Messages.Entities;
-using Velvotra.Messages.Helpers;
-using Velvotra.Common.WPF.Planning;
-using DevExpress.Xpf.Belvinix;
+using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using Velvotra.Client.Operator.WPF.CoopCompTemplate;
 using DevExpress.Xpf.Grid;

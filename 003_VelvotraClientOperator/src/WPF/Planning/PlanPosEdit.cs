@@ -4,18 +4,14 @@ using System.Linq;
 using System.Windows;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
-using Velvotra.Client.Operator.WPF.Plan;
 using Velvotra.Common;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Plan;
 using Velvotra.Messages.Entities.Plan.Plan2014;
 using Velvotra.Messages.Entities.PurchasePlan;
-using Velvotra.Messages.Entities.PurchasePlan.Entities;
 using Velvotra.Common.WPF.Customer;
-using Velvotra.Common.WPF.Plan;
 using Velvotra.Common.WPF.Tools;
-using Velvotra.Common.WPF.Transport;
 using Velvotra.Security;
 using System.ComponentModel;
 
@@ -23,6 +19,15 @@ namespace Velvotra.Client.Operator.WPF.Planning
 {
     public partial class PlanPosEdit : DevExpress.Xpf.Core.DXWindow, INotifyPropertyChanged
     {
+        public object OwnerAny { set { GlobalOperatorInfo.Owner(this, value); } }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
         #region Работа с методами для обновления значений
         protected void UpdateDataAfterReceiving(SimplePlanPosData data)
         {

@@ -7,16 +7,12 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Grid;
-using DevExpress.XtraSpreadsheet.Import.OpenXml;
-using Velvotra.Client.Clerk.WPF.Planning;
-using Velvotra.Client.Operator.WPF.Planning.OperatorPositions;
 using Velvotra.Common;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities.Plan;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
-using Velvotra.Common.WPF.Converters.PlanHead;
 using Velvotra.Messages.Entities.Plan.Plan2014;
 
 namespace Velvotra.Client.Operator.WPF.Planning {

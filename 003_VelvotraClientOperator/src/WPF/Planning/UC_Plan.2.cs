@@ -7,21 +7,15 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using Management;
-using Velvotra.Client.Operator.WPF.PurchasePlanning;
-using Velvotra.Client.Operator.WPF.ZMO;
 using Velvotra.Common;
 using Velvotra.Common.WPF;
-using Velvotra.Common.WPF.Security;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.InternalControls;
 using Velvotra.Common.WPF.PreliminaryOrders.ViewModel;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Plan.Plan2014;
-using Velvotra.Messages.Entities.Plan.Plan2014.ApprovingAndBookkeeping;
 using Velvotra.Messages.Entities.Interfaces;
-using Velvotra.Common.WPF.Tools.InternalControls.DataGrids.Query;
 using Velvotra.Client.Operator.WPF.Integration1c;
 using System.Windows.Markup;
 using Velvotra.Messages.Entities.Plan;
@@ -46,7 +40,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
                     (legalActId != null && _planPosEditRezume.Select(string.Format(" LegalAct_Id = {0} AND CancelChance IN (1,2) ", legalActId)).Length == 0) ||
                         (legalActId == null && _planPosEditRezume.Select(" PlanYear >= 2020 ").Length == 0))
             {
-                _planPosEditRezume.Merge(ServerProxyCommon.Instance.GetAllowedPlanPosEditRezume());
+                _planPosEditRezume.Merge(ServerProxyCommon.Instance.GetAllowedPlanPosEditRezume(null));
             }
             // The filter must match the one used in the reload test above, otherwise a reload
             // could still leave this selection empty.
@@ -126,7 +120,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
                     {
                         // Both sides are compared as decimal strings; a null compType becomes an
                         // empty string and falls to "реестр торгов".
-                        if (DXMessageBox.Show(this, "Торги успешно созданы, перейти в " + (compType.ToString() == ((int)Common.Constants.CompetitionType.ZMO_Inform).ToString("D") || compType.ToString() == ((int)Common.Constants.CompetitionType.CennoyZapros).ToString("D") ? "реестр ЗМО" : "реестр торгов") + "?",
+                        if (DXMessageBox.Show(this, "Торги успешно созданы, перейти в " + (compType.ToString() == ((int)Velvotra.Common.Constants.CompetitionType.ZMO_Inform).ToString("D") || compType.ToString() == ((int)Velvotra.Common.Constants.CompetitionType.CennoyZapros).ToString("D") ? "реестр ЗМО" : "реестр торгов") + "?",
                             "Предупреждение", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.Yes)
                         {
                             // Navigation passes the new competition Id and its type as filters for
@@ -168,7 +162,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
             // The pre-check uses root Ids, space-separated, while the creation call uses the
             // position Id.
             string plansIdsStr = string.Join(" ", plans.Select(p => Convert.ToInt32(p[_positionRootIdName])));
-            var mes = ServerProxyCommon.Instance.CheckPlanPosBeforeCompetitionCreation(plansIdsStr);
+            var mes = ServerProxyCommon.Instance.CheckPlanPosBeforeCompetitionCreation(plansIdsStr, null);
             if (mes.Count > 0)
             {
                 // The dialog is shown through the owner's dispatcher so this method can also run
@@ -358,7 +352,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
                 var data = ServerProxyCommon.Instance.CreatePreliminaryOrderFromPlanPos(planRootId);
                 if (data != null)
                 {
-                    var wnd = new Common.WPF.PreliminaryOrders.Wnd_PreliminaryOrderEdit(data, false) { OwnerAny = this };
+                    var wnd = new Velvotra.Common.WPF.PreliminaryOrders.Wnd_PreliminaryOrderEdit(data, false) { OwnerAny = this };
                     wnd.ShowDialog();
                     RefreshData();
                 }

@@ -9,22 +9,15 @@ using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.InternalControls;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
-using Velvotra.Messages.Entities.Documents;
-using Velvotra.Messages.Entities.Hierarchies;
 using Velvotra.Messages.Entities.Interfaces;
-using Velvotra.Messages.Entities.Documents.Plans;
-using Velvotra.Messages.Entities.Documents.Contracts;
 using Velvotra.Security;
 using DevExpress.Xpf.Grid;
 using DevExpress.Mvvm;
 using System.Windows.Input;
-using Velvotra.Messages.Entities.Documents.Windows;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Core.Native;
 using Velvotra.Common.WPF;
 using System.Windows.Threading;
-using Velvotra.Messages.Entities.Nsi;
-using Velvotra.Common.WPF.MvvmTools;
 
 namespace Velvotra.Client.Operator.WPF.Planning
 {

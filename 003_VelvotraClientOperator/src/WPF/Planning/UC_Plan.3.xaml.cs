@@ -1,21 +1,13 @@
 using DevExpress.Xpf.Grid;
 using Velvotra.Client;
-using Velvotra.Client.Operator.Common;
-using Velvotra.Client.Operator.WPF.Users;
 using Velvotra.Common;
-using Velvotra.Common.AbsentWork;
 using Velvotra.Common.Order;
 using Velvotra.Common.WPF;
-using Velvotra.Common.WPF.Categories;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.InternalControls;
-using Velvotra.Common.WPF.Words;
 using Velvotra.Config;
-using Velvotra.Config.Data;
-using Velvotra.DataContext;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities.Interfaces;
-using Velvotra.Planning.Wnd;
 using Velvotra.Security;
 using System;
 using System.Collections.Generic;
@@ -25,15 +17,10 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ClientOperator.ViewModels;
 using System.Windows.Markup;
 using DevExpress.Xpf.Core;
-using Velvotra.Materials.Wnd;
-using Velvotra.Common.WPF.Adapters;
 using Velvotra.Messages.Entities.Plan;
-using Velvotra.Client.Operator.Common.Helpers;
-using Velvotra.Client.Plan.WPF;
-using static Velvotra.Client.Plan.WPF.wnd_PlanPosEdit; using Process = System.Diagnostics.Process;
+using Process = System.Diagnostics.Process;
 
 #pragma warning disable CS0136,CS0141,CS0108,CS0168,CS0169,CS0219,CS0472,CS0618,CS0649
 
@@ -253,15 +240,15 @@ namespace Velvotra.Client.Operator.WPF.Planning
             this.ManySelectedCase();
             if (this.btnCancelPlanPos.Visibility == Visibility.Visible)
             {
-                this.OnPropertyChanged("IsCanSentToOOS", null);
-                this.OnPropertyChanged("IsSelectedCount", null);
-                this.OnPropertyChanged("CancelPlanPosIsEnabled", null);
-                this.OnPropertyChanged("CancelPlanPosText", null);
+                this.OnPropertyChanged("IsCanSentToOOS");
+                this.OnPropertyChanged("IsSelectedCount");
+                this.OnPropertyChanged("CancelPlanPosIsEnabled");
+                this.OnPropertyChanged("CancelPlanPosText");
             }
             if (this.btnCreateOrder.Visibility == Visibility.Visible)
             {
-                this.OnPropertyChanged("CreateOrderContent", null);
-                this.OnPropertyChanged("CreateOrderIsEnable", null);
+                this.OnPropertyChanged("CreateOrderContent");
+                this.OnPropertyChanged("CreateOrderIsEnable");
             }
         }
 
@@ -271,13 +258,13 @@ namespace Velvotra.Client.Operator.WPF.Planning
             this.ManySelectedCase();
             if (this.btnCancelPlanPos.Visibility == Visibility.Visible)
             {
-                this.OnPropertyChanged("CancelPlanPosIsEnabled", null);
-                this.OnPropertyChanged("CancelPlanPosText", null);
+                this.OnPropertyChanged("CancelPlanPosIsEnabled");
+                this.OnPropertyChanged("CancelPlanPosText");
             }
             if (this.btnCreateOrder.Visibility == Visibility.Visible)
             {
-                this.OnPropertyChanged("CreateOrderContent", null);
-                this.OnPropertyChanged("CreateOrderIsEnable", null);
+                this.OnPropertyChanged("CreateOrderContent");
+                this.OnPropertyChanged("CreateOrderIsEnable");
             }
         }
 

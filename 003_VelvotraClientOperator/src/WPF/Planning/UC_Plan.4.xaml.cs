@@ -1,21 +1,12 @@
 namespace Velvotra.Client.Operator.WPF.Planning
 {
-    using DevExpress.Printing.Core;
     using DevExpress.Xpf.Core;
     using DevExpress.Xpf.Grid;
     using Velvotra.Client.Common.WPF.Signs;
-    using Velvotra.Client.Operator.WPF.ComponentsLibrary;
-    using Velvotra.Client.Operator.WPF.Dog;
-    using Velvotra.Client.Operator.WPF.Planning.FilterObjectForPlan;
     using Velvotra.Common;
     using Velvotra.Common.Dogovors;
     using Velvotra.Common.WPF;
-    using Velvotra.Common.WPF.AccountingObjects;
     using Velvotra.Common.WPF.Dogovors;
-    using Velvotra.Common.WPF.ExcelExport;
-    using Velvotra.Common.WPF.FilterObjects;
-    using Velvotra.Common.WPF.Plans;
-    using Velvotra.Common.WPF.Staff;
     using Velvotra.Common.WPF.Tools;
     using Velvotra.Common.WPF.Tools.InternalControls;
     using Velvotra.Cryptography;
@@ -160,7 +151,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
                             // The dictionary is keyed by PlanPosId, so a duplicate selection
                             // collapses into one entry. The value is only the row number used in
                             // messages, and an empty value drops the "№" part of the text.
-                            values[Convert.ToInt32(drv["PlanPosId"])] = this.PlanName(drv);
+                            values[Convert.ToInt32(drv["PlanPosId"])] = PlanName(drv);
                         }
                         IsMainDataLoading = true;
                         // Signing runs on the background worker. The flag set just above is
@@ -311,7 +302,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
                     var planPosIds = new Dictionary<int, string>();
                     foreach (var drv in drvList)
                     {
-                        planPosIds[Convert.ToInt32(drv["PlanPosId"])] = this.PlanName(drv);
+                        planPosIds[Convert.ToInt32(drv["PlanPosId"])] = PlanName(drv);
                     }
                     // The "all" flag picks the server call, and it matches the permission checked
                     // above. DeleteAllSignPlan guards DeleteAllPlanSign, and SignPlan guards

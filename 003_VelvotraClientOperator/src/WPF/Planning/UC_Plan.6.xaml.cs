@@ -1,17 +1,12 @@
 using DevExpress.Xpf.Data;
 using DevExpress.Xpf.Docking;
-using DevExpress.Xpf.Docking.VisualElements;
 using DevExpress.Xpf.Grid;
 using Velvotra.Client.Common;
-using Velvotra.Client.Operator.BL;
-using Velvotra.Client.Operator.Helpers;
-using Velvotra.Client.Operator.Interfaces;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.InternalControls;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Interfaces;
-using VelvotraDataSet.RegisterDataSetTableAdapters;
 using System;
 using System.Windows;
 using System.Windows.Controls;

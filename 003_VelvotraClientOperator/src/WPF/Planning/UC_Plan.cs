@@ -10,23 +10,11 @@ using DevExpress.Data;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.Printing;
 using DevExpress.XtraSpreadsheet;
 using Velvotra.Client.Common.WPF;
-using Velvotra.Client.FIAS;
-using Velvotra.Client.Operator.WPF.Finanсing;
 using Velvotra.Client.Operator.WPF.Orders;
-using Velvotra.Client.Operator.WPF.PlanYears;
-using Velvotra.Client.Operator.WPF.WebTender;
-using Velvotra.Client.Operator.WPF.WebTender.Stages;
-using Velvotra.Client.Operator.WPF.XmlMarkers;
 using Velvotra.Common;
 using Velvotra.Common.WPF.Customer;
-using Velvotra.Common.WPF.CommonForms;
-using Velvotra.Common.WPF.CustomControls;
-using Velvotra.Common.WPF.OS.SpecificationGroups;
-using Velvotra.Common.WPF.OS.SpecificationGroups.GroupsUI;
-using Velvotra.Common.WPF.Security;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.InternalControls;
 using Velvotra.DataSets;
@@ -341,7 +329,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
         {
             var customers = new OrderDS();
             customers.Merge(ServerProxyCommon.Instance.GetCustomerDetails(custId));
-            Utils.UpdateExpressions(customers);
+            Velvotra.Common.Utils.UpdateExpressions(customers);
 
             // The row is created only to carry the ids into the editor. It is never added to the
             // Order table here.

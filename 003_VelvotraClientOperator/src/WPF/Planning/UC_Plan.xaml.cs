@@ -3,18 +3,14 @@ using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core.Serialization;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
-using Velvotra.ClientOperator.Proxy;
 using Velvotra.Common;
 using static Velvotra.Common.Constants;
-using Velvotra.Common.TransportClasses;
 using Velvotra.Common.WPF;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.InternalControls;
 using Velvotra.Config;
 using Velvotra.DataSets;
 using Velvotra.Messages.Entities.Interfaces;
-using Velvotra.Messages.OrderSpecification;
-using Velvotra.Messages.ParamAccess;
 using Velvotra.Security;
 using System;
 using System.Collections;
@@ -55,171 +51,9 @@ namespace Velvotra.Client.Operator.WPF.Planning
 		/// </summary>
 		private string _sentTenderPlanMessege="Все записи в статусе 'Подготовить к отправке на ЕИС' сейчас будут отправлены на ЕИС. \r\nПубликацию плана-графика Вам необходимо осуществить в личном кабинете ЕИС. \r\nВнимание! При существующих неопубликованных версиях плана графика в личном кабинете ЕИС отправленные записи будут переведены в статус возврат. \r\nПодтверждаете отправку данных?";
 
-		internal UC_Plan ucPlan;
-
 		internal System.Windows.Data.ObjectDataProvider AdditionalData;
 
-		internal global::DevExpress.Xpf.Bars.BarManager barManager;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiRefresh;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiAddPlanPos;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiCopyPlan;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiEditPlanPos;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiChangeStatus;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiChanges;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiSetEconomy;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiDeletePlanPos;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiCancelPlanPos;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiHistory;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiChangesHistory;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiCreateOrder;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiCreateOrderMaster;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiCreateCompetition;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiCreateDogovor;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiCheckList;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiPreliminaryOrder;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiSign;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiDeleteSign;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiDeleteAllSign;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiSentToOOS;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiTenderPlan;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiRejectionHistory;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiPreviewSinglePlanRow;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiPreviewPlanPeriodRow;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiPlanPosKosguEdit;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiMergeByQualifier;
-
-		internal global::DevExpress.Xpf.Bars.BarButtonItem bbiCreateTicket;
-
-		internal global::DevExpress.Xpf.Bars.Bar tbToolbar;
-
-		internal global::DevExpress.Xpf.Docking.DockLayoutManager dockLayoutManager;
-
-		internal global::DevExpress.Xpf.Docking.LayoutPanel lpControlInspector;
-
-		internal StackPanel uniformStackPanel1;
-
-		internal global::System.Windows.Controls.Button btnRefresh;
-
-		internal ToggleButton btnFilterClear;
-
-		internal global::System.Windows.Controls.Button btnTenderPlan;
-
-		internal global::System.Windows.Controls.Button btnAddPlanPos;
-
-		internal global::System.Windows.Controls.Button btnCopyPlan;
-
-		internal global::System.Windows.Controls.Button btnEditPlanPos;
-
-		internal global::System.Windows.Controls.Button btnChangeStatus;
-
-		internal global::System.Windows.Controls.Button btnCancelPlanPos;
-
-		internal global::System.Windows.Controls.Button btnDeletePlanPos;
-
-		internal global::System.Windows.Controls.Button btnHistory;
-
-		internal global::System.Windows.Controls.Button btnUnbindPlanAndPurchase;
-
-		internal global::System.Windows.Controls.Button btnRejectionHistory;
-
-		internal global::System.Windows.Controls.Button btnFinanceControlRejected;
-
-		internal global::System.Windows.Controls.Button btnChanges;
-
-		internal global::System.Windows.Controls.Button btnSetEconomy;
-
-		internal global::System.Windows.Controls.Button btnChangesHistory;
-
-		internal global::System.Windows.Controls.Button btnOosPrintForm;
-
-		internal global::System.Windows.Controls.Button btnSign;
-
-		internal global::System.Windows.Controls.Button btnDeleteSign;
-
-		internal global::System.Windows.Controls.Button btnDeleteAllSign;
-
-		internal global::System.Windows.Controls.Button btnConfirmPlanPos;
-
-		internal global::System.Windows.Controls.Button btnSentToOOS;
-
-		internal global::System.Windows.Controls.Button btnCheckPos;
-
-		internal global::System.Windows.Controls.Button btnCreateOrder;
-
-		internal global::System.Windows.Controls.Button btnCreateOrderMaster;
-
-		internal global::System.Windows.Controls.Button btnCreateCompetition;
-
-		internal global::System.Windows.Controls.Button btnCreateDogovor;
-
-		internal global::System.Windows.Controls.Button btnCheckList;
-
-		internal global::System.Windows.Controls.Button btnPreliminaryOrder;
-
-		internal global::System.Windows.Controls.Button btnPlanPosKosguEdit;
-
-		internal global::System.Windows.Controls.Button btnMergeByQualifier;
-
-		internal global::System.Windows.Controls.Button btnPreviewSinglePlanRow;
-
-		internal global::System.Windows.Controls.Button btnPreviewPlanPeriodRow;
-
-		internal global::System.Windows.Controls.Button btnCreateTicket;
-
-		internal global::System.Windows.Controls.Button btnImport1c;
-
-		internal global::System.Windows.Controls.Button btnExport1c;
-
-		internal global::DevExpress.Xpf.Docking.LayoutPanel lpFilters;
-
-		internal StackPanelDropTarget spdtFilterPanel;
-
-		internal global::DevExpress.Xpf.Docking.DocumentPanel dpWorkArea;
-
-		internal global::DevExpress.Xpf.Grid.GridControl dgPlan;
-
-		internal global::System.Windows.Controls.MenuItem miCopyCellValue;
-
-		internal global::System.Windows.Controls.MenuItem miChangeStatus;
-
-		internal global::System.Windows.Controls.MenuItem miCreateTicket;
-
-		internal global::System.Windows.Controls.MenuItem miAddEditFilter;
-
-		internal global::System.Windows.Controls.MenuItem miClearAllFilter;
-
-		internal global::DevExpress.Xpf.Grid.TableView dgPlanView;
-
-		internal UC_PageCounter PageCounter;
-
-		private bool _contentLoaded;
+		// Поля элементов (ucPlan, barManager, bbi*, btn*, dgPlan, PageCounter) и _contentLoaded объявляет UC_Plan.xaml.
 
 		public override GridControl dgMain => dgPlan;
 
@@ -537,6 +371,8 @@ namespace Velvotra.Client.Operator.WPF.Planning
 			// default filter column while the XAML loads.
 			DEFAULT_FILTER_COLUMN_NAME = Parameters.Instance.GetValue("DefaultFilterColumnPlanning");
 			this.InitializeComponent();
+			// Ресурс с x:Name разметка в поле не кладёт
+			this.AdditionalData = (System.Windows.Data.ObjectDataProvider)this.Resources["AdditionalData"];
 			this.OnPropertyChanged("FilterDictionary");
 			// Grid layout serialization uses custom handlers to decide which collection items to
 			// save and how to recreate them on restore.

@@ -17,11 +17,9 @@ using Velvotra.Common;
 using Velvotra.Config;
 using Velvotra.Common.Order;
 using Velvotra.Common.WPF;
-using Velvotra.Common.WPF.CommonForms;
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.InternalControls;
-using Velvotra.Common.WPF.UserControls;
 using Velvotra.Cryptography.Exceptions;
 using Velvotra.Cryptography.Providers;
 using Velvotra.Messages;
@@ -737,7 +735,7 @@ namespace Velvotra.Client.Operator.WPF.PurchasePlan
             // cache holds nothing for this act.
             if (_editRezume.Rows.Count <= 0 || _editRezume.Select($" LegalAct_Id = {legalActId} ").Length == 0)
             {
-                _editRezume.Merge(ServerProxyCommon.Instance.GetAllowedPurchasePlanPosEditRezume());
+                _editRezume.Merge(ServerProxyCommon.Instance.GetAllowedPurchasePlanPosEditRezume(null));
             }
             DataRow[] rezumeArr = _editRezume.Select($" LegalAct_Id = {legalActId} ");
             int? selectedRezumeId = null;
@@ -1069,7 +1067,7 @@ namespace Velvotra.Client.Operator.WPF.PurchasePlan
             // one, also runs CheckPurchasePositions on all the ids together.
             if (!newStatus.Equals("DELETED", StringComparison.InvariantCultureIgnoreCase))
             {
-                messages.AddRange(ServerProxyCommon.Instance.CheckPurchasePositions(poses.Keys.ToArray(), newStatus));
+                messages.AddRange(ServerProxyCommon.Instance.CheckPurchasePositions(poses.Keys.ToArray(), newStatus, changeStatus));
             }
             return messages;
         }

@@ -2,17 +2,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using Velvotra.Client.Operator.WPF.PopupWindows;
-using Velvotra.Client.Operator.WPF.PurchasePlan.ViewModel;
 using Velvotra.Common;
 using Velvotra.Common.WPF.Tools;
-using Velvotra.Common.WPF.ViewModel;
-using Velvotra.Messages.API;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.PurchasePlan;
-using Velvotra.TransportClient.Tools;
 using DevExpress.Xpf.Core;
-using Velvotra.Messages.Entities.MessageBox;
 
 namespace Velvotra.Client.Operator.WPF.PurchasePlan
 {

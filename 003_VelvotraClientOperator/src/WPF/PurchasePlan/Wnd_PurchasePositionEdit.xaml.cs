@@ -11,9 +11,7 @@ using DevExpress.Xpf.Data;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using Velvotra.Client.Operator.WPF.CoopCompTemplate;
-using Velvotra.Client.Operator.WPF.PurchasePlan.ViewModel;
 using Velvotra.Common;
-using Velvotra.Common.WPF.Helpers;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
@@ -28,6 +26,13 @@ namespace Velvotra.Client.Operator.WPF.PurchasePlan
     /// </summary>
     public partial class Wnd_PurchasePositionEdit : DXWindow, INotifyPropertyChanged
     {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
         #region EVENTS
 
         /// <summary>

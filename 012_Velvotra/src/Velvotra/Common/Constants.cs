@@ -47,7 +47,9 @@ namespace Velvotra.Common
             CennoyZapros,
             _Lot,
             _LotLS,
-            _OK20
+            _OK20,
+            SmallPurchase,
+            SmallPurchaseElectronic
         }
 
         /// <summary>

@@ -62,6 +62,8 @@ namespace Velvotra.Common
 
         public static bool IsMidaLin => false;
 
+        public static bool IsMivarel => false;
+
         public static bool IsRalrolioKrai => false;
 
         public static bool IsRalrolioKrai223 => IsRalrolioKrai && Is223;

@@ -14,5 +14,11 @@ namespace Velvotra.Common
         {
             get { return Find(p => p.Name == name); }
         }
+
+        /// <summary>Есть ли параметр с этим именем.</summary>
+        public bool Contains(string name)
+        {
+            return Exists(p => p.Name == name);
+        }
     }
 }

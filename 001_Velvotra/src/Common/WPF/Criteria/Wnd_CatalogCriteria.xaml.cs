@@ -100,7 +100,7 @@ namespace Velvotra.Common.WPF.Criteria
             })).ToArray<CriteriaVM>();
             if (((IEnumerable<CriteriaVM>)source1).Count<CriteriaVM>() != 0)
             {
-                MessageBoxResult messageBoxResult = DevExpress.Xpf.Core.DXMessageBox.Show((FrameworkElement)this, "шаблон должен быть только корневым элементом \r\n" + string.Join("\r\n", ((IEnumerable<CriteriaVM>)((IEnumerable<CriteriaVM>)source1).Select<CriteriaVM, string>((Func<CriteriaVM, string>)(x => x.GetData()?.GetCriteriaParent()?.Criteria_Name?.Truncate(15, false) + " -> " + x.Criteria_Name))).ToArray<string>()).Truncate(300, false), "Игнорировать ошибку?", MessageBoxButton.YesNo);
+                MessageBoxResult messageBoxResult = DevExpress.Xpf.Core.DXMessageBox.Show((FrameworkElement)this, "шаблон должен быть только корневым элементом \r\n" + string.Join("\r\n", (((IEnumerable<CriteriaVM>)source1).Select<CriteriaVM, string>((Func<CriteriaVM, string>)(x => x.GetData()?.GetCriteriaParent()?.Criteria_Name?.Truncate(15, false) + " -> " + x.Criteria_Name))).ToArray<string>()).Truncate(300, false), "Игнорировать ошибку?", MessageBoxButton.YesNo);
                 // Every rule can be overridden with Yes. No stops the save.
                 if (messageBoxResult == MessageBoxResult.No)
                     return false;
@@ -114,7 +114,7 @@ namespace Velvotra.Common.WPF.Criteria
             })).ToArray<CriteriaVM>()).Where<CriteriaVM>((Func<CriteriaVM, bool>)(x => x.Actual)).Where<CriteriaVM>((Func<CriteriaVM, bool>)(x => !x.IsFolder)).ToArray<CriteriaVM>();
             if (((IEnumerable<CriteriaVM>)source2).Count<CriteriaVM>() != 0)
             {
-                MessageBoxResult messageBoxResult = DevExpress.Xpf.Core.DXMessageBox.Show((FrameworkElement)this, "корневым элементом должен быть только шаблон \r\n" + string.Join("\r\n", ((IEnumerable<CriteriaVM>)source2.Select<CriteriaVM, string>((Func<CriteriaVM, string>)(x => x.Criteria_Name))).ToArray<string>()).Truncate(300, false), "Игнорировать ошибку?", MessageBoxButton.YesNo);
+                MessageBoxResult messageBoxResult = DevExpress.Xpf.Core.DXMessageBox.Show((FrameworkElement)this, "корневым элементом должен быть только шаблон \r\n" + string.Join("\r\n", (source2.Select<CriteriaVM, string>((Func<CriteriaVM, string>)(x => x.Criteria_Name))).ToArray<string>()).Truncate(300, false), "Игнорировать ошибку?", MessageBoxButton.YesNo);
                 if (messageBoxResult == MessageBoxResult.No)
                     return false;
             }
@@ -130,7 +130,7 @@ namespace Velvotra.Common.WPF.Criteria
             }))?.IsIndicator ?? false)).ToArray<CriteriaVM>();
             if (((IEnumerable<CriteriaVM>)array2).Count<CriteriaVM>() != 0)
             {
-                MessageBoxResult messageBoxResult = DevExpress.Xpf.Core.DXMessageBox.Show((FrameworkElement)this, "показатель не может быть дочерним показателю \r\n" + string.Join("\r\n", ((IEnumerable<CriteriaVM>)((IEnumerable<CriteriaVM>)array2).Select<CriteriaVM, string>((Func<CriteriaVM, string>)(x => x.Criteria_Name))).ToArray<string>()).Truncate(300, false), "Игнорировать ошибку?", MessageBoxButton.YesNo);
+                MessageBoxResult messageBoxResult = DevExpress.Xpf.Core.DXMessageBox.Show((FrameworkElement)this, "показатель не может быть дочерним показателю \r\n" + string.Join("\r\n", (((IEnumerable<CriteriaVM>)array2).Select<CriteriaVM, string>((Func<CriteriaVM, string>)(x => x.Criteria_Name))).ToArray<string>()).Truncate(300, false), "Игнорировать ошибку?", MessageBoxButton.YesNo);
                 if (messageBoxResult == MessageBoxResult.No)
                     return false;
             }

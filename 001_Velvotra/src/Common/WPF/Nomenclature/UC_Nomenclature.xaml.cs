@@ -422,10 +422,10 @@ namespace Velvotra.Common.WPF.Nomenclature
             // below asks only for the rest. When nothing is missing, startType is None and no
             // directory request is made.
             var startType = PositionDirectories.TestDirectories(_nomenclaturePositionHolder.Directories);
-            if ((startType & PositionDictionaryType.NomenclatureStatus) > 0)
+            if ((startType & PositionDictionaryType.StatusList) > 0)
             {
                 _nomenclaturePositionHolder.Directories.Merge(StatusesList);
-                startType = startType & ~PositionDictionaryType.NomenclatureStatus;
+                startType = startType & ~PositionDictionaryType.StatusList;
             }
 
             // The server calls run in the worker and the dialog opens in the completion callback.
@@ -446,7 +446,7 @@ namespace Velvotra.Common.WPF.Nomenclature
             },
             (o, args) =>
             {
-                var data = args.Result as Messages.Entities.Position;
+                var data = args.Result as Position;
 
                 if ((posId != null && posId > 0) || data != null)
                 {

@@ -938,7 +938,7 @@ namespace Velvotra.Common.WPF.Planning
 
         private void PriceTextBox_Loaded(object sender, RoutedEventArgs e)
         {
-            DataRow row = ((sender as TextBox).DataContext as EditGridCellData).RowData.Row;
+            DataRow row = ((sender as TextBox).DataContext as EditGridCellData).RowData.Row as DataRow;
         }
 
         // изменение значения цены

@@ -2,12 +2,10 @@ using System;
 using System.Linq;
 using Velvotra.Common;
 using static Velvotra.Common.Constants;
-using Velvotra.Common.Metadata;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Plan.TenderPlan2020;
 using Velvotra.Security;
-using Velvotra.Client.Operator.WPF.Planning.TenderPlan.TabControl;
 
 namespace Velvotra.Client.Operator.WPF.Planning.ViewModel
 {

@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace Velvotra.Common
+{
+    /// <summary>
+    /// Меню отчетов для разделов клиента: отчеты раздела - отчеты списка пользователя с
+    /// MappingCatalog, равным имени раздела ("orders", "competitions", ...). Пункты всех разделов
+    /// загружаются в меню один раз и скрыты; при открытии меню показываются пункты текущего раздела.
+    /// </summary>
+    public class ReportMenu
+    {
+        private readonly string[] _relations;
+        private readonly Dictionary<string, List<ToolStripMenuItem>> _items = new Dictionary<string, List<ToolStripMenuItem>>();
+        private Func<string, object> _getParameter;
+
+        public ReportMenu(string[] relations)
+        {
+            _relations = relations;
+        }
+
+        public void LoadReportMenu(ToolStripMenuItem menu)
+        {
+            foreach (string relation in _relations)
+            {
+                var items = new List<ToolStripMenuItem>();
+                foreach (Report report in ClientReport.List.Where(r => r.MappingCatalog == relation && !r.Hidden))
+                {
+                    var item = new ToolStripMenuItem(report.Title ?? report.Name) { Tag = report, Visible = false };
+                    item.Click += ReportItem_Click;
+                    menu.DropDownItems.Add(item);
+                    items.Add(item);
+                }
+                _items[relation] = items;
+            }
+        }
+
+        /// <summary>
+        /// Показывает пункты раздела relation; без выбранных строк (selectedCount 0) они недоступны.
+        /// Значения параметров отчета берутся у getParameter по имени параметра.
+        /// </summary>
+        public void PopulateReportMenu(string relation, Func<string, object> getParameter, int selectedCount)
+        {
+            _getParameter = getParameter;
+            List<ToolStripMenuItem> items;
+            if (!_items.TryGetValue(relation, out items))
+                return;
+            foreach (ToolStripMenuItem item in items)
+            {
+                item.Visible = true;
+                item.Enabled = selectedCount > 0;
+            }
+        }
+
+        public void HideReportMenu()
+        {
+            foreach (ToolStripMenuItem item in _items.Values.SelectMany(x => x))
+                item.Visible = false;
+        }
+
+        private void ReportItem_Click(object sender, EventArgs e)
+        {
+            // Копия отчета: значения параметров не остаются в общем списке отчетов.
+            var report = new Report((Report)((ToolStripMenuItem)sender).Tag);
+            foreach (ReportParameter parameter in report.Parameters)
+            {
+                object value = _getParameter == null ? null : _getParameter(parameter.Name);
+                if (value != null)
+                    parameter.Value = value;
+            }
+            using (var form = new UniversalReportForm(report))
+            {
+                form.ShowDialog();
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Written from its callers (declared nowhere in the first commit): the departments of the operator's authorized agency (main menu).
+using Velvotra.Common;
+using Velvotra.Common.WPF;
+
+namespace Velvotra.Common.WPF.Department
+{
+    public class Wnd_Departments : DirectoryWindow
+    {
+        public Wnd_Departments()
+            : base("Отделы", false, () => ServerProxyCommon.Instance.GetCustomerDepartmentsData(GlobalOperatorInfo.SelectedAuthorizedAgencyId))
+        {
+        }
+    }
+}
