@@ -5,7 +5,7 @@ namespace Velvotra.Messages
 {
     /// <summary>
     /// Элемент справочника для списков: Id, наименование, значение и признак.
-    /// В потоке: Id, затем Name, Value и BoolValue, каждое с флагом наличия.
+    /// В потоке: Id, затем Name, Value, BoolValue и DecimalValue, каждое с флагом наличия.
     /// </summary>
     public class MyItems : ISerializableListItem
     {
@@ -16,6 +16,8 @@ namespace Velvotra.Messages
         public string Value { get; set; }
 
         public bool? BoolValue { get; set; }
+
+        public decimal? DecimalValue { get; set; }
 
         public MyItems()
         {
@@ -45,6 +47,7 @@ namespace Velvotra.Messages
             Name = reader.ReadNullableString();
             Value = reader.ReadNullableString();
             BoolValue = reader.ReadNullableBoolean();
+            DecimalValue = reader.ReadNullableDecimal();
         }
 
         public ISerializableListItem OutRead(Stream stream)
@@ -59,6 +62,7 @@ namespace Velvotra.Messages
             writer.WriteNullable(Name);
             writer.WriteNullable(Value);
             writer.WriteNullable(BoolValue);
+            writer.WriteNullable(DecimalValue);
         }
     }
 }

@@ -21,6 +21,7 @@ namespace DevExpress.Xpf.Bars
 
     public class ItemClickEventArgs : RoutedEventArgs
     {
+        public BarItem Item { get; set; }
     }
 
     public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);

@@ -150,6 +150,8 @@ namespace DevExpress.Xpf.Editors
         public ControlTemplate PopupContentTemplate { get => (ControlTemplate)GetValue(PopupContentTemplateProperty); set => SetValue(PopupContentTemplateProperty, value); }
         public static readonly DependencyProperty ShowSizeGripProperty = Dp.Of<PopupBaseEdit, bool>("ShowSizeGrip");
         public bool ShowSizeGrip { get => (bool)GetValue(ShowSizeGripProperty); set => SetValue(ShowSizeGripProperty, value); }
+        public double PopupWidth { get; set; } = double.NaN;
+        public double PopupMaxHeight { get; set; } = double.PositiveInfinity;
         public event OpenPopupEventHandler PopupOpening;
         public event ClosePopupEventHandler PopupClosing;
 

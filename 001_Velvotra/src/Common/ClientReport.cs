@@ -19,7 +19,7 @@ namespace Velvotra.Common
             get { return _list ?? (_list = new ReportList(ServerProxyCommon.Instance.GetReportsList())); }
         }
 
-        internal readonly Report _report;
+        public readonly Report _report;
 
         public ClientReport(Report report)
         {

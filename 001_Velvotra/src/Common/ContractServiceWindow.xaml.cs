@@ -55,15 +55,15 @@ namespace Velvotra.Common
                 // Replaces the argument with the instance already in the list, so the state change
                 // lands on the object that Save sends to the server.
                 csu = MainListOfUsers[MainListOfUsers.IndexOf(csu)];
-                if (csu.State == ContractServiceUser.ContractServiceState.deleted)
-                    csu.State = ContractServiceUser.ContractServiceState.unChanged;
+                if (csu.State == ContractServiceUser.ContractServiceState.delete)
+                    csu.State = ContractServiceUser.ContractServiceState.unchanged;
                 // не будем трогать неизменившиеся
             }
             else // не удалённый,значит новый
             {
                 // Only items with a state other than unChanged are saved, so a newly added contact
                 // needs the New state to reach the server.
-                csu.State = ContractServiceUser.ContractServiceState.New;
+                csu.State = ContractServiceUser.ContractServiceState.add;
                 MainListOfUsers.Add(csu);
             }
             // Clearing the filter and then setting it again makes the view evaluate every item
@@ -198,7 +198,7 @@ namespace Velvotra.Common
         {
             if (!(o is ContractServiceUser))
                 return false;
-            if ((o as ContractServiceUser).State == ContractServiceUser.ContractServiceState.deleted)
+            if ((o as ContractServiceUser).State == ContractServiceUser.ContractServiceState.delete)
                 return false;
             return true;
         }
@@ -226,7 +226,7 @@ namespace Velvotra.Common
                 // Only changed entries (New, deleted and any other non-unChanged state) are sent
                 // to the server. The list is then set to null, so the window must not be used
                 // after Save.
-                ServerProxyCommon.Instance.SaveContractServiceForCustomer(MainListOfUsers.Where(x => x.State != ContractServiceUser.ContractServiceState.unChanged).ToArray());
+                ServerProxyCommon.Instance.SaveContractServiceForCustomer(MainListOfUsers.Where(x => x.State != ContractServiceUser.ContractServiceState.unchanged).ToArray());
                 MainListOfUsers = null;
                 RiseContractServiceUserUpdateEvent(this, null);
             }

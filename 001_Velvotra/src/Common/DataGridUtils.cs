@@ -30,7 +30,7 @@ namespace Velvotra.Common
             for (int i = 0; i < cm.Count; i++)
             {
                 Rectangle cell = grid.GetCellBounds(i, 0);
-                if (cell.Bottom < 0 || cell.Top > grid.Height)
+                if (cell.IsEmpty || cell.Bottom < 0 || cell.Top > grid.Height)
                     continue;
                 graphics.DrawString((firstNumber + i + 1).ToString(), grid.Font, Brushes.Black, 2, cell.Top + 2);
             }

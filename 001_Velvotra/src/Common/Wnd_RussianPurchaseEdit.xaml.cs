@@ -61,7 +61,7 @@ namespace Velvotra.Common
         {
             try
             {
-                var wnd = new Wnd_Catalog(CatalogMetaType.OKPD_2, DateTime.Now.Year, true, null) { OpenForFilter = false };
+                var wnd = new Wnd_Catalog(CatalogMetaType.OKPD, DateTime.Now.Year, true, null) { OpenForFilter = false };
                 if (wnd.ShowDialog() == true)
                 {
                     Item.NodeId = wnd.SavedValue;

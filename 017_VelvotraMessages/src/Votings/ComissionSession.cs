@@ -12,6 +12,10 @@ namespace Velvotra.Messages.Votings
         [DataMember(Name = "Id")]
         public int Id { get; set; }
 
+        //тип заседания (CompetitiveComissionSessionType_Id)
+        [DataMember(Name = "SessionType")]
+        public int SessionType { get; set; }
+
         [DataMember(Name = "Place")]
         public string Place { get; set; }
 

@@ -1,4 +1,5 @@
 using Velvotra.Messages;
+using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common
 {
@@ -7,6 +8,11 @@ namespace Velvotra.Common
         public Reminder[] GetCompetitionReminders(int? authorizedAgency)
         {
             return (Reminder[])CallMethod("GetCompetitionReminders", new object[] { authorizedAgency });
+        }
+
+        public User[] GetUsersOfCustomers(int custId)
+        {
+            return (User[])CallMethod("GetUsersOfCustomers", new object[] { custId });
         }
     }
 }

@@ -93,7 +93,7 @@ namespace Velvotra.Common.Competition
 		{
 			try
 			{
-				Wnd_Catalog winCatalog = new Wnd_Catalog(CatalogMetaType.Okved, null, true, null)
+				Wnd_Catalog winCatalog = new Wnd_Catalog(CatalogMetaType.OKVED, null, true, null)
 				{
 					SavedValue = _position.OKVEDId ?? 0,
 					SavedCode = _position.CodeOKVED,
@@ -103,12 +103,12 @@ namespace Velvotra.Common.Competition
 				{
 					CatalogItem catalogItem = new CatalogItem()
 					{
-						CatalogType = CatalogMetaType.Okved,
+						CatalogType = CatalogMetaType.OKVED,
 						Code = winCatalog.SavedCode,
 						Name = winCatalog.SavedTextValue
 					};
 					SetCatalogItem(catalogItem);
-					_position.CatalogType = (int)CatalogMetaType.Okved;
+					_position.CatalogType = (int)CatalogMetaType.OKVED;
 					_position.CodeOKVED = winCatalog.SavedCode;
 					_position.OKVEDId = winCatalog.SavedValue;
 					_position.OKVEDName = winCatalog.SavedTextValue;
@@ -126,7 +126,7 @@ namespace Velvotra.Common.Competition
 					groupNameRichTextBox.Text = item.Name;
 					_position.SetCatalogGroup(item);
 				}
-				if (item.CatalogType == CatalogMetaType.Okved)
+				if (item.CatalogType == CatalogMetaType.OKVED)
 				{
 					OKBEDrichTextBox.Text = item.Name;
 					_position.SetOKVED(item);

@@ -66,8 +66,8 @@ namespace Velvotra.Common.Dogovors
                 Name = _position.NodeName,
                 IdenticalPlaceCode = _position.IdenticalPlaceNamesCode,
                 CatalogType = _position.CatalogType == (int)CatalogType.Okpd2
-                    ? CatalogMetaType.Okpd2
-                    : CatalogMetaType.Okdp
+                    ? CatalogMetaType.OKPD
+                    : CatalogMetaType.OKDP
             };
             if (_position.CatalogType == (int)CatalogType.Okpd2)
             {
@@ -159,7 +159,7 @@ namespace Velvotra.Common.Dogovors
             {
                 // Every node picked in CatalogForm is tagged Okdp, whatever type the CatalogItem
                 // constructor assigned.
-                _catalogItem.CatalogType = CatalogMetaType.Okdp;
+                _catalogItem.CatalogType = CatalogMetaType.OKDP;
             }
             RefreshCatalog();
         }
@@ -371,7 +371,7 @@ namespace Velvotra.Common.Dogovors
                 _position.NodeName = _catalogItem.Name;
                 _position.IdenticalPlaceNamesCode = _catalogItem.IdenticalPlaceCode;
                 // Anything other than Okpd2 is stored as OkdpAndKpgz.
-                _position.CatalogType = _catalogItem.CatalogType == CatalogMetaType.Okpd2
+                _position.CatalogType = _catalogItem.CatalogType == CatalogMetaType.OKPD
                  ? (int)CatalogType.Okpd2
                  : (int)CatalogType.OkdpAndKpgz;
             }
@@ -416,7 +416,7 @@ namespace Velvotra.Common.Dogovors
 
             // The catalog is opened for the contract year, or the current year if no contract date
             // is set. The current node is preselected only if it already is an OKPD2 node.
-            var wnd_Catalog = new Wnd_Catalog(CatalogMetaType.Okpd2, DogovorDate?.Year ?? DateTime.Now.Year)
+            var wnd_Catalog = new Wnd_Catalog(CatalogMetaType.OKPD, DogovorDate?.Year ?? DateTime.Now.Year)
             {
                 OpenForFilter = false,
                 SavedValue = Position.CatalogType == (int)CatalogType.Okpd2 ? Position.NodeId : 0
@@ -435,7 +435,7 @@ namespace Velvotra.Common.Dogovors
                 _catalogItem.Code = wnd_Catalog.SavedCode;
                 _catalogItem.Name = wnd_Catalog.SavedTextValue;
                 _catalogItem.IdenticalPlaceCode = 0;
-                _catalogItem.CatalogType = CatalogMetaType.Okpd2;
+                _catalogItem.CatalogType = CatalogMetaType.OKPD;
             }
             RefreshCatalog();
         }
@@ -448,7 +448,7 @@ namespace Velvotra.Common.Dogovors
         {
             if (_catalogItem != null)
             {
-                if (_catalogItem.CatalogType == CatalogMetaType.Okpd2)
+                if (_catalogItem.CatalogType == CatalogMetaType.OKPD)
                 {
                     tbFullNameOkpd.Text = _catalogItem.Id != 0 ? $"[{_catalogItem.Code}] {_catalogItem.Name}" : "Группа ОКПД не выбрана";
                     groupTextBox.Text = "Группа ОКДП не выбрана";

@@ -11,6 +11,7 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Core.Native;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
+using Velvotra.Client.Common.WPF.Signs;
 using Velvotra.Client.Operator.WPF.CheckLists;
 using Velvotra.Common;
 using Velvotra.Common.WPF;

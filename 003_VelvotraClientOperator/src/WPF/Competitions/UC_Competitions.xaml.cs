@@ -1890,7 +1890,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 
 		private bool CheckCompetitionBeforeDogovorCreation(int compId)
 		{
-			List<ErrorMessage> errorMessageList = ServerProxyCommon.Instance.CheckCompetitionBeforeDogovorCreation(compId);
+			List<ErrorMessage> errorMessageList = ServerProxyCommon.Instance.CheckCompetitionBeforeDogovorCreation(compId).ToList();
 			return GeneralMethods.ShowCheckResultsAndAsk(this, errorMessageList, "Создание договора невозможно, так как имеются ошибки.", "Некоторые данные внесены некорректно, продолжить?", "", false);
 		}
 

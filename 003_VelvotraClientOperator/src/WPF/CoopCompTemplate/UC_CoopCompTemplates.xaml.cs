@@ -704,7 +704,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
 
                 if (string.IsNullOrEmpty(errorMessage))
                 {
-                    var statusDialog = new Common.WPF.Wnd_ChangeStatusCommon(existsStatuses)
+                    var statusDialog = new Velvotra.Common.WPF.Wnd_ChangeStatusCommon(existsStatuses)
                     {
                         WindowStartupLocation = WindowStartupLocation.CenterScreen,
                         Title = "Смена статуса шаблона строки плана-график",
@@ -739,7 +739,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
                         // background step never starts.
                         if (newStatus.CommentToChangeStatus)
                         {
-                            var changeStatusWnd = new Common.WPF.CommonForms.Wnd_InputComment("Причина возврата на доработку");
+                            var changeStatusWnd = new Velvotra.Common.WPF.CommonForms.Wnd_InputComment("Причина возврата на доработку");
 
                             if (changeStatusWnd.ShowDialog() == true)
                             {
@@ -1047,7 +1047,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
                 {
                     // The report is found by its mapping catalog. Its first parameter is assumed
                     // to be the template id.
-                    var report = Common.ClientReport.List.GetReportByMappingCatalog("CoopCompTemplate");
+                    var report = Velvotra.Common.ClientReport.List.GetReportByMappingCatalog("CoopCompTemplate");
                     if (report != null)
                     {
                         report.Parameters[0].Value = templateId;
@@ -1171,7 +1171,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
             // Customer details are merged into a fresh dataset and expressions are recomputed
             // before the editor opens.
             orderDs.Merge(ServerProxyCommon.Instance.GetCustomerDetails(custId));
-            Utils.UpdateExpressions(orderDs);
+            Velvotra.Common.Utils.UpdateExpressions(orderDs);
             // The row is created from the field dataset's Order table but is not added to it. It
             // only carries the customer and order ids into the edit window.
             var newOrder = _orderDS.Order.NewOrderRow();

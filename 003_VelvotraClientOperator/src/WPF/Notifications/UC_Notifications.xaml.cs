@@ -85,8 +85,6 @@ namespace Velvotra.Client.Operator.WPF.Notifications
             get { return Resources["GridData"] as AsyncObjectDataProvider; }
         }
 
-        private readonly MyBackgroundWorker _countWorker = new MyBackgroundWorker();
-
         public MainForm Mainform { get; set; }
 
         /// <summary>
@@ -127,7 +125,7 @@ namespace Velvotra.Client.Operator.WPF.Notifications
         /// </summary>
         private void CheckNewNotifications(bool goToRegistry)
         {
-            _countWorker.UseBackgroundWorker(
+            new MyBackgroundWorker().UseBackgroundWorker(
                 (o, args) => args.Result = ServerProxyCommon.Instance.GetRegistryNotificationsCount(),
                 (o, args) =>
                 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Interop;
-using Velvotra.Client.Operator.WPF;
+using Velvotra.Common.WPF;
 using Velvotra.Messages;
 using Velvotra.Security;
 
@@ -25,7 +25,7 @@ namespace Velvotra.Client.Operator
                 .GroupBy(s => s.Value)
                 .ToDictionary(g => g.Key, g => g.First().Name);
 
-            var wnd = new ChangeStatusCommon(allowed) { Title = title };
+            var wnd = new Wnd_ChangeStatusCommon(allowed) { Title = title };
             if (owner != null)
                 new WindowInteropHelper(wnd).Owner = owner.Handle;
             return wnd.ShowDialog() == true ? wnd.SelectedStatusId : null;

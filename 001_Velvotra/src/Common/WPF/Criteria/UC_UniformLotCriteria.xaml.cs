@@ -1,10 +1,8 @@
-using DevExpress.Mvvm.UI;
 using DevExpress.Xpf.Bars;
 using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
 using Velvotra.Messages.Entities;
-using static Velvotra.CustomDataTypes.DateExt;
 
 namespace Velvotra.Common.WPF.Criteria
 {

@@ -12,14 +12,12 @@ using DevExpress.Mvvm.Native;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Core.Native;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.TreeList;
-using Messages;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Config;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Security;
-using ClientUtils = Velvotra.Common.WPF.Tools.ClientUtils;
+using ClientUtils = Velvotra.Common.ClientUtils;
 using SqlDataProvider = Velvotra.Common.WPF.Tools.SqlDataProvider;
 
 namespace Velvotra.Common.WPF.Customer

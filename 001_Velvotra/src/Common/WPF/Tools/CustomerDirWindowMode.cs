@@ -50,6 +50,18 @@ namespace Velvotra.Common.WPF.Tools
         /// Select an authorized agency for a customer.
         /// </summary>
         SelectCustomerAuthorizedAgency,
+
+        // режимы, которые задают вызывающие окна (из их вызовов)
+        AllowEditCustomers,
+        Customers,
+        Default,
+        ModalSelect,
+        MultiSelect,
+        Normal,
+        OnlyCustomer,
+        OnlyCustomers,
+        OnlyDepartment,
+        Selection,
     }
 
 }

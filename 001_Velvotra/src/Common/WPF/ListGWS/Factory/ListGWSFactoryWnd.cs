@@ -162,7 +162,7 @@ namespace Velvotra.Common.WPF.ListGWS.Factory
             CatalogCrossLink result = null;
             // The classifier window is opened in filter mode, and the saved classifier is returned
             // only when the dialog is confirmed.
-            var wnd = new Wnd_Catalog(CatalogMetaType.Catalog);
+            var wnd = new Wnd_Catalog(CatalogMetaType.OKPD);
             wnd.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             wnd.OpenForFilter = true;
             wnd.Owner = owner;

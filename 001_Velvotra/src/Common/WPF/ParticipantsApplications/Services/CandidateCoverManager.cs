@@ -148,8 +148,8 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.Services
                 // actually selected.
                 if (candDir.DialogResult == dialogResultPositive && candDir.SelectedCandidate != null)
                 {
-                    cover.SetCandidate(candDir.SelectedCandidate.Candidate_Id, candDir.SelectedCandidate.Candidate_Name,
-                    candDir.SelectedCandidate.AddressLegal);
+                    cover.SetCandidate((int)candDir.SelectedCandidate["Candidate_Id"], candDir.SelectedCandidate["Candidate_Name"] as string,
+                    candDir.SelectedCandidate["AddressLegal"] as string);
                     return true;
                 }
             }

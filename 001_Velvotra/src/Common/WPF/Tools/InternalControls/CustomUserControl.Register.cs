@@ -193,8 +193,7 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
                 return;
             _isLoadedOnce = true;
 
-            if (stackPanelDropTarget != null)
-                stackPanelDropTarget.Owner = this;
+            SetPanelOwner();
             if (pageCounter != null)
             {
                 pageCounter.SelectedPageIndexChanged -= PageCounter_SelectedPageIndexChanged;
@@ -229,6 +228,15 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
             }
             LoadAdditionalData();
             RefreshData();
+        }
+
+        /// <summary>
+        /// Панель фильтров берёт данные плашек из FilterDictionary этого реестра
+        /// </summary>
+        private void SetPanelOwner()
+        {
+            if (stackPanelDropTarget != null)
+                stackPanelDropTarget.Owner = this;
         }
 
         /// <summary>
@@ -359,6 +367,7 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
         {
             if (dgMain == null || string.IsNullOrEmpty(fileName))
                 return;
+            SetPanelOwner();
             Utils.LoadGridParams(dgMain, fileName, SelectedAuthorizedAgencyId);
             FiltersItems = File.Exists(FiltersFileName(fileName)) ? File.ReadAllLines(FiltersFileName(fileName)).ToList() : null;
             LoadGridParamsAdditionalActions();
@@ -438,7 +447,14 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
             _filterHistory.Push(FilterDictionary.Clone());
             IsMainDataLoading = true;
             if (provider.ObjectType == null && provider.ObjectInstance == null)
+            {
+                // Смена ObjectType сразу перечитывает источник: без метода он лишь создаёт SqlDataProvider,
+                // это делается синхронно, чтобы такой ответ не пришёл позже ответа с данными
+                var isAsynchronous = provider.IsAsynchronous;
+                provider.IsAsynchronous = false;
                 provider.ObjectType = typeof(SqlDataProvider);
+                provider.IsAsynchronous = isAsynchronous;
+            }
             provider.MethodName = InternalDataProviderMethodName;
             provider.MethodParameters.Clear();
             provider.MethodParameters.Add(new object[]
@@ -476,9 +492,10 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
         {
             var column = dgMain?.Columns[DEFAULT_FILTER_COLUMN_NAME];
             var catalog = GetCatalogTable(DEFAULT_FILTER_COLUMN_NAME);
-            if (column != null && column.Tag is FilterControlType && (FilterControlType)column.Tag == FilterControlType.ComboBox && catalog != null)
+            if (column != null && column.Tag is FilterControlType && (FilterControlType)column.Tag == FilterControlType.ComboBox)
             {
-                var comboBoxValue = GetComboboxValue(catalog.Rows.Cast<DataRow>());
+                // Значение списка - из справочника колонки; пока справочник не получен, фильтр не ставится
+                var comboBoxValue = catalog == null ? null : GetComboboxValue(catalog.Rows.Cast<DataRow>());
                 if (comboBoxValue != null)
                     FilterDictionary[DEFAULT_FILTER_COLUMN_NAME] = new FilterData(DEFAULT_FILTER_COLUMN_NAME, comboBoxValue);
             }

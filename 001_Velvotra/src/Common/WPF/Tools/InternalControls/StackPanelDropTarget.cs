@@ -66,8 +66,10 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
                 Title = (column.Header ?? column.FieldName).ToString(),
                 FilterDataItem = filterData
             };
-            filterControl.FilterControlType = column.Tag is FilterControlType && (FilterControlType)column.Tag != FilterControlType.NotSet
-                ? (FilterControlType)column.Tag
+            // Вид плашки - по виду фильтра колонки; для вида без шаблона плашки - текстовый ввод
+            var filterControlType = column.Tag is FilterControlType ? (FilterControlType)column.Tag : FilterControlType.NotSet;
+            filterControl.FilterControlType = filterControl.Resources.Contains(filterControlType.ToString())
+                ? filterControlType
                 : FilterControlType.InputText;
             Owner?.SetFilterItemsSource(filterControl);
 

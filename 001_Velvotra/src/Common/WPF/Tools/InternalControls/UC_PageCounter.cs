@@ -11,6 +11,8 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
     {
         private static readonly int[] CountsOnPage = { 30, 50, 100, 200, 500 };
         private readonly TextBlock _pageText = new TextBlock { Margin = new Thickness(6, 0, 6, 0), VerticalAlignment = VerticalAlignment.Center };
+        private readonly StackPanel _pageButtons = new StackPanel { Orientation = Orientation.Horizontal };
+        private int _pageCountByRows;
         private readonly ComboBox _countOnPage = new ComboBox { Width = 60, Margin = new Thickness(6, 0, 0, 0), ItemsSource = CountsOnPage };
         private int _currentPageNumber = 1;
         private int _pageCount = 1;
@@ -21,6 +23,7 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
             var panel = new StackPanel { Orientation = Orientation.Horizontal };
             panel.Children.Add(NewButton("<<", () => ChangePage(1)));
             panel.Children.Add(NewButton("<", () => ChangePage(_currentPageNumber - 1)));
+            panel.Children.Add(_pageButtons);
             panel.Children.Add(_pageText);
             panel.Children.Add(NewButton(">", () => ChangePage(_currentPageNumber + 1)));
             panel.Children.Add(NewButton(">>", () => ChangePage(_pageCount)));
@@ -80,6 +83,19 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
         }
 
         /// <summary>
+        /// Сколько номеров страниц (кнопками рядом с текущей) выводить в ряд; 0 - без номеров
+        /// </summary>
+        public int PageCountByRows
+        {
+            get { return _pageCountByRows; }
+            set
+            {
+                _pageCountByRows = Math.Max(0, value);
+                UpdateText();
+            }
+        }
+
+        /// <summary>
         /// Ставит страницу без события выбора
         /// </summary>
         public void SetCurrentPageNumber(int pageNumber)
@@ -100,6 +116,17 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
         private void UpdateText()
         {
             _pageText.Text = string.Format("{0} из {1}", _currentPageNumber, _pageCount);
+            _pageButtons.Children.Clear();
+            if (_pageCountByRows <= 0)
+                return;
+            var first = Math.Max(1, Math.Min(_currentPageNumber - _pageCountByRows / 2, _pageCount - _pageCountByRows + 1));
+            for (var pageNumber = first; pageNumber <= Math.Min(_pageCount, first + _pageCountByRows - 1); pageNumber++)
+            {
+                var number = pageNumber;
+                var button = NewButton(number.ToString(), () => ChangePage(number));
+                button.IsEnabled = number != _currentPageNumber;
+                _pageButtons.Children.Add(button);
+            }
         }
 
         private static Button NewButton(string text, Action click)

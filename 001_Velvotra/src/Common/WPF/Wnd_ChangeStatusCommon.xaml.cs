@@ -2,12 +2,12 @@ using DevExpress.Xpf.Core;
 using System.Collections.Generic;
 using System.Windows;
 
-namespace Velvotra.Client.Operator.WPF
+namespace Velvotra.Common.WPF
 {
   /// <summary>
-  /// Логика взаимодействия для ChangeStatusCommon.xaml
+  /// Логика взаимодействия для Wnd_ChangeStatusCommon.xaml
   /// </summary>
-  public partial class ChangeStatusCommon : DXWindow
+  public partial class Wnd_ChangeStatusCommon : DXWindow
   {
     /// <summary>
     /// [ID статуса] = [Название статуса]
@@ -16,7 +16,7 @@ namespace Velvotra.Client.Operator.WPF
 
     public string SelectedStatusId { get; private set; }
 
-    public ChangeStatusCommon(Dictionary<string, string> statusList)
+    public Wnd_ChangeStatusCommon(Dictionary<string, string> statusList)
     {
       Statuses = statusList;
       InitializeComponent();
@@ -27,7 +27,7 @@ namespace Velvotra.Client.Operator.WPF
 
     #region Smart methods
 
-    private void ChangeStatusCommon_Loaded(object sender, RoutedEventArgs e)
+    private void Wnd_ChangeStatusCommon_Loaded(object sender, RoutedEventArgs e)
     {
       if (Statuses != null && Statuses.Count > 0)
         cbStatusList.SelectedIndex = 0;
