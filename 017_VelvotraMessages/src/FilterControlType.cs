@@ -74,6 +74,8 @@ namespace Velvotra.Messages
         // Текстовый фильтр реестра заявок (UCOrders: реестровый номер, ИКЗ, годы)
         Text,
         // Текстовый фильтр с отменой ввода (UC_Ticket: наименование заказчика)
-        TextBoxUndo
+        TextBoxUndo,
+        // Список целых через запятую (MainForm: реестровые номера заявок)
+        ListBoxInt
     }
 }

@@ -24,6 +24,10 @@ namespace Velvotra
         public int? OkpdId { get; set; }
         public string OkpdCode { get; set; }
         public string OkpdName { get; set; }
+        /// <summary>
+        /// Код позиции КТРУ.
+        /// </summary>
+        public string TruCode { get; set; }
         public int? OkvedId { get; set; }
         public string OkvedCode { get; set; }
         public string OkvedName { get; set; }
@@ -128,6 +132,7 @@ namespace Velvotra
             OkpdId = r.ReadNullableInt();
             OkpdCode = r.ReadNullableString();
             OkpdName = r.ReadNullableString();
+            TruCode = r.ReadNullableString();
             OkvedId = r.ReadNullableInt();
             OkvedCode = r.ReadNullableString();
             OkvedName = r.ReadNullableString();
@@ -160,6 +165,7 @@ namespace Velvotra
             w.WriteNullable(OkpdId);
             w.WriteNullable(OkpdCode);
             w.WriteNullable(OkpdName);
+            w.WriteNullable(TruCode);
             w.WriteNullable(OkvedId);
             w.WriteNullable(OkvedCode);
             w.WriteNullable(OkvedName);

@@ -9,7 +9,6 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Velvotra.Common;
 using Velvotra.Common.WPF.ParticipantsApplications.Services;
-using Velvotra.Common.WPF.Candidate;
 using Velvotra.Messages.Covers;
 using Velvotra.Messages.Votings;
 
@@ -483,8 +482,8 @@ namespace RequestProposalsELLELIAClientExtension
                 if (selectMemberWindow.DialogResult == true &&
                     selectMemberWindow.SelectedCandidate != null)
                 {
-                    (dgMain.SelectedItem as CandidateCover).SetCandidate(selectMemberWindow.SelectedCandidate.
-                        Candidate_Id, selectMemberWindow.SelectedCandidate.Candidate_Name, selectMemberWindow.SelectedCandidate.AddressLegal);
+                    (dgMain.SelectedItem as CandidateCover).SetCandidate((int)selectMemberWindow.SelectedCandidate[
+                        "Candidate_Id"], selectMemberWindow.SelectedCandidate["Candidate_Name"] as string, selectMemberWindow.SelectedCandidate["AddressLegal"] as string);
                 }
                 // The grid is refreshed even when selection was cancelled.
                 dgMain.RefreshData();

@@ -27,7 +27,8 @@ namespace Velvotra.DataSets
         {
             public CandidateDataTable()
                 : base("Candidate", b => new CandidateRow(b), true, "Candidate_Id", typeof(int), "Candidate_Name", typeof(string),
-                       "FullName", typeof(string), "INN", typeof(string), "Region", typeof(int))
+                       "FullName", typeof(string), "INN", typeof(string), "Region", typeof(int),
+                       "AddressLegal", typeof(string), "KPP", typeof(string), "Telephon", typeof(string))
             {
             }
 
@@ -42,6 +43,9 @@ namespace Velvotra.DataSets
             public string Candidate_Name { get => (string)this["Candidate_Name"]; set => this["Candidate_Name"] = value; }
             public string INN { get => (string)this["INN"]; set => this["INN"] = value; }
             public string FullName { get => (string)this["FullName"]; set => this["FullName"] = value; }
+            public string AddressLegal => this["AddressLegal"] as string;
+            public string KPP => this["KPP"] as string;
+            public string Telephon => this["Telephon"] as string;
 
             public bool IsINNNull() => IsNull("INN");
         }

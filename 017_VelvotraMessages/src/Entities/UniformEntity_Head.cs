@@ -54,6 +54,25 @@ namespace Velvotra.Messages.Entities
         public int? Cust_Id
         { get; set; }
 
+        /// <summary>
+        /// Сведения атрибута документа (DocumentAttrib_Id): имя поля, наименование, тип; позиция шаблона.
+        /// </summary>
+        [DataMember]
+        public string Document_Attrib_FieldName
+        { get; set; }
+
+        [DataMember]
+        public string Document_Attrib_Name
+        { get; set; }
+
+        [DataMember]
+        public int? Document_Attrib_Type
+        { get; set; }
+
+        [DataMember]
+        public int? Template_Pos_Id
+        { get; set; }
+
         public override void Write(Stream stream)
         {
             base.Write(stream);
@@ -75,6 +94,10 @@ namespace Velvotra.Messages.Entities
             _writer.Write(this.Attrib_BoolValue);
             Common.IOUtils.WriteNullable(_writer, Attrib_TextValue);
             Common.IOUtils.WriteNullable(_writer, Cust_Id);
+            Common.IOUtils.WriteNullable(_writer, Document_Attrib_FieldName);
+            Common.IOUtils.WriteNullable(_writer, Document_Attrib_Name);
+            Common.IOUtils.WriteNullable(_writer, Document_Attrib_Type);
+            Common.IOUtils.WriteNullable(_writer, Template_Pos_Id);
         }
 
         public override void Read(Stream stream)
@@ -97,6 +120,10 @@ namespace Velvotra.Messages.Entities
             this.Attrib_BoolValue = _reader.ReadBoolean();
             this.Attrib_TextValue = Common.IOUtils.ReadNullableString(_reader);
             this.Cust_Id = Common.IOUtils.ReadNullableInt32(_reader);
+            this.Document_Attrib_FieldName = Common.IOUtils.ReadNullableString(_reader);
+            this.Document_Attrib_Name = Common.IOUtils.ReadNullableString(_reader);
+            this.Document_Attrib_Type = Common.IOUtils.ReadNullableInt32(_reader);
+            this.Template_Pos_Id = Common.IOUtils.ReadNullableInt32(_reader);
         }
 
         public ISerializableListItem OutRead(Stream stream)

@@ -9,9 +9,12 @@ namespace Velvotra.Common
         Warning,
         Error,
         ERROR = Error,
+        // Critical — то же, что Error (критическая ошибка сервера)
+        Critical = Error,
         Accept,
         // Success — то же, что Accept (сообщение об успешном выполнении)
         Success = Accept,
+        Ok = Accept,
         Unknown
     }
 }

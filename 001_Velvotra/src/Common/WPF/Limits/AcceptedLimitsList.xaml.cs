@@ -221,7 +221,7 @@ namespace Velvotra.Common.WPF.Limits
 				var row = gcMainView.SelectedItem as DataRowView;
 				if (row != null)
 				{
-					new Wnd_CandidatesDetailWindow(Convert.ToInt32(row["CandidateId"].ToString().Split(';').Reverse().ToList()[Convert.ToInt32(lbl.Tag)]))
+					new Wnd_CandidatesDetailWindow(Convert.ToInt32(row["CandidateId"].ToString().Split(';').AsEnumerable().Reverse().ToList()[Convert.ToInt32(lbl.Tag)]))
 					{
 						Owner = this,
 						IsReadOnly = true

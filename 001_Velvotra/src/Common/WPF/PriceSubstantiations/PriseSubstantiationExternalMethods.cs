@@ -86,7 +86,7 @@ namespace Velvotra.Common.WPF.PriceSubstantiations
         /// uploads each one. Returns true if at least one upload threw; that source's address is
         /// cleared so it is not queued again.
         /// </summary>
-        public static bool SendSubstantiationFiles(PriceSubstantiation substantiation, ConcurrentQueue<IHasFile> queue)
+        public static bool SendSubstantiationFiles(this PriceSubstantiation substantiation, ConcurrentQueue<IHasFile> queue)
         {
             var result = false;
             foreach (var substSource in substantiation.SubstantiationSources

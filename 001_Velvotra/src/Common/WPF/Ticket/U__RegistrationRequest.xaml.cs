@@ -9,7 +9,6 @@ using Velvotra.Common.WPF.Tools.InternalControls;
 using Velvotra.Config;
 using Velvotra.Messages;
 using Velvotra.Security;
-using Velvotra.VelvotraDataSet;
 using Velvotra.Common.WPF.Tools;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Core.Native;

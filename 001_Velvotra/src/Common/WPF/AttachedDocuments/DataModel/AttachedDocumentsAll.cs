@@ -1,6 +1,7 @@
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.DataSource;
 using Velvotra.Common.WPF.Tools.FileSending;
+using TemplateMethods = Velvotra.Common.WPF.Tools.TemplateMethods;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using System;

@@ -109,7 +109,7 @@ namespace Velvotra.Common.WPF.AttachedDocuments.DataModel
                     // message list, Info entries included, is shown only when at least one entry
                     // is not Info.
                     runWorkerCompleted?.Invoke(result);
-                    if (resultMessages.Any(a => a.Type != ErrorMessageType.Info))
+                    if (resultMessages.Any(a => a.Type != MessageType.Information))
                     {
                         GeneralMethods.ShowMessageList(resultMessages, string.Empty);
                     }
@@ -163,7 +163,7 @@ namespace Velvotra.Common.WPF.AttachedDocuments.DataModel
                 (result, resultMessages) =>
                 {
                     runWorkerCompleted?.Invoke(result);
-                    if (resultMessages.Any(a => a.Type != ErrorMessageType.Info))
+                    if (resultMessages.Any(a => a.Type != MessageType.Information))
                     {
                         GeneralMethods.ShowMessageList(resultMessages, string.Empty);
                     }

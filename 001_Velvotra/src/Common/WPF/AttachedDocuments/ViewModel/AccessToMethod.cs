@@ -12,6 +12,8 @@ namespace Velvotra.Common.WPF.AttachedDocuments.ViewModel
         /// is a right of its own.
         /// </summary>
         Default = 1,
+        // Просмотр окна - то же, что Default
+        ViewThisWindow = Default,
         /// <summary>
         /// Добавлять
         /// </summary>

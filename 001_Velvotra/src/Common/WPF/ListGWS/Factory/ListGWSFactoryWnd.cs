@@ -41,10 +41,10 @@ namespace Velvotra.Common.WPF.ListGWS.Factory
         {
             // The control is built with no rows; only the authorized agency id is set, and 0 is
             // used when no agency is selected.
-            var control = new ListGWSControlCustomer(new ListGWSEntity(null)
+            var control = new ListGWSControlCustomer(new ListGWSEntity(null))
             {
                 AutorizideID = GlobalOperatorInfo.SelectedAuthorizedAgency?.Id ?? 0
-            });
+            };
             // Declared before assignment so the handler can unsubscribe itself; without that a
             // later refresh of the same control would open the window again.
             Velvotra.Common.WPF.Tools.DataSource.AsyncCompletedEventHandler refreshCompleted = null;

@@ -5,6 +5,8 @@ namespace Velvotra.Common.WPF.ListGWS.ViewModel
     public enum AccessToMethod : long
     {
         Default = 1,
+        // Просмотр окна - то же, что Default
+        ViewThisWindow = Default,
         /// <summary>
         /// Зафиксировать
         /// </summary>

@@ -6,6 +6,8 @@ namespace Velvotra.Common.WPF.ListGWS.ViewModel
     {
 
         Default = 1,
+        // Просмотр окна - то же, что Default
+        ViewThisWindow = Default,
         /// <summary>
         /// Добавить документ
         /// </summary>

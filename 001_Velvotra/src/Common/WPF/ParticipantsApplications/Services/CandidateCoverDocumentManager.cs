@@ -1,3 +1,4 @@
+using DevExpress.Mvvm;
 using Velvotra.Common.WPF.CompCovers;
 using Velvotra.Common.WPF.CompetitionDocuments;
 using Velvotra.Common.WPF.ParticipantsApplications.Services.Interfaces;

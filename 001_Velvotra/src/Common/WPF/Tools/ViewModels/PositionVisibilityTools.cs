@@ -1,4 +1,3 @@
-using VelvotraDataSet;
 using System.Linq;
 
 namespace Velvotra.Common.WPF.Tools.ViewModels

@@ -13,6 +13,8 @@ namespace Velvotra.Client.Common.WPF.Competition.DataModel {
         /// <summary>Дата</summary>
         ceDate = 2,
         /// <summary>Дата и время</summary>
-        ceDateTime = 3
+        ceDateTime = 3,
+        /// <summary>Дата и время (дата торгов с указанием времени)</summary>
+        ceTimeStamp = 4
     }
 }

@@ -407,7 +407,7 @@ namespace Velvotra.Client.Common.WPF.Competition.DataModel
                     {
                         switch (messCollection.Value.Type)
                         {
-                            case MessageType.mtError:
+                            case MessageType.Error:
                                 // Markups records, per row, whether Error (Key) or Detail (Value)
                                 // has already been reset in this call. Old text is cleared once,
                                 // then each message is appended.
@@ -419,9 +419,9 @@ namespace Velvotra.Client.Common.WPF.Competition.DataModel
 
                                 propsCollection[id].Error += (string.IsNullOrEmpty(propsCollection[id].Error) ? "" : "\n") + messCollection.Value.Text;
                                 break;
-                            case MessageType.mtInformation:
-                            case MessageType.mtWarning:
-                            case MessageType.mtCustom:
+                            case MessageType.Information:
+                            case MessageType.Warning:
+                            case MessageType.Unknown:
                                 if (!markups.ContainsKey(id) || !markups[id].Value)
                                 {
                                     markups[id] = new KeyValuePair<bool, bool>(markups.ContainsKey(id) ? markups[id].Key : false, true);

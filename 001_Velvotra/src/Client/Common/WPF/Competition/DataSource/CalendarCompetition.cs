@@ -33,7 +33,7 @@ namespace Velvotra.Client.Common.WPF.Competition.DataSource
             // Saves the edited calendar as a whole. The result counts as failed only when the
             // server returns a message of error type, so warnings alone still let it succeed.
             ErrorMessage[] _errors = ServerProxyCommon.Instance.CompetitionCalendarSave(CompetitionId, CalendarEntityHelper.ToCompetition(Entity.ToExports(), Сompetition));
-            var _result = !_errors.Any(x => x.Type == MessageType.мtError);
+            var _result = !_errors.Any(x => x.Type == MessageType.Error);
             //обновление выполняется в UI потоке
             doWordMainThread = (isSuccess) =>
             {
@@ -116,7 +116,7 @@ namespace Velvotra.Client.Common.WPF.Competition.DataSource
             doWordMainThread = (isSuccess) =>
             {
                 if (isSuccess)
-                    Entity.RefreshRange(_calendar, EntitySettings.SetFields);
+                    Entity.RefreshRange(_calendar, EntitySettings.Append | EntitySettings.Update);
             };
             return true;
         }

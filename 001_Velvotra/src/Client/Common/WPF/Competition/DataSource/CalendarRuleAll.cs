@@ -35,7 +35,7 @@ namespace Velvotra.Client.Common.WPF.Competition.DataSource
             // Only entries whose state is not Unmodified are sent, so an unchanged set sends an
             // empty array.
             ErrorMessage[] _errors = ServerProxyCommon.Instance.CompetitionCalendarRuleSave(Entity.ToExports(x => x.State != EntityState.Unmodified).ToArray());
-            var _result = !_errors.Any(x => x.Type == MessageType.мtError);
+            var _result = !_errors.Any(x => x.Type == MessageType.Error);
             //обновление выполняется в UI потоке
             doWordMainThread = (isSuccess) =>
             {
@@ -107,25 +107,25 @@ namespace Velvotra.Client.Common.WPF.Competition.DataSource
                 if (isSuccess)
                 {
                     CalendarRuleAction.Clear();
-                    CalendarRuleAction.RefreshRange(_selectCalendarRuleAction, EntitySettings.SetFields);
+                    CalendarRuleAction.RefreshRange(_selectCalendarRuleAction, EntitySettings.Append | EntitySettings.Update);
                     CalendarRuleType.Clear();
-                    CalendarRuleType.RefreshRange(_selectCalendarRuleType, EntitySettings.SetFields);
+                    CalendarRuleType.RefreshRange(_selectCalendarRuleType, EntitySettings.Append | EntitySettings.Update);
                     //всегда доступны
                     CalendarDates.Remove(e => e.Id != DummyForLogic, true);
-                    CalendarDates.RefreshRange(_selectCalendarDates2, EntitySettings.SetFields);
+                    CalendarDates.RefreshRange(_selectCalendarDates2, EntitySettings.Append | EntitySettings.Update);
                     CompetitionDates.Clear();
-                    CompetitionDates.RefreshRange(_selectCalendarDates2, EntitySettings.SetFields);
+                    CompetitionDates.RefreshRange(_selectCalendarDates2, EntitySettings.Append | EntitySettings.Update);
                     CompetitionType.Clear();
                     // Only tender types that appear on at least one loaded date are offered. Dates
                     // whose type equals DummyForLogic are left out of this match.
-                    CompetitionType.RefreshRange(_selectCompetitionType.Where(t => _selectCalendarDates2.Where(x => x.CompetitionType != DummyForLogic).Any(d => d.CompetitionType == t.Competition_Type)), EntitySettings.SetFields);
+                    CompetitionType.RefreshRange(_selectCompetitionType.Where(t => _selectCalendarDates2.Where(x => x.CompetitionType != DummyForLogic).Any(d => d.CompetitionType == t.Competition_Type)), EntitySettings.Append | EntitySettings.Update);
                     CompetitionStatuses.Clear();
-                    CompetitionStatuses.RefreshRange(_selectCompetitionStatus, EntitySettings.SetFields);
+                    CompetitionStatuses.RefreshRange(_selectCompetitionStatus, EntitySettings.Append | EntitySettings.Update);
                     PlacingWay.Clear();
                     // FillPlacingWays runs again after the clear, so the entries it adds come
                     // before the loaded placement methods.
                     FillPlacingWays();
-                    PlacingWay.RefreshRange(_selectPlacingWay, EntitySettings.SetFields);
+                    PlacingWay.RefreshRange(_selectPlacingWay, EntitySettings.Append | EntitySettings.Update);
                     // Called last, after every lookup is filled, so the rules are committed
                     // against complete reference lists.
                     Entity.CommitDef();

@@ -186,6 +186,22 @@ namespace Velvotra.Client.Common.WPF.CustomerNotifications.RemarksUser.DataModel
         /// </summary>
         public string Author { get => Control?.Users.FirstOrDefault(x => x.UserId == User_Id)?.UserName; }
 
+        /// <summary>
+        /// Дать модели собственное управление данными (копия управления родителя): обновление и сохранение только этого замечания
+        /// </summary>
+        public void SetControlPersonal()
+        {
+            (Parent as RemarksEntity)?.Control?.CreateNew(this);
+        }
+
+        /// <summary>
+        /// Вернуть модели управление данными родителя
+        /// </summary>
+        public void SetControlParent()
+        {
+            base.Control = (Parent as RemarksEntity)?.Control;
+        }
+
         #endregion
     }
 

@@ -98,7 +98,7 @@ namespace Velvotra.Client.Common.WPF.CustomerNotifications.RemarksUser.Factory
         /// Обновить окно для создания и редактирования замечаний по уведомлениям заказчиков от единственной сущности
         /// </summary>
         /// <param name="hashCodes">Коды хэша оригинальных моделей</param>
-        public static void UpdateRemarksDesignerEditSingle(int[] hashCodes)
+        public static void UpdateRemarksDesignerEditSingle(params int[] hashCodes)
         {
             // A null array throws; an empty array does nothing, and hash codes without an open
             // window are skipped.
@@ -116,7 +116,7 @@ namespace Velvotra.Client.Common.WPF.CustomerNotifications.RemarksUser.Factory
         /// Закрыть окно для создания и редактирования замечаний по уведомлениям заказчиков от единственной сущности
         /// </summary>
         /// <param name="hashCodes">Коды хэша оригинальных моделей</param>
-        public static void CloseRemarksDesignerEditSingle(int[] hashCodes)
+        public static void CloseRemarksDesignerEditSingle(params int[] hashCodes)
         {
             foreach (int hashCode in hashCodes)
             {
