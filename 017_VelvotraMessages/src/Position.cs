@@ -11,9 +11,9 @@ namespace Velvotra
     /// <summary>
     /// Позиция заявки (закупки). Отрицательный Id — ещё не сохранённая позиция.
     /// В потоке: состояние строки, поля в порядке объявления (необязательные — с флагом наличия),
-    /// затем число свойств и свойства в форме PositionProperty.
+    /// затем число свойств и свойства в форме PositionProperty, затем сведения для обоснования цены (ISubstantiationPosition).
     /// </summary>
-    public class Position : BaseDataClass
+    public class Position : BaseDataClass, ISubstantiationPosition
     {
         public int Id { get; set; }
         public int ParentId { get; set; }
@@ -51,6 +51,60 @@ namespace Velvotra
         /// </summary>
         public List<PositionProperty> Properties { get; set; } = new List<PositionProperty>();
 
+        #region Обоснование цены (ISubstantiationPosition)
+
+        public decimal Sum { get; set; }
+
+        public int? MnnId { get; set; }
+
+        public string MnnName { get; set; }
+
+        public bool HasJnvlp { get; set; }
+
+        public string JnvlpName { get; set; }
+
+        public string MedicamentalFormName { get; set; }
+
+        public string DosageGrlsValue { get; set; }
+
+        public decimal? JnvlpWholesalePrice { get; set; }
+
+        public decimal? JnvlpRetailPrice { get; set; }
+
+        public string JnvlpRequestProperties { get; set; }
+
+        public bool HasMedicalDevice { get; set; }
+
+        public decimal? MedicalDevicePrice { get; set; }
+
+        public string MedicalDeviceDisplayName { get; set; }
+
+        public decimal? SubPrice { get; set; }
+
+        public string SubstantiationName { get; set; }
+
+        public string MainSubstantiationName { get; set; }
+
+        public int? ReferencePriceId { get; set; }
+
+        public decimal? ReferencePrice { get; set; }
+
+        public string EnumName => EnumOkeuName;
+
+        public string OkpdDisplayName => OkpdId.HasValue ? "[" + OkpdCode + "] " + OkpdName : "";
+
+        /// <summary>
+        /// Цена по обоснованию; сумма пересчитывается от количества.
+        /// </summary>
+        public void SetPrice(decimal price)
+        {
+            Price = price;
+            Sum = Quantity.GetValueOrDefault() * price;
+            SetModify();
+        }
+
+        #endregion
+
         public bool IsNew
         {
             get { return RowState == DataRowState.Added; }
@@ -76,6 +130,20 @@ namespace Velvotra
         public string GetPropertyValue(int propertyId)
         {
             return Properties.FirstOrDefault(p => p.PropertyId == propertyId && p.RowState != DataRowState.Deleted)?.Value;
+        }
+
+        /// <summary>
+        /// Задать значение свойства с данным Id; свойства нет — оно добавляется как новое.
+        /// </summary>
+        public void SetProperty(int propertyId, string value)
+        {
+            PositionProperty property = Properties.FirstOrDefault(p => p.PropertyId == propertyId && p.RowState != DataRowState.Deleted);
+            if (property == null)
+            {
+                property = new PositionProperty { PropertyId = propertyId, PositionId = Id, RowState = DataRowState.Added };
+                Properties.Add(property);
+            }
+            property.Value = value;
         }
 
         /// <summary>
@@ -150,6 +218,24 @@ namespace Velvotra
             Properties = new List<PositionProperty>();
             for (int i = 0; i < count; i++)
                 Properties.Add(new PositionProperty(stream));
+            Sum = r.ReadDecimal();
+            MnnId = r.ReadNullableInt();
+            MnnName = r.ReadNullableString();
+            HasJnvlp = r.ReadBoolean();
+            JnvlpName = r.ReadNullableString();
+            MedicamentalFormName = r.ReadNullableString();
+            DosageGrlsValue = r.ReadNullableString();
+            JnvlpWholesalePrice = r.ReadNullableDecimal();
+            JnvlpRetailPrice = r.ReadNullableDecimal();
+            JnvlpRequestProperties = r.ReadNullableString();
+            HasMedicalDevice = r.ReadBoolean();
+            MedicalDevicePrice = r.ReadNullableDecimal();
+            MedicalDeviceDisplayName = r.ReadNullableString();
+            SubPrice = r.ReadNullableDecimal();
+            SubstantiationName = r.ReadNullableString();
+            MainSubstantiationName = r.ReadNullableString();
+            ReferencePriceId = r.ReadNullableInt();
+            ReferencePrice = r.ReadNullableDecimal();
         }
 
         public override void Write(Stream stream)
@@ -182,6 +268,24 @@ namespace Velvotra
             w.Write(Properties.Count);
             foreach (PositionProperty property in Properties)
                 property.Write(stream);
+            w.Write(Sum);
+            w.WriteNullable(MnnId);
+            w.WriteNullable(MnnName);
+            w.Write(HasJnvlp);
+            w.WriteNullable(JnvlpName);
+            w.WriteNullable(MedicamentalFormName);
+            w.WriteNullable(DosageGrlsValue);
+            w.WriteNullable(JnvlpWholesalePrice);
+            w.WriteNullable(JnvlpRetailPrice);
+            w.WriteNullable(JnvlpRequestProperties);
+            w.Write(HasMedicalDevice);
+            w.WriteNullable(MedicalDevicePrice);
+            w.WriteNullable(MedicalDeviceDisplayName);
+            w.WriteNullable(SubPrice);
+            w.WriteNullable(SubstantiationName);
+            w.WriteNullable(MainSubstantiationName);
+            w.WriteNullable(ReferencePriceId);
+            w.WriteNullable(ReferencePrice);
         }
     }
 }

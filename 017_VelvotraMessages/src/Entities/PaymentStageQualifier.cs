@@ -7,7 +7,7 @@ namespace Velvotra.Messages.Entities
     /// <summary>
     /// Сумма этапа оплаты по строке КБК (см. DeliveryStagePosition у этапа поставки).
     /// CreatedFrom — Id строки КБК (QualifierYear), из которой создана запись.
-    /// В потоке: состояние, Id, Id этапа, CreatedFrom, код с флагом наличия, сумма.
+    /// В потоке: состояние, Id, Id этапа, CreatedFrom, код с флагом наличия, сумма, Id КОКС с флагом наличия.
     /// </summary>
     public class PaymentStageQualifier : BaseDataClass
     {
@@ -23,6 +23,9 @@ namespace Velvotra.Messages.Entities
         public string QualifierCode { get; set; }
 
         public decimal Summ { get; set; }
+
+        /// <summary>Id строки КОКС сущности (UniformEntity_CatalogKOKS)</summary>
+        public int? CatalogKOKS_Id { get; set; }
 
         public PaymentStageQualifier() { RowState = DataRowState.Added; }
 
@@ -43,6 +46,7 @@ namespace Velvotra.Messages.Entities
             CreatedFrom = _reader.ReadInt32();
             QualifierCode = _reader.ReadNullableString();
             Summ = _reader.ReadDecimal();
+            CatalogKOKS_Id = _reader.ReadNullableInt32();
         }
 
         public override void Write(Stream stream)
@@ -53,6 +57,7 @@ namespace Velvotra.Messages.Entities
             _writer.Write(CreatedFrom);
             _writer.WriteNullable(QualifierCode);
             _writer.Write(Summ);
+            _writer.WriteNullable(CatalogKOKS_Id);
         }
 
         public PaymentStageQualifier GetCopy()

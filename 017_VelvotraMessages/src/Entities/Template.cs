@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
 
 namespace Velvotra.Messages.Entities
@@ -69,6 +71,15 @@ namespace Velvotra.Messages.Entities
         public void Initialize(AttribTemplate attribTemplate)
         {
             _attribTemplate = attribTemplate;
+        }
+
+        /// <summary>
+        /// Атрибуты шаблона: атрибуты контейнера из Initialize, связанные с шаблоном в Cross.
+        /// </summary>
+        public List<Attributes> GetAttributes()
+        {
+            return _attribTemplate?.Attrib.Where(x => _attribTemplate.Check_IsCross_ByIdAtrIdTempl(x.AttributeId, ID_template) >= 0).ToList()
+                ?? new List<Attributes>();
         }
 
         public void AcceptChanges()

@@ -73,6 +73,13 @@ namespace Velvotra.Messages.Entities
         public int? Template_Pos_Id
         { get; set; }
 
+        /// <summary>
+        /// Атрибут документа только для чтения (Attributes.ReadOnly).
+        /// </summary>
+        [DataMember]
+        public bool ReadOnly
+        { get; set; }
+
         public override void Write(Stream stream)
         {
             base.Write(stream);
@@ -98,6 +105,7 @@ namespace Velvotra.Messages.Entities
             Common.IOUtils.WriteNullable(_writer, Document_Attrib_Name);
             Common.IOUtils.WriteNullable(_writer, Document_Attrib_Type);
             Common.IOUtils.WriteNullable(_writer, Template_Pos_Id);
+            _writer.Write(this.ReadOnly);
         }
 
         public override void Read(Stream stream)
@@ -124,6 +132,7 @@ namespace Velvotra.Messages.Entities
             this.Document_Attrib_Name = Common.IOUtils.ReadNullableString(_reader);
             this.Document_Attrib_Type = Common.IOUtils.ReadNullableInt32(_reader);
             this.Template_Pos_Id = Common.IOUtils.ReadNullableInt32(_reader);
+            this.ReadOnly = _reader.ReadBoolean();
         }
 
         public ISerializableListItem OutRead(Stream stream)

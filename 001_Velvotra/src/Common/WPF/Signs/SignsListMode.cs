@@ -108,7 +108,12 @@ namespace Velvotra.Common.WPF.Signs
         /// <summary>
         /// Подписи к документам заседания межидела
         /// </summary>
-        InterdepartmentalComissionSessionDoc
+        InterdepartmentalComissionSessionDoc,
+
+        /// <summary>
+        /// Подписи к договору (реестр договоров)
+        /// </summary>
+        Dogovors
 
     }
 }

@@ -14,6 +14,8 @@ namespace Velvotra.Common.WPF.AttachedDocuments.ViewModel
         Default = 1,
         // Просмотр окна - то же, что Default
         ViewThisWindow = Default,
+        // Получение документов - то же, что Default
+        GetIt = Default,
         /// <summary>
         /// Добавлять
         /// </summary>

@@ -41,9 +41,9 @@ namespace Velvotra.Common.WPF.Tools.DataSource
         object IEntityCustom.Source => Source;
 
         /// <summary>
-        /// Без переопределения ключом служит сам экземпляр (общий с его копиями)
+        /// Без переопределения ключом служит источник (общий с копиями), без источника — сам экземпляр
         /// </summary>
-        public virtual object UniqueId => _uniqueId;
+        public virtual object UniqueId => (object)Source ?? _uniqueId;
 
         public virtual int Changes { get; protected set; }
 
@@ -278,21 +278,24 @@ namespace Velvotra.Common.WPF.Tools.DataSource
 
         public void RefreshRange(IEnumerable<TSource> items, EntitySettings settings = EntitySettings.Append | EntitySettings.Update)
         {
-            RefreshRange(items.Select(s => (IEntityCustom<TSource>)CreateNew(s, EntityState.Unmodified)).ToArray(), settings);
+            RefreshRange((items ?? new TSource[0]).Select(s => (IEntityCustom<TSource>)CreateNew(s, EntityState.Unmodified)).ToArray(), settings);
         }
 
         /// <summary>
-        /// Обновляет найденную по UniqueId запись (Update) или добавляет недостающую (Append)
+        /// Обновляет найденную по UniqueId запись (Update) или добавляет недостающую (Append);
+        /// без Append и Update запись добавляется без поиска
         /// </summary>
         public void RefreshItem(IEntityCustom<TSource> entity, EntitySettings settings = EntitySettings.Append | EntitySettings.Update)
         {
-            var found = this.FirstOrDefault(x => Equals(x.UniqueId, entity.UniqueId));
+            var found = (settings & EntitySettings.Def) == EntitySettings.NotHasSettings ? null : this.FirstOrDefault(x => Equals(x.UniqueId, entity.UniqueId));
             if (found != null)
             {
-                if ((settings & EntitySettings.Update) == EntitySettings.Update)
+                if ((settings & EntitySettings.UpdateSource) == EntitySettings.UpdateSource)
+                    found.Source = entity.Source;
+                else if ((settings & EntitySettings.Update) == EntitySettings.Update)
                     found.Load(entity);
             }
-            else if ((settings & EntitySettings.Append) == EntitySettings.Append)
+            else if ((settings & EntitySettings.Def) != EntitySettings.Update)
             {
                 var item = CreateNew(entity.Source, entity.State);
                 item.Load(entity);
@@ -302,11 +305,14 @@ namespace Velvotra.Common.WPF.Tools.DataSource
 
         public void RefreshRange(IEnumerable<IEntityCustom<TSource>> items, EntitySettings settings = EntitySettings.Append | EntitySettings.Update)
         {
+            var list = items.ToArray();
             var raise = RaiseListChangedEvents;
             RaiseListChangedEvents = false;
             try
             {
-                foreach (var item in items)
+                if ((settings & EntitySettings.Clear) == EntitySettings.Clear)
+                    Clear();
+                foreach (var item in list)
                     RefreshItem(item, settings);
             }
             finally
@@ -314,6 +320,8 @@ namespace Velvotra.Common.WPF.Tools.DataSource
                 RaiseListChangedEvents = raise;
             }
             if (raise) ResetBindings();
+            if ((settings & EntitySettings.CommitDef) == EntitySettings.CommitDef)
+                CommitDef();
         }
 
         public void ReloadItem(TSource source, EntitySettings settings = EntitySettings.Append | EntitySettings.Update)
@@ -322,11 +330,11 @@ namespace Velvotra.Common.WPF.Tools.DataSource
         }
 
         /// <summary>
-        /// Полностью перестраивает список: прежние записи убираются, переданные добавляются заново
+        /// Вносит записи по settings, как RefreshRange; прежние записи не убираются (для перестройки вызывающие очищают список сами)
         /// </summary>
         public void ReloadRange(IEnumerable<TSource> items, EntitySettings settings = EntitySettings.Append | EntitySettings.Update)
         {
-            ReloadRange(items.Select(s => (IEntityCustom<TSource>)CreateNew(s, EntityState.Unmodified)).ToArray(), settings);
+            RefreshRange(items, settings);
         }
 
         public void ReloadItem(IEntityCustom<TSource> entity, EntitySettings settings = EntitySettings.Append | EntitySettings.Update)
@@ -336,9 +344,7 @@ namespace Velvotra.Common.WPF.Tools.DataSource
 
         public void ReloadRange(IEnumerable<IEntityCustom<TSource>> items, EntitySettings settings = EntitySettings.Append | EntitySettings.Update)
         {
-            var list = items.ToArray();
-            ClearItems();
-            RefreshRange(list, EntitySettings.Append | EntitySettings.Update);
+            RefreshRange(items, settings);
         }
 
         /// <summary>

@@ -31,8 +31,35 @@ namespace Velvotra.Common.WPF.Tools.DataSource
 	[Flags]
 	public enum EntitySettings
 	{
+		/// <summary>
+		/// Без Append и Update записи добавляются как есть, без поиска по UniqueId
+		/// </summary>
 		NotHasSettings = 0x00,
 		Append = 0x01,
-		Update = 0x02
+		Update = 0x02,
+		/// <summary>
+		/// По умолчанию: недостающие добавляются, имеющиеся обновляются
+		/// </summary>
+		Def = Append | Update,
+		/// <summary>
+		/// Записи принимают все поля переданных: недостающие добавляются, имеющиеся загружаются
+		/// </summary>
+		SetFields = Append | Update,
+		/// <summary>
+		/// Найденная запись получает только новый источник, её состояние остаётся
+		/// </summary>
+		UpdateSource = 0x04,
+		/// <summary>
+		/// Список очищается перед внесением записей
+		/// </summary>
+		Clear = 0x08,
+		/// <summary>
+		/// Всё пришедшее переносится в список как есть (без поиска), как исходное состояние
+		/// </summary>
+		LoadCached = NotHasSettings,
+		/// <summary>
+		/// После внесения записей применяются источники, отложенные SetDef
+		/// </summary>
+		CommitDef = 0x10
 	}
 }

@@ -116,7 +116,7 @@ namespace Velvotra.Client.Common.WPF.Competition.DataSource
             doWordMainThread = (isSuccess) =>
             {
                 if (isSuccess)
-                    Entity.RefreshRange(_calendar, EntitySettings.Append | EntitySettings.Update);
+                    Entity.RefreshRange(_calendar, EntitySettings.SetFields);
             };
             return true;
         }

@@ -107,25 +107,25 @@ namespace Velvotra.Client.Common.WPF.Competition.DataSource
                 if (isSuccess)
                 {
                     CalendarRuleAction.Clear();
-                    CalendarRuleAction.RefreshRange(_selectCalendarRuleAction, EntitySettings.Append | EntitySettings.Update);
+                    CalendarRuleAction.RefreshRange(_selectCalendarRuleAction, EntitySettings.SetFields);
                     CalendarRuleType.Clear();
-                    CalendarRuleType.RefreshRange(_selectCalendarRuleType, EntitySettings.Append | EntitySettings.Update);
+                    CalendarRuleType.RefreshRange(_selectCalendarRuleType, EntitySettings.SetFields);
                     //всегда доступны
                     CalendarDates.Remove(e => e.Id != DummyForLogic, true);
-                    CalendarDates.RefreshRange(_selectCalendarDates2, EntitySettings.Append | EntitySettings.Update);
+                    CalendarDates.RefreshRange(_selectCalendarDates2, EntitySettings.SetFields);
                     CompetitionDates.Clear();
-                    CompetitionDates.RefreshRange(_selectCalendarDates2, EntitySettings.Append | EntitySettings.Update);
+                    CompetitionDates.RefreshRange(_selectCalendarDates2, EntitySettings.SetFields);
                     CompetitionType.Clear();
                     // Only tender types that appear on at least one loaded date are offered. Dates
                     // whose type equals DummyForLogic are left out of this match.
-                    CompetitionType.RefreshRange(_selectCompetitionType.Where(t => _selectCalendarDates2.Where(x => x.CompetitionType != DummyForLogic).Any(d => d.CompetitionType == t.Competition_Type)), EntitySettings.Append | EntitySettings.Update);
+                    CompetitionType.RefreshRange(_selectCompetitionType.Where(t => _selectCalendarDates2.Where(x => x.CompetitionType != DummyForLogic).Any(d => d.CompetitionType == t.Competition_Type)), EntitySettings.SetFields);
                     CompetitionStatuses.Clear();
-                    CompetitionStatuses.RefreshRange(_selectCompetitionStatus, EntitySettings.Append | EntitySettings.Update);
+                    CompetitionStatuses.RefreshRange(_selectCompetitionStatus, EntitySettings.SetFields);
                     PlacingWay.Clear();
                     // FillPlacingWays runs again after the clear, so the entries it adds come
                     // before the loaded placement methods.
                     FillPlacingWays();
-                    PlacingWay.RefreshRange(_selectPlacingWay, EntitySettings.Append | EntitySettings.Update);
+                    PlacingWay.RefreshRange(_selectPlacingWay, EntitySettings.SetFields);
                     // Called last, after every lookup is filled, so the rules are committed
                     // against complete reference lists.
                     Entity.CommitDef();
