@@ -1,0 +1,11 @@
+// Written from its callers (declared nowhere in the first commit): the kind of voting (Voting.Type.Id) that Wnd_VotingLotEditor tells apart.
+namespace Velvotra.Common
+{
+    /// <summary>
+    /// Виды голосования по Voting.Type.Id. Код вида OffDuty код не показывает; принят 1 - при другом коде сервера его нужно поменять здесь.
+    /// </summary>
+    public enum TransportTypes
+    {
+        OffDuty = 1
+    }
+}
