@@ -15,9 +15,13 @@ namespace Velvotra.Tests.Extensions
     /// </summary>
     public class ExtensionsCompositionTests
     {
-        // bin/Extensions рядом с выводом тестов: $(VELVOTRA_OUT)/bin/Velvotra.Tests/Debug или tests/bin/Debug
-        private static readonly string ExtensionsPath =
-            Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "bin", "Extensions"));
+        // Extensions рядом с программой: 003_VelvotraClientOperator/bin/Debug (тесты в tests/bin/Debug)
+        // или $(VELVOTRA_OUT)/bin/ClientOperator/Debug (тесты в $(VELVOTRA_OUT)/bin/Velvotra.Tests/Debug)
+        private static readonly string ExtensionsPath = new[]
+        {
+            Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "003_VelvotraClientOperator", "bin", "Debug", "Extensions"),
+            Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "ClientOperator", "Debug", "Extensions")
+        }.First(Directory.Exists);
 
         [Fact]
         public void ExtensionsFolderHoldsTheFiveExtensionsExportedAsIExtension()
