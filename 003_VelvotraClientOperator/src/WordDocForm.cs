@@ -8,7 +8,6 @@ using Microsoft.Office.Interop.Word;
 using System.Reflection;
 using Velvotra.Common;
 using Velvotra.Controls;
-using Velvotra.Expert;
 using System.Collections.Generic;
 
 namespace Velvotra.Client.Operator
@@ -81,8 +80,8 @@ namespace Velvotra.Client.Operator
 
 			bool visibility = true;
 			bool visibilitySentToMediaDate = true;
-			visibilitySentToMediaDate = Common.Parameters.Instance["UseSentToMediaDate"];
-			visibility = Common.Parameters.Instance["UsePlannedPublicDate"];
+			visibilitySentToMediaDate = Velvotra.Common.Parameters.Instance["UseSentToMediaDate"];
+			visibility = Velvotra.Common.Parameters.Instance["UsePlannedPublicDate"];
 			labelPlannedPublicDate.Visible = plannedDatePicker.Visible = visibility;
 			labelSentToMedia.Visible = SentToMediaDatePicker.Visible = visibilitySentToMediaDate;
 
@@ -566,7 +565,7 @@ namespace Velvotra.Client.Operator
 			
 
 			if (plannedDatePicker.Value == null && !PermissionSet.LocalPermissions["WordDoc", "SetNullPlannedDatePublic"])
-				if (Common.Parameters.Instance["UsePlannedPublicDate"])
+				if (Velvotra.Common.Parameters.Instance["UsePlannedPublicDate"])
 				{
 					MessageBox.Show(this, "Не заполнена планируемая дата публикации!", "Документ");
 					DialogResult = DialogResult.None;
@@ -584,7 +583,7 @@ namespace Velvotra.Client.Operator
 			// The sent-to-media date is required only when the parameter is on, the user lacks the
 			// null permission, and the type code is 1, 2, 3 or 10.
 			if (SentToMediaDatePicker.Value == null && !PermissionSet.LocalPermissions["WordDoc", "SetNullSentToMediaDate"])
-				if (Common.Parameters.Instance["UseSentToMediaDate"])
+				if (Velvotra.Common.Parameters.Instance["UseSentToMediaDate"])
 					if (type.Type == 1 || type.Type == 2 || type.Type == 3 || type.Type == 10)
 					{
 						MessageBox.Show(this, "Не заполнена дата отправки в СМИ!", "Документ");

@@ -50,7 +50,7 @@ namespace Velvotra.Common
         /// <summary>
         /// Документы заказчика
         /// </summary>
-        private CustomerDocumentsForm(int? customer, string text)
+        public CustomerDocumentsForm(int? customer, string text)
         {
             InitializeComponent();
             

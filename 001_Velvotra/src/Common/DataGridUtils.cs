@@ -39,7 +39,7 @@ namespace Velvotra.Common
         /// <summary>
         /// Строки, выделенные в сетке, в порядке отображения.
         /// </summary>
-        public static List<DataRow> GetSelectedRows(CurrencyManager cm, DataGrid grid)
+        public static DataRow[] GetSelectedRows(CurrencyManager cm, DataGrid grid)
         {
             List<DataRow> rows = new List<DataRow>();
             for (int i = 0; i < cm.Count; i++)
@@ -47,7 +47,7 @@ namespace Velvotra.Common
                 if (grid.IsSelected(i))
                     rows.Add(((DataRowView)cm.List[i]).Row);
             }
-            return rows;
+            return rows.ToArray();
         }
     }
 }

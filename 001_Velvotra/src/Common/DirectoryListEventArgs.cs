@@ -11,5 +11,11 @@ namespace Velvotra.Common
         public DataRow Row { get; set; }
 
         public bool Success { get; set; }
+
+        /// <summary>Строка не выбрана.</summary>
+        public bool IsNull
+        {
+            get { return Row == null; }
+        }
     }
 }

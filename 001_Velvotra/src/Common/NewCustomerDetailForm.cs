@@ -190,10 +190,10 @@ namespace Velvotra.Common
 				_data.Accounts,
 				"Accounts",
 				new Column("BankName", "String", "Банк"),
-				new Column("BIC", "String", "БИК"),
+				new Column("BIK", "String", "БИК"),
 				new Column("PersonalAccount", "String", "Лицевой счет"),
-				new Column("CorAccount", "String", "Корренспондентский счет"),
-				new Column("Account", "String", "Расчетный счет"));
+				new Column("CorrAccount", "String", "Корренспондентский счет"),
+				new Column("PaymentAccount", "String", "Расчетный счет"));
 
 		}
 
@@ -482,7 +482,7 @@ namespace Velvotra.Common
 				MessageBox.Show("Документация в данный момент недоступна");
 				return;
 			}
-			new Wnd_CustomerDocuments(_customer.Value, Text).ShowDialog();
+			new CustomerDocumentsForm(_customer.Value, Text).ShowDialog();
 		}
 
 		/// <summary>

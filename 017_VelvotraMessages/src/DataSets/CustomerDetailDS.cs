@@ -33,6 +33,8 @@ namespace Velvotra.DataSets
             public int Cust_Id { get => (int)this["Cust_Id"]; set => this["Cust_Id"] = value; }
             public string Cust_Name { get => (string)this["Cust_Name"]; set => this["Cust_Name"] = value; }
             public string FullName { get => (string)this["FullName"]; set => this["FullName"] = value; }
+            public string CodeDepartment { get => (string)this["CodeDepartment"]; set => this["CodeDepartment"] = value; }
+            public string AddressActual { get => (string)this["AddressActual"]; set => this["AddressActual"] = value; }
 
             public bool IsFullNameNull() => IsNull("FullName");
         }
