@@ -8,6 +8,7 @@ using Velvotra.Security;
 
 namespace Velvotra.Client.Operator
 {
+    using Common = Velvotra.Common;
     public partial class ImportContractsForm : Form
     {
         public ImportContractsForm()

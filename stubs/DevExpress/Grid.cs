@@ -396,12 +396,16 @@ namespace DevExpress.Xpf.Grid
         public IndicatorState IndicatorState { get; set; }
     }
 
-    public class GridCellData : DependencyObject
+    public class GridColumnData : DependencyObject
     {
-        public RowData RowData { get; set; }
         public ColumnBase Column { get; set; }
         public DataViewBase View { get; set; }
         public object Value { get; set; }
+    }
+
+    public class GridCellData : GridColumnData
+    {
+        public RowData RowData { get; set; }
     }
 
     public class EditGridCellData : GridCellData

@@ -21,6 +21,42 @@ namespace Velvotra.Common
             _relations = relations;
         }
 
+        /// <summary>
+        /// Пункты меню отчетов раздела relation для торгов вида compType: папки пути отчета (Path, части через "/")
+        /// идут раньше своих отчетов. Вид торгов отчет не несет (в Report его нет), поэтому отбор - по разделу.
+        /// </summary>
+        public static ReportMenuItem[] GetByCompTypeAndRelation(int compType, string relation)
+        {
+            var items = new List<ReportMenuItem>();
+            var folders = new Dictionary<string, ReportMenuItem>();
+            foreach (Report report in ClientReport.List.Where(r => r.MappingCatalog == relation && !r.Hidden))
+            {
+                ReportMenuItem parent = null;
+                string path = string.Empty;
+                foreach (string part in (report.Path ?? string.Empty).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    path += "/" + part;
+                    ReportMenuItem folder;
+                    if (!folders.TryGetValue(path, out folder))
+                    {
+                        folder = new ReportMenuItem { Id = -(folders.Count + 1), Parent = parent, MenuItem = new ToolStripMenuItem(part) };
+                        folders.Add(path, folder);
+                        items.Add(folder);
+                    }
+                    parent = folder;
+                }
+                items.Add(new ReportMenuItem { Id = report.Id, Name = report.Name, Parent = parent, Report = report, MenuItem = new ToolStripMenuItem(report.Title ?? report.Name) });
+            }
+            return items.ToArray();
+        }
+
+        /// <summary>Пункт отчета с именем name (любого раздела) или null.</summary>
+        public static ReportMenuItem getByReportName(string name)
+        {
+            Report report = ClientReport.List[name];
+            return report == null ? null : new ReportMenuItem { Id = report.Id, Name = report.Name, Report = report, MenuItem = new ToolStripMenuItem(report.Title ?? report.Name) };
+        }
+
         public void LoadReportMenu(ToolStripMenuItem menu)
         {
             foreach (string relation in _relations)

@@ -263,6 +263,8 @@ namespace Velvotra.Controls
 
 		public GLSubItemCollection SubItems { get; }
 
+		public string Text => SubItems[0].Text;
+
 		public object Tag { get; set; }
 
 		public bool Selected
@@ -411,6 +413,8 @@ namespace Velvotra.Controls
 		public bool AutoHeight { get; set; }
 
 		public bool FullRowSelect { get; set; } = true;
+
+		public bool Selectable { get; set; } = true;
 
 		/// <summary>
 		/// Флажки в ячейках не переключаются

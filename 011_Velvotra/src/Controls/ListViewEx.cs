@@ -22,6 +22,9 @@ namespace Velvotra.Controls
 
 		private const int WM_PAINT = 0x000F;
 
+		// выделенная строка; null, если не выделено ни одной
+		public ListViewItem SelectedItem => SelectedItems.Count > 0 ? SelectedItems[0] : null;
+
 		public void AddEmbeddedControl(Control c, int col, int row)
 		{
 			AddEmbeddedControl(c, col, row, DockStyle.Fill);

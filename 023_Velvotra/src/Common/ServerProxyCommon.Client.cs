@@ -1560,9 +1560,9 @@ namespace Velvotra.Common
             return (Velvotra.Messages.Orders.OrderDocument[])CallMethod("FetchOrderDocList", new object[] { orderId });
         }
 
-        public SubstantiationSourceType[] GetAllSubstantiationsTypes()
+        public Velvotra.Messages.SubstantiationSourceType[] GetAllSubstantiationsTypes()
         {
-            return (SubstantiationSourceType[])CallMethod("GetAllSubstantiationsTypes");
+            return (Velvotra.Messages.SubstantiationSourceType[])CallMethod("GetAllSubstantiationsTypes");
         }
 
         public Area[] GetAreas()

@@ -253,7 +253,7 @@ namespace Velvotra.Common.WPF.CompetitionDocuments
             // The permission key includes the document status, e.g. status "PUBLIC" checks
             // "PUBLIC-ChangePlannedDate".
             PlannedDatePanel.IsEnabled = PermissionSet.LocalPermissions["WordDoc", curDocument.Status + "-ChangePlannedDate"];
-            FileDnD_Border_Helper.ApplyFileDnD(this.docPathTextBox, DropAction);
+            FileDnD_Border_Helper.ApplyFileDnD(this.docPathTextBox, DropAction, false, null);
         }
         private void DropAction(string[] files)
         {

@@ -17,8 +17,8 @@ using Velvotra.Messages.Entities;
 namespace Velvotra.Common.WPF.CompetitionDocuments
 {
     /// <summary>
-    /// Документация торгов: список документов с сервера (GetCompetitionDocumentsAndPatterns) и открытие файла документа.
-    /// Добавление и правка (Wnd_CompDocParams) придут вместе с Wnd_CompDocParams.
+    /// Документация торгов: список документов с сервера (GetCompetitionDocumentsAndPatterns), открытие файла документа,
+    /// добавление документа и правка его параметров (Wnd_CompDocParams).
     /// </summary>
     public class Wnd_CompetitionDocuments : DXWindow
     {
@@ -32,7 +32,7 @@ namespace Velvotra.Common.WPF.CompetitionDocuments
             public CreateSource createdFrom = CreateSource.Not;
             public string _cFileName = string.Empty;
             public DocumentPatternInfo _ctemplateId;
-            // _creportMenuId (ReportMenuItem, источник "Из отчета") добавится вместе с ReportMenuItem, которого пока нет
+            public ReportMenuItem _creportMenuId;
             public ShortOrderDoc _corderInfo;
         }
 
@@ -43,15 +43,20 @@ namespace Velvotra.Common.WPF.CompetitionDocuments
         public static OosReports[] OosReportList;
 
         private readonly int _compId;
+        private readonly string _compCode;
+        private readonly int _compType;
+        private CompetitionDocumentsData _data;
         private readonly DataGrid _grid = new DataGrid { AutoGenerateColumns = false, CanUserAddRows = false, CanUserDeleteRows = false, IsReadOnly = true };
 
         public object OwnerAny { set { GlobalOperatorInfo.Owner(this, value); } }
 
         /// <param name="isParentZMO">торги - родительская закупка ЗМО; окно только показывает документы, так что флаг здесь ничего не меняет;
-        /// compCode и compType нужны только окну параметров документа (Wnd_CompDocParams)</param>
+        /// compCode и compType нужны окну параметров документа (Wnd_CompDocParams)</param>
         public Wnd_CompetitionDocuments(int compId, string compName, string compCode, int compType, bool isParentZMO)
         {
             _compId = compId;
+            _compCode = compCode;
+            _compType = compType;
             Title = string.IsNullOrEmpty(compName) ? "Документация" : "Документация \"" + compName + "\"";
             Width = 900;
             Height = 500;
@@ -67,6 +72,8 @@ namespace Velvotra.Common.WPF.CompetitionDocuments
             var toolbar = new StackPanel { Orientation = Orientation.Horizontal };
             toolbar.Children.Add(ToolButton("Обновить", (s, e) => RefreshData()));
             toolbar.Children.Add(ToolButton("Открыть", (s, e) => OpenDocument()));
+            toolbar.Children.Add(ToolButton("Добавить", (s, e) => EditDocument(new CompetitionDocumentInfo_CompDocWin { CompId = _compId, Status = "NEW", DocumentState = "NEW" })));
+            toolbar.Children.Add(ToolButton("Параметры", (s, e) => { if (_grid.SelectedItem is CompetitionDocumentInfo document) EditDocument(document); }));
             var panel = new DockPanel();
             DockPanel.SetDock(toolbar, Dock.Top);
             panel.Children.Add(toolbar);
@@ -91,8 +98,43 @@ namespace Velvotra.Common.WPF.CompetitionDocuments
             int? agencyId = GlobalOperatorInfo.SelectedAuthorizedAgency != null
                 ? GlobalOperatorInfo.SelectedAuthorizedAgency.Id
                 : (int?)null;
-            CompetitionDocumentsData data = ServerProxyCommon.Instance.GetCompetitionDocumentsAndPatterns(_compId, agencyId);
-            _grid.ItemsSource = data?.Documents.Where(d => d.DocumentState != "DELETED").ToList();
+            _data = ServerProxyCommon.Instance.GetCompetitionDocumentsAndPatterns(_compId, agencyId);
+            _grid.ItemsSource = _data?.Documents.Where(d => d.DocumentState != "DELETED").ToList();
+        }
+
+        /// <summary>
+        /// Параметры документа в Wnd_CompDocParams (новый документ - CompetitionDocumentInfo_CompDocWin). Подтвержденный новый
+        /// документ добавляется к документам торгов (при нескольких файлах - по документу на файл), локальные файлы
+        /// выгружаются на сервер, документы торгов сохраняются; после окна список перечитывается.
+        /// </summary>
+        private void EditDocument(CompetitionDocumentInfo document)
+        {
+            if (_data == null)
+                return;
+            var wnd = new Wnd_CompDocParams(document, _compType, _compCode, _compId, _data) { Owner = this };
+            if (wnd.ShowDialog() == true)
+            {
+                if (document is CompetitionDocumentInfo_CompDocWin)
+                {
+                    foreach (CompetitionDocumentInfo doc in document.HasManyDocument ? document.Documents : new List<CompetitionDocumentInfo> { document })
+                    {
+                        doc.HasManyDocument = false;
+                        doc.Documents = null;
+                        _data.Documents.Add(doc);
+                    }
+                }
+                foreach (CompetitionDocumentInfo doc in _data.Documents.Where(d => !string.IsNullOrEmpty(d.TempFilePath)))
+                {
+                    var progress = new FileDownloadStateBar { Text = "Выгрузка документа" };
+                    progress.Show();
+                    doc.TempFileGuid = ClientUtils.InvokeFileSending(doc.TempFilePath, "Competition", progress);
+                    progress.Close();
+                    if (doc.TempFileGuid != null)
+                        doc.TempFilePath = string.Empty;
+                }
+                ServerProxyCommon.Instance.SaveCompetitionDocuments(_data.Documents.ToArray(), false);
+            }
+            RefreshData();
         }
 
         /// <summary>

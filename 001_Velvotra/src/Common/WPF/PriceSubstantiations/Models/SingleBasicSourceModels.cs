@@ -270,8 +270,8 @@ namespace Velvotra.Common.WPF.PriceSubstantiations.Models
         /// </summary>
         public void CommitChanges(SubstantiationMethod method, PriceSubstantiation priceSubstantiation)
         {
-            var source = priceSubstantiation.GetSources(method.Id, SubstantiationSourceType.SingleBasicSource)?.FirstOrDefault() 
-                            ?? priceSubstantiation.AddSource(method, SubstantiationSourceType.SingleBasicSource);
+            var source = priceSubstantiation.GetSources(method.Id, Messages.Entities.SubstantiationSourceType.SingleBasicSource)?.FirstOrDefault() 
+                            ?? priceSubstantiation.AddSource(method, Messages.Entities.SubstantiationSourceType.SingleBasicSource);
 
             // Ids are copied into a new list first because deleting positions changes the stored
             // pairs being read.

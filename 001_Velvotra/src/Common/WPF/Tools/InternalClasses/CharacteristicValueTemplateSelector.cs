@@ -3,7 +3,7 @@ using Velvotra.Messages.Entities;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using static Velvotra.Messages.Entities.Constants;
+using static Velvotra.Common.Constants;
 
 namespace Velvotra.Common.WPF.Tools.InternalClasses
 {

@@ -1,0 +1,16 @@
+// Written from the window that hosts it (declared nowhere in the first commit): the view of VmReceivingOnTypeDocuments.
+using System.Windows.Controls;
+
+namespace Velvotra.Common.WPF.ReceivingOnTypeDocuments.Control
+{
+    /// <summary>
+    /// Тип документов, папка сохранения и ход получения (DataContext - VmReceivingOnTypeDocuments)
+    /// </summary>
+    public partial class UC_ReceivingOnTypeDocuments : UserControl
+    {
+        public UC_ReceivingOnTypeDocuments()
+        {
+            InitializeComponent();
+        }
+    }
+}

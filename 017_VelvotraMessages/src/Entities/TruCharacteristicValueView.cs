@@ -1,0 +1,10 @@
+// Written from its caller CharacteristicValueTemplateSelector (declared nowhere in the first commit).
+namespace Velvotra.Messages.Entities
+{
+    /// <summary>
+    /// Значение характеристики ТРУ, полученное из справочника при управлении связью
+    /// </summary>
+    public class TruCharacteristicValueView : TruCharacteristicValue
+    {
+    }
+}
