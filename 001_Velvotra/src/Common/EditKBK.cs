@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using Velvotra.Messages.Entities;
-using Config;
 
 namespace Velvotra.Common
 {

@@ -1,4 +1,5 @@
 using Velvotra.Common.WPF.Tools.DataSource;
+using Velvotra.Common.WPF.Tools.Searcher.ViewModel;
 using System;
 using System.Collections.Generic;
 
@@ -8,7 +9,7 @@ namespace Velvotra.Client.Common.WPF.Competition.DataModel
     /// Wraps a source record and reads its id, long id, title and name through functions supplied
     /// per instance; CreateNew copies these functions onto new items.
     /// </summary>
-    public class CalendarRuleCrossEntity<TSource> : EntityDataCustom<CalendarRuleCrossEntity<TSource>, TSource>, ICalendarRuleCrossEntity
+    public class CalendarRuleCrossEntity<TSource> : EntityDataCustom<CalendarRuleCrossEntity<TSource>, TSource>, ICalendarRuleCrossEntity, ISearcherContainer
     {
         public CalendarRuleCrossEntity(IEntityCustom parent = null) : base(parent)
         {
@@ -67,6 +68,11 @@ namespace Velvotra.Client.Common.WPF.Competition.DataModel
                     return null;
             }
         }
+        // В окне выбора (CalendarFactoryWnd.ShowCalendarRuleSearcher) показывается заголовок
+        object ISearcherContainer.Tag => Source;
+        string ISearcherContainer.Name => Title;
+        string ISearcherContainer.Desc => Name;
+
         public Int64? LongId
         {
             get

@@ -3,6 +3,8 @@ using Velvotra.Client.Common.WPF.Competition.DataSource;
 using Velvotra.Client.Common.WPF.Competition.Forms;
 using Velvotra.Client.Common.WPF.Competition.ViewModel;
 using Velvotra.Common.WPF.Tools.Factory;
+using Velvotra.Common.WPF.Tools.Searcher.ViewModel;
+using System;
 using System.Windows;
 
 namespace Velvotra.Client.Common.WPF.Competition.Factory
@@ -41,6 +43,23 @@ namespace Velvotra.Client.Common.WPF.Competition.Factory
                 (accesses & AccessToMethod.EditCalendar) == AccessToMethod.EditCalendar);
             control.RefreshAsync();
             factory.OpenWnd<Wnd_CalendarDesigner>(control, "Календарь торгов", owner);
+        }
+
+        /// <summary>
+        /// Открывает окно выбора элементов справочника для правила (статусы, типы торгов, даты)
+        /// </summary>
+        /// <param name="source">Все элементы справочника</param>
+        /// <param name="selected">Выбранные элементы, сюда пишется выбор при подтверждении</param>
+        /// <param name="predicate">Совпадение искомого текста с элементом</param>
+        /// <param name="title">Заголовок</param>
+        /// <param name="nullText">Подсказка строки поиска</param>
+        /// <param name="isReadOnly">Только для чтения</param>
+        /// <param name="owner">Владелец окна</param>
+        public static void ShowCalendarRuleSearcher<TSource>(CalendarRuleCrossEntity<TSource> source, CalendarRuleCrossEntity<TSource> selected,
+            Func<string, TSource, bool> predicate, string title, string nullText, bool isReadOnly, Window owner = null)
+        {
+            var searcher = new VmSearcherPageEntity<TSource>(source, selected, predicate, isReadOnly) { NullText = nullText };
+            factory.OpenWnd<Wnd_CalendarRuleSearcher>(searcher, title, owner);
         }
     }
 }

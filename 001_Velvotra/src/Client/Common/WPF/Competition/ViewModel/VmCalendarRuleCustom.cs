@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Velvotra.Client.Common.WPF.Competition.DataModel;
+using Velvotra.Client.Common.WPF.Competition.Factory;
 using Velvotra.Common.WPF.Tools.Command;
 using Velvotra.Common.WPF.Tools.DataSource;
 using Velvotra.Common.WPF.Tools.PropertyAttribute;
