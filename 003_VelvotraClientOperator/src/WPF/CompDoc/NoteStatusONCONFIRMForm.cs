@@ -1,32 +1,13 @@
-using System.Windows.Forms;
-
 namespace Velvotra.Client.Operator
 {
     /// <summary>
     /// Примечание к смене статуса конкурсного документа на ONCONFIRM (параметр UseNoteDocONCONFIRM).
     /// </summary>
-    public class NoteStatusONCONFIRMForm : Form
+    public class NoteStatusONCONFIRMForm : RejectDocumentForm
     {
-        private readonly TextBox _tbComment = new TextBox { Multiline = true, Dock = DockStyle.Fill, ScrollBars = ScrollBars.Vertical };
-
-        public string CommentText
-        {
-            get { return _tbComment.Text; }
-        }
-
         public NoteStatusONCONFIRMForm()
+            : base("Примечание")
         {
-            Text = "Примечание";
-            Width = 450;
-            Height = 250;
-            var btnOk = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Right };
-            var btnCancel = new Button { Text = "Отмена", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
-            var buttons = new Panel { Dock = DockStyle.Bottom, Height = 30 };
-            buttons.Controls.Add(btnOk);
-            buttons.Controls.Add(btnCancel);
-            Controls.Add(_tbComment);
-            Controls.Add(buttons);
-            CancelButton = btnCancel;
         }
     }
 }

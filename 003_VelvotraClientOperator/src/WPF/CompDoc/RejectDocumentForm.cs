@@ -15,8 +15,14 @@ namespace Velvotra.Client.Operator
         }
 
         public RejectDocumentForm()
+            : this("Причина отклонения документа")
         {
-            Text = "Причина отклонения документа";
+        }
+
+        // окно комментария к смене статуса с заголовком title
+        protected RejectDocumentForm(string title)
+        {
+            Text = title;
             Width = 450;
             Height = 250;
             var btnOk = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Right };
