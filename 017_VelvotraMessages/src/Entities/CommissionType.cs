@@ -1,0 +1,9 @@
+// Written from its callers (declared nowhere in the first commit): session types of InterdepartmentalComissionSession.CommissionType.Id.
+namespace Velvotra.Messages.Entities
+{
+    public enum CommissionType
+    {
+        InterdepartmentCommission = 0,
+        WorkGroup = 1
+    }
+}
