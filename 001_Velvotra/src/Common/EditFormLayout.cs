@@ -1,4 +1,4 @@
-// Added helper for the two small editors written this session (CustomerAccountEditForm, CustomerContactPersonEditForm).
+// Added helper for the small WinForms editors written from their callers (customer accounts and contacts, contract position, KBK, contract card).
 using System;
 using System.Windows.Forms;
 
@@ -15,12 +15,7 @@ namespace Velvotra.Common
 			table.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
 			table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
 			for (var i = 0; i < labelsAndControls.Length; i += 2)
-			{
-				var control = (Control)labelsAndControls[i + 1];
-				control.Dock = DockStyle.Fill;
-				table.Controls.Add(new Label { Text = (string)labelsAndControls[i], AutoSize = true, Anchor = AnchorStyles.Left });
-				table.Controls.Add(control);
-			}
+				AddRow(table, (string)labelsAndControls[i], (Control)labelsAndControls[i + 1]);
 			var ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
 			var cancel = new Button { Text = "Отмена", DialogResult = DialogResult.Cancel };
 			ok.Click += (s, e) => apply();
@@ -33,6 +28,16 @@ namespace Velvotra.Common
 			form.Width = 500;
 			form.Height = 120 + 27 * labelsAndControls.Length / 2;
 			form.StartPosition = FormStartPosition.CenterParent;
+		}
+
+		/// <summary>
+		/// Строка «подпись — поле» в таблице из двух колонок
+		/// </summary>
+		public static void AddRow(TableLayoutPanel table, string caption, Control control)
+		{
+			control.Dock = DockStyle.Fill;
+			table.Controls.Add(new Label { Text = caption, AutoSize = true, Anchor = AnchorStyles.Left });
+			table.Controls.Add(control);
 		}
 	}
 }

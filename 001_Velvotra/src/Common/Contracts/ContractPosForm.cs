@@ -40,14 +40,14 @@ namespace Velvotra.Common.Contracts
             var panel = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2 };
             panel.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 200));
             panel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
-            AddRow(panel, "Наименование товара, работ, услуг", tbNamePos);
-            AddRow(panel, "Код и наименование по ОКДП", tbNode);
-            AddRow(panel, "Единица измерения", cbMeasureUnit);
-            AddRow(panel, "Цена за единицу", tbPrice);
-            AddRow(panel, "Количество", tbQuantity);
-            AddRow(panel, "Сумма", tbSumm);
-            AddRow(panel, "Страна происхождения", cbCountry);
-            AddRow(panel, "Примечание", tbComment);
+            EditFormLayout.AddRow(panel, "Наименование товара, работ, услуг", tbNamePos);
+            EditFormLayout.AddRow(panel, "Код и наименование по ОКДП", tbNode);
+            EditFormLayout.AddRow(panel, "Единица измерения", cbMeasureUnit);
+            EditFormLayout.AddRow(panel, "Цена за единицу", tbPrice);
+            EditFormLayout.AddRow(panel, "Количество", tbQuantity);
+            EditFormLayout.AddRow(panel, "Сумма", tbSumm);
+            EditFormLayout.AddRow(panel, "Страна происхождения", cbCountry);
+            EditFormLayout.AddRow(panel, "Примечание", tbComment);
 
             var bOk = new Button { Text = "OK" };
             var bCancel = new Button { Text = "Отмена", DialogResult = DialogResult.Cancel };
@@ -62,13 +62,6 @@ namespace Velvotra.Common.Contracts
             tbPrice.TextChanged += (s, e) => RefreshSumValue();
             tbQuantity.TextChanged += (s, e) => RefreshSumValue();
             Load += ContractPosForm_Load;
-        }
-
-        private static void AddRow(TableLayoutPanel panel, string caption, Control control)
-        {
-            control.Dock = DockStyle.Fill;
-            panel.Controls.Add(new Label { Text = caption, AutoSize = true, Anchor = AnchorStyles.Left });
-            panel.Controls.Add(control);
         }
 
         private void ContractPosForm_Load(object sender, EventArgs e)

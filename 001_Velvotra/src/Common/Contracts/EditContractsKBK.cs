@@ -31,11 +31,11 @@ namespace Velvotra.Common.Contracts
             var panel = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2 };
             panel.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 200));
             panel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
-            AddRow(panel, "Код бюджетной классификации", cbCode);
-            AddRow(panel, "Месяц", nudMonth);
-            AddRow(panel, "Год", nudYear);
-            AddRow(panel, "Сумма", tbSumm);
-            AddRow(panel, "Примечание", tbRezume);
+            EditFormLayout.AddRow(panel, "Код бюджетной классификации", cbCode);
+            EditFormLayout.AddRow(panel, "Месяц", nudMonth);
+            EditFormLayout.AddRow(panel, "Год", nudYear);
+            EditFormLayout.AddRow(panel, "Сумма", tbSumm);
+            EditFormLayout.AddRow(panel, "Примечание", tbRezume);
 
             var bOk = new Button { Text = "OK" };
             var bCancel = new Button { Text = "Отмена", DialogResult = DialogResult.Cancel };
@@ -55,13 +55,6 @@ namespace Velvotra.Common.Contracts
             nudYear.Value = qualifier.Year >= 2000 && qualifier.Year <= 2100 ? qualifier.Year : DateTime.Today.Year;
             tbSumm.Text = qualifier.Summ.ToString();
             tbRezume.Text = qualifier.Rezume;
-        }
-
-        private static void AddRow(TableLayoutPanel panel, string caption, Control control)
-        {
-            control.Dock = DockStyle.Fill;
-            panel.Controls.Add(new Label { Text = caption, AutoSize = true, Anchor = AnchorStyles.Left });
-            panel.Controls.Add(control);
         }
 
         private void bOk_Click(object sender, EventArgs e)

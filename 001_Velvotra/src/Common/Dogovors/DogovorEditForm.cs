@@ -74,16 +74,16 @@ namespace Velvotra.Common.Dogovors
             var header = new TableLayoutPanel { Dock = DockStyle.Top, ColumnCount = 2, AutoSize = true };
             header.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 180));
             header.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
-            AddRow(header, "Номер", tbNumer);
-            AddRow(header, "Дата", dpDate);
-            AddRow(header, "Заказчик", tbCustomer);
-            AddRow(header, "Поставщик", tbCandidate);
-            AddRow(header, "Предмет договора", tbNamePos);
-            AddRow(header, "Сумма", tbSumm);
-            AddRow(header, "Дата начала", dpDateBegin);
-            AddRow(header, "Дата окончания", dpDateEnd);
-            AddRow(header, "Статус", tbStatus);
-            AddRow(header, "Комментарий", tbComment);
+            EditFormLayout.AddRow(header, "Номер", tbNumer);
+            EditFormLayout.AddRow(header, "Дата", dpDate);
+            EditFormLayout.AddRow(header, "Заказчик", tbCustomer);
+            EditFormLayout.AddRow(header, "Поставщик", tbCandidate);
+            EditFormLayout.AddRow(header, "Предмет договора", tbNamePos);
+            EditFormLayout.AddRow(header, "Сумма", tbSumm);
+            EditFormLayout.AddRow(header, "Дата начала", dpDateBegin);
+            EditFormLayout.AddRow(header, "Дата окончания", dpDateEnd);
+            EditFormLayout.AddRow(header, "Статус", tbStatus);
+            EditFormLayout.AddRow(header, "Комментарий", tbComment);
 
             var tabs = new TabControl { Dock = DockStyle.Fill };
             tabs.TabPages.Add(GridPage("Позиции", dgvPos));
@@ -98,13 +98,6 @@ namespace Velvotra.Common.Dogovors
             Controls.Add(header);
             Controls.Add(buttons);
             Load += DogovorEditForm_Load;
-        }
-
-        private static void AddRow(TableLayoutPanel panel, string caption, Control control)
-        {
-            control.Dock = DockStyle.Fill;
-            panel.Controls.Add(new Label { Text = caption, AutoSize = true, Anchor = AnchorStyles.Left });
-            panel.Controls.Add(control);
         }
 
         private static TabPage GridPage(string caption, DataGridView grid)
