@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using PopupWindows;
 using Velvotra.Common;
 using Velvotra.Common.ExplanationRequests;
+using Velvotra.Common.WPF;
 using Velvotra.Config;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;

@@ -7,7 +7,6 @@ using System.Net.Mail;
 using System.Data;
 using System.Reflection;
 using System.Windows.Forms;
-using DevExpress.Xpf.Layout.Core;
 using Velvotra.Common.WPF.Config;
 using Velvotra.Client.Operator.WPF.Orders;
 using Velvotra.Client.Operator.WPF.Competitions;
@@ -19,20 +18,12 @@ using Velvotra.Client.Operator.WPF.Dogovors;
 using Velvotra.Client.Operator.WPF.CheckList;
 using Velvotra.Client.Operator.WPF;
 using Velvotra.Client.Operator.WPF.Tools;
-using Velvotra.Client.Operator.WPF.Config;
-using Velvotra.Common.WPF.Module.Base;
-using Velvotra.Common.WPF.ViewModel.Documents;
-using Velvotra.Common.WPF.ViewModel.Tools;
 using Velvotra.Common.WPF.Tools;
-using Velvotra.Common.WPF.Report;
-using Velvotra.Common.WPF.Controls;
-using Velvotra.Common.WPF.Tools.Settings;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Config;
 using Velvotra.Common;
 using static Velvotra.Common.Constants;
-using ClientCommon;
 
 namespace Velvotra.Client.Operator
 {

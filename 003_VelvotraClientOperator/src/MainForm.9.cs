@@ -17,18 +17,11 @@ using Velvotra.Messages.Entities;
 using System.Data.OleDb;
 using System.Xml.Linq;
 using System.Xml.XPath;
-using Velvotra.Common.WPF.Documents;
 using Velvotra.Common.WPF.Olap;
-using Velvotra.Common.ToolExtensions;
-using Velvotra.Client.Operator.WPF.Commission;
-using Velvotra.Common.Tools;
 using Velvotra.Common.WPF.Tools;
-using Velvotra.Common.WPF.VerificationSheet;
 using Velvotra.Security;
-using Velvotra.Common.Data;
 using Velvotra.Common.WPF.Order;
 using Velvotra.Common.WPF.Planning;
-using Velvotra.Common.WPF.DefaultValues;
 using Velvotra.Common.WPF.Department;
 using Velvotra.Config;
 

@@ -123,6 +123,18 @@ namespace DevExpress.Xpf.Charts
     public class BarSideBySideSeries2D : Series
     {
     }
+
+    public class SimpleDiagram2D : Diagram
+    {
+    }
+
+    public class SimpleDiagram3D : Diagram
+    {
+    }
+
+    public class XYDiagram3D : Diagram
+    {
+    }
 }
 
 namespace DevExpress.Xpf.PivotGrid

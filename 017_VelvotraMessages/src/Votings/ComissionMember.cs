@@ -36,6 +36,11 @@ namespace Velvotra.Messages.Votings
         [DataMember(Name = "IsSecretary")]
         public bool IsSecretary { get; set; }
 
+        //должность и группа должностей (окно комиссии оператора)
+        public string Post { get; set; }
+
+        public string PostGroup { get; set; }
+
         public ComissionMember()
         {
         }

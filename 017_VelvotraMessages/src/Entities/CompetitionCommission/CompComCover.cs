@@ -159,14 +159,18 @@ namespace Velvotra.Messages.Entities.CompetitionCommission
 
         #region перечисления
         /// <summary>
-        /// Written as its int value in declaration order (Wait 0, Edit 1, Done 2). Reordering or
+        /// Written as its int value in declaration order (Wait 0, Edit 1, Done 2, Return 3). Reordering or
         /// inserting members changes the meaning of data already written.
         /// </summary>
         public enum Status
         {
             Wait,
             Edit,
-            Done
+            Done,
+            // the operator's commission window names them so: the cover in work, closed, returned
+            Work = Edit,
+            Close = Done,
+            Return
         };
         #endregion
     }

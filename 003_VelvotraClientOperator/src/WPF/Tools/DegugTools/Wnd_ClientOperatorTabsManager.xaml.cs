@@ -5,7 +5,6 @@ using System.Net.Configuration;
 using System.Windows;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors.Settings;
-using Velvotra.Client.Operator.Tools.Reports.Windows;
 
 namespace Velvotra.Client.Operator.WPF.Tools.DegugTools
 {

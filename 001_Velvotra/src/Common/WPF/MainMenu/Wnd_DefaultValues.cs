@@ -1,0 +1,11 @@
+// Written from its callers (declared nowhere in the first commit): "Значения по умолчанию" of the main menu.
+namespace Velvotra.Common.WPF
+{
+    public class Wnd_DefaultValues : DirectoryWindow
+    {
+        public Wnd_DefaultValues()
+            : base("Значения по умолчанию", false, () => ServerProxyCommon.Instance.GetDefaultValues())
+        {
+        }
+    }
+}

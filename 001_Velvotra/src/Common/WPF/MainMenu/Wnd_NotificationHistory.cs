@@ -1,0 +1,13 @@
+// Written from its callers (declared nowhere in the first commit): "История уведомлений" of the main menu, the notifications sent to the user.
+using Velvotra.Messages;
+
+namespace Velvotra.Common.WPF
+{
+    public class Wnd_NotificationHistory : DirectoryWindow
+    {
+        public Wnd_NotificationHistory()
+            : base("История уведомлений", false, () => ServerProxyCommon.Instance.GetRegistryNotifications(new FilterDictionary(), 1, PageRows))
+        {
+        }
+    }
+}
