@@ -17,6 +17,22 @@ namespace Velvotra.Client.Operator
         private static OperatorStarter _starter;
         public static Arguments ApplicationArguments { get; set; }
 
+        // WPF types are named only in these two methods, not in Main: a runtime without WPF (Mono) then runs the start up to the main window.
+        private static void SetWpfLanguage()
+        {
+            FrameworkElement.LanguageProperty.OverrideMetadata(
+                typeof(FrameworkElement),
+                new FrameworkPropertyMetadata(
+                    (XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentCulture.IetfLanguageTag))));
+        }
+
+        private static void RunMainForm()
+        {
+            MainForm form = new MainForm();
+            form.Shown += mainForm_Shown;
+            System.Windows.Forms.Application.Run(form);
+        }
+
         [STAThread]
         static void Main(string[] args)
         {
@@ -35,10 +51,7 @@ namespace Velvotra.Client.Operator
 
                 if (_starter.RunByStarter)
                 {
-                    FrameworkElement.LanguageProperty.OverrideMetadata(
-                        typeof(FrameworkElement),
-                        new FrameworkPropertyMetadata(
-                            (XmlLanguage.GetLanguage(System.Globalization.CultureInfo.CurrentCulture.IetfLanguageTag))));
+                    SetWpfLanguage();
 
                     System.Windows.Forms.Application.EnableVisualStyles();
 
@@ -48,9 +61,7 @@ namespace Velvotra.Client.Operator
 
                     // Запускаем приложение
                     _starter.InitClient();
-                    MainForm form = new MainForm();
-                    form.Shown += mainForm_Shown;
-                    System.Windows.Forms.Application.Run(form);
+                    RunMainForm();
                 }
                 else
                 {

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Data;
 using Velvotra.DataSets;
 using Velvotra.Common;
+using Velvotra.Common.Competition;
 using Velvotra.Security;
 
 namespace Velvotra.Client.Operator {
@@ -1565,8 +1566,8 @@ namespace Velvotra.Client.Operator {
 			maxNumber++;
 
 			// Для нового лота передаются все параметры: шаг, макс. шаг, мин. шаг цены.
-			LotParameters paramsLot = new LotParameters(0, maxNumber, string.Empty, 0, 0, 0, 0);
-			using (LotParametersEditForm frmLot = new LotParametersEditForm((int)compRows[0]["Type"], paramsLot)) {
+			LotParameters paramsLot = new LotParameters(0, maxNumber, string.Empty, 0, 0, 0, 0, null, null, null, 0, 0, 0, 0);
+			using (LotParametersEditForm frmLot = new LotParametersEditForm((int)compRows[0]["Type"], paramsLot, () => null, compId)) {
 				// Задаем заголовок окна параметров Лота. Равным имени Торгов!
 				frmLot.Text = lvCompetitions.SelectedItems[0].Text;
 				frmLot.ShowDialog(this);
@@ -1800,10 +1801,10 @@ namespace Velvotra.Client.Operator {
 			}
 			// Для редактирования лота передаются все параметры: шаг цены, макс. шаг цены и мин. шаг цены.
 			decimal lotSum = (lotRow.IsNull("Lot_Sum")) ? 0 : (decimal)lotRow["Lot_Sum"];
-			LotParameters paramsLot = new LotParameters(0, (int)lotRow["Lot_Numer"], lotRow["Lot_Name"].ToString(), lotSum, (decimal)lotRow["Lot_Step"], (decimal)lotRow["Max_Step"], (decimal)lotRow["Min_Step"]);
+			LotParameters paramsLot = new LotParameters(0, (int)lotRow["Lot_Numer"], lotRow["Lot_Name"].ToString(), lotSum, (decimal)lotRow["Lot_Step"], (decimal)lotRow["Max_Step"], (decimal)lotRow["Min_Step"], null, null, null, 0, 0, 0, 0);
 			if (!lotRow.IsNull("OKDP_Id"))
 				paramsLot.OKDPId = (int)lotRow["OKDP_Id"];
-			using (LotParametersEditForm frmLotParameters = new LotParametersEditForm((int)compRow["Type"], paramsLot)) {
+			using (LotParametersEditForm frmLotParameters = new LotParametersEditForm((int)compRow["Type"], paramsLot, () => null, (int)compRow["Comp_Id"])) {
 				frmLotParameters.ShowDialog(this);
 				if (frmLotParameters.DialogResult == DialogResult.OK) {
 					lotRow["Lot_Name"] = paramsLot.Name;
@@ -1900,7 +1901,7 @@ namespace Velvotra.Client.Operator {
 				return;
 			}
 			CurrencyManager cm = (CurrencyManager)BindingContext[dgLot.DataSource, dgLot.DataMember];
-			ArrayList al = DataGridUtils.GetSelectedRows(cm, dgLot);
+			DataRow[] al = DataGridUtils.GetSelectedRows(cm, dgLot);
 			// Every selected lot is removed together with its positions and their properties,
 			// children before parents, and then all pending changes are sent in one call.
 			foreach (DataRow curLotRow in al) {

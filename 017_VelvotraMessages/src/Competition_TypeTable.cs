@@ -25,6 +25,7 @@ namespace Velvotra.Messages
         public bool EnableCompetition { get; set; }
 
         public bool Visible { get; set; }
+        public bool UseGroup { get; set; }  // тип процедуры требует группу (окно заявки); не сериализуется
 
         public void Write(Stream stream)
         {

@@ -23,6 +23,9 @@ namespace Velvotra.Messages
         /// <summary>Способ для строительных работ (ведётся КОКС)</summary>
         public bool ConstructionWorks { get; set; }
 
+        /// <summary>Способ для энергосервисного контракта (окно строки плана: обеспечение не пересчитывается)</summary>
+        public bool EnergyService { get; set; }
+
         public PlacingWay()
         {
         }

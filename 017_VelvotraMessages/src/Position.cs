@@ -58,6 +58,42 @@ namespace Velvotra
         public int? MnnId { get; set; }
 
         public string MnnName { get; set; }
+        /// <summary>Сведения позиции шаблона, созданной из предварительной потребности (Wnd_CreateCoopCompTemplateFromPrelim); в потоке не передаются</summary>
+        public bool? IsJnvlp { get; set; }
+        public List<DrugPurchasePosition> Medications { get; set; }
+        public int? TruId { get; set; }
+        public List<TruCharacteristic> Characteristics { get; set; }
+        public string PurchaseCode { get; set; }
+        public int? ParentCreateId { get; set; }
+        /// <summary>Сведения позиции шаблона, которые строка плана берет при выборе позиции (PlanPosEdit); в потоке не передаются</summary>
+        public decimal? Multiplicity { get; set; }
+        public bool MustSpecifyDrugPackage { get; set; }
+        public string SpecifyDrugPackageReason { get; set; }
+        public string AddCharacteristicInfoReason { get; set; }
+        public bool IsManualMnn => MnnId == null;
+        public Velvotra.Messages.Catalog.CatalogItem Okpd => OkpdId.HasValue ? new Velvotra.Messages.Catalog.CatalogItem { Id = OkpdId.Value, Code = OkpdCode, Name = OkpdName } : null;
+        /// <summary>Отметки постановлений (запреты, ограничения, преимущества) позиции шаблона, которые ставит меню позиций (Wnd_CoopCompTemplateEdit); в потоке не передаются</summary>
+        public bool EssentialMedicines { get; set; }
+        public bool BanSoftware { get; set; }
+        public bool N19ContractPriceFormula { get; set; }
+        public bool MedicalDevices { get; set; }
+        public bool PvcMedicalDevices { get; set; }
+        public bool LightIndustry { get; set; }
+        public bool CriminalExecution { get; set; }
+        public bool FoodIndustry { get; set; }
+        public bool ElectronicProducts { get; set; }
+        public bool EngineeringProducts { get; set; }
+        public bool WoodEconomy { get; set; }
+        public bool SportsGuns { get; set; }
+        public bool StorageSystems { get; set; }
+        public bool IndustrialGoodsBan { get; set; }
+        public bool IndustrialGoodsRestriction { get; set; }
+        public bool RuPreference { get; set; }
+        public bool ForRuPreference2List { get; set; }
+        public bool DisabledsUnions { get; set; }
+        public bool RussianPurchaseRequired { get; set; }
+        /// <summary>Актуальная запись ОКПД2 позиции с отметками перечней (OnlineCompetition и др.); в потоке не передается</summary>
+        public CatalogCrossLink OkpdActual { get; set; }
 
         public bool HasJnvlp { get; set; }
 

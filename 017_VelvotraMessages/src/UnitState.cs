@@ -23,6 +23,13 @@ namespace Velvotra
         // Unstate у сущностей WPF — "состояние сброшено": строка не считается изменённой
         Unstate = Unchanged,
         // Default у связей строки плана (PreferenceView) — отменить пометку удаления
-        Default = Unchanged
+        Default = Unchanged,
+        // строка плана (PlanPosEdit): Original — как получено с сервера, PropertiesChanged — копия для сравнения изменений,
+        // ForAdding — заготовка строки в таблице, ещё не добавленная (только на клиенте)
+        Original = Unchanged,
+        PropertiesChanged = Changed,
+        ForAdding = 4,
+        // замечание по заявке, отменённое до сохранения (OrderRemarksForm не отправляет его на сервер)
+        Canceled = 5
     }
 }

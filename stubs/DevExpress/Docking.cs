@@ -70,6 +70,10 @@ namespace DevExpress.Xpf.Docking
         public void Add(BaseLayoutItem item) { Items.Add(item); }
     }
 
+    public class LayoutControlItem : BaseLayoutItem
+    {
+    }
+
     public class LayoutPanel : BaseLayoutItem
     {
         public static readonly DependencyProperty HeaderProperty = Dp.Of<LayoutPanel, object>("Header");

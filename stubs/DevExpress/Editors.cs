@@ -182,6 +182,7 @@ namespace DevExpress.Xpf.Editors
 
     public class ComboBoxEdit : LookUpEditBase
     {
+        public void RefreshData() { }
     }
 
     public class ComboBoxEditItem : ListBoxItem
@@ -243,6 +244,7 @@ namespace DevExpress.Xpf.Editors
         private readonly ObservableCollection<object> selectedItems = new ObservableCollection<object>();
         public ObservableCollection<object> Items { get { return items; } }
         public IList SelectedItems { get { return selectedItems; } }
+        public void UnSelectAll() { selectedItems.Clear(); }
         public static readonly DependencyProperty SelectedIndexProperty = DependencyProperty.Register("SelectedIndex", typeof(int), typeof(ListBoxEdit),
             new PropertyMetadata(-1, (d, e) => ((ListBoxEdit)d).SelectedIndexChanged?.Invoke(d, new RoutedEventArgs())));
         public int SelectedIndex { get => (int)GetValue(SelectedIndexProperty); set => SetValue(SelectedIndexProperty, value); }

@@ -453,6 +453,7 @@ namespace DevExpress.Xpf.Grid
 
     public class CellValueChangedEventArgs : RowEventArgs
     {
+        public new DataViewBase Source { get => (DataViewBase)base.Source; set => base.Source = value; }
         public ColumnBase Column { get; set; }
         public object Value { get; set; }
         public object OldValue { get; set; }

@@ -441,7 +441,7 @@ namespace Velvotra.Common
 
         private void bCandidateTocompetitionDocuments_Click(object sender, EventArgs e)
         {
-            using (CandidateToCompetitionDocuments form = new CandidateToCompetitionDocuments(this._competitionId))
+            using (CandidateToCompetitionDocuments.CandidateToCompetitionDocuments form = new CandidateToCompetitionDocuments.CandidateToCompetitionDocuments(this._competitionId))
             {
                 if (form.RefreshData())
                 {

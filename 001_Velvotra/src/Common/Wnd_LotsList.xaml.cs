@@ -6,11 +6,9 @@ using System.Windows.Input;
 
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using DevExpress.XtraPrinting;
 
 using Velvotra.Security;
 using Velvotra.Messages.Lots;
-using ClientCommon;
 using Velvotra.Messages;
 
 namespace Velvotra.Common

@@ -22,6 +22,7 @@ using Velvotra.Common;
 using Velvotra.Config;
 using Velvotra.DataSets;
 using Velvotra.Messages;
+using Velvotra.Messages.Enums;
 using Velvotra.Messages.Entities.Plan.TenderPlan2020;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Core.Native;
@@ -738,9 +739,9 @@ namespace Velvotra.Client.Operator.WPF
                     MaxAttemptsReceive = int.Parse(Parameters.Instance.GetValue("FilePartSendingAttempts"))
                 };
                 AttachedDocumentsFactoryEntity.MakeControl(entity, ContractSingleton.PreliminaryOrder);
-                AccessToMethod methods = AccessToMethod.GetAccessInfo
-                                       | AccessToMethodHelper.ReturnOrDefault(AccessToMethod.Attach, () => Velvotra.Security.PermissionSet.LocalPermissions["PreliminaryOrderDocument", "Append"])
-                                       | AccessToMethodHelper.ReturnOrDefault(AccessToMethod.Update, () => Velvotra.Security.PermissionSet.LocalPermissions["PreliminaryOrderDocument", "Modify"])
+                AccessToMethod methods = AccessToMethod.GetIt
+                                       | AccessToMethodHelper.ReturnOrDefault(AccessToMethod.Append, () => Velvotra.Security.PermissionSet.LocalPermissions["PreliminaryOrderDocument", "Append"])
+                                       | AccessToMethodHelper.ReturnOrDefault(AccessToMethod.Modify, () => Velvotra.Security.PermissionSet.LocalPermissions["PreliminaryOrderDocument", "Modify"])
                                        | AccessToMethodHelper.ReturnOrDefault(AccessToMethod.Delete, () => Velvotra.Security.PermissionSet.LocalPermissions["PreliminaryOrderDocument", "Delete"]);
 
                 AttachedDocumentsFactoryWnd.ShowDesigner(entity, ContractSingleton.PreliminaryOrder, methods);
@@ -954,7 +955,7 @@ namespace Velvotra.Client.Operator.WPF
                 int? newId = null;
                 if (DXMessageBox.Show(this, "Скопировать "+ PreliminaryOrderVM.AccusativeName+"?", "Внимание", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) ==
                     MessageBoxResult.Yes)
-                    newId = Velvotra.Common.ServerProxyCommon.Instance.CopyPreliminaryOrder(id);
+                    newId = Velvotra.Common.ServerProxyCommon.Instance.CopyPreliminaryOrder(id, false);
                 IsMainDataLoading = false;
                 if (newId != null)
                 {

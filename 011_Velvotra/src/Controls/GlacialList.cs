@@ -75,6 +75,7 @@ namespace Velvotra.Controls
 		public bool ReadOnly { get; set; }
 
 		public object Tag { get; set; }
+		public int ImageIndex { get; set; } = -1;
 	}
 
 	/// <summary>
@@ -163,6 +164,12 @@ namespace Velvotra.Controls
 		private bool _checked;
 
 		internal GLItem Item;
+		public Color BackColor { get; set; }
+		public Color ForeColor { get; set; }
+		public bool ForceText { get; set; }
+		public HorizontalAlignment ImageAlignment { get; set; }
+		public int ImageIndex { get; set; } = -1;
+
 
 		public string Text
 		{
@@ -229,6 +236,8 @@ namespace Velvotra.Controls
 		/// </summary>
 		public GLSubItem this[string columnName] => this[_item.Parent.Columns.GetColumnIndex(columnName)];
 
+		public void AddRange(GLSubItem[] subItems) { foreach (GLSubItem subItem in subItems) { subItem.Item = _item; _subItems.Add(subItem); } }
+
 		public void Add(string text)
 		{
 			_subItems.Add(new GLSubItem { Item = _item, Text = text });
@@ -263,7 +272,12 @@ namespace Velvotra.Controls
 
 		public GLSubItemCollection SubItems { get; }
 
-		public string Text => SubItems[0].Text;
+		public string Text { get => SubItems[0].Text; set => SubItems[0].Text = value; }
+
+		public Color BackColor { get; set; }
+		public Color ForeColor { get; set; }
+		public Color RowBorderColor { get; set; }
+		public int RowBorderSize { get; set; }
 
 		public object Tag { get; set; }
 

@@ -46,6 +46,8 @@ namespace Velvotra.Messages.Catalog
         {
         }
 
+        public CatalogItem(Velvotra.DataSets.CatalogDS.CatalogRow row) { Id = row.Node_Id; Code = row.Code; Name = row.Node_Name; }  // узел, выбранный в каталоге
+
         public CatalogItem(Stream stream)
             : this(new BinaryReader(stream))
         {

@@ -30,6 +30,7 @@ namespace Velvotra.DataSets
             Tables.Add(Order_Pos);
             Tables.Add(CatalogMnnItem);
             Tables.AddRange(new DataTable[] { Order, Order_Head, Order_Lot_Head, Order_Pos_Prop });
+            AddOrderEditTables();
             Relations.Add("FK_CatalogMnnItem_Order_Pos", CatalogMnnItem.Columns["CatalogMnnId"], Order_Pos.Columns["CatalogMnnId"], false);
         }
 
@@ -100,7 +101,7 @@ namespace Velvotra.DataSets
         }
 
         /// <summary>Заявка; прочие столбцы приходят с данными сервера (Merge).</summary>
-        public class OrderDataTable : TypedTable<OrderRow>
+        public partial class OrderDataTable : TypedTable<OrderRow>
         {
             public OrderDataTable()
                 : base("Order", b => new OrderRow(b), false, "Order_Id", typeof(int), "Cust_Id", typeof(int))
@@ -110,7 +111,7 @@ namespace Velvotra.DataSets
             public OrderRow NewOrderRow() => (OrderRow)NewRow();
         }
 
-        public class OrderRow : DataRow
+        public partial class OrderRow : DataRow
         {
             internal OrderRow(DataRowBuilder builder) : base(builder) { }
 

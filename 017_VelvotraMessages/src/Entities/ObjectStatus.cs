@@ -12,6 +12,9 @@ namespace Velvotra.Messages.Entities
 
         public string Text { get; set; }
 
+        /// <summary>Переход в статус требует комментария (причины); в потоке не передаётся</summary>
+        public bool CommentToChangeStatus { get; set; }
+
         public ObjectStatus()
         {
         }

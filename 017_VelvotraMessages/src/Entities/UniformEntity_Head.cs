@@ -28,6 +28,7 @@ namespace Velvotra.Messages.Entities
         public int Id
         { get; set; }
 
+        public bool NotInTemplate { get; set; }  // атрибут не входит в шаблон заявки (окно заявки удаляет такие у новой заявки); не сериализуется
         [DataMember]
         public Int32 UniformEntity_Id
         { get; set; }

@@ -28,6 +28,9 @@ namespace Velvotra.Messages.Entities
 
         public int AisCode { get; set; }
 
+        /// <summary>Вид требования (RequirementType); задаёт окно создания шаблона, в поток не пишется</summary>
+        public int RequirementsType { get; set; }
+
         /// <summary>Признак невозможности соблюдения запрета</summary>
         public bool ImposibilityBan { get; set; }
 

@@ -3,11 +3,9 @@ using System.Security.Principal;
 using System.Windows.Forms;
 using System.Resources;
 using Velvotra.Messages;
-using VelvotraDataSet;
 using Velvotra.Messages.Tools;
 using Velvotra.Messages.OpenAuction;
 using Velvotra.Common;
-using TransportClientLib;
 
 namespace Velvotra.Common.OpenAuction
 {

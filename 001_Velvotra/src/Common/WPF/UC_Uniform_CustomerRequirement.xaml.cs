@@ -56,6 +56,17 @@ namespace Velvotra.Common.WPF
             OnPropertyChanged(nameof(ItemsNonDeleted));
         }
 
+        /// <summary>
+        /// Оставляет в списке требования, разрешенные для способа размещения placingWay
+        /// (у требования нет привязки к способам или есть привязка к этому)
+        /// </summary>
+        public void Refresh_PlacementFeature_IsPermitForThatPlacingWayCode(PlacingWay placingWay)
+        {
+            Requirements = Catalogs.PlacementFeatures.Where(x => x.IsCustomerRequirement
+                && (x.PlacingWayCodes.Length == 0 || x.PlacingWayCodes.Contains(placingWay?.Code))).ToArray();
+            OnPropertyChanged(nameof(Requirements));
+        }
+
         private void dgCustomerRequirementView_CellValueChanged(object sender, CellValueChangedEventArgs e)
         {
             (e.Row as Uniform_CustomerRequirement)?.SetModify();

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
+using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common.WPF
@@ -106,6 +107,30 @@ namespace Velvotra.Common.WPF
             head.SetAddedState();
             heads.Add(head);
             return head;
+        }
+
+        /// <summary>
+        /// Шаблон атрибутов, подобранный последним Refresh_TemplateList
+        /// </summary>
+        public Template CurrentTemplate { get; private set; }
+
+        /// <summary>
+        /// Подбирает видимый шаблон атрибутов организации authorizedAgencyId, подходящий к способу размещения
+        /// и виду поставки (у шаблона нет привязок такого рода или есть привязка к выбранному значению).
+        /// </summary>
+        public void Refresh_TemplateList(int? authorizedAgencyId, int? compType, PlacingWay placingWay, int? deliveryWorksId,
+            bool drugPurchase, bool medicalProduct, int? tradePlatformId)
+        {
+            var attribTemplate = authorizedAgencyId.HasValue ? Catalogs.AttribTemplate(authorizedAgencyId.Value) : null;
+            CurrentTemplate = attribTemplate?.Template?.FirstOrDefault(t => t.Visible && !t.IsDeleted
+                && Fits(attribTemplate.TemplatePW?.Where(x => !x.IsDeleted && x.TemplateID == t.ID_template).Select(x => x.PlacingWayCode), placingWay?.Code)
+                && Fits(attribTemplate.TemplateDW?.Where(x => !x.IsDeleted && x.TemplateID == t.ID_template).Select(x => (int?)x.DeliveryWorks), deliveryWorksId));
+            OnPropertyChanged(nameof(CurrentTemplate));
+        }
+
+        private static bool Fits<T>(IEnumerable<T> links, T value)
+        {
+            return links == null || !links.Any() || links.Contains(value);
         }
 
         private void btnCoopTemplateOpen_Click(object sender, RoutedEventArgs e)

@@ -50,6 +50,28 @@ namespace Velvotra.Common.WPF
             OnPropertyChanged(nameof(ItemsNonDeleted));
         }
 
+        /// <summary>
+        /// Способ размещения закупки (последний переданный в Refresh_PlacementFeature_IsPermitForThatPlacingWayCode)
+        /// </summary>
+        public PlacingWay PlacingWay { get; private set; }
+
+        public void Refresh_PlacementFeature_IsPermitForThatPlacingWayCode(PlacingWay placingWay)
+        {
+            PlacingWay = placingWay;
+            OnPropertyChanged(nameof(PlacingWay));
+        }
+
+        /// <summary>
+        /// В закупке есть позиция с ОКПД2 из перечня (ForRuPreference2List) и выбран национальный проект
+        /// </summary>
+        public bool IsOKPDForRu126nAndNationalProject { get; private set; }
+
+        public void Refresh_IsOKPDForRu126nAndNationalProject_UniformPreference(bool isOKPDForRu126nAndNationalProject)
+        {
+            IsOKPDForRu126nAndNationalProject = isOKPDForRu126nAndNationalProject;
+            OnPropertyChanged(nameof(IsOKPDForRu126nAndNationalProject));
+        }
+
         private void dgPreferenceView_CellValueChanged(object sender, CellValueChangedEventArgs e)
         {
             (e.Row as Uniform_Preference)?.SetModify();

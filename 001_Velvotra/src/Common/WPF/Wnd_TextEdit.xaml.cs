@@ -19,6 +19,11 @@ namespace Velvotra.Common
             Title = title;
         }
 
+        public Wnd_TextEdit(bool readOnly) : this()
+        {
+            AllowEdit = !readOnly;
+        }
+
         /// <summary>
         /// Текст: начальный для показа, после сохранения - введённый
         /// </summary>

@@ -1049,13 +1049,13 @@ namespace Velvotra.Client.Operator.WPF.CheckList
                 // View is always granted. Each other right is added only when its permission
                 // holds. Append controls both Create and ChangeCustomItem04. The Review, Attach
                 // and Detach rights come from the "CheckListDocumentSign" permission group.
-                AccessToMethod accessCheckListDocuments = AccessToMethod.View
+                AccessToMethod accessCheckListDocuments = AccessToMethod.ViewThisWindow
                                                           | AccessToMethodHelper.ReturnOrDefault(
-                                                                AccessToMethod.Create,
+                                                                AccessToMethod.Append,
                                                                 () =>
                                                                 PermissionSet.LocalPermissions["CheckListDocument", "Append"])
                                                           | AccessToMethodHelper.ReturnOrDefault(
-                                                                AccessToMethod.Update,
+                                                                AccessToMethod.Modify,
                                                                 () =>
                                                                 PermissionSet.LocalPermissions["CheckListDocument", "Modify"])
                                                           | AccessToMethodHelper.ReturnOrDefault(
@@ -1063,32 +1063,32 @@ namespace Velvotra.Client.Operator.WPF.CheckList
                                                                 () =>
                                                                 PermissionSet.LocalPermissions["CheckListDocument", "Delete"])
                                                           | AccessToMethodHelper.ReturnOrDefault(
-                                                                AccessToMethod.ChangeCustomItem01,
+                                                                AccessToMethod.ChangeStatus,
                                                                 () =>
                                                                 PermissionSet.LocalPermissions["CheckListDocument", "ChangeStatus"])
                                                           | AccessToMethodHelper.ReturnOrDefault(
-                                                                AccessToMethod.ChangeCustomItem02,
+                                                                AccessToMethod.SetActual,
                                                                 () =>
                                                                 PermissionSet.LocalPermissions["CheckListDocument", "SetActual"])
                                                           | AccessToMethodHelper.ReturnOrDefault(
-                                                                AccessToMethod.ChangeCustomItem03,
+                                                                AccessToMethod.ViewComissionSession,
                                                                 () =>
                                                                 PermissionSet.LocalPermissions["CheckListDocument", "ViewComissionSession"])
                                                           | AccessToMethodHelper.ReturnOrDefault(
-                                                                AccessToMethod.ChangeCustomItem04,
+                                                                AccessToMethod.AppendReport,
                                                                 () =>
                                                                 PermissionSet.LocalPermissions["CheckListDocument", "Append"])
-                                                          | AccessToMethodHelper.ReturnOrDefault(AccessToMethod.Review,
+                                                          | AccessToMethodHelper.ReturnOrDefault(AccessToMethod.ReviewSign,
                                                                 () =>
                                                                 PermissionSet.LocalPermissions["CheckListDocumentSign",
                                                                     "Review"])
                                                           | AccessToMethodHelper.ReturnOrDefault(
-                                                                AccessToMethod.Attach,
+                                                                AccessToMethod.AttachSign,
                                                                 () =>
                                                                 PermissionSet.LocalPermissions["CheckListDocumentSign",
                                                                     "Attach"])
                                                           | AccessToMethodHelper.ReturnOrDefault(
-                                                                AccessToMethod.Detach,
+                                                                AccessToMethod.DetachSign,
                                                                 () =>
                                                                 PermissionSet.LocalPermissions["CheckListDocumentSign",
                                                                     "Detach"]);

@@ -7,6 +7,7 @@ using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
 using Velvotra.Client.Common.WPF;
 using Velvotra.Client.Common.WPF.Competition.ViewModel;
+using Velvotra.Client.Common.WPF.Competition.Factory;
 using Velvotra.Client.Common.WPF.Competitions;
 using Velvotra.Client.Operator.WPF.Integration1c;
 using Velvotra.Client.Operator.WPF.Orders;
@@ -340,7 +341,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			ClearFilter();
 			// The tender ids are joined as "id, id, " with a trailing separator, and this text is
 			// used as the multi-text filter value.
-			string comp = ServerProxyCommon.Instance.CheckForExplanationRequests().Aggregate(string.Empty, (string current, int i) => current + i + ", ");
+			string comp = ServerProxyCommon.Instance.GetCompetitionsWithExplanationRequests().Aggregate(string.Empty, (string current, int i) => current + i + ", ");
 			FilterDictionary["comp"] = new FilterData
 			{
 				FieldName = "comp",
@@ -1646,7 +1647,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			{
 				Wnd_OosIntegration.ShowWindow(this, dgMain_CurrentItem_Row_CompIdOrCompCode,
 					ServerProxyCommon.Instance.GetCompetitionAuthorizedAgencyId(dgMain_CurrentItem_Row_Comp_Id.Value).Item1,
-					dgMain_CurrentItem_Row_Comp_Id);
+					dgMain_CurrentItem_Row_Comp_Id, null, null, null);
 			}
 			catch (Exception ex)
 			{

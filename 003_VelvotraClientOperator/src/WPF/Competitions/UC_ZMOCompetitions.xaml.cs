@@ -21,6 +21,7 @@ using DevExpress.Xpf.Core.Native;
 using DevExpress.Xpf.Core.Serialization;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
+using Velvotra.Client.Common.WPF.Competition.Factory;
 using Velvotra.Client.Common.WPF.Competition.ViewModel;
 using Velvotra.Common;
 using Velvotra.Common.Competition;

@@ -17,6 +17,7 @@ using Velvotra.Client.Operator.WPF.Planning;
 using Velvotra.Client.Operator.WPF.PurchasePlan;
 using Velvotra.Common;
 using Velvotra.Common.WPF;
+using Velvotra.Common.WPF.PreliminaryOrders;
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.InternalControls;

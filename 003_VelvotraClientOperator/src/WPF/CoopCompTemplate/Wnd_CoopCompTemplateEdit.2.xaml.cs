@@ -15,9 +15,7 @@ using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.CoopCompTemplate;
 using Velvotra.Messages.Entities.Plan;
-using VelvotraDataSet;
 using GridControl = DevExpress.Xpf.Grid.GridControl;
-using DataTable = VelvotraDataSet.DataTable;
 using MessageBox = System.Windows.MessageBox;
 
 namespace Velvotra.Client.Operator.WPF.CoopCompTemplate {

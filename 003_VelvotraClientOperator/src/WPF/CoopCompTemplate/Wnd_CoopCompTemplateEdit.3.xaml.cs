@@ -75,7 +75,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
             {
                 var OenawindowCriteriaUniform = new Velvotra.Common.WPF.Criteria.Wnd_UniformLotCriteria(
                this.Data.Id,
-               UniformLotCriteria.TypeEnum.CoopCompTemplate) { OwnerAny = this };
+               UniformLotCriteria.TypeEnum.ForCoopCompTemplate) { OwnerAny = this };
                 OenawindowCriteriaUniform.ShowDialog();
             }
             else
@@ -250,7 +250,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
                 return;
 
             // ToArray takes a snapshot of the live positions before the loop.
-            foreach (var position in Data.Positions.Where(p => p.RowState != System.Data.DataRowState.Deleted).ToArray<Velvotra.Messages.Entities.Position>())
+            foreach (var position in Data.Positions.Where(p => p.RowState != System.Data.DataRowState.Deleted).ToArray<Velvotra.Position>())
             {
                 // если ОКПДФ позиции входит в спиоск OKPDForRuPreference2List Постановления Правительства Российской Федерации от 16 сентября 2016 г. № 925 (910)
                 if (position.ForRuPreference2List)

@@ -4,7 +4,6 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Spreadsheet;
 using DevExpress.XtraSpreadsheet;
 using Velvotra.Common;
-using Velvotra.Common.Catalogs;
 using Velvotra.Common.WPF;
 using Velvotra.Common.WPF.CommonForms;
 using Velvotra.Common.WPF.Customer;
@@ -15,7 +14,6 @@ using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.CoopCompTemplate;
 using Velvotra.Security;
-using UserParameters = Velvotra.Common.UserParameters;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -27,7 +25,6 @@ using System.Windows.Interop;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using static Velvotra.Common.Constants;
-using UcDateSetter = Velvotra.Common.WPF.Tools.UcDateSetter;
 using Orientation = System.Windows.Controls.Orientation;
 
 namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
@@ -119,7 +116,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
                     {
                         // The short or full OKEI name is chosen by the UseShortOKEU parameter. If
                         // no catalogue entry matches the dosage id, the name becomes null.
-                        medication.DosageEnumName = Parameters.Instance["UseShortOKEU"] ? Common.Catalogs.EnumOKEU.FirstOrDefault(p => p.Id == medication.DosageEnumId)?.RusName : Common.Catalogs.EnumOKEU.FirstOrDefault(p => p.Id == medication.DosageEnumId)?.FullName;
+                        medication.DosageEnumName = Parameters.Instance["UseShortOKEU"] ? Velvotra.Common.Catalogs.EnumOKEU.FirstOrDefault(p => p.Id == medication.DosageEnumId)?.RusName : Velvotra.Common.Catalogs.EnumOKEU.FirstOrDefault(p => p.Id == medication.DosageEnumId)?.FullName;
                     }
                 }
 
@@ -175,7 +172,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
             }
         }
 
-        private void Uniform_RestrictionSection_GatherOrderPosesInfo_Event(object sender, Common.WPF.UC_Uniform_RestrictionSectionEventArgs e)
+        private void Uniform_RestrictionSection_GatherOrderPosesInfo_Event(object sender, Velvotra.Common.WPF.UC_Uniform_RestrictionSectionEventArgs e)
         {
             var val = e;
             // Node ids are filled only on the installation where IsZensaVia is true; everywhere

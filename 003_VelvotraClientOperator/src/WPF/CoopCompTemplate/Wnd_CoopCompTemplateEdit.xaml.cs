@@ -189,7 +189,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
             {
                 // The text opens in a read-only, non-modal, topmost window, so several of these
                 // can stay open alongside the editor.
-                var wnd = new Common.WPF.Tools.Wnd_TextEdit(true)
+                var wnd = new Velvotra.Common.Wnd_TextEdit(true)
                 {
                     SavedTextValue = t.Text,
                     Topmost = true,
@@ -342,7 +342,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
             {
                 // The ОКВЭД catalog is opened for the template's current year, so the codes
                 // offered match that year's catalog.
-                var catalogWindow = new Wnd_Catalog(CatalogMetaType.ОКВЭД, Data.CurrentYear, true);
+                var catalogWindow = new Wnd_Catalog(CatalogMetaType.OKVED, Data.CurrentYear, true);
                 catalogWindow.OpenForFilter = false;
                 if (catalogWindow.ShowDialog() == true)
                 {
@@ -397,8 +397,8 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
             }
 
             // The owner is set before the dialog is shown so the dialog opens over this window.
-            Common.WPF.Customer.Wnd_CustomerEdit.ShowDialog_Owner = this;
-            Common.WPF.Customer.Wnd_CustomerEdit.ShowDialogWithAllowEdit(
+            Velvotra.Common.WPF.Customer.Wnd_CustomerEdit.ShowDialog_Owner = this;
+            Velvotra.Common.WPF.Customer.Wnd_CustomerEdit.ShowDialogWithAllowEdit(
                 customerId.Value,
                 null,
                 Security.PermissionSet.LocalPermissions["Customer", "Edit"]);
@@ -448,14 +448,14 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
                     "Выбор ГРБС",
                     MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
-                    var selectCustomerWindow = new Common.WPF.Customer.Wnd_CustomerDir
+                    var selectCustomerWindow = new Velvotra.Common.WPF.Customer.Wnd_CustomerDir
                     {
                         Title = "Выбор ведомства",
                         AllowSelect = true,
                         AllowEdit = AllowEditCustomers,
                         AllowAdd = !Security.PermissionSet.LocalPermissions["Operators", "AssociateWithCustomer"],
                         WithSubDepartments = false,
-                        Mode = Common.WPF.Tools.CustomerDirWindowMode.OnlyDepartment,
+                        Mode = Velvotra.Common.WPF.Tools.CustomerDirWindowMode.OnlyDepartment,
                         SelectedItemsIDs = Data.GrbsId?.ToString() ?? string.Empty
                     };
                     if (selectCustomerWindow.ShowDialog() == true)
@@ -540,14 +540,14 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
                     "Выбор организатора",
                     MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
-                var selectCustomerWindow = new Common.WPF.Customer.Wnd_CustomerDir
+                var selectCustomerWindow = new Velvotra.Common.WPF.Customer.Wnd_CustomerDir
                 {
                     Title = "Выбор организатора",
                     AllowSelect = true,
                     AllowEdit = AllowEditCustomers == true,
                     AllowAdd = !Security.PermissionSet.LocalPermissions["Operators", "AssociateWithCustomer"],
                     WithSubDepartments = false,
-                    Mode = Common.WPF.Tools.CustomerDirWindowMode.OnlyCustomer,
+                    Mode = Velvotra.Common.WPF.Tools.CustomerDirWindowMode.OnlyCustomer,
                     SelectedItemsIDs = Data.GrbsId?.ToString() ?? string.Empty
                 };
                 if (selectCustomerWindow.ShowDialog() == true)
@@ -585,7 +585,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
         /// <param name="e"></param>
         private void BeSelectGroup_OnClick(object sender, RoutedEventArgs e)
         {
-            var competitionGroupDirWindow = new Common.Wnd_CompetitionGroupDir(withPassword: true) { SelectMode = true };
+            var competitionGroupDirWindow = new Velvotra.Common.Wnd_CompetitionGroupDir(withPassword: true) { SelectMode = true };
             if (competitionGroupDirWindow.ShowDialog() == true)
             {
                 var selectedRowValue = competitionGroupDirWindow.SelectedGroup;
@@ -753,7 +753,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
             {
                 // The first placing way whose CompetitionType matches is taken. If none matches,
                 // PlacingWayId becomes null.
-                var newPlacingWay = Common.Catalogs.PlacingWays.FirstOrDefault(p => p.CompetitionType == Data.CompType);
+                var newPlacingWay = Velvotra.Common.Catalogs.PlacingWays.FirstOrDefault(p => p.CompetitionType == Data.CompType);
                 Data.PlacingWayId = newPlacingWay?.Id;
                 OnPropertyChanged("PlacingWays");
                 OnPropertyChanged("ShowPlacingWay");
@@ -766,7 +766,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
             // The refresh is skipped until the data has loaded, because every branch below reads
             // Data.
             if (!IsDataLoaded) return;
-            var placingWay = Common.Catalogs.PlacingWays.FirstOrDefault(x => x.Id == this.Data?.PlacingWayId);
+            var placingWay = Velvotra.Common.Catalogs.PlacingWays.FirstOrDefault(x => x.Id == this.Data?.PlacingWayId);
             this.uniform_CustomerRequirement.Refresh_PlacementFeature_IsPermitForThatPlacingWayCode(placingWay);
             this.uniform_Preference.Refresh_PlacementFeature_IsPermitForThatPlacingWayCode(placingWay);
             this.uniform_Head.Refresh_TemplateList
@@ -800,8 +800,8 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
             this.Refresh_PlacementFeature_IsPermitForThatPlacingWayCode();
             // If the template list has no current entry, the previously stored id is kept rather
             // than cleared, so a narrowing filter never wipes the saved template.
-            this.Data.PlanTemplateId = this.uniform_HeadContractProject.CurrentTemplate?.TemplateId ?? this.Data.PlanTemplateId;
-            this.Data.OrderTemplateId = this.uniform_Head.CurrentTemplate?.TemplateId ?? this.Data.OrderTemplateId;
+            this.Data.PlanTemplateId = this.uniform_HeadContractProject.CurrentTemplate?.ID_template ?? this.Data.PlanTemplateId;
+            this.Data.OrderTemplateId = this.uniform_Head.CurrentTemplate?.ID_template ?? this.Data.OrderTemplateId;
         }
 
         protected void HeadTemplateChanged(bool planTemplateChanged, bool orderTemplateChanged)
@@ -814,7 +814,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
             {
                 // The plan-template handler also syncs OrderTemplateId from the order template
                 // list.
-                this.Data.OrderTemplateId = this.uniform_Head.CurrentTemplate?.TemplateId ?? this.Data.OrderTemplateId;
+                this.Data.OrderTemplateId = this.uniform_Head.CurrentTemplate?.ID_template ?? this.Data.OrderTemplateId;
                 this.HeadTemplateChanged(true, false);
             }
         }
@@ -823,7 +823,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
         {
             if (this.IsDataLoaded)
             {
-                this.Data.OrderTemplateId = this.uniform_Head.CurrentTemplate?.TemplateId ?? this.Data.OrderTemplateId;
+                this.Data.OrderTemplateId = this.uniform_Head.CurrentTemplate?.ID_template ?? this.Data.OrderTemplateId;
                 this.HeadTemplateChanged(false, true);
             }
         }

@@ -8,6 +8,7 @@ using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Velvotra.Common;
+using static Velvotra.Common.Constants;
 using Velvotra.Common.WPF;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Messages;

@@ -5,36 +5,17 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Windows;
 using System.Windows.Controls;
-using DevExpress.Mvvm.UI;
-using DevExpress.Printing;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
-using Velvotra.Client.Common.WPF.APF;
-using Velvotra.Client.Operator.Common.WPF.Helpers;
-using Velvotra.Client.Operator.Docs.WPF.Controls;
-using Velvotra.Client.Operator.Docs.WPF.Helpers;
-using Velvotra.Client.Operator.Messages;
-using Velvotra.Client.Operator.Spreadsheet.WPF.Controls;
-using Velvotra.Client.Operator.WPF.Docs;
-using Velvotra.Client.Operator.WPF.Plans;
-using Velvotra.Client.Operator.WPF.Messages;
-using Velvotra.Client.Operator.WPF.Reports;
 using Velvotra.Common;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.DataSets;
-using Velvotra.DataSets.OrderDS;
-using Velvotra.DataSets.PlanDS;
-using Velvotra.DataSets.ReportDS;
-using MessagingTitles = Velvotra.MessagingTitles;
 using VelvotraMessages = Velvotra.Messages;
 using Velvotra.Messages.Entities;
-using Velvotra.Messages.Helpers;
-using Velvotra.Messages.Service.Journal;
 using Velvotra.Transport;
-using Velvotra.TransportClientLib;
 using DevExpress.Data;
 using Velvotra.Messages;
 using System.Windows.Forms;
@@ -43,7 +24,6 @@ using Control = System.Windows.Controls.Control;
 using MessageBox = DevExpress.Xpf.Core.DXMessageBox;
 using Application = System.Windows.Application;
 using OpenFileDialog = Microsoft.Win32.OpenFileDialog;
-using Order = Velvotra.Client.Operator.WPF.Docs.Order;
 using Clipboard = System.Windows.Clipboard;
 using DataFormats = System.Windows.DataFormats;
 using CheckBox = DevExpress.Xpf.Editors.CheckEdit;
@@ -328,9 +308,9 @@ namespace Velvotra.Client.Operator.WPF.Orders
             }
             
              // The agency choice is shown only when there is more than one to pick from.
-             authorizedAgencyPanel.Visibility = (AdditionalDS.AuthorizedAgencies.Count > 1).BoolToVisibility();
-             pnlOrderGroup.Visibility = useGroup.BoolToVisibility();
-             beReestrNumber.Buttons[0].Visibility = Velvotra.Security.PermissionSet.LocalPermissions["Order", "ChangeReestrNumber"].BoolToVisibility();
+             authorizedAgencyPanel.Visibility = Velvotra.Common.WPF.Tools.Utils.BoolToVisibility(AdditionalDS.AuthorizedAgencies.Count > 1);
+             pnlOrderGroup.Visibility = Velvotra.Common.WPF.Tools.Utils.BoolToVisibility(useGroup);
+             beReestrNumber.Buttons[0].Visibility = Velvotra.Common.WPF.Tools.Utils.BoolToVisibility(Velvotra.Security.PermissionSet.LocalPermissions["Order", "ChangeReestrNumber"]);
              beReestrNumber.IsReadOnly = !Velvotra.Security.PermissionSet.LocalPermissions["Order", "ChangeReestrNumber"];
 
              // Both flags are set again further down, where AllowEdit is also taken into account.
@@ -363,7 +343,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
             // Overrides the earlier settings: these fields become read-only also when the whole
             // request is locked.
             deInputDate.IsReadOnly = beReestrNumber.IsReadOnly = !AllowEdit || !Velvotra.Security.PermissionSet.LocalPermissions["Order", "ChangeReestrNumber"];
-            beSelectCustomer.Visibility = Velvotra.Security.PermissionSet.LocalPermissions["Order", "ChangeCustomer"].BoolToVisibility();
+            beSelectCustomer.Visibility = Velvotra.Common.WPF.Tools.Utils.BoolToVisibility(Velvotra.Security.PermissionSet.LocalPermissions["Order", "ChangeCustomer"]);
             bbiViewNotes.IsVisible = Velvotra.Security.PermissionSet.LocalPermissions["Order", "ViewRemarks"];
             bbiAddNote.IsVisible = Velvotra.Security.PermissionSet.LocalPermissions["Order", "AddRemark"] && !UseOftenOrderRemarksForAddingNote;
             bsbiAddNote.IsVisible = Velvotra.Security.PermissionSet.LocalPermissions["Order", "AddRemark"] && UseOftenOrderRemarksForAddingNote;
@@ -467,7 +447,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
                                    SavedOrderData.Order_Name.Replace("\r\n", " ").Trim());
             }
                 
-            btnSelectOwner.Visibility = Velvotra.Common.Parameters.Instance["UseMultipleOwnersForOrder"].BoolToVisibility();
+            btnSelectOwner.Visibility = Velvotra.Common.WPF.Tools.Utils.BoolToVisibility(Velvotra.Common.Parameters.Instance["UseMultipleOwnersForOrder"]);
             if (Velvotra.Common.Parameters.Instance["UseMultipleOwnersForOrder"])
             {
                 // With multiple owners the single-owner combo is cleared and locked; owners are

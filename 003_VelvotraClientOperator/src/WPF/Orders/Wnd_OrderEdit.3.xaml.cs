@@ -17,24 +17,19 @@ using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Editors;
-using Velvotra.Client.Operator.WPF.Properties;
 using Velvotra.Common;
 using Velvotra.Common.WPF;
 using Velvotra.Common.WPF.Customer;
-using Velvotra.Common.WPF.Orders.PricePortfolio;
-using Velvotra.Common.WPF.Selection;
 using Velvotra.Common.WPF.Signs;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Cryptography;
 using Velvotra.Cryptography.Providers;
 using Velvotra.DataSets;
-using Velvotra.Keys;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Security;
-using DevExpress.Xpf.Grid.Printing;
-using Velvotra.Common.WPF.Orders;
 using Point = System.Windows.Point;
+using VisibilityType = System.Windows.Visibility;
 
 namespace Velvotra.Client.Operator.WPF.Orders
 {

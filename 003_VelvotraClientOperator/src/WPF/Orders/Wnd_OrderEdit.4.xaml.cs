@@ -13,15 +13,10 @@ using Velvotra.Common.OrderDoc;
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Common.WPF.ReceivingOnTypeDocuments.Factory;
 using Velvotra.Common.WPF.Tools;
-using Velvotra.Common.WPF.ViewModels;
 using Velvotra.DataSets;
-using Velvotra.DataSets.ContractDSTableAdapters;
 using Velvotra.Messages;
-using Velvotra.Messages.Dictionary;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Orders;
-using Velvotra.Messages.References;
-using Velvotra.Messages.Validations;
 using Velvotra.Security;
 
 

@@ -16,7 +16,6 @@ using Velvotra.Common.WPF.Tools;
 using System.Windows;
 using DevExpress.Xpf.Docking;
 using Velvotra.Messages.Entities;
-using PropertyType = Velvotra.Common.Order.PropertyType;
 
 namespace Velvotra.Client.Operator.WPF.Orders
 {
@@ -180,7 +179,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
                         }
                         // Expression columns of Order_Lot depend on its budget lines, so they are
                         // re-evaluated after Summ changes.
-                        AdditionalDS.Tables["Order_Lot"].UpdateExpressions();
+                        Velvotra.Common.Utils.UpdateExpressions(AdditionalDS.Tables["Order_Lot"]);
                     }
                 }
                 else if (_useQualifierCodeForOrder)
@@ -453,7 +452,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
                     }
                     // Expressions are refreshed even when no line changed, so lot totals always
                     // follow the edited sum.
-                    AdditionalDS.Tables["Order_Lot"].UpdateExpressions();
+                    Velvotra.Common.Utils.UpdateExpressions(AdditionalDS.Tables["Order_Lot"]);
                 }
             }
         }

@@ -9,30 +9,17 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using DevExpress.Data;
 using DevExpress.Mvvm.Native;
-using DevExpress.Office.Utils;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Helpers;
 using DevExpress.Xpf.Editors.Settings;
-using DevExpress.Xpf.Editors.Validation;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.TreeList;
 using Velvotra.Common;
-using Velvotra.Common.AtomoraEnvelope;
-using Velvotra.Common.ExtentionMethod;
-using Velvotra.Common.WPF.Information.Ocds;
 using Velvotra.Common.WPF.Order;
-using Velvotra.Common.WPF.Plan;
-using Velvotra.Common.WPF.Template;
 using Velvotra.Common.WPF.Tools;
-using Velvotra.Common.WPF.Wnd_CompetitiveChoice;
 using Velvotra.DataSets;
-using Velvotra.DataSets.Temp;
-using Velvotra.DataSets.Tools;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
-using Velvotra.Practice420W.Tools.Create_Organization;
 using Velvotra.Security;
 namespace Velvotra.Client.Operator.WPF.Orders
 {
@@ -453,7 +440,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
             // The customer's details are loaded into a fresh dataset, so the nested editor works
             // apart from this window's data.
             _ordersDs.Merge(ServerProxyCommon.Instance.GetCustomerDetails(custId));
-            Utils.UpdateExpressions(_ordersDs);
+            Velvotra.Common.Utils.UpdateExpressions(_ordersDs);
             var _orderRow = _ordersDs.Order.NewOrderRow();
             _orderRow.Cust_Id = custId;
             _orderRow.Order_Id = otherOrder.Value;

@@ -12,15 +12,7 @@ using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
-using Velvotra.Client.Common.Simple;
-using Velvotra.Client.Common.WPF.Bidding;
-using Velvotra.Client.Common.WPF.Window;
 using Velvotra.Client.Common.WPF.Lot;
-using Velvotra.Client.Operator.Complaint.WPF;
-using Velvotra.Client.Operator.Reports;
-using Velvotra.Client.Operator.WPF.Offers;
-using Velvotra.Client.Operator.WPF.Templates;
-using Velvotra.Client.Operator.WPF.Wnd_Docs;
 using Velvotra.Common;
 using Velvotra.Common.WPF.Criteria;
 using Velvotra.Common.WPF.Provision;
@@ -28,10 +20,7 @@ using Velvotra.Config;
 using Velvotra.DataSets;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
-using Velvotra.Messages.Entities.PlaceOffers;
-using Velvotra.Messages.Entities.Plans;
 using Velvotra.Messages.Entities.Provision;
-using Velvotra.Messages.Entities.Reiestr;
 using Velvotra.Security;
 using LotGuarantee = Velvotra.Common.LotGuarantee;
 
@@ -494,7 +483,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
 					// editor.
 					if (Parameters.Is.UseWnd_UniformLotCriteria)
 					{
-						new Wnd_UniformLotCriteria(orderLotId, UniformLotCriteria.TypeEnum.Order, _orderData.Data.CompetitionFirstPublicDate)
+						new Wnd_UniformLotCriteria(orderLotId, UniformLotCriteria.TypeEnum.ForOrder, _orderData.Data.CompetitionFirstPublicDate)
 						{ OwnerAny = this }
 						.ShowDialog();
 					}

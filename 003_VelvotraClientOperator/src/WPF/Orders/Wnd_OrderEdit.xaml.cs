@@ -9,20 +9,13 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Core.Native;
-using Velvotra.Client.Operator.WPF.AdditionalForms;
-using Velvotra.Client.Operator.WPF.Properties;
 using Velvotra.Common;
 using Velvotra.Common.WPF;
-using Velvotra.Common.WPF.UC_Uniform;
 using Velvotra.DataSets;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
-using Velvotra.Messages.Extensions;
-using Velvotra.Messages.Loans;
 using Velvotra.Messages.Orders;
-using Velvotra.Messages.Orders.PlacingWays;
 using Velvotra.Security;
-using Velvotra.Messages.PaymentCalendars;
 
 namespace Velvotra.Client.Operator.WPF.Orders
 {

@@ -21,6 +21,8 @@ using DevExpress.Xpf.Grid;
 
 using System.ComponentModel;
 using Velvotra.Common;
+using Velvotra.Messages;
+using Velvotra.Common.WPF.Planning;
 namespace Velvotra.Client.Operator.WPF.Planning
 {
     public partial class PlanPosEdit : DXWindow, INotifyPropertyChanged
@@ -181,7 +183,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
                 p.DrugPurchase = true;
                 // On that platform the flag is derived from JnvlpId alone; elsewhere the template
                 // value is kept.
-                p.IsJnvlp = Common.SystemUUID.IsValdarixRepublic ? p.JnvlpId != null : p.IsJnvlp;
+                p.IsJnvlp = Velvotra.Common.SystemUUID.IsValdarixRepublic ? p.JnvlpId != null : p.IsJnvlp;
                 p.StartYear = CurrentPlanPos.CurrentYear;
                 p.EndYear = CurrentPlanPos.EndContract?.Year ?? CurrentPlanPos.CurrentYear;
                 p.PlanningByYears.SetPrice(p.Price ?? 0, -1);
@@ -491,7 +493,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
                         NodeId = dataRow.IsNull("Node_Id") ? -1 : dataRow["Node_Id"] as int? ?? -1,
                         Name = dataRow.IsNull("CatalogOKPDNode_Code") ? string.Empty : dataRow["CatalogOKPDNode_Code"].ToString(),
                         Code = dataRow.IsNull("CatalogOKPDNode_Name") ? string.Empty : dataRow["CatalogOKPDNode_Name"].ToString(),
-                        MetaType = CatalogMetaType.CatalogOKPD
+                        MetaType = CatalogMetaType.OKPD
                     });
 
                     if (dicProps != null)

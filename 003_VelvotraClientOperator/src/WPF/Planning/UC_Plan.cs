@@ -33,6 +33,8 @@ namespace Velvotra.Client.Operator.WPF.Planning
     /// </summary>
     public partial class UC_Plan : CustomUserControl, ITools
     {
+        private DataRowView focusedRow => dgMain.CurrentItem as DataRowView;
+
         public int focusedRow_Level
         {
             get

@@ -12,6 +12,7 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using Velvotra.Client.Operator.WPF.CoopCompTemplate;
 using Velvotra.Common;
+using Velvotra.Common.WPF;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;

@@ -49,7 +49,8 @@ namespace Velvotra.Common
             _LotLS,
             _OK20,
             SmallPurchase,
-            SmallPurchaseElectronic
+            SmallPurchaseElectronic,
+            CoopCompetition
         }
 
         /// <summary>
@@ -329,6 +330,9 @@ namespace Velvotra.Common
         /// </summary>
         public enum Plan_Status
         {
+            // имя члена — код статуса строки плана, как он хранится (Plan_Status); сравнивается по ToString()
+            planned,
+            REJECTED
         }
     }
 }

@@ -103,6 +103,8 @@ namespace Velvotra.Common
             _value = value;
         }
 
+        public PositionProperty(Velvotra.DataSets.CatalogDS.PropertiesRow row, bool isNew) : this(row.Prop_Id, row.Prop_Name, row.Prop_Type) { if (!isNew) SetUnchangedState(); }  // свойство узла каталога; не новое — без изменений
+
         #endregion
 
         #region БД

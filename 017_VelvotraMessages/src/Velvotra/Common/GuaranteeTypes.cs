@@ -15,6 +15,7 @@ namespace Velvotra.Common
         Requests = OfferGuarantee,
         ContractSecurity = ContractGuarantee,
         ExecutionGuarantee = ContractGuarantee,
-        Contract = ContractGuarantee
+        Contract = ContractGuarantee,
+        Offer = OfferGuarantee, Warranty = WarrantyGuarantee // окно заявки (003 Wnd_OrderEdit)
     }
 }

@@ -79,7 +79,7 @@ namespace Velvotra.Common.OpenAuction.View
             }
         }
 
-        public void FillLotsByTrade(PrimaryKeyCollection<Lot> lotCollection, Competition competition)
+        public void FillLotsByTrade(PrimaryKeyCollection<Lot> lotCollection, Velvotra.Messages.OpenAuction.Competition competition)
         {
             lotsListView.Items.Clear();
 

@@ -1,10 +1,6 @@
 using DevExpress.Xpf.Grid;
-using DevExpress.XtraRichEdit.Layout.Engine;
 using System.ComponentModel;
 using System.Windows.Controls;
-using ClientCommon;
-using CommonSql;
-using Common.CertificateManager.CertificateUpdater;
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Common.WPF.CompetitionDocuments;
 using DevExpress.Xpf.Core;
@@ -14,7 +10,6 @@ using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.LayoutControl;
 using Velvotra.Client.Common.WPF.Competition.ViewModel;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Grid.TreeList;
 using Velvotra.Client.Common.WPF.Competition;
 using DevExpress.XtraSpreadsheet;
 using System;
@@ -366,7 +361,7 @@ namespace Velvotra.Common.WPF.Competition
                 // All changed parts are sent together in one server call. A null argument means
                 // that part has no changes.
                 GlobalOperatorInfo.ThrowNewAsyncAction(this, ThreadName_UpdateCompetitionInfo,
-                    ServerProxyCommon.Instance.SetCompetitionInfo
+                    ServerProxyCommon_Instance_SetCompetitionInfo
                     , _competition, _authorizedAgency, GetCompetitionChangedData(), GetLotsChangedData(), GetLotCardsChangedData(), GetCompProvisionChangedData());
 
                 if (withload)
@@ -419,7 +414,7 @@ namespace Velvotra.Common.WPF.Competition
         private void uC_MaskEditor_Create(object sender, EventArgs e)
         {
             var retVal = GlobalOperatorInfo.ThrowNewAsyncAction(this, ThreadName_GenerateCompetitionCode,
-                    ServerProxyCommon.Instance.GenerateCompetitionCode, _competition) as string;
+                    ServerProxyCommon_Instance_GenerateCompetitionCode, _competition) as string;
 
             if (retVal != null)
             {
@@ -435,7 +430,7 @@ namespace Velvotra.Common.WPF.Competition
         private void btnSetReestrNumber_OnClick(object sender, RoutedEventArgs e)
         {
             var retVal = GlobalOperatorInfo.ThrowNewAsyncAction(this, ThreadName_GenerateCompetitionCode,
-                    ServerProxyCommon.Instance.GenerateCompetitionCode, _competition) as string;
+                    ServerProxyCommon_Instance_GenerateCompetitionCode, _competition) as string;
 
             // Unlike uC_MaskEditor_Create, an empty result is ignored here. The number is written
             // to the row rather than to the editor.

@@ -27,7 +27,7 @@ namespace Velvotra.Common.WPF.Competition
         /// <summary>
         /// Справочник видов соревнований
         /// </summary>
-        public Competition_TypeTable[] CompetitionTypesAll {get {return Velvotra.Messages.Catalogs.Competition_Types;}}
+        public Competition_TypeTable[] CompetitionTypesAll {get {return Velvotra.Common.Catalogs.Competition_Types;}}
         /// <summary>
         /// Справочник параметров правил интервала между датами
         /// </summary>

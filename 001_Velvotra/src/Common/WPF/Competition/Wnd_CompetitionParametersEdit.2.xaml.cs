@@ -15,7 +15,6 @@ using Velvotra.Common.WPF.Criteria;
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
-using Velvotra.Messages.Entities.LotDocAttach;
 namespace Velvotra.Common.WPF.Competition
 {
     public partial class Wnd_CompetitionParametersEdit : DXWindow

@@ -13,7 +13,6 @@ using Velvotra.Messages.Entities.Provision;
 using Velvotra.Messages.Lots;
 using System.Windows.Controls.Primitives;
 using DevExpress.Xpf.Docking;
-using Velvotra.Messages.Administration.Users;
 
 namespace Velvotra.Common.WPF.Competition
 {

@@ -15,7 +15,6 @@ using DevExpress.Xpf.Grid;
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Messages;
-using Velvotra.Messages.Competition;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Competition;
 using Velvotra.Messages.Lots;
@@ -29,7 +28,6 @@ using DataSet = System.Data.DataSet;
 using DataTable = System.Data.DataTable;
 using DataView = System.Data.DataView;
 using MessageBox = System.Windows.MessageBox;
-using Velvotra.Messages.Check_Competition_Params;
 
 namespace Velvotra.Common.WPF.Competition
 {

@@ -19,11 +19,8 @@ namespace Velvotra.Common.WPF.Competition
     using Velvotra.Messages.MeasureUnits;
     using Velvotra.Security;
 
-    using DevExpress.Xpf.Editors.Validation.Native;
     using DevExpress.Xpf.Grid;
-    using DevExpress.Xpf.Core.ConditionalFormatting;
     using DevExpress.Xpf.LayoutControl;
-    using SupplierQualificationRequirement;
     using System.Data.SqlClient;
 
     /// <summary>
@@ -165,7 +162,6 @@ namespace Velvotra.Common.WPF.Competition
         /// <summary>
         /// Объект, представляющий позицию главного окна в режиме позиции закупки
         /// </summary>
-        private CompetitionPositionHolder _competitionPositionHolder;
         private System.Nullable<int> _authorizedAgency;
 
         /// <summary>

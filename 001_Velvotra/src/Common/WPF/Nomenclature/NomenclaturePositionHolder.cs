@@ -16,5 +16,13 @@ namespace Velvotra.Common.WPF.Nomenclature
         /// Справочники позиций
         /// </summary>
         public PositionDirectories Directories { get; } = new PositionDirectories();
+
+        /// <summary>
+        /// Сохранение позиции из карточки: позиция номенклатуры сохраняется на сервере
+        /// </summary>
+        public virtual bool SavePosition(Position position)
+        {
+            return ServerProxyCommon.Instance.SaveNomenclaturePositionData(position) != null;
+        }
     }
 }

@@ -104,7 +104,7 @@ namespace Velvotra.Common.WPF.Nomenclature
 
         public bool IsSelecteMode
         {
-            get { return _currentFormMode == FormMode.Select; }
+            get { return _currentFormMode == FormMode.Select || _currentFormMode == FormMode.Search; }
         }
 
         private bool? _drugPurchase { get; set; }
@@ -321,6 +321,7 @@ namespace Velvotra.Common.WPF.Nomenclature
                     spSelectPanel.Visibility = Visibility.Collapsed;
                     break;
                 case FormMode.Select:
+                case FormMode.Search:
                     spSelectPanel.Visibility = Visibility.Visible;
                     break;
                 default:
@@ -807,7 +808,9 @@ namespace Velvotra.Common.WPF.Nomenclature
         public enum FormMode
         {
             Default,
-            Select
+            Select,
+            /// <summary>Поиск позиций для добавления в шаблон закупки: выбор, как в Select</summary>
+            Search
         }
 
         public List<ObjectStatus> StatusesList

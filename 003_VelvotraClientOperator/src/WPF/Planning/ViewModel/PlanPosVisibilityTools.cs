@@ -4,6 +4,7 @@ using Velvotra.Security;
 
 namespace Velvotra.Client.Operator.WPF.Planning.ViewModel
 {
+    using Common = Velvotra.Common;
     public class PlanPosVisibilityTools
     {
         public PlanPosEditVM ObjectData { get; set; }

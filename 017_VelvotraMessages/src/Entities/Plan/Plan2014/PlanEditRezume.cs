@@ -77,7 +77,10 @@ namespace Velvotra.Messages.Entities.Plan.Plan2014 {
         public enum RezumeType {
             Change = 0,
             Either = 1,
-            Cancel = 2
+            Cancel = 2,
+            // имена, под которыми окно строки плана (PlanPosEdit) читает те же типы
+            ModifyingRezume = Change,
+            CancellationApprovalRezume = Cancel
         }
     }
 }

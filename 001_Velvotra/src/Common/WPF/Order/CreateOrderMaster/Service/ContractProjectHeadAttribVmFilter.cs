@@ -1,4 +1,4 @@
-using Velvotra.Common.WPF.Order.CreateOrderMaster.Service;
+using Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel;
 using Velvotra.Messages.Entities;
 using System.Reflection;
 

@@ -53,7 +53,7 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
         /// True when no finding is an error; warnings and other message types still count as
         /// default, and an empty list is default too.
         /// </summary>
-        public bool ErrorMessagesIsDefault => ErrorMessages.All(x => x.Type != MessageType.ErrorMessage);
+        public bool ErrorMessagesIsDefault => ErrorMessages.All(x => x.Type != MessageType.Error);
 
         public bool ErrorMessagesIsEnabled
         {

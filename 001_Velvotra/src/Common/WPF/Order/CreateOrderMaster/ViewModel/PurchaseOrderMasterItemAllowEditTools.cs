@@ -9,7 +9,7 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
     /// </summary>
     public class PurchaseOrderMasterItemAllowEditTools : OrderMasterItemAllowEditTools
     {
-        public PurchaseOrderMasterItemVM EditObjectData => vm as PurchaseOrderMasterItemVM;
+        public PurchaseOrderMasterItemVM EditObjectData => Vm as PurchaseOrderMasterItemVM;
         public PurchaseOrderMasterItemAllowEditTools(PurchaseOrderMasterItemVM vm) : base(vm)
         {
         }

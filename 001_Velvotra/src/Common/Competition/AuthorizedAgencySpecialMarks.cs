@@ -1,0 +1,11 @@
+// Written from its caller (declared nowhere in the first commit): the special values of a competition's AuthorizedAgencyId (UC_Competitions).
+namespace Velvotra.Common
+{
+	public static class AuthorizedAgencySpecialMarks
+	{
+		/// <summary>
+		/// Торги размещаются заказчиком самостоятельно (в выборе органа -1 - «самостоятельно», см. CompetitionParametersEditorForm)
+		/// </summary>
+		public const int SelfPlacement = -1;
+	}
+}

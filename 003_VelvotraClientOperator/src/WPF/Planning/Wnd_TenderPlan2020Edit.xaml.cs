@@ -1,0 +1,41 @@
+using System.Windows;
+using DevExpress.Xpf.Core;
+using Velvotra.Common;
+using Velvotra.Messages;
+using Velvotra.Messages.Entities.Plan.TenderPlan2020;
+
+namespace Velvotra.Client.Operator.WPF.Planning
+{
+    /// <summary>
+    /// План-график 2020 (GetTenderPlan2020Data): отправка на ЕИС (SentTenderPlanToOOS) при allowSendToOos и внесение изменений (ChangeTenderPlan2020), если не только просмотр.
+    /// </summary>
+    public partial class Wnd_TenderPlan2020Edit : DXWindow
+    {
+        private readonly TenderPlan2020Data _data;
+
+        public object OwnerAny { set { GlobalOperatorInfo.Owner(this, value); } }
+
+        public Wnd_TenderPlan2020Edit(int tenderPlanId, bool isReadOnly, bool allowSendToOos)
+        {
+            InitializeComponent();
+            _data = ServerProxyCommon.Instance.GetTenderPlan2020Data(tenderPlanId);
+            tbId.Text = "План-график № " + _data.TenderPlan.Id;
+            btnSend.IsEnabled = !isReadOnly && allowSendToOos;
+            btnChange.IsEnabled = !isReadOnly;
+        }
+
+        private void btnSend_Click(object sender, RoutedEventArgs e)
+        {
+            var result = ServerProxyCommon.Instance.SentTenderPlanToOOS(_data.TenderPlan.Id);
+            if (!string.IsNullOrEmpty(result?.Text))
+                DXMessageBox.Show(this, result.Text, "Отправка плана-графика на ЕИС", MessageBoxButton.OK,
+                    result.Type == MessageType.Information ? MessageBoxImage.Information : MessageBoxImage.Error);
+        }
+
+        private void btnChange_Click(object sender, RoutedEventArgs e)
+        {
+            if (ServerProxyCommon.Instance.ChangeTenderPlan2020(_data.TenderPlan.Id))
+                DialogResult = true;
+        }
+    }
+}
