@@ -422,6 +422,8 @@ namespace Velvotra.Controls
 
 		public bool AllowMultiselect { get; set; }
 
+		public bool LockControlIfReadOnly { get; set; }
+
 		public bool AllowColumnResize { get; set; }
 
 		public bool AutoHeight { get; set; }

@@ -22,6 +22,7 @@ namespace Velvotra.DataSets
         {
             DataSetName = "CompetitionsDS";
             Tables.AddRange(new DataTable[] { Competition, Comp_Head, Lot, Lot_Pos, Properties, Lot_Pos_Prop, Offer, CandidateToCompAccess });
+            Tables.AddRange(new DataTable[] { Competition_Type, Lot_Criteria, Offer_Criteria });
             Relations.Add("Lot_Pos_To_Lot_Pos_Prop", Lot_Pos.Columns["Lot_Pos_Id"], Lot_Pos_Prop.Columns["Lot_Pos_Id"], false);
             Relations.Add("Properties_To_Lot_Pos_Prop", Properties.Columns["Prop_Id"], Lot_Pos_Prop.Columns["Prop_Id"], false);
             Relations.Add("Lot_To_Offer", Lot.Columns["Lot_Id"], Offer.Columns["Lot_Id"], false);
@@ -35,7 +36,7 @@ namespace Velvotra.DataSets
             public CompetitionRow FindByComp_Id(int Comp_Id) => Find(Comp_Id);
         }
 
-        public class CompetitionRow : DataRow
+        public partial class CompetitionRow : DataRow
         {
             internal CompetitionRow(DataRowBuilder builder) : base(builder) { }
 
@@ -126,12 +127,12 @@ namespace Velvotra.DataSets
             public PropertiesRow PropertiesRow => (PropertiesRow)GetParentRow("Properties_To_Lot_Pos_Prop");
         }
 
-        public class OfferDataTable : TypedTable<OfferRow>
+        public partial class OfferDataTable : TypedTable<OfferRow>
         {
             public OfferDataTable() : base("Offer", b => new OfferRow(b), true, "Offer_Id", typeof(int), "Lot_Id", typeof(int)) { }
         }
 
-        public class OfferRow : DataRow
+        public partial class OfferRow : DataRow
         {
             internal OfferRow(DataRowBuilder builder) : base(builder) { }
 

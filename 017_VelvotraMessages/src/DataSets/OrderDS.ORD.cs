@@ -174,6 +174,8 @@ namespace Velvotra.DataSets
             public string ReestrNumber { get => (string)this["ReestrNumber"]; set => this["ReestrNumber"] = value; }
             public int AuthorizedAgencyId { get => (int)this["AuthorizedAgencyId"]; set => this["AuthorizedAgencyId"] = value; }
             public bool IsReestrNumberNull() => IsNull("ReestrNumber");
+            public void SetOutput_DateNull() => this["Output_Date"] = System.DBNull.Value;
+            public void SetOrder_Date_CloseNull() => this["Order_Date_Close"] = System.DBNull.Value;
         }
 
         public partial class Order_PosRow

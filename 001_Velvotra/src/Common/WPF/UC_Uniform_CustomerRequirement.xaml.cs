@@ -67,6 +67,11 @@ namespace Velvotra.Common.WPF
             OnPropertyChanged(nameof(Requirements));
         }
 
+        /// <summary>
+        /// Перед сохранением: незавершённая правка ячейки записывается в список
+        /// </summary>
+        public void Finger() => dgCustomerRequirement.View.CommitEditing();
+
         private void dgCustomerRequirementView_CellValueChanged(object sender, CellValueChangedEventArgs e)
         {
             (e.Row as Uniform_CustomerRequirement)?.SetModify();

@@ -72,6 +72,11 @@ namespace Velvotra.Common.WPF
             OnPropertyChanged(nameof(IsOKPDForRu126nAndNationalProject));
         }
 
+        /// <summary>
+        /// Перед сохранением: незавершённая правка ячейки записывается в список
+        /// </summary>
+        public void Finger() => dgPreference.View.CommitEditing();
+
         private void dgPreferenceView_CellValueChanged(object sender, CellValueChangedEventArgs e)
         {
             (e.Row as Uniform_Preference)?.SetModify();

@@ -16,7 +16,8 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
     public partial class Wnd_CoopCompTemplateEdit
     {
         private readonly MyBackgroundWorker _backroundWorker = new MyBackgroundWorker();
-        private readonly bool _isCooperativeCompetiton;
+        private readonly bool? _isCooperativeCompetiton;
+        private object _ownerAny;
         private CoopCompTemplatePositionHolder _positionHolder;
         private string _templateTypeName = "CoopCompTemplate";
         private bool _dataLoaded;
@@ -48,7 +49,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
 
         private Wnd_CoopCompTemplateEdit(int id, bool? isCooperativeCompetiton)
         {
-            _isCooperativeCompetiton = isCooperativeCompetiton ?? true;
+            _isCooperativeCompetiton = isCooperativeCompetiton;
             InitializeComponent();
             DataContext = this;
             _backroundWorker.UseBackgroundWorker(
@@ -86,7 +87,12 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
 
         public CoopCompTemplateDirectories Directories { get; private set; }
 
-        public object OwnerAny { get; set; }
+        /// <summary>Окно или элемент, открывший карточку (реестр шаблонов - для перехода по ссылке импорта)</summary>
+        public object OwnerAny
+        {
+            get { return _ownerAny; }
+            set { _ownerAny = value; GlobalOperatorInfo.Owner(this, value); }
+        }
 
         /// <summary>Шаблон сохранён: реестр после закрытия нужно обновить</summary>
         public bool UpdateAfterClose { get; private set; }

@@ -10,6 +10,11 @@ namespace Velvotra.Client.Common.WPF.Signs
     {
         public string Comment { get; private set; }
 
+        public int CommentLength
+        {
+            get { return Comment?.Trim().Length ?? 0; }
+        }
+
         public Wnd_DeleteSignComment()
         {
             InitializeComponent();

@@ -25,7 +25,9 @@ namespace Velvotra.Common
             Delivery = 5,
             PeriodQuality = 6,
             CapacityQuality = 7,
-            Other = 8
+            Other = 8,
+            // критерий-цена, введенная текстом (OfferCriteria копирует ее в цену предложения); код в коде не приведен
+            DEC = 9
         }
 
         /// <summary>

@@ -11,6 +11,7 @@ using DevExpress.Xpf.LayoutControl;
 using Velvotra.Client.Common.WPF.Competition.ViewModel;
 using DevExpress.Xpf.Editors;
 using Velvotra.Client.Common.WPF.Competition;
+using Velvotra.Client.Common.WPF.Competition.Factory;
 using DevExpress.XtraSpreadsheet;
 using System;
 using System.Collections.Generic;

@@ -360,7 +360,7 @@ namespace Velvotra.Common.WPF.Competition
             {
 
                 rv = new Wnd_UniformLotCriteria(lot.Id,
-                    Velvotra.Messages.Entities.UniformLotCriteria.TypeEnum.Lot,
+                    Velvotra.Messages.Entities.UniformLotCriteria.TypeEnum.ForCompetition,
                     FirstPublicDate)
                 { OwnerAny = this }.ShowDialog().GetValueOrDefault();
             }

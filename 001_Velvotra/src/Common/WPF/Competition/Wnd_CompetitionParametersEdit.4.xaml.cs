@@ -13,6 +13,7 @@ using Velvotra.Messages.Entities.Provision;
 using Velvotra.Messages.Lots;
 using System.Windows.Controls.Primitives;
 using DevExpress.Xpf.Docking;
+using Velvotra.Common.WPF.Provision;
 
 namespace Velvotra.Common.WPF.Competition
 {

@@ -1,5 +1,7 @@
-// Written from its callers (declared nowhere in the first commit): the documents a competition requires from its candidates (UC_Competitions).
+// Written from its callers (declared nowhere in the first commit): the documents a competition requires from its candidates (UC_Competitions),
+// or those of a purchase template, which keeps them itself (Wnd_CoopCompTemplateEdit: the given list is edited, nothing is saved here).
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using Velvotra.Messages.CandidateDocuments;
@@ -42,5 +44,38 @@ namespace Velvotra.Common.WPF.Competition
 			panel.Children.Add(grid);
 			Content = panel;
 		}
+
+		private List<RequiredDocument> _requiredDocuments;
+		private DataGrid _templateGrid;
+
+		/// <summary>
+		/// Требуемые документы шаблона закупки (вид торгов compType): правка переданного списка; результат - RequiredDocumentsWithChanges по OK.
+		/// </summary>
+		public Wnd_CompetitionRequiredDoc(int compType, List<RequiredDocument> requiredDocuments)
+		{
+			_requiredDocuments = requiredDocuments;
+			Title = "Требуемые документы";
+			Width = 800;
+			Height = 500;
+			WindowStartupLocation = WindowStartupLocation.CenterScreen;
+			_templateGrid = new DataGrid { ItemsSource = _requiredDocuments, AutoGenerateColumns = true, CanUserAddRows = false };
+			var okButton = new Button { Content = "OK", Width = 100, Margin = new Thickness(4), HorizontalAlignment = HorizontalAlignment.Right, IsDefault = true };
+			okButton.Click += (s, e) => DialogResult = true;
+			var panel = new DockPanel();
+			DockPanel.SetDock(okButton, Dock.Bottom);
+			panel.Children.Add(okButton);
+			panel.Children.Add(_templateGrid);
+			Content = panel;
+		}
+
+		/// <summary>Правка разрешена (шаблон)</summary>
+		public bool AllowEdit
+		{
+			get { return _templateGrid?.IsReadOnly == false; }
+			set { if (_templateGrid != null) _templateGrid.IsReadOnly = !value; }
+		}
+
+		/// <summary>Список документов шаблона с правками</summary>
+		public List<RequiredDocument> RequiredDocumentsWithChanges => _requiredDocuments;
 	}
 }

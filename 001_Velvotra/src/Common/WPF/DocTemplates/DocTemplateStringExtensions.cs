@@ -26,6 +26,23 @@ namespace Velvotra.Common.WPF.DocTemplates
         }
 
         /// <summary>
+        /// Шаблон с сервера (SubLanguage_*.xml) в разметку FlowDocument. Язык шаблона в коде не показан:
+        /// шаблон берется как уже записанный разметкой FlowDocument, без преобразования.
+        /// </summary>
+        public static string ToXML(this string template)
+        {
+            return template;
+        }
+
+        /// <summary>
+        /// Заполненный шаблон обратно в документ с параметрами; как и ToXML, без преобразования
+        /// </summary>
+        public static string ToDocumentWithParams(this string document)
+        {
+            return document;
+        }
+
+        /// <summary>
         /// Текст строки без тегов разметки
         /// </summary>
         public static string RemoveTags(this string text)

@@ -282,7 +282,7 @@ namespace Velvotra.Common.WPF.PriceSubstantiations
             if (isMedDevice)
             {
                 //а среди удаляемых методов есть иной метод,
-                if (methodRowTypes.Any(p => p == SubstantiationMethodType.OtherMethod))
+                if (methodRowTypes.Any(p => p == SubstantiationMethodType.DifferentMedicalDevice))
                 {
                     //то удаление методов нельзя
                     return "Для одной или нескольких позиций указан вид мед.изделия, для таких позиций " +
@@ -345,7 +345,7 @@ namespace Velvotra.Common.WPF.PriceSubstantiations
             //проверяем, можно ли добавить новое обоснование
             var methodType = PriseSubstantiationExternalMethods.GetAllowableSubstantiationMethodType(owner, holder);
             //если можно
-            if (methodType != SubstantiationMethodType.None)
+            if (methodType != SubstantiationMethodType.Undetermined)
             {
                 //создаём окно ввода данных обоснования НМЦК
                 bool? dialogResult = false;
@@ -405,7 +405,7 @@ namespace Velvotra.Common.WPF.PriceSubstantiations
             // A single available type is taken without asking the user; several types open a
             // chooser; none shows a message and yields None.
             var methodTypeResult = GetAllowableSubstantiationMethodType(holder, holder.SubstantiationDictionary);
-            SubstantiationMethodType methodType = SubstantiationMethodType.None;
+            SubstantiationMethodType methodType = SubstantiationMethodType.Undetermined;
             if (methodTypeResult.Count == 0)
             {
                 DXMessageBox.Show(owner, "Добавлены все доступные методы обоснования НМЦК", "Внимание", MessageBoxButton.OK, MessageBoxImage.Error);
@@ -429,7 +429,7 @@ namespace Velvotra.Common.WPF.PriceSubstantiations
         public static bool EditSubstantiationMethod(ISubstantiationHolderVM holder, SubstantiationMethodType methodType, bool allowEdit)
         {
             bool result = false;
-            if (methodType != SubstantiationMethodType.None)
+            if (methodType != SubstantiationMethodType.Undetermined)
             {
                 bool dialogResult = false;
                 bool applySubstantiationPrice = false;

@@ -1,4 +1,5 @@
 using Velvotra.Common.WPF.PriceSubstantiations.ViewModel;
+using Velvotra.Messages.Entities;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -60,9 +61,9 @@ namespace Velvotra.Common.WPF.PriceSubstantiations
             {
                 return null;
             }
-            // Items that are not SubstantiationMetodVM are treated as None and get the Simple
+            // Items that are not SubstantiationMethodRowVM are treated as Undetermined and get the Simple
             // template.
-            var methodType = (item as SubstantiationMetodVM)?.MethodType ?? SubstantiationMethodType.None;
+            var methodType = (item as SubstantiationMethodRowVM)?.MethodType ?? SubstantiationMethodType.Undetermined;
             switch (methodType)
             {
                 case SubstantiationMethodType.Tariff:
@@ -71,7 +72,7 @@ namespace Velvotra.Common.WPF.PriceSubstantiations
                     return ComparableMarketPrice ?? Simple;
                 case SubstantiationMethodType.Normative:
                     return Normative ?? Simple;
-                case SubstantiationMethodType.FinancialServies:
+                case SubstantiationMethodType.FinancialServices:
                     return FinancialServices ?? Simple;
                 case SubstantiationMethodType.DrugPurchase:
                     return DrugPurchase ?? Simple;

@@ -27,6 +27,21 @@ namespace Velvotra.Client.Common.WPF.Competition.ViewModel {
         /// </summary>
         EditCalendar = 0x20,
         /// <summary>
+        /// Календарь торгов в целом (виды GetSomeCompetitionTypes): с автоматическим расчетом дат
+        /// </summary>
+        CalendarCompetition = AutoCacl,
+        /// <summary>
+        /// Календарь по лотам
+        /// </summary>
+        CalendarLot = Default,
+        /// <summary>
+        /// Имена, под которыми реестр закупок ЗМО задает те же права (реестр торгов задает их числами 8, 4, 32, 2)
+        /// </summary>
+        SetVisibleWWW = PublicWWW,
+        GetCalendarReport = Report,
+        EditCalendarWithoutRestrictions = EditCalendar,
+        AllowReplacingExecutorContacts = AutoCacl,
+        /// <summary>
         /// Всё
         /// </summary>
         Fully = -1

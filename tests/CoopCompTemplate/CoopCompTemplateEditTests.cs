@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using System.Data;
+using Velvotra.Client.Operator.WPF.CoopCompTemplate;
+using Velvotra.Common.WPF.DocTemplates;
+using Xunit;
+
+namespace Velvotra.Tests.CoopCompTemplate
+{
+    public class CoopCompTemplateEditTests
+    {
+        [Fact]
+        public void A_template_position_edited_in_its_card_stays_in_the_template_and_is_marked_modified()
+        {
+            var position = new Position();
+            position.ApplyChanges();
+
+            Assert.True(new CoopCompTemplatePositionHolder(null, null, false).SavePosition(position));
+            Assert.Equal(DataRowState.Modified, position.RowState);
+        }
+
+        [Fact]
+        public void Document_template_parameters_are_replaced_by_their_values()
+        {
+            var text = "<Run>param_customerName, param_IKZ (param_customerName)</Run>";
+            var filled = text.FillParams(new Dictionary<string, string> { { "param_customerName", "ГБУ" }, { "param_IKZ", "(не указан)" } });
+
+            Assert.Equal("<Run>ГБУ, (не указан) (ГБУ)</Run>", filled);
+        }
+    }
+}
