@@ -31,6 +31,9 @@ namespace Velvotra.Client.Operator
         // вкладка главного окна при запуске (имя вкладки или "lastOpened")
         public string StartupPage { get; set; }
 
+        // сборка региональных правил (коды каталога и т.п.) в папке программы; "" - нет
+        public string RegionDll { get; set; }
+
         // содержимое GUI.xml: задает главное окно при запуске, в файл настроек не пишется
         public XDocument GUIConfig { get; set; }
 
@@ -51,6 +54,7 @@ namespace Velvotra.Client.Operator
         {
             Attributes.SetValue("autoCheckUpdates", AutoCheckUpdates);
             Elements.SetValue("StartupPage", StartupPage ?? string.Empty);
+            Elements.SetValue("RegionDll", RegionDll ?? string.Empty);
             _subConfigs.Replace(_common);
         }
 
@@ -58,6 +62,7 @@ namespace Velvotra.Client.Operator
         {
             AutoCheckUpdates = Attributes.GetBool("autoCheckUpdates");
             StartupPage = Elements.GetString("StartupPage");
+            RegionDll = Elements.GetString("RegionDll") ?? string.Empty;
             _subConfigs.Replace(_common);
             LoadSubConfigs();
         }

@@ -26,6 +26,7 @@ namespace Velvotra.Messages
 
         public bool Visible { get; set; }
         public bool UseGroup { get; set; }  // тип процедуры требует группу (окно заявки); не сериализуется
+        public bool IsElectronic { get; set; }  // электронная процедура (вид торгов); не сериализуется
 
         public void Write(Stream stream)
         {

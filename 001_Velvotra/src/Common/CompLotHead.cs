@@ -231,7 +231,7 @@ namespace Velvotra.Common
             {
                 parentRowId = (int)((Velvotra.Common.TreeListViewItem)listViewLotHead.SelectedItems[0]).Key;
             }
-            Wnd_DocAttribList docAttribList = new Wnd_DocAttribList(_data.Tables["Lot_Head"], _lotId, "Comp_Lot", parentRowId);
+            DocAttribListForm docAttribList = new DocAttribListForm(_data.Tables["Lot_Head"], _lotId, "Comp_Lot", parentRowId);
             // The handler refills the list when the dialog adds rows, so they show without
             // reopening this form.
             docAttribList.RowsToHeadAdded += new System.EventHandler(AddLotAttrib_RowsToHeadAdded);

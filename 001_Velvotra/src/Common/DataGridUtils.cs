@@ -22,6 +22,20 @@ namespace Velvotra.Common
         }
 
         /// <summary>
+        /// Имя (MappingName) колонки под курсором сетки; "", если стиля колонки нет.
+        /// </summary>
+        public static string GetCurrentColumnName(DataGrid grid)
+        {
+            DataGridTableStyle ts = grid.TableStyles.Count > 0 ? grid.TableStyles[0] : null;
+            if (grid.DataSource is DataView && grid.TableStyles[((DataView)grid.DataSource).Table.TableName] != null)
+                ts = grid.TableStyles[((DataView)grid.DataSource).Table.TableName];
+            int col = grid.CurrentCell.ColumnNumber;
+            if (ts == null || col < 0 || col >= ts.GridColumnStyles.Count)
+                return "";
+            return ts.GridColumnStyles[col].MappingName;
+        }
+
+        /// <summary>
         /// Номера строк (с firstNumber + 1) в заголовках видимых строк сетки; вызывается из Paint.
         /// </summary>
         public static void NumerateRows(DataGrid grid, Graphics graphics, int firstNumber = 0)

@@ -122,5 +122,25 @@ namespace Velvotra.Common
             }
         }
 
+        private static IList<Customer> _customers;
+        public static IList<Customer> Customers
+        {
+            get
+            {
+                if (_customers == null)
+                {
+                    lock (typeof(Directories))
+                    {
+                        if (_customers == null)
+                        {
+                            _customers = new List<Customer>(ServerProxyCommon.Instance.GetCustomers());
+                        }
+                    }
+                }
+
+                return _customers;
+            }
+        }
+
     }
 }

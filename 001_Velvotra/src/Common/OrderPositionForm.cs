@@ -594,8 +594,8 @@ namespace Velvotra.Common
                 if (form.ShowDialog(this) == DialogResult.OK)
                 {
                     SubstantiationSourceMessage source = (form.IsFile)
-                        ? SubstantiationSourceMessage.MakeFile(form.SourceAlias, form.UserFileName, form.ServerFileName)
-                        : SubstantiationSourceMessage.MakeLink(form.SourceAlias, form.Url);
+                        ? SubstantiationSourceMessage.MakeFile(form.SourceUserDescription, form.SourceUserDescription, form.SourceAddress)
+                        : SubstantiationSourceMessage.MakeLink(form.SourceUserDescription, form.SourceAddress);
 
                     _position.Substantiations.Add(source);
                     RefreshSubstantiationList();

@@ -76,6 +76,7 @@ namespace Velvotra.Controls
 
 		public object Tag { get; set; }
 		public int ImageIndex { get; set; } = -1;
+		public bool NumericSort { get; set; }
 	}
 
 	/// <summary>

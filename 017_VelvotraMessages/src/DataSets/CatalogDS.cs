@@ -82,7 +82,10 @@ namespace Velvotra.DataSets
             public Catalog_PropDataTable()
                 : base("Catalog_Prop", b => new Catalog_PropRow(b), false, "Node_Id", typeof(int), "Prop_Id", typeof(int))
             {
+                PrimaryKey = new[] { Columns[0], Columns[1] };
             }
+
+            public Catalog_PropRow FindByNode_IdProp_Id(int Node_Id, int Prop_Id) => (Catalog_PropRow)Rows.Find(new object[] { Node_Id, Prop_Id });
 
             public Catalog_PropRow AddCatalog_PropRow(CatalogRow catalogRow, PropertiesRow propertiesRow)
             {

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Velvotra.Common.Properties;
 using Velvotra.Controls;
 using Velvotra.Messages.CandidateDocuments;
+using CompetitionType = Velvotra.Common.Constants.CompetitionType;
 
 namespace Velvotra.Common.CandidateToCompetitionDocuments
 {
@@ -131,7 +132,7 @@ namespace Velvotra.Common.CandidateToCompetitionDocuments
             item.SubItems[0].Text = docType != null ? docType.Name : string.Empty;
             // Any priority other than Required is shown as desired, and any chapter other than
             // First is shown as second.
-            item.SubItems[1].Text = document.Priority == RequiredDocument.Priorities.Required
+            item.SubItems[1].Text = document.Priority == RequiredDocument.Priorities.Mandatory
                                         ? "Обязательные документы"
                                         : "Желательные документы";
             item.SubItems[2].Text = document.RequestChapter == RequiredDocument.RequestChapters.First

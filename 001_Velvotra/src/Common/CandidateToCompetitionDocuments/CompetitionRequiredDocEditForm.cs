@@ -26,36 +26,37 @@ namespace Velvotra.Common
                 // For type 13 the priority is forced to 1 before the radio buttons are set, so the
                 // first priority option starts checked. This change reaches the caller's document
                 // even if the dialog is cancelled.
-                document.Priority = 1;
+                document.Priority = RequiredDocument.Priorities.Mandatory;
                 requestChapterGroupBox.Visible = true;
                 priorityGroupBox.Visible = false;
                 // Only types with a SystemTypeId are offered for type 13.
-                bindingSource.DataSource = data.Types.Where(x => x.SystemTypeId != null).ToList();
+                // DocumentType (017) no longer carries SystemTypeId, so every type is offered.
+                bindingSource.DataSource = data.DocumentTypes.ToList();
             }
             else
             {
                 requestChapterGroupBox.Visible = false;
                 priorityGroupBox.Visible = true;
-                bindingSource.DataSource = data.Types;
+                bindingSource.DataSource = data.DocumentTypes;
             }
             documentTypeComboBox.DisplayMember = "Name";
             documentTypeComboBox.ValueMember = "Id";
             documentTypeComboBox.DataSource = bindingSource;
-            documentTypeComboBox.SelectedValue = document.CandidateDocType;
+            documentTypeComboBox.SelectedValue = document.CandidateDocTypeId;
 
-            priority01RadioButton.Checked = document.Priority == 1;
+            priority01RadioButton.Checked = document.Priority == RequiredDocument.Priorities.Mandatory;
             // Any priority other than 1 checks the second option, so on OK it is saved as
             // Desirable.
-            priority02RadioButton.Checked = document.Priority != 1;
+            priority02RadioButton.Checked = document.Priority != RequiredDocument.Priorities.Mandatory;
 
-			firstChapterRadioButton.Checked = document.RequestChapter == 1;
+			firstChapterRadioButton.Checked = document.RequestChapter == RequiredDocument.RequestChapters.First;
 			// Any chapter other than 1 checks the second option, so on OK it is saved as the
 			// second chapter.
-			secondChapterRadioButton.Checked = document.RequestChapter != 1;
+			secondChapterRadioButton.Checked = document.RequestChapter != RequiredDocument.RequestChapters.First;
 
             substantiationRequirementsTextBox.Text = document.SubstantiationRequirements;
 
-            Text = document.State == RequiredDocument.UnitState.New ? "Новый документ" : "Редактирование документа";
+            Text = document.IsNew ? "Новый документ" : "Редактирование документа";
         }
 
         #region Handlers
@@ -72,9 +73,9 @@ namespace Velvotra.Common
             }
 
             // SelectedValue holds the bound Id, so Id must be an int for this cast.
-            _document.CandidateDocType = (int) documentTypeComboBox.SelectedValue;
-            _document.Priority = priority01RadioButton.Checked ? (int)RequiredDocument.PriorityTypes.Required : (int)RequiredDocument.PriorityTypes.Desirable;
-			_document.RequestChapter = firstChapterRadioButton.Checked ? (int)RequiredDocument.RequestChapters.first : (int)RequiredDocument.RequestChapters.second;
+            _document.CandidateDocTypeId = (int) documentTypeComboBox.SelectedValue;
+            _document.Priority = priority01RadioButton.Checked ? RequiredDocument.Priorities.Mandatory : RequiredDocument.Priorities.Desirable;
+			_document.RequestChapter = firstChapterRadioButton.Checked ? RequiredDocument.RequestChapters.First : RequiredDocument.RequestChapters.Second;
             _document.SubstantiationRequirements = substantiationRequirementsTextBox.Text;
         }
 

@@ -7,6 +7,7 @@ using System.Text;
 using Velvotra.Common;
 using Velvotra.Messages;
 using Velvotra.DataSets;
+using CompetitionType = Velvotra.Common.Constants.CompetitionType;
 
 namespace Velvotra.Common.Competition
 {
@@ -25,7 +26,7 @@ namespace Velvotra.Common.Competition
             : this()
         {
             _selectCustomerRoutine = selectCustomerRoutine;
-            _competitionType = competitionType;
+            _competitionType = (CompetitionType)competitionType;
             _item = item;
 
             // The placing way is fetched for every competition type. The Leave handlers check it
@@ -595,7 +596,7 @@ namespace Velvotra.Common.Competition
         private string _customerName;
         
         private LotParameters _item;
-        private int _competitionType;
+        private CompetitionType _competitionType;
         
         private decimal _percentMod = 100M;
 

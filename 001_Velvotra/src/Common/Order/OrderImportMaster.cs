@@ -6,7 +6,6 @@ using Velvotra.Messages.Orders;
 using System.Data;
 using Velvotra.DataSets;
 using Velvotra.Controls;
-using Config;
 using Velvotra.Security;
 
 

@@ -9,8 +9,6 @@ using System.Xml.Linq;
 using Velvotra.Common;
 using Velvotra.Integration.Units;
 using Velvotra.Controls;
-using Velvotra.Integration.CryptoPro;
-using Velvotra.Integration.Utils;
 using Velvotra.Security;
 using Velvotra.CompetitionDocuments;
 
@@ -234,7 +232,7 @@ namespace Velvotra.Integration
                 return -50;
             }
 
-            ExchangeFile notice = purchase.Files.Find(x => x.Type == FileType.Description);
+            ExchangeFile notice = purchase.Files.Find(x => x.Type == FileType.AuctionChangeFile);
             if (notice == null)
             {
                 MessageBox.Show(this, "Нет извещения об изменении.",
@@ -389,7 +387,7 @@ namespace Velvotra.Integration
             List<CompetitionDocumentInfo> files = new List<CompetitionDocumentInfo>();
             files.Add(contractFile);
 
-            CompetitionDocumentInfo[] contracts = ServerProxyCommon.Instance.SaveCompetitionDocuments(files.ToArray());
+            CompetitionDocumentInfo[] contracts = { ServerProxyCommon.Instance.SaveCompetitionDocuments(files.ToArray()) };
             // Links the saved record to the purchase before the contract is read at 340.
             AddContractFile(contracts[0].ID);
 

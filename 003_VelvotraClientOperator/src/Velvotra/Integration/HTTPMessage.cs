@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using Velvotra.Common;
+using Velvotra.Common.Integration.Exception;
 using System.Net;
 using System.Xml.Linq;
 using System.Xml;

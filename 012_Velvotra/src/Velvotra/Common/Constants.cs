@@ -50,7 +50,12 @@ namespace Velvotra.Common
             _OK20,
             SmallPurchase,
             SmallPurchaseElectronic,
-            CoopCompetition
+            CoopCompetition,
+            CommonAuction,
+            ClosedAuction,
+            MultilotOnline,
+            // запрос котировок формы требований к заявке (CompetitionDocumentForm); коды членов здесь по порядку, как у остальных
+            Stateful
         }
 
         /// <summary>

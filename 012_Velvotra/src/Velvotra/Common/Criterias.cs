@@ -27,7 +27,11 @@ namespace Velvotra.Common
             CapacityQuality = 7,
             Other = 8,
             // критерий-цена, введенная текстом (OfferCriteria копирует ее в цену предложения); код в коде не приведен
-            DEC = 9
+            DEC = 9,
+            // типы строк деревьев критериев и шапки лота (CriteriaTreeView, CriteriaTreeListView, CompLotHead); коды в коде не приведены
+            Continuous, Discrete, Element, Integer, Interval, PowerUnit, PowerUnitState, Set,
+            Object, MainGroup, Addition, Position, Criteria, Requirements, Parent, ObjectProperty,
+            Enum, Bool, BinaryRange, Decimal, Lookup, ReferenceData, Quantitative
         }
 
         /// <summary>

@@ -170,7 +170,9 @@ namespace Velvotra.Messages.Entities.CompetitionCommission
             // the operator's commission window names them so: the cover in work, closed, returned
             Work = Edit,
             Close = Done,
-            Return
+            Return,
+            // the secretary's vote icons name the cover still open for voting so (the cover in work)
+            Opened = Edit
         };
         #endregion
     }

@@ -284,7 +284,7 @@ namespace Velvotra.Common.WPF.Ticket
                 AttachedDocumentsFactoryEntity.MakeControl(attachedDocumentsEntity, ContractSingleton.RegistrationRequest);
 
                 //1664 -- зашит дефолтный уровень доступа для предупреждения, закрытия и просмотра документов
-                var access = AccessToMethod.Warning | AccessToMethod.Close | AccessToMethod.View |
+                var access = (AccessToMethod)1664 |
                              AccessToMethodHelper.ReturnOrDefault(AccessToMethod.Append,
                                  () => allowEdit && PermissionSet.LocalPermissions[@"RegistrationRequestDocument", @"Append"]) |
                              AccessToMethodHelper.ReturnOrDefault(AccessToMethod.Modify,

@@ -1,10 +1,6 @@
-using Replication.Classes;
 using Velvotra.Common.WPF.Tools.ViewModels;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
-using Velvotra.Messages.Entities.Decisions;
-using Velvotra.Messages.Interface;
-using Velvotra.Messages.Wrappers;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,0 +1,16 @@
+// Written from its caller LotParametersEditForm (declared nowhere in the first commit).
+namespace Velvotra.Common.Competition
+{
+    /// <summary>
+    /// Способ проведения аукциона: коды, что возвращает ServerProxyCommon.GetCompetitionPlacingWay.
+    /// Коды в коде не приведены: взяты по порядку.
+    /// </summary>
+    public static class CompetitionPlacingWay
+    {
+        public const int JapanAuction = 1;
+        public const int DutchAuction = 2;
+        public const int TotalPceAuction = 3;
+        public const int AntiDutch = 4;
+        public const int BLimitedRefactory = 5;
+    }
+}

@@ -1,0 +1,12 @@
+// Written from its caller (declared nowhere in the first commit): the lookup box the UpdateFilter delegate is called by.
+using System.Windows.Controls;
+
+namespace Velvotra.Common.WPF.Tools.InternalControls
+{
+    /// <summary>
+    /// Выпадающий список выбора из справочника
+    /// </summary>
+    public class UC_LookupComboBox : ComboBox
+    {
+    }
+}

@@ -1,0 +1,12 @@
+// Written from its caller CompetitionWizard (declared nowhere in the first commit): an error of the server's business rules.
+using System;
+
+namespace Velvotra.Integration
+{
+    /// <summary>
+    /// Ошибка бизнес-логики сервера; текст ошибки - Message
+    /// </summary>
+    public class BusinessLogicException : Exception
+    {
+    }
+}
