@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Velvotra.Tests.PurchasePlan
 {
+    [Collection("Parameters")]
     public class PurchaseSubsecYearActVMTests
     {
         [Fact]
