@@ -1,5 +1,6 @@
 // Written from its callers (declared nowhere in the first commit): the wizard control of the order import master —
-// one page at a time under a header with the page's text and description, Back/Next/Finish/Cancel/Help buttons below.
+// one page at a time under a header with the page's text and description, Back/Next/Finish/Cancel/Help buttons below
+// (also the competition actions wizard of the trade platform integration).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -28,7 +29,10 @@ namespace Velvotra.Controls
         public event WizardPageChangeEventHandler Next;
         public event WizardPageChangeEventHandler Prev;
         public event EventHandler Finish;
+        /// <summary>Страница стала текущей</summary>
+        public event EventHandler Load;
 
+        internal void OnLoad() => Load?.Invoke(this, EventArgs.Empty);
         internal void OnNext(WizardPageChangeEventArgs e) => Next?.Invoke(this, e);
         internal void OnPrev(WizardPageChangeEventArgs e) => Prev?.Invoke(this, e);
         internal void OnFinish() => Finish?.Invoke(this, EventArgs.Empty);
@@ -42,6 +46,7 @@ namespace Velvotra.Controls
         {
             None = 0,
             Back = 1,
+            Prev = Back,
             Next = 2,
             Finish = 4,
             Cancel = 8,
@@ -57,6 +62,10 @@ namespace Velvotra.Controls
 
         public List<WizardPage> Pages { get; } = new List<WizardPage>();
 
+        /// <summary>"Готово" (после события страницы) и "Отмена"</summary>
+        public event EventHandler Finish;
+        public event EventHandler Cancel;
+
         public Button FinishButton { get; } = new Button { Text = "Готово" };
 
         public Button HelpButton { get; } = new Button { Text = "Справка" };
@@ -71,7 +80,8 @@ namespace Velvotra.Controls
 
             _backButton.Click += (s, e) => Go(-1);
             _nextButton.Click += (s, e) => Go(1);
-            FinishButton.Click += (s, e) => _currentPage?.OnFinish();
+            FinishButton.Click += (s, e) => { _currentPage?.OnFinish(); Finish?.Invoke(this, EventArgs.Empty); };
+            _cancelButton.Click += (s, e) => Cancel?.Invoke(this, EventArgs.Empty);
         }
 
         public WizardButtons Buttons
@@ -107,6 +117,7 @@ namespace Velvotra.Controls
                 int index = Pages.IndexOf(value);
                 _backButton.Enabled = index > 0;
                 _nextButton.Enabled = index >= 0 && index < Pages.Count - 1;
+                value.OnLoad();
             }
         }
 
