@@ -51,8 +51,6 @@ namespace Velvotra.Client.Operator
 
                 if (_starter.RunByStarter)
                 {
-                    SetWpfLanguage();
-
                     System.Windows.Forms.Application.EnableVisualStyles();
 
                     _starter.Init();
@@ -61,6 +59,7 @@ namespace Velvotra.Client.Operator
 
                     // Запускаем приложение
                     _starter.InitClient();
+                    SetWpfLanguage();
                     RunMainForm();
                 }
                 else
