@@ -1,5 +1,6 @@
 // Written from its callers (declared nowhere in the first commit): the quotation query offers register ("Реестр котировочных заявок" tab of
 // the main window). Of the tab's arguments the icon is for windows opened from the register (none here), then editing and a refresh button.
+// The first commit's ServerProxyCommon holds no operation that saves rows of this register, so the grid stays read-only whatever allowEdit says.
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -11,7 +12,10 @@ namespace Velvotra.Common
 
         public QuotationQuery_UC(Icon icon, bool allowEdit, bool showRefresh)
         {
-            _grid.ReadOnly = !allowEdit;
+            // Правки строк реестра сохранить нечем: таблица только для просмотра
+            _grid.ReadOnly = true;
+            _grid.AllowUserToAddRows = false;
+            _grid.AllowUserToDeleteRows = false;
             Controls.Add(_grid);
             if (showRefresh)
             {
