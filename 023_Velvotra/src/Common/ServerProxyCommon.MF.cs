@@ -99,14 +99,6 @@ namespace Velvotra.Common
             return (int)CallMethod("AddWordDocPattern", new object[] { wordDocTypeId, patternName });
         }
 
-        /// <summary>
-        /// Заявки, из которых можно сформировать лоты торгов
-        /// </summary>
-        public DataTable GetOrdersForCompetitionFormation(int authorizedAgencyId)
-        {
-            return (DataTable)CallMethod("GetOrdersForCompetitionFormation", new object[] { authorizedAgencyId });
-        }
-
         #endregion
     }
 }
