@@ -32,14 +32,6 @@ namespace Velvotra.Common
         }
 
         /// <summary>
-        /// Id торгов, по которым есть новые запросы на разъяснения
-        /// </summary>
-        public int[] GetCompetitionsWithExplanationRequests()
-        {
-            return (int[])CallMethod("GetCompetitionsWithExplanationRequests");
-        }
-
-        /// <summary>
         /// Лоты торгов с результатами и справочниками результатов
         /// </summary>
         public LotsData GetLotsData(int competitionId)

@@ -165,9 +165,12 @@ namespace Velvotra.Common
             return (DataSet)CallMethod("CheckForCompetitionDoc");
         }
 
-        public bool? CheckForExplanationRequests()
+        /// <summary>
+        /// Id торгов, по которым есть неотвеченные запросы на разъяснения
+        /// </summary>
+        public int[] CheckForExplanationRequests()
         {
-            return (bool?)CallMethod("CheckForExplanationRequests");
+            return (int[])CallMethod("CheckForExplanationRequests");
         }
 
         public DataTable CheckForNewComplains(int? id)

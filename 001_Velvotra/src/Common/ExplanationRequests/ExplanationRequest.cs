@@ -166,7 +166,7 @@ namespace Velvotra.Common.ExplanationRequests
                 var res = ServerProxyCommon.Instance.CheckForExplanationRequests();
                 // The callback runs on the polling thread, not the UI thread, and may fire on
                 // every pass while the server still reports requests.
-                if (res.HasValue && res.Value)
+                if (res != null && res.Count() > 0)
                     _callback();
 
                 System.Threading.Thread.Sleep(_timeout);

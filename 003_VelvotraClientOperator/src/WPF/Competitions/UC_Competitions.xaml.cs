@@ -341,7 +341,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			ClearFilter();
 			// The tender ids are joined as "id, id, " with a trailing separator, and this text is
 			// used as the multi-text filter value.
-			string comp = ServerProxyCommon.Instance.GetCompetitionsWithExplanationRequests().Aggregate(string.Empty, (string current, int i) => current + i + ", ");
+			string comp = ServerProxyCommon.Instance.CheckForExplanationRequests().Aggregate(string.Empty, (string current, int i) => current + i + ", ");
 			FilterDictionary["comp"] = new FilterData
 			{
 				FieldName = "comp",
