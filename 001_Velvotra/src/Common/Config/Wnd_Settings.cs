@@ -87,7 +87,8 @@ namespace Velvotra.Config
     }
 
     /// <summary>
-    /// Страница раздела настроек: флажки и поля для открытых свойств раздела (bool, string, int).
+    /// Страница раздела настроек: флажки и поля для открытых свойств раздела (bool, string, int);
+    /// страницы-наследники дают свои редакторы другим свойствам.
     /// </summary>
     public class UC_ConfigPage : UserControl
     {
@@ -102,44 +103,55 @@ namespace Velvotra.Config
             var panel = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoScroll = true };
             foreach (var property in config.GetType().GetProperties())
             {
-                if (!property.CanWrite || property.GetIndexParameters().Length > 0 || property.Name == "Name")
+                if (property.GetIndexParameters().Length > 0 || property.Name == "Name")
                     continue;
 
-                Control editor;
-                if (property.PropertyType == typeof(bool))
-                {
-                    editor = new CheckBox { Text = property.Name, AutoSize = true, Checked = (bool)property.GetValue(config, null) };
-                }
-                else if (property.PropertyType == typeof(string) || property.PropertyType == typeof(int))
-                {
-                    panel.Controls.Add(new Label { Text = property.Name, AutoSize = true });
-                    editor = new TextBox { Width = 300, Text = Convert.ToString(property.GetValue(config, null)) };
-                }
-                else
-                {
+                Control editor = CreateEditor(property, property.GetValue(config, null));
+                if (editor == null)
                     continue;
-                }
+                if (!(editor is CheckBox))
+                    panel.Controls.Add(new Label { Text = property.Name, AutoSize = true });
                 _editors.Add(property, editor);
                 panel.Controls.Add(editor);
             }
             Controls.Add(panel);
         }
 
+        /// <summary>
+        /// Редактор свойства раздела со значением value; null - свойство на странице не выводится.
+        /// </summary>
+        protected virtual Control CreateEditor(PropertyInfo property, object value)
+        {
+            if (!property.CanWrite)
+                return null;
+            if (property.PropertyType == typeof(bool))
+                return new CheckBox { Text = property.Name, AutoSize = true, Checked = (bool)value };
+            if (property.PropertyType == typeof(string) || property.PropertyType == typeof(int))
+                return new TextBox { Width = 300, Text = Convert.ToString(value) };
+            return null;
+        }
+
         internal void Apply()
         {
             foreach (var pair in _editors)
+                ApplyEditor(_config, pair.Key, pair.Value);
+        }
+
+        /// <summary>
+        /// Переносит значение редактора в свойство раздела.
+        /// </summary>
+        protected virtual void ApplyEditor(XConfig config, PropertyInfo property, Control editor)
+        {
+            var checkBox = editor as CheckBox;
+            object value = checkBox != null ? (object)checkBox.Checked : editor.Text;
+            if (property.PropertyType == typeof(int))
             {
-                var checkBox = pair.Value as CheckBox;
-                object value = checkBox != null ? (object)checkBox.Checked : pair.Value.Text;
-                if (pair.Key.PropertyType == typeof(int))
-                {
-                    int number;
-                    if (!int.TryParse(pair.Value.Text, out number))
-                        continue;
-                    value = number;
-                }
-                pair.Key.SetValue(_config, value, null);
+                int number;
+                if (!int.TryParse(editor.Text, out number))
+                    return;
+                value = number;
             }
+            property.SetValue(config, value, null);
         }
     }
 
@@ -151,5 +163,35 @@ namespace Velvotra.Config
 
     public class UC_ProxySetting : UC_ConfigPage { }
 
-    public class UC_PopupSettings : UC_ConfigPage { }
+    /// <summary>
+    /// Страница всплывающих сообщений: флажок показа для каждого типа сообщения (PopupConfig.PopupShow).
+    /// </summary>
+    public class UC_PopupSettings : UC_ConfigPage
+    {
+        protected override Control CreateEditor(PropertyInfo property, object value)
+        {
+            var popupShow = value as Dictionary<PopupMessage, bool>;
+            if (popupShow == null)
+                return base.CreateEditor(property, value);
+
+            var list = new CheckedListBox { Width = 300, Height = 300, CheckOnClick = true, DisplayMember = "Description" };
+            foreach (var pair in popupShow)
+                list.Items.Add(pair.Key, pair.Value);
+            return list;
+        }
+
+        protected override void ApplyEditor(XConfig config, PropertyInfo property, Control editor)
+        {
+            var list = editor as CheckedListBox;
+            if (list == null)
+            {
+                base.ApplyEditor(config, property, editor);
+                return;
+            }
+
+            var popupShow = (Dictionary<PopupMessage, bool>)property.GetValue(config, null);
+            for (int i = 0; i < list.Items.Count; i++)
+                popupShow[(PopupMessage)list.Items[i]] = list.GetItemChecked(i);
+        }
+    }
 }
