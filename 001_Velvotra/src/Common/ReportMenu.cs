@@ -7,7 +7,7 @@ namespace Velvotra.Common
 {
     /// <summary>
     /// Меню отчетов для разделов клиента: отчеты раздела - отчеты списка пользователя с
-    /// MappingCatalog, равным имени раздела ("orders", "competitions", ...). Пункты всех разделов
+    /// MappingCatalog, равным имени раздела ("orders", "competitions", ...). Пункты разделов
     /// загружаются в меню один раз и скрыты; при открытии меню показываются пункты текущего раздела.
     /// </summary>
     public class ReportMenu
@@ -15,6 +15,7 @@ namespace Velvotra.Common
         private readonly string[] _relations;
         private readonly Dictionary<string, List<ToolStripMenuItem>> _items = new Dictionary<string, List<ToolStripMenuItem>>();
         private Func<string, object> _getParameter;
+        private ToolStripMenuItem _menu;
 
         public ReportMenu(string[] relations)
         {
@@ -59,22 +60,28 @@ namespace Velvotra.Common
 
         public void LoadReportMenu(ToolStripMenuItem menu)
         {
+            _menu = menu;
             foreach (string relation in _relations)
+                LoadRelation(relation);
+        }
+
+        private List<ToolStripMenuItem> LoadRelation(string relation)
+        {
+            var items = new List<ToolStripMenuItem>();
+            foreach (Report report in ClientReport.List.Where(r => r.MappingCatalog == relation && !r.Hidden))
             {
-                var items = new List<ToolStripMenuItem>();
-                foreach (Report report in ClientReport.List.Where(r => r.MappingCatalog == relation && !r.Hidden))
-                {
-                    var item = new ToolStripMenuItem(report.Title ?? report.Name) { Tag = report, Visible = false };
-                    item.Click += ReportItem_Click;
-                    menu.DropDownItems.Add(item);
-                    items.Add(item);
-                }
-                _items[relation] = items;
+                var item = new ToolStripMenuItem(report.Title ?? report.Name) { Tag = report, Visible = false };
+                item.Click += ReportItem_Click;
+                _menu.DropDownItems.Add(item);
+                items.Add(item);
             }
+            _items[relation] = items;
+            return items;
         }
 
         /// <summary>
         /// Показывает пункты раздела relation; без выбранных строк (selectedCount 0) они недоступны.
+        /// Раздел, не названный при создании меню, загружается при первом обращении.
         /// Значения параметров отчета берутся у getParameter по имени параметра.
         /// </summary>
         public void PopulateReportMenu(string relation, Func<string, object> getParameter, int selectedCount)
@@ -82,7 +89,7 @@ namespace Velvotra.Common
             _getParameter = getParameter;
             List<ToolStripMenuItem> items;
             if (!_items.TryGetValue(relation, out items))
-                return;
+                items = LoadRelation(relation);
             foreach (ToolStripMenuItem item in items)
             {
                 item.Visible = true;
