@@ -725,7 +725,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
 
         /// <summary>
         /// Открыть текущую заявку на редактирование (как в реестре предварительных заявок: реквизиты
-        /// заказчика в новом OrderDS и строка-носитель Cust_Id/Order_Id); после закрытия окна реестр обновляется.
+        /// заказчика в новом OrderDS и строка-носитель Cust_Id/Order_Id из этого набора); после закрытия окна реестр обновляется.
         /// </summary>
         private void Edit()
         {
@@ -733,13 +733,8 @@ namespace Velvotra.Client.Operator.WPF.Orders
             if (order == null)
                 return;
             int custId = Convert.ToInt32(order["Cust_Id"]);
-            var ds = new OrderDS();
-            ds.Merge(ServerProxyCommon.Instance.GetCustomerDetails(custId));
-            Velvotra.Common.Utils.UpdateExpressions(ds);
-            OrderDS.OrderRow row = new OrderDS().Order.NewOrderRow();
-            row.Cust_Id = custId;
-            row.Order_Id = Convert.ToInt32(order["Order_Id"]);
-            _wndOrderEdit = new Wnd_OrderEdit(ds, row)
+            OrderDS.OrderRow row = OrderEditorData.GetOrderRow(ServerProxyCommon.Instance.GetCustomerDetails(custId), custId, Convert.ToInt32(order["Order_Id"]));
+            _wndOrderEdit = new Wnd_OrderEdit((OrderDS)row.Table.DataSet, row)
             {
                 OperatorId = OperatorConfig.Instance.Common.Transport.UserId,
                 CustomerId = custId,
