@@ -5,6 +5,7 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
@@ -273,12 +274,13 @@ namespace CompetiotionOrdersLibrary
         }
 
         /// <summary>
-        /// Кнопки заседаний панели: голосование по VotingSessionData из Tag кнопки.
+        /// Кнопки заседаний панели: голосование по VotingSessionData из Tag кнопки, источник события - заявки
+        /// (событие нажатия кнопки: обработчик расширения может сменить источник).
         /// </summary>
         private void biEval_OnItemClick(object sender, ItemClickEventArgs e)
         {
             var button = new Button { Tag = e.Item.Tag, DataContext = e.Item.Content };
-            OpenVoting(button, new RoutedEventArgs(null, OrdersData));
+            OpenVoting(button, new RoutedEventArgs(ButtonBase.ClickEvent, OrdersData));
         }
 
         /// <summary>
