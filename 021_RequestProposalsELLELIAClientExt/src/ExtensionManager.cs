@@ -482,8 +482,8 @@ namespace RequestProposalsELLELIAClientExtension
                 if (selectMemberWindow.DialogResult == true &&
                     selectMemberWindow.SelectedCandidate != null)
                 {
-                    (dgMain.SelectedItem as CandidateCover).SetCandidate((int)selectMemberWindow.SelectedCandidate[
-                        "Candidate_Id"], selectMemberWindow.SelectedCandidate["Candidate_Name"] as string, selectMemberWindow.SelectedCandidate["AddressLegal"] as string);
+                    (dgMain.SelectedItem as CandidateCover).SetCandidate(selectMemberWindow.SelectedCandidate.
+                        Candidate_Id, selectMemberWindow.SelectedCandidate.Candidate_Name, selectMemberWindow.SelectedCandidate.AddressLegal);
                 }
                 // The grid is refreshed even when selection was cancelled.
                 dgMain.RefreshData();

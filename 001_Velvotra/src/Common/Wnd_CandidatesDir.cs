@@ -1,4 +1,5 @@
 using Velvotra.Client.Common.WPF.Candidates;
+using Velvotra.DataSets;
 
 namespace Velvotra.Common
 {
@@ -12,6 +13,22 @@ namespace Velvotra.Common
         {
             get { return IsDialog; }
             set { IsDialog = value; }
+        }
+
+        /// <summary>
+        /// Выбранный соискатель строкой таблицы соискателей: и по именам колонок, и свойствами Candidate_Id,
+        /// Candidate_Name, AddressLegal; null - соискатель не выбран.
+        /// </summary>
+        public new CandidateDetailDS.CandidateRow SelectedCandidate
+        {
+            get
+            {
+                if (base.SelectedCandidate == null)
+                    return null;
+                var candidates = new CandidateDetailDS.CandidateDataTable();
+                candidates.ImportRow(base.SelectedCandidate);
+                return candidates[0];
+            }
         }
     }
 }
