@@ -225,6 +225,7 @@ namespace CompetitionLimitedParticipationWelteTroExtension
 
         /// <summary>
         /// Открывает окно заявок конкурса с обработчиками этого расширения (вызывается из реестра торгов).
+        /// Заголовки полос частей заявки - кнопки заседаний этих частей (Tag полосы - VotingSessionData).
         /// </summary>
         /// <param name="value">0 - Ид конкурса, 1 - имя файла dll Регион (пусто - Region.dll), 2 - тип конкурса, 3 - Ид площадки</param>
         public void RunClientExtension(params object[] value)
@@ -241,7 +242,72 @@ namespace CompetitionLimitedParticipationWelteTroExtension
                     AddOrderOnItemClick = biAddOrder_OnItemClick,
                     RegionDll = _regionDll
                 };
+                var partsSessionData = PartsSessionData.Create(SessionTypeFirstPart, SessionTypeSecondPart, SessionTypeThirdPart);
+                var headerTemplate = _wndCandidateCovers.Resources["evalutionCriteriaBandHeaderControl"] as DataTemplate;
+
+                // колонки копируются до полос: колонка, добавленная в полосу, уходит из коллекции таблицы
+                var columns = new GridColumn[_wndCandidateCovers.dgMain.Columns.Count];
+                _wndCandidateCovers.dgMain.Columns.CopyTo(columns, 0);
+                _wndCandidateCovers.dgMain.Bands.Add(new GridControlBand
+                {
+                    Header = "Вскрытие конвертов",
+                    HorizontalHeaderContentAlignment = HorizontalAlignment.Right,
+                    HeaderTemplate = headerTemplate,
+                    Tag = partsSessionData[0],
+                    MinWidth = 140
+                });
+                _wndCandidateCovers.dgMain.Bands.Add(new GridControlBand
+                {
+                    Header = "Предквалификационный отбор",
+                    HorizontalHeaderContentAlignment = HorizontalAlignment.Stretch,
+                    HeaderTemplate = headerTemplate,
+                    Tag = partsSessionData[1],
+                    MinWidth = 140
+                });
+                _wndCandidateCovers.dgMain.Bands[0].Columns.Add(columns[0]);
+                _wndCandidateCovers.dgMain.Bands[0].Columns.Add(columns[2]);
+                _wndCandidateCovers.dgMain.Bands[0].Columns.Add(columns[3]);
+                _wndCandidateCovers.dgMain.Bands[1].Columns.Add(columns[6]);
+                _wndCandidateCovers.dgMain.Bands[1].Columns.Add(columns[7]);
+                _wndCandidateCovers.dgMain.Bands[1].Columns.Add(columns[8]);
+
+                // правку строки фиксирует обработчик расширения (dgOrderLotsView_OnCellValueChanged)
+                var tableView = _wndCandidateCovers.dgMain.View as TableView;
+                if (tableView != null)
+                    tableView.CellValueChanged -= _wndCandidateCovers.dgOrderLotsView_OnCellValueChanged;
+
+                var votingBand = new GridControlBand
+                {
+                    Header = "Рассмотрение и оценка",
+                    HorizontalHeaderContentAlignment = HorizontalAlignment.Stretch,
+                    HeaderTemplate = headerTemplate,
+                    Tag = partsSessionData[2],
+                    MinWidth = 150
+                };
+                foreach (GridColumn column in _wndCandidateCovers.dgLots.Columns)
+                {
+                    if (column.Visible)
+                        votingBand.Columns.Add(column);
+                }
+                _wndCandidateCovers.dgLots.Bands.Add(votingBand);
                 _wndCandidateCovers.ShowDialog();
+            }
+        }
+
+        /// <summary>
+        /// Заседания частей заявки по полосам окна заявок (без окон, чтобы правило проверялось отдельно):
+        /// 1я часть - вскрытие конвертов, 2я - предквалификационный отбор, 3я - рассмотрение и оценка.
+        /// </summary>
+        internal static class PartsSessionData
+        {
+            internal static VotingSessionData[] Create(int sessionTypeFirstPart, int sessionTypeSecondPart, int sessionTypeThirdPart)
+            {
+                return new[]
+                {
+                    new VotingSessionData(sessionTypeFirstPart, VotingTypeFirstPart),
+                    new VotingSessionData(sessionTypeSecondPart, VotingTypeSecondPart),
+                    new VotingSessionData(sessionTypeThirdPart, VotingTypeThirdPart)
+                };
             }
         }
         

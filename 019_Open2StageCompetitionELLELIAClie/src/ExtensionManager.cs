@@ -67,6 +67,7 @@ namespace Open2StageCompetitionELLELIAClientExtension
 
         /// <summary>
         /// Открывает окно заявок конкурса с обработчиками этого расширения (вызывается из реестра торгов).
+        /// Заголовки полос этапов - кнопки заседаний этих этапов (Tag полосы - VotingSessionData).
         /// </summary>
         /// <param name="value">0 - Ид конкурса, 1 - имя файла dll Регион (пусто - Region.dll), 2 - тип конкурса, 3 - Ид площадки</param>
         public void RunClientExtension(params object[] value)
@@ -83,6 +84,50 @@ namespace Open2StageCompetitionELLELIAClientExtension
                     AddOrderOnItemClick = biAddOrder_OnItemClick,
                     RegionDll = _regionDll
                 };
+                var headerTemplate = _wndCandidateCovers.Resources["evalutionCriteriaBandHeaderControl"] as System.Windows.DataTemplate;
+
+                // колонки копируются до полос: колонка, добавленная в полосу, уходит из коллекции таблицы
+                var columns = new GridColumn[_wndCandidateCovers.dgMain.Columns.Count];
+                _wndCandidateCovers.dgMain.Columns.CopyTo(columns, 0);
+                _wndCandidateCovers.dgMain.Bands.Add(new GridControlBand
+                {
+                    Header = "Первый этап",
+                    HorizontalHeaderContentAlignment = System.Windows.HorizontalAlignment.Right,
+                    HeaderTemplate = headerTemplate,
+                    Tag = new VotingSessionData(SessionTypeFirstPart, VotingTypeFirstPart),
+                    MinWidth = 140
+                });
+                _wndCandidateCovers.dgMain.Bands.Add(new GridControlBand
+                {
+                    Header = "",
+                    HorizontalHeaderContentAlignment = System.Windows.HorizontalAlignment.Stretch
+                });
+                _wndCandidateCovers.dgMain.Bands[0].Columns.Add(columns[0]);
+                _wndCandidateCovers.dgMain.Bands[0].Columns.Add(columns[2]);
+                _wndCandidateCovers.dgMain.Bands[0].Columns.Add(columns[3]);
+                _wndCandidateCovers.dgMain.Bands[1].Columns.Add(columns[6]);
+                _wndCandidateCovers.dgMain.Bands[1].Columns.Add(columns[7]);
+                _wndCandidateCovers.dgMain.Bands[1].Columns.Add(columns[8]);
+
+                // правку строки фиксирует обработчик расширения (dgOrderLotsView_OnCellValueChanged)
+                var tableView = _wndCandidateCovers.dgMain.View as TableView;
+                if (tableView != null)
+                    tableView.CellValueChanged -= _wndCandidateCovers.dgOrderLotsView_OnCellValueChanged;
+
+                var votingBand = new GridControlBand
+                {
+                    Header = "Второй этап",
+                    HorizontalHeaderContentAlignment = System.Windows.HorizontalAlignment.Stretch,
+                    HeaderTemplate = headerTemplate,
+                    Tag = new VotingSessionData(SessionTypeSecondPart, VotingTypeSecondPart),
+                    MinWidth = 150
+                };
+                foreach (GridColumn column in _wndCandidateCovers.dgLots.Columns)
+                {
+                    if (column.Visible)
+                        votingBand.Columns.Add(column);
+                }
+                _wndCandidateCovers.dgLots.Bands.Add(votingBand);
                 _wndCandidateCovers.ShowDialog();
             }
         }

@@ -141,6 +141,7 @@ namespace OpenCompetitionELLELIAClientExtension
                     IsStageVisible = false,
                     OrderLotsViewOnCellValueChanged = new OrderLotsViewOnCellValueChanged(dgOrderLotsView_OnCellValueChanged),
                     EvalutionCriteriaOnClick = new EvalutionCriteriaOnClick(btnEvalutionCriteria_OnClick),
+                    AddOrderOnItemClick = new AddOrderOnItemClick(biAddOrder_OnItemClick),
                     RegionDll = _regionDll,
                     TitleBegin = "Заявки на торги "
                 };

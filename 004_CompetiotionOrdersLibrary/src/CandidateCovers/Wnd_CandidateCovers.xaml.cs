@@ -195,6 +195,9 @@ namespace CompetiotionOrdersLibrary
 
         private void Wnd_CandidateCovers_OnLoaded(object sender, RoutedEventArgs e)
         {
+            // кнопки, для которых расширение не дало обработчика, не показываются
+            biAddOrder.IsVisible = AddOrderOnItemClick != null;
+            biAssignMember.IsVisible = AssignMemberOnItemClick != null;
             try
             {
                 LoadData();
