@@ -21,6 +21,8 @@ namespace CompetiotionOrdersLibrary {
 
         public Wnd_EvalutionCriterias() {
             InitializeComponent();
+            // "Сохранить" и "Закрыть" голосования закрывают окно
+            ucVoting.ParentWindowClose += (sender, args) => Close();
         }
     }
 }
