@@ -543,10 +543,10 @@ namespace CompetitionLimitedParticipationWelteTroExtension
                 wnd.ucVoting.CheckVotingData = CheckVotingData;
                 wnd.ucEvalutionCriteria.CompetitionId = _competitionId;
                 wnd.ucEvalutionCriteria.CompetitionType = _competitionType;
-                wnd.ucEvalutionCriteria.EvalutionCriteriaMode = _votingSessionData.VotingTypeId == VotingTypeFirstPart ? EvalutionCriteriaMode.Session1
+                wnd.ucEvalutionCriteria.EvalutionCriteriaMode = _votingSessionData.VotingTypeId == VotingTypeFirstPart ? EvalutionCriteriaMode.FirstSession
                                                                                                                                                  : _votingSessionData.VotingTypeId == VotingTypeSecondPart 
-                                                                                                                                                                        ? EvalutionCriteriaMode.Session2 
-                                                                                                                                                                        : EvalutionCriteriaMode.Session3;
+                                                                                                                                                                        ? EvalutionCriteriaMode.SecondSession 
+                                                                                                                                                                        : EvalutionCriteriaMode.ThirdSession;
                 // The criteria panel is hidden only for the second part.
                 wnd.ucEvalutionCriteria.Visibility = _votingSessionData.VotingTypeId == VotingTypeSecondPart ? Visibility.Collapsed : Visibility.Visible;
 

@@ -316,7 +316,7 @@ namespace Open2StageCompetitionELLELIAClientExtension
                     {
                         CompetitionId = _competitionId,
                         CompetitionType = MainCompetitionType,
-                        EvalutionCriteriaMode = _votingSessionData.VotingTypeId == VotingTypeFirstPart ? EvalutionCriteriaMode.Session1 : EvalutionCriteriaMode.Session2
+                        EvalutionCriteriaMode = _votingSessionData.VotingTypeId == VotingTypeFirstPart ? EvalutionCriteriaMode.OfferVoting : EvalutionCriteriaMode.CandidateVoting
                     }
                 };
                 // The first stage hides the voting block by giving it zero width.

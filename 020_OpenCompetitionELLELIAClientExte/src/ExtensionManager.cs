@@ -419,7 +419,7 @@ namespace OpenCompetitionELLELIAClientExtension
                 _wndEvalutionCriterias.ucVoting.CheckVotingData = CheckVotingData;
                 _wndEvalutionCriterias.ucEvalutionCriteria.CompetitionId = _competitionId;
                 _wndEvalutionCriterias.ucEvalutionCriteria.CompetitionType = _competitionType;
-                _wndEvalutionCriterias.ucEvalutionCriteria.EvalutionCriteriaMode = _votingSessionData.VotingTypeId == VotingTypeFirstPart ? EvalutionCriteriaMode.Session1 : EvalutionCriteriaMode.Session2;
+                _wndEvalutionCriterias.ucEvalutionCriteria.EvalutionCriteriaMode = _votingSessionData.VotingTypeId == VotingTypeFirstPart ? EvalutionCriteriaMode.FirstPart : EvalutionCriteriaMode.SecondPart;
                 _wndEvalutionCriterias.ucEvalutionCriteria.Stage = _votingSessionData.Stage;
                 
                 if (_votingSessionData.VotingTypeId == VotingTypeFirstPart)

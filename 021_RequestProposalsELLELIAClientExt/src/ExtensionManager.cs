@@ -551,8 +551,8 @@ namespace RequestProposalsELLELIAClientExtension
                 _wndEvalutionCriterias.ucEvalutionCriteria.CompetitionType = _competitionType;
                 _wndEvalutionCriterias.ucEvalutionCriteria.EvalutionCriteriaMode = _votingSessionData.VotingTypeId ==
                                                                                    VotingTypeFirstPart
-                                                                                       ? EvalutionCriteriaMode.Session1
-                                                                                       : EvalutionCriteriaMode.Session2;
+                                                                                       ? EvalutionCriteriaMode.SelectOrdersMode
+                                                                                       : EvalutionCriteriaMode.ConsiderationMode;
                 if (_votingSessionData.VotingTypeId == VotingTypeFirstPart)
                 {
                     _wndEvalutionCriterias.ucVoting.VotingBlockWidth = new System.Windows.GridLength(0);
