@@ -482,8 +482,8 @@ namespace RequestProposalsELLELIAClientExtension
                 if (selectMemberWindow.DialogResult == true &&
                     selectMemberWindow.SelectedCandidate != null)
                 {
-                    (dgMain.SelectedItem as CandidateCover).SetCandidate((int)selectMemberWindow.SelectedCandidate[
-                        "Candidate_Id"], selectMemberWindow.SelectedCandidate["Candidate_Name"] as string, selectMemberWindow.SelectedCandidate["AddressLegal"] as string);
+                    (dgMain.SelectedItem as CandidateCover).SetCandidate(selectMemberWindow.SelectedCandidate.
+                        Candidate_Id, selectMemberWindow.SelectedCandidate.Candidate_Name, selectMemberWindow.SelectedCandidate.AddressLegal);
                 }
                 // The grid is refreshed even when selection was cancelled.
                 dgMain.RefreshData();
@@ -551,8 +551,8 @@ namespace RequestProposalsELLELIAClientExtension
                 _wndEvalutionCriterias.ucEvalutionCriteria.CompetitionType = _competitionType;
                 _wndEvalutionCriterias.ucEvalutionCriteria.EvalutionCriteriaMode = _votingSessionData.VotingTypeId ==
                                                                                    VotingTypeFirstPart
-                                                                                       ? EvalutionCriteriaMode.Session1
-                                                                                       : EvalutionCriteriaMode.Session2;
+                                                                                       ? EvalutionCriteriaMode.SelectOrdersMode
+                                                                                       : EvalutionCriteriaMode.ConsiderationMode;
                 if (_votingSessionData.VotingTypeId == VotingTypeFirstPart)
                 {
                     _wndEvalutionCriterias.ucVoting.VotingBlockWidth = new System.Windows.GridLength(0);
