@@ -1,11 +1,14 @@
-// Written from its callers (declared nowhere in the first commit): the register of medicines, shown in a window of the main menu.
+// Written from its callers (declared nowhere in the first commit): the register of medicines, shown in a window of the main menu
+// (in FormMode.Edit). The first commit has no operation that saves the register: in Edit mode it is saved by SaveDrugList
+// (ServerProxyCommon.DirectorySave.cs).
 using System.Windows.Controls;
 using Velvotra.Messages;
 
 namespace Velvotra.Common.WPF
 {
     /// <summary>
-    /// Реестр лекарственных средств: первая страница списка с сервера.
+    /// Реестр лекарственных средств: все строки списка с сервера (по страницам); в режиме Edit строки правятся
+    /// и сохраняются.
     /// </summary>
     public class UC_DrugDir : UserControl
     {
@@ -14,17 +17,15 @@ namespace Velvotra.Common.WPF
             Edit
         }
 
-        private readonly DataGrid _grid = new DataGrid { AutoGenerateColumns = true, IsReadOnly = true };
+        private readonly DirectoryView _view = new DirectoryView(() => DirectoryChanges.AllPages((first, count) => ServerProxyCommon.Instance.GetDrugList(new FilterDictionary(), first, count), 1000));
 
         public UC_DrugDir(FormMode mode)
         {
             Mode = mode;
-            Content = _grid;
-            Loaded += (s, e) =>
-            {
-                var data = ServerProxyCommon.Instance.GetDrugList(new FilterDictionary(), 1, 1000);
-                _grid.ItemsSource = data.Tables.Count > 0 ? data.Tables[0].DefaultView : null;
-            };
+            Content = _view;
+            if (mode == FormMode.Edit)
+                _view.EnableEditing(changes => ServerProxyCommon.Instance.SaveDrugList(changes.ChangedRows), null);
+            Loaded += (s, e) => _view.RefreshData();
         }
 
         public FormMode Mode { get; private set; }

@@ -1,4 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the directory of special territories (main menu).
+// Written from its callers (declared nowhere in the first commit): the directory of special territories (main menu),
+// edited and saved by the first commit's SaveCatalogRegionSubdomains (the changed records of the catalog).
 
 namespace Velvotra.Common.WPF
 {
@@ -7,6 +8,7 @@ namespace Velvotra.Common.WPF
         public Wnd_CatalogRegionSubdomains()
             : base("Справочник особых территорий", false, () => ServerProxyCommon.Instance.GetCatalogRegionSubdomains())
         {
+            EnableEditing(changes => ServerProxyCommon.Instance.SaveCatalogRegionSubdomains(changes.ChangedRows), null);
         }
     }
 }

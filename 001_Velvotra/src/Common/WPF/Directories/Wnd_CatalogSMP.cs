@@ -1,4 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the register of small and medium businesses (main menu).
+// Written from its callers (declared nowhere in the first commit): the register of small and medium businesses (main menu),
+// edited and saved by the first commit's SaveCatalogSMP.
 using Velvotra.Messages;
 
 namespace Velvotra.Common.WPF
@@ -6,8 +7,9 @@ namespace Velvotra.Common.WPF
     public class Wnd_CatalogSMP : DirectoryWindow
     {
         public Wnd_CatalogSMP()
-            : base("Реестр субъектов малого и среднего предпринимательства", false, () => ServerProxyCommon.Instance.GetCatalogSMP(1, PageRows, new FilterDictionary()))
+            : base("Реестр субъектов малого и среднего предпринимательства", false, AllPages((first, count) => ServerProxyCommon.Instance.GetCatalogSMP(first, count, new FilterDictionary())))
         {
+            EnableEditing(changes => ServerProxyCommon.Instance.SaveCatalogSMP(changes.ChangedRows), null);
         }
     }
 }

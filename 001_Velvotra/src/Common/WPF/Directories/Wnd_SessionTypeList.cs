@@ -1,13 +1,17 @@
-// Written from its callers (declared nowhere in the first commit): the directory of session types (main menu).
+// Written from its callers (declared nowhere in the first commit): the directory of session types (main menu, shown under
+// SessionTypes View or Edit); with Edit it is edited and saved by the first commit's SaveSessionTypeCatalog.
 using Velvotra.Messages;
+using Velvotra.Security;
 
 namespace Velvotra.Common.WPF
 {
     public class Wnd_SessionTypeList : DirectoryWindow
     {
         public Wnd_SessionTypeList()
-            : base("Справочник типов заседаний", false, () => ServerProxyCommon.Instance.GetSessionTypeCatalog(1, PageRows, new FilterDictionary()))
+            : base("Справочник типов заседаний", false, AllPages((first, count) => ServerProxyCommon.Instance.GetSessionTypeCatalog(first, count, new FilterDictionary())))
         {
+            if (PermissionSet.LocalPermissions["SessionTypes", "Edit"])
+                EnableEditing(changes => ServerProxyCommon.Instance.SaveSessionTypeCatalog(changes.ChangedRows), null);
         }
     }
 }

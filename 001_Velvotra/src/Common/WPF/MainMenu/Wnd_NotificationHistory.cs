@@ -1,4 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): "История уведомлений" of the main menu, the notifications sent to the user.
+// Written from its callers (declared nowhere in the first commit): "История уведомлений" of the main menu, the notifications sent to the user
+// (all pages of the register).
 using Velvotra.Messages;
 
 namespace Velvotra.Common.WPF
@@ -6,7 +7,7 @@ namespace Velvotra.Common.WPF
     public class Wnd_NotificationHistory : DirectoryWindow
     {
         public Wnd_NotificationHistory()
-            : base("История уведомлений", false, () => ServerProxyCommon.Instance.GetRegistryNotifications(new FilterDictionary(), 1, PageRows))
+            : base("История уведомлений", false, AllPages((first, count) => ServerProxyCommon.Instance.GetRegistryNotifications(new FilterDictionary(), first, count)))
         {
         }
     }

@@ -1,4 +1,8 @@
-// Written from its callers (declared nowhere in the first commit): "Справочник параметров" of the main menu.
+// Written from its callers (declared nowhere in the first commit): "Справочник параметров" of the main menu (shown under
+// Parameters View or Edit); with Edit it is edited and saved by SaveParametersList (ServerProxyCommon.DirectorySave.cs:
+// the first commit has no operation that saves it).
+using Velvotra.Security;
+
 namespace Velvotra.Common.WPF
 {
     public class Wnd_ParametersList : DirectoryWindow
@@ -6,6 +10,8 @@ namespace Velvotra.Common.WPF
         public Wnd_ParametersList()
             : base("Справочник параметров", false, () => ServerProxyCommon.Instance.GetParametersList())
         {
+            if (PermissionSet.LocalPermissions["Parameters", "Edit"])
+                EnableEditing(changes => ServerProxyCommon.Instance.SaveParametersList(changes.ChangedRows), null);
         }
     }
 }
