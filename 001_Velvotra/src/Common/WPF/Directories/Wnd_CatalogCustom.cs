@@ -1,4 +1,7 @@
-// Written from its callers (declared nowhere in the first commit): the custom classifier (main menu).
+// Written from its callers (declared nowhere in the first commit): the custom classifier (main menu). The first commit's
+// SaveCatalogCustom takes the whole classifier (what is left out is the server's to remove): the items as edited go to it.
+using System.Linq;
+using Velvotra.Messages;
 
 namespace Velvotra.Common.WPF
 {
@@ -7,6 +10,9 @@ namespace Velvotra.Common.WPF
         public Wnd_CatalogCustom(bool selectMode)
             : base("Произвольный классификатор", selectMode, () => ServerProxyCommon.Instance.GetCatalogCustom())
         {
+            if (!selectMode)
+                EnableEditing(changes => ServerProxyCommon.Instance.SaveCatalogCustom(changes.Items.Cast<CatalogCustomItem>().ToArray()),
+                    () => new CatalogCustomItem { Code = string.Empty, Name = string.Empty });
         }
     }
 }

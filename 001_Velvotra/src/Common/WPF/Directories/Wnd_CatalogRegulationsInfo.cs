@@ -1,4 +1,7 @@
 // Written from its callers (declared nowhere in the first commit): the directory of legal acts (main menu; picker of the purchase position).
+// Opened from the menu it is edited and saved by the first commit's AddCatalogRegulationsInfo, UpdateCatalogRegulationsInfo
+// and DeleteCatalogRegulationsInfo.
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Velvotra.Messages;
@@ -17,9 +20,19 @@ namespace Velvotra.Common.WPF
                 if (CustId.HasValue)
                     filter["CustId"] = new FilterData { FieldName = "CustId", TextValue = CustId.ToString() };
                 // уже выбранные акты повторно не предлагаются
-                return ServerProxyCommon.Instance.GetRegulationsInfo(1, PageRows, filter).RegulationsInfoList
-                    .Where(act => Excluded == null || !Excluded.Contains(act.RegulationsInfoId)).ToList();
+                var acts = (IEnumerable)DirectoryChanges.AllPages((first, count) => ServerProxyCommon.Instance.GetRegulationsInfo(first, count, filter).RegulationsInfoList, PageRows);
+                return acts.Cast<CatalogRegulationsInfo>().Where(act => Excluded == null || !Excluded.Contains(act.RegulationsInfoId)).ToList();
             };
+            if (!selectMode)
+                EnableEditing(changes =>
+                {
+                    foreach (CatalogRegulationsInfo act in changes.Deleted.Cast<CatalogRegulationsInfo>())
+                        ServerProxyCommon.Instance.DeleteCatalogRegulationsInfo(act);
+                    foreach (CatalogRegulationsInfo act in changes.Changed.Cast<CatalogRegulationsInfo>())
+                        ServerProxyCommon.Instance.UpdateCatalogRegulationsInfo(act);
+                    foreach (CatalogRegulationsInfo act in changes.Added.Cast<CatalogRegulationsInfo>())
+                        ServerProxyCommon.Instance.AddCatalogRegulationsInfo(act);
+                }, () => new CatalogRegulationsInfo());
         }
 
         public int? CustId { get; set; }

@@ -1,4 +1,6 @@
-// Written from its callers (declared nowhere in the first commit): the directory of budget types (main menu).
+// Written from its callers (declared nowhere in the first commit): the directory of budget types (main menu), edited and
+// saved by the first commit's SaveTypeBudgetList (the added, changed and deleted types, told by their State).
+using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common.WPF
 {
@@ -7,6 +9,8 @@ namespace Velvotra.Common.WPF
         public Wnd_CatalogTypeBudget()
             : base("Справочник КФО", false, () => ServerProxyCommon.Instance.GetTypeBudgetList().TypeBudgetList)
         {
+            EnableEditing(changes => ServerProxyCommon.Instance.SaveTypeBudgetList(changes.Marked<TypeBudget>(type => type.SetChanged(), type => type.Delete())),
+                () => new TypeBudget(string.Empty, string.Empty, 0, null, null, null, null));
         }
     }
 }

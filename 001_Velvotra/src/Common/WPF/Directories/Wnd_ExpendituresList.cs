@@ -1,4 +1,6 @@
-// Written from its callers (declared nowhere in the first commit): the kinds of expenditure in rationing (main menu).
+// Written from its callers (declared nowhere in the first commit): the kinds of expenditure in rationing (main menu), edited
+// and saved by the first commit's SaveExpendituresInRationing (the added, changed and deleted kinds, told by their State).
+using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common.WPF
 {
@@ -7,6 +9,9 @@ namespace Velvotra.Common.WPF
         public Wnd_ExpendituresList(bool selectMode)
             : base("Виды расходов в нормировании", selectMode, () => ServerProxyCommon.Instance.GetExpendituresInRationing())
         {
+            if (!selectMode)
+                EnableEditing(changes => ServerProxyCommon.Instance.SaveExpendituresInRationing(changes.Marked<Expenditure>(item => item.SetChanged(), item => item.Delete())),
+                    () => new Expenditure(string.Empty, true));
         }
     }
 }

@@ -1,4 +1,6 @@
-// Written from its callers (declared nowhere in the first commit): the positions in rationing (main menu).
+// Written from its callers (declared nowhere in the first commit): the positions in rationing (main menu), edited and saved
+// by the first commit's SavePositionsInRationing (the added, changed and deleted positions, told by their State).
+using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common.WPF
 {
@@ -7,6 +9,9 @@ namespace Velvotra.Common.WPF
         public Wnd_PositionsInRationing(bool selectMode)
             : base("Должности в нормировании", selectMode, () => ServerProxyCommon.Instance.GetPositionsInRationing(null, null))
         {
+            if (!selectMode)
+                EnableEditing(changes => ServerProxyCommon.Instance.SavePositionsInRationing(changes.Marked<PositionInRationing>(item => item.SetChanged(), item => item.Delete())),
+                    () => new PositionInRationing(string.Empty, true));
         }
     }
 }

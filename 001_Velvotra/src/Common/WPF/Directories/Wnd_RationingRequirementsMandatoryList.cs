@@ -1,4 +1,7 @@
 // Written from its callers (declared nowhere in the first commit): the mandatory list of goods, works and services (main menu).
+// The first commit saves one requirement at a time (SaveRationingMandatoryRequirement) and deletes none: the added and
+// changed requirements are saved one by one.
+using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common.WPF
 {
@@ -7,6 +10,12 @@ namespace Velvotra.Common.WPF
         public Wnd_RationingRequirementsMandatoryList(bool selectMode)
             : base("Обязательный перечень отдельных видов товаров, работ, услуг", selectMode, () => ServerProxyCommon.Instance.GetRationingRequirementsMandatoryList())
         {
+            if (!selectMode)
+                EnableEditing(changes =>
+                {
+                    foreach (RationingMandatoryRequirement requirement in changes.Marked<RationingMandatoryRequirement>(item => { }, item => { }))
+                        ServerProxyCommon.Instance.SaveRationingMandatoryRequirement(requirement);
+                }, () => new RationingMandatoryRequirement(), false);
         }
     }
 }
