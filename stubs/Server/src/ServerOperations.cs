@@ -135,6 +135,40 @@ namespace Velvotra.ServerStub
             return null;
         }
 
+        /// <summary>
+        /// Изменения каталога поддоменов регионов (состояния строк таблицы клиента): новым строкам сервер
+        /// дает Subdomain_Id; возвращает каталог после сохранения.
+        /// </summary>
+        public object SaveCatalogRegionSubdomains(ServerRequest request)
+        {
+            DataTable subdomains = _data.Tables["RegionSubdomain"];
+            foreach (DataRow change in ((DataTable)request.Arguments[0]).Rows)
+            {
+                switch (change.RowState)
+                {
+                    case DataRowState.Added:
+                        int id = subdomains.Rows.Count == 0 ? 1 : subdomains.Rows.Cast<DataRow>().Max(row => (int)row["Subdomain_Id"]) + 1;
+                        subdomains.Rows.Add(id, change["TerritoryName"], change["Subdomain"]);
+                        break;
+                    case DataRowState.Modified:
+                        DataRow subdomain = FindSubdomain(subdomains, change["Subdomain_Id"]);
+                        subdomain["TerritoryName"] = change["TerritoryName"];
+                        subdomain["Subdomain"] = change["Subdomain"];
+                        break;
+                    case DataRowState.Deleted:
+                        subdomains.Rows.Remove(FindSubdomain(subdomains, change["Subdomain_Id", DataRowVersion.Original]));
+                        break;
+                }
+            }
+            Save();
+            return subdomains.Copy();
+        }
+
+        private static DataRow FindSubdomain(DataTable subdomains, object id)
+        {
+            return subdomains.Rows.Cast<DataRow>().First(row => row["Subdomain_Id"].Equals(id));
+        }
+
         private static DataRow FindRegion(DataTable regions, object id)
         {
             return regions.Rows.Cast<DataRow>().FirstOrDefault(row => row["Region_Id"].Equals(id));
