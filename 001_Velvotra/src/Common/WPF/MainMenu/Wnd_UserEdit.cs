@@ -1,4 +1,9 @@
-// Written from its callers (declared nowhere in the first commit): "Карточка пользователя" of the main menu, the user's card kept by the server.
+// Written from its callers (declared nowhere in the first commit): "Карточка пользователя" of the main menu (shown under
+// Customer ViewSelfUserEdit), the user's card kept by the server; the user changes it and it is saved by the first commit's
+// SaveCurrentUserData.
+using System.Linq;
+using Velvotra.Messages.Entities;
+
 namespace Velvotra.Common.WPF
 {
     public class Wnd_UserEdit : DirectoryWindow
@@ -6,6 +11,14 @@ namespace Velvotra.Common.WPF
         public Wnd_UserEdit()
             : base("Карточка пользователя", false, () => new[] { ServerProxyCommon.Instance.GetCurrentUserData() })
         {
+            EnableEditing(changes =>
+            {
+                foreach (UserData userData in changes.Changed.Cast<UserData>().ToList())
+                {
+                    userData.SetModify();
+                    ServerProxyCommon.Instance.SaveCurrentUserData(userData);
+                }
+            }, null, false);
         }
     }
 }
