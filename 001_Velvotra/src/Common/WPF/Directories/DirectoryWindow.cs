@@ -55,14 +55,6 @@ namespace Velvotra.Common.WPF
         }
 
         /// <summary>
-        /// Строки справочника, как их изменил пользователь
-        /// </summary>
-        public DirectoryChanges Changes
-        {
-            get { return _view.Changes; }
-        }
-
-        /// <summary>
         /// Карточка строки справочника-списка, который правится в карточке (см. DirectoryView.EditCard); задается до EnableEditing
         /// </summary>
         protected Func<object, bool> EditCard
