@@ -19,6 +19,7 @@ using Velvotra.ClientOperator.Config;
 using Velvotra.Client.Common.WPF;
 using Velvotra.Common;
 using Velvotra.Common.WPF;
+using Velvotra.Common.WPF.Candidate;
 using Velvotra.Common.WPF.Commission;
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Common.WPF.Config;

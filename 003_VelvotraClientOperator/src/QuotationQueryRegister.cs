@@ -8,6 +8,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Velvotra.Client.Operator.WPF.Quotationquery;
 using Velvotra.Common;
+using Velvotra.Common.WPF.Candidate;
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Controls;
 using Velvotra.Messages;

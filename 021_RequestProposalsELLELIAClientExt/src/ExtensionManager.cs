@@ -8,6 +8,7 @@ using CompetiotionOrdersLibrary.UserControls;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using Velvotra.Common;
+using Velvotra.Common.WPF.Candidate;
 using Velvotra.Common.WPF.ParticipantsApplications.Services;
 using Velvotra.Messages.Covers;
 using Velvotra.Messages.Votings;

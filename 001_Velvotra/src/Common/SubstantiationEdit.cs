@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
+using Velvotra.Common.WPF.Candidate;
 using Velvotra.Messages;
 
 namespace Velvotra.Common {

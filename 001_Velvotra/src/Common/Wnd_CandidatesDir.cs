@@ -1,7 +1,7 @@
 using Velvotra.Client.Common.WPF.Candidates;
 using Velvotra.DataSets;
 
-namespace Velvotra.Common
+namespace Velvotra.Common.WPF.Candidate
 {
     /// <summary>
     /// Реестр соискателей (окно DevExpress) под именем, которым его открывают формы клиента:

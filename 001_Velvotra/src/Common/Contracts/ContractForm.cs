@@ -5,6 +5,7 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Velvotra.Common.WPF.Candidate;
 using Velvotra.Common.WPF.Contracts;
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Common.WPF.Tools;

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using Velvotra.Controls;
+using Velvotra.Common.WPF.Candidate;
 using ITs.PrimaryForms.ControlsOperations;
 
 namespace Velvotra.Common.Provision

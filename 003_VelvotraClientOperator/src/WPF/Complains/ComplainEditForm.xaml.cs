@@ -4,6 +4,7 @@
 using System.Windows;
 using DevExpress.Xpf.Core;
 using Velvotra.Common;
+using Velvotra.Common.WPF.Candidate;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 

@@ -1,6 +1,7 @@
 using Velvotra.Messages.Covers2022;
 using System;
 using System.Linq;
+using Velvotra.Common.WPF.Candidate;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Security;
 using System.Windows;
@@ -148,8 +149,8 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.Services
                 // actually selected.
                 if (candDir.DialogResult == dialogResultPositive && candDir.SelectedCandidate != null)
                 {
-                    cover.SetCandidate((int)candDir.SelectedCandidate["Candidate_Id"], candDir.SelectedCandidate["Candidate_Name"] as string,
-                    candDir.SelectedCandidate["AddressLegal"] as string);
+                    cover.SetCandidate(candDir.SelectedCandidate.Candidate_Id, candDir.SelectedCandidate.Candidate_Name,
+                    candDir.SelectedCandidate.AddressLegal);
                     return true;
                 }
             }
