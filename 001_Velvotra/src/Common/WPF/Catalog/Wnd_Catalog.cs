@@ -1,5 +1,5 @@
 // Written from its callers (declared nowhere in the first commit): the catalog picker (ОКПД, ОКВЭД, ОКТМО, ТРУ ...)
-// opened from positions, filters and the main menu.
+// opened from positions, filters and the main menu. The TRU catalog comes by pages from the first commit's GetTRUCatalogData.
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -28,7 +28,7 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
         private readonly CatalogMetaType _metaType;
 
         public Wnd_Catalog(CatalogMetaType metaType, int? year = null, bool selectMode = true, object owner = null)
-            : base(null, selectMode, () => ServerProxyCommon.Instance.GetCatalog(metaType, year))
+            : base(null, selectMode, () => metaType == CatalogMetaType.TRU ? TruCatalog() : ServerProxyCommon.Instance.GetCatalog(metaType, year))
         {
             _metaType = metaType;
             string name;
@@ -56,6 +56,23 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
         public string SavedCode { get; set; }
         public string SavedTextValue { get; set; }
         public CatalogCrossLink SavedClassifier { get; private set; }
+
+        /// <summary>
+        /// Каталог ТРУ сервер отдает страницами (GetTRUCatalogData: номер первой строки страницы с 1 и число строк):
+        /// в окно идут все страницы, пока очередная не придет неполной.
+        /// </summary>
+        private static object TruCatalog()
+        {
+            var items = new List<TRUCatalogItem>();
+            List<TRUCatalogItem> page;
+            do
+            {
+                page = ServerProxyCommon.Instance.GetTRUCatalogData(new FilterDictionary(), items.Count + 1, PageRows).TRUCatalogItems;
+                items.AddRange(page);
+            }
+            while (page.Count == PageRows);
+            return items;
+        }
 
         private void SelectSaved()
         {
