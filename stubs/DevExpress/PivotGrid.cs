@@ -1,4 +1,4 @@
-// Stands in for the DevExpress WPF pivot grid (DevExpress.Xpf.PivotGrid), not the real library: only the members the OLAP viewer uses.
+// Stands in for the DevExpress WPF pivot grid (DevExpress.Xpf.PivotGrid), not the real library: only the members the OLAP viewer and the pivot table window use.
 // No OLAP engine stands behind it: connecting gives no fields; the field list, its areas and filters, and the layout kept in a stream work.
 using System;
 using System.Collections.Generic;
@@ -53,6 +53,7 @@ namespace DevExpress.Xpf.PivotGrid
         public static readonly DependencyProperty ChartDataSourceProperty = Dp.Of<PivotGridControl, object>("ChartDataSource");
 
         public PivotGridFieldCollection Fields { get; } = new PivotGridFieldCollection();
+        public object DataSource { get; set; }
         public PivotGridGroupCollection Groups { get; } = new PivotGridGroupCollection();
         public bool IsPivotGridBusy { get => (bool)GetValue(IsPivotGridBusyProperty); set => SetValue(IsPivotGridBusyProperty, value); }
         public object ChartDataSource { get => GetValue(ChartDataSourceProperty); set => SetValue(ChartDataSourceProperty, value); }
