@@ -189,6 +189,8 @@ namespace Velvotra.Client.Operator
             InitializeOrderDocumentListTabWPF();
             InitializeQuotationQueryRegisterTab();
             InitializeContractsDirectoryWPFTab();
+            InitializeContractProjectsTab();
+            InitializeDogovorListTab();
             InitializeDogovorQualifiersTab();
             InitializeComplainListWpfTab();
             InitializePublicDiscussionsTab();

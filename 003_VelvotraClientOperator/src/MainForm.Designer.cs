@@ -418,6 +418,19 @@ namespace Velvotra.Client.Operator//Клиент для сотрудника о�
             }
         }
 
+        internal void InitializeContractProjectsTab()
+        {
+            if (Security.PermissionSet.LocalPermissions["ContractProject", "UseContractProjectsDirectory"])
+            {
+                TabPage tabPage = new TabPage(_CONTRACT_PROJECTS_TAB_NAME);
+                tabPage.Text = "Проекты контрактов";
+                tabPage.Name = _CONTRACT_PROJECTS_TAB_NAME;
+                tabPage.Controls.Add(contractProjectList);
+                mainTabControl.Controls.Add(tabPage);
+                tabPage.Tag = contractProjectList;
+            }
+        }
+
         // Вызов стоит в InitializeTabs (M2) и в отладочном менеджере вкладок; сама вкладка написана по обработчикам ниже.
         internal void InitializeDogovorQualifiersTab()
         {
