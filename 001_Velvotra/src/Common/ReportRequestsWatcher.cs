@@ -1,5 +1,6 @@
 using Velvotra.Messages.Entities;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 
@@ -16,6 +17,7 @@ namespace Velvotra.Common
         /// </summary>
         static Thread _watcherThread = new Thread(WatchForNewRequests);
         static TimeSpan _sleepTime = new TimeSpan(0, 0, 30);
+        static readonly HashSet<int> _announced = new HashSet<int>();
 
         public static void NewRequest()
         {
@@ -82,6 +84,19 @@ namespace Velvotra.Common
             // Replaces the initial 30-second value, e.g. a parameter of "5" gives a 5-minute
             // TimeSpan.
             _sleepTime = new TimeSpan(0, timeOutInMinutes, 0);
+
+            for (;;)
+            {
+                // Asks the server only while a request is pending and no download runs; each ready
+                // report is announced once. The first pass runs at once, so reports ready at login
+                // are announced without waiting.
+                if (!_suspended && _requestsCount > 0)
+                {
+                    foreach (var report in ServerProxyCommon.Instance.FetchReportRequests().Where(r => r.IsREADY && _announced.Add(r.Id)))
+                        OnReportReady(report);
+                }
+                Thread.Sleep(_sleepTime);
+            }
         }
 
         private static void OnReportReady(ReportRequestMessage report)
