@@ -512,6 +512,8 @@ namespace Velvotra.Client.Operator
             if (Parameters.Instance["UseNewOrdersNotifications"])
                 if (ClientConfig.Instance.Popup.GetShowProperty(PopupMessageTypes.NEW_PURCHASE.ToString()))
                     InitializeNewOrdersNotifications();
+            //напоминания о заявках, ожидающих доработки
+            InitializeRemindersForOrders();
             //оповещения о запросах на разъяснения
             if (Parameters.Instance["UseExplanationRequestsNotifications"])
                 if (ClientConfig.Instance.Popup.GetShowProperty(PopupMessageTypes.NEW_EXPLANATION_REQUEST.ToString()) &&
