@@ -527,6 +527,10 @@ namespace Velvotra.Client.Operator
             if (Parameters.Instance["UseOrdersConsiderationNotifications"])
                 if (ClientConfig.Instance.Popup.GetShowProperty(PopupMessageTypes.NEW_CONSIDER_PURCHASE.ToString()))
                     InitializeOrdersConsiderationNotifications();
+            //оповещения об отклоненных торгах
+            if (Parameters.Instance["UseReturnedTradesNotifications"])
+                if (ClientConfig.Instance.Popup.GetShowProperty(PopupMessageTypes.ReturnedTrades.ToString()))
+                    InitializeReturnedTradesNotifications();
         }
     }
 }

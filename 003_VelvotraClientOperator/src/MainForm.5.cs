@@ -338,6 +338,44 @@ namespace Velvotra.Client.Operator
         }
 
         /// <summary>
+        /// Инициализация проверки отклоненных торгов
+        /// </summary>
+        private void InitializeReturnedTradesNotifications()
+        {
+            // Both the warning and the popup open the tenders register, so without its tab no
+            // polling starts.
+            if (!mainTabControl.TabPages.ContainsKey(_COMPETITION_LIST_TAB_NAME_WPF))
+                return;
+            new Thread(CheckReturnedTrades) { IsBackground = true }.Start();
+        }
+
+        /// <summary>
+        /// Проверка отклоненных торгов: при запуске - окно предупреждения, затем - всплывающее уведомление
+        /// </summary>
+        private void CheckReturnedTrades()
+        {
+            bool atStart = true;
+            while (true)
+            {
+                long[] countTrades;
+                lock (_guard)
+                {
+                    countTrades = ServerProxyCommon.Instance.CheckForReturnedTrades();
+                }
+                // The dialog waits for the user outside the lock, so the other checks go on.
+                if (countTrades[0] > 0)
+                {
+                    if (atStart)
+                        Invoke(new DetectedTrades(MainForm_DetectedReturnTrades), new object[] { countTrades });
+                    else
+                        ShowReturnedTradesNotification(countTrades[0]);
+                }
+                atStart = false;
+                Thread.Sleep(_timeout);
+            }
+        }
+
+        /// <summary>
         /// Инициализация проверки новых заявок в статусах
         /// </summary>
         private void InitializeNewOrdersNotifications()

@@ -185,6 +185,14 @@ namespace Velvotra.Common
             return (DataTable)CallMethod("CheckForNewOrders", new object[] { lastNewOrdersDate, orderStatusesString });
         }
 
+        /// <summary>
+        /// Отклоненные торги: [0] - новые с прошлой проверки пользователя, [1] - все.
+        /// </summary>
+        public long[] CheckForReturnedTrades()
+        {
+            return (long[])CallMethod("CheckForReturnedTrades");
+        }
+
         public ErrorMessage[] CheckOrderBeforeCompetitionReCreation(int compIdV)
         {
             return (ErrorMessage[])CallMethod("CheckOrderBeforeCompetitionReCreation", new object[] { compIdV });
