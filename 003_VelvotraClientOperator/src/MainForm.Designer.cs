@@ -428,6 +428,9 @@ namespace Velvotra.Client.Operator//Клиент для сотрудника о�
                 tabPage.Controls.Add(contractProjectList);
                 mainTabControl.Controls.Add(tabPage);
                 tabPage.Tag = contractProjectList;
+                // Переход к торгам проекта - в реестре торгов, если он есть
+                if (ucCompetition != null)
+                    contractProjectList.ShowCompetitionCallback = competitionId => GetTradeById(competitionId.ToString());
             }
         }
 
