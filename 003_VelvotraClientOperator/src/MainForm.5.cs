@@ -342,8 +342,7 @@ namespace Velvotra.Client.Operator
         /// </summary>
         private void InitializeReturnedTradesNotifications()
         {
-            // Both the warning and the popup open the tenders register, so without its tab no
-            // polling starts.
+            // и предупреждение, и уведомление открывают реестр торгов: без его вкладки проверка не нужна
             if (!mainTabControl.TabPages.ContainsKey(_COMPETITION_LIST_TAB_NAME_WPF))
                 return;
             new Thread(CheckReturnedTrades) { IsBackground = true }.Start();
@@ -362,7 +361,7 @@ namespace Velvotra.Client.Operator
                 {
                     countTrades = ServerProxyCommon.Instance.CheckForReturnedTrades();
                 }
-                // The dialog waits for the user outside the lock, so the other checks go on.
+                // окно ждет пользователя вне блокировки, другие проверки идут дальше
                 if (countTrades[0] > 0)
                 {
                     if (atStart)
