@@ -1,5 +1,8 @@
 // Written from its caller LotParametersEditForm (declared nowhere in the first commit).
+using System.IO;
 using System.Runtime.Serialization;
+using Velvotra.Common;
+using Velvotra.Serialization;
 
 namespace Velvotra.Messages
 {
@@ -7,12 +10,30 @@ namespace Velvotra.Messages
     /// Узел классификатора ОКДП: код и описание
     /// </summary>
     [DataContract]
-    public class OKDPNode
+    public class OKDPNode : ISerializable
     {
         [DataMember(Name = "Code")]
         public string Code { get; set; }
 
         [DataMember(Name = "Description")]
         public string Description { get; set; }
+
+        public OKDPNode()
+        {
+        }
+
+        public OKDPNode(Stream stream)
+        {
+            var br = new BinaryReader(stream);
+            Code = br.ReadNullableString();
+            Description = br.ReadNullableString();
+        }
+
+        public void Write(Stream stream)
+        {
+            var bw = new BinaryWriter(stream);
+            bw.WriteNullable(Code);
+            bw.WriteNullable(Description);
+        }
     }
 }

@@ -1,12 +1,13 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization;
+using Velvotra.Serialization;
 
 namespace Velvotra.Messages.Votings
 {
     //справочники для решения по предложению: причины отклонения (как у CandidateAccessReasonsData) и статусы предложения
     [DataContract]
-    public class OffersReasonsData
+    public class OffersReasonsData : ISerializable
     {
         [DataMember(Name = nameof(RG3))]
         public List<RG3Class> RG3 { get; set; } = new List<RG3Class>();
@@ -15,6 +16,11 @@ namespace Velvotra.Messages.Votings
         public List<StatusClass> Statuses { get; set; } = new List<StatusClass>();
 
         public OffersReasonsData()
+        {
+        }
+
+        public OffersReasonsData(Stream stream)
+            : this(new BinaryReader(stream))
         {
         }
 
