@@ -57,5 +57,19 @@ namespace Velvotra.Tests.Messages
                     copy.SessionTypes.Find(type => type.Id == 2).Session, copy.SessionTypes.Find(type => type.Id == 3).Session,
                     copy.CandidateReasons.RG3.Single().Id, copy.OffersReasons.Statuses.Single().Id });
         }
+
+        [Fact]
+        public void Reject_reasons_reply_carries_every_reason_though_each_closes_its_writer()
+        {
+            var reasons = new[]
+            {
+                new RejectReason(1, "Нет документов", "", true, 321, RejectReasonType.CandidateAccess, 0),
+                new RejectReason(2, "Цена выше НМЦ", "", true, 321, RejectReasonType.CandidateAccess, 0)
+            };
+
+            var copy = (RejectReason[])((ServerReply)Serializer.Deserialize(Serializer.Serialize(new ServerReply(reasons, DateTime.Now)))).Value;
+
+            Assert.Equal(new[] { "Нет документов", "Цена выше НМЦ" }, copy.Select(reason => reason.Description));
+        }
     }
 }

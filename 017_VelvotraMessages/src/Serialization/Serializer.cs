@@ -99,8 +99,14 @@ namespace Velvotra.Serialization
             {
                 w.Write((byte)Kind.Entity);
                 w.Write(type.FullName);
-                w.Flush();
-                ((ISerializable)value).Write(stream);
+                // Сущность пишется в свой буфер: её писатель может закрыть поток, в который пишет.
+                using (MemoryStream buffer = new MemoryStream())
+                {
+                    ((ISerializable)value).Write(buffer);
+                    byte[] bytes = buffer.ToArray();
+                    w.Write(bytes.Length);
+                    w.Write(bytes);
+                }
                 return;
             }
             if (value is DataSet || value is DataTable)
@@ -186,7 +192,11 @@ namespace Velvotra.Serialization
                     return Enum.ToObject(type, r.ReadInt64());
                 }
                 case Kind.Entity:
-                    return ReadEntity(FindType(r.ReadString()), stream);
+                {
+                    Type type = FindType(r.ReadString());
+                    using (MemoryStream buffer = new MemoryStream(ReadBytes(r, ReadCount(r))))
+                        return ReadEntity(type, buffer);
+                }
                 case Kind.DataSet:
                 case Kind.DataTable:
                     using (MemoryStream buffer = new MemoryStream(ReadBytes(r, ReadCount(r))))
