@@ -23,28 +23,32 @@ namespace Velvotra.Common.WPF.Tools
         public void UseBackgroundWorker(Action<object, DoWorkEventArgs> doWork, Action<object, RunWorkerCompletedEventArgs> runWorkerCompleted,
             Action<object, ProgressChangedEventArgs> progressChanged, object argument)
         {
+            // пока объект занят прежним запуском, новый запуск идёт на своём BackgroundWorker с теми же настройками
+            BackgroundWorker worker = IsBusy
+                ? new BackgroundWorker { WorkerReportsProgress = WorkerReportsProgress, WorkerSupportsCancellation = WorkerSupportsCancellation }
+                : this;
             DoWorkEventHandler work = (s, e) => doWork(s, e);
             ProgressChangedEventHandler progress = null;
             RunWorkerCompletedEventHandler completed = null;
             completed = (s, e) =>
             {
-                DoWork -= work;
-                RunWorkerCompleted -= completed;
+                worker.DoWork -= work;
+                worker.RunWorkerCompleted -= completed;
                 if (progress != null)
-                    ProgressChanged -= progress;
+                    worker.ProgressChanged -= progress;
                 runWorkerCompleted?.Invoke(s, e);
             };
 
-            DoWork += work;
-            RunWorkerCompleted += completed;
+            worker.DoWork += work;
+            worker.RunWorkerCompleted += completed;
             if (progressChanged != null)
             {
                 progress = (s, e) => progressChanged(s, e);
-                WorkerReportsProgress = true;
-                ProgressChanged += progress;
+                worker.WorkerReportsProgress = true;
+                worker.ProgressChanged += progress;
             }
 
-            RunWorkerAsync(argument);
+            worker.RunWorkerAsync(argument);
         }
     }
 }
