@@ -1,5 +1,6 @@
 using DevExpress.Xpf.Grid;
 using Velvotra.Common.WPF.Tools.InternalControls;
+using Velvotra.Common.WPF.UserTasks.ViewModels;
 using System.Windows;
 namespace Velvotra.Common.WPF.UserTasks.Views
 {
@@ -26,6 +27,20 @@ namespace Velvotra.Common.WPF.UserTasks.Views
         {
             // view is the TableView named in the XAML.
             view.UpdateLayout();
+        }
+
+        private void UserTaskRegistryView_Loaded(object sender, RoutedEventArgs e)
+        {
+            // задачи и цвета сроков загружаются при показе реестра
+            (DataContext as UserTaskRegistryVM)?.OnLoadedCommand.Execute(null);
+        }
+
+        private void view_RowDoubleClick(object sender, RowDoubleClickEventArgs e)
+        {
+            // двойной щелчок открывает объект, к которому относится задача
+            var userTask = gcUserTasks.CurrentItem as UserTaskVM;
+            if (userTask != null)
+                (DataContext as UserTaskRegistryVM)?.GoToSourceCommand.Execute(userTask);
         }
     }
 }
