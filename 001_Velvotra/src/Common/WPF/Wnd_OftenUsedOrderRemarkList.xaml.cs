@@ -2,6 +2,7 @@ using Velvotra.Common;
 using Velvotra.Common.WPF.OftenUsedOrderRemarks.ViewModels;
 using Velvotra.Messages.Entities;
 using System.Windows;
+using DevExpress.Xpf.Grid;
 
 namespace Velvotra.Common.WPF
 {
@@ -23,6 +24,22 @@ namespace Velvotra.Common.WPF
 			DataContext = new OftenUsedOrderRemarkListVM(isSelection) { ApplyAction = Apply };
 
 			InitializeComponent();
+		}
+
+		private void Window_Loaded(object sender, RoutedEventArgs e)
+		{
+			((OftenUsedOrderRemarkListVM)DataContext).WindowLoadedCommand.Execute(null);
+		}
+
+		/// <summary>
+		/// Двойной щелчок при выборе выбирает замечание, иначе открывает его на изменение
+		/// </summary>
+		private void TableView_RowDoubleClick(object sender, RowDoubleClickEventArgs e)
+		{
+			var vm = (OftenUsedOrderRemarkListVM)DataContext;
+			var command = vm.IsSelection ? vm.ChooseCommand : vm.EditOftenRemarkCommand;
+			if (command.CanExecute(vm.SelectedOftenRemark))
+				command.Execute(vm.SelectedOftenRemark);
 		}
 
 		private void Apply()
