@@ -31,9 +31,12 @@ namespace Velvotra.Common.WPF.Tools.DataSource
 
         public IEntityCustom Parent { get; private set; }
 
+        /// <summary>
+        /// Дочерняя сущность без своего элемента управления работает через элемент управления родителя
+        /// </summary>
         public IEntityControlCustom Control
         {
-            get { return _control; }
+            get { return _control ?? Parent?.Control; }
             set { _control = value; }
         }
 
@@ -63,7 +66,7 @@ namespace Velvotra.Common.WPF.Tools.DataSource
 
         public IEnumerable<TSource> AsSources => new[] { Source }.Where(s => s != null).Concat(this.SelectMany(c => c.AsSources));
         public IEnumerable<TSource> AsExports => new[] { Export() }.Where(s => s != null).Concat(this.SelectMany(c => c.AsExports));
-        public IEnumerable<IEntityCustom<TSource>> AsCustomers => new IEntityCustom<TSource>[] { this }.Concat(this.SelectMany(c => c.AsCustomers));
+        public IEnumerable<IEntityCustom<TSource>> AsCustomers => new IEntityCustom<TSource>[] { this }.Where(s => s.Source != null).Concat(this.SelectMany(c => c.AsCustomers));
 
         #region State
 
@@ -402,9 +405,13 @@ namespace Velvotra.Common.WPF.Tools.DataSource
             return Source;
         }
 
+        /// <summary>
+        /// Принимает значения, состояние и число изменений переданной сущности (например, правленой копии)
+        /// </summary>
         public virtual void Load(IEntityCustom<TSource> entity)
         {
             ModifiedIgnore(() => LoadEx(entity));
+            Changes = entity.Changes;
             SetState(entity.State);
         }
 
