@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -39,6 +40,11 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
             Content = panel;
             UpdateText();
         }
+
+        /// <summary>
+        /// Перед сменой страницы; Cancel оставляет текущую
+        /// </summary>
+        public event CancelEventHandler SelectedPageIndexBeforeChanged;
 
         /// <summary>
         /// Выбрана другая страница
@@ -108,6 +114,9 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
         {
             pageNumber = Math.Min(Math.Max(1, pageNumber), _pageCount);
             if (pageNumber == _currentPageNumber) return;
+            var before = new CancelEventArgs();
+            SelectedPageIndexBeforeChanged?.Invoke(this, before);
+            if (before.Cancel) return;
             _currentPageNumber = pageNumber;
             UpdateText();
             SelectedPageIndexChanged?.Invoke(this, EventArgs.Empty);
