@@ -52,6 +52,10 @@ namespace DevExpress.Xpf.Bars
         public bool IsVisible { get => (bool)GetValue(IsVisibleProperty); set => SetValue(IsVisibleProperty, value); }
         public static readonly DependencyProperty BarItemDisplayModeProperty = Dp.Of<BarItem, BarItemDisplayMode>("BarItemDisplayMode");
         public BarItemDisplayMode BarItemDisplayMode { get => (BarItemDisplayMode)GetValue(BarItemDisplayModeProperty); set => SetValue(BarItemDisplayModeProperty, value); }
+        public static readonly DependencyProperty CommandProperty = Dp.Of<BarItem, System.Windows.Input.ICommand>("Command");
+        public System.Windows.Input.ICommand Command { get => (System.Windows.Input.ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
+        public static readonly DependencyProperty CommandParameterProperty = Dp.Of<BarItem, object>("CommandParameter");
+        public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
 
         public event ItemClickEventHandler ItemClick;
 
