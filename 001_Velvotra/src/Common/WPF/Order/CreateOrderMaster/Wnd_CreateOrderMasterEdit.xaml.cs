@@ -18,5 +18,10 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster
 
             InitializeComponent();
         }
+
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            ((CreateOrderMasterVM)DataContext).ClosingCommand.Execute(e);
+        }
     }
 }
