@@ -1,4 +1,6 @@
 using System.Windows;
+using DevExpress.Xpf.Bars;
+using Velvotra.Client.Common.WPF.Competition.DataModel;
 
 namespace Velvotra.Client.Common.WPF.Competition.Forms
 {
@@ -16,6 +18,22 @@ namespace Velvotra.Client.Common.WPF.Competition.Forms
         }
 
         #endregion
+
+        /// <summary>
+        /// Календарь торгов (контекст окна из CalendarFactoryWnd)
+        /// </summary>
+        private CalendarCompetitionControl Calendar => DataContext as CalendarCompetitionControl;
+
+        private void bbiSave_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            // после сохранения CalendarCompetition сам перечитывает календарь
+            Calendar.CommitAsync();
+        }
+
+        private void bbiRefresh_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            Calendar.RefreshAsync();
+        }
 
     }
 }
