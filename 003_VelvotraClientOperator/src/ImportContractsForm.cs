@@ -28,11 +28,11 @@ namespace Velvotra.Client.Operator
             //если только свои заказчики - то используем заказчика текущего организатора
             if (PermissionSet.LocalPermissions["Operators", "AssociateWithCustomer"])
             {
-                customerId = Velvotra.Common.GlobalClientInfo.CustomerId;
+                customerId = Common.GlobalClientInfo.CustomerId;
             }
             else //иначе - предоставляем пользователю выбрать заказчика из реестра любого Уполномоченного органа
             {
-                var ag = Velvotra.Common.GlobalOperatorInfo.SelectedAuthorizedAgency;
+                var ag = Common.GlobalOperatorInfo.SelectedAuthorizedAgency;
                 // Without a selected agency, -1 is passed to the registry dialog.
                 int agId = ag == null ? -1 : ag.Id;
                 Common.CustomerDirForm dlg = new Common.CustomerDirForm("Реестр Заказчиков. Выбор заказчика:") { AuthorizedAgency = agId, AllowSelect = true };

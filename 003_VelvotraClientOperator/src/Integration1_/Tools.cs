@@ -3,6 +3,9 @@ using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Client.Operator.WPF.Contracts;
 using Velvotra.Client.Operator.WPF.Dogovors;
+using Velvotra.Client.Operator.WPF.Orders;
+using Velvotra.Client.Operator.WPF.Planning;
+using Velvotra.Client.Operator.WPF.Competitions;
 using System;
 using System.Windows.Forms;
 

@@ -12,6 +12,7 @@ using Velvotra.Common;
 using Velvotra.Common.WPF.Tools.InternalControls;
 using Velvotra.DataSets;
 using Velvotra.Security;
+using OrderCategory = Velvotra.Entities.OrderCategory;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Interfaces;
 using System.Windows.Markup;

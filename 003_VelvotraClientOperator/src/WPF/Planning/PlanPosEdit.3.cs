@@ -16,6 +16,7 @@ using Velvotra.Common;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Common.Order;
+using Velvotra.Common.WPF.Planning;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Plan;

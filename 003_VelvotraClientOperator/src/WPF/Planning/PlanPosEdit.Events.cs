@@ -14,6 +14,7 @@ using Velvotra.Messages.Entities.Plan;
 using Velvotra.Messages.Entities.Plan.Plan2014;
 using Velvotra.Messages.Entities.CommonData;
 using Velvotra.Messages.Entities;
+using Velvotra.Common.WPF.Planning;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using Velvotra.Client.Operator.WPF.CoopCompTemplate;
@@ -22,7 +23,6 @@ using DevExpress.Xpf.Grid;
 using System.ComponentModel;
 using Velvotra.Common;
 using Velvotra.Messages;
-using Velvotra.Common.WPF.Planning;
 namespace Velvotra.Client.Operator.WPF.Planning
 {
     public partial class PlanPosEdit : DXWindow, INotifyPropertyChanged

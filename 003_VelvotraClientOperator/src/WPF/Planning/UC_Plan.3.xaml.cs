@@ -274,7 +274,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
             {
                 // The id -1 is passed in place of an existing line id. The grid is reloaded only
                 // when the dialog returns true.
-                var wnd_PlanPosEdit = new Planning.wnd_PlanPosEdit(-1, false)
+                var wnd_PlanPosEdit = new wnd_PlanPosEdit(-1, false)
                 {
                     OwnerAny = this
                 };

@@ -15,6 +15,7 @@ using Velvotra.Client.Common.WPF;
 using Velvotra.Client.Operator.WPF.Orders;
 using Velvotra.Common;
 using Velvotra.Common.WPF.Customer;
+using Velvotra.Common.WPF.CommonForms;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.InternalControls;
 using Velvotra.DataSets;

@@ -17,6 +17,7 @@ using Velvotra.Common;
 using Velvotra.Config;
 using Velvotra.Common.Order;
 using Velvotra.Common.WPF;
+using Velvotra.Common.WPF.CommonForms;
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.InternalControls;
