@@ -240,15 +240,15 @@ namespace Velvotra.Client.Operator.WPF.Planning
             this.ManySelectedCase();
             if (this.btnCancelPlanPos.Visibility == Visibility.Visible)
             {
-                this.OnPropertyChanged("IsCanSentToOOS");
-                this.OnPropertyChanged("IsSelectedCount");
-                this.OnPropertyChanged("CancelPlanPosIsEnabled");
-                this.OnPropertyChanged("CancelPlanPosText");
+                this.OnPropertyChanged("IsCanSentToOOS", null);
+                this.OnPropertyChanged("IsSelectedCount", null);
+                this.OnPropertyChanged("CancelPlanPosIsEnabled", null);
+                this.OnPropertyChanged("CancelPlanPosText", null);
             }
             if (this.btnCreateOrder.Visibility == Visibility.Visible)
             {
-                this.OnPropertyChanged("CreateOrderContent");
-                this.OnPropertyChanged("CreateOrderIsEnable");
+                this.OnPropertyChanged("CreateOrderContent", null);
+                this.OnPropertyChanged("CreateOrderIsEnable", null);
             }
         }
 
@@ -258,13 +258,13 @@ namespace Velvotra.Client.Operator.WPF.Planning
             this.ManySelectedCase();
             if (this.btnCancelPlanPos.Visibility == Visibility.Visible)
             {
-                this.OnPropertyChanged("CancelPlanPosIsEnabled");
-                this.OnPropertyChanged("CancelPlanPosText");
+                this.OnPropertyChanged("CancelPlanPosIsEnabled", null);
+                this.OnPropertyChanged("CancelPlanPosText", null);
             }
             if (this.btnCreateOrder.Visibility == Visibility.Visible)
             {
-                this.OnPropertyChanged("CreateOrderContent");
-                this.OnPropertyChanged("CreateOrderIsEnable");
+                this.OnPropertyChanged("CreateOrderContent", null);
+                this.OnPropertyChanged("CreateOrderIsEnable", null);
             }
         }
 

@@ -181,6 +181,14 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
 
+        /// <summary>
+        /// То же с вторым аргументом, как его передают вызывающие (UC_Plan: null); аргумент не используется.
+        /// </summary>
+        public void OnPropertyChanged(string name, object value)
+        {
+            OnPropertyChanged(name);
+        }
+
         #endregion
 
         #region Первая загрузка
