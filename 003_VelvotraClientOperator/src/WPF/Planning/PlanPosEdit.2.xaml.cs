@@ -16,6 +16,20 @@ using System.Windows.Markup;
 
 namespace Velvotra.Client.Operator.WPF.Planning
 {
+    public partial class PlanPosEdit : DXWindow, INotifyPropertyChanged
+    {
+        /// <summary>
+        /// The numbers 0, 2 and 4 are stored and compared as they stand, so they must not be
+        /// renumbered.
+        /// </summary>
+        public enum EditingType
+        {
+            Edit = 0,
+            AddPropose = 1,
+            ChangesKBK = 2,
+            ChangesDate = 4
+        }
+    }
     /// <summary>
     /// Выбор шаблона ячейки значения характеристики позиции
     /// </summary>

@@ -22,18 +22,6 @@ namespace Velvotra.Client.Operator.WPF.Planning
     /// </summary>
     public abstract partial class PlanPosEdit
     {
-        /// <summary>
-        /// The numbers 0, 2 and 4 are stored and compared as they stand, so they must not be
-        /// renumbered.
-        /// </summary>
-        public enum EditingType
-        {
-            Edit = 0,
-            AddPropose = 1,
-            ChangesKBK = 2,
-            ChangesDate = 4
-        }
-
         protected readonly MyBackgroundWorker _backroundWorker = new MyBackgroundWorker();
 
         // дата по имени поля (2018.11.2)
