@@ -292,7 +292,7 @@ namespace Velvotra.Client.Operator//Клиент для сотрудника о�
 
         internal void InitializeCustomersAgreementsTab()
         {
-            if (Security.PermissionSet.LocalPermissions["CustomerAgreements", "UseCustomerAgreementsRegister"])
+            if (Security.PermissionSet.LocalCustomerAgreementsPermissions["UseCustomerAgreementsRegister"])
             {
                 TabPage customersAgreementsListTabPage = new TabPage("Реестр соглашений")
                 {

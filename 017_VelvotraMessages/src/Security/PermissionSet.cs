@@ -19,6 +19,15 @@ namespace Velvotra.Security
         /// </summary>
         public static PermissionSet LocalPermissions { get; set; }
 
+        /// <summary>
+        /// Разрешения реестра соглашений с заказчиками текущего пользователя: действия объекта
+        /// "CustomerAgreements" набора LocalPermissions.
+        /// </summary>
+        public static UnitPermissions LocalCustomerAgreementsPermissions
+        {
+            get { return new UnitPermissions(LocalPermissions, "CustomerAgreements"); }
+        }
+
         public PermissionSet(IEnumerable<KeyValuePair<string, string>> permissions)
         {
             foreach (KeyValuePair<string, string> permission in permissions)
@@ -55,6 +64,26 @@ namespace Velvotra.Security
         public bool this[string unit, string action]
         {
             get { return unit != null && action != null && _permissions.Contains(Key(unit, action)); }
+        }
+
+        /// <summary>
+        /// Разрешения одного объекта набора: по имени действия.
+        /// </summary>
+        public class UnitPermissions
+        {
+            private readonly PermissionSet _set;
+            private readonly string _unit;
+
+            public UnitPermissions(PermissionSet set, string unit)
+            {
+                _set = set;
+                _unit = unit;
+            }
+
+            public bool this[string action]
+            {
+                get { return _set[_unit, action]; }
+            }
         }
 
         void Velvotra.Serialization.ISerializable.Write(Stream stream)
