@@ -358,17 +358,17 @@ namespace Velvotra.Client.Operator
 
         private void menuItemKOSGU_Click(object sender, EventArgs e)
         {
-            FillQualifiersFromXML(QualifierType.KOSGU, "KESR");
+            FillQualifiersFromXML(QualifierType.EconomicClassification, "KESR");
         }
 
         private void costsTypeMenuItem_Click(object sender, EventArgs e)
         {
-            FillQualifiersFromXML(QualifierType.CostsType, "KVR");
+            FillQualifiersFromXML(QualifierType.ExpensesType, "KVR");
         }
 
         private void functionalClassificationMenuItem_Click(object sender, EventArgs e)
         {
-            FillQualifiersFromXML(QualifierType.FunctionalClassification, "KFSR");
+            FillQualifiersFromXML(QualifierType.FunctinalClassification, "KFSR");
         }
 
         private void liabilitiesMenuItem_Click(object sender, EventArgs e)

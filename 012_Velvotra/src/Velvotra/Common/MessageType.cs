@@ -6,6 +6,8 @@ namespace Velvotra.Common
     public enum MessageType
     {
         Information,
+        // Info — то же, что Information
+        Info = Information,
         Warning,
         Error,
         ERROR = Error,
