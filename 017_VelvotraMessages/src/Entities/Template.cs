@@ -24,6 +24,14 @@ namespace Velvotra.Messages.Entities
             set { if (_templateId != value) IsChanged = true; _templateId = value; }
         }
 
+        /// <summary>
+        /// Id шаблона (то же, что ID_template), как его читает окно шаблона кооперативной закупки.
+        /// </summary>
+        public int TemplateId
+        {
+            get { return ID_template; }
+        }
+
         public string Name
         {
             get { return _name; }

@@ -1,6 +1,6 @@
 using System.Windows;
 
-namespace Velvotra.Common
+namespace Velvotra.Common.WPF.Tools
 {
     /// <summary>
     /// Окно просмотра и ввода текста. Текст возвращается в SavedTextValue только по кнопке «Сохранить»

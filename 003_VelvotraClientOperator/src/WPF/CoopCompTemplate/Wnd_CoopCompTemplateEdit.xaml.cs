@@ -189,7 +189,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
             {
                 // The text opens in a read-only, non-modal, topmost window, so several of these
                 // can stay open alongside the editor.
-                var wnd = new Velvotra.Common.Wnd_TextEdit(true)
+                var wnd = new Velvotra.Common.WPF.Tools.Wnd_TextEdit(true)
                 {
                     SavedTextValue = t.Text,
                     Topmost = true,
@@ -342,7 +342,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
             {
                 // The ОКВЭД catalog is opened for the template's current year, so the codes
                 // offered match that year's catalog.
-                var catalogWindow = new Wnd_Catalog(CatalogMetaType.OKVED, Data.CurrentYear, true);
+                var catalogWindow = new Wnd_Catalog(CatalogMetaType.ОКВЭД, Data.CurrentYear, true);
                 catalogWindow.OpenForFilter = false;
                 if (catalogWindow.ShowDialog() == true)
                 {
@@ -800,8 +800,8 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
             this.Refresh_PlacementFeature_IsPermitForThatPlacingWayCode();
             // If the template list has no current entry, the previously stored id is kept rather
             // than cleared, so a narrowing filter never wipes the saved template.
-            this.Data.PlanTemplateId = this.uniform_HeadContractProject.CurrentTemplate?.ID_template ?? this.Data.PlanTemplateId;
-            this.Data.OrderTemplateId = this.uniform_Head.CurrentTemplate?.ID_template ?? this.Data.OrderTemplateId;
+            this.Data.PlanTemplateId = this.uniform_HeadContractProject.CurrentTemplate?.TemplateId ?? this.Data.PlanTemplateId;
+            this.Data.OrderTemplateId = this.uniform_Head.CurrentTemplate?.TemplateId ?? this.Data.OrderTemplateId;
         }
 
         protected void HeadTemplateChanged(bool planTemplateChanged, bool orderTemplateChanged)
@@ -814,7 +814,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
             {
                 // The plan-template handler also syncs OrderTemplateId from the order template
                 // list.
-                this.Data.OrderTemplateId = this.uniform_Head.CurrentTemplate?.ID_template ?? this.Data.OrderTemplateId;
+                this.Data.OrderTemplateId = this.uniform_Head.CurrentTemplate?.TemplateId ?? this.Data.OrderTemplateId;
                 this.HeadTemplateChanged(true, false);
             }
         }
@@ -823,7 +823,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
         {
             if (this.IsDataLoaded)
             {
-                this.Data.OrderTemplateId = this.uniform_Head.CurrentTemplate?.ID_template ?? this.Data.OrderTemplateId;
+                this.Data.OrderTemplateId = this.uniform_Head.CurrentTemplate?.TemplateId ?? this.Data.OrderTemplateId;
                 this.HeadTemplateChanged(false, true);
             }
         }
