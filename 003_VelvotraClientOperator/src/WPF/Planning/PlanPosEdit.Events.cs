@@ -14,6 +14,7 @@ using Velvotra.Messages.Entities.Plan;
 using Velvotra.Messages.Entities.Plan.Plan2014;
 using Velvotra.Messages.Entities.CommonData;
 using Velvotra.Messages.Entities;
+using Velvotra.Common.WPF.Planning;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using Velvotra.Client.Operator.WPF.CoopCompTemplate;
@@ -22,7 +23,6 @@ using DevExpress.Xpf.Grid;
 using System.ComponentModel;
 using Velvotra.Common;
 using Velvotra.Messages;
-using Velvotra.Common.WPF.Planning;
 namespace Velvotra.Client.Operator.WPF.Planning
 {
     public partial class PlanPosEdit : DXWindow, INotifyPropertyChanged
@@ -493,7 +493,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
                         NodeId = dataRow.IsNull("Node_Id") ? -1 : dataRow["Node_Id"] as int? ?? -1,
                         Name = dataRow.IsNull("CatalogOKPDNode_Code") ? string.Empty : dataRow["CatalogOKPDNode_Code"].ToString(),
                         Code = dataRow.IsNull("CatalogOKPDNode_Name") ? string.Empty : dataRow["CatalogOKPDNode_Name"].ToString(),
-                        MetaType = CatalogMetaType.OKPD
+                        MetaType = CatalogMetaType.CatalogOKPD
                     });
 
                     if (dicProps != null)

@@ -240,15 +240,15 @@ namespace Velvotra.Client.Operator.WPF.Planning
             this.ManySelectedCase();
             if (this.btnCancelPlanPos.Visibility == Visibility.Visible)
             {
-                this.OnPropertyChanged("IsCanSentToOOS");
-                this.OnPropertyChanged("IsSelectedCount");
-                this.OnPropertyChanged("CancelPlanPosIsEnabled");
-                this.OnPropertyChanged("CancelPlanPosText");
+                this.OnPropertyChanged("IsCanSentToOOS", null);
+                this.OnPropertyChanged("IsSelectedCount", null);
+                this.OnPropertyChanged("CancelPlanPosIsEnabled", null);
+                this.OnPropertyChanged("CancelPlanPosText", null);
             }
             if (this.btnCreateOrder.Visibility == Visibility.Visible)
             {
-                this.OnPropertyChanged("CreateOrderContent");
-                this.OnPropertyChanged("CreateOrderIsEnable");
+                this.OnPropertyChanged("CreateOrderContent", null);
+                this.OnPropertyChanged("CreateOrderIsEnable", null);
             }
         }
 
@@ -258,13 +258,13 @@ namespace Velvotra.Client.Operator.WPF.Planning
             this.ManySelectedCase();
             if (this.btnCancelPlanPos.Visibility == Visibility.Visible)
             {
-                this.OnPropertyChanged("CancelPlanPosIsEnabled");
-                this.OnPropertyChanged("CancelPlanPosText");
+                this.OnPropertyChanged("CancelPlanPosIsEnabled", null);
+                this.OnPropertyChanged("CancelPlanPosText", null);
             }
             if (this.btnCreateOrder.Visibility == Visibility.Visible)
             {
-                this.OnPropertyChanged("CreateOrderContent");
-                this.OnPropertyChanged("CreateOrderIsEnable");
+                this.OnPropertyChanged("CreateOrderContent", null);
+                this.OnPropertyChanged("CreateOrderIsEnable", null);
             }
         }
 
@@ -274,7 +274,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
             {
                 // The id -1 is passed in place of an existing line id. The grid is reloaded only
                 // when the dialog returns true.
-                var wnd_PlanPosEdit = new Planning.wnd_PlanPosEdit(-1, false)
+                var wnd_PlanPosEdit = new wnd_PlanPosEdit(-1, false)
                 {
                     OwnerAny = this
                 };
