@@ -189,7 +189,7 @@ namespace Velvotra.Client.Operator
 
         private void miCatalogTRU_Click(object sender, EventArgs e)
         {
-            Velvotra.Common.WPF.Tools.InternalControls.Wnd_Catalog win = new Velvotra.Common.WPF.Tools.InternalControls.Wnd_Catalog(CatalogMetaType.catTRU, null, false, null);
+            Velvotra.Common.WPF.Tools.InternalControls.Wnd_Catalog win = new Velvotra.Common.WPF.Tools.InternalControls.Wnd_Catalog(CatalogMetaType.TRU, null, false, null);
             win.TreeLevel = 0;
             win.ShowDialog();
         }
@@ -206,7 +206,7 @@ namespace Velvotra.Client.Operator
         private void miCatalog_Click(object sender, EventArgs e)
         {
             Velvotra.Common.WPF.Tools.InternalControls.Wnd_Catalog win = new Velvotra.Common.WPF.Tools.InternalControls.Wnd_Catalog(
-                CatalogMetaType.catOKPD, null, false, null);
+                CatalogMetaType.OKPD, null, false, null);
             win.ShowDialog();
         }
 

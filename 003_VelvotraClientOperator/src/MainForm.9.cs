@@ -358,17 +358,17 @@ namespace Velvotra.Client.Operator
 
         private void menuItemKOSGU_Click(object sender, EventArgs e)
         {
-            FillQualifiersFromXML(QualifierType.EconomicClassification, "KESR");
+            FillQualifiersFromXML(QualifierType.KOSGU, "KESR");
         }
 
         private void costsTypeMenuItem_Click(object sender, EventArgs e)
         {
-            FillQualifiersFromXML(QualifierType.ExpensesType, "KVR");
+            FillQualifiersFromXML(QualifierType.CostsType, "KVR");
         }
 
         private void functionalClassificationMenuItem_Click(object sender, EventArgs e)
         {
-            FillQualifiersFromXML(QualifierType.FunctinalClassification, "KFSR");
+            FillQualifiersFromXML(QualifierType.FunctionalClassification, "KFSR");
         }
 
         private void liabilitiesMenuItem_Click(object sender, EventArgs e)

@@ -27,9 +27,6 @@ namespace Velvotra.Messages.Entities
         {
             ForOrder = 0,
             ForCompetition = 1,
-            // Order, CoopCompTemplate — то же, что ForOrder, ForCoopCompTemplate (как пишут окна заявки и шаблона)
-            Order = ForOrder,
-            CoopCompTemplate = ForCoopCompTemplate,
             ForCoopCompTemplate = 2        //Для Шаблонов для кооперативных закупок
         }
 

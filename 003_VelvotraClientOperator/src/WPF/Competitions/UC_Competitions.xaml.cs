@@ -1294,7 +1294,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 					// count as one.
 					int count = errorMessages.Where((ErrorMessage x) => x.Type == MessageType.Error).GroupBy((ErrorMessage x) => x.ObjectName).Count();
 					string objectName = string.Format("Количество торгов, сменивших статус: {0}; Количество торгов с ошибкой: {1};", competitionIds.Count, count);
-					errorMessages.Add(new ErrorMessage(objectName, MessageType.Info));
+					errorMessages.Add(new ErrorMessage(objectName, MessageType.Information));
 					GeneralMethods.ShowCheckResults(errorMessages);
 					RefreshData();
 				}
@@ -2264,7 +2264,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 				byte[] array = CryptoProProvider.CreateDetachedMessageSignature(bytes, certificate);
 				if (ServerProxyCommon.Instance.AddCompetitionSign(Convert.ToInt32(focusedRow["Comp_Id"]), certificate.RawData, bytes, array))
 				{
-					list.Add(new ErrorMessage($"Торги {focusedRow["CompCode"]} успешно подписаны.", MessageType.Info));
+					list.Add(new ErrorMessage($"Торги {focusedRow["CompCode"]} успешно подписаны.", MessageType.Information));
 				}
 				else
 				{

@@ -906,7 +906,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
                         string reportMaker = string.Format(
                                 "Количество ЗМО, сменивших статус: {0}; Количество ЗМО с ошибкой: {1};", openedCompIds.Count,
                                 webErrorCount);
-                        errors.Add(new ErrorMessage(reportMaker, MessageType.Info));
+                        errors.Add(new ErrorMessage(reportMaker, MessageType.Information));
                         GeneralMethods.ShowCheckResults(errors);
                         // The grid is reloaded even when some tenders failed, so that the statuses
                         // that did change become visible.
@@ -1136,7 +1136,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
                 // reported per tender and does not stop the remaining rows.
                 if (ServerProxyCommon.Instance.AddCompetitionSign(Convert.ToInt32(focusedRow["Comp_Id"]), certificate.RawData, data, dataSignature))
                 {
-                    errors.Add(new ErrorMessage(string.Format("Торги {0} успешно подписаны.", focusedRow["CompCode"]), MessageType.Info));
+                    errors.Add(new ErrorMessage(string.Format("Торги {0} успешно подписаны.", focusedRow["CompCode"]), MessageType.Information));
                 }
                 else
                 {

@@ -75,7 +75,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
             {
                 var OenawindowCriteriaUniform = new Velvotra.Common.WPF.Criteria.Wnd_UniformLotCriteria(
                this.Data.Id,
-               UniformLotCriteria.TypeEnum.CoopCompTemplate) { OwnerAny = this };
+               UniformLotCriteria.TypeEnum.ForCoopCompTemplate) { OwnerAny = this };
                 OenawindowCriteriaUniform.ShowDialog();
             }
             else

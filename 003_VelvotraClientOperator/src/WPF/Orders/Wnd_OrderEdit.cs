@@ -483,7 +483,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
 					// editor.
 					if (Parameters.Is.UseWnd_UniformLotCriteria)
 					{
-						new Wnd_UniformLotCriteria(orderLotId, UniformLotCriteria.TypeEnum.Order, _orderData.Data.CompetitionFirstPublicDate)
+						new Wnd_UniformLotCriteria(orderLotId, UniformLotCriteria.TypeEnum.ForOrder, _orderData.Data.CompetitionFirstPublicDate)
 						{ OwnerAny = this }
 						.ShowDialog();
 					}

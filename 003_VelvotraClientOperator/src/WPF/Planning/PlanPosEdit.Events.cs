@@ -493,7 +493,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
                         NodeId = dataRow.IsNull("Node_Id") ? -1 : dataRow["Node_Id"] as int? ?? -1,
                         Name = dataRow.IsNull("CatalogOKPDNode_Code") ? string.Empty : dataRow["CatalogOKPDNode_Code"].ToString(),
                         Code = dataRow.IsNull("CatalogOKPDNode_Name") ? string.Empty : dataRow["CatalogOKPDNode_Name"].ToString(),
-                        MetaType = CatalogMetaType.CatalogOKPD
+                        MetaType = CatalogMetaType.OKPD
                     });
 
                     if (dicProps != null)

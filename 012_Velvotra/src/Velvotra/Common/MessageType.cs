@@ -6,8 +6,6 @@ namespace Velvotra.Common
     public enum MessageType
     {
         Information,
-        // Info — то же, что Information
-        Info = Information,
         Warning,
         Error,
         ERROR = Error,

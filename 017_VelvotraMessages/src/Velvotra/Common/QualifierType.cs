@@ -30,11 +30,6 @@ namespace Velvotra.Common
         /// </summary>
         FunctionalClassification = 4,
 
-        // имена тех же видов, как их пишет загрузка квалификаторов из XML (главное окно)
-        EconomicClassification = KOSGU,
-        ExpensesType = CostsType,
-        FunctinalClassification = FunctionalClassification,
-
         /// <summary>
         /// Дополнительная классификация
         /// </summary>
