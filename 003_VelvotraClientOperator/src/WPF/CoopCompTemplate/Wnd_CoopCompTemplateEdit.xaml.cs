@@ -342,7 +342,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
             {
                 // The ОКВЭД catalog is opened for the template's current year, so the codes
                 // offered match that year's catalog.
-                var catalogWindow = new Wnd_Catalog(CatalogMetaType.ОКВЭД, Data.CurrentYear, true);
+                var catalogWindow = new Wnd_Catalog(CatalogMetaType.OKVED, Data.CurrentYear, true);
                 catalogWindow.OpenForFilter = false;
                 if (catalogWindow.ShowDialog() == true)
                 {
