@@ -1,8 +1,10 @@
 // Written from its callers (declared nowhere in the first commit): the "Формирование торгов" tab of the main window. Left, the orders
 // (order -> lot -> position, SqlDataProvider.GetOrdersLotsPos); right, the competitions (SqlDataProvider.GetCompsLotsPos). Checked orders,
 // lots or positions are dragged into the competitions through Helper; "Сохранить торги" saves the moves through the first commit's
-// operations CreateCompetition223, CopyOrderLotToComp223 and CopyOrderPosToComp223.
+// operations CreateCompetition223, CopyOrderLotToComp223 and CopyOrderPosToComp223; a new competition is saved only once its type is chosen
+// on its node (Catalogs.Competition_Types, as the competition screens list them).
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows;
@@ -20,6 +22,8 @@ namespace Velvotra.Common.WPF.CompatitionFormation
         private readonly Helper _helper = new Helper();
         private Point _dragStartPoint;
         private bool _dragFromItem;
+        // Новые торги, для которых выбран вид торгов (0 - тоже вид, поэтому Type не говорит, выбран ли он)
+        private readonly HashSet<Tools.Competition> _typedCompetitions = new HashSet<Tools.Competition>();
 
         public UC_OrderInLot()
         {
@@ -36,6 +40,7 @@ namespace Velvotra.Common.WPF.CompatitionFormation
         public override void RefreshData()
         {
             _helper.Clear();
+            _typedCompetitions.Clear();
             tbMessage.Text = string.Empty;
             object[] args = { FilterDictionary, GlobalOperatorInfo.SelectedAuthorizedAgency?.Id };
             LoadTree("OrdersData", args);
@@ -67,6 +72,11 @@ namespace Velvotra.Common.WPF.CompatitionFormation
         {
             if (Competitions == null)
                 return;
+            if (Competitions.Any(competition => competition.IsAdded && !_typedCompetitions.Contains(competition)))
+            {
+                tbMessage.Text = "Не выбран вид торгов для новых торгов. Выберите вид торгов, затем сохраните.";
+                return;
+            }
             try
             {
                 foreach (var competition in Competitions)
@@ -97,6 +107,17 @@ namespace Velvotra.Common.WPF.CompatitionFormation
             {
                 RefreshData();
             }
+        }
+
+        /// <summary>
+        /// Вид новых торгов (предмет торгов DeliveryWorks, как и в прежнем экране, остаётся 0)
+        /// </summary>
+        private void cbCompetitionType_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var comboBox = (ComboBox)sender;
+            var competition = (Tools.Competition)comboBox.DataContext;
+            competition.Type = (int)comboBox.SelectedValue;
+            _typedCompetitions.Add(competition);
         }
 
         #region Перетаскивание из заявок в торги
