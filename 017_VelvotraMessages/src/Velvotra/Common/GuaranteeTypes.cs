@@ -9,6 +9,7 @@ namespace Velvotra.Common
         ContractGuarantee = 2,
         WarrantyGuarantee = 3,
         Prepayment = 4,
+        PrepaymentGuarantee = Prepayment, // мастер заявки (GuaranteeExtension)
         // имена, под которыми интеграция с 1С (003) пишет обеспечение заявки и контракта
         ApplicationSecurity = OfferGuarantee,
         OrderGuarantee = OfferGuarantee,

@@ -20,7 +20,7 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.Service
 
             guarantee.Sum = guaranteeSum;
 
-            if (guarantee?.GuaranteeType == GuaranteeTypes.Prepayment && isTreasureSupport && prepayment > 0)
+            if (guarantee?.GuaranteeType == GuaranteeTypes.PrepaymentGuarantee && isTreasureSupport && prepayment > 0)
             {
                 orderSum = (100 - prepayment) * orderSum / 100;
             }
@@ -54,7 +54,7 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.Service
 
             guarantee.Percent = guaranteePercent;
 
-            if (guarantee?.GuaranteeType == GuaranteeTypes.Prepayment && isTreasureSupport && prepayment > 0)
+            if (guarantee?.GuaranteeType == GuaranteeTypes.PrepaymentGuarantee && isTreasureSupport && prepayment > 0)
             {
                 orderSum = (100 - prepayment) * orderSum / 100;
             }
@@ -74,7 +74,7 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.Service
             // .Value.
             guarantee.Percent = guarantee.Percent ?? 0;
 
-            if (guarantee?.GuaranteeType == GuaranteeTypes.Prepayment && isTreasureSupport && prepayment > 0)
+            if (guarantee?.GuaranteeType == GuaranteeTypes.PrepaymentGuarantee && isTreasureSupport && prepayment > 0)
             {
                 orderSum = (100 - prepayment) * orderSum / 100;
             }

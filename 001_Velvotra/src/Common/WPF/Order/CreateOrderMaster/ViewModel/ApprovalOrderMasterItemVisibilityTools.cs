@@ -1,3 +1,4 @@
+using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
 using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel

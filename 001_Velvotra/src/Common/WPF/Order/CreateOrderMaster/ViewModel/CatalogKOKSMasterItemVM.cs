@@ -3,6 +3,7 @@ using Velvotra.Common.WPF.Order.CreateOrderMaster.Service;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.Service.Interfaces;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
+using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
 using System;
 using System.Collections.Generic;
 

@@ -17,6 +17,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 

@@ -1,3 +1,4 @@
+using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
 
 namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
 {

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Input;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.Service;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.Service.Interfaces;
+using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel.HeadAttribs;
 using Velvotra.Common.WPF.Tools.ViewModels;
 using Velvotra.Messages;

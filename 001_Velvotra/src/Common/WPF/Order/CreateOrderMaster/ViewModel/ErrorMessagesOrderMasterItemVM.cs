@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.Service;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.Service.Interfaces;
+using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.ViewModels;
 using Velvotra.Messages;

@@ -1,3 +1,5 @@
+using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
+
 namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
 {
     /// <summary>

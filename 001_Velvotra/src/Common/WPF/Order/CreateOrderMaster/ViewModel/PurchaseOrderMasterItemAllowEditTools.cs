@@ -1,4 +1,5 @@
 using System.Linq;
+using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
 using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
@@ -9,7 +10,7 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
     /// </summary>
     public class PurchaseOrderMasterItemAllowEditTools : OrderMasterItemAllowEditTools
     {
-        public PurchaseOrderMasterItemVM EditObjectData => Vm as PurchaseOrderMasterItemVM;
+        public PurchaseOrderMasterItemVM EditObjectData => vm as PurchaseOrderMasterItemVM;
         public PurchaseOrderMasterItemAllowEditTools(PurchaseOrderMasterItemVM vm) : base(vm)
         {
         }

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
+using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
 
 namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
 {

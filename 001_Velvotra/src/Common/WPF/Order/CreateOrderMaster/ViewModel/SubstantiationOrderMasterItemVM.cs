@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.Service;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.Service.Interfaces;
+using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
 using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.Service;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.Service.Interfaces;
+using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 

@@ -1,6 +1,7 @@
+using Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel;
 using Velvotra.Messages.Entities;
 
-namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
+namespace Velvotra.Common.WPF.Order.CreateOrderMaster.Tools
 {
     /// <summary>
     /// Видимость полей раздела мастера заявок: свойство bool с именем поля из EditingCourse.
