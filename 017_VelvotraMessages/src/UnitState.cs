@@ -20,6 +20,9 @@ namespace Velvotra
         Add = Added,
         Modified = Changed,
         Unmodified = Unchanged,
+        // заявка и позиция заявки (Order, OrderPosition) — без изменений
+        NotChanged = Unchanged,
+        NoChanges = Unchanged,
         // Unstate у сущностей WPF — "состояние сброшено": строка не считается изменённой
         Unstate = Unchanged,
         // Default у связей строки плана (PreferenceView) — отменить пометку удаления

@@ -95,7 +95,7 @@ namespace Velvotra.Messages.Covers2022
 			PreferencesList = GetCollectionFromStream<MyItems>(stream);
 			OfferItogRejectReasons = GetCollectionFromStream<VoteRejectReason>(stream);
 
-			OffersReasonsData = new OffersReasonsData(_reader);
+			OffersReasonsData = new OffersReasonsData(stream);
 			OrdersReasonsData = new CandidateAccessReasonsData(stream);
 		}
 

@@ -21,7 +21,7 @@ namespace Velvotra.Messages.Entities
         public int Id { get; set; }
 
         /// <summary>Ид заявки, закупки или шаблона</summary>
-        public int UniformEntity_Id { get; set; }
+        public int Uniform_Id { get; set; }
 
         /// <summary>Ид требования справочника (CandidateReferenceRequirement)</summary>
         public long? Requirement_Id { get; set; }
@@ -44,7 +44,7 @@ namespace Velvotra.Messages.Entities
             return new Uniform_CustomerRequirement
             {
                 Id = asNew ? -1 : Id,
-                UniformEntity_Id = UniformEntity_Id,
+                Uniform_Id = Uniform_Id,
                 Requirement_Id = Requirement_Id,
                 Foundation = Foundation,
                 Content = Content,
@@ -56,7 +56,7 @@ namespace Velvotra.Messages.Entities
         {
             base.Write(stream);
             _writer.Write(Id);
-            _writer.Write(UniformEntity_Id);
+            _writer.Write(Uniform_Id);
             _writer.WriteNullable(Requirement_Id);
             _writer.WriteNullable(Foundation);
             _writer.WriteNullable(Content);
@@ -66,7 +66,7 @@ namespace Velvotra.Messages.Entities
         {
             base.Read(stream);
             Id = _reader.ReadInt32();
-            UniformEntity_Id = _reader.ReadInt32();
+            Uniform_Id = _reader.ReadInt32();
             Requirement_Id = _reader.ReadNullableInt64();
             Foundation = _reader.ReadNullableString();
             Content = _reader.ReadNullableString();

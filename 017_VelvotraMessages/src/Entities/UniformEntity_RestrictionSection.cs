@@ -21,7 +21,7 @@ namespace Velvotra.Messages.Entities
         public int Id { get; set; }
 
         /// <summary>Ид заявки, закупки или шаблона</summary>
-        public int UniformEntity_Id { get; set; }
+        public int Uniform_Id { get; set; }
 
         /// <summary>Ид запрета справочника</summary>
         public int Prohibitions_Id { get; set; }
@@ -59,7 +59,7 @@ namespace Velvotra.Messages.Entities
             return new Uniform_RestrictionSection
             {
                 Id = asNew ? -1 : Id,
-                UniformEntity_Id = UniformEntity_Id,
+                Uniform_Id = Uniform_Id,
                 Prohibitions_Id = Prohibitions_Id,
                 AisCode = AisCode,
                 ImposibilityBan = ImposibilityBan,
@@ -73,7 +73,7 @@ namespace Velvotra.Messages.Entities
         {
             base.Write(stream);
             _writer.Write(Id);
-            _writer.Write(UniformEntity_Id);
+            _writer.Write(Uniform_Id);
             _writer.Write(Prohibitions_Id);
             _writer.Write(AisCode);
             _writer.Write(ImposibilityBan);
@@ -84,7 +84,7 @@ namespace Velvotra.Messages.Entities
         {
             base.Read(stream);
             Id = _reader.ReadInt32();
-            UniformEntity_Id = _reader.ReadInt32();
+            Uniform_Id = _reader.ReadInt32();
             Prohibitions_Id = _reader.ReadInt32();
             AisCode = _reader.ReadInt32();
             ImposibilityBan = _reader.ReadBoolean();

@@ -10,7 +10,6 @@ namespace Velvotra.Messages.Orders
     using Velvotra.Serialization;
     using Velvotra.Common;
     using Velvotra.Messages.Catalog;
-    using Velvotra.Messages.Entities.Plan.Plan2014;
 
 	
 	[DataContract]
@@ -92,7 +91,7 @@ namespace Velvotra.Messages.Orders
         private List<Performer> _performers = new List<Performer>();
 
         [DataMember(Name = "_unusedPlan")]
-        private List<PlanningPosition> _unusedPlan = new List<PlanningPosition>();
+        private List<PlanPosition> _unusedPlan = new List<PlanPosition>();
 
         [DataMember(Name = "_orderPlan")]
         private List<PlacingPlan> _orderPlan = new List<PlacingPlan>();
@@ -144,7 +143,7 @@ namespace Velvotra.Messages.Orders
         /// </summary>
         private void ChangeState()
         {
-            if (_state == UnitState.Unchanged)
+            if (_state == UnitState.NotChanged)
                 _state = UnitState.Changed;
         }
 
@@ -178,7 +177,7 @@ namespace Velvotra.Messages.Orders
             // changes; other lists are not checked.
             get
             {
-                if (_state != UnitState.Unchanged)
+                if (_state != UnitState.NotChanged)
                     return true;
                 if (_lots.Any(lot => lot.HasChanges))
                     return true;
@@ -408,7 +407,7 @@ namespace Velvotra.Messages.Orders
         }
 
         [DataMember(Name = "UnusedPlan")]
-        public List<PlanningPosition> UnusedPlan
+        public List<PlanPosition> UnusedPlan
         {
             get { return _unusedPlan; }
             private set { }
@@ -564,7 +563,7 @@ namespace Velvotra.Messages.Orders
             
             for (int i = br.ReadInt32(); i > 0; i--)
 			{
-				_unusedPlan.Add(new PlanningPosition(stream));
+				_unusedPlan.Add(new PlanPosition(stream));
 			}
             
             for (int i = br.ReadInt32(); i > 0; i--)

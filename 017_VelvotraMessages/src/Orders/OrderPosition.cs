@@ -396,7 +396,7 @@ namespace Velvotra.Messages.Orders
 			get
 			{
 				// A position also counts as changed when only one of its properties changed.
-				if (_state != UnitState.Unchanged) return true;
+				if (_state != UnitState.NoChanges) return true;
 				if (_properties.Any(prop => prop.HasChanges)) return true;
 				return false;
 			}
@@ -424,7 +424,7 @@ namespace Velvotra.Messages.Orders
 		/// </summary>
 		void ChangeState()
 		{
-			if (_state == UnitState.Unchanged) _state = UnitState.Changed;
+			if (_state == UnitState.NoChanges) _state = UnitState.Changed;
 		}
 
 		#endregion

@@ -18,6 +18,12 @@ namespace Velvotra.Messages.Votings
         {
         }
 
+        //чтение с текущего места потока (CandidateCoverDirectories)
+        public OffersReasonsData(Stream stream)
+            : this(new BinaryReader(stream))
+        {
+        }
+
         //порядок полей тот же, что пишет Write: причины, затем статусы
         public OffersReasonsData(BinaryReader reader)
         {

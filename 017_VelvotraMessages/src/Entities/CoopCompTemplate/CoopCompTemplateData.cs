@@ -1524,11 +1524,11 @@ namespace Velvotra.Messages.Entities.CoopCompTemplate
 
             foreach (var s in RestrictionSection)
             {
-                s.UniformEntity_Id = Id;
+                s.Uniform_Id = Id;
             }
             foreach (var s in Uniform_CustomerRequirement)
             {
-                s.UniformEntity_Id = Id;
+                s.Uniform_Id = Id;
             }
             foreach (var s in Uniform_Preference)
             {
