@@ -5,9 +5,9 @@ using System.Windows.Forms;
 using System.Text;
 
 using Velvotra.Common;
+using Velvotra.Common.SaleService;
 using Velvotra.Messages;
 using Velvotra.DataSets;
-using CompetitionType = Velvotra.Common.Constants.CompetitionType;
 
 namespace Velvotra.Common.Competition
 {
@@ -26,7 +26,7 @@ namespace Velvotra.Common.Competition
             : this()
         {
             _selectCustomerRoutine = selectCustomerRoutine;
-            _competitionType = (CompetitionType)competitionType;
+            _competitionType = competitionType;
             _item = item;
 
             // The placing way is fetched for every competition type. The Leave handlers check it
@@ -596,7 +596,7 @@ namespace Velvotra.Common.Competition
         private string _customerName;
         
         private LotParameters _item;
-        private CompetitionType _competitionType;
+        private int _competitionType;
         
         private decimal _percentMod = 100M;
 
