@@ -1,4 +1,4 @@
-using Constants = Velvotra.Common.Constants;
+using Constants = Velvotra.Messages.Tools.Constants;
 
 namespace Velvotra.Common.Order
 {

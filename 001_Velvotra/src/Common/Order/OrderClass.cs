@@ -1,5 +1,5 @@
 using System;
-using Constants = Velvotra.Common.Constants;
+using Constants = Velvotra.Messages.Tools.Constants;
 
 namespace Velvotra.Common.Order
 {
