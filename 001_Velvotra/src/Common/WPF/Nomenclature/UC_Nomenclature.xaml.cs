@@ -104,7 +104,7 @@ namespace Velvotra.Common.WPF.Nomenclature
 
         public bool IsSelecteMode
         {
-            get { return _currentFormMode == FormMode.Select || _currentFormMode == FormMode.Search; }
+            get { return _currentFormMode == FormMode.Select; }
         }
 
         private bool? _drugPurchase { get; set; }
@@ -321,7 +321,6 @@ namespace Velvotra.Common.WPF.Nomenclature
                     spSelectPanel.Visibility = Visibility.Collapsed;
                     break;
                 case FormMode.Select:
-                case FormMode.Search:
                     spSelectPanel.Visibility = Visibility.Visible;
                     break;
                 default:
@@ -809,8 +808,8 @@ namespace Velvotra.Common.WPF.Nomenclature
         {
             Default,
             Select,
-            /// <summary>Поиск позиций для добавления в шаблон закупки: выбор, как в Select</summary>
-            Search
+            /// <summary>Поиск позиций для добавления в шаблон закупки: тот же выбор, что Select</summary>
+            Search = Select
         }
 
         public List<ObjectStatus> StatusesList
