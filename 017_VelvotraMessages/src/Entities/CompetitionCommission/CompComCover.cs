@@ -159,7 +159,7 @@ namespace Velvotra.Messages.Entities.CompetitionCommission
 
         #region перечисления
         /// <summary>
-        /// Written as its int value in declaration order (Wait 0, Edit 1, Done 2, Return 3). Reordering or
+        /// Written as its int value in declaration order (Wait 0, Edit 1, Done 2). Reordering or
         /// inserting members changes the meaning of data already written.
         /// </summary>
         public enum Status
@@ -167,7 +167,7 @@ namespace Velvotra.Messages.Entities.CompetitionCommission
             Wait,
             Edit,
             Done,
-            // the operator's commission window names them so: the cover in work, closed, returned
+            // the operator's commission window names them so: the cover in work, closed, returned (Return 3)
             Work = Edit,
             Close = Done,
             Return,

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Core;
 using Velvotra.Security;
+using Velvotra.Common.WPF.Provision;
 using System.ComponentModel;
 using System.Linq;
 using Velvotra.Messages;
@@ -13,7 +14,6 @@ using Velvotra.Messages.Entities.Provision;
 using Velvotra.Messages.Lots;
 using System.Windows.Controls.Primitives;
 using DevExpress.Xpf.Docking;
-using Velvotra.Common.WPF.Provision;
 
 namespace Velvotra.Common.WPF.Competition
 {

@@ -1,7 +1,7 @@
 using DevExpress.Mvvm;
+using Velvotra.Common.CustomEventArgs;
 using Velvotra.Common.WPF.Tools.DXMessages;
 using Velvotra.Common.WPF.Tools.ViewModels;
-using Velvotra.Common.CustomEventArgs;
 using Velvotra.Common.WPF.UserTasks.Service;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.UserTasks;
