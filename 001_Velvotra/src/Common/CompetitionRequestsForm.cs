@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Velvotra.Controls;
+using Velvotra.Common.Covers;
 using Velvotra.Common.WPF.Candidate;
 using Velvotra.Common.CandidateToCompetitionDocuments;
 

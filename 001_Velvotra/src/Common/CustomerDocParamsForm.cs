@@ -6,6 +6,7 @@ namespace Velvotra.Common
     using System.Diagnostics.CodeAnalysis;
     using System.IO;
 
+    using Velvotra.CustomerDocuments;
     
     /// <summary>
     /// Edits docInfo in place. A non-empty DocumentName marks an existing document: its type and

@@ -13,6 +13,7 @@ namespace Velvotra.Common
 
     using Velvotra.Controls;
     using Velvotra.Common.WPF.Customer;
+    using Velvotra.CustomerDocuments;
     using Velvotra.Messages.Entities;
     using Velvotra.Security;
 

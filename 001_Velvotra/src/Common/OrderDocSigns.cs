@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
+using Velvotra.Client.Common.WPF.Signs;
 using Velvotra.Cryptography.Providers;
 using Velvotra.Messages.OrderDocuments;
 using Velvotra.Security;

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using Velvotra.Common;
+using Velvotra.CustomerDocuments;
 using System.Data;
 
 namespace Velvotra.Common

@@ -1,3 +1,5 @@
+using Velvotra.CustomerDocuments;
+
 namespace Velvotra.Common
 {
     public partial class ServerProxyCommon

@@ -7,6 +7,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Collections.Specialized;
 using System.Security.Cryptography.X509Certificates;
+using Velvotra.Client.Common.WPF.Signs;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Cryptography.Providers;
 using Velvotra.Messages.CompetitionDocuments;

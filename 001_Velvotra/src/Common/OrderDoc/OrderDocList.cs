@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using DevExpress.Xpf.Core;
 using Velvotra.Client.Common.WPF;
 using Velvotra.Common.WPF.Customer;
+using Velvotra.Common.WPF.OrderDoc;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Controls;
 using Velvotra.Cryptography.Providers;

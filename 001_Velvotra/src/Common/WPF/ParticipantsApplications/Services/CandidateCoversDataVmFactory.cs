@@ -1,5 +1,6 @@
 using System;
 using DevExpress.Mvvm;
+using Velvotra.Common.WPF.ParticipantsApplications.Services.CandidateCoverVmFactories;
 using Velvotra.Common.WPF.ParticipantsApplications.Services.Interfaces;
 using Velvotra.Common.WPF.ParticipantsApplications.ViewModels.CandidateCoversVms;
 using Velvotra.Common.WPF.Voting.Infrastructure.Services;

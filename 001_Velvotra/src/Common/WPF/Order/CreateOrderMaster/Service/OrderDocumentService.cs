@@ -1,4 +1,5 @@
 using Velvotra.Common.WPF.Commission;
+using Velvotra.Common.WPF.OrderDoc;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.Service.Interfaces;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.DXMessages;

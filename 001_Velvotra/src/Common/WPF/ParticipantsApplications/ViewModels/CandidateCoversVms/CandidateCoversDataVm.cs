@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using Velvotra.Common.WPF.ParticipantsApplications.Services;
+using Velvotra.Common.WPF.ParticipantsApplications.Services.CandidateCoverVmFactories;
 using Velvotra.Common.WPF.ParticipantsApplications.Services.Interfaces;
 using Velvotra.Common.WPF.ParticipantsApplications.ViewModels.CandidateCoversVms.CoverVMs;
 using Velvotra.Common.WPF.Tools.DXMessages;

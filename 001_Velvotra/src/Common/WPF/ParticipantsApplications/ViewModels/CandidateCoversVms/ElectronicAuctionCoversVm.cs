@@ -1,4 +1,5 @@
 using Velvotra.Common.WPF.ParticipantsApplications.Services;
+using Velvotra.Common.WPF.ParticipantsApplications.Services.CandidateCoverVmFactories;
 using Velvotra.Common.WPF.ParticipantsApplications.Services.Interfaces;
 using Velvotra.Common.WPF.ParticipantsApplications.ViewModels.CandidateCoversVms.CoverVMs;
 using Velvotra.Common.WPF.Tools.ViewModels;

@@ -1,5 +1,6 @@
 using System.Windows.Input;
 using Velvotra.Common.WPF.ParticipantsApplications.Services;
+using Velvotra.Common.WPF.ParticipantsApplications.Services.CandidateCoverVmFactories;
 using Velvotra.Common.WPF.ParticipantsApplications.Services.Interfaces;
 using Velvotra.Common.WPF.Tools.ViewModels;
 using Velvotra.Security;

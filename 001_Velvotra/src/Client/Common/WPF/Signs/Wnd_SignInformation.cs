@@ -2,7 +2,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Windows;
 using System.Windows.Controls;
 
-namespace Velvotra.Common
+namespace Velvotra.Client.Common.WPF.Signs
 {
     /// <summary>
     /// Окно сведений о подписи документа: результат проверки подписи и данные сертификата подписанта.

@@ -2,7 +2,7 @@ using Velvotra.Common.WPF.ParticipantsApplications.ViewModels.CandidateCoversVms
 using Velvotra.Common.WPF.ParticipantsApplications.ViewModels.CandidateCoversVms.CoverVMs;
 using Velvotra.Messages.Covers2022;
 
-namespace Velvotra.Common.WPF.ParticipantsApplications.Services
+namespace Velvotra.Common.WPF.ParticipantsApplications.Services.CandidateCoverVmFactories
 {
     /// <summary>
     /// Фабрика для создания вью-моделей строк заявок

@@ -3,7 +3,7 @@ using System;
 using System.Windows.Forms;
 using Velvotra.Messages.Covers;
 
-namespace Velvotra.Common
+namespace Velvotra.Common.Covers
 {
 	/// <summary>
 	/// Заявки участников торгов (GetCandidateCoversData); «Сохранить» - SaveCandidateCoversData.

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Velvotra.Serialization;
 
-namespace Velvotra.Common
+namespace Velvotra.CustomerDocuments
 {
     /// <summary>
     /// Документ заказчика (written from its callers CustomerDocumentsForm and CustomerDocParamsForm).
