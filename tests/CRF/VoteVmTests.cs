@@ -1,5 +1,6 @@
 using Velvotra.Common.WPF.Voting.Infrastructure.Services;
 using Velvotra.Common.WPF.Voting.ViewModels.HolderVms;
+using Velvotra.Common.WPF.Voting.ViewModels.VoteVms;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Votings;
 using Velvotra.Messages.Entities.Votings.Voting2022;

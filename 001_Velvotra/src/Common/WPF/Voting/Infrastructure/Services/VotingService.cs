@@ -3,6 +3,7 @@ using System.Linq;
 using DevExpress.Mvvm;
 using Velvotra.Common.WPF.Voting.Infrastructure.Services.Inerfaces;
 using Velvotra.Common.WPF.Voting.ViewModels.HolderVms;
+using Velvotra.Common.WPF.Voting.ViewModels.VoteVms;
 using Velvotra.Messages.Entities.Votings.Voting2022;
 
 namespace Velvotra.Common.WPF.Voting.Infrastructure.Services

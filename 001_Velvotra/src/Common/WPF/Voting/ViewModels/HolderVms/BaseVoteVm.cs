@@ -2,6 +2,7 @@ using DevExpress.Mvvm;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.ViewModels;
 using Velvotra.Common.WPF.Voting.Infrastructure.Services.Inerfaces;
+using Velvotra.Common.WPF.Voting.Infrastructure.Services.VoteCheckers;
 using Velvotra.Messages.Entities.Votings.Voting2022;
 using System;
 using System.Threading.Tasks;

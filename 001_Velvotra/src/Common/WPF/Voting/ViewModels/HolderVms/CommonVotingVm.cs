@@ -2,6 +2,7 @@
 
 using DevExpress.Mvvm;
 using Velvotra.Common.WPF.Voting.Infrastructure.Services.Inerfaces;
+using Velvotra.Common.WPF.Voting.ViewModels.VoteVms;
 using Velvotra.Security;
 
 #endregion

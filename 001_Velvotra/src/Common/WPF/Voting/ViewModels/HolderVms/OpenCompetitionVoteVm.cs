@@ -3,6 +3,7 @@
 using DevExpress.Mvvm;
 using Velvotra.Common.WPF.Voting.Infrastructure.Services.Inerfaces;
 using Velvotra.Common.WPF.Voting.ViewModels.VoteCriteriaVms;
+using Velvotra.Common.WPF.Voting.ViewModels.VoteVms;
 using Velvotra.Messages.Entities;
 using Velvotra.Security;
 using System.Linq;

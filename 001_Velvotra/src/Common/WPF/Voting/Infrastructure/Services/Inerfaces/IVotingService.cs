@@ -1,3 +1,4 @@
+using Velvotra.Common.WPF.Voting.ViewModels.VoteVms;
 using Velvotra.Messages.Entities.Votings.Voting2022;
 using Velvotra.Common.WPF.Voting.ViewModels.HolderVms;
 

@@ -3,7 +3,7 @@ using DevExpress.Mvvm;
 using Velvotra.Common.WPF.Voting.Infrastructure.Services.Inerfaces;
 using Velvotra.Messages.Entities.Votings.Voting2022;
 
-namespace Velvotra.Common.WPF.Voting
+namespace Velvotra.Common.WPF.Voting.Infrastructure.Services.VoteCheckers
 {
     public static class VoteCheckerFactory
     {

@@ -7,7 +7,7 @@ using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Votings;
 using Velvotra.Messages.Entities.Votings.Voting2022;
 
-namespace Velvotra.Common.WPF.Voting.ViewModels.HolderVms
+namespace Velvotra.Common.WPF.Voting.ViewModels.VoteVms
 {
     /// <summary>
     /// Решения по заявкам участников (источникам голосования)
