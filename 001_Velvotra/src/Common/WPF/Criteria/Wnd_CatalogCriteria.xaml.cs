@@ -1,3 +1,4 @@
+using Velvotra.Common.WPF.Criteria.ViewModel;
 using DevExpress.Xpf.Grid;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;

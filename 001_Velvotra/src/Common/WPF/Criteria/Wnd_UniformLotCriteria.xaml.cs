@@ -1,3 +1,4 @@
+using Velvotra.Common.WPF.Criteria.ViewModel;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using System;

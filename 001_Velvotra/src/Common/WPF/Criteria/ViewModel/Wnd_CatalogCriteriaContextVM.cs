@@ -4,7 +4,7 @@ using System.Windows.Input;
 using Velvotra.Common.WPF.Tools.ViewModels;
 using Velvotra.Messages.Entities;
 
-namespace Velvotra.Common.WPF.Criteria
+namespace Velvotra.Common.WPF.Criteria.ViewModel
 {
     /// <summary>
     /// Данные окна справочника критериев: контекст с сервера и строки CriteriaVM над его критериями.

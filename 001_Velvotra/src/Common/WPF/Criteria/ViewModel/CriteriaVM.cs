@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
-namespace Velvotra.Common.WPF.Criteria
+namespace Velvotra.Common.WPF.Criteria.ViewModel
 {
     /// <summary>
     /// Строка справочника критериев: обертка над Criteria; шаблон - тип Folder, показатель - Indicator.

@@ -1,6 +1,6 @@
 using Velvotra.Messages.Entities;
 
-namespace Velvotra.Common.WPF.Criteria
+namespace Velvotra.Common.WPF.Criteria.ViewModel
 {
     /// <summary>
     /// Данные окна критериев лота: контекст с сервера (критерии лота и справочник критериев).
