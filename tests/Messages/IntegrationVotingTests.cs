@@ -1,5 +1,6 @@
 using System;
 using Velvotra.Integration;
+using Velvotra.Integration.Utils;
 using Velvotra.Integration.Units;
 using Velvotra.Messages.Entities.Votings.Voting2022;
 using ComissionMember = Velvotra.Messages.Votings.ComissionMember;

@@ -9,6 +9,7 @@ using System.Xml.Linq;
 using Velvotra.Common;
 using Velvotra.Integration.Units;
 using Velvotra.Controls;
+using Velvotra.Integration.Utils;
 using Velvotra.Security;
 using Velvotra.CompetitionDocuments;
 

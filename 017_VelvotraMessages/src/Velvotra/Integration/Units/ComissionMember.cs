@@ -1,5 +1,6 @@
 using System.IO;
 using System.Runtime.Serialization;
+using Velvotra.Integration.Utils;
 using System.Xml.Linq;
 
 namespace Velvotra.Integration.Units

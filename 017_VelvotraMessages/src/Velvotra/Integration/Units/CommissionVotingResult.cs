@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.Serialization;
+using Velvotra.Integration.Utils;
 using System.Xml.Linq;
 
 namespace Velvotra.Integration.Units

@@ -3,6 +3,7 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Xml.Linq;
+using Velvotra.Integration.Utils;
 
 namespace Velvotra.Integration.Units
 {

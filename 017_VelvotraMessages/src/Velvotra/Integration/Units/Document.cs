@@ -2,6 +2,7 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Xml.Linq;
 using System.Collections.Generic;
+using Velvotra.Integration.Utils;
 
 namespace Velvotra.Integration.Units
 {

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Xml.Linq;
 using System.Runtime.Serialization;
+using Velvotra.Integration.Utils;
 
 
 namespace Velvotra.Integration.Units

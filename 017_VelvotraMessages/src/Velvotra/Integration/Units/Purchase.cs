@@ -5,6 +5,7 @@ using System.IO;
 using System.Xml.Linq;
 using Velvotra.Serialization;
 using System.Xml;
+using Velvotra.Integration.Utils;
 
 namespace Velvotra.Integration.Units
 {

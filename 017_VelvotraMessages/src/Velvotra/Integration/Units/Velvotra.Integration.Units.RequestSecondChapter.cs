@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml.Linq;
 using System.IO;
 using Velvotra.Serialization;
+using Velvotra.Integration.Utils;
 
 namespace Velvotra.Integration.Units
 {

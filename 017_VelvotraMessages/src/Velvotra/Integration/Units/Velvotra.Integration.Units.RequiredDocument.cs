@@ -1,5 +1,6 @@
 using System.IO;
 using Velvotra.Serialization;
+using Velvotra.Integration.Utils;
 
 namespace Velvotra.Integration.Units
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 
-namespace Velvotra.Integration
+namespace Velvotra.Integration.Utils
 {
 	/// <summary>
 	/// Перевод дат между локальным временем и часовым поясом сервера ЭП.
