@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Data;
 using Velvotra.Client.Operator.WPF.CoopCompTemplate;
 using Velvotra.Common.WPF.DocTemplates;
+using Velvotra.Messages.Entities;
 using Xunit;
 
 namespace Velvotra.Tests.CoopCompTemplate

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Core;
+using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common.WPF
 {

@@ -17,7 +17,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
         /// <summary>
         /// Позиция шаблона сохраняется вместе с шаблоном: здесь она только помечается измененной
         /// </summary>
-        public override bool SavePosition(Velvotra.Position position)
+        public override bool SavePosition(Velvotra.Messages.Entities.Position position)
         {
             position.SetModify();
             return true;

@@ -250,7 +250,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
                 return;
 
             // ToArray takes a snapshot of the live positions before the loop.
-            foreach (var position in Data.Positions.Where(p => p.RowState != System.Data.DataRowState.Deleted).ToArray<Velvotra.Position>())
+            foreach (var position in Data.Positions.Where(p => p.RowState != System.Data.DataRowState.Deleted).ToArray<Velvotra.Messages.Entities.Position>())
             {
                 // если ОКПДФ позиции входит в спиоск OKPDForRuPreference2List Постановления Правительства Российской Федерации от 16 сентября 2016 г. № 925 (910)
                 if (position.ForRuPreference2List)

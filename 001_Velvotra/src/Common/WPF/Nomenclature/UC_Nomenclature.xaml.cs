@@ -446,7 +446,7 @@ namespace Velvotra.Common.WPF.Nomenclature
             },
             (o, args) =>
             {
-                var data = args.Result as Position;
+                var data = args.Result as Messages.Entities.Position;
 
                 if ((posId != null && posId > 0) || data != null)
                 {

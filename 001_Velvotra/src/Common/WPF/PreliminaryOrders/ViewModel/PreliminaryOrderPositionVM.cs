@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Velvotra.Common.WPF.Tools.ViewModels;
 using Velvotra.Messages;
+using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.PreliminaryOrders;
 using Velvotra.Messages.Entities.TruCharacteristics.Views;
 

@@ -6,7 +6,7 @@ using Velvotra.Common;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.CommonData;
 
-namespace Velvotra
+namespace Velvotra.Messages.Entities
 {
     /// <summary>
     /// Позиция заявки (закупки). Отрицательный Id — ещё не сохранённая позиция.
