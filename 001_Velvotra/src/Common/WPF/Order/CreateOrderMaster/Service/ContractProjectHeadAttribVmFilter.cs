@@ -1,4 +1,5 @@
-using Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel;
+using Velvotra.Common.WPF.Order.CreateOrderMaster.Service;
+using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
 using Velvotra.Messages.Entities;
 using System.Reflection;
 

@@ -5,6 +5,7 @@ using System.Linq;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.Service;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.Service.Interfaces;
 using Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel.HeadAttribs;
+using Velvotra.Common.WPF.Qualifiers;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.ViewModels;
 using Velvotra.Messages;

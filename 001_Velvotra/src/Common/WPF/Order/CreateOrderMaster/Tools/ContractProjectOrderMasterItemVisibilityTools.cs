@@ -1,6 +1,6 @@
-using Velvotra.Common.WPF.Order.CreateOrderMaster.Tools;
+using Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel;
 
-namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
+namespace Velvotra.Common.WPF.Order.CreateOrderMaster.Tools
 {
     /// <summary>
     /// The contract draft is always shown; header attributes without a property here stay visible.
