@@ -1,0 +1,49 @@
+using System.IO;
+using System.Linq;
+using Velvotra.Messages.Covers2022;
+using Velvotra.Messages.Entities.Plan.Plan2014;
+using Velvotra.Messages.Orders;
+using Velvotra.Messages.Votings;
+using Xunit;
+
+namespace Velvotra.Tests.Messages
+{
+    public class RestoredStreamReadersTests
+    {
+        [Fact]
+        public void Cover_directories_read_offer_reasons_after_the_lists_and_before_order_reasons()
+        {
+            var directories = new CandidateCoverDirectories();
+            directories.OffersReasonsData.RG3.Add(new OffersReasonsData.RG3Class(7, "Не соответствует", true, null));
+            directories.OffersReasonsData.Statuses.Add(new OffersReasonsData.StatusClass("REJECTED", "Отклонено"));
+            var stream = new MemoryStream();
+            directories.Write(stream);
+            stream.Position = 0;
+
+            var copy = new CandidateCoverDirectories(stream);
+
+            var reason = Assert.Single(copy.OffersReasonsData.RG3);
+            Assert.Equal(new object[] { 7, "Не соответствует", true, "" }, new object[] { reason.Id, reason.Description, reason.RequiredComment, reason.Comment });
+            Assert.Equal("REJECTED", Assert.Single(copy.OffersReasonsData.Statuses).Id);
+            Assert.Equal(stream.Length, stream.Position);
+        }
+
+        [Fact]
+        public void Order_keeps_its_unused_plan_rows_through_the_stream()
+        {
+            var row = new MemoryStream();
+            new PlanningPosition(12, 3, null, 150m).Write(row);
+            row.Position = 0;
+            var order = new Order();
+            order.UnusedPlan.Add(new PlanPosition(row));
+            var stream = new MemoryStream();
+            order.Write(stream);
+            stream.Position = 0;
+
+            var copy = new Order(stream);
+
+            Assert.Equal(new[] { 12 }, copy.UnusedPlan.Select(p => p.Id).ToArray());
+            Assert.Equal(stream.Length, stream.Position);
+        }
+    }
+}
