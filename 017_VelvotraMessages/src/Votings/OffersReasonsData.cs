@@ -19,6 +19,7 @@ namespace Velvotra.Messages.Votings
         {
         }
 
+        //чтение с текущего места потока (CandidateCoverDirectories)
         public OffersReasonsData(Stream stream)
             : this(new BinaryReader(stream))
         {

@@ -1,4 +1,6 @@
-namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
+using Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel;
+
+namespace Velvotra.Common.WPF.Order.CreateOrderMaster.Tools
 {
     /// <summary>
     /// The contract draft is always shown; header attributes without a property here stay visible.
