@@ -338,6 +338,7 @@ namespace CompetiotionOrdersLibrary.CommissionSession
             if (commissionDataProvider != null && dgMain.VisibleRowCount > 1)
             {
                 dgMainView.FocusedRowHandle = dgMainView.FocusedRowHandle + (dgMainView.FocusedRowHandle == 0 ? 1 : -1);
+                commissionDataProvider.MethodParameters.Clear();
                 commissionDataProvider.MethodParameters.Add(SelectedCommissionSessionId);
                 commissionDataProvider.MethodName = "GetCompetitiveComissionSession";
                 commissionDataProvider.DeferRefresh();

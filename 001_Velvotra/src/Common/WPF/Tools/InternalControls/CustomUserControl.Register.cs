@@ -240,14 +240,16 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
         }
 
         /// <summary>
-        /// Справочники фильтров: метод Get{реестр}AdditionalData SqlDataProvider, если разметка не задала свой
+        /// Справочники фильтров: метод SqlDataProvider, названный разметкой (MethodName без источника),
+        /// иначе Get{реестр}AdditionalData; разметка, задавшая и источник, и метод, грузит сама
         /// </summary>
         private void LoadAdditionalData()
         {
             var additionalData = AdditionalData;
-            if (additionalData == null || additionalData.ObjectInstance != null || !string.IsNullOrEmpty(additionalData.MethodName))
+            if (additionalData == null || additionalData.ObjectInstance != null
+                || additionalData.ObjectType != null && !string.IsNullOrEmpty(additionalData.MethodName))
                 return;
-            var methodName = "Get" + _registerName + "AdditionalData";
+            var methodName = string.IsNullOrEmpty(additionalData.MethodName) ? "Get" + _registerName + "AdditionalData" : additionalData.MethodName;
             if (typeof(SqlDataProvider).GetMethod(methodName, Type.EmptyTypes) == null)
                 return;
             using (additionalData.DeferRefresh())
