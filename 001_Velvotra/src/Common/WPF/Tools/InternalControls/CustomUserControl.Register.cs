@@ -77,9 +77,10 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
         public virtual AsyncObjectDataProvider InternalDataProvider => null;
 
         /// <summary>
-        /// Справочники реестра (ресурс AdditionalData разметки)
+        /// Справочники реестра: ресурс AdditionalData разметки, иначе источник DataContext реестра
+        /// (реестр документов держит справочники в FilterData, шаблоны закупок создают их в коде)
         /// </summary>
-        protected ObjectDataProvider AdditionalData => TryFindResource("AdditionalData") as ObjectDataProvider;
+        protected ObjectDataProvider AdditionalData => TryFindResource("AdditionalData") as ObjectDataProvider ?? DataContext as ObjectDataProvider;
 
         /// <summary>
         /// Отдельная плашка фильтра вне панели (её значение идёт в FilterDictionary по её полю)
