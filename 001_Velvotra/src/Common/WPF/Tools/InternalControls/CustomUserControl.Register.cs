@@ -540,6 +540,9 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
                 if (pageCounter != null)
                     pageCounter.PageCount = GridDataPageCount;
             }
+            // Источник, сам отдающий таблицу строк (реестр документов): грид берёт её привязкой, число строк - GridDataRowCount
+            if (provider?.Data is DataTable && pageCounter != null)
+                pageCounter.PageCount = GridDataPageCount;
             IsMainDataLoading = false;
         }
 
