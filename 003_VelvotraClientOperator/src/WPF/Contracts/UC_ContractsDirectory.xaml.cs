@@ -86,7 +86,6 @@ namespace Velvotra.Client.Operator.WPF.Contracts
 
         protected override string InternalDataProviderMethodName
         {
-            // Must equal the MethodName set on the GridData provider in the XAML.
             get { return "GetContractsDirectoryData"; }
         }
         protected override string synchronizeColumnsParametrName
