@@ -528,7 +528,8 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
         protected void InternalDataProvider_DataChanged(object sender, EventArgs e)
         {
             var provider = sender as ObjectDataProvider ?? InternalDataProvider;
-            if (provider?.Error != null)
+            // запрос без метода - это обновление при создании поставщика из разметки (у него ещё нет источника), не загрузка реестра
+            if (provider?.Error != null && !string.IsNullOrEmpty(provider.MethodName))
                 DXMessages.ErrorMessages.ShowDialog("Не удалось получить данные реестра.", "Ошибка", provider.Error.Message);
 
             var data = provider?.Data as DataSet;
