@@ -63,15 +63,7 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
         /// </summary>
         private static object TruCatalog()
         {
-            var items = new List<TRUCatalogItem>();
-            List<TRUCatalogItem> page;
-            do
-            {
-                page = ServerProxyCommon.Instance.GetTRUCatalogData(new FilterDictionary(), items.Count + 1, PageRows).TRUCatalogItems;
-                items.AddRange(page);
-            }
-            while (page.Count == PageRows);
-            return items;
+            return DirectoryChanges.AllPages((first, count) => ServerProxyCommon.Instance.GetTRUCatalogData(new FilterDictionary(), first, count).TRUCatalogItems, PageRows);
         }
 
         private void SelectSaved()
