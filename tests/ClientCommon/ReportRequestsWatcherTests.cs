@@ -67,6 +67,8 @@ namespace Velvotra.Tests.ClientCommon
             ServerProxyCommon.Instance.InitCryptoSystem();
             ServerProxyCommon.Instance.Connect();
             Parameters.Instance = new Parameters();
+            // No wait before the first poll here (a zero-minute timeout); the main window's own wait is two minutes.
+            Parameters.Instance.AddParameter("TimeoutFetchReportRequests", "0");
         }
 
         public void Dispose()
@@ -82,10 +84,11 @@ namespace Velvotra.Tests.ClientCommon
             var announced = new List<ReportRequestMessage>();
             var ready = new ManualResetEventSlim();
             Action<ReportRequestMessage> handler = report => { lock (announced) announced.Add(report); if (report.IsREADY) ready.Set(); };
+            // As at log-in: the request is counted before the main window subscribes.
+            ReportRequestsWatcher.NewRequest();
             ReportRequestsWatcher.ReportIsReady += handler;
             try
             {
-                ReportRequestsWatcher.NewRequest();
 
                 Assert.True(ready.Wait(TimeSpan.FromSeconds(30)));
                 lock (announced)
@@ -100,6 +103,7 @@ namespace Velvotra.Tests.ClientCommon
                 ReportRequestsWatcher.ReportIsReady -= handler;
                 // The download that follows the popup marks the request handled: the watcher stops asking.
                 ReportRequestsWatcher.RequestHandled();
+                typeof(ReportRequestsWatcher).GetField("_sleepTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, TimeSpan.FromHours(1));
             }
         }
     }

@@ -146,5 +146,14 @@ namespace Velvotra.Tests.ClientCommon
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void SettingsWindow_EmptyStartPageKeepsLastOpenedTab()
+        {
+            var config = new OperatorConfig();
+            EditSettings(config, new UC_ClientOperatorSettings(new Dictionary<string, string> { { "lastOpened", "Последняя открытая" }, { "tabCompetitions", "Торги" } }), editors => { });
+
+            Assert.Equal("lastOpened", config.StartupPage);
+        }
     }
 }

@@ -87,15 +87,15 @@ namespace Velvotra.Common
 
             for (;;)
             {
-                // Asks the server only while a request is pending and no download runs; each ready
-                // report is announced once. The first pass runs at once, so reports ready at login
-                // are announced without waiting.
+                // The wait comes first, so the main window, created after the login started the
+                // watcher, listens before the first poll. Asks the server only while a request is
+                // pending and no download runs; each ready report is announced once.
+                Thread.Sleep(_sleepTime);
                 if (!_suspended && _requestsCount > 0)
                 {
                     foreach (var report in ServerProxyCommon.Instance.FetchReportRequests().Where(r => r.IsREADY && _announced.Add(r.Id)))
                         OnReportReady(report);
                 }
-                Thread.Sleep(_sleepTime);
             }
         }
 

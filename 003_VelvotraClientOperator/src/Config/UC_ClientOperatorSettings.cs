@@ -31,7 +31,8 @@ namespace Velvotra.ClientOperator.Config
             var comboBox = new ComboBox { Width = 300, DropDownStyle = ComboBoxStyle.DropDownList, DisplayMember = "Value" };
             foreach (var item in _tabControlItems)
                 comboBox.Items.Add(item);
-            comboBox.SelectedItem = _tabControlItems.FirstOrDefault(item => item.Key == (string)value);
+            // где настройка не называет вкладку (новая настройка, вкладки больше нет) - первая, «Последняя открытая»
+            comboBox.SelectedItem = _tabControlItems.Where(item => item.Key == (string)value).DefaultIfEmpty(_tabControlItems.First()).First();
             return comboBox;
         }
 
