@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.ServiceModel;
 using System.Threading;
 using System.Windows.Forms;
 using Velvotra.Client.Operator;
@@ -13,11 +10,7 @@ using Velvotra.ClientOperator.Config;
 using Velvotra.Common;
 using Velvotra.Common.ExplanationRequests;
 using Velvotra.Config;
-using Velvotra.Cryptography.Providers;
-using Velvotra.Messages;
-using Velvotra.ServerStub;
-using Velvotra.Transport.Client;
-using Velvotra.Transport.Contracts;
+using Velvotra.Tests.Server;
 using Velvotra.XmlConfig;
 using Xunit;
 
@@ -28,45 +21,16 @@ namespace Velvotra.Tests.ClientCommon
     /// </summary>
     public class RequestsSettingsPrintFormsTests
     {
-        private static readonly FieldInfo Instance = typeof(ServerProxyTransport).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
-
-        private static void Set(object target, string field, object value) =>
-            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-
         [Fact]
         public void ExplanationRequestsWatcher_CallsBackWhenServerGivesTenderIds()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            string port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
-            listener.Stop();
-            var host = new ServiceHost(new ServerDispatcher(new TestXorProvider(), r => new ServerReply(new[] { 7, 12 }, DateTime.UtcNow)),
-                new Uri("http://127.0.0.1:" + port + "/Ellelia"));
-            host.AddServiceEndpoint(typeof(ITransportService), new BasicHttpBinding(), "Transport");
-            host.Open();
-            object previous = Instance.GetValue(null);
-            try
+            using (new AnsweringServer(r => new[] { 7, 12 }))
             {
-                var proxy = new ServerProxyCommon();
-                var transport = typeof(ServerProxyTransport).GetField("_transport", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(proxy);
-                var config = new ClientTransportConfig { Timeout = 20, RepeatRequestMaxCount = 0 };
-                ((HttpRemoteClientConfig)config.ProtocolConfig).AddServer("127.0.0.1", port, "Transport");
-                Set(transport, "_config", config);
-                Set(transport, "_cryptoProvider", new TestXorProvider());
-                Set(transport, "_serverCertificate", new TestXorProvider().GetProviderCertificate());
-                proxy.Connect();
-                Instance.SetValue(null, proxy);
-
                 // MainForm.5 (InitializeExplanationRequestsNotifications): первый опрос - сразу, следующий - через сутки.
                 var called = new ManualResetEvent(false);
                 new ExplanationRequestsWatcher(() => called.Set(), 24 * 60);
 
                 Assert.True(called.WaitOne(TimeSpan.FromSeconds(30)));
-            }
-            finally
-            {
-                Instance.SetValue(null, previous);
-                host.Close();
             }
         }
 

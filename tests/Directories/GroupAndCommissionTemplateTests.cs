@@ -1,7 +1,10 @@
 using System.Data;
+using System.Linq;
 using Velvotra.Client.Operator;
+using Velvotra.Common.WPF.Commission;
 using Velvotra.Messages;
 using Velvotra.Serialization;
+using Velvotra.Tests.Server;
 using Xunit;
 
 namespace Velvotra.Tests.Directories
@@ -57,6 +60,24 @@ namespace Velvotra.Tests.Directories
             samples.CompetitiveComissionSampleMembers_Add(null, samples.Sample, 7);
 
             Assert.Single(templateMembers.Rows);
+        }
+
+        [Fact]
+        public void Templates_window_of_the_menu_loads_the_agency_members()
+        {
+            var data = new DataSet();
+            data.Tables.Add("ComissionMembers").Columns.Add("Name");
+            data.Tables[0].Rows.Add("Иванов Иван Иванович");
+            ServerRequest load = null;
+            using (new AnsweringServer(r => { load = r; return data; }))
+            using (var window = new Wnd_ComissionTemplates(5))
+            {
+                var members = (System.Windows.Forms.DataGrid)window.Controls.Find("membersDataGrid", true).Single();
+
+                Assert.Equal("GetComissionSamplesData", load.Method);
+                Assert.Equal(new object[] { 0, 5 }, load.Arguments);
+                Assert.Equal("Иванов", ((DataView)members.DataSource)[0]["LastName"]);
+            }
         }
     }
 }
