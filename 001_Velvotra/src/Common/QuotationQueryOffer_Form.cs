@@ -82,6 +82,7 @@ namespace Velvotra.Common
         public QuotationQueryOffer_Form(int CompCover) : this()
         {
             _cover_Id = CompCover;            
+            RefreshData();
         }                
 
         #region Обработка данных       

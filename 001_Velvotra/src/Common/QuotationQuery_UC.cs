@@ -1,6 +1,8 @@
 // Written from its callers (declared nowhere in the first commit): the quotation query offers register ("Реестр котировочных заявок" tab of
-// the main window). Of the tab's arguments the icon is for windows opened from the register (none here), then editing and a refresh button.
-// The first commit's ServerProxyCommon holds no operation that saves rows of this register, so the grid stays read-only whatever allowEdit says.
+// the main window). Of the tab's arguments the icon is for the application cards opened from the register, then editing and a refresh button.
+// No first-commit operation gives the register's rows, so they come from GetQuotationQueryOffersRegister; a row is edited in the first
+// commit's card of one application (QuotationQueryOffer_Form), which saves it through SetQuotationQueryOffers.
+using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -12,10 +14,20 @@ namespace Velvotra.Common
 
         public QuotationQuery_UC(Icon icon, bool allowEdit, bool showRefresh)
         {
-            // Правки строк реестра сохранить нечем: таблица только для просмотра
+            // Строки правятся в карточке заявки (двойной щелчок при allowEdit), не в таблице
             _grid.ReadOnly = true;
             _grid.AllowUserToAddRows = false;
             _grid.AllowUserToDeleteRows = false;
+            if (allowEdit)
+                _grid.CellDoubleClick += (s, e) =>
+                {
+                    if (e.RowIndex < 0)
+                        return;
+                    var cover = (int)((DataRowView)_grid.Rows[e.RowIndex].DataBoundItem)["Cover_Id"];
+                    using (var card = new QuotationQueryOffer_Form(cover) { Icon = icon })
+                        card.ShowDialog(this);
+                    RefreshData();
+                };
             Controls.Add(_grid);
             if (showRefresh)
             {
