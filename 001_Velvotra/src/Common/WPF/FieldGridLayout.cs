@@ -1,4 +1,4 @@
-// Added helper for the small WPF cards written from their callers (customer, position, preliminary order, check list):
+// Added helper for the small WPF cards written from their callers (position, preliminary order, check list):
 // the WPF counterpart of EditFormLayout's label-and-field rows.
 using System.Windows;
 using System.Windows.Controls;
