@@ -1,4 +1,4 @@
-// Added helper for the small WinForms editors written from their callers (customer accounts and contacts, contract position, KBK, contract card).
+// Added helper for the small WinForms editors written from their callers (customer contacts, contract position, KBK, contract card).
 using System;
 using System.Windows.Forms;
 
