@@ -83,7 +83,13 @@ namespace Velvotra.Tests.ClientCommon
         {
             var announced = new List<ReportRequestMessage>();
             var ready = new ManualResetEventSlim();
-            Action<ReportRequestMessage> handler = report => { lock (announced) announced.Add(report); if (report.IsREADY) ready.Set(); };
+            Action<ReportRequestMessage> handler = report =>
+            {
+                lock (announced) announced.Add(report);
+                // On the watcher's thread, before its next wait: no later poll meets the closed server.
+                typeof(ReportRequestsWatcher).GetField("_sleepTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, TimeSpan.FromHours(1));
+                if (report.IsREADY) ready.Set();
+            };
             // As at log-in: the request is counted before the main window subscribes.
             ReportRequestsWatcher.NewRequest();
             ReportRequestsWatcher.ReportIsReady += handler;
@@ -103,7 +109,6 @@ namespace Velvotra.Tests.ClientCommon
                 ReportRequestsWatcher.ReportIsReady -= handler;
                 // The download that follows the popup marks the request handled: the watcher stops asking.
                 ReportRequestsWatcher.RequestHandled();
-                typeof(ReportRequestsWatcher).GetField("_sleepTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, TimeSpan.FromHours(1));
             }
         }
     }
