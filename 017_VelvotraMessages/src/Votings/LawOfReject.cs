@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -11,6 +12,23 @@ namespace Velvotra.Messages.Votings
     public class LawOfReject
     {
         public static readonly LawOfReject Empty = new LawOfReject();
+
+        [DataMember(Name = nameof(Id))]
+        public int? Id { get; private set; }
+
+        [DataMember(Name = nameof(Name))]
+        public string Name { get; private set; }
+
+        public LawOfReject()
+        {
+        }
+
+        /// <summary>Норма из строки справочных данных причин отклонения (Id, Name)</summary>
+        public LawOfReject(DataRow row)
+        {
+            Id = (int)row["Id"];
+            Name = (string)row["Name"];
+        }
 
         public void Write(Stream stream)
         {

@@ -10,9 +10,9 @@ namespace Velvotra.Common.WPF.RejectReasons
         {
             using (var stream = new MemoryStream())
             {
+                // the entity's writer may close the stream it writes to (RejectReason does): it is read from a copy of its bytes
                 source.Write(stream);
-                stream.Position = 0;
-                return (T)Activator.CreateInstance(typeof(T), stream);
+                return (T)Activator.CreateInstance(typeof(T), new MemoryStream(stream.ToArray()));
             }
         }
     }
