@@ -37,6 +37,16 @@ namespace Velvotra.Common.CandidateToCompetitionDocuments
             _competitionId = competitionId;
         }
 
+        /// <summary>
+        /// Without allowEdit the documents are only shown: adding, editing, deleting and saving are off.
+        /// </summary>
+        public CompetitionDocumentForm(int competitionId, bool allowEdit) : this(competitionId)
+        {
+            addDocumentToolStripButton.Enabled = editDocumentToolStripButton.Enabled = delDocumentToolStripButton.Enabled = saveChangesButton.Enabled = allowEdit;
+            if (!allowEdit)
+                glacialListDocuments.DoubleClick -= glacialListDocuments_DoubleClick;
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && components != null)
