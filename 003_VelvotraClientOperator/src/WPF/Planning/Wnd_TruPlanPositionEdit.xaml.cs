@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using DevExpress.Xpf.Core;
 using Velvotra.Common;
@@ -8,10 +9,14 @@ using Velvotra.Messages.Entities.Plan.Plan2014;
 namespace Velvotra.Client.Operator.WPF.Planning
 {
     /// <summary>
-    /// Позиция (товар, работа, услуга) строки плана-графика: правит переданную позицию, ОК закрывает с DialogResult = true.
+    /// Позиция (товар, работа, услуга) строки плана-графика: правится копия переданной позиции, ОК переносит правку
+    /// в позицию и закрывает с DialogResult = true. Единица измерения - из справочников (Dictionaries), закрыта при
+    /// LockByTemplate; наименование и единица, количество, цена закрыты полями шаблона (ReadOnlyFields).
     /// </summary>
     public partial class Wnd_TruPlanPositionEdit : DXWindow
     {
+        private readonly PlanningPosition _editing;
+
         public object OwnerAny { set { GlobalOperatorInfo.Owner(this, value); } }
 
         public PlanningPosition Position { get; }
@@ -26,8 +31,18 @@ namespace Velvotra.Client.Operator.WPF.Planning
         {
             Position = position;
             PlanData = planData;
+            _editing = position.CreateEditingCopy();
             InitializeComponent();
-            DataContext = position;
+            DataContext = _editing;
+            Loaded += (s, e) =>
+            {
+                cbUnit.ItemsSource = Dictionaries?.MeasureUnits;
+                tbName.IsReadOnly = ReadOnlyFields?.PositionData == true;
+                cbUnit.IsReadOnly = LockByTemplate || ReadOnlyFields?.PositionData == true;
+                seQuantity.IsReadOnly = ReadOnlyFields?.PositionQuantity == true;
+                sePrice.IsReadOnly = ReadOnlyFields?.PositionPrice == true;
+                ceDiscussion.IsChecked = LocalPublicDiscussion;
+            };
         }
 
         private void btnOk_Click(object sender, RoutedEventArgs e)
@@ -37,6 +52,13 @@ namespace Velvotra.Client.Operator.WPF.Planning
                 DialogResult = false;
                 return;
             }
+            var unit = Dictionaries?.MeasureUnits.FirstOrDefault(u => u.Id == _editing.EnumId);
+            Position.Name = _editing.Name;
+            Position.EnumId = _editing.EnumId;
+            Position.EnumName = unit?.FullName ?? _editing.EnumName;
+            Position.EnumCode = unit?.Code ?? _editing.EnumCode;
+            Position.Quantity = _editing.Quantity;
+            Position.Price = _editing.Price;
             DialogResult = true;
         }
     }
