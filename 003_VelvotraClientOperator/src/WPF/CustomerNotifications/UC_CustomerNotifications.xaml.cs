@@ -8,6 +8,8 @@ using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core.Serialization;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
+using Velvotra.Client.Common.WPF.CustomerNotifications.RemarksUser.Factory;
+using Velvotra.Client.Common.WPF.CustomerNotifications.RemarksUser.ViewModel;
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Common.WPF.Tools.InternalControls;
 using Velvotra.Messages;
@@ -105,6 +107,22 @@ namespace Velvotra.Client.Operator.WPF.CustomerNotifications
             if (PermissionSet.LocalPermissions["CoopCompTemplate", "UseCoopCompTemplate"])
                 if (dgMain.Columns["CoopCompTemplateLink"] != null)
                     dgMain.Columns["CoopCompTemplateLink"].CellTemplate = dgMain.Resources["CoopCompTemplateCellTemplate"] as DataTemplate;
+        }
+
+        /// <summary>
+        /// Замечания к выбранному уведомлению. Права реестра - как у замечаний заявки: добавлять (AddRemark),
+        /// править все (EditRemarks) или свои (EditMyRemarks); без них замечания только для просмотра.
+        /// </summary>
+        private void bbiRemarks_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            var row = GetLastSelectedItem();
+            if (row == null)
+                return;
+            var accesses = AccessToMethod.Default
+                | (PermissionSet.LocalPermissions["CustomerNotifications", "AddRemark"] ? AccessToMethod.Added : 0)
+                | (PermissionSet.LocalPermissions["CustomerNotifications", "EditRemarks"] ? AccessToMethod.EditAll : 0)
+                | (PermissionSet.LocalPermissions["CustomerNotifications", "EditMyRemarks"] ? AccessToMethod.EditMy : 0);
+            RemarksFactoryWnd.ShowRemarksDesigner(Convert.ToInt32(row[UniqueColumnName]), accesses, accesses == AccessToMethod.Default);
         }
 
         /// <summary>
