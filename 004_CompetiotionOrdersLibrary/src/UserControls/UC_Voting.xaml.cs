@@ -25,7 +25,7 @@ namespace CompetiotionOrdersLibrary.UserControls
         private ComissionInfo _comissionInfo;
         private ComissionSession _comissionSession;
         private Dictionary<int, DynamicBindingList> _lotsVotingData = new Dictionary<int, DynamicBindingList>();
-        private GridLength _votingBlockWidth = new GridLength(0);
+        private GridLength _votingBlockWidth = new GridLength(1, GridUnitType.Star);
         private int _currentLotNumber;
         private DateTime _sessionDateTime = DateTime.Now;
         private string _placeName = string.Empty;
@@ -272,7 +272,7 @@ namespace CompetiotionOrdersLibrary.UserControls
         }
 
         /// <summary>
-        /// Переносит голоса в заседание и сохраняет голосование; после сохранения окно закрывается.
+        /// Переносит голоса в заседание и сохраняет голосование.
         /// </summary>
         public void SaveData()
         {
@@ -293,12 +293,14 @@ namespace CompetiotionOrdersLibrary.UserControls
                         "Внимание!", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
             DialogResult = true;
-            ParentWindowClose?.Invoke(this, EventArgs.Empty);
         }
 
+        // после сохранения окно закрывается
         private void btnSave_OnClick(object sender, RoutedEventArgs e)
         {
             SaveData();
+            if (DialogResult == true)
+                ParentWindowClose?.Invoke(this, EventArgs.Empty);
         }
 
         private void btnClose_OnClick(object sender, RoutedEventArgs e)
