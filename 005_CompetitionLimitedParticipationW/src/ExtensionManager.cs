@@ -290,6 +290,7 @@ namespace CompetitionLimitedParticipationWelteTroExtension
                         votingBand.Columns.Add(column);
                 }
                 _wndCandidateCovers.dgLots.Bands.Add(votingBand);
+                _wndCandidateCovers.cbLots.Visibility = Visibility.Visible;
                 _wndCandidateCovers.ShowDialog();
             }
         }

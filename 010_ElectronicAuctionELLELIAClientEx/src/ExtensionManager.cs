@@ -150,6 +150,7 @@ namespace ElectronicAuctionELLELIAClientExtension
                         votingBand.Columns.Add(column);
                 }
                 _wndCandidateCovers.dgLots.Bands.Add(votingBand);
+                _wndCandidateCovers.cbLots.Visibility = Visibility.Visible;
                 _wndCandidateCovers.ShowDialog();
             }
         }

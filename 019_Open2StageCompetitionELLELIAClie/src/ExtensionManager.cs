@@ -128,6 +128,7 @@ namespace Open2StageCompetitionELLELIAClientExtension
                         votingBand.Columns.Add(column);
                 }
                 _wndCandidateCovers.dgLots.Bands.Add(votingBand);
+                _wndCandidateCovers.cbLots.Visibility = System.Windows.Visibility.Visible;
                 _wndCandidateCovers.ShowDialog();
             }
         }
