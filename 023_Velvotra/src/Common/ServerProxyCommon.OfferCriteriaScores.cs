@@ -1,27 +1,26 @@
-using System.Data;
+using Velvotra.Messages.Entities.MEF;
 
 namespace Velvotra.Common
 {
     public partial class ServerProxyCommon
     {
-        #region Оценки предложений участников по критериям лотов (UC_EvalutionCriteria)
+        #region Оценки комиссии по критериям лотов (UC_EvalutionCriteria)
 
         /// <summary>
-        /// Оценки предложений участников торгов по критериям лотов, выставленные в части заседания
-        /// (EvalutionCriteriaMode) на этапе торгов: таблица OfferId, CriteriaId, Score.
+        /// Критерии лотов торгов с оценками членов комиссии по критериям предложений: на заседании sessionId
+        /// (окно результатов голосования) либо в части заседания sessionPart на этапе stage (расширения конкурсов).
         /// </summary>
-        public DataTable GetOfferCriteriaScores(int competitionId, int sessionPart, int stage)
+        public LotEvalutionCriteriasData GetLotEvalutionCriteriasData(int competitionId, int sessionId, int sessionPart, int stage)
         {
-            return (DataTable)CallMethod("GetOfferCriteriaScores", new object[] { competitionId, sessionPart, stage });
+            return (LotEvalutionCriteriasData)CallMethod("GetLotEvalutionCriteriasData", new object[] { competitionId, sessionId, sessionPart, stage });
         }
 
         /// <summary>
-        /// Сохраняет изменённые оценки той же части заседания и этапа (строки OfferId, CriteriaId, Score;
-        /// пустая оценка снимает выставленную).
+        /// Сохраняет оценки членов комиссии (LotCriteriaMarkVotings, по State) того же заседания или части заседания и этапа.
         /// </summary>
-        public void SaveOfferCriteriaScores(int competitionId, int sessionPart, int stage, DataTable scores)
+        public void SaveLotEvalutionCriteriasData(int competitionId, int sessionId, int sessionPart, int stage, LotEvalutionCriteriasData data)
         {
-            CallMethod("SaveOfferCriteriaScores", new object[] { competitionId, sessionPart, stage, scores });
+            CallMethod("SaveLotEvalutionCriteriasData", new object[] { competitionId, sessionId, sessionPart, stage, data });
         }
 
         #endregion

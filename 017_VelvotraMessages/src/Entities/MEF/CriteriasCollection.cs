@@ -103,8 +103,7 @@ namespace Velvotra.Messages.Entities.MEF
         public CriteriasCollection(Stream stream) : this(new BinaryReader(stream)) { }
 
         /// <summary>
-        /// Reads the layout Write produces; KeyFieldName, ParentFieldName and
-        /// LotCriteriaMarkVotings are not part of it.
+        /// Reads the layout Write produces; KeyFieldName and ParentFieldName are not part of it.
         /// </summary>
         public CriteriasCollection(BinaryReader br)
         {
@@ -123,6 +122,7 @@ namespace Velvotra.Messages.Entities.MEF
                 else
                     dictionary.Add(keys[i], br.ReadString());
             }
+            LotCriteriaMarkVotings = (ObservableCollection<LotCriteriaMarkVoting>)Serializer.Deserialize(br);
         }
 
         public void Write(Stream stream) { Write(new BinaryWriter(stream)); }
@@ -150,6 +150,8 @@ namespace Velvotra.Messages.Entities.MEF
                 else
                     bw.Write((colVal ?? string.Empty).ToString());
             }            
+            // оценки членов комиссии по критериям предложений пишет Serializer
+            Serializer.Serialize(LotCriteriaMarkVotings, bw);
         }
     }
 }
