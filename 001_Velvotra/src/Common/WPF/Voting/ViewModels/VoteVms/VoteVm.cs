@@ -6,6 +6,7 @@ using Velvotra.Common.WPF.Voting.Infrastructure.Services.Inerfaces;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.Votings;
 using Velvotra.Messages.Entities.Votings.Voting2022;
+using Velvotra.Messages.Votings;
 
 namespace Velvotra.Common.WPF.Voting.ViewModels.VoteVms
 {
@@ -52,7 +53,7 @@ namespace Velvotra.Common.WPF.Voting.ViewModels.VoteVms
             AllowEdit = allowEdit;
             IsDataLoaded = isDataLoaded;
             VotingSources = data.VotingSources.Where(x => !x.IsDeleted)
-                .Select(x => new VotingSourceVm(x) { Changed = s => { votingService.SetCommonResult(s); ResultChanged?.Invoke(); } }).ToList();
+                .Select(x => new VotingSourceVm(x, data.ComissionMembers) { Changed = s => { votingService.SetCommonResult(s); ResultChanged?.Invoke(); } }).ToList();
         }
     }
 
@@ -74,11 +75,17 @@ namespace Velvotra.Common.WPF.Voting.ViewModels.VoteVms
         /// </summary>
         public List<VotingRow> Votings => Source.Votings.Where(x => !x.IsDeleted).ToList();
 
+        /// <summary>
+        /// Голоса членов комиссии в окне голосования
+        /// </summary>
+        public List<MemberVoteVm> MemberVotes { get; }
+
         public Action<VotingSourceVm> Changed { get; set; }
 
-        public VotingSourceVm(VotingSource source)
+        public VotingSourceVm(VotingSource source, List<ComissionMember> members)
         {
             Source = source;
+            MemberVotes = Votings.Select(x => new MemberVoteVm(this, x, members.Find(m => m.Id == x.CompetitionWorkGroupId)?.Name)).ToList();
         }
 
         /// <summary>
@@ -89,6 +96,30 @@ namespace Velvotra.Common.WPF.Voting.ViewModels.VoteVms
             row.VoteResult = vote;
             Changed?.Invoke(this);
             OnPropertyChanged(nameof(Result));
+        }
+    }
+
+    /// <summary>
+    /// Голос члена комиссии по заявке: ставится через SetVote заявки
+    /// </summary>
+    public class MemberVoteVm
+    {
+        private readonly VotingSourceVm _source;
+        private readonly VotingRow _row;
+
+        public string MemberName { get; }
+
+        public bool? Vote
+        {
+            get { return _row.VoteResult; }
+            set { _source.SetVote(_row, value); }
+        }
+
+        public MemberVoteVm(VotingSourceVm source, VotingRow row, string memberName)
+        {
+            _source = source;
+            _row = row;
+            MemberName = memberName;
         }
     }
 }
