@@ -32,6 +32,8 @@ namespace Velvotra.Common
             NitroGenerationSupplySelectionRU,
             Konkurs100,
             EF94_097_CONKURS,
+            // запрос котировок: формы требований к заявке (CompetitionDocumentForm, CompetitionRequiredDocEditForm) сравнивают вид с 13
+            Stateful = 13,
             EF,
             EPK,
             TEMPORARY_EPK,
@@ -53,9 +55,7 @@ namespace Velvotra.Common
             CoopCompetition,
             CommonAuction,
             ClosedAuction,
-            MultilotOnline,
-            // запрос котировок формы требований к заявке (CompetitionDocumentForm); коды членов здесь по порядку, как у остальных
-            Stateful
+            MultilotOnline
         }
 
         /// <summary>
