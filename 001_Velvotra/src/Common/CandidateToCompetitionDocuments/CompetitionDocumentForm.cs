@@ -47,6 +47,21 @@ namespace Velvotra.Common.CandidateToCompetitionDocuments
                 glacialListDocuments.DoubleClick -= glacialListDocuments_DoubleClick;
         }
 
+        /// <summary>
+        /// Edits the given documents (a purchase template's, which keeps them itself): nothing is loaded or saved here,
+        /// refresh is hidden and the save button closes the form with OK.
+        /// </summary>
+        public CompetitionDocumentForm(RequiredDocumentsData data, bool allowEdit) : this(data.CompetitionId, allowEdit)
+        {
+            _data = data;
+            Load -= CompetitionDocumentForm_Load;
+            refreshToolStripButton.Visible = false;
+            saveChangesButton.Click -= saveChangesButton_Click;
+            saveChangesButton.DialogResult = DialogResult.OK;
+            RefreshDocumentslistColumns();
+            RefreshDocumentsList();
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && components != null)

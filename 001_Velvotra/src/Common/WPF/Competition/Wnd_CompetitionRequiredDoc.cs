@@ -1,11 +1,11 @@
 // Written from its callers (declared nowhere in the first commit): the documents a competition requires from its candidates (UC_Competitions,
 // the order editor), shown in the first commit's CompetitionDocumentForm, which adds, edits (its card CompetitionRequiredDocEditForm) and
 // deletes them and saves them by SaveCandidateCompetitionRequiredDocs; or those of a purchase template, which keeps them itself
-// (Wnd_CoopCompTemplateEdit: the given list is edited, nothing is saved here).
+// (Wnd_CoopCompTemplateEdit: the given list is edited in the same form, nothing is saved here).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Interop;
 using Velvotra.Common.CandidateToCompetitionDocuments;
 using Velvotra.Messages.CandidateDocuments;
@@ -19,7 +19,7 @@ namespace Velvotra.Common.WPF.Competition
 	public class Wnd_CompetitionRequiredDoc
 	{
 		private readonly CompetitionDocumentForm _form;
-		private readonly Window _templateWindow;
+		private readonly RequiredDocumentsData _templateData;
 
 		public Wnd_CompetitionRequiredDoc(int competitionId, Constants.EntityType entityType, bool allowEdit)
 		{
@@ -36,13 +36,8 @@ namespace Velvotra.Common.WPF.Competition
 
 		public bool? ShowDialog()
 		{
-			if (_form == null)
-			{
-				_templateWindow.Owner = Owner;
-				return _templateWindow.ShowDialog();
-			}
-			using (_form)
-				return _form.ShowDialog(OwnerHandle()) == System.Windows.Forms.DialogResult.OK;
+			using (var form = _form ?? new CompetitionDocumentForm(_templateData, AllowEdit))
+				return form.ShowDialog(OwnerHandle()) == System.Windows.Forms.DialogResult.OK;
 		}
 
 		private System.Windows.Forms.IWin32Window OwnerHandle()
@@ -55,34 +50,19 @@ namespace Velvotra.Common.WPF.Competition
 			public IntPtr Handle { get; set; }
 		}
 
-		private List<RequiredDocument> _requiredDocuments;
-		private DataGrid _templateGrid;
-
 		/// <summary>
-		/// Требуемые документы шаблона закупки (вид торгов compType): правка переданного списка; результат - RequiredDocumentsWithChanges по OK.
+		/// Требуемые документы шаблона закупки (вид торгов compType, типы документов - GetCandidateDocumentsTypes): правка переданного
+		/// списка; результат - RequiredDocumentsWithChanges по OK.
 		/// </summary>
 		public Wnd_CompetitionRequiredDoc(int compType, List<RequiredDocument> requiredDocuments)
 		{
-			_requiredDocuments = requiredDocuments;
-			_templateWindow = new Window { Title = "Требуемые документы", Width = 800, Height = 500, WindowStartupLocation = WindowStartupLocation.CenterScreen };
-			_templateGrid = new DataGrid { ItemsSource = _requiredDocuments, AutoGenerateColumns = true, CanUserAddRows = false };
-			var okButton = new Button { Content = "OK", Width = 100, Margin = new Thickness(4), HorizontalAlignment = HorizontalAlignment.Right, IsDefault = true };
-			okButton.Click += (s, e) => _templateWindow.DialogResult = true;
-			var panel = new DockPanel();
-			DockPanel.SetDock(okButton, Dock.Bottom);
-			panel.Children.Add(okButton);
-			panel.Children.Add(_templateGrid);
-			_templateWindow.Content = panel;
+			_templateData = new RequiredDocumentsData(0, compType, ServerProxyCommon.Instance.GetCandidateDocumentsTypes().Types.ToArray(), null, requiredDocuments.ToArray());
 		}
 
 		/// <summary>Правка разрешена (шаблон)</summary>
-		public bool AllowEdit
-		{
-			get { return _templateGrid?.IsReadOnly == false; }
-			set { if (_templateGrid != null) _templateGrid.IsReadOnly = !value; }
-		}
+		public bool AllowEdit { get; set; }
 
-		/// <summary>Список документов шаблона с правками</summary>
-		public List<RequiredDocument> RequiredDocumentsWithChanges => _requiredDocuments;
+		/// <summary>Список документов шаблона с правками, удалённые (SetDeleted) в нём с их состоянием</summary>
+		public List<RequiredDocument> RequiredDocumentsWithChanges => _templateData.RequiredDocuments.Union(_templateData.GetChangedDocuments()).ToList();
 	}
 }
