@@ -308,9 +308,9 @@ namespace Velvotra.Client.Operator.WPF.Orders
             }
             
              // The agency choice is shown only when there is more than one to pick from.
-             authorizedAgencyPanel.Visibility = Velvotra.Common.WPF.Tools.Utils.BoolToVisibility(AdditionalDS.AuthorizedAgencies.Count > 1);
-             pnlOrderGroup.Visibility = Velvotra.Common.WPF.Tools.Utils.BoolToVisibility(useGroup);
-             beReestrNumber.Buttons[0].Visibility = Velvotra.Common.WPF.Tools.Utils.BoolToVisibility(Velvotra.Security.PermissionSet.LocalPermissions["Order", "ChangeReestrNumber"]);
+             authorizedAgencyPanel.Visibility = (AdditionalDS.AuthorizedAgencies.Count > 1).BoolToVisibility();
+             pnlOrderGroup.Visibility = useGroup.BoolToVisibility();
+             beReestrNumber.Buttons[0].Visibility = Velvotra.Security.PermissionSet.LocalPermissions["Order", "ChangeReestrNumber"].BoolToVisibility();
              beReestrNumber.IsReadOnly = !Velvotra.Security.PermissionSet.LocalPermissions["Order", "ChangeReestrNumber"];
 
              // Both flags are set again further down, where AllowEdit is also taken into account.
@@ -343,7 +343,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
             // Overrides the earlier settings: these fields become read-only also when the whole
             // request is locked.
             deInputDate.IsReadOnly = beReestrNumber.IsReadOnly = !AllowEdit || !Velvotra.Security.PermissionSet.LocalPermissions["Order", "ChangeReestrNumber"];
-            beSelectCustomer.Visibility = Velvotra.Common.WPF.Tools.Utils.BoolToVisibility(Velvotra.Security.PermissionSet.LocalPermissions["Order", "ChangeCustomer"]);
+            beSelectCustomer.Visibility = Velvotra.Security.PermissionSet.LocalPermissions["Order", "ChangeCustomer"].BoolToVisibility();
             bbiViewNotes.IsVisible = Velvotra.Security.PermissionSet.LocalPermissions["Order", "ViewRemarks"];
             bbiAddNote.IsVisible = Velvotra.Security.PermissionSet.LocalPermissions["Order", "AddRemark"] && !UseOftenOrderRemarksForAddingNote;
             bsbiAddNote.IsVisible = Velvotra.Security.PermissionSet.LocalPermissions["Order", "AddRemark"] && UseOftenOrderRemarksForAddingNote;
@@ -447,7 +447,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
                                    SavedOrderData.Order_Name.Replace("\r\n", " ").Trim());
             }
                 
-            btnSelectOwner.Visibility = Velvotra.Common.WPF.Tools.Utils.BoolToVisibility(Velvotra.Common.Parameters.Instance["UseMultipleOwnersForOrder"]);
+            btnSelectOwner.Visibility = Velvotra.Common.Parameters.Instance["UseMultipleOwnersForOrder"].BoolToVisibility();
             if (Velvotra.Common.Parameters.Instance["UseMultipleOwnersForOrder"])
             {
                 // With multiple owners the single-owner combo is cleared and locked; owners are

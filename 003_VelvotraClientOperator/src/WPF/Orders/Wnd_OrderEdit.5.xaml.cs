@@ -179,7 +179,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
                         }
                         // Expression columns of Order_Lot depend on its budget lines, so they are
                         // re-evaluated after Summ changes.
-                        Velvotra.Common.Utils.UpdateExpressions(AdditionalDS.Tables["Order_Lot"]);
+                        AdditionalDS.Tables["Order_Lot"].UpdateExpressions();
                     }
                 }
                 else if (_useQualifierCodeForOrder)
@@ -452,7 +452,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
                     }
                     // Expressions are refreshed even when no line changed, so lot totals always
                     // follow the edited sum.
-                    Velvotra.Common.Utils.UpdateExpressions(AdditionalDS.Tables["Order_Lot"]);
+                    AdditionalDS.Tables["Order_Lot"].UpdateExpressions();
                 }
             }
         }

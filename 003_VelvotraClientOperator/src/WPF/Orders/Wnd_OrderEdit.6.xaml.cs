@@ -21,6 +21,7 @@ using Velvotra.DataSets;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
 using Velvotra.Security;
+using Utils = Velvotra.Common.Utils;
 namespace Velvotra.Client.Operator.WPF.Orders
 {
     /// <summary>
@@ -440,7 +441,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
             // The customer's details are loaded into a fresh dataset, so the nested editor works
             // apart from this window's data.
             _ordersDs.Merge(ServerProxyCommon.Instance.GetCustomerDetails(custId));
-            Velvotra.Common.Utils.UpdateExpressions(_ordersDs);
+            Utils.UpdateExpressions(_ordersDs);
             var _orderRow = _ordersDs.Order.NewOrderRow();
             _orderRow.Cust_Id = custId;
             _orderRow.Order_Id = otherOrder.Value;
