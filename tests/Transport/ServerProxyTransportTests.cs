@@ -61,7 +61,7 @@ namespace Velvotra.Tests.Transport
             return host;
         }
 
-        private static ServerProxyCommon Connect(Func<ServerRequest, ServerReply> answer, bool changeReplySignature = false)
+        internal static ServerProxyCommon Connect(Func<ServerRequest, ServerReply> answer, bool changeReplySignature = false)
         {
             _ = Host.Value;
             _answer = answer;

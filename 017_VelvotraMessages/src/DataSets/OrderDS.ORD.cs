@@ -85,6 +85,9 @@ namespace Velvotra.DataSets
         {
             public OrderDSTable(string name) : base(name) { }
 
+            /// <summary>Для копий таблицы (Clone, GetChanges)</summary>
+            private OrderDSTable() { }
+
             /// <summary>Новый лот заявки: значения по порядку столбцов (см. AddByColumnOrder)</summary>
             public DataRow AddOrder_LotRow(params object[] values) => AddByColumnOrder(this, values);
 

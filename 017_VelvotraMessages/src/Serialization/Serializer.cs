@@ -113,6 +113,14 @@ namespace Velvotra.Serialization
             {
                 // DataSet и DataTable со схемой и состояниями строк.
                 w.Write((byte)(value is DataSet ? Kind.DataSet : Kind.DataTable));
+                // Типизированные наборы дерева не помечены [Serializable]: уходят простым набором с теми же строками.
+                if (value is DataSet typed && value.GetType() != typeof(DataSet))
+                {
+                    var plain = new DataSet(typed.DataSetName);
+                    foreach (DataTable table in typed.Tables)
+                        plain.Tables.Add(table.TableName).Merge(table);
+                    value = plain;
+                }
                 using (MemoryStream buffer = new MemoryStream())
                 {
                     if (value is DataSet) ((DataSet)value).RemotingFormat = SerializationFormat.Binary;

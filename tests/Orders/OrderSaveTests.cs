@@ -1,0 +1,57 @@
+using System;
+using System.Data;
+using Velvotra.Common;
+using Velvotra.DataSets;
+using Velvotra.Messages;
+using Velvotra.Messages.Entities;
+using Velvotra.Tests.Transport;
+using Xunit;
+
+namespace Velvotra.Tests.Orders
+{
+    [Collection("ClientStarter")]  // shares ServerProxyCommon.Instance with the transport tests
+    public class OrderSaveTests : IDisposable
+    {
+        private readonly Parameters _saved = Parameters.IsInitialized ? Parameters.Instance : null;
+
+        public OrderSaveTests()
+        {
+            Parameters.Instance = new Parameters();  // the order data's read-only fields read it
+        }
+
+        public void Dispose()
+        {
+            Parameters.Instance = _saved;
+        }
+
+        [Fact]
+        public void Changed_name_and_competition_type_of_a_loaded_order_reach_UpdateOrder()
+        {
+            // the editor's set (SetData): the order as GetOrderData gives it, merged into a new OrderDS
+            var server = new DataSet();
+            var order = server.Tables.Add("Order");
+            order.Columns.Add("Order_Id", typeof(int));
+            order.Columns.Add("Cust_Id", typeof(int));
+            order.Columns.Add("Order_Name", typeof(string));
+            order.Columns.Add("Competition_Type", typeof(int));
+            order.Rows.Add(42, 5, "Бумага", 1);
+            var ds = new OrderDS();
+            ds.Merge(server);
+            ds.AcceptChanges();
+
+            // what the header editors write into SavedOrderData
+            ds.Order[0]["Order_Name"] = "Бумага офисная";
+            ds.Order[0].Competition_Type = 2;
+            ServerRequest sent = null;
+            int id = ServerProxyTransportTests.Connect(r => { sent = r; return new ServerReply(42, DateTime.UtcNow); })
+                .UpdateOrder(ds.GetChanges(), new OrderData());
+
+            Assert.Equal(42, id);
+            Assert.Equal("UpdateOrder", sent.Method);
+            DataRow row = ((DataSet)sent.Arguments[0]).Tables["Order"].Rows[0];
+            Assert.Equal(DataRowState.Modified, row.RowState);
+            Assert.Equal("Бумага офисная", row["Order_Name"]);
+            Assert.Equal(2, row["Competition_Type"]);
+        }
+    }
+}
