@@ -74,6 +74,7 @@ namespace DevExpress.Xpf.Bars
 
     public class BarSplitButtonItem : BarButtonItem
     {
+        public PopupMenu PopupControl { get; set; }
     }
 
     public class BarCheckItem : BarItem
