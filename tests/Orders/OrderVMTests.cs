@@ -1,4 +1,5 @@
 using System.Data;
+using System.Linq;
 using Velvotra.Client.Operator.WPF.Orders;
 using Velvotra.Common;
 using Velvotra.Messages.Entities;
@@ -53,6 +54,19 @@ namespace Velvotra.Tests.Orders
             Assert.True(vm.HasManualCharacteristic());
             vm.DeleteManualCharacteristic();
             Assert.False(vm.HasManualCharacteristic());
+        }
+
+        [Fact]
+        public void Loaded_price_substantiation_shows_a_row_per_live_method()
+        {
+            var vm = WithPositions();
+            vm.Substantiation.AddMethod(1, SubstantiationMethodType.ComparableMarketPrice, "Метод сопоставимых рыночных цен");
+            vm.Substantiation.AddMethod(2, SubstantiationMethodType.Tariff, "Тарифный метод");
+            vm.Substantiation.DeleteMethod(SubstantiationMethodType.Tariff);
+
+            vm.RefreshSubstantiation();
+
+            Assert.Equal(new[] { 1 }, vm.SubstantiationMethods.Select(row => row.Method.Id));
         }
     }
 }

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using Velvotra.Common;
+using Velvotra.Common.WPF.PriceSubstantiations;
+using Velvotra.Common.WPF.PriceSubstantiations.ViewModel;
 using Velvotra.DataSets;
 using Velvotra.Messages.Entities;
 
@@ -8,9 +11,9 @@ namespace Velvotra.Client.Operator.WPF.Orders
 {
     /// <summary>
     /// Данные заявки (позиции, графики, обоснование цены) для окна заявки, с признаками
-    /// только чтения и загрузки обоснования цены.
+    /// только чтения и загрузки обоснования цены; держатель обоснования цены заявки (методы - строками SubstantiationMethods).
     /// </summary>
-    public class OrderVM
+    public class OrderVM : ISubstantiationHolderVM
     {
         public OrderVM(OrderData data, OrderDS additionalDS, bool readOnly, PlanReadOnlyFields readOnlyFields)
         {
@@ -25,6 +28,9 @@ namespace Velvotra.Client.Operator.WPF.Orders
         public PriceSubstantiation Substantiation => Data.Substantiation;
         public bool IsPriceSubstantiationLoaded { get; set; }
         public bool IsSubstantiationDictionaryLoaded { get; set; }
+        public ObservableCollection<SubstantiationMethodRowVM> SubstantiationMethods { get; set; } = new ObservableCollection<SubstantiationMethodRowVM>();
+        /// <summary>Справочники обоснования (GetSubstantiationDictionary)</summary>
+        public SubstantiationDictionaries SubstantiationDictionary { get; set; }
         public bool ConstructionWorks { get; private set; }
         public List<string> MeasureUnits { get; } = new List<string>();
 
@@ -32,6 +38,11 @@ namespace Velvotra.Client.Operator.WPF.Orders
 
         public bool DrugPurchase => ActualPositions.Any(p => p.DrugPurchase);
         public bool MedicalProduct => ActualPositions.Any(p => p.MedicalProduct);
+        public bool HasNumericAmount => ActualPositions.Any(p => p.HasNumericAmount);
+        // у заявки в целом нет одного получателя и вида работ, повторных торгов она не ведёт
+        public int? RecipientId => null;
+        public int? DeliveryWorkId => null;
+        public bool RepeatTrade => false;
 
         public int GetPositionCount() => Data.GetPositionCount();
 
@@ -67,5 +78,30 @@ namespace Velvotra.Client.Operator.WPF.Orders
             foreach (var position in ActualPositions)
                 position.Properties.RemoveAll(pr => pr.PropertyId == PositionProperty.CHARACTERISTICS_PROPERTY_ID);
         }
+
+        public List<ISubstantiationPosition> GetSubstantiationPositions() => ActualPositions.Cast<ISubstantiationPosition>().ToList();
+
+        public IEnumerable<Position> GetPositions() => Data.Positions;
+
+        public string GetPathTypeName() => string.Empty;
+
+        /// <summary>Цена обоснования - позициям заявки; с applySubstantiationPrice - и в их цену</summary>
+        public void ApplySubstantiation(bool applySubstantiationPrice)
+        {
+            foreach (var position in ActualPositions)
+            {
+                Substantiation.UpdateSubstantiationPositionPrice(position, applySubstantiationPrice);
+                Substantiation.UpdateSubstantiationPositionCache(position);
+            }
+        }
+
+        public void RefreshSubstantiation() => PriseSubstantiationExternalMethods.RefreshSubstantiationMethodRows(this);
+
+        public void UpdateByDrugPurchaseType() => PriseSubstantiationExternalMethods.UpdateByDrugPurchaseType(this);
+
+        public void SubstantiationUpdateByPosition(ISubstantiationPosition position, bool toDetele) =>
+            PriseSubstantiationExternalMethods.SubstantiationUpdateByPosition(this, position, toDetele);
+
+        public void AddNewSubstantiationMethodRow(SubstantiationMethod method) => SubstantiationMethods.Add(new SubstantiationMethodRowVM(method));
     }
 }
