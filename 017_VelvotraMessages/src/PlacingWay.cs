@@ -9,7 +9,7 @@ namespace Velvotra.Messages
     /// </summary>
     public class PlacingWay : Velvotra.Serialization.ISerializable
     {
-        public int Id { get; set; }
+        public long Id { get; set; }
 
         public string Code { get; set; }
 
@@ -33,7 +33,7 @@ namespace Velvotra.Messages
         public PlacingWay(Stream stream)
         {
             BinaryReader reader = new BinaryReader(stream);
-            Id = reader.ReadInt32();
+            Id = reader.ReadInt64();
             Code = reader.ReadNullableString();
             Name = reader.ReadNullableString();
             CompetitionType = reader.ReadInt32();
