@@ -34,6 +34,9 @@ namespace Velvotra.Client.Operator
         // сборка региональных правил (коды каталога и т.п.) в папке программы; "" - нет
         public string RegionDll { get; set; }
 
+        // папка файлов обмена (предзаявка RQ); "" - папка по умолчанию
+        public string ReportFilePath { get; set; }
+
         // содержимое GUI.xml: задает главное окно при запуске, в файл настроек не пишется
         public XDocument GUIConfig { get; set; }
 
@@ -55,6 +58,7 @@ namespace Velvotra.Client.Operator
             Attributes.SetValue("autoCheckUpdates", AutoCheckUpdates);
             Elements.SetValue("StartupPage", StartupPage ?? string.Empty);
             Elements.SetValue("RegionDll", RegionDll ?? string.Empty);
+            Elements.SetValue("ReportFilePath", ReportFilePath ?? string.Empty);
             _subConfigs.Replace(_common);
         }
 
@@ -63,6 +67,7 @@ namespace Velvotra.Client.Operator
             AutoCheckUpdates = Attributes.GetBool("autoCheckUpdates");
             StartupPage = Elements.GetString("StartupPage");
             RegionDll = Elements.GetString("RegionDll") ?? string.Empty;
+            ReportFilePath = Elements.GetString("ReportFilePath");
             _subConfigs.Replace(_common);
             LoadSubConfigs();
         }

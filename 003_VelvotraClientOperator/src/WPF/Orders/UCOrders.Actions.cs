@@ -25,10 +25,9 @@ namespace Velvotra.Client.Operator.WPF.Orders
     public partial class UCOrders
     {
         /// <summary>
-        /// «Предзаявка» (регион chita) и «Утвердить исполнителя»: ни код, ни операции сервера этого не делают, поэтому
-        /// в разметке их нет; ApplyColumnsPremissionsScheme только показывает или скрывает их.
+        /// «Утвердить исполнителя»: ни код, ни операции сервера этого не делают, поэтому в разметке его нет;
+        /// ApplyColumnsPremissionsScheme только показывает или скрывает его.
         /// </summary>
-        private readonly Button btnPreorder = new Button();
         private readonly MenuItem miApprovedOwner = new MenuItem();
 
         /// <summary>
@@ -308,6 +307,39 @@ namespace Velvotra.Client.Operator.WPF.Orders
             ServerProxyCommon.Instance.CreateDogovorFromOrder(orderId.Value);
             DXMessageBox.Show(this, "Договор создан.", "Создание договора", MessageBoxButton.OK, MessageBoxImage.Information);
             RefreshData();
+        }
+
+        /// <summary>
+        /// «Предзаявка» (регион chita): файл обмена RQ по текущей заявке, как RQ_create_Click старого реестра заявок (UC_Orders).
+        /// </summary>
+        private void btnPreorder_Click(object sender, RoutedEventArgs e)
+        {
+            int? orderId = dgMain_CurrentItem_Row_Order_Id;
+            if (orderId == null)
+                return;
+            using (MessagesListForm msg = new MessagesListForm())
+            {
+                Velvotra.Common.WPF.Tools.StructuredTextReport.RQ rqOrder = new Velvotra.Common.WPF.Tools.StructuredTextReport.RQ();
+                if (rqOrder.Load(orderId.Value, OperatorConfig.Instance.Common.Transport.UserId))
+                {
+                    string path = (String.IsNullOrEmpty(OperatorConfig.Instance.ReportFilePath))
+                                      ? @".\rq"
+                                      : OperatorConfig.Instance.ReportFilePath;
+                    string result = rqOrder.SaveFile(path);
+
+                    foreach (String warningMsg in rqOrder.LoadWarnings)
+                        msg.AddMessage(warningMsg, MessageType.Warning);
+
+                    msg.AddMessage(String.Format("Формирование прошло успешно! Файл сохранен под именем {0}", result),
+                                   MessageType.Information);
+                }
+                else
+                {
+                    foreach (String warningMsg in rqOrder.LoadErrors)
+                        msg.AddMessage(warningMsg, MessageType.Error);
+                }
+                msg.ShowDialog();
+            }
         }
     }
 }
