@@ -1,20 +1,21 @@
 // Written from its callers (declared nowhere in the first commit): the catalog tree window from which positions pick a node.
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Velvotra.DataSets;
-using Velvotra.Messages;
 
 namespace Velvotra.Common
 {
     /// <summary>
-    /// Дерево каталога из общего кэша CatalogCashDS (корни - узлы с Node_Parent_Id = 0).
+    /// Дерево каталога: корень и ветвь выделенного узла грузятся LoadBranchByParentId (как в CatalogEditForm) в общий
+    /// кэш CatalogCashDS, со свойствами узлов (Catalog_Prop).
     /// В режиме выбора двойной щелчок по узлу или кнопка "Выбрать" вызывают SelectCatalogNode,
     /// выбранный узел - в SelectedPos.
     /// </summary>
     public class CatalogForm : Form
     {
-        private readonly TreeView catalogTreeView = new TreeView();
+        private readonly CatalogTreeView catalogTreeView = new CatalogTreeView(new Container());
         private readonly Button selectButton = new Button();
 
         public event EventHandler SelectCatalogNode;
@@ -28,6 +29,7 @@ namespace Velvotra.Common
             catalogTreeView.Dock = DockStyle.Fill;
             catalogTreeView.HideSelection = false;
             catalogTreeView.NodeMouseDoubleClick += (s, e) => OnSelectCatalogNode();
+            catalogTreeView.AfterSelect += (s, e) => { if (e.Node.Nodes.Count == 0) LoadBranch(SelectedPos.Node_Id); };
 
             selectButton.Text = "Выбрать";
             selectButton.Dock = DockStyle.Bottom;
@@ -37,10 +39,7 @@ namespace Velvotra.Common
             Controls.Add(catalogTreeView);
             Controls.Add(selectButton);
 
-            if (CatalogCashDS.CatalogDS.Catalog.Rows.Count == 0)
-                CatalogCashDS.Merge(ServerProxyCommon.Instance.GetCatalog(CatalogMetaType.OKDP, null));
-            foreach (var row in CatalogCashDS.GetCatalogRoot())
-                catalogTreeView.Nodes.Add(CreateNode(row));
+            LoadBranch(0);
         }
 
         /// <summary>Окно открыто для выбора узла</summary>
@@ -56,12 +55,10 @@ namespace Velvotra.Common
             get { return catalogTreeView.SelectedNode == null ? null : (CatalogDS.CatalogRow)catalogTreeView.SelectedNode.Tag; }
         }
 
-        private static TreeNode CreateNode(CatalogDS.CatalogRow row)
+        private void LoadBranch(int parentId)
         {
-            var node = new TreeNode(row.Code + " " + row.Node_Name) { Tag = row };
-            foreach (CatalogDS.CatalogRow child in CatalogCashDS.CatalogDS.Catalog.Select("Node_Parent_Id = " + row.Node_Id))
-                node.Nodes.Add(CreateNode(child));
-            return node;
+            CatalogCashDS.Merge(ServerProxyCommon.Instance.LoadBranchByParentId(parentId));
+            catalogTreeView.AddBranch(CatalogCashDS.CatalogDS, parentId);
         }
 
         private void OnSelectCatalogNode()

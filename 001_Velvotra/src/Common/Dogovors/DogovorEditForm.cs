@@ -9,7 +9,7 @@ using Velvotra.Messages.Entities;
 namespace Velvotra.Common.Dogovors
 {
     /// <summary>
-    /// Карточка договора (Windows Forms): шапка договора, его позиции и классификаторы.
+    /// Карточка договора (Windows Forms): шапка договора, его позиции (правятся в DogovorPosForm) и классификаторы.
     /// Договор с положительным TypeId открывается не здесь, а в Wnd_DogovorEdit.
     /// </summary>
     public class DogovorEditForm : Form
@@ -42,10 +42,16 @@ namespace Velvotra.Common.Dogovors
         private readonly TextBox tbComment = new TextBox();
         private readonly DataGridView dgvPos = new DataGridView();
         private readonly DataGridView dgvQualifiers = new DataGridView();
+        private readonly Button bAddPos = new Button { Text = "Добавить позицию", AutoSize = true };
         private readonly Button bSave = new Button { Text = "Сохранить" };
         private readonly Button bClose = new Button { Text = "Закрыть", DialogResult = DialogResult.Cancel };
 
         public Dogovor Dogovor { get; set; }
+
+        private bool Locked
+        {
+            get { return _readOnly || _editingType == EditingType.NoModified; }
+        }
 
         /// <summary>
         /// Классификаторы нового, ещё не сохранённого договора; если заданы, заменяют полученные с сервера.
@@ -92,7 +98,10 @@ namespace Velvotra.Common.Dogovors
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
             buttons.Controls.Add(bClose);
             buttons.Controls.Add(bSave);
+            buttons.Controls.Add(bAddPos);
             bSave.Click += bSave_Click;
+            bAddPos.Click += (s, e) => { if (EditPos(_data, null, false, dpDate.Value)) RefreshPos(); };
+            dgvPos.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0 && EditPos(_data, (DogovorPos)dgvPos.Rows[e.RowIndex].DataBoundItem, Locked, dpDate.Value)) RefreshPos(); };
 
             Controls.Add(tabs);
             Controls.Add(header);
@@ -138,14 +147,40 @@ namespace Velvotra.Common.Dogovors
             dgvPos.DataSource = _data.DogovorPos;
             dgvQualifiers.DataSource = _data.DogovorQualifiers;
 
-            if (_readOnly || _editingType == EditingType.NoModified)
+            if (Locked)
             {
                 foreach (var tb in new[] { tbNumer, tbNamePos, tbSumm, tbComment })
                     tb.ReadOnly = true;
                 foreach (var dp in new[] { dpDate, dpDateBegin, dpDateEnd })
                     dp.ReadOnly = true;
                 bSave.Enabled = false;
+                bAddPos.Enabled = false;
             }
+        }
+
+        private void RefreshPos()
+        {
+            dgvPos.DataSource = null;
+            dgvPos.DataSource = _data.DogovorPos;
+        }
+
+        /// <summary>
+        /// Позиция договора в DogovorPosForm: новая (pos = null) добавляется в data, у имеющейся принимается правка её копии;
+        /// true - форма позиции закрыта с OK.
+        /// </summary>
+        public static bool EditPos(DogovorData data, DogovorPos pos, bool readOnly, DateTime? dogovorDate)
+        {
+            DogovorPos edited = pos == null ? data.CreateNewDogovorPos(data.Dogovor.Id, false) : pos.CreateCopy();
+            using (var form = new DogovorPosForm(readOnly) { Position = edited, MeasureUnits = Catalogs.EnumOKEU, DogovorDate = dogovorDate })
+            {
+                if (form.ShowDialog() != DialogResult.OK)
+                    return false;
+            }
+            if (pos == null)
+                data.DogovorPos.Add(edited);
+            else
+                pos.AcceptChanges(edited);
+            return true;
         }
 
         /// <summary>

@@ -2,12 +2,13 @@
 // opened from the contract registers and the plan with the contract and an edit flag.
 using System.Windows;
 using DevExpress.Xpf.Core;
+using Velvotra.Common.Dogovors;
 using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common.WPF.Dogovors
 {
     /// <summary>
-    /// Карточка договора с положительным TypeId: шапка договора, его позиции и классификаторы.
+    /// Карточка договора с положительным TypeId: шапка договора, его позиции (правятся в DogovorPosForm) и классификаторы.
     /// Договор без типа открывается в DogovorEditForm.
     /// </summary>
     public partial class Wnd_DogovorEdit : DXWindow
@@ -44,7 +45,21 @@ namespace Velvotra.Common.WPF.Dogovors
                 foreach (var edit in new DevExpress.Xpf.Editors.BaseEdit[] { teNumer, deDate, teNamePos, teSumm, deDateBegin, deDateEnd, teComment })
                     edit.IsReadOnly = true;
                 btnSave.IsEnabled = false;
+                btnAddPos.IsEnabled = false;
             }
+        }
+
+        private void btnAddPos_Click(object sender, RoutedEventArgs e)
+        {
+            if (DogovorEditForm.EditPos(_data, null, false, Dogovor.Date))
+                gcPos.RefreshData();
+        }
+
+        private void gcPos_RowDoubleClick(object sender, DevExpress.Xpf.Grid.RowDoubleClickEventArgs e)
+        {
+            var pos = gcPos.CurrentItem as DogovorPos;
+            if (pos != null && DogovorEditForm.EditPos(_data, pos, !AllowEdit, Dogovor.Date))
+                gcPos.RefreshData();
         }
 
         /// <summary>
