@@ -2,7 +2,6 @@
 // publication date and group; the caller fills the new Competition row of Comp_DS from it and sends it to CreateCompetition.
 using System;
 using System.Data;
-using System.Linq;
 using System.Windows.Forms;
 using Velvotra.Common;
 
@@ -11,7 +10,7 @@ namespace Velvotra.Client.Operator
     /// <summary>
     /// Новые торги: наименование, тип торгов, дата публикации, группа торгов. Comp_DS - набор, чья таблица Competition
     /// (схема таблицы торгов экрана, GetLotPosWithComps) принимает новую строку; типы торгов - видимые виды закупок,
-    /// по которым создаются торги (CompetitionTypeFetch).
+    /// по которым создаются торги (Catalogs.Competition_Types).
     /// </summary>
     public class NewCompetitionDialog : Form
     {
@@ -46,7 +45,7 @@ namespace Velvotra.Client.Operator
             Comp_DS = ServerProxyCommon.Instance.GetLotPosWithComps(-1, authorizedAgencyId ?? -1);
             _type.DisplayMember = "Competition_Type_Text";
             _type.ValueMember = "Competition_Type";
-            _type.DataSource = ServerProxyCommon.Instance.CompetitionTypeFetch().Where(t => t.EnableCompetition && t.Visible).ToList();
+            _type.DataSource = Catalogs.Competition_Types;
         }
 
         /// <summary>Набор с таблицей Competition, в которую вызывающий добавляет строку новых торгов.</summary>

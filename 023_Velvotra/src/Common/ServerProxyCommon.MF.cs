@@ -29,14 +29,6 @@ namespace Velvotra.Common
             return (DataSet)CallMethod("GetPivotGridData", new object[] { });
         }
 
-        /// <summary>
-        /// Заседания комиссий по закупкам (CommissionSessionId, Comp_Id, ReestrNumberOS)
-        /// </summary>
-        public DataTable GetCompComSessionsList(int authorizedAgencyId)
-        {
-            return (DataTable)CallMethod("GetCompComSessionsList", new object[] { authorizedAgencyId });
-        }
-
         public Velvotra.Messages.Votings.RejectReason[] GetRejectReasons()
         {
             return (Velvotra.Messages.Votings.RejectReason[])CallMethod("GetRejectReasons", new object[] { });

@@ -4,13 +4,14 @@ using System;
 using System.Data;
 using Velvotra.Common;
 using Velvotra.Common.WPF;
+using Velvotra.Messages;
 
 namespace Velvotra.Client.Common.WPF
 {
     public class Wnd_CompetitionCommissionOperatorSelector : DirectoryWindow
     {
         public Wnd_CompetitionCommissionOperatorSelector()
-            : base("Выбор заседания комиссии", true, () => ServerProxyCommon.Instance.GetCompComSessionsList(GlobalOperatorInfo.SelectedAuthorizedAgencyId))
+            : base("Выбор заседания комиссии", true, AllPages((first, count) => ServerProxyCommon.Instance.GetCompetitiveComissionSessionList(new FilterDictionary(), GlobalOperatorInfo.SelectedAuthorizedAgencyId, first, count)))
         {
         }
 
@@ -21,7 +22,7 @@ namespace Velvotra.Client.Common.WPF
 
         public int SessionId
         {
-            get { return Session == null ? 0 : Convert.ToInt32(Session["CommissionSessionId"]); }
+            get { return Session == null ? 0 : Convert.ToInt32(Session["CompetitiveComissionSession_Id"]); }
         }
 
         public int CompId
