@@ -20,12 +20,17 @@ namespace Velvotra.Tests.Directories
     /// Правка справочника в окне справочника (DirectoryChanges): что изменил пользователь, уходит в операцию
     /// сохранения справочника в том виде, который она берет.
     /// </summary>
-    public class DirectoryEditingTests
+    public class DirectoryEditingTests : IDisposable
     {
+        // An open ServiceHost keeps thread-pool threads waiting under Mono: the test's server is closed after it.
+        private System.ServiceModel.ServiceHost _host;
+
+        public void Dispose() => _host?.Close();
+
         /// <summary>
         /// ServerProxyCommon, соединенный с подменой сервера над своей копией data.xml (сервер пишет ее при сохранении)
         /// </summary>
-        private static ServerProxyCommon ConnectedProxy()
+        private ServerProxyCommon ConnectedProxy()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -33,7 +38,7 @@ namespace Velvotra.Tests.Directories
             listener.Stop();
             string data = Path.GetTempFileName();
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.xml"), data, true);
-            Program.Start(port, "Transport", new TestXorProvider(), new ServerOperations(data));
+            _host = Program.Start(port, "Transport", new TestXorProvider(), new ServerOperations(data));
 
             var proxy = new ServerProxyCommon();
             var transport = (ClientTransportService)typeof(ServerProxyTransport).GetField("_transport", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(proxy);

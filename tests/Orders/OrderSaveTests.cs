@@ -22,6 +22,7 @@ namespace Velvotra.Tests.Orders
         public void Dispose()
         {
             Parameters.Instance = _saved;
+            ServerProxyTransportTests.CloseHost();
         }
 
         [Fact]

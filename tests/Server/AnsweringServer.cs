@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.ServiceModel;
+using System.Windows.Forms;
 using Velvotra.Common;
 using Velvotra.Cryptography.Providers;
 using Velvotra.Messages;
@@ -22,12 +23,19 @@ namespace Velvotra.Tests.Server
 
         private readonly object _previous = Instance.GetValue(null);
         private readonly ServiceHost _host;
+        // Under Mono, HttpWebRequest resumes a response on the synchronization context of the thread that
+        // sent the request, while WCF's synchronous call blocks that very thread. A control installs a
+        // WindowsFormsSynchronizationContext on the test's thread, and a call made then waits for a message
+        // loop that never runs, until its timeout (and ChannelPoolKeeper's retry). While the server
+        // answers, controls leave the test's own context in place.
+        private readonly bool _autoInstall = WindowsFormsSynchronizationContext.AutoInstall;
 
         private static void Set(object target, string field, object value) =>
             target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
 
         public AnsweringServer(Func<ServerRequest, object> answer)
         {
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             string port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
@@ -52,6 +60,7 @@ namespace Velvotra.Tests.Server
         {
             Instance.SetValue(null, _previous);
             _host.Close();
+            WindowsFormsSynchronizationContext.AutoInstall = _autoInstall;
         }
     }
 }

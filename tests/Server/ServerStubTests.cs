@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.ServiceModel;
 using Velvotra.Common;
 using Velvotra.Cryptography.Providers;
 using Velvotra.Messages;
@@ -16,33 +17,39 @@ namespace Velvotra.Tests.Server
     /// Клиентская сторона (ClientTransportService, ServerProxyCommon, TestXor) против подмены сервера
     /// приложений stubs/Server с ее файлом data.xml.
     /// </summary>
-    public class ServerStubTests
+    public class ServerStubTests : IDisposable
     {
-        private static readonly Lazy<string> Port = new Lazy<string>(StartServer);
+        // Under Mono an open ServiceHost keeps thread-pool threads waiting in its listener loops:
+        // each test closes its server, or the later WCF calls of the run wait for the pool to grow.
+        private readonly ServiceHost _host;
+        private readonly string _port;
+
+        public ServerStubTests() => _host = StartServer(out _port);
+
+        public void Dispose() => _host.Close();
 
         private static void Set(object target, string field, object value) =>
             target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
 
-        private static string StartServer()
+        private static ServiceHost StartServer(out string port)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            string port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+            port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
             listener.Stop();
 
             string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.xml");
-            Program.Start(port, "Transport", new TestXorProvider(), new ServerOperations(data));
-            return port;
+            return Program.Start(port, "Transport", new TestXorProvider(), new ServerOperations(data));
         }
 
         /// <summary>
         /// Транспорт клиента со своими настройками (сервер из host.xml: 127.0.0.1, порт, Transport)
         /// и ключом TestXor, как его выбирает InitCryptoSystem.
         /// </summary>
-        private static ClientTransportService Connect(ClientTransportService transport)
+        private ClientTransportService Connect(ClientTransportService transport)
         {
             var config = new ClientTransportConfig { Timeout = 20, RepeatRequestMaxCount = 0 };
-            ((HttpRemoteClientConfig)config.ProtocolConfig).AddServer("127.0.0.1", Port.Value, "Transport");
+            ((HttpRemoteClientConfig)config.ProtocolConfig).AddServer("127.0.0.1", _port, "Transport");
             Set(transport, "_config", config);
             var provider = new TestXorProvider();
             Set(transport, "_cryptoProvider", provider);

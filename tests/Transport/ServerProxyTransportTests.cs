@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.ServiceModel;
 using Velvotra.Common;
 using Velvotra.Cryptography.Providers;
@@ -17,9 +18,11 @@ namespace Velvotra.Tests.Transport
     /// против петлевого ITransportService в этом же процессе.
     /// </summary>
     [Collection("ClientStarter")]  // shares ClientTransportConfig.Instance with the starter tests
-    public class ServerProxyTransportTests
+    public class ServerProxyTransportTests : IDisposable
     {
-        private static readonly Lazy<ServiceHost> Host = new Lazy<ServiceHost>(StartHost);
+        // One test's server: under Mono an open ServiceHost keeps thread-pool threads waiting in its
+        // listener loops, so the host is closed after the test (CloseHost) and the next one gets its own.
+        private static ServiceHost _host;
         private static Func<ServerRequest, ServerReply> _answer;
         private static ServerRequest _lastRequest;
         private static bool _changeReplySignature;
@@ -48,6 +51,8 @@ namespace Velvotra.Tests.Transport
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
 
+            // a fresh config: AddServer would keep the closed hosts' ports before this one
+            typeof(ClientTransportConfig).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             var config = ClientTransportConfig.Instance;
             config.UserId = "tester";
             config.Timeout = 20;
@@ -63,7 +68,7 @@ namespace Velvotra.Tests.Transport
 
         internal static ServerProxyCommon Connect(Func<ServerRequest, ServerReply> answer, bool changeReplySignature = false)
         {
-            _ = Host.Value;
+            _host = StartHost();
             _answer = answer;
             _changeReplySignature = changeReplySignature;
 
@@ -72,6 +77,10 @@ namespace Velvotra.Tests.Transport
             ServerProxyCommon.Instance.Connect();
             return ServerProxyCommon.Instance;
         }
+
+        internal static void CloseHost() => _host.Close();
+
+        public void Dispose() => CloseHost();
 
         private static ServerReply Echo(ServerRequest r) =>
             new ServerReply(r.Method + ":" + string.Join(",", r.Arguments), DateTime.UtcNow);
