@@ -24,7 +24,7 @@ namespace Velvotra.Tests.Competition
             Catalogs.ClearCompetition_Types();
             try
             {
-                using (new LoopbackServer(r => r.Method == "CompetitionTypeFetch" ? types : null))
+                using (new AnsweringServer(r => r.Method == "CompetitionTypeFetch" ? types : null))
                 using (var dialog = new NewCompetitionDialog(null))
                 {
                     var typeBox = (ComboBox)typeof(NewCompetitionDialog).GetField("_type", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);

@@ -39,7 +39,7 @@ namespace Velvotra.Tests.Dogovors
         public void PositionAddedInContractCard_GoesOutWithTheContractSave()
         {
             DogovorData saved = null;
-            using (new LoopbackServer(r =>
+            using (new AnsweringServer(r =>
             {
                 if (r.Method == "GetFullMeasureUnitsList")
                 {
@@ -108,7 +108,7 @@ namespace Velvotra.Tests.Dogovors
         [Fact]
         public void CatalogPick_LoadsBranchOfSelectedNodeWithNodeProperties()
         {
-            using (new LoopbackServer(r => r.Method == "LoadBranchByParentId" ? Branch((int)r.Arguments[0]) : null))
+            using (new AnsweringServer(r => r.Method == "LoadBranchByParentId" ? Branch((int)r.Arguments[0]) : null))
             using (var catalogForm = new CatalogForm())
             {
                 catalogForm.Show();
