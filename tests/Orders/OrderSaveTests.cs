@@ -4,12 +4,11 @@ using Velvotra.Common;
 using Velvotra.DataSets;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;
-using Velvotra.Tests.Transport;
+using Velvotra.Tests.Server;
 using Xunit;
 
 namespace Velvotra.Tests.Orders
 {
-    [Collection("ClientStarter")]  // shares ServerProxyCommon.Instance with the transport tests
     public class OrderSaveTests : IDisposable
     {
         private readonly Parameters _saved = Parameters.IsInitialized ? Parameters.Instance : null;
@@ -22,7 +21,6 @@ namespace Velvotra.Tests.Orders
         public void Dispose()
         {
             Parameters.Instance = _saved;
-            ServerProxyTransportTests.CloseHost();
         }
 
         [Fact]
@@ -44,8 +42,9 @@ namespace Velvotra.Tests.Orders
             ds.Order[0]["Order_Name"] = "Бумага офисная";
             ds.Order[0].Competition_Type = 2;
             ServerRequest sent = null;
-            int id = ServerProxyTransportTests.Connect(r => { sent = r; return new ServerReply(42, DateTime.UtcNow); })
-                .UpdateOrder(ds.GetChanges(), new OrderData());
+            int id;
+            using (new AnsweringServer(r => { sent = r; return 42; }))
+                id = ServerProxyCommon.Instance.UpdateOrder(ds.GetChanges(), new OrderData());
 
             Assert.Equal(42, id);
             Assert.Equal("UpdateOrder", sent.Method);

@@ -21,7 +21,7 @@ namespace Velvotra.Tests.Transport
     public class ServerProxyTransportTests : IDisposable
     {
         // One test's server: under Mono an open ServiceHost keeps thread-pool threads waiting in its
-        // listener loops, so the host is closed after the test (CloseHost) and the next one gets its own.
+        // listener loops, so the host is closed after the test (Dispose) and the next one gets its own.
         private static ServiceHost _host;
         private static Func<ServerRequest, ServerReply> _answer;
         private static ServerRequest _lastRequest;
@@ -66,7 +66,7 @@ namespace Velvotra.Tests.Transport
             return host;
         }
 
-        internal static ServerProxyCommon Connect(Func<ServerRequest, ServerReply> answer, bool changeReplySignature = false)
+        private static ServerProxyCommon Connect(Func<ServerRequest, ServerReply> answer, bool changeReplySignature = false)
         {
             _host = StartHost();
             _answer = answer;
@@ -78,9 +78,7 @@ namespace Velvotra.Tests.Transport
             return ServerProxyCommon.Instance;
         }
 
-        internal static void CloseHost() => _host.Close();
-
-        public void Dispose() => CloseHost();
+        public void Dispose() => _host.Close();
 
         private static ServerReply Echo(ServerRequest r) =>
             new ServerReply(r.Method + ":" + string.Join(",", r.Arguments), DateTime.UtcNow);
