@@ -537,6 +537,28 @@ namespace Velvotra.Client.Operator.WPF.Planning
             return false;
         }
         /// <summary>
+        /// Файлы добавленных документов строки (адрес файла, файл не загружен) уходят на сервер по частям до сохранения строки,
+        /// как документы заявки; документ получает TempFileGuid временного файла, файл пользователя остается на месте.
+        /// show показывает окно хода выгрузки; неудача выгрузки - исключение с ее сообщением.
+        /// </summary>
+        public static void SendPlanDocuments(SimplePlanPosData planData, Action<FileDownloadStateBar> show)
+        {
+            foreach (var doc in planData.PlanDocuments.Where(p => !p.IsDeleted && !p.IsFileLoaded && !p.TempFileGuid.HasValue))
+            {
+                var progress = new FileDownloadStateBar { Text = "Выгрузка документа" };
+                show(progress);
+                try
+                {
+                    doc.TempFileGuid = ClientUtils.InvokeFileSending(doc.SourceAddress, "PlanDocument", progress)
+                                       ?? throw new Exception("Не удалось выгрузить файл документа " + doc.SourceAddress);
+                }
+                finally
+                {
+                    progress.Close();
+                }
+            }
+        }
+        /// <summary>
         /// Unknown is 0 and the rest number on from 1 in the order listed. Inserting a member
         /// shifts every later value. RuPreference comes before ForRuPreference2List here, while the
         /// name lookup tests them in the other order.

@@ -196,12 +196,13 @@ namespace Velvotra.Client.Operator.WPF.Planning
             OnPropertyChanged(nameof(CurrentPlanPos));
         }
 
-        /// <summary> Сохраняет строку на сервере (в фоне); возвращает сохранённые данные или null </summary>
+        /// <summary> Выгружает файлы добавленных документов и сохраняет строку на сервере (в фоне); возвращает сохранённые данные или null </summary>
         protected SimplePlanPosData SavePlanPos(out string message)
         {
             message = string.Empty;
             try
             {
+                PlanStaticMethod.SendPlanDocuments(PlanData, progress => Dispatcher.Invoke(new Action(progress.Show)));
                 return ServerProxyCommon.Instance.SaveAndReturnPlanPos(PlanData);
             }
             catch (Exception ex)
