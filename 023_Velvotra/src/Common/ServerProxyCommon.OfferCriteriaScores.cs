@@ -7,7 +7,7 @@ namespace Velvotra.Common
         #region Оценки комиссии по критериям лотов (UC_EvalutionCriteria)
 
         /// <summary>
-        /// Критерии лотов торгов с оценками членов комиссии по критериям предложений: на заседании sessionId
+        /// Критерии лотов торгов с голосами членов комиссии в ячейках заявок: на заседании sessionId
         /// (окно результатов голосования) либо в части заседания sessionPart на этапе stage (расширения конкурсов).
         /// </summary>
         public LotEvalutionCriteriasData GetLotEvalutionCriteriasData(int competitionId, int sessionId, int sessionPart, int stage)
@@ -16,7 +16,7 @@ namespace Velvotra.Common
         }
 
         /// <summary>
-        /// Сохраняет оценки членов комиссии (LotCriteriaMarkVotings, по State) того же заседания или части заседания и этапа.
+        /// Сохраняет голоса членов комиссии в ячейках заявок (CriteriaMarkValues) того же заседания или части заседания и этапа.
         /// </summary>
         public void SaveLotEvalutionCriteriasData(int competitionId, int sessionId, int sessionPart, int stage, LotEvalutionCriteriasData data)
         {

@@ -29,7 +29,7 @@ namespace Velvotra.Common.WPF
     }
 
     /// <summary>
-    /// Оценка заявок по критериям: оценки членов комиссии по критериям предложений (LotEvalutionCriteriasData),
+    /// Оценка заявок по критериям: голоса членов комиссии по критериям лотов в ячейках заявок (LotEvalutionCriteriasData),
     /// загружаются и сохраняются. Стоит в окне результатов голосования (заседание и голосующие члены комиссии) и, как
     /// CompetiotionOrdersLibrary.UserControls.UC_EvalutionCriteria, в окне критериев оценки расширений конкурсов
     /// (часть заседания и этап). Без XAML: наследник из другой сборки не загрузил бы его разметку.
@@ -37,7 +37,7 @@ namespace Velvotra.Common.WPF
     public class UC_EvalutionCriteria : UserControl
     {
         private readonly DataGrid _dgMarks = new DataGrid { AutoGenerateColumns = false, CanUserAddRows = false, CanUserDeleteRows = false, Margin = new Thickness(5) };
-        private LotEvalutionCriteriasData _data;
+        private CriteriaMarks _marks;
 
         public int CompetitionId { get; set; }
 
@@ -51,7 +51,7 @@ namespace Velvotra.Common.WPF
         public int Stage { get; set; }
 
         /// <summary>
-        /// Голосующие члены комиссии; не заданы - показываются оценки всех членов комиссии.
+        /// Голосующие члены комиссии; не заданы - показываются голоса членов комиссии, которые уже есть в ячейках.
         /// </summary>
         public List<ComissionMember> Members { get; set; }
 
@@ -59,9 +59,8 @@ namespace Velvotra.Common.WPF
         {
             AddColumn("Лот", "Lot.LotNumber");
             AddColumn("Критерий", "CriteriaName");
-            AddColumn("Критерий предложения", "Voting.OfferCriteriaId");
-            AddColumn("Член комиссии", "MemberName");
-            _dgMarks.Columns.Add(new DataGridTextColumn { Header = "Оценка", Binding = new Binding("Mark") });
+            // колонки голосов идут за колонками лота и критерия
+            _dgMarks.BeginningEdit += (sender, e) => e.Cancel = !((CriteriaMark)e.Row.Item).CanEdit(_dgMarks.Columns.IndexOf(e.Column) - 2);
             var btnSaveMarks = new Button { Content = "Сохранить оценки", Width = 130, Margin = new Thickness(10, 0, 0, 0) };
             btnSaveMarks.Click += btnSaveMarks_OnClick;
             var header = new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(5) };
@@ -82,7 +81,7 @@ namespace Velvotra.Common.WPF
 
         private void UC_EvalutionCriteria_OnLoaded(object sender, RoutedEventArgs e)
         {
-            if (_data != null || DesignerProperties.GetIsInDesignMode(this))
+            if (_marks != null || DesignerProperties.GetIsInDesignMode(this))
                 return;
             try
             {
@@ -94,81 +93,164 @@ namespace Velvotra.Common.WPF
             }
         }
 
+        /// <summary>
+        /// После колонок лота и критерия - колонка на голос каждого члена комиссии в каждой заявке.
+        /// </summary>
         private void LoadData()
         {
-            _data = ServerProxyCommon.Instance.GetLotEvalutionCriteriasData(CompetitionId, SessionId, SessionPart, Stage);
-            _dgMarks.ItemsSource = CriteriaMark.Create(_data, Members);
+            _marks = new CriteriaMarks(ServerProxyCommon.Instance.GetLotEvalutionCriteriasData(CompetitionId, SessionId, SessionPart, Stage), Members);
+            for (int i = 0; i < _marks.Columns.Count; i++)
+                _dgMarks.Columns.Add(new DataGridTextColumn { Header = _marks.Columns[i].Header, Binding = new Binding("[" + i + "]") });
+            _dgMarks.ItemsSource = _marks;
         }
 
         private void btnSaveMarks_OnClick(object sender, RoutedEventArgs e)
         {
-            if (_data == null)
+            if (_marks == null)
                 return;
             _dgMarks.CommitEdit(DataGridEditingUnit.Row, true);
-            ServerProxyCommon.Instance.SaveLotEvalutionCriteriasData(CompetitionId, SessionId, SessionPart, Stage, _data);
-            LoadData();
+            try
+            {
+                _marks.Save(CompetitionId, SessionId, SessionPart, Stage);
+            }
+            catch (Exception ex)
+            {
+                DXMessageBox.Show(ex.Message, "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
     }
 
     /// <summary>
-    /// Оценка члена комиссии по критерию предложения - строка таблицы UC_EvalutionCriteria.
+    /// Колонка таблицы UC_EvalutionCriteria: голос члена комиссии в ячейке заявки.
+    /// </summary>
+    public class CriteriaMarkColumn
+    {
+        public int CandidateId { get; }
+
+        public string MemberId { get; }
+
+        /// <summary>
+        /// Участник и номер конверта заявки, под ними член комиссии.
+        /// </summary>
+        public string Header { get; }
+
+        public CriteriaMarkColumn(int candidateId, string memberId, string header)
+        {
+            CandidateId = candidateId;
+            MemberId = memberId;
+            Header = header;
+        }
+    }
+
+    /// <summary>
+    /// Критерий лота - строка таблицы UC_EvalutionCriteria: голоса членов комиссии в ячейках заявок (CriteriaMarkValues).
     /// </summary>
     public class CriteriaMark
     {
-        // колонки строки критерия (CriteriasCollection)
-        private const string CriteriaIdField = "CriteriaId";
-        private const string ParentField = "Parent";
+        // колонка строки критерия (CriteriasCollection)
         private const string CriteriaNameField = "CriteriaName";
-        private const string CriteriaTypeField = "CriteriaType";
+
+        private readonly bool _allowMark;
+        private readonly List<CriteriaMarkColumn> _columns;
 
         public LotCriteriasData Lot { get; }
 
         public CriteriasCollection Criteria { get; }
 
-        public LotCriteriaMarkVoting Voting { get; }
-
-        public string MemberName { get; }
-
         public object CriteriaName => Criteria.GetValue(CriteriaNameField);
 
         /// <summary>
-        /// Изменённая сохранённая оценка уходит на сервер как изменённая.
+        /// Голос в колонке column; заявка без ячейки в строке - пусто.
         /// </summary>
-        public decimal Mark
+        public string this[int column]
         {
-            get { return Voting.Mark; }
+            get { return Cell(column)?.GetValue(_columns[column].MemberId); }
             set
             {
-                Voting.Mark = value;
-                if (Voting.State == UnitState.Unchanged)
-                    Voting.State = UnitState.Changed;
+                // голос, которого в ячейке нет, добавляется (Added), есть - меняется
+                var cell = Cell(column);
+                cell.SetValue(_columns[column].MemberId, value);
+                cell.CommissionVotings[_columns[column].MemberId] = value;
             }
         }
 
-        private CriteriaMark(LotCriteriasData lot, CriteriasCollection criteria, LotCriteriaMarkVoting voting, string memberName)
+        public CriteriaMark(LotCriteriasData lot, CriteriasCollection criteria, bool allowMark, List<CriteriaMarkColumn> columns)
         {
             Lot = lot;
             Criteria = criteria;
-            Voting = voting;
-            MemberName = memberName;
+            _allowMark = allowMark;
+            _columns = columns;
         }
 
         /// <summary>
-        /// Оценки по критериям, которые комиссия может оценивать (как в OfferMark): критерий без дочерних критериев,
-        /// тип которого допускает оценку комиссии; заданы члены комиссии - только их оценки.
+        /// Голос правится, где критерий комиссия оценивает и у заявки есть ячейка в строке.
         /// </summary>
-        public static List<CriteriaMark> Create(LotEvalutionCriteriasData data, List<ComissionMember> members)
+        public bool CanEdit(int column)
         {
+            return _allowMark && Cell(column) != null;
+        }
+
+        private CriteriaMarkValues Cell(int column)
+        {
+            return Criteria.GetValue(_columns[column].CandidateId.ToString()) as CriteriaMarkValues;
+        }
+    }
+
+    /// <summary>
+    /// Строки и колонки UC_EvalutionCriteria: строка на каждый критерий каждого лота, колонка на голос каждого члена
+    /// комиссии в каждой заявке (HeaderKeys).
+    /// </summary>
+    public class CriteriaMarks : List<CriteriaMark>
+    {
+        // колонки строки критерия (CriteriasCollection), по которым строится дерево критериев
+        private const string CriteriaIdField = "CriteriaId";
+        private const string ParentField = "Parent";
+        private const string CriteriaTypeField = "CriteriaType";
+
+        private readonly LotEvalutionCriteriasData _data;
+
+        public List<CriteriaMarkColumn> Columns { get; } = new List<CriteriaMarkColumn>();
+
+        /// <summary>
+        /// Заданы голосующие члены комиссии - их голоса готовятся в ячейках (PrepareCommissionVotings) и показываются;
+        /// не заданы - показываются члены комиссии, чьи голоса уже есть в ячейках. Голос правится, как в OfferMark, на
+        /// критерии без дочерних критериев, тип которого допускает оценку комиссии.
+        /// </summary>
+        public CriteriaMarks(LotEvalutionCriteriasData data, List<ComissionMember> members)
+        {
+            _data = data;
             data.KeyFieldName = CriteriaIdField;
             data.ParentFieldName = ParentField;
-            return (from lot in data
+            foreach (var cell in Cells())
+                cell.PrepareCommissionVotings(members);
+            var memberNames = members?.ToDictionary(member => member.Id.ToString(), member => member.Name)
+                              ?? Cells().SelectMany(cell => cell.CommissionVotings.Keys).Distinct().ToDictionary(id => id);
+            foreach (var candidateId in data.HeaderKeys)
+                foreach (var member in memberNames)
+                    Columns.Add(new CriteriaMarkColumn(candidateId, member.Key, data.GetCandidateInfoCollection(candidateId) + ", № "
+                                                                               + data.GetCandidateCompCoverCollection(candidateId) + "\n" + member.Value));
+            foreach (var lot in data)
+                foreach (var criteria in lot.CriteriaCollection)
+                    Add(new CriteriaMark(lot, criteria, lot.CriteriaCollection.All(child => !Equals(child.ParentValue, criteria.KeyValue))
+                                                        && Criterias.AllowComissionMark(Convert.ToString(criteria.GetValue(CriteriaTypeField))), Columns));
+        }
+
+        /// <summary>
+        /// Голоса уходят на сервер (SaveLotEvalutionCriteriasData) и становятся сохранёнными (ApplyChanges).
+        /// </summary>
+        public void Save(int competitionId, int sessionId, int sessionPart, int stage)
+        {
+            ServerProxyCommon.Instance.SaveLotEvalutionCriteriasData(competitionId, sessionId, sessionPart, stage, _data);
+            foreach (var cell in Cells())
+                cell.ApplyChanges();
+        }
+
+        private IEnumerable<CriteriaMarkValues> Cells()
+        {
+            return (from lot in _data
                     from criteria in lot.CriteriaCollection
-                    where lot.CriteriaCollection.All(child => !Equals(child.ParentValue, criteria.KeyValue))
-                          && Criterias.AllowComissionMark(Convert.ToString(criteria.GetValue(CriteriaTypeField)))
-                    from voting in criteria.LotCriteriaMarkVotings
-                    let member = members?.Find(item => item.Id == voting.CompetitionWorkGroupId)
-                    where members == null || member != null
-                    select new CriteriaMark(lot, criteria, voting, member?.Name ?? voting.CompetitionWorkGroupId.ToString())).ToList();
+                    from column in criteria.Columns
+                    select criteria.GetValue(column)).OfType<CriteriaMarkValues>();
         }
     }
 }

@@ -103,7 +103,8 @@ namespace Velvotra.Messages.Entities.MEF
         public CriteriasCollection(Stream stream) : this(new BinaryReader(stream)) { }
 
         /// <summary>
-        /// Reads the layout Write produces; KeyFieldName and ParentFieldName are not part of it.
+        /// Reads the layout Write produces; KeyFieldName, ParentFieldName and
+        /// LotCriteriaMarkVotings are not part of it.
         /// </summary>
         public CriteriasCollection(BinaryReader br)
         {
@@ -122,7 +123,6 @@ namespace Velvotra.Messages.Entities.MEF
                 else
                     dictionary.Add(keys[i], br.ReadString());
             }
-            LotCriteriaMarkVotings = (ObservableCollection<LotCriteriaMarkVoting>)Serializer.Deserialize(br);
         }
 
         public void Write(Stream stream) { Write(new BinaryWriter(stream)); }
@@ -150,8 +150,6 @@ namespace Velvotra.Messages.Entities.MEF
                 else
                     bw.Write((colVal ?? string.Empty).ToString());
             }            
-            // оценки членов комиссии по критериям предложений пишет Serializer
-            Serializer.Serialize(LotCriteriaMarkVotings, bw);
         }
     }
 }
