@@ -26,7 +26,7 @@ namespace Velvotra.Tests.Orders
         [Fact]
         public void Changed_name_and_competition_type_of_a_loaded_order_reach_UpdateOrder()
         {
-            // the editor's set (SetData): the order as GetOrderData gives it, merged into a new OrderDS
+            // the editor's set (SetData, InitializeDataSet): the order as GetOrderData gives it, merged into a new OrderDS
             var server = new DataSet();
             var order = server.Tables.Add("Order");
             order.Columns.Add("Order_Id", typeof(int));
@@ -34,8 +34,18 @@ namespace Velvotra.Tests.Orders
             order.Columns.Add("Order_Name", typeof(string));
             order.Columns.Add("Competition_Type", typeof(int));
             order.Rows.Add(42, 5, "Бумага", 1);
+            server.Tables.Add("Order_Lot").Columns.Add("Order_Lot_Id", typeof(int));
+            server.Tables["Order_Lot"].Rows.Add(7);
+            var pos = server.Tables.Add("Order_Pos");
+            pos.Columns.Add("Order_Pos_Id", typeof(int));
+            pos.Columns.Add("Order_Lot_Id", typeof(int));
+            pos.Columns.Add("ParentSumm", typeof(decimal));
+            pos.Rows.Add(1, 7, 100m);
             var ds = new OrderDS();
             ds.Merge(server);
+            // InitializeDataSet: the lot's positions and their sum
+            ds.Relations.Add(new DataRelation("OrderLot_OrderPos", ds.Order_Lot.Columns["Order_Lot_Id"], ds.Order_Pos.Columns["Order_Lot_Id"], true));
+            ds.Order_Lot.Columns.Add("Lot_Pos_Sum", typeof(decimal)).Expression = "Sum(Child(OrderLot_OrderPos).ParentSumm)";
             ds.AcceptChanges();
 
             // what the header editors write into SavedOrderData
@@ -49,6 +59,7 @@ namespace Velvotra.Tests.Orders
             Assert.Equal(42, id);
             Assert.Equal("UpdateOrder", sent.Method);
             DataRow row = ((DataSet)sent.Arguments[0]).Tables["Order"].Rows[0];
+            Assert.True(((DataSet)sent.Arguments[0]).Relations.Contains("OrderLot_OrderPos"));
             Assert.Equal(DataRowState.Modified, row.RowState);
             Assert.Equal("Бумага офисная", row["Order_Name"]);
             Assert.Equal(2, row["Competition_Type"]);

@@ -113,12 +113,13 @@ namespace Velvotra.Serialization
             {
                 // DataSet и DataTable со схемой и состояниями строк.
                 w.Write((byte)(value is DataSet ? Kind.DataSet : Kind.DataTable));
-                // Типизированные наборы дерева не помечены [Serializable]: уходят простым набором с теми же строками.
+                // Типизированные наборы дерева не помечены [Serializable]: уходят простым набором с той же схемой
+                // (связи, вычисляемые столбцы) и теми же строками.
                 if (value is DataSet typed && value.GetType() != typeof(DataSet))
                 {
                     var plain = new DataSet(typed.DataSetName);
-                    foreach (DataTable table in typed.Tables)
-                        plain.Tables.Add(table.TableName).Merge(table);
+                    plain.ReadXmlSchema(new StringReader(typed.GetXmlSchema()));
+                    plain.Merge(typed);
                     value = plain;
                 }
                 using (MemoryStream buffer = new MemoryStream())
