@@ -1,8 +1,10 @@
 using System;
 using System.Data;
+using System.Linq;
 using Velvotra.Common;
 using Velvotra.DataSets;
 using Velvotra.Messages;
+using Velvotra.Messages.CandidateDocuments;
 using Velvotra.Messages.Entities;
 using Velvotra.Tests.Server;
 using Xunit;
@@ -63,6 +65,28 @@ namespace Velvotra.Tests.Orders
             Assert.Equal(DataRowState.Modified, row.RowState);
             Assert.Equal("Бумага офисная", row["Order_Name"]);
             Assert.Equal(2, row["Competition_Type"]);
+        }
+
+        [Fact]
+        public void A_changed_required_document_alone_reaches_UpdateOrder_in_the_order_data()
+        {
+            // the order's list as the required documents window hands it back: a saved document edited there
+            var data = new OrderData();
+            data.RequiredDocuments.Add(new RequiredDocument(3));
+            data.RequiredDocuments[0].SetChanged();
+            var ds = new OrderDS();
+            ds.AcceptChanges();
+
+            // SaveChanges sends when the data set or the order data has changes
+            Assert.Null(ds.GetChanges());
+            Assert.True(data.IsChanged);
+            ServerRequest sent = null;
+            using (new AnsweringServer(r => { sent = r; return 42; }))
+                ServerProxyCommon.Instance.UpdateOrder(ds.GetChanges(), data);
+
+            var document = ((OrderData)sent.Arguments[1]).RequiredDocuments.Single();
+            Assert.Equal(3, document.Id);
+            Assert.Equal(UnitState.Changed, document.State);
         }
     }
 }
