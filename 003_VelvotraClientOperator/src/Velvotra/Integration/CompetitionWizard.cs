@@ -363,7 +363,7 @@ namespace Velvotra.Integration
             // shows the message and closes the wizard.
             try
             {
-                stream = new FileStream(contractFilePath.Text, FileMode.Open);
+                stream = new FileStream(contractFilePath.Text, FileMode.Open, FileAccess.Read);
             }
             catch (FileNotFoundException ex)
             {

@@ -107,7 +107,7 @@ namespace Velvotra.Client.Common.WPF.Candidates
             // the caller sees only a null result.
             try
             {
-                stream = new FileStream(filepath, FileMode.Open);
+                stream = new FileStream(filepath, FileMode.Open, FileAccess.Read);
             }
             catch (Exception e)
             {
@@ -125,8 +125,8 @@ namespace Velvotra.Client.Common.WPF.Candidates
             int filePartlen = int.Parse(Parameters.Instance.GetValue("FilePartLength"));
 
             // Рассчитываем количество пакетов.
-            int partscount = (int)(stream.Length / filePartlen) + 1;
-            // The part count is length / part size + 1, so 2500 bytes with 1000-byte parts gives 3
+            int partscount = (int)((stream.Length - 1) / filePartlen) + 1;
+            // The part count is (length - 1) / part size + 1, so 2500 bytes with 1000-byte parts gives 3
             // parts: 1000, 1000 and 500.
             byte[] filepart = new byte[filePartlen];
 
@@ -224,7 +224,14 @@ namespace Velvotra.Client.Common.WPF.Candidates
                 // Only documents with DocId 0 are new and need their file uploaded. Stored ones go
                 // to the server with their current Actual and DateSetUnactual values.
                 if (item.DocId == 0)
+                {
                     item.TempFileGuid = InvokeFileSending(item.FilePath, "CandidateAccDoc");
+                    if (item.TempFileGuid == null)
+                    {
+                        DXMessageBox.Show(this, "Ошибка. Не удалось сохранить документ.", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
+                        return;
+                    }
+                }
             }
             ServerProxyCommon.Instance.SaveAccreditationDocuments(datalist.ToArray());
         }
@@ -358,10 +365,15 @@ namespace Velvotra.Client.Common.WPF.Candidates
                     foreach (var item in info.Parts)
                     {
                         byte[] file_part = ServerProxyCommon.Instance.GetCandidateAccDocFilePart(id, partNum++);
-                        // At the first null part the download stops, and the file keeps the parts
-                        // written so far while the path is still returned.
+                        // At the first null part the download stops, the partial file is removed
+                        // and the user is told.
                         if (file_part == null)
-                            break;
+                        {
+                            stream.Close();
+                            File.Delete(path);
+                            DXMessageBox.Show(this, "Ошибка при приёме файла!", "Приём файла", MessageBoxButton.OK, MessageBoxImage.Error);
+                            return string.Empty;
+                        }
 
                         stream.Write(file_part, 0, file_part.Length);
                     }
