@@ -891,8 +891,8 @@ namespace Velvotra.Client.Common.WPF.Candidates
         }
 
         /// <summary>
-        /// Cancel keeps the window open. Yes runs the normal save, and the close goes on whatever
-        /// the save result is.
+        /// Cancel keeps the window open. Yes runs the normal save, and the close goes on only if
+        /// no unsaved changes remain after it.
         /// </summary>
         private void mwindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
@@ -907,6 +907,7 @@ namespace Velvotra.Client.Common.WPF.Candidates
                 if (dlgr == MessageBoxResult.Yes)
                 {
                     btn_Save_Click(null, null);
+                    if (DataSetHasRealyChanges(_CandidateDataSet)) { e.Cancel = true; }
                 }
             }
         }
