@@ -136,6 +136,7 @@ namespace Velvotra.Client.Common.WPF.Candidates
                 isChecked = occarray.Contains(x.Id),
                 occupation = x
             }).ToArray();
+            if (occlist != null) listBox_CompetitionGroup.ItemsSource = occlist;
 
             CommitPropertys();
             GlobalOperatorInfo.ThrowNewAsyncAction_CanInterrupt = true;
