@@ -189,10 +189,10 @@ namespace Velvotra.Client.Common.WPF.Competition.DataModel
             {
                 if (!Equals(Source.Detail, value))
                 {
-                    // This raises a change for Error rather than Detail.
+                    // This raises a change for Detail.
                     Cached();
                     Source.Detail = value;
-                    OnPropertyChanged("Error");
+                    OnPropertyChanged("Detail");
                 }
             }
         }
@@ -221,7 +221,7 @@ namespace Velvotra.Client.Common.WPF.Competition.DataModel
 
         /// <summary>
         /// Builds a new CalendarProperty so the clone never shares its Source with the original;
-        /// IsRequired and IsVisible are not carried over and fall back to their defaults.
+        /// IsRequired and IsVisible are carried over as well.
         /// </summary>
         protected override object CloneEx()
         {
@@ -236,6 +236,8 @@ namespace Velvotra.Client.Common.WPF.Competition.DataModel
                 Error = Source.Error,
                 Detail = Source.Detail,
                 IsReadOnly = Source.IsReadOnly,
+                IsRequired = Source.IsRequired,
+                IsVisible = Source.IsVisible,
                 ElementKind = Source.ElementKind,
                 DefaultTime = Source.DefaultTime
             };
