@@ -44,5 +44,27 @@ namespace Velvotra.Tests.Competition
             Assert.Equal(new[] { 1 }, saved.CompetitionTypesIds);
             Assert.Equal(UnitState.Modified, saved.State);
         }
+
+        // The duplicate check: a copy that differs only in the workdays flag or in a date name is another rule.
+        [Fact]
+        public void RulesDifferingInWorkDaysOrDateNameAreNotEqual()
+        {
+            var rules = new Rules();
+            rules.Entity.SetDef(new[]
+            {
+                new CalendarRuleTable { CalendarRule_Id = 5, CompetitionTypesIds = new List<int> { 1 }, TriggerStatuses = "A", CompetitionDates = "", CompetitionDateFirstName = "Начало" }
+            });
+            rules.Entity.CommitDef();
+            var rule = rules.Entity.Single();
+
+            var copy = (CalendarRuleEntity)rule.Clone();
+            Assert.True(rule.Equals(copy));
+            copy.WorkDays = !rule.WorkDays;
+            Assert.False(rule.Equals(copy));
+
+            copy = (CalendarRuleEntity)rule.Clone();
+            copy.CompetitionDateFirstName = "Конец";
+            Assert.False(rule.Equals(copy));
+        }
     }
 }

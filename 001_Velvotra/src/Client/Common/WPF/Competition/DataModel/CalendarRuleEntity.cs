@@ -331,11 +331,14 @@ namespace Velvotra.Client.Common.WPF.Competition.DataModel
             return
                     CalendarRuleType_Id == other.CalendarRuleType_Id &&
                     TriggerPeriod == other.TriggerPeriod &&
-                    (string.IsNullOrEmpty(CompetitionDateFirstName) == string.IsNullOrEmpty(other.CompetitionDateFirstName) || (CompetitionDateFirstName == other.CompetitionDateFirstName)) &&
-                    (string.IsNullOrEmpty(CompetitionDateSecondName) == string.IsNullOrEmpty(other.CompetitionDateSecondName) || (CompetitionDateSecondName == other.CompetitionDateSecondName)) &&
+                    ((string.IsNullOrEmpty(CompetitionDateFirstName) && string.IsNullOrEmpty(other.CompetitionDateFirstName)) || (CompetitionDateFirstName == other.CompetitionDateFirstName)) &&
+                    ((string.IsNullOrEmpty(CompetitionDateSecondName) && string.IsNullOrEmpty(other.CompetitionDateSecondName)) || (CompetitionDateSecondName == other.CompetitionDateSecondName)) &&
                     TriggerAmountAction_Id == other.TriggerAmountAction_Id &&
                     TriggerAmountValue == other.TriggerAmountValue &&
                     PlacingWay_Id == other.PlacingWay_Id &&
+                    ConditionAction_Id == other.ConditionAction_Id &&
+                    ConditionActionValue == other.ConditionActionValue &&
+                    WorkDays == other.WorkDays &&
                     TriggerPeriodStartDate == other.TriggerPeriodStartDate &&
                     TriggerPeriodEndDate == other.TriggerPeriodEndDate &&
                     CompetitionTypeIds.OrderBy(x => x).SequenceEqual(other.CompetitionTypeIds.OrderBy(x => x)) &&
