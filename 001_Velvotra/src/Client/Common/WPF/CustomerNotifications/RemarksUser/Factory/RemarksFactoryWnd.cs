@@ -32,14 +32,15 @@ namespace Velvotra.Client.Common.WPF.CustomerNotifications.RemarksUser.Factory
             int customerNotificationId, AccessToMethod accesses,
             bool isReadOnly = false, Window owner = null)
         {
-            // Reuses the control of the first open edit window, whatever notification that window
-            // belongs to; the passed id is used only when no edit window is open.
-            DataSource.RemarksUser control = (DataSource.RemarksUser)factory
+            // Reuses the control of the first open edit window that belongs to the same notification;
+            // otherwise a control for the passed id is built.
+            DataSource.RemarksUser control = factory
                 .Where(x => x.DataContext is VmRemarksDesignerEdit)
                 .Select(x => (x.DataContext as VmRemarksDesignerEdit).Source.Parent.Control)
-                .FirstOrDefault();
+                .OfType<DataSource.RemarksUser>()
+                .FirstOrDefault(x => x.CustomerNotificationId == customerNotificationId);
 
-            // With no edit window open, a fresh root control is built; its entity has no parent,
+            // With no matching edit window open, a fresh root control is built; its entity has no parent,
             // so IsParent is true and a refresh fetches remarks for this id.
             if (control == null)
             {
