@@ -80,10 +80,12 @@ namespace Velvotra.Client.Common.WPF.Lot
                 }
 
                 _lotCriteria.CriteriaName = string.IsNullOrWhiteSpace(tb_CriteriaDescription.Text) ? string.Empty : tb_CriteriaDescription.Text;
-                // The TextChanged filter leaves only digits here. Parsing can still fail for
-                // values above int.MaxValue, which throws OverflowException.
-                _lotCriteria.Weighting_Factor = string.IsNullOrWhiteSpace(tb_WeightingFactor.Text) ? 0 : Convert.ToInt32(tb_WeightingFactor.Text);
-                _lotCriteria.MaxValue = string.IsNullOrWhiteSpace(tb_MaxValue.Text) ? 0 : Convert.ToInt32(tb_MaxValue.Text);
+                // The TextChanged filter leaves only digits here. Values above int.MaxValue do not
+                // parse, so the earlier value is kept.
+                int weightingFactor;
+                int maxValue;
+                _lotCriteria.Weighting_Factor = string.IsNullOrWhiteSpace(tb_WeightingFactor.Text) ? 0 : (int.TryParse(tb_WeightingFactor.Text, out weightingFactor) ? weightingFactor : _lotCriteria.Weighting_Factor);
+                _lotCriteria.MaxValue = string.IsNullOrWhiteSpace(tb_MaxValue.Text) ? 0 : (int.TryParse(tb_MaxValue.Text, out maxValue) ? maxValue : _lotCriteria.MaxValue);
                 _lotCriteria.Comment = string.IsNullOrWhiteSpace(tb_Comment.Text) ? string.Empty : tb_Comment.Text;
                 _lotCriteria.ProofDocuments = string.IsNullOrWhiteSpace(tb_proofDocuments.Text) ? string.Empty : tb_proofDocuments.Text;
                 _lotCriteria.UseRatingScale = chb_UseRatingScale.IsChecked.Value;
@@ -129,6 +131,10 @@ namespace Velvotra.Client.Common.WPF.Lot
                     if(!string.IsNullOrEmpty(_lotCriteria.Value))
                     {
                     tb_Value.Text = _lotCriteria.Value;
+                    }
+                    else
+                    {
+                    tb_Value.Text = string.Empty;
                     }
                 }
                 chb_ConstraintNotSet.IsChecked = _lotCriteria.ConstraintNotSet;
