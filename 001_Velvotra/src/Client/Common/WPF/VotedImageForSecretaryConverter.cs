@@ -31,9 +31,9 @@ namespace Velvotra.Client.Common.WPF
                     case "Voted":
                         if (selectedItem != null)
                         {
-                            // Throws if no cover in the list has this id, because First is used
-                            // rather than FirstOrDefault.
-                            return selectedItem.First(x => x.CompCoverId == coverId).CompComVoted.Any(x => x.WorkGroupId == selectedUser.WorkGroupId);
+                            // Yields false if no cover in the list has this id.
+                            var votedCover = selectedItem.FirstOrDefault(x => x.CompCoverId == coverId);
+                            return votedCover != null && votedCover.CompComVoted.Any(x => x.WorkGroupId == selectedUser.WorkGroupId);
                         }
                         return false;
                     // Editing is offered only for a vote the member already cast on a cover still
