@@ -498,6 +498,10 @@ namespace Velvotra.Client.Common.WPF
 			if (!this.IsObserver)
 			{
 				this.SignRegisterUserAccess();
+				if (this.windowClosed)
+				{
+					return;
+				}
 			}
 			((ServerProxyTransport)ServerProxyCommon.Instance).ServerDuplexReplied += this.ServerDuplexReplied;
 			ServerProxyCommon.Instance.CompComClientAdded(this.CommissionSessionId);
@@ -693,6 +697,10 @@ namespace Velvotra.Client.Common.WPF
 					CompComUser user = list5[0] as CompComUser;
 					string text = list5[1].ToString();
 					ChatLayoutPanel chatLayoutPanel = this.ChatOpenPanel(user);
+					if (chatLayoutPanel == null)
+					{
+						return;
+					}
 					chatLayoutPanel.Text += text;
 					if (!chatLayoutPanel.Caption.ToString().Contains(" *"))
 					{
@@ -787,7 +795,7 @@ namespace Velvotra.Client.Common.WPF
 
 		/// <summary>
 		/// Parts are requested by index 0..n−1 into a file that is overwritten if it exists. A null
-		/// part ends the loop, and the path is still returned.
+		/// part removes the partial file and returns an empty string.
 		/// </summary>
 		private string DownloadDocument(CompetitionDocumentInfo document, string path)
 		{
@@ -806,7 +814,9 @@ namespace Velvotra.Client.Common.WPF
 						byte[] competitionDocumentFilePart = ServerProxyCommon.Instance.GetCompetitionDocumentFilePart(document.ID, num++, false);
 						if (competitionDocumentFilePart == null)
 						{
-							break;
+							fileStream.Close();
+							File.Delete(path);
+							return string.Empty;
 						}
 						fileStream.Write(competitionDocumentFilePart, 0, competitionDocumentFilePart.Length);
 					}
@@ -841,7 +851,10 @@ namespace Velvotra.Client.Common.WPF
 						progressBar.Percent(num);
 						if (compComCoverDocumentFilePart == null)
 						{
-							break;
+							fileStream.Close();
+							File.Delete(path);
+							progressBar.Message("Ошибка при приёме файла!", "Приём файла");
+							return string.Empty;
 						}
 						fileStream.Write(compComCoverDocumentFilePart, 0, compComCoverDocumentFilePart.Length);
 					}
@@ -1135,6 +1148,7 @@ namespace Velvotra.Client.Common.WPF
 		/// </summary>
 		private void Wnd_CompetitionCommissionOperator_OnClosed(object sender, EventArgs e)
 		{
+			this.windowClosed = true;
 			lock (Wnd_CompetitionCommissionOperator.lockWorker)
 			{
 				Wnd_CompetitionCommissionOperator.useWorker = false;
@@ -1272,7 +1286,7 @@ namespace Velvotra.Client.Common.WPF
 			FileStream fileStream = null;
 			try
 			{
-				fileStream = new FileStream(filepath, FileMode.Open);
+				fileStream = new FileStream(filepath, FileMode.Open, FileAccess.Read);
 			}
 			catch (Exception ex)
 			{
@@ -1280,9 +1294,9 @@ namespace Velvotra.Client.Common.WPF
 				return null;
 			}
 			int num = int.Parse(Velvotra.Common.Parameters.Instance.GetValue("FilePartLength"));
-			// Part count is length / FilePartLength + 1. With a part length of 1000 and a
+			// Part count is (length - 1) / FilePartLength + 1. With a part length of 1000 and a
 			// 2500-byte file this gives 3: 1000 bytes in the first part, then 1000, then 500.
-			int num2 = (int)fileStream.Length / num + 1;
+			int num2 = ((int)fileStream.Length - 1) / num + 1;
 			byte[] array = new byte[num];
 			// A file that fits in one part gets a buffer of its exact length, so no zero padding
 			// is sent after it.
@@ -1303,6 +1317,7 @@ namespace Velvotra.Client.Common.WPF
 			}
 			if (guid == null)
 			{
+				GlobalOperatorInfo.ReturnedException.Add("При пересылке файла возникли проблемы");
 				fileStream.Close();
 				return null;
 			}
@@ -1588,5 +1603,7 @@ namespace Velvotra.Client.Common.WPF
 		private BackgroundWorker compComBackgroundWorkerSaysHere = new BackgroundWorker();
 
 		private string ProtokolTempPath;
+
+		private bool windowClosed;
 	}
 }
