@@ -191,7 +191,11 @@ namespace Velvotra.Client.Common.WPF
             // Its result and errors are not observed here.
             var t = new System.Threading.Thread(() =>
                     {
-                        ServerProxyCommon.Instance.HiOosRobot_Ok(res_id);
+                        try
+                        {
+                            ServerProxyCommon.Instance.HiOosRobot_Ok(res_id);
+                        }
+                        catch { }
                     }
                 );
             t.Start();
