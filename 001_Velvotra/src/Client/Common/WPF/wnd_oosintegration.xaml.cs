@@ -52,6 +52,7 @@ namespace Velvotra.Client.Common.WPF
             instance.PlanPos_id = plan_pos_id;
             instance.CustomerId = cust_id;
             instance.HeaderAdditionalText = headerAdditionalText;
+            if (instance.timer != null) instance.RefreshList();
             instance.Show();
             instance.WindowState = WindowState.Normal;
             instance.Title = instance.Title + " " + headerAdditionalText;
@@ -188,7 +189,13 @@ namespace Velvotra.Client.Common.WPF
                         GlobalOperatorInfo.CurForProgress++;
                         byte[] data = ServerProxyCommon.Instance.GetOosFilesFilePart(fileName, pid);
                         pid++;
-                        if (data == null) break;
+                        if (data == null)
+                        {
+                            fs.Close();
+                            System.IO.File.Delete(fileName);
+                            GlobalOperatorInfo.ReturnedException.Add("Ошибка при приёме файла");
+                            return;
+                        }
                         fs.Write(data, 0, data.Length);
                     }
                 }
