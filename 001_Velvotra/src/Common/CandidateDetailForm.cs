@@ -306,6 +306,9 @@ namespace Velvotra.Common
             candidateDetailUserControl31.LoadData(_candidateRow);
             candidateDetailUserControl31.CandidateId = string.Format("Идентификатор соискателя: {0}", _candidateRow["Candidate_Id"]);
 
+            candidateDetailUserControl1.ReestrNumberGenerate -= candidateDetailUserControl_ReestrNumberGenerate;
+            candidateDetailUserControl31.ReestrNumberGenerate -= candidateDetailUserControl_ReestrNumberGenerate;
+            candidateDetailUserControl21.ReestrNumberGenerate -= candidateDetailUserControl_ReestrNumberGenerate;
             candidateDetailUserControl1.ReestrNumberGenerate += candidateDetailUserControl_ReestrNumberGenerate;
             candidateDetailUserControl31.ReestrNumberGenerate += candidateDetailUserControl_ReestrNumberGenerate;
             candidateDetailUserControl21.ReestrNumberGenerate += candidateDetailUserControl_ReestrNumberGenerate;
@@ -666,13 +669,15 @@ namespace Velvotra.Common
         }
 
         /// <summary>
-        /// HasChanges sees only values already written to the dataset.
+        /// The form's values are read into the dataset first; rewriting a field with its old value
+        /// is not counted as a change.
         /// </summary>
         private void CandidateDetailForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             if (!_readOnly)
             {
-                if (candidateDetailDS.HasChanges())
+                ReadDataFromForm();
+                if (Velvotra.Client.Common.WPF.Candidates.Wnd_CandidatesDetailWindow.DataSetHasRealyChanges(candidateDetailDS))
                 {
 
                     DialogResult dr = MessageBox.Show(this, "В данные были внесены изменения. Сохранить изменения?", "Карточка участника",
@@ -684,6 +689,7 @@ namespace Velvotra.Common
                         // Сохранение данных
                         case DialogResult.Yes:
                             SaveChanges();
+                            e.Cancel = candidateDetailDS.HasChanges();
                             break;
 
                         // Отказ о закрытия окна
@@ -1141,9 +1147,11 @@ namespace Velvotra.Common
 
         void candidateDetailUserControl_ReestrNumberGenerate(object sender, EventArgs e)
         {
-            // Null is written when generation is refused. All three controls are reloaded so the
+            // Nothing is written when generation is refused. All three controls are reloaded so the
             // visible one shows the number, whichever type is selected.
-            _candidateRow["ReestrNumber"] = GenerateRegisterNumber();
+            string reestrNumber = GenerateRegisterNumber();
+            if (reestrNumber != null)
+                _candidateRow["ReestrNumber"] = reestrNumber;
             candidateDetailUserControl1.LoadData(_candidateRow);
             
             candidateDetailUserControl21.LoadData(_candidateRow);
