@@ -157,7 +157,7 @@ namespace Velvotra.Common.CandidateToCompetitionDocuments
             if (currentCover > 0)
                 cbCovers.SelectedValue = currentCover;
             else
-                cbCovers.SelectedIndex = dsDocuments.Tables["CompCovers"].Rows.Count > 0 ? 0 : -1;
+                cbCovers.SelectedIndex = dvCovers.Count > 0 ? 0 : -1;
 
         }
 
