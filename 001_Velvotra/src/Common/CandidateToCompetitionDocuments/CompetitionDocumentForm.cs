@@ -113,6 +113,8 @@ namespace Velvotra.Common.CandidateToCompetitionDocuments
 
         private void AddRequiredDocument()
         {
+            if (_data == null)
+                return;
             var document = new RequiredDocument();
             using (var form = new CompetitionRequiredDocEditForm(document, _data))
             {
