@@ -86,12 +86,15 @@ namespace Velvotra.Common.Candidates {
 
 
         /// <summary>
-        /// Requires a candidate to have been selected first; until then currentHistory is null.
+        /// Does nothing until a candidate has been selected; until then currentHistory is null.
         /// Each column keeps its own direction flag, so the first click on a column sorts ascending
         /// and the next one descending, whatever was clicked in between. The flags are not reset
         /// when another candidate is selected, so the next click continues the toggle.
         /// </summary>
         private void HistoryArrange(int column) {
+            if (currentHistory == null) {
+                return;
+            }
             switch (column) {
                 case 0:
                     if (historySortAsc0) {
