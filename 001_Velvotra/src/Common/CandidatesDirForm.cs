@@ -300,6 +300,7 @@ namespace Velvotra.Common
 			{
 				dgtsCandidates.RowHeaderWidth = 50;
 				warningLabel.Visible = false;
+				dgCandidates.Enabled = true;
 			}
 		}
 
