@@ -375,8 +375,12 @@ namespace Velvotra.Common
 
         public static void ClearEnumOKEU()
         {
-            lock (_EnumOKEUGroup_guard)
-                _EnumOKEUGroup = null;
+            lock (_EnumOKEU_guard)
+            {
+                _EnumOKEU = null;
+                lock (_EnumOKEUGroup_guard)
+                    _EnumOKEUGroup = null;
+            }
         }
 
         private static DataTable _catalogTypes;
