@@ -496,8 +496,8 @@ namespace Velvotra.Common
 
         /// <summary>
         /// Starter.exe is looked up relative to the current directory. The current executable's
-        /// path goes in --exec, followed by this process's own arguments joined with spaces, so any
-        /// quoting in them is lost.
+        /// path goes in --exec, followed by this process's own arguments joined with spaces, each
+        /// quoted where needed so it arrives as one argument.
         /// </summary>
         public void RunStarter()
         {
@@ -510,13 +510,41 @@ namespace Velvotra.Common
             argsBuilder.AppendFormat("--exec=\"{0}\" ", Assembly.GetEntryAssembly().Location);
 
             var args = Environment.GetCommandLineArgs();
-            if (args.Length > 1)
+            for (int i = 1; i < args.Length; i++)
             {
-                argsBuilder.Append(string.Join(" ", args, 1, args.Length - 1));
+                if (i > 1)
+                {
+                    argsBuilder.Append(' ');
+                }
+                argsBuilder.Append(QuoteArgument(args[i]));
             }
 
             ProcessStartInfo info = new ProcessStartInfo("Starter.exe") {Arguments = argsBuilder.ToString()};
             Process.Start(info);
+        }
+
+        private static string QuoteArgument(string arg)
+        {
+            if (arg.Length > 0 && arg.IndexOfAny(new[] {' ', '\t', '"'}) < 0)
+            {
+                return arg;
+            }
+
+            var sb = new StringBuilder("\"");
+            int backslashes = 0;
+            foreach (char c in arg)
+            {
+                if (c == '\\')
+                {
+                    backslashes++;
+                    continue;
+                }
+                sb.Append('\\', c == '"' ? backslashes * 2 + 1 : backslashes);
+                backslashes = 0;
+                sb.Append(c);
+            }
+            sb.Append('\\', backslashes * 2).Append('"');
+            return sb.ToString();
         }
 
         protected abstract void InitConfig(string fileName);
