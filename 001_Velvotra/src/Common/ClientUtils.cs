@@ -63,10 +63,10 @@ namespace Velvotra.Common
         public static Guid? InvokeFileSending(string filepath, string belongsTo, FileDownloadStateBar progressBar)
         {
             string filename = Path.GetFileName(filepath);
-            FileStream fs = new FileStream(filepath, FileMode.Open);
+            FileStream fs = new FileStream(filepath, FileMode.Open, FileAccess.Read);
 
             int partLength = int.Parse(Parameters.Instance.GetValue("FilePartLength"));
-            int partsCount = (int)fs.Length / partLength + 1;
+            int partsCount = Math.Max(1, ((int)fs.Length + partLength - 1) / partLength);
            
             byte[] partBytes = new byte[partLength];
             
@@ -432,7 +432,7 @@ namespace Velvotra.Common
 				}
 				catch { }
 			}
-			ht.Add(id, state);
+			ht[id] = ht.ContainsKey(id) ? ((int)ht[id] | state) : state;
 			if ((state & 0x02) == 0) return;
 			foreach (TreeNode cn in n.Nodes)
 				SaveTreeNode(cn, ht);
@@ -474,7 +474,7 @@ namespace Velvotra.Common
 			{
 
 				foreach (DataTable dt in ClientDS.Tables)
-					for (int i = 0; i < dt.Rows.Count; i++)
+					for (int i = dt.Rows.Count - 1; i >= 0; i--)
 						if (dt.Rows[i].RowState == DataRowState.Deleted)
 							dt.Rows[i].AcceptChanges();
 				
@@ -581,7 +581,7 @@ namespace Velvotra.Common
                 using (MemoryStream ms = new MemoryStream(fileBody))
                 {
                     int partLength = int.Parse(Parameters.Instance.GetValue("FilePartLength"));
-                    int partsCount = (int)ms.Length / partLength + 1;
+                    int partsCount = Math.Max(1, ((int)ms.Length + partLength - 1) / partLength);
 
                     byte[] partBytes = new byte[partLength];
 
