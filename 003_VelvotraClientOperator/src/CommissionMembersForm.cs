@@ -496,8 +496,7 @@ namespace Velvotra.Client.Operator
 		}
 		/// <summary>
 		/// Returns true when there are no changes, or the user chose Yes (saved) or No (kept
-		/// unsaved). It returns false only on Cancel. An exception from Save is not caught here and
-		/// reaches the caller.
+		/// unsaved). It returns false on Cancel, or when the save fails, which is reported here.
 		/// </summary>
 		private bool CheckDataChanges()
 		{
@@ -508,7 +507,16 @@ namespace Velvotra.Client.Operator
 				                                  MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
 				if (dr == DialogResult.Yes)
 				{
-					_comission.Save();
+					try
+					{
+						_comission.Save();
+					}
+					catch (Exception error)
+					{
+						MessageBox.Show(this, "Во время сохранения возникла ошибка. Данные не сохранены.\r\n\r\nТекст ошибки:\r\n" + error.Message,
+						                "Сохранение данных", MessageBoxButtons.OK, MessageBoxIcon.Error);
+						return false;
+					}
 					FillForm();
 				}
 				else if (dr == DialogResult.Cancel) return false;

@@ -751,8 +751,7 @@ namespace Velvotra.Common.Commission
         /// <summary>
         /// Returns true when the caller may go on: there are no pending changes, the user chose Yes
         /// and the save ran, or the user chose No to continue without saving. Cancel, or Yes with
-        /// too few members, returns false. Save is not wrapped here, so its exceptions reach the
-        /// caller.
+        /// too few members, returns false. A failed save is reported here and also returns false.
         /// </summary>
         private bool CheckDataChanges()
         {
@@ -769,7 +768,21 @@ namespace Velvotra.Common.Commission
                     var memberCount = _comission.CompetitionWorkGroup.Select().Count(r => r.RowState != DataRowState.Deleted);
                     if (memberCount >= RequiredMembersForCommission)
                     {
-                        _comission.Save();
+                        try
+                        {
+                            _comission.Save();
+                        }
+                        catch (Exception exception)
+                        {
+                            MessageBox.Show(this,
+                                            "Во время сохранения возникла ошибка. Данные не сохранены." +
+                                            "\r\n\r\n" +
+                                            "Текст ошибки:\r\n" + exception.Message,
+                                            "Сохранение данных",
+                                            MessageBoxButtons.OK,
+                                            MessageBoxIcon.Error);
+                            return false;
+                        }
                         FillForm();
                     }
                     else
@@ -1014,6 +1027,10 @@ namespace Velvotra.Common.Commission
                     // Iterates the underlying table, so the grid's selection plays no part.
                     foreach (DataRow row in ((DataView)dgComissionCompetition_Session.DataSource).Table.Rows)
                     {
+                        if (row.RowState == DataRowState.Deleted)
+                        {
+                            continue;
+                        }
                         _comission.CompetitiveComissionSessionMembers_Add((int)row[row.Table.PrimaryKey[0]]);
                     }
                     _comission.UpdateExpressions();
