@@ -207,7 +207,7 @@ namespace Velvotra.Common.Commission.Votings
       // 
       // label1
       // 
-      label1.Location = new System.Drawing.Point(9, 64);
+      label1.Location = new System.Drawing.Point(9, 41);
       label1.Name = "label1";
       label1.Size = new System.Drawing.Size(120, 23);
       label1.TabIndex = 1;
@@ -270,7 +270,7 @@ namespace Velvotra.Common.Commission.Votings
       // 
       // label3
       // 
-      label3.Location = new System.Drawing.Point(9, 41);
+      label3.Location = new System.Drawing.Point(9, 64);
       label3.Name = "label3";
       label3.Size = new System.Drawing.Size(120, 23);
       label3.TabIndex = 1;
