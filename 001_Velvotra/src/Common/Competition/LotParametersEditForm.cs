@@ -127,11 +127,11 @@ namespace Velvotra.Common.Competition
         /// </summary>
         private void FillForm()
         {
-            // Setting NumericUpDown.Value above Maximum throws, so the number is clamped. The
-            // clamped value is also written back into _item.
+            // Setting NumericUpDown.Value above Maximum throws, so the maximum is raised to fit
+            // the number.
             if (_item.Number > lotNumberUpDown.Maximum)
             {
-                _item.Number = (int)lotNumberUpDown.Maximum;
+                lotNumberUpDown.Maximum = _item.Number;
             }
             lotNumberUpDown.Value = _item.Number;
             lotNameTextBox.Text = _item.Name;
@@ -218,7 +218,7 @@ namespace Velvotra.Common.Competition
                 }
             }
 
-            if (_okdpCode == string.Empty)
+            if (okdpPanel.Visible && _item.OKDPId == 0)
             {
                 result.Append("Код ОКДП не выбран.\r\n");
             }
