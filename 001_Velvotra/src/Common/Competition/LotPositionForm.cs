@@ -245,9 +245,11 @@ namespace Velvotra.Common.Competition
 				return false;
 			}
 
-			_position.EnumOKEUId = _measureUnits.First(item => item.FullName == measureUnitsComboBox.Text).Id;
-			// First requires the fixed properties, which are added only by
-			// PrepareOmnipresentProperties through SetCatalogItem.
+			var selectedUnit = _measureUnits.FirstOrDefault(item => item.FullName == measureUnitsComboBox.Text);
+			if (selectedUnit != null)
+				_position.EnumOKEUId = selectedUnit.Id;
+			// First requires the fixed properties, which PrepareOmnipresentProperties ensures.
+			PrepareOmnipresentProperties();
 			_position.Properties.First(prop => prop.ID == PositionProperty.MEASURE_UNITS_PROPERTY_ID).Value = measureUnitsComboBox.Text;
 
 			_position.Properties.First(prop => prop.ID == PositionProperty.CHARACTERISTICS_PROPERTY_ID).Value = characteristicsTextBox.Text;
