@@ -382,7 +382,7 @@ namespace Velvotra.Common
                         );
                     this.DialogResult = System.Windows.Forms.DialogResult.None;
 
-                    ((Controls.NullableDatePicker)item.SubItems[1].Control).Value = (DateTime)_table.Rows[0][dateInfo.Name];
+                    ((Controls.NullableDatePicker)item.SubItems[1].Control).Value = _table.Rows[0].IsNull(dateInfo.Name) ? (DateTime?)null : (DateTime)_table.Rows[0][dateInfo.Name];
 
                     return;
 				}
