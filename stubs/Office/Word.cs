@@ -11,6 +11,7 @@ namespace Microsoft.Office.Interop.Word
     {
         Bookmarks Bookmarks { get; }
         bool Saved { get; set; }
+        void Close(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument);
     }
 
     public interface ApplicationEvents2_Event { }
@@ -38,6 +39,7 @@ namespace Microsoft.Office.Interop.Word
         public void Activate() { }
         public void Save() { }
         public void Close() { }
+        void _Document.Close(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument) { }
         public void SaveAs(ref object FileName, ref object FileFormat, ref object LockComments, ref object Password, ref object AddToRecentFiles,
             ref object WritePassword, ref object ReadOnlyRecommended, ref object EmbedTrueTypeFonts, ref object SaveNativePictureFormat,
             ref object SaveFormsData, ref object SaveAsAOCELetter, ref object Encoding, ref object InsertLineBreaks, ref object AllowSubstitutions,

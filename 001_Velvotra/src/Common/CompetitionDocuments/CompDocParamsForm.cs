@@ -402,29 +402,43 @@ namespace Velvotra.Common.CompetitionDocuments
 				}
 				
 				var docs = wordApp.Documents;
+				Microsoft.Office.Interop.Word.Document document = null;
 
-				object format = WdOpenFormat.wdOpenFormatAuto;
-				object fileName = doc;
-
-				var document = docs.Open2000(ref fileName, ref missing, ref missing, ref missing, ref missing, ref missing, 
-					ref missing, ref missing, ref missing, ref format, ref missing, ref missing);
-
-				foreach (Bookmark title in document.Bookmarks)
+				try
 				{
-					// Each bookmark name ends with a newline, e.g. "A\nB\n". A document with no
-					// bookmarks gives an empty string.
-					allBookmarkStr += title.Name + "\n";
+					object format = WdOpenFormat.wdOpenFormatAuto;
+					object fileName = doc;
+
+					document = docs.Open2000(ref fileName, ref missing, ref missing, ref missing, ref missing, ref missing, 
+						ref missing, ref missing, ref missing, ref format, ref missing, ref missing);
+
+					foreach (Bookmark title in document.Bookmarks)
+					{
+						// Each bookmark name ends with a newline, e.g. "A\nB\n". A document with no
+						// bookmarks gives an empty string.
+						allBookmarkStr += title.Name + "\n";
+					}
 				}
-
-				object saveOptions = WdSaveOptions.wdDoNotSaveChanges;
-				// Marking the document as saved stops Word from asking to save changes on exit.
-				document.Saved = true;
-
-				// Word is quit only when this is the sole open document, so other documents open
-				// in the same instance are left alone.
-				if (wordApp.Documents.Count == 1)
+				finally
 				{
-					wordApp.Quit(ref saveOptions, ref missing, ref missing);
+					object saveOptions = WdSaveOptions.wdDoNotSaveChanges;
+					if (document != null)
+					{
+						// Marking the document as saved stops Word from asking to save changes on exit.
+						document.Saved = true;
+						((_Document)document).Close(ref saveOptions, ref missing, ref missing);
+						Marshal.ReleaseComObject(document);
+					}
+
+					// Word is quit only when no other documents remain open, so other documents open
+					// in the same instance are left alone.
+					if (docs.Count == 0)
+					{
+						wordApp.Quit(ref saveOptions, ref missing, ref missing);
+					}
+
+					Marshal.ReleaseComObject(docs);
+					Marshal.ReleaseComObject(wordApp);
 				}
 
 				return allBookmarkStr;
