@@ -288,9 +288,9 @@ namespace Velvotra.Common.CompetitionDocuments
 
                 item.SubItems.Add(competitionDocSign.SignedByUserName);
 
-                // An absent certificate becomes an empty array, so unsigned or legacy rows still
-                // get a row in the list.
-                X509Certificate2 cert = new X509Certificate2(competitionDocSign.CertificateData ?? new byte[]{});
+                // An absent or empty certificate gives no certificate object, so unsigned or legacy
+                // rows still get a row in the list.
+                X509Certificate2 cert = (competitionDocSign.CertificateData == null || competitionDocSign.CertificateData.Length == 0) ? null : new X509Certificate2(competitionDocSign.CertificateData);
                 StringDictionary dictionary = X509Utils.ParseDistiguishedName(cert?.Subject ?? string.Empty);
                 // The "issued to" column joins surname and given name from the subject. A missing
                 // part yields an empty piece, for example just " " when both are absent.
@@ -469,7 +469,7 @@ namespace Velvotra.Common.CompetitionDocuments
                 // The document content is sent to the server as a file transfer. Its id is passed
                 // with the signature so the server can bind the signature to exactly these bytes.
                 Guid? transferId = ClientUtils.InvokeBlockFileSending(_competitionDocName, data, "Competition");
-                if (data == null && !transferId.HasValue) return;
+                if (data == null || !transferId.HasValue) return;
                 
                 // This is a detached signature over the same bytes that were just sent. The
                 // document itself is not embedded in the signature.

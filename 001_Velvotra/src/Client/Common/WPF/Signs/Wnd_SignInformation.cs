@@ -24,7 +24,7 @@ namespace Velvotra.Client.Common.WPF.Signs
                 Margin = new Thickness(0, 0, 0, 8)
             });
 
-            if (certificateData != null)
+            if (certificateData != null && certificateData.Length > 0)
             {
                 X509Certificate2 certificate = new X509Certificate2(certificateData);
                 AddLine(panel, "Владелец", certificate.Subject);
