@@ -279,8 +279,14 @@ namespace Velvotra.Common.CompetitionDocuments
             // index has already been incremented, so progress counts the parts requested, starting
             // at 1.
             progressBar.Percent(index);
-            // A null part ends the download, and the path is still returned.
-            if (buffer == null) break;
+            // A null part ends the download, removes the partial file and returns an empty path.
+            if (buffer == null)
+            {
+              stream.Close();
+              File.Delete(path);
+              progressBar.Message("Ошибка при приёме файла!", "Приём файла");
+              return string.Empty;
+            }
             stream.Write(buffer, 0, buffer.Length);
           }
           stream.Close();
@@ -562,13 +568,13 @@ namespace Velvotra.Common.CompetitionDocuments
       {
         savedDocument =
           ServerProxyCommon.Instance.SaveCompetitionDocuments(_compDocData.Documents.ToArray(), false);
-        // The form may have been closed while the upload ran. Invoke on a disposed form would
-        // throw, so refresh and button re-enable are skipped.
-        if (!IsDisposed)
-        {
-          Invoke(new Action<CompetitionDocumentInfo>(RefreshData), savedDocument);
-          Invoke(new unlockControls(UnlockControls));          
-        }
+      }
+      // The form may have been closed while the upload ran. Invoke on a disposed form would
+      // throw, so refresh and button re-enable are skipped.
+      if (!IsDisposed)
+      {
+        Invoke(new Action<CompetitionDocumentInfo>(RefreshData), savedDocument);
+        Invoke(new unlockControls(UnlockControls));
       }
     }
 
@@ -587,11 +593,12 @@ namespace Velvotra.Common.CompetitionDocuments
     private Guid? InvokeFileSending(string filepath, string belongsTo, FileDownloadStateBar progressBar)
     {
       string filename = Path.GetFileName(filepath);
-      FileStream fs = new FileStream(filepath, FileMode.Open);
+      FileStream fs = new FileStream(filepath, FileMode.Open, FileAccess.Read);
       int filePartLength = int.Parse(Parameters.Instance.GetValue("FilePartLength"));
-      // Part count is length / part size + 1. With a part size of 1000, a 2500-byte file gives 2 +
-      // 1 = 3 parts: 0–999, 1000–1999 and 2000–2499. An empty file gives 1 part with no bytes.
-      int partsNumber = (int) fs.Length/filePartLength + 1;
+      // Part count is the length divided by the part size, rounded up. With a part size of 1000, a
+      // 2500-byte file gives 3 parts: 0–999, 1000–1999 and 2000–2499; a 2000-byte file gives 2. An
+      // empty file gives 1 part with no bytes.
+      int partsNumber = Math.Max(1, (int) ((fs.Length + filePartLength - 1)/filePartLength));
       byte[] bytes = new byte[filePartLength];
       // When the whole file fits in one part, the buffer is sized to the file so the single part
       // carries no padding.
@@ -726,8 +733,8 @@ namespace Velvotra.Common.CompetitionDocuments
         Invoke(new Action<Form>(progressBar.Show), this);
         document.TempFileGuid = InvokeFileSending(document.TempFilePath, "Competition", progressBar);
         progressBar.Close();
-        if (document.TempFileGuid != null)
-          document.TempFilePath = string.Empty;
+        if (document.TempFileGuid == null) return;
+        document.TempFilePath = string.Empty;
         ServerProxyCommon.Instance.SaveCompetitionDocument(document, false);
       }
       document.Locked = false;
@@ -853,6 +860,7 @@ namespace Velvotra.Common.CompetitionDocuments
         {
           document.Mark = true;
           document = SaveData();
+          if (document == null) { return; }
         }
         if (document.Locked && document.Blocking != GlobalOperatorInfo.UserInfo.UserId)
         {
