@@ -521,11 +521,13 @@ namespace Velvotra.Common
                     return;
                 }
 
-                // Only the first selected row is deleted from the data, even when several rows are
-                // passed in.
-                CandidateRequest request = (CandidateRequest)(e.Items[0].Tag);
+                // Every selected row passed in is deleted from the data.
+                foreach (var item in e.Items)
+                {
+                    CandidateRequest request = (CandidateRequest)(item.Tag);
 
-                _data.DeleteRequest(request);
+                    _data.DeleteRequest(request);
+                }
                 e.Success = true;
             }
         }
@@ -564,6 +566,7 @@ namespace Velvotra.Common
                     // the request, much as in Row2Item, except that SubItems[7] is left as it is.
                     request.RG3 = ((ListItem)(cb.SelectedItem)).Value;
                     request.SetChanged();
+                    ReadForm();
                     e.Item.SubItems[0].Text = request.CoverNames ?? string.Empty;
                     e.Item.SubItems[1].Text = request.CandidateId.HasValue ? request.CandidateName : "(участник не определен)";
                     e.Item.SubItems[2].Checked = request.Allowed;
