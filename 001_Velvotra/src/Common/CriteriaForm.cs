@@ -3,6 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
+using System.Globalization;
 
 namespace Velvotra.Common
 {
@@ -21,6 +22,7 @@ namespace Velvotra.Common
 		private System.Windows.Forms.CheckBox chbSubCriteria;
 		private System.ComponentModel.Container components = null;
 		private int _criteriaId = -1;
+		private const NumberStyles ValueStyles = NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint;
 
 		public CriteriaForm(DataTable CriteriaList)
 		{
@@ -57,7 +59,7 @@ namespace Velvotra.Common
 		public decimal CriteriaValue
 		{
 			// Parses with the current culture.
-			get { return decimal.Parse(tbCriteriaValue.Text); }
+			get { return decimal.Parse(tbCriteriaValue.Text, ValueStyles, NumberFormatInfo.CurrentInfo); }
 			set { tbCriteriaValue.Text = value.ToString(); }
 		}
 
@@ -220,7 +222,7 @@ namespace Velvotra.Common
 		{
 			char KeyChar = e.KeyChar;
 			// Control characters pass so Backspace still works.
-			if (!Char.IsDigit(KeyChar) && KeyChar != ',' && !Char.IsControl(KeyChar))
+			if (!Char.IsDigit(KeyChar) && KeyChar.ToString() != NumberFormatInfo.CurrentInfo.NumberDecimalSeparator && !Char.IsControl(KeyChar))
 				e.Handled = true;
 		}
 
@@ -245,6 +247,14 @@ namespace Velvotra.Common
 			if (tbCriteriaValue.Text.Trim() == "")
 			{
 				MessageBox.Show(this, "Необходимо заполнить значимость критерия");
+				this.DialogResult = DialogResult.None;
+				return;
+			}
+
+			decimal weight;
+			if (!decimal.TryParse(tbCriteriaValue.Text, ValueStyles, NumberFormatInfo.CurrentInfo, out weight))
+			{
+				MessageBox.Show(this, "Значимость критерия должна быть числом");
 				this.DialogResult = DialogResult.None;
 				return;
 			}
