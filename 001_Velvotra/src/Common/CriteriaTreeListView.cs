@@ -39,6 +39,9 @@ namespace Velvotra.Common
 
 		ArrayList _typedControls = new ArrayList();
 
+		// Combo boxes whose entry at index 0 was inserted for the edited value and is not a list choice.
+		ArrayList _combosWithInsertedItem = new ArrayList();
+
 		/// <summary>
 		/// A template editor chosen by row type (the value in the RowTypeField column) and binding
 		/// field. Entries with IsSystem set survive ClearTypedControls.
@@ -621,10 +624,12 @@ namespace Velvotra.Common
 					string val = string.Empty;
 					val = dr[BindingField].ToString();
 					// A value that is not in the list is inserted at index 0 so it can be
-					// selected. ClearControlEvents removes a non-empty entry at index 0 again.
+					// selected. ClearControlEvents removes such an inserted non-empty entry again.
 					if (!((ComboBox)c).Items.Contains(val))
 					{
 						((ComboBox)c).Items.Insert(0, val);
+						if (!string.IsNullOrEmpty(val) && !_combosWithInsertedItem.Contains(c))
+							_combosWithInsertedItem.Add(c);
 					}
 					int index = ((ComboBox)c).Items.IndexOf(val);
 					((ComboBox)c).SelectedIndex = index;
@@ -649,7 +654,8 @@ namespace Velvotra.Common
 			if (BindingField.Equals("Enum")) return;
 			// If no template matched, this registers a non-system TextBox or CheckBox for this row
 			// type and field, then calls itself once so the loop above finds it.
-			if (!added && !BindingField.Equals("Criteria") && SubItem != 0)
+			if (!added && !BindingField.Equals("Criteria") && !BindingField.Equals(string.Empty) &&
+				!BindingField.Equals(Attrib_ComboValue) && SubItem != 0)
 			{
 				Control c = new Control();
 				if (dr[BindingField] is bool)
@@ -665,6 +671,11 @@ namespace Velvotra.Common
 		{
 			if (SelectedItems.Count == 0) return;
 			TreeListViewItem item = (TreeListViewItem)SelectedItems[0];
+			if (AllowEditUsingKLADR())
+			{
+				AddSubControl(item, 0);
+				return;
+			}
 			for (int i = 0; i < item.SubItems.Count; i++)
 			{
 				AddSubControl(item, i);
@@ -681,8 +692,11 @@ namespace Velvotra.Common
 			{
 				((ComboBox)c).SelectedIndexChanged -= new EventHandler(c_SelectedIndexChanged);
 				((ComboBox)c).TextChanged -= new EventHandler(comboBox_TextChanged);
-				if (!string.IsNullOrEmpty(((ComboBox)c).Items[0].ToString()))
+				if (_combosWithInsertedItem.Contains(c))
+				{
+					_combosWithInsertedItem.Remove(c);
 					((ComboBox)c).Items.RemoveAt(0);
+				}
 			}
 			if (c is CheckBox)
 			{
@@ -872,8 +886,10 @@ namespace Velvotra.Common
 			if (string.IsNullOrEmpty(cb.Text.Trim())) return;
 			if (!cb.Items.Contains(cb.Text))
 			{
-				if (!string.IsNullOrEmpty(cb.Items[0].ToString()))
+				if (_combosWithInsertedItem.Contains(cb))
 					cb.Items.RemoveAt(0);
+				else
+					_combosWithInsertedItem.Add(cb);
 				cb.Items.Insert(0, cb.Text);
 			}
 		}
@@ -980,6 +996,7 @@ namespace Velvotra.Common
 			// Turning the criterion flag on shows children, and turning it off hides them.
 			if (Field.Equals("Criteria") && (bool)dr["Criteria"])
 			{
+				UnExpandItem(i);
 				ExpandItem(i);
 			}
 
