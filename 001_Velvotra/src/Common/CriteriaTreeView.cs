@@ -198,8 +198,8 @@ namespace Velvotra.Common
                 }
                 else
                 {
-                    // FindNode looks only at the root-level Nodes collection. A row whose parent
-                    // is not a root node is therefore skipped here, and it is not added.
+                    // FindNode searches every level of the tree. A row whose parent node is not
+                    // in the tree is therefore skipped here, and it is not added.
                     TreeNode n = this.FindNode(parent);
                     if (n == null)
                     {
@@ -225,7 +225,12 @@ namespace Velvotra.Common
 
         private TreeNode FindNode(Int32 ID)
         {
-            foreach (TreeNode node in this.Nodes)
+            return this.FindNode(this.Nodes, ID);
+        }
+
+        private TreeNode FindNode(TreeNodeCollection nodes, Int32 ID)
+        {
+            foreach (TreeNode node in nodes)
             {
                 if (!(node.Tag is int))
                 {
@@ -235,6 +240,11 @@ namespace Velvotra.Common
                 if (key == ID)
                 {
                     return node;
+                }
+                TreeNode found = this.FindNode(node.Nodes, ID);
+                if (found != null)
+                {
+                    return found;
                 }
             }
             return null;
