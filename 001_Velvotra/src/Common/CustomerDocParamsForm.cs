@@ -103,6 +103,7 @@ namespace Velvotra.Common
             // Only new documents need a local file. Existing ones keep the file already on the
             // server, and their path box stays disabled.
             if (_docInfo.DocumentState == "NEW"
+                && selectDocButton.Enabled
                 && !File.Exists(custDocPathTextBox.Text.Trim()))
             {
                 MessageBox.Show(this, "Указан несуществующий путь до файла!"); 
@@ -110,8 +111,11 @@ namespace Velvotra.Common
             }
 
             _docInfo.DocumentName = custDocNameTextBox.Text;
-            _docInfo.FileName = Path.GetFileName(custDocPathTextBox.Text);
-            _docInfo.TempFilePath = custDocPathTextBox.Text;
+            if (selectDocButton.Enabled)
+            {
+                _docInfo.FileName = Path.GetFileName(custDocPathTextBox.Text);
+                _docInfo.TempFilePath = custDocPathTextBox.Text;
+            }
             // A new document has no DateCreate until the caller sets it after OK, so only
             // documents that already have one are marked UPDATED here.
             if (_docInfo.DateCreate.HasValue)
