@@ -29,6 +29,10 @@ namespace Velvotra.Common
         /// </summary>
         private List<CustomerDocumentInfo> _custDocuments = new List<CustomerDocumentInfo>();
         /// <summary>
+        /// Поток сохранения документов
+        /// </summary>
+        private Thread _saveThread;
+        /// <summary>
         /// Заказчик, по которому открыта форма
         /// </summary>
         private readonly int? _customerID;
@@ -161,7 +165,7 @@ namespace Velvotra.Common
         }
 
         /// <summary>
-        /// Any toggle sets the state to UPDATED, whatever the state was before, even when the box
+        /// Any toggle sets the state to UPDATED unless the document is NEW, even when the box
         /// is set back to its old value.
         /// </summary>
         private void actualDocument_CheckedChanged(object sender, EventArgs e)
@@ -170,7 +174,10 @@ namespace Velvotra.Common
             var doc = ((CheckBox)sender).Tag as CustomerDocumentInfo;
             if (doc != null)
             {
-                doc.DocumentState = "UPDATED";
+                if (doc.DocumentState != "NEW")
+                {
+                    doc.DocumentState = "UPDATED";
+                }
                 // Устанавливаем актуальность документа
                 doc.Actual = ((CheckBox)sender).Checked;
             }
@@ -289,9 +296,11 @@ namespace Velvotra.Common
         private void SaveDocumentsToolStripButton_Click(object sender, EventArgs e)
         {
             // Отправляем документ на сервер
+            toolStrip.Enabled = false;
             var saveThread = new Thread(SaveCustomerDocuments);
             // Runs in the background so the form stays responsive during uploads.
             saveThread.IsBackground = true;
+            _saveThread = saveThread;
             saveThread.Start();
         }
 
@@ -355,11 +364,14 @@ namespace Velvotra.Common
                         {
                             progressBar.Percent(i);
                             var tempData = ServerProxyCommon.Instance.GetCustomerDocumentFilePart(document.ID, i);
-                            // A null part ends the loop. The parts written so far are kept and the
-                            // path is still returned.
+                            // A null part ends the download, removes the partial file and
+                            // returns an empty path.
                             if (tempData == null)
                             {
-                                break;
+                                outputStream.Close();
+                                File.Delete(path);
+                                progressBar.Message("Ошибка при приёме файла!", "Приём файла");
+                                return String.Empty;
                             }
                             outputStream.Write(tempData, 0, tempData.Length);
                         }
@@ -434,6 +446,7 @@ namespace Velvotra.Common
             RefreshData();
             // FillDocumentsForm touches controls, so it must run on the UI thread.
             Invoke(new Action(FillDocumentsForm));
+            Invoke(new Action(() => toolStrip.Enabled = true));
         }
 
         /// <summary>
@@ -441,6 +454,11 @@ namespace Velvotra.Common
         /// </summary>
         private void CustomerDocumentsForm_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (_saveThread != null && _saveThread.IsAlive)
+            {
+                e.Cancel = true;
+                return;
+            }
             // Проверяем не сохранны ли изменения
             var isNotSaved = false;
             // Any state other than SAVED, including NEW, UPDATED and DELETED, counts as unsaved.
@@ -457,8 +475,10 @@ namespace Velvotra.Common
                 MessageBoxIcon.Question) ==
                 DialogResult.Yes)
             {
+                toolStrip.Enabled = false;
                 var saveThread = new Thread(SaveCustomerDocuments);
                 saveThread.IsBackground = true;
+                _saveThread = saveThread;
                 saveThread.Start();
                 // Closing is cancelled so the form stays open while the save runs. The user closes
                 // it again afterwards.
