@@ -95,6 +95,7 @@ namespace Velvotra.Common
             {
                 ordLotHead = _lotTable;
                 ID = _ID;
+                nodeID = _nodeID;
                 docAttribDS = new Document_AttribDS();
                 docAttribDS.Clear();
                 docAttribDS.Merge(ServerProxyCommon.Instance.GetAttributesList(true));
