@@ -424,7 +424,7 @@ namespace Velvotra.Common.Dogovors
             wnd_Catalog.ShowDialog();
             if (wnd_Catalog.DialogResult != true)
             {
-                _catalogItem = null;
+                return;
             }
             else
             {
