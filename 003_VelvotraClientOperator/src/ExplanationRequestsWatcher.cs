@@ -43,7 +43,12 @@ namespace Velvotra.Client.Operator {
 				bool? result;
 
 				lock (_locker) {
-					result = Velvotra.Common.ServerProxyCommon.Instance.CheckForExplanationRequests();
+					try {
+						result = Velvotra.Common.ServerProxyCommon.Instance.CheckForExplanationRequests();
+					} catch (Exception) {
+						// A failed check is retried on the next pass.
+						result = null;
+					}
 
 					// A null result counts as no new requests.
 					if (result.HasValue && result.Value) {

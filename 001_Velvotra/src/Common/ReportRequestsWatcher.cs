@@ -93,8 +93,15 @@ namespace Velvotra.Common
                 Thread.Sleep(_sleepTime);
                 if (!_suspended && _requestsCount > 0)
                 {
-                    foreach (var report in ServerProxyCommon.Instance.FetchReportRequests().Where(r => r.IsREADY && _announced.Add(r.Id)))
-                        OnReportReady(report);
+                    try
+                    {
+                        foreach (var report in ServerProxyCommon.Instance.FetchReportRequests().Where(r => r.IsREADY && _announced.Add(r.Id)))
+                            OnReportReady(report);
+                    }
+                    catch (Exception)
+                    {
+                        // A failed check is retried on the next pass.
+                    }
                 }
             }
         }

@@ -163,11 +163,18 @@ namespace Velvotra.Common.ExplanationRequests
         {
             while (true)
             {
-                var res = ServerProxyCommon.Instance.CheckForExplanationRequests();
-                // The callback runs on the polling thread, not the UI thread, and may fire on
-                // every pass while the server still reports requests.
-                if (res != null && res.Count() > 0)
-                    _callback();
+                try
+                {
+                    var res = ServerProxyCommon.Instance.CheckForExplanationRequests();
+                    // The callback runs on the polling thread, not the UI thread, and may fire on
+                    // every pass while the server still reports requests.
+                    if (res != null && res.Count() > 0)
+                        _callback();
+                }
+                catch (Exception)
+                {
+                    // A failed check is retried on the next pass.
+                }
 
                 System.Threading.Thread.Sleep(_timeout);
             }
