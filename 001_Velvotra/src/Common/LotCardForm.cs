@@ -765,6 +765,7 @@ namespace Velvotra.Common
         private void llcust_Click(object sender, EventArgs e)
         {
             // The link's Tag is the index of its item; see the counter in FillForm.
+            lvCustomers.SelectedItems.Clear();
             lvCustomers.Items[(int)(sender as LinkLabel).Tag].Selected = true;
             lvCustomers_DoubleClick(null, null);
         }
@@ -777,12 +778,14 @@ namespace Velvotra.Common
 
         private void llpos_Click(object sender, EventArgs e)
         {
+            lvLotPos.SelectedItems.Clear();
             lvLotPos.Items[(int)(sender as LinkLabel).Tag].Selected = true;
             lvLotPos_DoubleClick(null, null);
         }
 
         private void llhead_Click(object sender, EventArgs e)
         {
+            lvLot_Head.SelectedItems.Clear();
             lvLot_Head.Items[(int)(sender as LinkLabel).Tag].Selected = true;
             lvLot_Head_DoubleClick(null, null);
         }
