@@ -247,12 +247,16 @@ namespace Velvotra.Common
                     {
                         int parent = 0;
                         DataRow row2 = null;
-                        // With the back item selected, parent stays 0 and the sub-criterion goes
-                        // to the top level.
+                        // With the back item selected, the sub-criterion goes under the row
+                        // being viewed.
                         if ((this.lvLotCriteria.SelectedItems.Count > 0) && (this.lvLotCriteria.SelectedItems[0].Text != "<Назад>"))
                         {
                             row2 = (DataRow)this.lvLotCriteria.SelectedItems[0].Tag;
                             parent = (int)row2["Lot_Criteria_Id"];
+                        }
+                        else if (this.lvLotCriteria.SelectedItems.Count > 0)
+                        {
+                            parent = (int)this.lvLotCriteria.SelectedItems[0].Tag;
                         }
                         DataRow row3 = this._lotCriteria.Tables["Lot_Criteria"].NewRow();
                         row3["Lot_Id"] = this._lotId;
