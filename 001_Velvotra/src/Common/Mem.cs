@@ -125,9 +125,9 @@ namespace Velvotra.Common
 
             if (Descript.Contains("{_getHours_}"))
             {
-                // TimeSpan.Hours is only the hour component (0..23), not total hours, so 26 hours
-                // ahead gives 2; a past date gives zero or a negative value.
-                int u = (r.Date - DateTime.Now).Hours;
+                // Whole hours remaining, truncated toward zero, so 26 hours ahead gives 26; a past
+                // date gives zero or a negative value.
+                int u = (int)(r.Date - DateTime.Now).TotalHours;
                 string Czas = u.ToString();
 
                 if (u == 0)
