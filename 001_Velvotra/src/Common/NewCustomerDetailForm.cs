@@ -155,6 +155,8 @@ namespace Velvotra.Common
 		private void LoadData()
 		{
 			LoadChildren();
+			if (_data == null)
+				return;
 			LoadAccounts();
 			LoadContactPersons();
 			LoadChildren();
