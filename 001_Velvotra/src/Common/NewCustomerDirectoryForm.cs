@@ -29,6 +29,11 @@ namespace Velvotra.Common
             this.tableBinder1.LoadTable<Customer>(Velvotra.Common.Directories.Customers, "Customers", new Column[] { new Column("CodeDepartment", "String", "Номер"), new Column("FullName", "String", "Наименование"), new Column("BossName", "String", "Руководитель"), new Column("ActualAddress", "String", "Факт. адрес"), new Column("LegalAddress", "String", "Юр. адрес"), new Column("Phone", "String", "Телефон") });
         }
 
+        private void closeButton_Click(object sender, EventArgs e)
+        {
+            this.Close();
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (this.components != null))
@@ -66,6 +71,7 @@ namespace Velvotra.Common
             this.closeButton.TabIndex = 1;
             this.closeButton.Text = "Закрыть";
             this.closeButton.UseVisualStyleBackColor = true;
+            this.closeButton.Click += new System.EventHandler(this.closeButton_Click);
             // 
             // imageTextBox1
             // 
