@@ -676,6 +676,7 @@ namespace Velvotra.Common.OfferMark
 			if( dt!=null )
 				ServerProxyCommon.Instance.SetOfferMark(dt, this._comp_id);
 			this.RefreshOfferMark(this._comp_id);
+			this._offersFilter = string.Empty;
 			this.SetFilters();
 		
 		}
