@@ -258,7 +258,8 @@ namespace Velvotra.Common
             // Проверки
 
             message.Append(CheckSkippedPositionsList());
-            message.Append(CheckLotPositionSumOverflow()); 
+            if (_controlPositionsSumOverflow)
+                message.Append(CheckLotPositionSumOverflow()); 
 
             return message.ToString();
         }
