@@ -175,15 +175,16 @@ namespace Velvotra.Common.OlapData {
             using (IDataReader reader = this.ExecuteReader(command)) {
 
 
-                // ExecuteReader can return null, in which case this line throws
-                // NullReferenceException; the KPI value is read from the first row only.
-                reader.Read();
+                // ExecuteReader can return null, in which case the default KPI value is
+                // returned; the KPI value is read from the first row only.
+                if (reader != null)
+                    reader.Read();
                 object value = null;
                 object goal = null;
                 int status = 0;
                 int trend = 0;
                 double weight = double.NaN;
-                for (int i = 0; i < reader.FieldCount; ++i) {
+                for (int i = 0; reader != null && i < reader.FieldCount; ++i) {
                     string fieldName = reader.GetName(i);
                     object fieldValue = reader.GetValue(i);
                     this.InitKpiParameters(measures, fieldName, fieldValue, ref value, ref goal, ref status, ref trend, ref weight);
@@ -213,6 +214,8 @@ namespace Velvotra.Common.OlapData {
 
             List<OLAPMember> members;
             using (IDataReader dataReader = ExecuteReader(command)) {
+                if (dataReader == null)
+                    return new List<OLAPMember>();
                 // Members are read with a non-public DevExpress parser created through reflection,
                 // so this depends on its type name and method signature.
                 var cellSetParserType = typeof(OLAPCellSetParserBase).Assembly.GetType("DevExpress.PivotGrid.OLAP.OleCellSetParser");
