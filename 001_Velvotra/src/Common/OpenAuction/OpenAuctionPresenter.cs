@@ -57,11 +57,11 @@ namespace Velvotra.Common.OpenAuction
             _currencyFormatProvider = new System.Globalization.NumberFormatInfo();
             _currencyFormatProvider.NegativeSign = _useNegativePattern ? "-" : string.Empty;
             // Pattern 3 puts the symbol after the amount with a space, and 5 puts the negative
-            // sign before the amount with the symbol after it. When the negative sign is empty,
-            // negative amounts show without a sign. For example, -1500.5 with the symbol "руб."
-            // and two decimals shows as "1 500,50 руб." unless OA-UseNegativeSign is set.
+            // sign before the amount with the symbol after it. Without OA-UseNegativeSign the sign
+            // is empty and pattern 15 puts negative amounts in parentheses: -1500.5 with the
+            // symbol "руб." and two decimals shows as "(1 500,50 руб.)".
             _currencyFormatProvider.CurrencyPositivePattern = 3;
-            _currencyFormatProvider.CurrencyNegativePattern = 5;
+            _currencyFormatProvider.CurrencyNegativePattern = _useNegativePattern ? 5 : 15;
             _currencyFormatProvider.NumberNegativePattern = 1;
             _currencyFormatProvider.CurrencyGroupSeparator = " ";
             _currencyFormatProvider.CurrencyDecimalSeparator = ",";
@@ -97,7 +97,7 @@ namespace Velvotra.Common.OpenAuction
 
         /// <summary>
         /// The participant display and any pending save go away with the main form. A pending save
-        /// is dropped, not sent.
+        /// is sent before the form closes.
         /// </summary>
         private void _view_Closing(object sender, System.EventArgs e)
         {
@@ -109,6 +109,8 @@ namespace Velvotra.Common.OpenAuction
             if (_saveDataTimer.Enabled)
             {
                 _saveDataTimer.Stop();
+                action = ServerAction.Update;
+                ServerProcessing();
             }
         }
 
@@ -935,6 +937,7 @@ namespace Velvotra.Common.OpenAuction
             bool _competitionUpdated = true;
             bool _lotsUpdated = true;
             bool _candidatesUpdated = true;
+            bool _updateFailed = false;
 
             switch (action)
             {
@@ -976,6 +979,10 @@ namespace Velvotra.Common.OpenAuction
                         _lotsUpdated = _data2.Lots.Count > 0;
                         _candidatesUpdated = _data2.Candidates.Count > 0;
                     }
+                    else
+                    {
+                        _updateFailed = true;
+                    }
                     break;
             }
 
@@ -1011,10 +1018,13 @@ namespace Velvotra.Common.OpenAuction
             // The server clock is shown in local time. The cast works only while the proxy
             // instance is a ServerProxyTransport; any other proxy type throws here.
             _view.SetServerTime(((Velvotra.Transport.Client.ServerProxyTransport)ServerProxyCommon.Instance).ServerUtcTime.ToLocalTime());
-            // The summarize request is cleared after every server round, so it applies to one
+            // The summarize request is cleared after every successful server round, so it applies to one
             // update only. The next change must set it again by confirmation or through
             // NeedSummarize.
-            _summarize = false;
+            if (!_updateFailed)
+            {
+                _summarize = false;
+            }
         }
 
         /// <summary>

@@ -1,0 +1,59 @@
+using System;
+using System.Reflection;
+using Velvotra.Common;
+using Velvotra.Common.OpenAuction;
+using Velvotra.Tests.Server;
+using Xunit;
+
+namespace Velvotra.Tests.OpenAuction
+{
+    /// <summary>
+    /// Пульт открытого аукциона: изменения уходят на сервер (OpenAuctionUpdateData) через две секунды по таймеру.
+    /// </summary>
+    [Collection("Parameters")]
+    public class OpenAuctionPresenterTests : IDisposable
+    {
+        private readonly Parameters _saved = Parameters.IsInitialized ? Parameters.Instance : null;
+
+        public OpenAuctionPresenterTests()
+        {
+            Parameters.Instance = new Parameters();
+        }
+
+        public void Dispose()
+        {
+            Parameters.Instance = _saved;
+        }
+
+        [Fact]
+        public void Closing_within_two_seconds_of_a_change_still_sends_it()
+        {
+            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            string sent = null;
+            using (new AnsweringServer(r => { sent = r.Method; return null; }))
+            {
+                var presenter = new OpenAuctionPresenter(5, "Аукцион");
+                // as after the load: the competition's unit of measure is known
+                var data = (Velvotra.Messages.OpenAuction.OpenAuctionData)typeof(OpenAuctionPresenter).GetField("_data", flags).GetValue(presenter);
+                data.Competition.GetType().GetProperty("MeasureUnit").SetValue(data.Competition, "руб.");
+                // SaveData after a lot change: the save timer runs
+                ((System.Windows.Forms.Timer)typeof(OpenAuctionPresenter).GetField("_saveDataTimer", flags).GetValue(presenter)).Start();
+
+                typeof(OpenAuctionPresenter).GetMethod("_view_Closing", flags).Invoke(presenter, new object[] { null, EventArgs.Empty });
+            }
+
+            Assert.Equal("OpenAuctionUpdateData", sent);
+        }
+
+        [Fact]
+        public void Negative_sum_without_the_sign_setting_shows_in_parentheses()
+        {
+            var presenter = new OpenAuctionPresenter(5, "Аукцион");
+            var format = (System.Globalization.NumberFormatInfo)typeof(OpenAuctionPresenter).GetField("_currencyFormatProvider", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(presenter);
+            // as after the load: the competition's unit of measure is the symbol
+            format.CurrencySymbol = "руб.";
+
+            Assert.Equal("(1 500,50 руб.)", (-1500.5m).ToString("C", format));
+        }
+    }
+}
