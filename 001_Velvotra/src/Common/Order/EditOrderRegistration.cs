@@ -157,7 +157,7 @@ namespace Velvotra.Common.Order
                 _tbCommentText.Text = _data[0].OrderComment;
                 if (!PermissionSet.LocalPermissions["Order", "AllowViewOrderCategory"])
                 {
-                    _commentPanel.Visible = false;
+                    categoryPanel.Visible = false;
                 }
                 _reestrNumberTextBox.Enabled = PermissionSet.LocalPermissions["Order", "ChangeReestrNumber"];
                 if (ManyOrders)
@@ -446,9 +446,8 @@ namespace Velvotra.Common.Order
                     else
                     {
                         _priorityComboBox.DropDownStyle = ComboBoxStyle.Simple;
-                        // Reaching this branch with all priorities null would throw, since
-                        // Description is read on a null comparator value.
-                        _priorityComboBox.Text = comparator.Priority.Description;
+                        // With all priorities null the text is left empty.
+                        _priorityComboBox.Text = (comparator.Priority != null) ? comparator.Priority.Description : string.Empty;
                         _priorityComboBox.Enabled = false;
                     }
                 }
