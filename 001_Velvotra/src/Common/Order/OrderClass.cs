@@ -73,7 +73,7 @@ namespace Velvotra.Common.Order
         public bool AllowAccepted()
         {
             // Depends on declaration order; true only for New, Rejected, OnConfirm and Sent.
-            return ((int)_orderStatus < (int)OrderClass.OrderStatus.Public) && (_orderStatus != OrderClass.OrderStatus.Accepted);
+            return ((int)_orderStatus < (int)OrderClass.OrderStatus.Accepted);
         }
 
         /// <summary>
