@@ -1,5 +1,12 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using Velvotra.Common;
+using Velvotra.Common.Order;
 using Velvotra.Controls;
+using Velvotra.Security;
 using Xunit;
 
 namespace Velvotra.Tests.OrderImport
@@ -26,6 +33,31 @@ namespace Velvotra.Tests.OrderImport
             next.PerformClick();
             Assert.Same(data, wizard.CurrentPage);
             Assert.Equal(1, wizard.SelectedIndex);
+        }
+
+        [Fact]
+        public void Check_reads_a_cleared_cell_of_the_pasted_table_as_empty()
+        {
+            PermissionSet.LocalPermissions = new PermissionSet(new KeyValuePair<string, string>[0]);
+            using (var master = new OrderImportMaster(1, new List<Pair<string, int>> { new Pair<string, int>("Конкурс", 1) }, true))
+            {
+                var table = new DataTable();
+                table.Columns.Add("Наименование");
+                table.Columns.Add("ОКПД");
+                table.Rows.Add("Бумага", "17.12");
+                table.Rows.Add(null, "17.23");  // the name cleared in the grid
+                const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+                typeof(OrderImportMaster).GetField("_importTable", flags).SetValue(master, table);
+                var columns = (List<IntegrationColumn>)typeof(OrderImportMaster).GetField("_columns", flags).GetValue(master);
+                columns.Find(c => c.SystemName == "Наименование").UserType = "Наименование";
+                columns.Find(c => c.SystemName == "Код ОКДП").UserType = "ОКПД";
+
+                typeof(OrderImportMaster).GetMethod("FillOrder", flags).Invoke(master, null);
+
+                var order = (Velvotra.Messages.Orders.Order)typeof(OrderImportMaster).GetField("_order", flags).GetValue(master);
+                Assert.Equal(new[] { "Бумага", "" }, order.Lots.Select(l => l.Positions[0].Name));
+                Assert.Equal(new[] { "Бумага", "" }, order.Lots.Select(l => l.Name));
+            }
         }
 
         private static Button FindButton(Control parent, string text)

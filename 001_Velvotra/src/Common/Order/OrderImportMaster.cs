@@ -226,7 +226,7 @@ namespace Velvotra.Common.Order
                 {
                     int lotNumber = 0;
 
-                    if (int.TryParse((string)row[GetUserColumnName(Constants.SystemOrderColumn.LotNumber)], out lotNumber))
+                    if (int.TryParse(Convert.ToString(row[GetUserColumnName(Constants.SystemOrderColumn.LotNumber)]), out lotNumber))
                     {
                         lot.Number = lotNumber;
                     }
@@ -240,12 +240,12 @@ namespace Velvotra.Common.Order
                 // position name column, then "Лот№ n".
                 if (row.Table.Columns.Contains(GetUserColumnName(Constants.SystemOrderColumn.LotName)))
                 {
-                    lot.Name = (string)row[GetUserColumnName(Constants.SystemOrderColumn.LotName)];
+                    lot.Name = Convert.ToString(row[GetUserColumnName(Constants.SystemOrderColumn.LotName)]);
                 }
                 else
                     if (row.Table.Columns.Contains(GetUserColumnName(Constants.SystemOrderColumn.Name)))
                     {
-                        lot.Name = (string)row[GetUserColumnName(Constants.SystemOrderColumn.Name)];
+                        lot.Name = Convert.ToString(row[GetUserColumnName(Constants.SystemOrderColumn.Name)]);
                     }
                     else
                     {
@@ -256,7 +256,7 @@ namespace Velvotra.Common.Order
                 if (row.Table.Columns.Contains(GetUserColumnName(Constants.SystemOrderColumn.Sum)))
                 {
                     decimal lotSum = 0;
-                    if (decimal.TryParse((string)row[GetUserColumnName(Constants.SystemOrderColumn.Sum)], out lotSum))
+                    if (decimal.TryParse(Convert.ToString(row[GetUserColumnName(Constants.SystemOrderColumn.Sum)]), out lotSum))
                         lot.Sum = lotSum;
                 }
 
@@ -264,40 +264,40 @@ namespace Velvotra.Common.Order
 
                 // Name and OKPD are read without a Contains check. selectColumnsPage_Next refuses
                 // to advance until both are mapped.
-                position.Name = (string)row[GetUserColumnName(Constants.SystemOrderColumn.Name)];
+                position.Name = Convert.ToString(row[GetUserColumnName(Constants.SystemOrderColumn.Name)]);
 
                 if (row.Table.Columns.Contains(GetUserColumnName(Constants.SystemOrderColumn.Price)))
                 {
                     decimal price = 0;
-                    if (decimal.TryParse((string)row[GetUserColumnName(Constants.SystemOrderColumn.Price)], out price))
+                    if (decimal.TryParse(Convert.ToString(row[GetUserColumnName(Constants.SystemOrderColumn.Price)]), out price))
                         position.Price = price;
                 }
                 if (row.Table.Columns.Contains(GetUserColumnName(Constants.SystemOrderColumn.Quantity)))
                 {
                     decimal quantity = 0;
-                    if (decimal.TryParse((string)row[GetUserColumnName(Constants.SystemOrderColumn.Quantity)], out quantity))
+                    if (decimal.TryParse(Convert.ToString(row[GetUserColumnName(Constants.SystemOrderColumn.Quantity)]), out quantity))
                         position.Quantity = quantity;
                 }
                 if (row.Table.Columns.Contains(GetUserColumnName(Constants.SystemOrderColumn.Sum)))
                 {
                     decimal sum = 0;
-                    if (decimal.TryParse((string)row[GetUserColumnName(Constants.SystemOrderColumn.Sum)], out sum))
+                    if (decimal.TryParse(Convert.ToString(row[GetUserColumnName(Constants.SystemOrderColumn.Sum)]), out sum))
                         position.Sum = sum;
                 }
 
-                position.Code = (string)row[GetUserColumnName(Constants.SystemOrderColumn.OKPD)];
+                position.Code = Convert.ToString(row[GetUserColumnName(Constants.SystemOrderColumn.OKPD)]);
 
                 // Both properties are always attached, even with a null value when their column is
                 // unmapped.
                 PositionProperty charProperty = new PositionProperty(PositionProperty.CHARACTERISTICS_PROPERTY_ID, "Характеристика", "Property", null);
 
                 if (row.Table.Columns.Contains(GetUserColumnName(Constants.SystemOrderColumn.Characteristics)))
-                    charProperty.Value = (string)row[_columns.Find(x => x.SystemType.ID == Constants.SystemOrderColumn.Characteristics).UserType];
+                    charProperty.Value = Convert.ToString(row[_columns.Find(x => x.SystemType.ID == Constants.SystemOrderColumn.Characteristics).UserType]);
 
                 PositionProperty measureUnitProperty = new PositionProperty(PositionProperty.MEASURE_UNITS_PROPERTY_ID, "Единица измерения", "MeasureUnit", null);
 
                 if (row.Table.Columns.Contains(GetUserColumnName(Constants.SystemOrderColumn.MeasureUnit)))
-                    measureUnitProperty.Value = (string)row[_columns.Find(x => x.SystemType.ID == Constants.SystemOrderColumn.MeasureUnit).UserType];
+                    measureUnitProperty.Value = Convert.ToString(row[_columns.Find(x => x.SystemType.ID == Constants.SystemOrderColumn.MeasureUnit).UserType]);
 
                 position.Properties.Add(charProperty);
                 position.Properties.Add(measureUnitProperty);
