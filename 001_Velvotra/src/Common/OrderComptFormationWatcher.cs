@@ -25,7 +25,7 @@ namespace Velvotra.Common
         /// <summary>
         /// One thread serves all requests; it is started at most once and its loop never exits.
         /// </summary>
-        private static Thread _watcherThread = new Thread(WatchForNewRequests);
+        private static Thread _watcherThread = new Thread(WatchForNewRequests) { IsBackground = true };
         private static TimeSpan _sleepTime = new TimeSpan(0, 0, 30);
 
         public static void NewRequest()
@@ -99,7 +99,7 @@ namespace Velvotra.Common
 
         private static void EnsureStarted()
         {
-            if (_watcherThread.ThreadState == ThreadState.Unstarted)
+            if ((_watcherThread.ThreadState & ThreadState.Unstarted) != 0)
             {
                 _watcherThread.Start();
             }
@@ -125,7 +125,16 @@ namespace Velvotra.Common
                     continue;
                 }
 
-                DataSet result = ServerProxyCommon.Instance.CheckNewFormation();
+                DataSet result;
+                try
+                {
+                    result = ServerProxyCommon.Instance.CheckNewFormation();
+                }
+                catch (Exception)
+                {
+                    // A failed check is retried on the next pass.
+                    continue;
+                }
                 if (result != null)
                 {
                     // A result with no tables is dropped without notifying subscribers.

@@ -15,7 +15,7 @@ namespace Velvotra.Common
         /// The thread is created once and can be started only once; EnsureStarted relies on its
         /// Unstarted state for that.
         /// </summary>
-        static Thread _watcherThread = new Thread(WatchForNewRequests);
+        static Thread _watcherThread = new Thread(WatchForNewRequests) { IsBackground = true };
         static TimeSpan _sleepTime = new TimeSpan(0, 0, 30);
         static readonly HashSet<int> _announced = new HashSet<int>();
 
@@ -70,7 +70,7 @@ namespace Velvotra.Common
 
         private static void EnsureStarted()
         {
-            if (_watcherThread.ThreadState == ThreadState.Unstarted)
+            if ((_watcherThread.ThreadState & ThreadState.Unstarted) != 0)
                 _watcherThread.Start();
         }
 
