@@ -419,7 +419,7 @@ namespace Velvotra.Client.Operator
         /// <summary>
         /// Fetches the file info, then the parts by index starting at 0. A null info shows a
         /// message and returns an empty string. FileMode.Create overwrites an existing copy. A null
-        /// part ends the loop; what was written stays and the path is still returned.
+        /// part does the same and removes the partial file.
         /// </summary>
         private string DownloadDocument(CompetitionDocumentInfo document, bool IsPublic, FileDownloadStateBar progressBar, string path)
         {
@@ -450,7 +450,10 @@ namespace Velvotra.Client.Operator
                     progressBar.Percent(partIndex);
                     if (data == null)
                     {
-                        break;
+                        stream.Close();
+                        File.Delete(path);
+                        progressBar.Message("Ошибка при приёме файла!", "Приём файла");
+                        return string.Empty;
                     }
                     stream.Write(data, 0, data.Length);
                 }

@@ -654,7 +654,7 @@ namespace Velvotra.Common.OrderDoc
 
         /// <summary>
         /// Writes each part to the path in order, where part i is fetched by index. A null part
-        /// ends the loop early, and the truncated file is still returned as a success.
+        /// ends the download, removes the partial file and returns an empty path.
         /// </summary>
         private String DownloadDocument(OrderDocument document, FileDownloadStateBar progressBar, String path)
         {
@@ -686,7 +686,12 @@ namespace Velvotra.Common.OrderDoc
                         progressBar.Percent(i);
                         
                         if (fileData == null)
-                            break;
+                        {
+                            fileStream.Close();
+                            File.Delete(path);
+                            progressBar.Message("Ошибка при приёме файла!", "Приём файла");
+                            return String.Empty;
+                        }
                         fileStream.Write(fileData, 0, fileData.Length);
                     }
                     fileStream.Close();
@@ -765,11 +770,17 @@ namespace Velvotra.Common.OrderDoc
             if (document == null) return;
             // An unsaved document is saved first, and the download uses the saved instance
             // SaveData returns.
-            if (document.State == UnitState.Changed)
+            lock (_lock)
             {
-                document.Mark = true;
-                document = SaveData();
-                if (document == null) return;
+                // A document that another download saved meanwhile is taken from the refreshed list.
+                if (document.State == UnitState.Changed)
+                    document = _documentsManager.Documents.FirstOrDefault(d => d.Id == document.Id) ?? document;
+                if (document.State == UnitState.Changed)
+                {
+                    document.Mark = true;
+                    document = SaveData();
+                    if (document == null) return;
+                }
             }
             FileDownloadStateBar progressBar;
             progressBar = new FileDownloadStateBar();
@@ -1049,7 +1060,7 @@ namespace Velvotra.Common.OrderDoc
 
         private void documentsList_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Delete)
+            if (e.KeyCode == Keys.Delete && delToolStripButton.Enabled && !ReadOnlyCheck())
                 OnDeleteDocument();
         }
         #endregion
@@ -1353,7 +1364,7 @@ namespace Velvotra.Common.OrderDoc
 
             try
             {
-                fs = new FileStream(filepath, FileMode.Open);
+                fs = new FileStream(filepath, FileMode.Open, FileAccess.Read);
             }
             catch (Exception e)
             {
@@ -1365,11 +1376,10 @@ namespace Velvotra.Common.OrderDoc
             // FilePartLength and FilePartSendingAttempts are parsed with Int32.Parse, so a missing
             // or non-numeric parameter throws here before any part is sent.
             Int32 filePartLength = Int32.Parse(Parameters.Instance.GetValue("FilePartLength"));
-            // Part count is length / part size + 1, so an exact multiple gets one extra count:
-            // with 1000-byte parts, a 2000-byte file gives 3 here though only two reads carry
-            // data. The count is sent to the server with the first part and drives the progress
-            // maximum.
-            Int32 filePartsCount = (Int32)fs.Length / filePartLength + 1;
+            // Part count is the length divided by the part size, rounded up: with 1000-byte parts,
+            // a 2000-byte file gives 2 and an empty file still 1. The count is sent to the server
+            // with the first part and drives the progress maximum.
+            Int32 filePartsCount = Math.Max(1, (Int32)((fs.Length + filePartLength - 1) / filePartLength));
 
             var buffer = new Byte[filePartLength];
             Int32 defaultSendingAttempts = Int32.Parse(Parameters.Instance.GetValue("FilePartSendingAttempts"));

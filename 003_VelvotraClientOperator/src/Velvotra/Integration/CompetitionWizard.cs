@@ -547,6 +547,11 @@ namespace Velvotra.Integration
                     Directory.CreateDirectory(Path.GetDirectoryName(tmpfile));
 
                 file.Path = DownloadDocument(file.DraftId, tmpfile);
+                if (file.Path == string.Empty)
+                {
+                    MessageBox.Show("Ошибка при передаче файла " + file.Uri, "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return false;
+                }
 
                 using (FileStream stream = new FileStream(tmpfile, FileMode.Open))
                 {
@@ -574,8 +579,7 @@ namespace Velvotra.Integration
         /// <summary>
         /// Returns an empty string when the server has no file info. Parts are requested by index
         /// 0, 1, 2… once per entry in Parts. For example, 3 parts gives indexes 0, 1 and 2. A null
-        /// part stops the loop, leaving a shorter file. FileMode.Create overwrites any earlier
-        /// copy.
+        /// part also returns an empty string. FileMode.Create overwrites any earlier copy.
         /// </summary>
         private string DownloadDocument(int document, string path)
         {
@@ -591,7 +595,7 @@ namespace Velvotra.Integration
                 foreach (DownloadFileInfo file in fileinfo.Parts)
                 {
                     byte[] body = ServerProxyCommon.Instance.GetCompetitionDocumentFilePart(document, part++, true);
-                    if (body == null) break;
+                    if (body == null) return string.Empty;
                     stream.Write(body, 0, body.Length);
                 }
                 stream.Close();

@@ -158,7 +158,10 @@ namespace Velvotra.Common.WPF.CompetitionDocuments
                 {
                     byte[] data = ServerProxyCommon.Instance.GetCompetitionDocumentFilePart(document.ID, partIndex, false);
                     if (data == null)
-                        break;
+                    {
+                        DXMessageBox.Show(this, "Ошибка при приёме файла!", "Приём файла");
+                        return;
+                    }
                     stream.Write(data, 0, data.Length);
                 }
             }
