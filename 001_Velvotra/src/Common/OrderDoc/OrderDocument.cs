@@ -103,9 +103,11 @@ namespace Velvotra.Common.OrderDoc {
 
 		public void CommitChanges() {
 			var fileBody = ReadFrom(GetDefaultFileName());
-			_docMessage = ServerProxyCommon.Instance.CommitOrderDocChanges(_docMessage.Id, fileBody);
-			if (_docMessage == null)
+			var message = ServerProxyCommon.Instance.CommitOrderDocChanges(_docMessage.Id, fileBody);
+			if (message == null)
 				throw new ServerFailedException();
+
+			_docMessage = message;
 		}
 
 		public Velvotra.Messages.Orders.OrderDocument Message
