@@ -18,7 +18,7 @@ namespace Velvotra.Common
 		private int _orderId;
 		private string _orderStatus;
 
-		private List<OrderRemark> _remarks;
+		private List<OrderRemark> _remarks = new List<OrderRemark>();
 		private List<OrderRemarksType> _types;
 		private List<OrderFormFieldsPrompt> _orderFields = new List<OrderFormFieldsPrompt>();
 
@@ -118,7 +118,7 @@ namespace Velvotra.Common
 		private void InitializeAdditional()
 		{
 			this.remarksGridView.AutoGenerateColumns = false;
-			this.remarksGridView.DataSource = _remarks;
+			this.remarksGridView.DataSource = _remarks.Where(r => this.ViewDeletedRemarks || !r.Deleted).ToList();
 			this.fixedColumn.DataPropertyName = "Fixed";
 			this.Deleted.DataPropertyName = "Deleted";
 			this.dateColumn.DataPropertyName = "Date";
