@@ -508,7 +508,11 @@ namespace Velvotra.Common
             // GetChanges takes every pending change in the whole Properties_Enum table, not only
             // this property's rows. AcceptChanges then commits all of them and drops the deleted
             // rows.
-            modifiedTargetEr.Merge(CatalogCashDS.CatalogDS.Properties_Enum.GetChanges());
+            DataTable changesEr = CatalogCashDS.CatalogDS.Properties_Enum.GetChanges();
+            if (changesEr != null)
+            {
+                modifiedTargetEr.Merge(changesEr);
+            }
             CatalogCashDS.CatalogDS.Properties_Enum.AcceptChanges();
         }
     }
