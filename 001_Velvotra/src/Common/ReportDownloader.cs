@@ -96,9 +96,8 @@ namespace Velvotra.Common
                     _IsEnded = true;
                     return;
                 }
-                // OpenWrite does not truncate, so an existing longer file keeps its trailing
-                // bytes.
-                using (var ostream = File.OpenWrite(_reportFilePath))
+                // Create truncates any existing file before writing.
+                using (var ostream = File.Create(_reportFilePath))
                 {
                     for (var chunkNumber = 0; chunkNumber < downloading.ChunksCount; chunkNumber++)
                     {
@@ -113,6 +112,8 @@ namespace Velvotra.Common
                         if (chunkData == null)
                         {
                             _IsEnded = true;
+                            ostream.Close();
+                            File.Delete(_reportFilePath);
                             return;
                         }
                         ostream.Write(chunkData, 0, chunkData.Length);
