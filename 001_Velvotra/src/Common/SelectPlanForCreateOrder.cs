@@ -158,7 +158,7 @@ namespace Velvotra.Common
         private void acceptButton_Click(object sender, EventArgs e)
         {
             // This runs before the form closes with DialogResult.OK from the button.
-            SelectedPlan = (PlanningCompetition)planningView.CurrentRow.DataBoundItem;
+            SelectedPlan = planningView.CurrentRow == null ? null : (PlanningCompetition)planningView.CurrentRow.DataBoundItem;
             SelectedPlanList = GetSelectedPlanList();
         }
 
