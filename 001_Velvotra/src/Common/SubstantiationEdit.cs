@@ -74,8 +74,9 @@ namespace Velvotra.Common {
 			errorProvider.Clear();
 			Boolean hasErrors = false;
 			//и что за источник?
-			if (_editMessage == null || string.IsNullOrWhiteSpace(_editMessage.SourceUserDescription)) {
-				// This parameter lets the dialog accept a missing source description.
+			if (_editMessage == null || (string.IsNullOrWhiteSpace(_editMessage.SourceUserDescription)
+					&& string.IsNullOrWhiteSpace(_editMessage.SourceAddress))) {
+				// This parameter lets the dialog accept a missing source.
 				if (!Parameters.Instance["IgnoreSubstantiationSourse"]) {
 					errorProvider.SetError(
 						sourseTextBox,
