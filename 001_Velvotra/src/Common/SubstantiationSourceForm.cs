@@ -113,7 +113,7 @@ namespace Velvotra.Common
 							}
 					}
 			}
-			if (typeComboBox.SelectedItem == null || typeComboBox.Text == "")
+			if (Parameters.Instance["UseSubstantiation"] && (typeComboBox.SelectedItem == null || typeComboBox.Text == ""))
 			{
 				errorProvider.SetError(typeComboBox, "Выберите тип");
 				hasErrors = true;
@@ -153,6 +153,11 @@ namespace Velvotra.Common
 				return false;
 			}
 			catch (System.Security.SecurityException e)
+			{
+				DisplayError("Файл не может быть открыт. Недостаточно прав.", "Ошибка доступа к файлу");
+				return false;
+			}
+			catch (UnauthorizedAccessException)
 			{
 				DisplayError("Файл не может быть открыт. Недостаточно прав.", "Ошибка доступа к файлу");
 				return false;
@@ -198,8 +203,8 @@ namespace Velvotra.Common
 		public string SourceAddress { get { return _sourceAddress; } }
 		public string SourceUserDescription { get { return _sourceUserDescription; } }
 		/// <summary>
-		/// Casts SelectedItem, so reading this with nothing selected throws; OK is only set after
-		/// the check that a type is selected.
+		/// Casts SelectedItem, so reading this with nothing selected throws; when UseSubstantiation
+		/// is on, OK is only set after the check that a type is selected.
 		/// </summary>
 		public string TypeName { get { return ((SubstantiationSourceType)typeComboBox.SelectedItem).Name; } }
 		public int TypeId { get { return ((SubstantiationSourceType)typeComboBox.SelectedItem).Id; } }
