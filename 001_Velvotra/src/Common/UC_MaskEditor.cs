@@ -239,6 +239,7 @@ namespace Velvotra.Common
         /// </summary>
         public override string ToString()
         {
+            if (ControlsCollection == null) return _text;
             StringBuilder ret_val = new StringBuilder();
             for (int i = 0; i < ControlsCollection.Length; i++)
             {
