@@ -165,7 +165,7 @@ namespace Velvotra.Common
                         if (values == null)
                         {
                             MessageBox.Show("произошла ошибка загрузки параметра отчёта");
-                            Close();
+                            Load += delegate { Close(); };
                             return;
                         }
                         if (values.Length > 0)
@@ -178,7 +178,7 @@ namespace Velvotra.Common
                         if (values == null)
                         {
                             MessageBox.Show("произошла ошибка загрузки параметра отчёта");
-                            Close();
+                            Load += delegate { Close(); };
                             return;
                         }
                         comboBox.DataSource = values;
@@ -679,18 +679,17 @@ namespace Velvotra.Common
             ReportParameter parameter = FindParameterForCell();
 
             // Multi-value combos use a tree dialog instead of the native list, and DropDownHeight
-            // 1 keeps that list out of sight. The grid reuses its editing control, so Tag = true
-            // marks it and the DropDown handler is attached once. The handler reads the cell from
+            // 1 keeps that list out of sight. The grid reuses its editing control, so Tag keeps its
+            // original drop-down height and the DropDown handler is attached once. The handler reads the cell from
             // CurrentCell on every drop-down.
             if (parameter.MultiValue && parameter.QueryPresent)
             {
                 var cBox = e.Control as ComboBox;
                 if (cBox == null) 
                     return;
-                if (cBox.Tag as bool? != true)
+                if (!(cBox.Tag is int))
                 {
-                    cBox.Tag = true;
-                    cBox.DropDownHeight = 1;
+                    cBox.Tag = cBox.DropDownHeight;
                     cBox.DropDown += delegate (object dropDownSender, EventArgs dropDownArgs)
                     {
                         var comboBox = dgvParametrs.CurrentCell as DataGridViewComboBoxCell;
@@ -716,12 +715,15 @@ namespace Velvotra.Common
                         }
                     };
                 }
+                cBox.DropDownHeight = 1;
                 return;
             }
 
             var comboBox2 = e.Control as DataGridViewComboBoxEditingControl;
             if (comboBox2 == null)
                 return;
+            if (comboBox2.Tag is int)
+                comboBox2.DropDownHeight = (int)comboBox2.Tag;
 
             if (parameter.Searchable)
             {
@@ -764,10 +766,18 @@ namespace Velvotra.Common
             if (values == null)
                 return;
 
-            editingComboBox.Items.Clear();
-            comboBox.Items.Clear();
-            editingComboBox.Items.AddRange(values);
-            comboBox.Items.AddRange(values);
+            if (comboBox.DataSource != null || editingComboBox.DataSource != null)
+            {
+                editingComboBox.DataSource = values;
+                comboBox.DataSource = values;
+            }
+            else
+            {
+                editingComboBox.Items.Clear();
+                comboBox.Items.Clear();
+                editingComboBox.Items.AddRange(values);
+                comboBox.Items.AddRange(values);
+            }
 
             editingComboBox.DroppedDown = true;
         }
