@@ -455,7 +455,7 @@ namespace Velvotra.Common.WPF.AttachedDocuments.DataModel
                 var call = createCall(item);
                 // The local name is the document name with the server file's extension, e.g. name
                 // "Act" and file "x/123.pdf" give "Act.pdf" in the download folder.
-                var fileName = Path.ChangeExtension(Path.Combine(downloadFolder, item.DocumentName), Path.GetExtension(item.FileName));
+                var fileName = Path.Combine(downloadFolder, item.DocumentName + Path.GetExtension(item.FileName));
 
                 try
                 {
