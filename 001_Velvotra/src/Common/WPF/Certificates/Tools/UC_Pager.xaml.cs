@@ -14,7 +14,7 @@ namespace Velvotra.Common.WPF.Certificates.Tools
     public static readonly DependencyProperty PagesCountProperty =
         DependencyProperty.Register("PagesCount", typeof(int), typeof(UC_Pager),
             new FrameworkPropertyMetadata(1, FrameworkPropertyMetadataOptions.AffectsRender,
-				(o, e) => ((UC_Pager)o).OnPropertyChanged("Pages")));
+				(o, e) => { ((UC_Pager)o).CoerceValue(CurrentPageProperty); ((UC_Pager)o).OnPropertyChanged("Pages"); }));
 
     /// <summary>
     /// Changing this raises PropertyChanged for Pages through the metadata callback, so the page
