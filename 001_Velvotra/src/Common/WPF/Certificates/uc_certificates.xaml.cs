@@ -107,7 +107,7 @@ namespace Velvotra.Common.WPF.Certificates
             }
         }
 
-        public static readonly DependencyProperty ForSelectModeProperty = DependencyProperty.Register("ForSelectMode", typeof(bool), typeof(bool));
+        public static readonly DependencyProperty ForSelectModeProperty = DependencyProperty.Register("ForSelectMode", typeof(bool), typeof(UC_Certificates));
 
         #endregion
 
