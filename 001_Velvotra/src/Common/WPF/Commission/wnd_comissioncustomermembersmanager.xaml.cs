@@ -278,9 +278,10 @@ namespace Velvotra.Common.WPF.Commission
 					IsDataLoading = true;
 					// GetChanges returns null when no link was added, edited or deleted, so only
 					// changed links are sent.
-					var changes = _comissionCustomerMembersInfo.GetChanges();
+					var changes = _comissionCustomerMembersInfo?.GetChanges();
 					//если уже был введн член комиссии или только что был добавлен
 					if (_comissionMembersId > 0 && changes != null)
+					{
 						_myBackgroundWorker.UseBackgroundWorker(
 							(o, args) => { args.Result = ServerProxyCommon.Instance.SaveComissionCustomerMembersInfo(changes, _comissionMembersId); },
 							(o, args) =>
@@ -295,10 +296,16 @@ namespace Velvotra.Common.WPF.Commission
 								Close();
 
 							});
+						return;
+					}
 					//иначе если есть изменения, но член не сохранен - предупредим
 					else if (changes != null)
+					{
+						IsDataLoading = false;
 						DXMessageBox.Show(this, "Заказчики не были назначены. Необходимо сохранить данные!",
 							"Сохранение изменений", MessageBoxButton.OK, MessageBoxImage.Error);
+						return;
+					}
 				}
 			}
 
