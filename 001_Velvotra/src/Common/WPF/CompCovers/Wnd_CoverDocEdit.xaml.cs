@@ -175,17 +175,22 @@ namespace Velvotra.Common.WPF.CompCovers
             var dlg = new OpenFileDialog();
             if (dlg.ShowDialog(this) == true)
             {
+                var previousPath = _filePath;
                 _filePath = dlg.FileName;
 
                 if (_filePath != null)
                 {
-                    // Picking a file always replaces the name, unlike picking a type.
-                    beDocName.Text = Path.GetFileNameWithoutExtension(_filePath);
                     if (_candidateCoverDocument.LoadFile(_filePath))
                     {
+                        // Loading a file always replaces the name, unlike picking a type.
+                        beDocName.Text = Path.GetFileNameWithoutExtension(_filePath);
                         beFileName.Text = _filePath;
                         beFileName.DoValidate();
                         beDocType.DoValidate();
+                    }
+                    else
+                    {
+                        _filePath = previousPath;
                     }
                 }
             }
