@@ -586,7 +586,7 @@ namespace Velvotra.Common.WPF.CompatitionFormation
             OnPropertyChanged(nameof(TargetMessage));
             OnPropertyChanged(nameof(AllowDrag));
             OnPropertyChanged(nameof(ToCompetitionCollection));
-            OnPropertyChanged("ToCollection");
+            OnPropertyChanged(nameof(ToCompetition));
             OnPropertyChanged(nameof(ToLot));
         }
 
