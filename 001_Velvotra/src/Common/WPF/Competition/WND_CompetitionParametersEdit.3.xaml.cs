@@ -675,9 +675,9 @@ namespace Velvotra.Common.WPF.Competition
         void OpenOldCommissionWindow()
         {
             var cType = Enum.GetName(typeof(Constants.CompetitionType), Convert.ToInt32(_competitionRow["Type"]));
-            if (IsCompetitionOwner() || PermissionSet.LocalPermissions[cType, "Edit"] || !_authorizedAgency.HasValue)
+            if (IsCompetitionOwner() || PermissionSet.LocalPermissions[cType, "Edit"])
             {
-                var commWindow = new Velvotra.Common.Commission.CommissionMembersForm(_competition, _authorizedAgency.Value,
+                var commWindow = new Velvotra.Common.Commission.CommissionMembersForm(_competition, _authorizedAgency ?? -1,
                     Convert.ToInt32(_competitionRow["Type"]));
 
                 if (!_competitionRow["TradePlatforms_Id"].Equals(DBNull.Value))
@@ -699,9 +699,9 @@ namespace Velvotra.Common.WPF.Competition
         void OpenCommissionWindow()
         {
             var cType = Enum.GetName(typeof(Constants.CompetitionType), Convert.ToInt32(_competitionRow["Type"]));
-            if (IsCompetitionOwner() || PermissionSet.LocalPermissions[cType, "Edit"] || !_authorizedAgency.HasValue)
+            if (IsCompetitionOwner() || PermissionSet.LocalPermissions[cType, "Edit"])
             {
-                var commWindow = new Velvotra.Common.WPF.Commission.Wnd_CommissionManager(_competition, _authorizedAgency.Value,
+                var commWindow = new Velvotra.Common.WPF.Commission.Wnd_CommissionManager(_competition, _authorizedAgency ?? -1,
                      Convert.ToInt32(_competitionRow["Type"]));
 
                 commWindow.ShowDialog();
