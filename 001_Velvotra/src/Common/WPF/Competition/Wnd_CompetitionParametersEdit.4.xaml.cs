@@ -302,14 +302,14 @@ namespace Velvotra.Common.WPF.Competition
 					}
 
 					var guaranteePercent = GetGuaranteePercent((int)lotGuaranteeRow["GuaranteeId"]);
-					// A guarantee with a zero or empty percent is deleted from the set while the
-					// text is being built. GetChanges will then report this deletion.
-					if (guaranteePercent == decimal.Zero)
+					// A guarantee with a zero or empty percent and a zero or empty sum is deleted
+					// from the set while the text is being built. GetChanges will then report this deletion.
+					if (guaranteePercent == decimal.Zero && GetGuaranteeSum((int)lotGuaranteeRow["GuaranteeId"]) == decimal.Zero)
 					{
 						dsProvision.Tables["Guarantee"].Rows.Find(lotGuaranteeRow["GuaranteeId"]).Delete();
 					}
 
-					if (guaranteePercent == decimal.Zero)
+					if (guaranteePercent == decimal.Zero && GetGuaranteeSum((int)lotGuaranteeRow["GuaranteeId"]) == decimal.Zero)
 					{
 						if (appendCustomerName)
 						{
@@ -328,7 +328,7 @@ namespace Velvotra.Common.WPF.Competition
 
 					// With a zero lot sum, a message is written in place of the amount.
 					text += (lotSum == decimal.Zero) ? "Сумма лота равна 0" : guaranteeSum.ToString("C");
-					if (guaranteePercent == decimal.Zero)
+					if (guaranteePercent == decimal.Zero && lotSum != decimal.Zero)
 					{
 						guaranteePercent = decimal.Round((100 * guaranteeSum) / lotSum, 2);
 					}
@@ -546,8 +546,9 @@ namespace Velvotra.Common.WPF.Competition
 			.Sum(o => (!o.IsNull("Summ")) ? (decimal)o["Summ"] : decimal.Zero) ?? default(decimal?) ?? 0;
 		}
 		/// <summary>
-		/// Three cases: entries marked deleted remove both rows; entries with no link row create a
-		/// guarantee and a link; entries with an existing guarantee are overwritten in place.
+		/// Four cases: entries marked deleted remove both rows; entries with no link row create a
+		/// guarantee and a link; entries with an existing guarantee are overwritten in place;
+		/// entries whose link row has no guarantee get a new guarantee attached to that link.
 		/// </summary>
 		private void SetProvisionData(LotGuaranteesDataClass lotGuaranteesData)
 		{
@@ -588,6 +589,13 @@ namespace Velvotra.Common.WPF.Competition
 				else if (!lotGuaranteeRow.IsNull("GuaranteeId") && guaranteeRow != null)
 				{
 					SetGuaranteeData(guaranteeRow, customerGuaranteeData);
+				}
+				else
+				{
+					var newGuaranteeRow = dsProvision.Tables["Guarantee"].NewRow();
+					SetGuaranteeData(newGuaranteeRow, customerGuaranteeData);
+					dsProvision.Tables["Guarantee"].Rows.Add(newGuaranteeRow);
+					lotGuaranteeRow.SetParentRow(newGuaranteeRow, dsProvision.Relations["LotGuarantee_Guarantee"]);
 				}
 			}
 		}
