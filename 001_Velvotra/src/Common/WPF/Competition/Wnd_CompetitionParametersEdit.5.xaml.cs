@@ -329,10 +329,10 @@ namespace Velvotra.Common.WPF.Competition
 
             void RecreateCompetitionCompleted(object o, RunWorkerCompletedEventArgs args)
             {
-                if (!(args.Result as int?).HasValue)
+                if (!((args.Result as int?) > 0))
                     DXMessageBox.Show(this, "Ошибка при импорте данных!", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
 
-                if ((args.Result as int?).HasValue || isSave)
+                if ((args.Result as int?) > 0 || isSave)
                 {
                     // Reloads everything through an async action. If that load reports a crash,
                     // the window closes instead of showing partial data.
@@ -429,18 +429,17 @@ namespace Velvotra.Common.WPF.Competition
                     try
                     {
                         ServerProxyCommon.Instance.RecreateCompetitionFromOrder(compIdV);
+                        args.Result = true;
                     }
                     catch (Exception)
                     {
                         args.Result = false;
                     }
-
-                    args.Result = true;
                 }
 
                 void RecreateCompetitionCompleted(object o, RunWorkerCompletedEventArgs args)
                 {
-                    if (!(args.Result as bool?).HasValue)
+                    if ((args.Result as bool?) != true)
                     {
                         DXMessageBox.Show(this, "Ошибка при импорте данных!", "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
                     }
