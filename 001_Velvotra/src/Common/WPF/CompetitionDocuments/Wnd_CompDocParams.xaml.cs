@@ -108,25 +108,36 @@ namespace Velvotra.Common.WPF.CompetitionDocuments
                 docs = wordApp.Documents;
                 oformat = WdOpenFormat.wdOpenFormatAuto;
                 file = doc;
+                Document word = null;
                 try
                 {
-                    Document word = docs.Open2000(ref file, ref defaultObj, ref defaultObj, ref defaultObj, ref defaultObj, ref defaultObj, ref defaultObj, ref defaultObj, ref defaultObj, ref oformat, ref defaultObj, ref defaultObj);
+                    word = docs.Open2000(ref file, ref defaultObj, ref defaultObj, ref defaultObj, ref defaultObj, ref defaultObj, ref defaultObj, ref defaultObj, ref defaultObj, ref oformat, ref defaultObj, ref defaultObj);
                     // Yields each bookmark name followed by "\n", e.g. bookmarks A and B give
                     // "A\nB\n". A document with no bookmarks gives an empty string.
                     result = word.Bookmarks.Cast<Bookmark>().Aggregate(result, (current, bm) => current + (bm.Name + "\n"));
-                    object saveOption = WdSaveOptions.wdDoNotSaveChanges;
-                    // Marks the document as unchanged, so closing Word does not save it.
-                    word.Saved = true;
-                    // Word is quit only when this is its only open document, so documents already
-                    // open in the same instance stay open.
-                    if (wordApp.Documents.Count == 1)
-                        ((_Application)wordApp).Quit(ref saveOption, ref defaultObj, ref defaultObj);
                 }
                 catch (COMException) { return string.Empty; }
                 catch (Exception e)
                 {
                     MessageBox.Show("Произошла ошибка.\r\n" + e, "Ошибка обработки закладок документа");
                     return string.Empty;
+                }
+                finally
+                {
+                    object saveOption = WdSaveOptions.wdDoNotSaveChanges;
+                    if (word != null)
+                    {
+                        // Marks the document as unchanged, so closing it does not save it.
+                        word.Saved = true;
+                        ((_Document)word).Close(ref saveOption, ref defaultObj, ref defaultObj);
+                        Marshal.ReleaseComObject(word);
+                    }
+                    // Word is quit only when no other documents remain open, so documents already
+                    // open in the same instance stay open.
+                    if (docs.Count == 0)
+                        ((_Application)wordApp).Quit(ref saveOption, ref defaultObj, ref defaultObj);
+                    Marshal.ReleaseComObject(docs);
+                    Marshal.ReleaseComObject(wordApp);
                 }
                 return result;
             }
@@ -501,6 +512,7 @@ namespace Velvotra.Common.WPF.CompetitionDocuments
                                 var newDoc = doc as Wnd_CompetitionDocuments.CompetitionDocumentInfo_CompDocWin;
                                 if (newDoc != null)
                                 {
+                                    doc.DocumentName = curDocument.DocumentName;
                                     if (SystemUUID.IsRalrolioKrai)
                                     {
                                         if (ComboBox_Type.SelectedItem.ToString().Contains("Приказ") == true) { }
