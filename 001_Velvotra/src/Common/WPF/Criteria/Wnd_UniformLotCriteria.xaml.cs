@@ -44,7 +44,7 @@ namespace Velvotra.Common.WPF.Criteria
                 }
                 else
                 {
-                    return DateTime.Now < Parameters.Is.NewEisChangesReleaseDate.Value;
+                    return DateTime.Now < Parameters.Is.NewEisChangesReleaseDate;
                 }
             }
         }
@@ -141,9 +141,9 @@ namespace Velvotra.Common.WPF.Criteria
 
         private void BbiSave_OnItemClick(object sender, ItemClickEventArgs e)
         {
-            Save();
             // Reloads from the server so the editor shows what was stored.
-            LoadMainData(uniformlotid);
+            if (Save())
+                LoadMainData(uniformlotid);
         }
     }
 }
