@@ -48,12 +48,15 @@ namespace Velvotra.Common.WPF.Customer
                 if (AuthorizedAgencyAdditionalDataSet != null && AuthorizedAgencyAdditionalDataSet.Tables.Contains("Area"))
                 {
                     var areas = AuthorizedAgencyAdditionalDataSet.Tables["Area"];
-                    var employeeNew = areas.NewRow();
                     // A "(пусто)" row with Area_Id 0 is put first so the view starts with an empty
                     // choice.
-                    employeeNew["Area_Id"] = 0;
-                    employeeNew["Name_Area"] = "(пусто)";
-                    areas.Rows.InsertAt(employeeNew, 0);
+                    if (areas.Rows.Count == 0 || !Equals(areas.Rows[0]["Name_Area"], "(пусто)") || !Equals(areas.Rows[0]["Area_Id"].ToString(), "0"))
+                    {
+                        var employeeNew = areas.NewRow();
+                        employeeNew["Area_Id"] = 0;
+                        employeeNew["Name_Area"] = "(пусто)";
+                        areas.Rows.InsertAt(employeeNew, 0);
+                    }
                     return areas.DefaultView;
                 }
 
