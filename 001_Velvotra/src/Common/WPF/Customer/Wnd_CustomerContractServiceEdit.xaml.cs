@@ -82,7 +82,7 @@ namespace Velvotra.Common.WPF.Customer
             else
             {
                 tb = new TextBox();
-                ((TextBox)tb).SetBinding(TextBox.TextProperty, new Binding(this.border_editUserName.Tag.ToString()));
+                ((TextBox)tb).SetBinding(TextBox.TextProperty, new Binding(this.border_editUserName.Tag.ToString()) { UpdateSourceTrigger = UpdateSourceTrigger.Explicit });
             }
 
             this.border_editUserName.Child = (UIElement)tb;
@@ -312,6 +312,7 @@ namespace Velvotra.Common.WPF.Customer
             {
                 // Writes straight into the object passed in, so the caller's instance carries
                 // these values.
+                (this.border_editUserName.Child as TextBox)?.GetBindingExpression(TextBox.TextProperty)?.UpdateSource();
                 _returnContractUser.ContractServiceInn = tbContractServiceINN.Text;
                 _returnContractUser.Email = textBox_EMail.Text;
                 _returnContractUser.Phone = textBox_Phone.Text;
