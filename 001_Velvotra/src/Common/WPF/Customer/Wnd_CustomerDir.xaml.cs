@@ -221,7 +221,7 @@ namespace Velvotra.Common.WPF.Customer
                 btnSelect.Visibility = AllowSelect ? Visibility.Visible : Visibility.Collapsed;
 
                 if (tlvCutomers.VisibleRowCount > 0)
-                    _selectedItemsIDs.ForEach(selectedItem => tlvCutomersView.GetNodeByKeyValue(selectedItem).ExpandAll());
+                    _selectedItemsIDs.ForEach(selectedItem => tlvCutomersView.GetNodeByKeyValue(selectedItem)?.ExpandAll());
                 OnPropertyChanged("WithSubDepartments");
             }
 
@@ -537,7 +537,7 @@ namespace Velvotra.Common.WPF.Customer
 
                 dataSet.Merge(dataSet.Tables["Agencies"]);
                 sqlDataProvider.AdditionalCustomerDataSet = dataSet;
-                _isAutoSetFilter = true;
+                _isAutoSetFilter = cbAgency.SelectedIndex != 0;
                 cbAgency.SelectedIndex = 0;
             }
         }
