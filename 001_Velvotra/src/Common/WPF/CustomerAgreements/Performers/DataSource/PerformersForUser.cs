@@ -31,7 +31,7 @@ namespace Velvotra.Common.WPF.CustomerAgreements.Performers.DataSource
                 var resultErrors = ServerProxyCommon.Instance.CustomerAgreementPerformersSave(resultData.ToExports().ToArray());
                 // Warnings or info messages still count as success; only an Error-type message
                 // fails the save.
-                result = !resultErrors.Any(a => a.Type == MessageType.Error);
+                result = resultErrors == null || !resultErrors.Any(a => a.Type == MessageType.Error);
                 if (resultErrors != null && resultErrors.Any())
                     errors.AddRange(resultErrors);
             }
