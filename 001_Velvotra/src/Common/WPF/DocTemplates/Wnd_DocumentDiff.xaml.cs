@@ -25,14 +25,14 @@ namespace Velvotra.Common.WPF.DocTemplates
         private void b_Open_Click(object sender, RoutedEventArgs e)
         {
             using (FileStream fs = System.IO.File.Open(string.Format("{0}\\Documents\\Templates\\{1}", 
-              Directory.GetCurrentDirectory(), "FlowDocument_PreFillTemplate.xml"), FileMode.Open))
+              Directory.GetCurrentDirectory(), "FlowDocument_PreFillTemplate.xml"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 var range = new TextRange(rtb_Original.Document.ContentStart, rtb_Original.Document.ContentEnd);
                 range.Load(fs, System.Windows.DataFormats.Text);
             }
 
             using (FileStream fs = System.IO.File.Open(string.Format("{0}\\Documents\\Templates\\{1}", 
-              Directory.GetCurrentDirectory(), "SubLanguage_Result.xml"), FileMode.Open))
+              Directory.GetCurrentDirectory(), "SubLanguage_Result.xml"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 var range = new TextRange(rtb_Diff.Document.ContentStart, rtb_Diff.Document.ContentEnd);
                 range.Load(fs, System.Windows.DataFormats.Text);
