@@ -128,9 +128,9 @@ namespace Velvotra.Common.WPF.DocTypes.ViewModel
         {
             if (NewDocType.EISDocType != null)
             {
-                if (!EISDocTypes.Contains(NewDocType.EISDocType))
+                if (!DocTypesDictData.EISDocTypes.Contains(NewDocType.EISDocType))
                 {
-                    EISDocTypes.Add(NewDocType.EISDocType);
+                    DocTypesDictData.EISDocTypes.Add(NewDocType.EISDocType);
                     OnPropertyChanged("EISDocTypes");
                 }
             }
@@ -214,10 +214,9 @@ namespace Velvotra.Common.WPF.DocTypes.ViewModel
                     {
                         // При сохранении Visible не имеет значения
                         PrepareDataToSave();
-                        // CompDocTypeDict is recomputed on every read and leaves out Deleted rows.
-                        // PrepareDataToSave must run first so that rows it turns back into
-                        // Modified are included in what is sent.
-                        ServerProxyCommon.Instance.SaveDocumentTypes(this.CompDocTypeDict);
+                        // The full list is sent, including Deleted rows. PrepareDataToSave must
+                        // run first so that rows with dependencies are sent as Modified.
+                        ServerProxyCommon.Instance.SaveDocumentTypes(this.DocTypesDictData.CompetitionDocTypes);
                         success = true;
                     }
                 }
@@ -225,12 +224,11 @@ namespace Velvotra.Common.WPF.DocTypes.ViewModel
             return success;
         }
         /// <summary>
-        /// Iterates CompDocTypeDict, which already excludes Deleted rows, so only rows reachable
-        /// through that filter are switched here.
+        /// Iterates every row, including Deleted ones, so hidden deleted rows can be switched here.
         /// </summary>
         private void PrepareDataToSave()
         {
-            foreach(CompetitionDocType cdt in CompDocTypeDict)
+            foreach(CompetitionDocType cdt in DocTypesDictData.CompetitionDocTypes)
             {
                 // A row deleted while it had dependencies has Visible false. It is switched to
                 // Modified so it is saved as obsolete rather than removed. Rows deleted without
@@ -248,14 +246,14 @@ namespace Velvotra.Common.WPF.DocTypes.ViewModel
             bool isValid = true;
             // Edit rights are required when modified rows are present, and delete rights when
             // deleted rows are present. Either missing right blocks the whole save.
-            if (CompDocTypeDict.FindAll(x => x.IsModifiedState()) != null)
+            if (CompDocTypeDict.FindAll(x => x.IsModifiedState()).Count > 0)
             {
                 if (!EditVisible)
                 {
                     isValid = false;
                 }
             }
-            if (CompDocTypeDict.FindAll(x => x.IsDeletedState()) != null)
+            if (DocTypesDictData.CompetitionDocTypes.FindAll(x => x.IsDeletedState()).Count > 0)
             {
                 if (!DeleteVisible)
                 {
