@@ -128,9 +128,9 @@ namespace Velvotra.Common.WPF.ListGWS.Factory
         {
             const string permission = "ListGWS";
             const string permissionPositions = "ListGWSPositions";
-            // Append and ViewHistory are always granted here, so their permission checks cannot
-            // remove them; ViewThisWindow is not included, unlike the alone-customer case.
-            var access = AccessToMethodEdit.Append | AccessToMethodEdit.ViewHistory
+            // ViewThisWindow and ViewHistory are always granted here, as in the alone-customer case;
+            // the ViewHistory permission check cannot remove it.
+            var access = AccessToMethodEdit.ViewThisWindow | AccessToMethodEdit.ViewHistory
                  | AccessToMethodEditHelper.ReturnOrDefault(AccessToMethodEdit.Append
                 , () => PermissionSet.LocalPermissions[permissionPositions, "Append"])
                 | AccessToMethodEditHelper.ReturnOrDefault(AccessToMethodEdit.Delete
