@@ -691,7 +691,7 @@ namespace Velvotra.Common.WPF.Nomenclature
                 // Delete permission is checked per row as the transition "<STATUS>-DELETED". The
                 // first row without permission blocks the whole operation, and its status text is
                 // shown.
-                var deletedRow = rowes.FirstOrDefault(t => !PermissionSet.LocalPermissions["PreliminaryOrderOn", t[_statusName].ToString().ToUpper() + "-DELETED"]);
+                var deletedRow = rowes.FirstOrDefault(t => !PermissionSet.LocalPermissions["NomenclaturePosOn", t[_statusName].ToString().ToUpper() + "-DELETED"]);
                 if (deletedRow != null)
                 {
                     DXMessageBox.Show(this,
