@@ -183,8 +183,8 @@ namespace Velvotra.Common.WPF.OftenUsedOrderRemarks.ViewModels
             // leaves them in SourceList.
             if (SourceList.Any(x => x.IsChanged))
             {
-                // Cleared during the save, which also turns off AllowEdit. It comes back only when
-                // the server returns a list.
+                // Cleared during the save, which also turns off AllowEdit. It comes back when the
+                // save finishes.
                 IsDataLoaded = false;
                 _myBackgroundWorker.UseBackgroundWorker((o, args) =>
                 {
@@ -198,6 +198,10 @@ namespace Velvotra.Common.WPF.OftenUsedOrderRemarks.ViewModels
                         // ones get the values the server returns.
                         SourceList = args.Result as List<OftenUsedOrderRemark>;
                         InitOftenUsedOrderRemarks();
+                    }
+                    else
+                    {
+                        IsDataLoaded = true;
                     }
                 });
             }
