@@ -261,8 +261,10 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.Service
             try
             {
                 var queue = new ConcurrentQueue<IHasFile>();
-                SendFiles(queue, orderData);
-                orderData.Substantiation.SendSubstantiationFiles(queue);
+                if (SendFiles(queue, orderData) || orderData.Substantiation.SendSubstantiationFiles(queue))
+                {
+                    return id;
+                }
                 id = ServerProxyCommon.Instance.SaveFullOrderData(orderData);
             }
             catch
@@ -310,8 +312,10 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.Service
                     try
                     {
                         var queue = new ConcurrentQueue<IHasFile>();
-                        SendFiles(queue, orderData);
-                        orderData.Substantiation.SendSubstantiationFiles(queue);
+                        if (SendFiles(queue, orderData) || orderData.Substantiation.SendSubstantiationFiles(queue))
+                        {
+                            return;
+                        }
                         args.Result = ServerProxyCommon.Instance.IntermediateSaveFullOrderData(orderData);
                     }
                     catch
@@ -375,6 +379,7 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.Service
                     try
                     {
                         fileHolder.TempFileGuid = InvokeFileSending(filepath, belongsTo);
+                        errorsOccured |= !fileHolder.TempFileGuid.HasValue;
                     }
                     catch (Exception ex)
                     {
@@ -417,7 +422,7 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.Service
         /// </summary>
         protected static Guid? InvokeFileSending(string filepath, string belongsTo)
         {
-            using (var fs = new FileStream(filepath, FileMode.Open))
+            using (var fs = new FileStream(filepath, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 if (string.IsNullOrEmpty(filepath))
                 {
@@ -426,9 +431,9 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.Service
 
                 string fileName = Path.GetFileName(filepath) ?? "";
                 var filePartLength = int.Parse(Parameters.Instance.GetValue("FilePartLength"));
-                // Example: with a 1000-byte part size, a 2500-byte file gives 2500/1000+1 = 3
-                // parts, and a 2000-byte file also gives 3.
-                var partsCount = (int) fs.Length / filePartLength + 1;
+                // Example: with a 1000-byte part size, a 2500-byte file gives 2500/1000 rounded
+                // up = 3 parts, and a 2000-byte file gives 2. An empty file still counts as one part.
+                var partsCount = Math.Max(1, (int) ((fs.Length + filePartLength - 1) / filePartLength));
                 var filePart = new byte[filePartLength];
                 // A single-part file is read into an array of its exact length, so no trailing
                 // zeros are sent.
@@ -536,7 +541,7 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.Service
         private void GetDataFromExcelCompleted(object sender, RunWorkerCompletedEventArgs args)
         {
             // A failed read still sets an empty list, so PositionsFromExcelLoaded always fires.
-            PositionsFromExcel = args.Result != null ? args.Result as List<Position> : new List<Position>();
+            PositionsFromExcel = args.Error == null && args.Result != null ? args.Result as List<Position> : new List<Position>();
             if (!String.IsNullOrWhiteSpace(args.Error?.Message))
             {
                 DXMessageBox.Show($"Данные из файла не были загружены! {args.Error.Message}", "Загрузка Excel файла", System.Windows.MessageBoxButton.OK,
