@@ -214,14 +214,16 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.Service
                 var count = 0;
                 using (FileStream fs = new FileStream(path, FileMode.Create))
                 {
-                    // The number of parts comes from Parts; a null part stops the download early
-                    // and leaves a truncated file that is still returned.
+                    // The number of parts comes from Parts; a null part stops the download,
+                    // removes the partial file and returns an empty string.
                     foreach (var part in fileInfo.Parts)
                     {
                         var fileList = ServerProxyCommon.Instance.GetOrderDocumentFilePart(document.Id, count++);
                         if (fileList == null)
                         {
-                            break;
+                            fs.Close();
+                            File.Delete(path);
+                            return string.Empty;
                         }
 
                         // Write contents.
@@ -251,7 +253,7 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.Service
             // touches the selected temp file; saved documents are downloaded from the server.
             string path = doc.IsNew ? CreateTmpFile(doc.SourceAddress, true) : DownloadOrderDoc(doc);
 
-            if (string.IsNullOrEmpty(path))
+            if (string.IsNullOrEmpty(path) || (doc.IsNew && path == doc.SourceAddress))
             {
                 return;
             }
@@ -307,7 +309,9 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.Service
                     var fileList = ServerProxyCommon.Instance.GetOrderDocumentFilePart(doc.Id, count++);
                     if (fileList == null)
                     {
-                        break;
+                        fs.Close();
+                        File.Delete(currentUserFolder);
+                        return String.Empty;
                     }
 
                     // Write contents.
