@@ -133,6 +133,7 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
             OrderData.Documents.RemoveAll(x => x.IsNew && x.Id == SelectedOrderDocument.Id);
             OrderData.Documents.FirstOrDefault(x => x.Id == SelectedOrderDocument.Id)?.Delete();
             OrderDocuments.Remove(SelectedOrderDocument);
+            ElementValueChanged("OrderDocuments", true);
         }
 
         // ViewDocumentCommand
