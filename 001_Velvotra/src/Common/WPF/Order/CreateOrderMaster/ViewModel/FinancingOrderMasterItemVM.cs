@@ -590,10 +590,9 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
 
         public void SetNationalProject(NationalProject selectedNationalProject)
         {
-            // This compares the project with an id, not with a project. It assigns only when a
-            // current project exists and Equals returns false for that id. When
-            // SelectedNationalProject is null, nothing is assigned.
-            if (SelectedNationalProject?.Equals(selectedNationalProject.NationalProjectId) == false)
+            // The project is assigned when no project is set or the current project's id differs
+            // from the chosen one.
+            if (SelectedNationalProject?.NationalProjectId != selectedNationalProject.NationalProjectId)
             {
                 SelectedNationalProject = selectedNationalProject;
             }
