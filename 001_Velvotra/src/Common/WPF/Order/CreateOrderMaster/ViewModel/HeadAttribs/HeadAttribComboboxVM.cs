@@ -73,7 +73,7 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel.HeadAttribs
         {
             // Rows without a field name always pass; named rows below are offered only when the
             // order data calls for them.
-            foreach (var item in itmssrc.Where(a => !string.IsNullOrWhiteSpace(a.Document_Attrib_FieldName)))
+            foreach (var item in itmssrc)
             {
                 switch (item.Document_Attrib_FieldName)
                 {
