@@ -111,7 +111,12 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel.OrderApprovals
 		/// </summary>
 		public void AddOrderApprovalRow(Velvotra.Messages.Entities.OrderApproval approval)
 		{
-			OrderApprovals.Add(new OrderApprovalRowVM(AddOrderApproval(approval)));
+			var existing = GetOrderApproval(approval.Id);
+			var row = new OrderApprovalRowVM(AddOrderApproval(approval));
+			if (existing != null)
+				OrderApprovals[OrderApprovals.IndexOf(existing)] = row;
+			else
+				OrderApprovals.Add(row);
 		}
 
 		/// <summary>
@@ -158,9 +163,9 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel.OrderApprovals
 				value = GetNewOrderApproval();
 
 			value.CommitChanges(approval);
-			// The found record is added again even when it was already in the list, so the same
-			// object can appear twice.
-			_orderApprovals.Add(value);
+			// Only a newly created record is added to the list.
+			if (value.RowState != System.Data.DataRowState.Modified || !_orderApprovals.Contains(value))
+				_orderApprovals.Add(value);
 			return value;
 		}
 
