@@ -367,6 +367,7 @@ namespace Velvotra.Common.WPF.Order
                 string incomigNumber = ServerProxyCommon.Instance.GenerateOrderCode(Convert.ToInt32(firstOrderRow["Order_Id"]));
 
                 ReestrNumber = incomigNumber;
+                OnPropertyChanged("ReestrNumber");
             }
         }
 
@@ -663,7 +664,7 @@ namespace Velvotra.Common.WPF.Order
             #region Property's
 
             // orderOriginal becomes the Order_Id of the first department row. The inner loop
-            // compares IsUse on the first row of each order, and any mismatch blocks the shared
+            // compares IsUse of each department across the orders, and any mismatch blocks the shared
             // dialog.
             List<DataRow> ordersOriginalForDialogBox = DepartmentData.Rows.Cast<DataRow>()
                                                                                 .GroupBy(x => x["Department_Id"])
@@ -683,6 +684,7 @@ namespace Velvotra.Common.WPF.Order
                 foreach (
                     DataRow row in
                         DepartmentData.Rows.Cast<DataRow>()
+                            .Where(x => Equals(x["Department_Id"], dr["Department_Id"]))
                             .GroupBy(x => x["Order_Id"])
                             .Select(y => y.First())
                             .ToList())
@@ -794,9 +796,9 @@ namespace Velvotra.Common.WPF.Order
                 {
                     MessageBox.Show("Не указан приоритет заявки", "Внимание", MessageBoxButton.OK, MessageBoxImage.Hand);
                     (sender as TextEdit).EditValue = null;
-
-                    return;
                 }
+
+                return;
             }
 
             // The cast requires OrdersPriorityId to be a boxed Int32. For priority 1 the shift is
