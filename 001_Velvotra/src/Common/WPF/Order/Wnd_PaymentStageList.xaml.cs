@@ -203,6 +203,7 @@ namespace Velvotra.Common.WPF.Order
             if (AllowEditCalendar)
             {
                 SaveStages();
+                if (!_stagesSaved) return;
             }
 
             if (selectedStageId != null)
@@ -212,8 +213,11 @@ namespace Velvotra.Common.WPF.Order
 
         }
 
+        private bool _stagesSaved;
+
         private void SaveStages()
         {
+            _stagesSaved = false;
             dgStagesView.CommitEditing();
             if (Calendar.Stages.Any(x => !x.IsDeleted && ((!x.IsRelativeTerms && ((!x.FromConclusion && !x.BeginDate.HasValue) || !x.EndDate.HasValue)) ||
                                                         (x.IsRelativeTerms && (!x.StartDays.HasValue || !x.TermDays.HasValue)))))
@@ -226,6 +230,7 @@ namespace Velvotra.Common.WPF.Order
             // Later edits in this window go straight to the original calendar.
             Calendar = _originalCalendar;
             OnPropertyChanged("Stages");
+            _stagesSaved = true;
         }
 
         private void bbiSaveStage_OnItemClick(object sender, ItemClickEventArgs e)
