@@ -141,10 +141,11 @@ namespace Velvotra.Common.WPF.OrderRemarks.ViewModels
             if (remarksType == null)
             { return; }
 
-            // The item is looked up by Id in the current collection, because the passed item may
-            // belong to a collection that has since been rebuilt. New records whose Id values are
-            // equal would match the first of them.
-            var localType = OrderRemarksTypes.FirstOrDefault(x => x.Source.Id == remarksType.Source.Id);
+            // The passed item is used when it is still in the current collection; otherwise the
+            // item is looked up by Id, because the passed item may belong to a collection that has
+            // since been rebuilt.
+            var localType = OrderRemarksTypes.FirstOrDefault(x => ReferenceEquals(x, remarksType))
+                ?? OrderRemarksTypes.FirstOrDefault(x => x.Source.Id == remarksType.Source.Id);
             if (localType != null)
             {
                 localType.Actual = !localType.Actual;
