@@ -85,6 +85,8 @@ namespace Velvotra.Common.WPF.OrderRemarks.ViewModels
                 OnPropertyChanged(nameof(StandartText));
                 OnPropertyChanged(nameof(TypeName));
                 OnPropertyChanged(nameof(Actual));
+                OnPropertyChanged(nameof(OrderPromptIds));
+                OnPropertyChanged(nameof(OrderFieldNames));
             }
         }
 
