@@ -82,7 +82,7 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.Services
         private void FillNewCover(CandidateCover2022 candidateCover)
         {
             candidateCover.Id = CandidateCoversData.FullCoversCollection.Any() ?
-                CandidateCoversData.FullCoversCollection.Min(x => x.Id) - 1 : -1;
+                Math.Min(CandidateCoversData.FullCoversCollection.Min(x => x.Id), 0) - 1 : -1;
             candidateCover.Allowed = DefaultAllowValue;
             var offerIds = CandidateCoversData.Covers.Where(x => x.IsNew).Select(x => x.Offer?.OfferId ?? 0);
             candidateCover.Offer = new CandidateCoverOffer2022
@@ -129,7 +129,7 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.Services
         /// </summary>
         public bool AssignMember(CandidateCover2022 cover, bool allowEditCoversFromEtp)
         {
-            if (cover.FromEtp && !allowEditCoversFromEtp)
+            if (cover != null && cover.FromEtp && !allowEditCoversFromEtp)
             {
                 return false;
             }
