@@ -26,10 +26,15 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.Services
 
         public bool CheckCandidateCoversData()
         {
-            // Rejection reasons are checked only when the sanity check returned a message. If the
-            // data passes that check, missing reasons are not examined.
-            if (!string.IsNullOrEmpty(SanityCheck(CandidateCoversData,
-                Parameters.Instance["AllowDuplicateCoverRegistryNumbers"])))
+            // A sanity check message stops the save. Rejection reasons are checked after that check
+            // passes.
+            var sanityMessage = SanityCheck(CandidateCoversData,
+                Parameters.Instance["AllowDuplicateCoverRegistryNumbers"]);
+            if (!string.IsNullOrEmpty(sanityMessage))
+            {
+                MessageBoxService?.Show(sanityMessage, "Внимание", MessageBoxButton.OK, MessageBoxImage.Warning);
+                return false;
+            }
             {
                 var notAllowedCovers = GetNotAllowedCovers(CandidateCoversData);
                 // For tender types 301 and 306, covers without rejection reasons do not block the
