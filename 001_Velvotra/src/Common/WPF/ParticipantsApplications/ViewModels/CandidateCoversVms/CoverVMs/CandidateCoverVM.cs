@@ -53,10 +53,11 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.ViewModels.CandidateCover
                     OnPropertyChanged("AllowedStatus");
                     // Leaving the "REJECTED" status drops every reject reason and empties the
                     // summary text, so switching back to rejected starts from nothing. The
-                    // comparison is case-sensitive, and a null status throws here.
-                    if (!AllowedStatus.Equals("REJECTED"))
+                    // comparison is case-sensitive, and a null status counts as not rejected.
+                    if (!"REJECTED".Equals(AllowedStatus))
                     {
                         Cover.Offer.ClearRejects();
+                        OnPropertyChanged("OfferRejects");
                         Resume2 = string.Empty;
                     }
                 }
