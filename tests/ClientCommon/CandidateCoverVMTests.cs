@@ -23,5 +23,20 @@ namespace Velvotra.Tests.ClientCommon
             Assert.Null(cover.AllowedStatus);
             Assert.Contains("OfferRejects", raised);
         }
+
+        [Fact]
+        public void Clearing_the_final_offer_status_and_changing_admission_drop_their_reasons_and_tell_the_view()
+        {
+            var cover = new CandidateCover2022 { OfferItogStatus = "REJECTED" };
+            var vm = new OK20CandidateCoverVM(cover, null);
+            var raised = new List<string>();
+            vm.PropertyChanged += (s, e) => raised.Add(e.PropertyName);
+
+            vm.OfferItogStatus = null;
+            vm.Allowed = !cover.Allowed;
+
+            Assert.Null(cover.OfferItogStatus);
+            Assert.Contains("CoverRejects", raised);
+        }
     }
 }

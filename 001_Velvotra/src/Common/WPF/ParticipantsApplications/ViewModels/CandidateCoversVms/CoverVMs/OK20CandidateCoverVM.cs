@@ -25,6 +25,7 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.ViewModels.CandidateCover
 				Cover.Allowed = value;
 				OnPropertyChanged("Allowed");
 				Cover.ClearCoverRejects();
+				OnPropertyChanged("CoverRejects");
 				Resume = string.Empty;
 			}
 		}
@@ -70,7 +71,7 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.ViewModels.CandidateCover
 				OnPropertyChanged("AllowEditOfferItogRejects");
 				// Any status other than the exact, case-sensitive "REJECTED" drops the final-offer
 				// reasons and their summary, so they exist only for a rejected offer.
-				if (OfferItogStatus.Equals("REJECTED") == false) {
+				if ("REJECTED".Equals(OfferItogStatus) == false) {
 					Cover.OfferItog.ClearRejects();
 					OfferItogResume = string.Empty;
 				}
@@ -132,19 +133,19 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.ViewModels.CandidateCover
 
 		public bool AllowEditOfferItogStatus {
 			get {
-				return AllowedStatus.Equals("ACCEPTED");
+				return "ACCEPTED".Equals(AllowedStatus);
 			}
 		}
 
 		public bool AllowEditOfferItogRejects {
 			get {
-				return OfferItogStatus.Equals("REJECTED");
+				return "REJECTED".Equals(OfferItogStatus);
 			}
 		}
 
 		public bool AllowEditOfferRejects {
 			get {
-				return AllowedStatus.Equals("REJECTED");
+				return "REJECTED".Equals(AllowedStatus);
 			}
 		}
 
