@@ -308,13 +308,15 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.ViewModels
         }
         void OnCloseCommandExecuted(object obj)
         {
-            // The prompt appears only when covers can be edited and there are changes; the window
-            // closes whatever the answer, even while a started save is still running.
+            // The prompt appears only when covers can be edited and there are changes; on Yes the
+            // window closes after the save has reloaded the data, otherwise it closes at once.
             if (AllowEditCovers && CandidateCoversDataVm?.HasChanges() == true)
             {
                 if (MessageBoxService?.Show("Есть не сохраненные изменения. Сохранить?", "Внимание", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                 {
+                    AfterLoad += CloseWindow;
                     SaveChanges();
+                    return;
                 }
             }
             CloseWindow();
@@ -366,6 +368,7 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.ViewModels
 
         protected virtual void SetItog()
         {
+            AfterLoad -= SetItog;
             IsDataLoaded = false;
 
             // The result continuation runs on the UI thread so the message boxes and the refresh
