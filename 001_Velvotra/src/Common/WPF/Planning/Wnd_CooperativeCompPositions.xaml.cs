@@ -500,6 +500,10 @@ namespace Velvotra.Common.WPF.Planning
                             {
                                 filterData[(binaryFilter.LeftOperand as OperandProperty).PropertyName] = localFilter;
                             }
+                            else
+                            {
+                                localFilter = filterData[(binaryFilter.LeftOperand as OperandProperty).PropertyName];
+                            }
                             // A date range arrives as a GreaterOrEqual and a Less operand on the
                             // same field.
                             if (binaryFilter.OperatorType.ToString() == "GreaterOrEqual")
@@ -989,9 +993,9 @@ namespace Velvotra.Common.WPF.Planning
             // chosen in the picker.
             row["PriceDate"] = (DateTime) dateEdit_Price.EditValue; // при ручном изменении цены дата изменения цены равна выставленной дате на окне (сейчас по умолчанию выбирается текущая дата)
             
-            // Every price row not yet saved whose date matches the picker to the minute is deleted
-            // before the new row is added.
-            foreach (DataRow rowDel in Enumerable.ToArray(Enumerable.Where(Enumerable.Cast<DataRow>(CooperativeCompPositionsPricesTable.Rows), x => x.RowState == DataRowState.Added && DateIsEqual((DateTime)x["PriceDate"], (DateTime)dateEdit_Price.EditValue))))
+            // Every price row of this position not yet saved whose date matches the picker to the
+            // minute is deleted before the new row is added.
+            foreach (DataRow rowDel in Enumerable.ToArray(Enumerable.Where(Enumerable.Cast<DataRow>(CooperativeCompPositionsPricesTable.Rows), x => x.RowState == DataRowState.Added && (int)x["CooperativeCompPositions_Id"] == cooperativeCompPositions_Id && DateIsEqual((DateTime)x["PriceDate"], (DateTime)dateEdit_Price.EditValue))))
             {
                 rowDel.Delete();
             }
@@ -1383,7 +1387,7 @@ namespace Velvotra.Common.WPF.Planning
                     DataTable exportData = e.Result as DataTable;
                     DevExpress.XtraSpreadsheet.SpreadsheetControl spreadsheet = new DevExpress.XtraSpreadsheet.SpreadsheetControl();
                     Worksheet worksheet = spreadsheet.Document.Worksheets[0];
-                    worksheet.Import(exportData, false, 1, 0);
+                    worksheet.Import(exportData, true, 1, 0);
                     Range rng = worksheet.GetUsedRange();
                     Table tbl = worksheet.Tables.Add(rng, true);
                     tbl.HeaderRowRange.Alignment.Horizontal = SpreadsheetHorizontalAlignment.Center;
@@ -1419,7 +1423,7 @@ namespace Velvotra.Common.WPF.Planning
         protected void PageCounter_SelectedPageIndexChanged(object sender, EventArgs e)
         {
             // This acts on the answer stored by PageCounter_OnSelectedPageIndexBeforeChanged. The
-            // field keeps the last answer given and starts as No, so a page switch that never
+            // field is set to No when there was nothing to save, so a page switch that never
             // prompted reloads without saving.
             if (saveDialogResult == MessageBoxResult.Yes)
             {
@@ -1563,6 +1567,7 @@ namespace Velvotra.Common.WPF.Planning
         {
             if (!HasChanges())
             {
+                saveDialogResult = MessageBoxResult.No;
                 return;
             }
 
@@ -1653,6 +1658,7 @@ namespace Velvotra.Common.WPF.Planning
                     // Cancel clears the sort with reloading disabled.
                     needToSortUpdate = false;
                     mainGridControl.SortInfo.ClearSorting();
+                    return;
                 }
                 needToSortUpdate = true; 
                 // При результатах сообщения No изменения не сохраняются.
