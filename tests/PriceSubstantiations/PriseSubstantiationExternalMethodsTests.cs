@@ -1,8 +1,13 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Velvotra.Common;
 using Velvotra.Common.WPF;
 using Velvotra.Common.WPF.PriceSubstantiations;
+using Velvotra.Messages;
 using Velvotra.Messages.Entities;
+using Velvotra.Tests.Server;
 using Xunit;
 
 namespace Velvotra.Tests.PriceSubstantiations
@@ -54,6 +59,41 @@ namespace Velvotra.Tests.PriceSubstantiations
             Assert.Equal(string.Empty, source.SourceAddress);
             Assert.Null(source.TempFileGuid);
             Assert.False(substantiation.SendSubstantiationFiles(new ConcurrentQueue<IHasFile>()));
+        }
+    }
+
+    [Collection("Parameters")]
+    public class PriseSubstantiationFileSendingTests : IDisposable
+    {
+        private readonly Parameters _saved = Parameters.IsInitialized ? Parameters.Instance : null;
+        private readonly string _file = Path.Combine(Path.GetTempPath(), "price-" + Guid.NewGuid() + ".pdf");
+
+        public PriseSubstantiationFileSendingTests()
+        {
+            var parameters = new Parameters();
+            parameters.AddParameter("FilePartLength", "1000");
+            parameters.AddParameter("FilePartSendingAttempts", "1");
+            Parameters.Instance = parameters;
+        }
+
+        public void Dispose()
+        {
+            Parameters.Instance = _saved;
+            File.Delete(_file);
+        }
+
+        [Fact]
+        public void A_file_of_exactly_two_parts_is_announced_and_sent_as_two_parts()
+        {
+            File.WriteAllBytes(_file, new byte[2000]);
+            var tempGuid = Guid.NewGuid();
+            var requests = new List<ServerRequest>();
+
+            using (new AnsweringServer(r => { requests.Add(r); return r.Method == "SendDocumentFirstPart" ? (object)tempGuid : true; }))
+                Assert.Equal(tempGuid, PriseSubstantiationExternalMethods.InvokeFileSending(_file, "PriceSubstantiation"));
+
+            Assert.Equal(new[] { "SendDocumentFirstPart", "SendDocumentPart" }, requests.Select(r => r.Method));
+            Assert.Equal(2, requests[0].Arguments[3]);
         }
     }
 }

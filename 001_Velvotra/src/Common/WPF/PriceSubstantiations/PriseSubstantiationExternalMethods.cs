@@ -135,15 +135,15 @@ namespace Velvotra.Common.WPF.PriceSubstantiations
         /// </summary>
         public static Guid? InvokeFileSending(string filepath, string belongsTo)
         {
-            FileStream file = new FileStream(filepath, FileMode.Open);
+            FileStream file = new FileStream(filepath, FileMode.Open, FileAccess.Read, FileShare.Read);
             if (!String.IsNullOrEmpty(filepath))
             {
                 string fileName = (Path.GetFileName(filepath)) ?? "";
                 int partLength = int.Parse(Parameters.Instance.GetValue("FilePartLength"));
-                // Example: with partLength 1000 and a 2500-byte file, countParts is 2500/1000+1 =
-                // 3. An exact multiple, such as 2000 bytes, still gives 3. The (int) cast
-                // truncates files larger than int.MaxValue bytes.
-                int countParts = (int)file.Length / partLength + 1;
+                // Example: with partLength 1000 and a 2500-byte file, countParts is 2500/1000
+                // rounded up = 3. An exact multiple, such as 2000 bytes, gives 2. An empty file
+                // still counts as one part. The count is computed on the long length.
+                int countParts = Math.Max(1, (int)((file.Length + partLength - 1) / partLength));
                 var firstPart = new byte[partLength];
                 if (countParts == 1)
                 {
