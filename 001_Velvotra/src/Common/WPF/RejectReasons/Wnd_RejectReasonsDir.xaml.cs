@@ -60,7 +60,7 @@ namespace Velvotra.Common.WPF.RejectReasons
             // Установка видимости кнопок
             btAddData.Visibility = AllowAdd ? Visibility.Visible : Visibility.Collapsed;
             // Hiding the buttons does not stop a double-click on a row, which also calls
-            // OpenEditForm.
+            // OpenEditForm; that checks the permission for its mode.
             btEditData.Visibility = AllowEdit ? Visibility.Visible : Visibility.Collapsed;
 
             // Если провайдер данных существует, то обновление данных кэша и установка контекста данных.
@@ -143,8 +143,8 @@ namespace Velvotra.Common.WPF.RejectReasons
         /// </summary>
         private void OpenEditForm()
         {
-            // Either permission is enough to open the form, in either mode.
-            if (AllowAdd || AllowEdit)
+            // Add mode needs the add permission, edit mode needs the edit permission.
+            if (_dataProvider.SelectedReason == null ? AllowAdd : AllowEdit)
             {
                 Wnd_RejectReason.RejectReasonWindowMode mode = Wnd_RejectReason.RejectReasonWindowMode.Edit;
                 object selected = null;
