@@ -19,12 +19,12 @@ namespace Velvotra.Common.WPF.Tools
                 new UIPropertyMetadata(false, OnShowAdornerChanged));
         private static void PropertyChangedCallback(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs dependencyPropertyChangedEventArgs)
         {
-            // Each change of the type adds another Loaded handler, so an element can receive more
-            // than one adorner.
+            // Each change of the type keeps a single Loaded handler on the element.
             if (dependencyObject is FrameworkElement element)
             {
                 // Item is an element.
                 // Listen for the Loaded event.
+                element.Loaded -= Loaded;
                 element.Loaded += Loaded;
             }
         }
@@ -32,6 +32,12 @@ namespace Velvotra.Common.WPF.Tools
         {
             if (sender is FrameworkElement element)
             {
+                // Skip if an adorner of this type is already present.
+                var existing = AdornerLayer.GetAdornerLayer(element)?.GetAdorners(element);
+                if (existing != null && Array.Exists(existing, a => a.GetType() == GetAdorner(element)))
+                {
+                    return;
+                }
                 // Create the adorner.
                 if (Activator.CreateInstance(GetAdorner(element), new object[] { element }) is Adorner adorner)
                 {
