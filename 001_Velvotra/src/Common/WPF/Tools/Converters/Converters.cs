@@ -43,7 +43,7 @@ namespace Velvotra.Common.WPF.Tools.Converters
                         // feature is the feature of the bound row, e.g. lot 15 and feature 7 give
                         // "Order_Lot_Id = 15 AND ParentPlacementFeature_Id = 7".
                         subRequirementDataView.RowFilter =
-                            string.Format("Order_Lot_Id = {0} AND ParentPlacementFeature_Id = {1} ", parentRow.Row["Order_lot_Id"], (parentRow.Row["PlacementFeature_Id"] ?? (-1)));
+                            string.Format("Order_Lot_Id = {0} AND ParentPlacementFeature_Id = {1} ", parentRow.Row["Order_lot_Id"], (parentRow.Row["PlacementFeature_Id"] is DBNull ? (object)(-1) : parentRow.Row["PlacementFeature_Id"] ?? (-1)));
 
                         return subRequirementDataView;
                     }
@@ -122,7 +122,7 @@ namespace Velvotra.Common.WPF.Tools.Converters
                 // Without the "SubRequirement" parameter or a parent row, only rows without a
                 // parent feature are shown; the lot is not filtered here.
                 subRequirementDataView.RowFilter = string.Equals((string)parameter, "SubRequirement", StringComparison.InvariantCultureIgnoreCase) && parentRow != null
-                    ? string.Format(" ParentPlacementFeature_Id = {0} ", (parentRow.Row["PlacementFeature_Id"] ?? (-1)))
+                    ? string.Format(" ParentPlacementFeature_Id = {0} ", (parentRow.Row["PlacementFeature_Id"] is DBNull ? (object)(-1) : parentRow.Row["PlacementFeature_Id"] ?? (-1)))
                     : " ParentPlacementFeature_Id IS NULL "; // конкретизируем дочернюю таблицу к родительской
                 return subRequirementDataView;
             }
