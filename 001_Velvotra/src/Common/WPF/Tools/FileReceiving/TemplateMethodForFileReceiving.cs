@@ -38,6 +38,7 @@ namespace Velvotra.Common.WPF.Tools.FileReceiving
 		public virtual bool Execute(byte[] fileData, int maxAttempts)
 		{
 			this.FileData = fileData;
+			this.FilePath = null;
 			this.MaxAttempts = maxAttempts;
 			return this.Execute(this);
 		}
