@@ -39,6 +39,7 @@ namespace Velvotra.Common.WPF.Tools.FileSending
             // As with signing, the instance is its own options object, so the arguments are stored
             // on it before it passes itself in.
             this.FilePath = filePath;
+            this.FileData = null;
             this.PartSize = partSize;
             this.MaxAttempts = maxAttempts;
             return this.Execute(this);
@@ -128,11 +129,11 @@ namespace Velvotra.Common.WPF.Tools.FileSending
                 else {
                     this.CurrentPart++;
                 }
-                // CurrentAttempts reaching MaxAttempts stops the run; when the last call
-                // succeeded, the server transfer is cancelled and the Guid is cleared, so Finished
+                // CurrentAttempts reaching MaxAttempts stops the run; when a server transfer was
+                // started, it is cancelled and the Guid is cleared, so Finished
                 // is never raised.
                 if (this.IsCancellation || this.CurrentAttempts == this.MaxAttempts) {
-                    if (success) {
+                    if (this.Result != Guid.Empty) {
                         try {
                             this.SendCancel(this.Result);
                         }
@@ -160,7 +161,7 @@ namespace Velvotra.Common.WPF.Tools.FileSending
                 // out as the last part, and an exact multiple ends with an empty part.
                 this.PartsCount = (this.PartSize == 0 || (int)fileStream.Length == 0 || this.PartSize > (int)fileStream.Length ? 1 : (int)fileStream.Length / this.PartSize);
                 var partCurrent = new byte[this.PartSize];
-                if (this.PartsCount == 1) {
+                if (this.PartSize == 0 || this.PartSize > fileStream.Length) {
                     // A file that fits in one part is sent whole as the first part, using an
                     // exact-size buffer.
                     partCurrent = new byte[fileStream.Length];
