@@ -20,6 +20,7 @@ namespace Velvotra.Common.WPF.Tools.FileSign
 			// options, so two concurrent calls on one object would overwrite each other's path and
 			// container.
 			this.FilePath = filePath;
+			this.FileData = null;
 			this.Container = container;
 			return this.Execute(this);
 		}
