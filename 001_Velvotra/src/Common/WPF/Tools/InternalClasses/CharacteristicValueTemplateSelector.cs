@@ -48,9 +48,9 @@ namespace Velvotra.Common.WPF.Tools.InternalClasses
                     return QualityCharacteristic;
 
                 case TruCharacteristicType.Quantitative:
-                    // Once QuantityCharacteristic is set it wins for every quantitative item; the
-                    // concrete-value or range choice applies only when it is null.
-                    return QuantityCharacteristic ?? (hasConcreteValue ? QuantityConcreteValue : QuantityValueRange);
+                    // The concrete-value or range template is chosen first; QuantityCharacteristic
+                    // applies only when that template is null.
+                    return (hasConcreteValue ? QuantityConcreteValue : QuantityValueRange) ?? QuantityCharacteristic;
 
                 default:
                     return Default;
