@@ -548,9 +548,12 @@ namespace Velvotra.Client.Operator {
                     }
                 }
             }
-            // Select by default skips rows in the Deleted state, which matters for the
+            // Select by default skips rows in the Deleted state, so those are searched next for the
             // RejectChanges branch in the callers.
             DataRow[] parentRows = dt.Select(sb.ToString());
+            if (parentRows.Length == 0) {
+                parentRows = dt.Select(sb.ToString(), string.Empty, DataViewRowState.Deleted);
+            }
             if (parentRows.Length > 0) {
                 return parentRows[0];
             } else {

@@ -63,6 +63,29 @@ namespace Velvotra.Tests.Directories
         }
 
         [Fact]
+        public void Loaded_member_removed_from_a_sample_and_added_again_gets_its_row_back()
+        {
+            var comission = new Velvotra.Common.WPF.Tools.InternalClasses.ComissionClass();
+            DataTable members = comission.ComissionMembers;
+            members.PrimaryKey = new[] { members.Columns.Add("ComissionMembers_Id", typeof(int)) };
+            DataTable samples = comission.ComissionSample;
+            samples.PrimaryKey = new[] { samples.Columns.Add("CompetitiveComissionSample_Id", typeof(int)) };
+            DataTable sampleMembers = comission.ComissionSampleMembers;
+            sampleMembers.PrimaryKey = new[] { sampleMembers.Columns.Add("CompComsSampleMembers_Id", typeof(int)) };
+            members.DataSet.Relations.Add(samples.Columns[0], sampleMembers.Columns.Add("CompetitiveComissionSample_Id", typeof(int)));
+            members.DataSet.Relations.Add(members.Columns[0], sampleMembers.Columns.Add("ComissionMembers_Id", typeof(int)));
+            members.Rows.Add(7);
+            samples.Rows.Add(5);
+            sampleMembers.Rows.Add(1, 5, 7);
+            members.DataSet.AcceptChanges();
+
+            comission.CompetitiveComissionSampleMembers_Del(1);
+            comission.CompetitiveComissionSampleMembers_Add(null, 5, 7);
+
+            Assert.Equal(DataRowState.Unchanged, Assert.Single(sampleMembers.Rows.Cast<DataRow>()).RowState);
+        }
+
+        [Fact]
         public void Templates_window_of_the_menu_loads_the_agency_members()
         {
             var data = new DataSet();

@@ -354,6 +354,10 @@ public class ComissionSamplesClass
             // With no matching columns the filter is empty, so every row matches and any existing
             // row is returned.
             DataRow[] rows = dt.Select(FilterExpression.ToString());
+            if (rows.Length == 0)
+            {
+                rows = dt.Select(FilterExpression.ToString(), string.Empty, DataViewRowState.Deleted);
+            }
 
             return (rows.Length == 0) ? null : rows[0];
         }

@@ -535,6 +535,10 @@ namespace Velvotra.Common.WPF.Tools.InternalClasses
             DataRow[] rows = dt.Select(FK_Filter.ToString());
             if (rows.Length == 0)
             {
+                rows = dt.Select(FK_Filter.ToString(), string.Empty, DataViewRowState.Deleted);
+            }
+            if (rows.Length == 0)
+            {
                 return null;
             }
             else
