@@ -14,7 +14,7 @@ namespace Velvotra.Common.WPF.Tools.InternalClasses
             if (detailGridControl == null) return;
             var mastergrid = detailGridControl.Tag as GridControl;
             // Walks up the chain of masters, focusing the row whose detail is the current grid. If
-            // the found handle is out of range nothing changes and the loop never ends.
+            // the found handle is out of range the walk stops there.
             while (mastergrid != null && !IsNullOrEmpty(mastergrid))
             {
                 int getMasterRowHandle = FocusedRowChangHelper.GetMasterRowHandle(mastergrid, detailGridControl);
@@ -24,6 +24,8 @@ namespace Velvotra.Common.WPF.Tools.InternalClasses
                     detailGridControl = mastergrid;
                     mastergrid = detailGridControl.Tag as GridControl;
                 }
+                else
+                    break;
             }
         }
 
