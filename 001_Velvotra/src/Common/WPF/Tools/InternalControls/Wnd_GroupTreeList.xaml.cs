@@ -182,7 +182,7 @@ namespace Velvotra.Common.WPF.Tools.InternalControls
         {
             if (string.IsNullOrEmpty(groupId)) return;
             
-            foreach (DataRow row in treeData.ToTable().Select("[Parent] = " + groupId, "Group_Code ASC"))
+            foreach (DataRow row in treeData.Table.Select("[Parent] = " + groupId, "Group_Code ASC"))
             {
                 var idGroup = row["Competition_Group_Id"].ToString();
                 if (!string.IsNullOrEmpty(idGroup))
