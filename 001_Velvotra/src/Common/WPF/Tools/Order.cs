@@ -141,7 +141,7 @@ namespace Velvotra.Common.WPF.Tools
                         }
                     }
                 }
-                return selectCount == Lots.Count;
+                return selectCount == Lots.Count ? true : selectCount == 0 ? (bool?)false : null;
             }
         }
 
