@@ -32,10 +32,11 @@ namespace Velvotra.Common.WPF.Tools.StructuredTextReport
 
 		public override bool Load(int orderId, string userId)
 		{
-			// Errors and warnings are reset on each Load, but Docs is not, so a second Load on the
-			// same instance adds a second sub-document.
+			// Errors, warnings and Docs are reset on each Load, so a second Load on the same
+			// instance starts again from a single new sub-document.
 			_loadErrors.Clear();
 			_loadWarnings.Clear();
+			Docs.Clear();
 			DataSet dataSet = ServerProxyCommon.Instance.GetRQData(orderId, userId);
 			if (dataSet == null)
 			{
