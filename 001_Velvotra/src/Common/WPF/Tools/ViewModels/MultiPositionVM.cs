@@ -37,7 +37,7 @@ namespace Velvotra.Common.WPF.Tools.ViewModels {
     }
 
     public void SetHighlighting(PositionFields fields) {
-      HighlightedFields.CopyTo(fields);
+      fields.CopyTo(HighlightedFields);
       OnPropertyChanged("VisibilityTools");
     }
 
