@@ -61,6 +61,12 @@ namespace Velvotra.Common.WPF
         public UC_Uniform_RestrictionSection()
         {
             InitializeComponent();
+            Loaded += OnFirstLoaded;
+        }
+
+        private void OnFirstLoaded(object sender, RoutedEventArgs e)
+        {
+            Loaded -= OnFirstLoaded;
             LoadedEventCommand?.Execute(this);
         }
         #endregion
