@@ -274,11 +274,18 @@ namespace Velvotra.Common.WPF.Voting.ViewModels.HolderVms
                 var votingDirectoriesTask = Task.Factory.StartNew(i => 
                     VotingService.LoadVotingDirectories((VotingLoadData)i), id);
                 // Both loads must finish before VotingCommonData is built; if either fails,
-                // c.Result throws in the continuation.
+                // the continuation reports the error.
                 Task.WaitAll(votingDataTask,votingDirectoriesTask);
                 return new VotingCommonData(votingDataTask.Result,votingDirectoriesTask.Result);
             }, new VotingLoadData(CompetitionId, SessionTypeId)).ContinueWith(c =>
             {
+                if (c.IsFaulted)
+                {
+                    IsDataLoaded = true;
+                    MessageBoxService?.Show(c.Exception.GetBaseException().Message, "Ошибка",
+                        MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
+                }
                 SetVM(c.Result.VotingData,c.Result.VotingDirectories);
             }, TaskScheduler.FromCurrentSynchronizationContext());
         }
@@ -321,12 +328,24 @@ namespace Velvotra.Common.WPF.Voting.ViewModels.HolderVms
             {
                 return;
             }
+            var wasSaved = WasSaved;
             WasSaved = true;
             IsDataLoaded = false;
             // The data returned by the save replaces VotingData, and the directories already held
             // are kept.
             Task.Factory.StartNew(i => VotingService.SaveVotingData((VotingData2022)i), VotingData)
-                .ContinueWith(c => SetVM(c.Result, VotingDirectories), TaskScheduler.FromCurrentSynchronizationContext());
+                .ContinueWith(c =>
+                {
+                    if (c.IsFaulted)
+                    {
+                        WasSaved = wasSaved;
+                        IsDataLoaded = true;
+                        MessageBoxService?.Show(c.Exception.GetBaseException().Message, "Ошибка",
+                            MessageBoxButton.OK, MessageBoxImage.Error);
+                        return;
+                    }
+                    SetVM(c.Result, VotingDirectories);
+                }, TaskScheduler.FromCurrentSynchronizationContext());
 
         }
 
