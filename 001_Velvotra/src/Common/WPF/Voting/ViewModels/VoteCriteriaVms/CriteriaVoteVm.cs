@@ -240,6 +240,11 @@ namespace Velvotra.Common.WPF.Voting.ViewModels.VoteCriteriaVms
                 VotingService.CalculateOfferCriteria(data.CompId, data.SessionTypeId);
             }, VotingData).ContinueWith(c =>
             {
+                if (c.IsFaulted)
+                {
+                    MessageBoxService?.Show(c.Exception?.GetBaseException().Message, "Ошибка",
+                        MessageBoxButton.OK, MessageBoxImage.Error);
+                }
                 LoadedAction?.Invoke();
             }, TaskScheduler.FromCurrentSynchronizationContext());
         }
