@@ -554,7 +554,7 @@ namespace Velvotra.Common.WPF
 								return;
 							}
 
-							SaveData();
+							ServerProxyCommon.Instance.SaveAllVoitingResultData(_data);
 							break;
 					}
 				}
@@ -578,7 +578,7 @@ namespace Velvotra.Common.WPF
 					var res = DXMessageBox.Show(this, "Сохранить изменения перед подведением итогов?",
 						"Сохранение изменений",
 						MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
-					if (res == MessageBoxResult.Cancel || !CheckChanges())
+					if (res == MessageBoxResult.Cancel)
 						return;
 					switch (res)
 					{
@@ -590,7 +590,7 @@ namespace Velvotra.Common.WPF
 								return;
 							}
 
-							SaveData();
+							ServerProxyCommon.Instance.SaveAllVoitingResultData(_data);
 							break;
 					}
 				}
@@ -615,7 +615,7 @@ namespace Velvotra.Common.WPF
 					var res = DXMessageBox.Show(this, "Сохранить изменения перед удалением присутствия?",
 						"Сохранение изменений",
 						MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
-					if (res == MessageBoxResult.Cancel || !CheckChanges())
+					if (res == MessageBoxResult.Cancel)
 						return;
 					switch (res)
 					{
@@ -653,7 +653,7 @@ namespace Velvotra.Common.WPF
 					var res = DXMessageBox.Show(this, "Сохранить изменения перед установкой присутствия?",
 						"Сохранение изменений",
 						MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
-					if (res == MessageBoxResult.Cancel || !CheckChanges())
+					if (res == MessageBoxResult.Cancel)
 						return;
 					switch (res)
 					{
@@ -870,7 +870,7 @@ namespace Velvotra.Common.WPF
 					var res = DXMessageBox.Show(this, "Сохранить изменения перед голосованием по критериям?",
 						"Сохранение изменений",
 						MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
-					if (res == MessageBoxResult.Cancel || !CheckChanges())
+					if (res == MessageBoxResult.Cancel)
 						return;
 					switch (res)
 					{
@@ -882,7 +882,8 @@ namespace Velvotra.Common.WPF
 								return;
 							}
 
-							SaveData();
+							ServerProxyCommon.Instance.SaveAllVoitingResultData(_data);
+							GetData();
 							break;
 					}
 				}
