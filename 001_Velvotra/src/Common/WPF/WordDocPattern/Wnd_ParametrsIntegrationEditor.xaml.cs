@@ -200,6 +200,7 @@ namespace Velvotra.Common.WPF.WordDocPattern
         private void btnAddCalc_Click(object sender, RoutedEventArgs e)
         {
             ParametrsIntegration pi = dgMain.SelectedItem as ParametrsIntegration;
+            if (pi == null) return;
             // Sort is one more than the highest Sort among non-deleted calcs: 1 for the first
             // calc, and 6 after calcs with 1, 2 and 5. Values held by deleted calcs are ignored,
             // so a number can repeat.
@@ -215,6 +216,7 @@ namespace Velvotra.Common.WPF.WordDocPattern
         {
             ParametrsIntegration pi = dgMain.SelectedItem as ParametrsIntegration;
             var piCalc = dgMainChilds.SelectedItem as ParametrsIntegrationCalc;
+            if (pi == null || piCalc == null) return;
             // The calc is marked rather than removed from Calcs, so ChangesCount and the save
             // still see it.
             piCalc.SetDeletedOrDetachedState();
