@@ -176,7 +176,7 @@ namespace Velvotra.Common
 
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            if (_data.HasChanges)
+            if (_data != null && _data.HasChanges)
                 SaveChanges();
             else
                 DXMessageBox.Show(this, "Нет изменений для сохранения");
@@ -188,7 +188,7 @@ namespace Velvotra.Common
         /// </summary>
         private void wndLotsList_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if (_data.HasChanges)
+            if (_data != null && _data.HasChanges)
             {
                 if (DXMessageBox.Show("Данные были изменены. Сохранить изменения перед выходом?", "Обновление", MessageBoxButton.YesNoCancel, MessageBoxImage.Question)
                     == MessageBoxResult.Yes)
