@@ -109,6 +109,13 @@ namespace Velvotra.Common
             },
                                                     (o, args) =>
                                                     {
+                                                        if (args.Error != null)
+                                                        {
+                                                            IsDataLoading = false;
+                                                            DXMessageBox.Show("Заказчик не был удален! " + args.Error.Message, "Ошибка",
+                                                                              MessageBoxButton.OK, MessageBoxImage.Error);
+                                                            return;
+                                                        }
                                                         Customers.Remove(info);
                                                         OnPropertyChanged("Customers");
                                                         mgrid.RefreshData();
@@ -132,7 +139,7 @@ namespace Velvotra.Common
                     AllowDrop = false
                 };
                 
-                if (!spreadsheetControl.LoadDocument(link) && !(spreadsheetControl.Document?.Worksheets?.Count > 0))
+                if (!spreadsheetControl.LoadDocument(link) || !(spreadsheetControl.Document?.Worksheets?.Count > 0))
                     throw new WarningException("Неверный формат файла Excel");
 
                 Worksheet workSheet = spreadsheetControl.Document.Worksheets[0];
