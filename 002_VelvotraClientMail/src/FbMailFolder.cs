@@ -386,9 +386,9 @@ namespace Velvotra.ClientMail
                 // strings.
                 checkCommand.Parameters.Add(new FbParameter("@messageId", FbDbType.Char, 512));
                 checkCommand.Parameters["@messageId"].Value = headerMessageID;
-                // COUNT(*) is cast straight to int, so this depends on the type the provider
-                // returns for the count.
-                int count = (int)checkCommand.ExecuteScalar();
+                // COUNT(*) is converted to int, whatever integer type the provider returns for
+                // the count.
+                int count = Convert.ToInt32(checkCommand.ExecuteScalar());
 
                 return count > 0;
             }
