@@ -160,6 +160,8 @@ namespace Velvotra.ClientMail
 
 			if(parentNode != null)
 				parentNode.Nodes.Clear();
+			else
+				catalogsTreeView.Nodes.Clear();
 
 			TreeNode node;
 			foreach(IMailFolder child in childrenFolders)
