@@ -284,7 +284,7 @@ namespace Velvotra.ClientMail
                     byte[] content = null;
                     // The whole file is read into memory with one Read call; the attachment holds
                     // its full content.
-                    using(FileStream stream = new FileStream(fileName, FileMode.Open))
+                    using(FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         content = new byte[stream.Length];
                         stream.Read(content, 0, content.Length);
@@ -709,8 +709,8 @@ namespace Velvotra.ClientMail
             saveAttachToFileMenuItem.Enabled = attachListView.SelectedItems.Count>0;
             copyAttachsMenuItem.Enabled = attachListView.SelectedItems.Count>0;
             // Copying is allowed in any mode; pasting changes the message and is blocked in
-            // read-only mode.
-            pasteAttachsMenuItem.Enabled = !_readOnly && _manager.ClipboardHasFiles;
+            // read-only mode and for a signed message.
+            pasteAttachsMenuItem.Enabled = !_readOnly && !_message.IsSigned && _manager.ClipboardHasFiles;
         }
 
         private void delSignsButton_Click(object sender, System.EventArgs e)
