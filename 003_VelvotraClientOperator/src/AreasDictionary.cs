@@ -93,6 +93,7 @@ namespace Velvotra.Client.Operator
 					if (changes != null)
 					{
 						ServerProxyCommon.Instance.UpdateAreas(changes);
+						this._data.AcceptChanges();
 					}
 				}
 			}
