@@ -100,10 +100,11 @@ namespace Velvotra.Client.Operator
 		private void RefreshData()
 		{
 			// On a null reply the current data and list are kept.
-			_data = ServerProxyCommon.Instance.GetCandidateDocumentsTypes();
+			DocumentTypesData newData = ServerProxyCommon.Instance.GetCandidateDocumentsTypes();
 
-			if (_data != null)
+			if (newData != null)
 			{
+				_data = newData;
 				FillForm();
 			}
 		}
@@ -148,6 +149,7 @@ namespace Velvotra.Client.Operator
 
 				if (newData != null)
 				{
+					_data = newData;
 					FillForm();
 				}
 			}
