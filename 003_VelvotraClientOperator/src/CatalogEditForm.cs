@@ -649,11 +649,11 @@ namespace Velvotra.Client.Operator
                 {
                     DataSet dr = ServerProxyCommon.Instance.LoadBranchByParentId(parentId); 
                     
-                    if(dr.Tables["Catalog"].Rows.Count==0)
-                        return;
-
-                    cat_ds.Merge(dr);
-                    uC_CatalogTV.AddBranch(cat_ds, 0);
+                    if(dr.Tables["Catalog"].Rows.Count!=0)
+                    {
+                        cat_ds.Merge(dr);
+                        uC_CatalogTV.AddBranch(cat_ds, 0);
+                    }
                 }
 
                 using (NewCatalogItemForm dlg = new NewCatalogItemForm(uC_CatalogTV.SelectedNode.Text))
@@ -1072,6 +1072,8 @@ namespace Velvotra.Client.Operator
         private void uC_CatalogTV_DoubleClick(object sender, System.EventArgs e)
         {
             // Получить идентификатор родительской записи
+            if (uC_CatalogTV.SelectedNode == null)
+                return;
             int parentId = 
                 (uC_CatalogTV.SelectedNode.Tag as CatalogDS.CatalogRow).
                 Node_Id;
