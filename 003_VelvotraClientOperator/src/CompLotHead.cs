@@ -27,6 +27,7 @@ namespace Velvotra.Client.Operator
 		private CriteriaTreeListView listViewLotHead;
         private int _competitionType;
         private DataSet _data;
+        private bool _closeCancelled;
 
 		#region Конструктор
         /// <summary>
@@ -191,7 +192,10 @@ namespace Velvotra.Client.Operator
 				if (result == DialogResult.Yes)
 					Save();
 				else if (result == DialogResult.Cancel)
+				{
 					this.DialogResult = DialogResult.None;
+					_closeCancelled = true;
+				}
 			}
 		}
 
@@ -254,7 +258,9 @@ namespace Velvotra.Client.Operator
 
 		private void CompLotHead_Closing(object sender, CancelEventArgs e)
 		{
+			_closeCancelled = false;
 			CheckForModificationBeforeExit();
+			e.Cancel = _closeCancelled;
 		}
 
 		#endregion

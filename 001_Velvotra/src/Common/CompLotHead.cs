@@ -17,6 +17,7 @@ namespace Velvotra.Common
         private ToolStripButton addButton;
         private int _competitionType;
         private System.Data.DataSet _data;
+        private bool _closeCancelled;
         private System.Windows.Forms.ToolStripButton deleteButton;
         private System.Windows.Forms.ToolStripButton editButton;
         private System.Windows.Forms.ToolStripButton saveButton;
@@ -319,6 +320,7 @@ namespace Velvotra.Common
                 else if (answer == DialogResult.Cancel)
                 {
                     this.DialogResult = DialogResult.None;
+                    _closeCancelled = true;
                 }
             }
         }
@@ -382,7 +384,9 @@ namespace Velvotra.Common
 
         private void CompLotHead_Closing(object sender, CancelEventArgs e)
         {
+            _closeCancelled = false;
             CheckForModificationBeforeExit();
+            e.Cancel = _closeCancelled;
         }
 
         /// <summary>
