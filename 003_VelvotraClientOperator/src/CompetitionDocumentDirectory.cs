@@ -228,6 +228,9 @@ namespace Velvotra.Client.Operator
             XElement xFilters = 
                 OperatorConfig.Instance.GUIConfig.Root.XPathSelectElement("./CompetitionDocumentsList/Filters");
 
+            if (xFilters == null)
+                return;
+
             // Each Filter element is expected to have a name attribute and a Visible element.
             foreach (XElement filter in xFilters.Elements("Filter"))
             {
@@ -865,6 +868,12 @@ namespace Velvotra.Client.Operator
         /// </summary>
         private static int _percentDownload = 0;
         delegate void BarPercent(int percent);
+
+        private static string ToFileNamePart(string value)
+        {
+            return string.Join("_", value.Split(Path.GetInvalidFileNameChars()));
+        }
+
         private void DownloadFiles(object parameters)
         {
             // The array order (folder, bar, document list) must match the one built in
@@ -905,7 +914,7 @@ namespace Velvotra.Client.Operator
                 // The target becomes "<folder>\<DocName> - <CompCode><ext>". Only the extension of
                 // the server's file name is kept. FileMode.Create below overwrites an existing
                 // file with the same name.
-                fi.FileName = string.Format("{0}\\{1} - {2}{3}", FolderPath, doc_data.DocName, doc_data.CompCode,
+                fi.FileName = string.Format("{0}\\{1} - {2}{3}", FolderPath, ToFileNamePart(doc_data.DocName), ToFileNamePart(doc_data.CompCode),
                     Path.GetExtension(fi.FileName));
                 // The ID is replaced with the document's own ID. It is used both to request the
                 // parts and to find the DocumentData when recording history.
@@ -918,7 +927,7 @@ namespace Velvotra.Client.Operator
             // The remaining half is split evenly across all parts of all files, using integer
             // division. For example, 50 left and 7 parts give 7 per part, 49 in total, so the bar
             // ends just short of 100. With more than 50 parts the step is 0.
-            decimal procent = (100 - _percentDownload) / countBytes;
+            decimal procent = countBytes == 0 ? 0 : (100 - _percentDownload) / countBytes;
 
             foreach (DownloadFileInfo fi in dfiFiles)
             {
@@ -930,14 +939,17 @@ namespace Velvotra.Client.Operator
                     foreach (DownloadFileInfo dfi in fi.Parts)
                     {
                         // Parts are requested by zero-based index in order; the Parts list is only
-                        // used for how many there are. A null part ends this file, which keeps the
-                        // parts already written.
+                        // used for how many there are. A null part removes this partial file and
+                        // stops the download, as a missing file info does.
                         byte[] Buffer = ServerProxyCommon.Instance.GetCompetitionDocumentFilePart(fi.ID, count++, false);
                         _percentDownload = _percentDownload + (int)procent;
                         fdsBar.Percent(_percentDownload);
                         if (Buffer == null)
                         {
-                            break;
+                            fs.Close();
+                            File.Delete(fi.FileName);
+                            fdsBar.Message("Ошибка при приёме файла!", "Приём файла");
+                            return;
                         }
 
                         fs.Write(Buffer, 0, Buffer.Length);
@@ -947,7 +959,7 @@ namespace Velvotra.Client.Operator
                 }
 
                 // The history is recorded after each file is closed, by finding its document by
-                // ID. This also runs when the part loop ended early.
+                // ID.
                 foreach (DocumentData doc_data in selectedDocuments)
                 {
                     if (doc_data.ID == fi.ID)
@@ -1078,7 +1090,8 @@ namespace Velvotra.Client.Operator
                     break;
                 }
 
-                i++;
+                if (listDocuments.Columns.Contains(column_item))
+                    i++;
             }
 
             if (header == null)
@@ -1195,6 +1208,9 @@ namespace Velvotra.Client.Operator
 
             string oldStatusID = dataRow.IsNull("WordDocStatus_Id") ? string.Empty : dataRow["WordDocStatus_Id"].ToString();
 
+            if (cbCompDocStatus.SelectedValue == null)
+                return;
+
             string newStatusID = cbCompDocStatus.SelectedValue.ToString();
 
             // The permission key is "<old>-<new>", the same form FillStatusesForChange uses to
@@ -1249,7 +1265,8 @@ namespace Velvotra.Client.Operator
             DataRow statusRow = dsFilterData.Tables["WordDocStatus"].Rows.Find(newStatusID);
             // This relies on FillDocuments adding one sub-item per column in column order, so the
             // sub-item index equals the column's Index.
-            lvi.SubItems[columnStatus.Index].Text = statusRow == null ? string.Empty : statusRow["StatusName"].ToString();
+            if (columnStatus.Index >= 0)
+                lvi.SubItems[columnStatus.Index].Text = statusRow == null ? string.Empty : statusRow["StatusName"].ToString();
 
             // The allowed next statuses are recomputed from the new current status.
             FillStatusesForChange();
