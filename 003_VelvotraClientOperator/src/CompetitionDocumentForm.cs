@@ -60,10 +60,12 @@ namespace Velvotra.Client.Operator
 		{
 			// Returns false when the server gives no data; the columns and rows then stay as they
 			// were.
-			_data = ServerProxyCommon.Instance.GetCandidateCompetitionRequiredDocs(_competitionId);
+			RequiredDocumentsData data = ServerProxyCommon.Instance.GetCandidateCompetitionRequiredDocs(_competitionId);
 
-			if (_data == null)
+			if (data == null)
 				return false;
+
+			_data = data;
 
 			// Columns are rebuilt on every refresh because their number depends on the competition
 			// type of the loaded data.
@@ -100,6 +102,8 @@ namespace Velvotra.Client.Operator
 		{
 			// The new document joins _data and the list only when the dialog returns OK; on cancel
 			// it is dropped.
+			if (_data == null)
+				return;
 			RequiredDocument document = _data.CreateNewDocument();
 
 			using (CompetitionRequiredDocEditForm form = new CompetitionRequiredDocEditForm(document, _data))
