@@ -460,10 +460,9 @@ namespace Velvotra.Client.Operator
         {
             DataRow r = (DataRow)e.Item.Tag;
 
-            // The Comment cast expects a non-null value. Breaks loaded with a null comment fail
-            // here.
+            // A null comment is passed to the dialog as an empty string.
             using (CompetitionBreakEditForm form = new CompetitionBreakEditForm((DateTime)r["BreakStart_Date"],
-                (DateTime)r["BreakFinish_Date"], (string)r["Comment"]))
+                (DateTime)r["BreakFinish_Date"], r.IsNull("Comment") ? String.Empty : (string)r["Comment"]))
             {
                 form.ShowDialog(this);
 
