@@ -410,8 +410,11 @@ namespace Velvotra.Client.Operator
                 if (MessageBox.Show(this, "Подтвердить удаление заявки на торги?", "Удаление заявки на торги", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                     return;
 
-                CandidateRequest request = e.Items[0].Tag as Messages.CandidateRequest;
-                _data.DeleteRequest(request);
+                foreach (GLItem item in e.Items)
+                {
+                    CandidateRequest request = item.Tag as Messages.CandidateRequest;
+                    _data.DeleteRequest(request);
+                }
                 e.Success = true;
             }
         }
@@ -458,6 +461,7 @@ namespace Velvotra.Client.Operator
                     Messages.CandidateRequest request = e.Item.Tag as Messages.CandidateRequest;
                     request.RG3 = ((ListItem)comboBox.SelectedItem).Value;
                     request.SetChanged();
+                    ReadForm();
 
                     e.Item.SubItems[0].Text = request.CoverNames == null ? string.Empty : request.CoverNames;
                     e.Item.SubItems[1].Text = request.CandidateId == null ? "(участник не определен)" : request.CandidateName;
