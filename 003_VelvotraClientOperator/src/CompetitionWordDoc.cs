@@ -781,6 +781,14 @@ namespace Velvotra.Client.Operator
             if (fileName.Equals(string.Empty))
                 return;
 
+            if (row.RowState == DataRowState.Detached)
+            {
+                DataRow[] found = dsWordDoc.Tables["WordDoc"].Select(string.Format("WordDoc_Id = {0}", WordDocId));
+                if (found.Length == 0)
+                    return;
+                row = found[0];
+            }
+
             System.Diagnostics.Process.Start(ResolveDocumentPath(Application.StartupPath + "\\Documents", fileName));
 
             row["WordDocStatus_Id"] = "NEW";
@@ -1007,7 +1015,7 @@ namespace Velvotra.Client.Operator
             // GetDocument clears and re-merges dsWordDoc, which detaches the row taken earlier.
             // The current row is therefore found again by WordDocId, the id of the document
             // GetDocument just fetched.
-            if (dsWordDoc.Tables["WordDoc"].Select(string.Format("WordDoc_Id = {0}", WordDocId)).Length > 0)
+            if (Row.RowState == DataRowState.Detached && dsWordDoc.Tables["WordDoc"].Select(string.Format("WordDoc_Id = {0}", WordDocId)).Length > 0)
             {
                 Row =  dsWordDoc.Tables["WordDoc"].Select(string.Format("WordDoc_Id = {0}", WordDocId))[0];
 
@@ -1077,6 +1085,7 @@ namespace Velvotra.Client.Operator
 
             DataSet ds = new DataSet();
            
+            WordDocId = (int)Row["worddoc_id"];
             ds = ServerProxyCommon.Instance.UpdateCompPublicWordDoc(_competition, dataDoc, 
                         (int)Row["worddoc_id"], Path.GetExtension(fileName), Pos, Code, (int)Row["Competition_DocType_Id"]);
 
@@ -1413,6 +1422,13 @@ namespace Velvotra.Client.Operator
             if (!pdoc)
                 return;
 
+            if (Row.RowState == DataRowState.Detached)
+            {
+                DataRow[] found = dsWordDoc.Tables["WordDoc"].Select(string.Format("WordDoc_Id = {0}", WordDocId));
+                if (found.Length == 0)
+                    return;
+                Row = found[0];
+            }
 
             Row["WordDocStatus_Id"] = documentNewStatus;
             SaveData();
