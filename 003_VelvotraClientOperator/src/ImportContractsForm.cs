@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.IO;
+using System.Globalization;
 using System.Xml.XPath;
 using System.Xml.Linq;
 using Velvotra.Messages;
@@ -182,10 +183,9 @@ namespace Velvotra.Client.Operator
                             }
                             if (xmlElement.XPathSelectElement("./DocumentSumm").Value != string.Empty)
                             {
-                                // The file's dot decimal separator is turned into a comma before
-                                // parsing with the current culture, so "1500.25" becomes 1500,25;
-                                // a culture using a dot would read it differently.
-                                document.DocumentSumm = Convert.ToDecimal(xmlElement.XPathSelectElement("./DocumentSumm").Value.ToString().Replace('.', ','));
+                                // The file's dot decimal separator is parsed with the invariant
+                                // culture, so "1500.25" is read the same on every machine.
+                                document.DocumentSumm = Convert.ToDecimal(xmlElement.XPathSelectElement("./DocumentSumm").Value.ToString(), CultureInfo.InvariantCulture);
                             }
                             if (xmlElement.XPathSelectElement("./DocumentDate").Value != string.Empty)
                             {
