@@ -28,6 +28,7 @@ namespace Velvotra.Client.Operator.Integration1с
             using (OpenFileDialog openFileDialog = new OpenFileDialog())
             {
                 openFileDialog.Filter = "xml files (*.xml)|*.xml";
+                openFileDialog.RestoreDirectory = true;
                 if (openFileDialog.ShowDialog(sender) == DialogResult.OK)
                 {
                     string path = openFileDialog.FileName;
@@ -314,25 +315,28 @@ namespace Velvotra.Client.Operator.Integration1с
                             }
                         }
                     }
+                    absenceOrg = false;
                     foreach (KeyValuePair<string, Customer> pair in addableCustomer)
                     {
                         int id = ServerProxyCommon.Instance.GetOrganisationIdEqualsInnKpp(pair.Value);
-                        // Only the outcome for the last organisation handled in this loop reaches
-                        // the result: an earlier unmatched one is reset to false when a later one
-                        // matches. Newly linked ids are also not added to importOgs, so the
-                        // permission check below does not cover them.
-                        absenceOrg = true;
+                        // Any organisation left without a match keeps the result false. Newly
+                        // linked ids are added to importOgs, so the permission check below covers
+                        // them.
                         if (id != -1)
                         {
                             ServerProxyCommon.Instance.Add1cCorrelationOrganisation(pair.Key, id);
-                            absenceOrg = false;
+                            importOgs.Add(id);
+                        }
+                        else
+                        {
+                            absenceOrg = true;
                         }
 
                     }
                 }
             }
-            // The user's permitted organisations are fetched once and checked against each id that
-            // was already mapped before this import.
+            // The user's permitted organisations are fetched once and checked against each mapped
+            // id, including those linked above.
             List<int> listIDs = ServerProxyCommon.Instance.GetUserOrganisation1c().ToList();
             foreach (int id in importOgs)
             {
@@ -559,13 +563,12 @@ namespace Velvotra.Client.Operator.Integration1с
                                             DogovorQualifier.Code = kbkValue;
                                         }
                                         DogPosition.NodeCode = obj.Elements.Find(x => x.Name == "ОКП") == null ? "" : obj.Elements.Find(x => x.Name == "ОКП").Value;
-                                        // The decimal point is replaced with a comma before
-                                        // conversion, which parses only under a culture that uses
-                                        // a comma as the decimal separator; an empty amount
+                                        // Any comma is replaced with a dot and the value is parsed
+                                        // with the invariant culture; an empty amount
                                         // becomes 0.
-                                        DogPosition.Summ = Convert.ToDecimal(obj.Elements.First(x => x.Name == "СуммаВРублях").Value == string.Empty ? "0" : obj.Elements.First(x => x.Name == "СуммаВРублях").Value.Replace('.', ','));
+                                        DogPosition.Summ = Convert.ToDecimal(obj.Elements.First(x => x.Name == "СуммаВРублях").Value == string.Empty ? "0" : obj.Elements.First(x => x.Name == "СуммаВРублях").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 
-                                        DogPosition.Quantity = Convert.ToDecimal(obj.Elements.First(x => x.Name == "Количество").Value == string.Empty ? "0" : obj.Elements.First(x => x.Name == "Количество").Value.Replace('.', ','));
+                                        DogPosition.Quantity = Convert.ToDecimal(obj.Elements.First(x => x.Name == "Количество").Value == string.Empty ? "0" : obj.Elements.First(x => x.Name == "Количество").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                                         DogPosition.NamePos = obj.Elements.Find(x => x.Name == "Наименование") == null ? "" : obj.Elements.Find(x => x.Name == "Наименование").Value;
 
                                         // Marked as changed so the save on the server treats the
@@ -587,7 +590,7 @@ namespace Velvotra.Client.Operator.Integration1с
                                 // Every qualifier gets the total contract amount taken from the
                                 // first record of this set; later records of the same set are
                                 // ignored.
-                                row.DogovorQualifiers.ForEach(x => x.Summ = Convert.ToDecimal(obj.Elements.First(z => z.Name == "СуммаВРублях").Value == string.Empty ? "0" : obj.Elements.First(z => z.Name == "СуммаВРублях").Value.Replace('.', ',')));
+                                row.DogovorQualifiers.ForEach(x => x.Summ = Convert.ToDecimal(obj.Elements.First(z => z.Name == "СуммаВРублях").Value == string.Empty ? "0" : obj.Elements.First(z => z.Name == "СуммаВРублях").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture));
                             }
 
                             // Dictionary.Add throws when two plan documents in the file point to
@@ -1073,10 +1076,9 @@ namespace Velvotra.Client.Operator.Integration1с
 
                 x1cRecordsSet recordsSetDogPos = new x1cRecordsSet("ПланФинансированияОбязательств", new List<x1cProp>());
 
-                // Always the last element of dogovorObj, which is the plan document only for the
-                // first position; after that the KBK objects added below are last, so later record
-                // sets are attached to the last KBK object instead.
-                lastPlan = dogovorObj.IndexOf(dogovorObj.Last());
+                // Taken on the first position, when the last element of dogovorObj is the plan
+                // document; later positions keep that index.
+                if (lastPlan == -1) lastPlan = dogovorObj.IndexOf(dogovorObj.Last());
 
                 List<x1cObj> lastPlanObj = new List<x1cObj>();
 
@@ -1092,9 +1094,9 @@ namespace Velvotra.Client.Operator.Integration1с
                     }
                 }
 
-                // The record set list is replaced each time, so only the last position's records
-                // stay on the target object.
-                dogovorObj[lastPlan].RecordsSet = new List<x1cRecordsSet>();
+                // The record set list is created once, so every position's records stay on the
+                // plan document.
+                if (dogovorObj[lastPlan].RecordsSet == null) dogovorObj[lastPlan].RecordsSet = new List<x1cRecordsSet>();
                 dogovorObj[lastPlan].RecordsSet.Add(recordsSetDogPos);
                 dogovorObj.AddRange(lastPlanObj);
 

@@ -2037,6 +2037,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 		{
 			System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
 			openFileDialog.Filter = "xml files (*.xml)|*.xml";
+			openFileDialog.RestoreDirectory = true;
 			if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
 				IsDataLoading = true;

@@ -1713,6 +1713,7 @@ namespace Velvotra.Client.Operator.WPF.Dogovors
         {
             CommonOpenFileDialog dlg = new CommonOpenFileDialog();
             dlg.Filter = "xml files (*.xml)|*.xml";
+            dlg.RestoreDirectory = true;
             if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 IsDataLoading = true;

@@ -279,6 +279,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
 
             System.Windows.Forms.OpenFileDialog dlg = new System.Windows.Forms.OpenFileDialog();
             dlg.Filter = "xml files (*.xml)|*.xml";
+            dlg.RestoreDirectory = true;
             if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 IsDataLoading = true;

@@ -516,6 +516,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
         {
             System.Windows.Forms.OpenFileDialog ofd = new System.Windows.Forms.OpenFileDialog();
             ofd.Filter = "xml files (*.xml)|*.xml";
+            ofd.RestoreDirectory = true;
             if (ofd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 // The button stays disabled until the worker completes, which blocks a second
