@@ -29,7 +29,7 @@ namespace Velvotra.Tests.Integration1c
 
         private static System.Collections.Generic.List<x1cObj> Read()
         {
-            // 1C sums come with a dot and are parsed after swapping it for the Russian decimal comma.
+            // 1C sums come with a dot; read on a Russian machine, whose decimal separator is a comma.
             Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
             string file = Path.GetTempFileName();
             File.WriteAllText(file, Xml);
@@ -47,6 +47,23 @@ namespace Velvotra.Tests.Integration1c
             Assert.Equal("Лот 1", lot.Name);
             Assert.Equal(1500.50m, lot.Sum);
             Assert.False(lots.ContainsKey("ord-2"));  // archived request is skipped
+        }
+
+        [Fact]
+        public void LotSumIsReadTheSameUnderADotCulture()
+        {
+            var objs = Read();
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;  // a machine whose decimal separator is a dot
+            try
+            {
+                var lots = new Velvotra.Client.Operator.Integration1с.Integration1c().GetOrderLotsFrom1cXmlObj(objs);
+                Assert.Equal(1500.50m, Assert.Single(Assert.Single(lots, x => x.Key == "ord-1").Value).Value.Sum);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -151,10 +151,9 @@ namespace Velvotra.Client.Operator.Integration1с
                         {
                             if (!String.IsNullOrWhiteSpace(liXmlElem.Elements.First(x => x.Name == "Цена").Value))
                             {
-                                // The export uses a dot as decimal separator; it is swapped for a
-                                // comma, so parsing depends on a culture whose separator is a
-                                // comma.
-                                li.ContractsSum = Convert.ToDecimal(liXmlElem.Elements.First(x => x.Name == "Цена").Value.Replace('.', ','));
+                                // The export uses a dot as decimal separator; any comma is swapped
+                                // for a dot and the value is parsed with the invariant culture.
+                                li.ContractsSum = Convert.ToDecimal(liXmlElem.Elements.First(x => x.Name == "Цена").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                             }
                         }
 
@@ -520,12 +519,10 @@ namespace Velvotra.Client.Operator.Integration1с
                                         {
                                             if (!string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "СуммаНаТекущийГод").Value))
                                             {
-                                                // The dot is swapped for a comma before
-                                                // Convert.ToDecimal, which parses with the current
-                                                // culture. For example, "1500.75" becomes "1500,75",
-                                                // which reads as 1500.75 only where the comma is the
-                                                // decimal separator.
-                                                decimal sumY0 = Convert.ToDecimal(tablePart.Records.First(x => x.Name == "СуммаНаТекущийГод").Value.Replace('.', ','));
+                                                // Any comma is swapped for a dot and the value is
+                                                // parsed with the invariant culture, so "1500.75"
+                                                // reads as 1500.75 on every machine.
+                                                decimal sumY0 = Convert.ToDecimal(tablePart.Records.First(x => x.Name == "СуммаНаТекущийГод").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                                                 // Keys have the form
                                                 // "contractGuid|obligationGuid|yearOffset". A later
                                                 // row of the same obligation with a different KBK
@@ -541,7 +538,7 @@ namespace Velvotra.Client.Operator.Integration1с
                                         {
                                             if (!string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "СуммаНаПервыйПлановыйГод").Value))
                                             {
-                                                decimal sumY1 = Convert.ToDecimal(tablePart.Records.First(x => x.Name == "СуммаНаПервыйПлановыйГод").Value.Replace('.', ','));
+                                                decimal sumY1 = Convert.ToDecimal(tablePart.Records.First(x => x.Name == "СуммаНаПервыйПлановыйГод").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                                                 if (!result.ContainsKey(GuidD + "|" + UnId + "|1")) result.Add(GuidD + "|" + UnId + "|1", new DogovorQualifier(-1, kbk, DateTime.Now.Year + 1, sumY1));
                                             }
                                         }
@@ -549,7 +546,7 @@ namespace Velvotra.Client.Operator.Integration1с
                                         {
                                             if (!string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "СуммаНаВторойПлановыйГод").Value))
                                             {
-                                                decimal sumY2 = Convert.ToDecimal(tablePart.Records.First(x => x.Name == "СуммаНаВторойПлановыйГод").Value.Replace('.', ','));
+                                                decimal sumY2 = Convert.ToDecimal(tablePart.Records.First(x => x.Name == "СуммаНаВторойПлановыйГод").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                                                 if (!result.ContainsKey(GuidD + "|" + UnId + "|2")) result.Add(GuidD + "|" + UnId + "|2", new DogovorQualifier(-1, kbk, DateTime.Now.Year + 2, sumY2));
                                             }
                                         
@@ -558,7 +555,7 @@ namespace Velvotra.Client.Operator.Integration1с
                                         {
                                             if (!string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "СуммаНаТретийПлановыйГод").Value))
                                             {
-                                                decimal sumY3 = Convert.ToDecimal(tablePart.Records.First(x => x.Name == "СуммаНаТретийПлановыйГод").Value.Replace('.', ','));
+                                                decimal sumY3 = Convert.ToDecimal(tablePart.Records.First(x => x.Name == "СуммаНаТретийПлановыйГод").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                                                 if (!result.ContainsKey(GuidD + "|" + UnId + "|3")) result.Add(GuidD + "|" + UnId + "|3", new DogovorQualifier(-1, kbk, DateTime.Now.Year + 3, sumY3));
                                             }
                                         }
@@ -646,9 +643,9 @@ namespace Velvotra.Client.Operator.Integration1с
                             {
                                 if (!String.IsNullOrWhiteSpace(liTablePart.Records.First(x => x.Name == "Количество").Value))
                                 {
-                                    // Dot is replaced by comma, so these decimals parse only under
-                                    // a comma-separator culture.
-                                    liContrPos.Quantity = Convert.ToDecimal(liTablePart.Records.First(x => x.Name == "Количество").Value.Replace('.', ','));
+                                    // These decimals are parsed with the invariant culture, a comma
+                                    // being read as the decimal dot.
+                                    liContrPos.Quantity = Convert.ToDecimal(liTablePart.Records.First(x => x.Name == "Количество").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                                 }
                             }
 
@@ -656,7 +653,7 @@ namespace Velvotra.Client.Operator.Integration1с
                             {
                                 if (!String.IsNullOrWhiteSpace(liTablePart.Records.First(x => x.Name == "Сумма").Value))
                                 {
-                                    liContrPos.Summ = Convert.ToDecimal(liTablePart.Records.First(x => x.Name == "Сумма").Value.Replace('.', ','));
+                                    liContrPos.Summ = Convert.ToDecimal(liTablePart.Records.First(x => x.Name == "Сумма").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                                 }
                             }
 
@@ -664,7 +661,7 @@ namespace Velvotra.Client.Operator.Integration1с
                             {
                                 if (!String.IsNullOrWhiteSpace(liTablePart.Records.First(x => x.Name == "Цена").Value))
                                 {
-                                    liContrPos.MaxPrice = Convert.ToDecimal(liTablePart.Records.First(x => x.Name == "Цена").Value.Replace('.', ','));
+                                    liContrPos.MaxPrice = Convert.ToDecimal(liTablePart.Records.First(x => x.Name == "Цена").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                                 }
                             }
 
@@ -828,25 +825,28 @@ namespace Velvotra.Client.Operator.Integration1с
                             }
                         }
                     }
+                    absenceOrg = false;
                     foreach (KeyValuePair<string, Customer> pair in addableCustomer)
                     {
                         int id = ServerProxyCommon.Instance.GetOrganisationIdEqualsInnKpp(pair.Value);
-                        // Only the outcome for the last organisation handled in this loop reaches
-                        // the result: an earlier unmatched one is reset to false when a later one
-                        // matches. Newly linked ids are also not added to importOgs, so the
-                        // permission check below does not cover them.
-                        absenceOrg = true;
+                        // Any organisation left without a match keeps the result false. Newly
+                        // linked ids are added to importOgs, so the permission check below covers
+                        // them.
                         if (id != -1)
                         {
                             ServerProxyCommon.Instance.Add1cCorrelationOrganisation(pair.Key, id);
-                            absenceOrg = false;
+                            importOgs.Add(id);
+                        }
+                        else
+                        {
+                            absenceOrg = true;
                         }
 
                     }
                 }
             }
-            // The user's permitted organisations are fetched once and checked against each id that
-            // was already mapped before this import.
+            // The user's permitted organisations are fetched once and checked against each mapped
+            // id, including those linked above.
             List<int> listIDs = ServerProxyCommon.Instance.GetUserOrganisation1c().ToList();
             foreach (int id in importOgs)
             {
@@ -989,11 +989,9 @@ namespace Velvotra.Client.Operator.Integration1с
 
                     if (investingTablePart.Records.Find(x => x.Name == "Сумма") != null) {
                         if (!string.IsNullOrWhiteSpace(investingTablePart.Records.First(x => x.Name == "Сумма").Value)) {
-                            // The decimal point is swapped for a comma before conversion, so
-                            // parsing depends on the current culture using a comma separator. For
-                            // example, "1500.75" becomes "1500,75", which reads as 1500.75 only
-                            // under such a culture.
-                            record.Summ = Convert.ToDecimal(investingTablePart.Records.First(x => x.Name == "Сумма").Value.Replace('.', ','));
+                            // Any comma is swapped for a dot and the value is parsed with the
+                            // invariant culture, so "1500.75" reads as 1500.75 on every machine.
+                            record.Summ = Convert.ToDecimal(investingTablePart.Records.First(x => x.Name == "Сумма").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                         }
                     }
 
@@ -1257,8 +1255,8 @@ namespace Velvotra.Client.Operator.Integration1с
 
                 if (xmlElement.Elements.Find(x => x.Name == "Сумма") != null) {
                     if (!string.IsNullOrWhiteSpace(xmlElement.Elements.First(x => x.Name == "Сумма").Value)) {
-                        // The same culture-dependent decimal parsing is used as for funding lines.
-                        dogovor.Summ = Convert.ToDecimal(xmlElement.Elements.First(x => x.Name == "Сумма").Value.Replace('.', ','));
+                        // The same invariant-culture decimal parsing is used as for funding lines.
+                        dogovor.Summ = Convert.ToDecimal(xmlElement.Elements.First(x => x.Name == "Сумма").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -1311,12 +1309,9 @@ namespace Velvotra.Client.Operator.Integration1с
                         {
                             if (!string.IsNullOrWhiteSpace(tableSection.Records.First(x => x.Name == "Количество").Value))
                             {
-                                    // The '.' to ',' swap makes the value parse only under a
-                                    // culture whose decimal separator is a comma;
-                                    // Convert.ToDecimal uses the current culture, so elsewhere
-                                    // "1.5" becomes "1,5" and fails or is read as a
-                                    // group-separated number.
-                                    pos.Quantity = Convert.ToDecimal(tableSection.Records.First(x => x.Name == "Количество").Value.Replace('.', ','));
+                                    // Parsed with the invariant culture, a comma being read as
+                                    // the decimal dot, so "1.5" is 1.5 on every machine.
+                                    pos.Quantity = Convert.ToDecimal(tableSection.Records.First(x => x.Name == "Количество").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                             }
                         }
                         // Сумма
@@ -1324,7 +1319,7 @@ namespace Velvotra.Client.Operator.Integration1с
                         {
                             if (!string.IsNullOrWhiteSpace(tableSection.Records.First(x => x.Name == "Сумма").Value))
                             {
-                                pos.Summ = Convert.ToDecimal(tableSection.Records.First(x => x.Name == "Сумма").Value.Replace('.', ','));
+                                pos.Summ = Convert.ToDecimal(tableSection.Records.First(x => x.Name == "Сумма").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                             }
                         }
                         // Максимальная цена
@@ -1400,7 +1395,7 @@ namespace Velvotra.Client.Operator.Integration1с
                         {
                             if (!string.IsNullOrWhiteSpace(tableSection.Records.First(x => x.Name == "Сумма").Value))
                             {
-                                qualifier.Summ = Convert.ToDecimal(tableSection.Records.First(x => x.Name == "Сумма").Value.Replace('.', ','));
+                                qualifier.Summ = Convert.ToDecimal(tableSection.Records.First(x => x.Name == "Сумма").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                             }
                         }
 
@@ -1677,13 +1672,12 @@ namespace Velvotra.Client.Operator.Integration1с
                                         pos.NodeId = ServerProxyCommon.Instance.GetOkpdNodeId1c(pos.NodeCode);
                                     }
 
-                                    // The dot is replaced with a comma before Convert.ToDecimal,
-                                    // which parses with the current culture. "1234.50" becomes
-                                    // "1234,50", which reads as 1234.50 only under a culture whose
-                                    // decimal separator is a comma. An empty value becomes 0; a
-                                    // missing СуммаВРублях element makes First throw.
-                                    pos.Summ = Convert.ToDecimal(obj.Elements.First(x => x.Name == "СуммаВРублях").Value == string.Empty ? "0" : obj.Elements.First(x => x.Name == "СуммаВРублях").Value.Replace('.', ','));
-                                    pos.Quantity = Convert.ToDecimal(obj.Elements.First(x => x.Name == "Количество").Value == string.Empty ? "0" : obj.Elements.First(x => x.Name == "Количество").Value.Replace('.', ','));
+                                    // Any comma is swapped for a dot and Convert.ToDecimal parses
+                                    // with the invariant culture, so "1234.50" reads as 1234.50 on
+                                    // every machine. An empty value becomes 0; a missing
+                                    // СуммаВРублях element makes First throw.
+                                    pos.Summ = Convert.ToDecimal(obj.Elements.First(x => x.Name == "СуммаВРублях").Value == string.Empty ? "0" : obj.Elements.First(x => x.Name == "СуммаВРублях").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
+                                    pos.Quantity = Convert.ToDecimal(obj.Elements.First(x => x.Name == "Количество").Value == string.Empty ? "0" : obj.Elements.First(x => x.Name == "Количество").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                                     pos.NamePos = obj.Elements.Find(x => x.Name == "Наименование") == null ? "" : obj.Elements.Find(x => x.Name == "Наименование").Value;
                                     var dateBeg = obj.Link.Props.Find(x => x.Name == "Дата") == null ? "" : obj.Link.Props.Find(x => x.Name == "Дата").Value;
                                     // СрокИсполненияИСуммаДоговоров must exist here, because Find
@@ -1731,7 +1725,7 @@ namespace Velvotra.Client.Operator.Integration1с
                                 // Сопоставим сумму с квалификатором
                                 data.DogovorQualifiers.ForEach(x =>
                                 {
-                                    x.Summ = Convert.ToDecimal(obj.Elements.First(y => y.Name == "СуммаВРублях").Value == string.Empty ? "0" : obj.Elements.First(u => u.Name == "СуммаВРублях").Value.Replace('.', ','));
+                                    x.Summ = Convert.ToDecimal(obj.Elements.First(y => y.Name == "СуммаВРублях").Value == string.Empty ? "0" : obj.Elements.First(u => u.Name == "СуммаВРублях").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 
                                 });
 
@@ -1880,10 +1874,10 @@ namespace Velvotra.Client.Operator.Integration1с
                                             contractPos.EnumCode = enumCode;
                                         }
 
-                                        // The dot becomes a comma before a culture-dependent
-                                        // parse, and an empty value counts as 0.
-                                        contractPos.Summ = Convert.ToDecimal(obj.Elements.First(x => x.Name == "СуммаВРублях").Value == string.Empty ? "0" : obj.Elements.First(x => x.Name == "СуммаВРублях").Value.Replace('.', ','));
-                                        contractPos.Quantity = Convert.ToDecimal(obj.Elements.First(x => x.Name == "Количество").Value == string.Empty ? "0" : obj.Elements.First(x => x.Name == "Количество").Value.Replace('.', ','));
+                                        // Parsed with the invariant culture, and an empty value
+                                        // counts as 0.
+                                        contractPos.Summ = Convert.ToDecimal(obj.Elements.First(x => x.Name == "СуммаВРублях").Value == string.Empty ? "0" : obj.Elements.First(x => x.Name == "СуммаВРублях").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
+                                        contractPos.Quantity = Convert.ToDecimal(obj.Elements.First(x => x.Name == "Количество").Value == string.Empty ? "0" : obj.Elements.First(x => x.Name == "Количество").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                                         // The maximum price is the sum per unit, rounded to 2
                                         // places: 1000 over 3 units gives 333.33. With zero
                                         // quantity, the whole sum is used as the price instead of
@@ -1908,7 +1902,7 @@ namespace Velvotra.Client.Operator.Integration1с
                                     // Сопоставим сумму с квалификатором
                                     contract.ContractQualifiers.ForEach(x =>
                                     {
-                                        x.Summ = Convert.ToDecimal(obj.Elements.First(y => y.Name == "СуммаВРублях").Value == string.Empty ? "0" : obj.Elements.First(u => u.Name == "СуммаВРублях").Value.Replace('.', ','));
+                                        x.Summ = Convert.ToDecimal(obj.Elements.First(y => y.Name == "СуммаВРублях").Value == string.Empty ? "0" : obj.Elements.First(u => u.Name == "СуммаВРублях").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 
                                     });
 
@@ -2156,7 +2150,7 @@ namespace Velvotra.Client.Operator.Integration1с
 								contractsExecution.DocumentDetails = tablePart.Records.First(x => x.Name == "ДИНаименование").Value;
 							if (tablePart.Records.Find(x => x.Name == "Оплачено") != null)
 								if (!string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Оплачено").Value))
-									contractsExecution.Summ = Convert.ToDecimal(tablePart.Records.First(x => x.Name == "Оплачено").Value.Replace('.', ','));
+									contractsExecution.Summ = Convert.ToDecimal(tablePart.Records.First(x => x.Name == "Оплачено").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 							// On a duplicate identifier the first row is kept and later rows are
 							// ignored.
 							if (!result.ContainsKey(GUID))
@@ -2265,10 +2259,9 @@ namespace Velvotra.Client.Operator.Integration1с
                     {
                         if (!String.IsNullOrWhiteSpace(obj.Elements.First(x => x.Name == "Оплачено").Value))
                         {
-                            // The decimal point is swapped for a comma before Convert.ToDecimal,
-                            // which parses with the current culture; "1500.25" becomes "1500,25"
-                            // and parses as 1500.25 only where the comma is the decimal separator.
-                            newContractsClose.Summ = Convert.ToDecimal(obj.Elements.First(x => x.Name == "Оплачено").Value.Replace('.', ','));
+                            // Any comma is swapped for a dot and Convert.ToDecimal parses with the
+                            // invariant culture, so "1500.25" reads as 1500.25 on every machine.
+                            newContractsClose.Summ = Convert.ToDecimal(obj.Elements.First(x => x.Name == "Оплачено").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                         }
                     }
                     contractsCloseList.Add(newContractsClose);
@@ -2312,9 +2305,8 @@ namespace Velvotra.Client.Operator.Integration1с
                     string summSt = obj.Link.Props.First(x => x.Name == "СуммаДокументаВВалюте").Value;
                     if (!String.IsNullOrWhiteSpace(summSt))
                     {
-                        // Same point-to-comma swap as for termination sums, with the same
-                        // dependence on the current culture.
-                        contractsExecution.Summ = Convert.ToDecimal(summSt.Replace('.', ','));
+                        // Parsed with the invariant culture, as the termination sums are.
+                        contractsExecution.Summ = Convert.ToDecimal(summSt.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     int contractsExecutionId = ServerProxyCommon.Instance.Get1cExecDogovorIdByGuid(execContractGuid);
@@ -2394,8 +2386,9 @@ namespace Velvotra.Client.Operator.Integration1с
 						string Summ = obj.Link.Props.First(x => x.Name == "СуммаДокументаВВалюте").Value;
 						if (!string.IsNullOrEmpty(Summ))
 						{
-							// Parsed with the current culture as is; the request block swaps '.'
-							// for ',' first, so the two blocks expect different separators.
+							// Parsed with the current culture as is; the request block parses
+							// with the invariant culture, so the two blocks may expect different
+							// separators.
 							tempDogovorExecution.Summ = Convert.ToDecimal(Summ);
 						}
 						// Unlike the request block this chain assumes the table part and both
@@ -2491,10 +2484,9 @@ namespace Velvotra.Client.Operator.Integration1с
 									string Summ = obj.Elements.First(x => x.Name == "СуммаДокумента").Value;
 									if (!string.IsNullOrWhiteSpace(Summ))
 									{
-										// '.' is turned into ',' before parsing, so the result
-										// depends on the current culture using a comma as decimal
-										// separator.
-										tempDogovorExecution.Summ = Convert.ToDecimal(Summ.Replace('.', ','));
+										// Parsed with the invariant culture, a comma being read as
+										// the decimal dot.
+										tempDogovorExecution.Summ = Convert.ToDecimal(Summ.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 									}
 								}
 
@@ -2950,11 +2942,10 @@ namespace Velvotra.Client.Operator.Integration1с
 
                     if (lotPart.Records.Find(x => x.Name == "ЦенаЛота") != null)
                     {
-                        // The decimal point is swapped for a comma before Convert.ToDecimal, which
-                        // uses the current culture, so parsing assumes a culture with a comma
-                        // separator. An empty or whitespace value becomes 0, and text that is not
-                        // a number throws and stops the whole import.
-                        lot.Summ = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotPart.Records.First(x => x.Name == "ЦенаЛота").Value) ? "0" : lotPart.Records.First(x => x.Name == "ЦенаЛота").Value.Replace('.', ','));
+                        // Any comma is swapped for a dot and Convert.ToDecimal parses with the
+                        // invariant culture. An empty or whitespace value becomes 0, and text that
+                        // is not a number throws and stops the whole import.
+                        lot.Summ = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotPart.Records.First(x => x.Name == "ЦенаЛота").Value) ? "0" : lotPart.Records.First(x => x.Name == "ЦенаЛота").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     var organisationId = 0;
@@ -2975,12 +2966,12 @@ namespace Velvotra.Client.Operator.Integration1с
 
                     if (lotPart.Records.Find(x => x.Name == "СуммаОбеспечЗаявки") != null)
                     {
-                        guarantee.Sum = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotPart.Records.First(x => x.Name == "СуммаОбеспечЗаявки").Value) ? "0" : lotPart.Records.First(x => x.Name == "СуммаОбеспечЗаявки").Value.Replace('.', ','));
+                        guarantee.Sum = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotPart.Records.First(x => x.Name == "СуммаОбеспечЗаявки").Value) ? "0" : lotPart.Records.First(x => x.Name == "СуммаОбеспечЗаявки").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     if (lotPart.Records.Find(x => x.Name == "ПроцентОбеспечЗаявки") != null)
                     {
-                        guarantee.Percent = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotPart.Records.First(x => x.Name == "ПроцентОбеспечЗаявки").Value) ? "0" : lotPart.Records.First(x => x.Name == "ПроцентОбеспечЗаявки").Value.Replace('.', ','));
+                        guarantee.Percent = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotPart.Records.First(x => x.Name == "ПроцентОбеспечЗаявки").Value) ? "0" : lotPart.Records.First(x => x.Name == "ПроцентОбеспечЗаявки").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     if (lotPart.Records.Find(x => x.Name == "ЛицевойСчетОбеспечЗаявки") != null)
@@ -3031,12 +3022,12 @@ namespace Velvotra.Client.Operator.Integration1с
 
                     if (lotPart.Records.Find(x => x.Name == "СуммаОбеспечКонтракта") != null)
                     {
-                        supplierGuarantee.Sum = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotPart.Records.First(x => x.Name == "СуммаОбеспечКонтракта").Value) ? "0" : lotPart.Records.First(x => x.Name == "СуммаОбеспечКонтракта").Value.Replace('.', ','));
+                        supplierGuarantee.Sum = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotPart.Records.First(x => x.Name == "СуммаОбеспечКонтракта").Value) ? "0" : lotPart.Records.First(x => x.Name == "СуммаОбеспечКонтракта").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     if (lotPart.Records.Find(x => x.Name == "ПроцентОбеспечКонтракта") != null)
                     {
-                        supplierGuarantee.Percent = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotPart.Records.First(x => x.Name == "ПроцентОбеспечКонтракта").Value) ? "0" : lotPart.Records.First(x => x.Name == "ПроцентОбеспечКонтракта").Value.Replace('.', ','));
+                        supplierGuarantee.Percent = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotPart.Records.First(x => x.Name == "ПроцентОбеспечКонтракта").Value) ? "0" : lotPart.Records.First(x => x.Name == "ПроцентОбеспечКонтракта").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     if (lotPart.Records.Find(x => x.Name == "ЛицевойСчетОбеспечКонтракта") != null)
@@ -3142,17 +3133,17 @@ namespace Velvotra.Client.Operator.Integration1с
                         // Quantity, price and sum are parsed separately. Sum is taken as exported
                         // and never computed as quantity times price, so for example 3 × 10,5 does
                         // not have to equal the stored sum.
-                        lotPosition.Quantity = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotPart.Records.First(x => x.Name == "Количество").Value) ? "0" : lotPart.Records.First(x => x.Name == "Количество").Value.Replace('.', ','));
+                        lotPosition.Quantity = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotPart.Records.First(x => x.Name == "Количество").Value) ? "0" : lotPart.Records.First(x => x.Name == "Количество").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     if (lotPart.Records.Find(x => x.Name == "Цена") != null)
                     {
-                        lotPosition.Price = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotPart.Records.First(x => x.Name == "Цена").Value) ? "0" : lotPart.Records.First(x => x.Name == "Цена").Value.Replace('.', ','));
+                        lotPosition.Price = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotPart.Records.First(x => x.Name == "Цена").Value) ? "0" : lotPart.Records.First(x => x.Name == "Цена").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     if (lotPart.Records.Find(x => x.Name == "Сумма") != null)
                     {
-                        lotPosition.Sum = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotPart.Records.First(x => x.Name == "Сумма").Value) ? "0" : lotPart.Records.First(x => x.Name == "Сумма").Value.Replace('.', ','));
+                        lotPosition.Sum = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotPart.Records.First(x => x.Name == "Сумма").Value) ? "0" : lotPart.Records.First(x => x.Name == "Сумма").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     if (lotPart.Records.Find(x => x.Name == "Продукция") != null)
@@ -3300,10 +3291,9 @@ namespace Velvotra.Client.Operator.Integration1с
 
                         if (financhingIt.Records.Find(x => x.Name == "Сумма") != null)
                         {
-                            // Decimal points are turned into commas before conversion, so parsing
-                            // relies on a culture whose decimal separator is a comma; a blank
-                            // amount counts as zero.
-                            placingplan.Sum = Convert.ToDecimal(string.IsNullOrWhiteSpace(financhingIt.Records.First(x => x.Name == "Сумма").Value) ? "0" : financhingIt.Records.First(x => x.Name == "Сумма").Value.Replace('.', ','));
+                            // Parsed with the invariant culture, a comma being read as the decimal
+                            // dot; a blank amount counts as zero.
+                            placingplan.Sum = Convert.ToDecimal(string.IsNullOrWhiteSpace(financhingIt.Records.First(x => x.Name == "Сумма").Value) ? "0" : financhingIt.Records.First(x => x.Name == "Сумма").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                         }
 
                         if (financhingIt.Records.Find(x => x.Name == "ПериодОплаты") != null)
@@ -3526,9 +3516,9 @@ namespace Velvotra.Client.Operator.Integration1с
 
                         if (lotsIt.Records.Find(x => x.Name == "ЦенаЛота") != null)
                         {
-                            // Lot price parsing follows the same comma-separator rule as financing
+                            // Lot price parsing follows the same invariant-culture rule as financing
                             // sums, with a blank price meaning zero.
-                            lot.Sum = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotsIt.Records.First(x => x.Name == "ЦенаЛота").Value) ? "0" : lotsIt.Records.First(x => x.Name == "ЦенаЛота").Value.Replace('.', ','));
+                            lot.Sum = Convert.ToDecimal(string.IsNullOrWhiteSpace(lotsIt.Records.First(x => x.Name == "ЦенаЛота").Value) ? "0" : lotsIt.Records.First(x => x.Name == "ЦенаЛота").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                         }
 
                         if (!result.ContainsKey(orderId))
@@ -3593,11 +3583,11 @@ namespace Velvotra.Client.Operator.Integration1с
                         // traced back to its lot.
                         pos.Comment = lotGuid;
                         if (tablePart.Records.Find(x => x.Name == "Количество") != null)
-                            pos.Quantity = Convert.ToDecimal(String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Количество").Value) ? "0" : tablePart.Records.First(x => x.Name == "Количество").Value.Replace('.', ','));
+                            pos.Quantity = Convert.ToDecimal(String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Количество").Value) ? "0" : tablePart.Records.First(x => x.Name == "Количество").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                         if (tablePart.Records.Find(x => x.Name == "Цена") != null)
-                            pos.Price = Convert.ToDecimal(String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Цена").Value) ? "0" : tablePart.Records.First(x => x.Name == "Цена").Value.Replace('.', ','));
+                            pos.Price = Convert.ToDecimal(String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Цена").Value) ? "0" : tablePart.Records.First(x => x.Name == "Цена").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                         if (tablePart.Records.Find(x => x.Name == "Сумма") != null)
-                            pos.Sum = Convert.ToDecimal(String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Сумма").Value) ? "0" : tablePart.Records.First(x => x.Name == "Сумма").Value.Replace('.', ','));
+                            pos.Sum = Convert.ToDecimal(String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Сумма").Value) ? "0" : tablePart.Records.First(x => x.Name == "Сумма").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                         if (tablePart.Records.Find(x => x.Name == "Продукция") != null)
                         {
                             string posNpp = tablePart.Records.Find(x => x.Name == "Продукция").Link.Npp;
@@ -3661,9 +3651,9 @@ namespace Velvotra.Client.Operator.Integration1с
                     {
                         Guarantee guarantee = new Guarantee();
                         if (tablePart.Records.Find(x => x.Name == "СуммаОбеспечЗаявки") != null)
-                            guarantee.Sum = Convert.ToDecimal(String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "СуммаОбеспечЗаявки").Value) ? "0" : tablePart.Records.First(x => x.Name == "СуммаОбеспечЗаявки").Value.Replace('.', ','));
+                            guarantee.Sum = Convert.ToDecimal(String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "СуммаОбеспечЗаявки").Value) ? "0" : tablePart.Records.First(x => x.Name == "СуммаОбеспечЗаявки").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                         if (tablePart.Records.Find(x => x.Name == "ПроцентОбеспечЗаявки") != null)
-                            guarantee.Percent = Convert.ToDecimal(String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "ПроцентОбеспечЗаявки").Value) ? "0" : tablePart.Records.First(x => x.Name == "ПроцентОбеспечЗаявки").Value.Replace('.', ','));
+                            guarantee.Percent = Convert.ToDecimal(String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "ПроцентОбеспечЗаявки").Value) ? "0" : tablePart.Records.First(x => x.Name == "ПроцентОбеспечЗаявки").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                         if (tablePart.Records.Find(x => x.Name == "ЛицевойСчетОбеспечЗаявки") != null)
                             if (!String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "ЛицевойСчетОбеспечЗаявки").Value))
                                 guarantee.PersonalAccount = tablePart.Records.First(x => x.Name == "ЛицевойСчетОбеспечЗаявки").Value;
@@ -3685,9 +3675,9 @@ namespace Velvotra.Client.Operator.Integration1с
                         // accounts or bank details from the bid security.
                         guarantee = new Guarantee();
                         if (tablePart.Records.Find(x => x.Name == "СуммаОбеспечКонтракта") != null)
-                            guarantee.Sum = Convert.ToDecimal(String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "СуммаОбеспечКонтракта").Value) ? "0" : tablePart.Records.First(x => x.Name == "СуммаОбеспечКонтракта").Value.Replace('.', ','));
+                            guarantee.Sum = Convert.ToDecimal(String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "СуммаОбеспечКонтракта").Value) ? "0" : tablePart.Records.First(x => x.Name == "СуммаОбеспечКонтракта").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                         if (tablePart.Records.Find(x => x.Name == "ПроцентОбеспечКонтракта") != null)
-                            guarantee.Percent = Convert.ToDecimal(String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "ПроцентОбеспечКонтракта").Value) ? "0" : tablePart.Records.First(x => x.Name == "ПроцентОбеспечКонтракта").Value.Replace('.', ','));
+                            guarantee.Percent = Convert.ToDecimal(String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "ПроцентОбеспечКонтракта").Value) ? "0" : tablePart.Records.First(x => x.Name == "ПроцентОбеспечКонтракта").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                         if (tablePart.Records.Find(x => x.Name == "ЛицевойСчетОбеспечКонтракта") != null)
                             if (!String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "ЛицевойСчетОбеспечКонтракта").Value))
                                 guarantee.PersonalAccount = tablePart.Records.First(x => x.Name == "ЛицевойСчетОбеспечКонтракта").Value;
@@ -3832,7 +3822,7 @@ namespace Velvotra.Client.Operator.Integration1с
                         #endregion
 
                         if (tablePart.Records.Find(x => x.Name == "Сумма") != null)
-                            plan.Sum = Convert.ToDecimal(String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Сумма").Value) ? "0" : tablePart.Records.First(x => x.Name == "Сумма").Value.Replace('.', ','));
+                            plan.Sum = Convert.ToDecimal(String.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Сумма").Value) ? "0" : tablePart.Records.First(x => x.Name == "Сумма").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                         if (tablePart.Records.Find(x => x.Name == "ПериодОплаты") != null)
                         {
                             if (tablePart.Records.First(x => x.Name == "ПериодОплаты").Link.Props.Find(x => x.Name == "Наименование") != null)
@@ -4152,40 +4142,39 @@ namespace Velvotra.Client.Operator.Integration1с
 						if (planGrafikLot.Elements.Find(x => x.Name == "Наименование") != null)
 							position.Name = planGrafikLot.Elements.First(x => x.Name == "Наименование").Value;
 					}
-					// The '.' is replaced with ',' before Convert.ToDecimal, which parses with the
-					// current culture, so the 1c value "12.5" is read as 12,5. Blank values become
-					// zero.
+					// Any ',' is replaced with '.' and Convert.ToDecimal parses with the invariant
+					// culture, so the 1c value "12.5" is read as 12.5. Blank values become zero.
 					if (xmlObjTablePart.Records.Find(x => x.Name == "Количество") != null)
 						position.Quantity =
 				  Convert.ToDecimal(
 					string.IsNullOrWhiteSpace(
 					  xmlObjTablePart.Records.First(x => x.Name == "Количество").Value)
 					  ? "0"
-					  : xmlObjTablePart.Records.First(x => x.Name == "Количество").Value.Replace('.', ','));
+					  : xmlObjTablePart.Records.First(x => x.Name == "Количество").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 					// A blank current-year quantity takes the total quantity. It round-trips
-					// through ToString in the same culture, so it must stay below the Quantity
+					// through ToString in the invariant culture, so it must stay below the Quantity
 					// assignment.
 					if (xmlObjTablePart.Records.Find(x => x.Name == "КоличествоТекГод") != null)
 						position.CurrentYearQuantity =
 				  Convert.ToDecimal(
 					string.IsNullOrWhiteSpace(
 					  xmlObjTablePart.Records.First(x => x.Name == "КоличествоТекГод").Value)
-					  ? position.Quantity.ToString()
-					  : xmlObjTablePart.Records.First(x => x.Name == "КоличествоТекГод").Value.Replace('.', ','));
+					  ? position.Quantity.ToString(System.Globalization.CultureInfo.InvariantCulture)
+					  : xmlObjTablePart.Records.First(x => x.Name == "КоличествоТекГод").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 					if (xmlObjTablePart.Records.Find(x => x.Name == "Сумма") != null)
 						position.Summ =
 				  Convert.ToDecimal(
 					string.IsNullOrWhiteSpace(
 					  xmlObjTablePart.Records.First(x => x.Name == "Сумма").Value)
 					  ? "0"
-					  : xmlObjTablePart.Records.First(x => x.Name == "Сумма").Value.Replace('.', ','));
+					  : xmlObjTablePart.Records.First(x => x.Name == "Сумма").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 					if (xmlObjTablePart.Records.Find(x => x.Name == "Цена") != null)
 						position.Price =
 				  Convert.ToDecimal(
 					string.IsNullOrWhiteSpace(
 					  xmlObjTablePart.Records.First(x => x.Name == "Цена").Value)
 					  ? "0"
-					  : xmlObjTablePart.Records.First(x => x.Name == "Цена").Value.Replace('.', ','));
+					  : xmlObjTablePart.Records.First(x => x.Name == "Цена").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 					if (xmlObjTablePart.Records.Find(x => x.Name == "ХарактеристикаТекст") != null)
 						position.RequestProperties = xmlObjTablePart.Records.First(x => x.Name == "ХарактеристикаТекст").Value;
 					if (xmlObjTablePart.Records.Find(x => x.Name == "ОКЕИ") != null)
@@ -4303,11 +4292,10 @@ namespace Velvotra.Client.Operator.Integration1с
                             }
                             if (tablePart.Records.Find(x => x.Name == "Сумма") != null)
                             {
-                                // A blank amount is read as zero. Dots are turned into commas
-                                // before conversion, so the parse depends on the current culture
-                                // using a comma as the decimal separator. For example, "1500.75"
-                                // becomes "1500,75".
-                                qualifier.Summ = Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Сумма").Value) ? "0" : tablePart.Records.First(x => x.Name == "Сумма").Value.Replace('.', ','));
+                                // A blank amount is read as zero. The amount is parsed with the
+                                // invariant culture, so "1500.75" reads as 1500.75 on every
+                                // machine.
+                                qualifier.Summ = Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Сумма").Value) ? "0" : tablePart.Records.First(x => x.Name == "Сумма").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                             }
                             // Nested result: plan id, then refinement id. When a refinement id
                             // repeats within a plan, the first qualifier read is kept and later
@@ -4500,9 +4488,9 @@ namespace Velvotra.Client.Operator.Integration1с
                         
                         if (tablePart.Records.Find(x => x.Name == "ОбщаяЦена") != null)
                         {
-                            // A blank total price is read as zero, and the same comma conversion
+                            // A blank total price is read as zero, and the same invariant parsing
                             // applies as for the other amounts.
-                            plan.Summ = Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "ОбщаяЦена").Value) ? "0" : tablePart.Records.First(x => x.Name == "ОбщаяЦена").Value.Replace('.', ','));
+                            plan.Summ = Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "ОбщаяЦена").Value) ? "0" : tablePart.Records.First(x => x.Name == "ОбщаяЦена").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                         }
 
                         if (tablePart.Records.Find(x => x.Name == "ОбщественноеОбсуждение") != null)
@@ -4539,7 +4527,7 @@ namespace Velvotra.Client.Operator.Integration1с
                         if (tablePart.Records.Find(x => x.Name == "УсловияОбеспеченияЗаявки") != null)
                         {
                             plan.OrderGuaranteePercentage =
-                                Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "УсловияОбеспеченияЗаявки").Value) ? "0" : tablePart.Records.First(x => x.Name == "УсловияОбеспеченияЗаявки").Value.Replace('.', ','));
+                                Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "УсловияОбеспеченияЗаявки").Value) ? "0" : tablePart.Records.First(x => x.Name == "УсловияОбеспеченияЗаявки").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                         }
 
                         // The bid guarantee is computed only when both price and percentage are
@@ -4553,7 +4541,7 @@ namespace Velvotra.Client.Operator.Integration1с
                         if (tablePart.Records.Find(x => x.Name == "УсловияОбеспеченияКонтракта") != null)
                         {
                             plan.ContractGuaranteePercentage =
-                                Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "УсловияОбеспеченияКонтракта").Value) ? "0" : tablePart.Records.First(x => x.Name == "УсловияОбеспеченияКонтракта").Value.Replace('.', ','));
+                                Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "УсловияОбеспеченияКонтракта").Value) ? "0" : tablePart.Records.First(x => x.Name == "УсловияОбеспеченияКонтракта").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                         }
 
                         if (plan.Summ > 0 && plan.ContractGuaranteePercentage > 0)
@@ -4566,7 +4554,7 @@ namespace Velvotra.Client.Operator.Integration1с
                         if (tablePart.Records.Find(x => x.Name == "РазмерАванса") != null)
                         {
                             plan.PrepaymentPercentage =
-                                Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "РазмерАванса").Value) ? "0" : tablePart.Records.First(x => x.Name == "РазмерАванса").Value.Replace('.', ','));
+                                Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "РазмерАванса").Value) ? "0" : tablePart.Records.First(x => x.Name == "РазмерАванса").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                         }
 
                         if (plan.Summ > 0 && plan.PrepaymentPercentage > 0)
@@ -4674,20 +4662,19 @@ namespace Velvotra.Client.Operator.Integration1с
 
 						if (tablePart.Records.Find(x => x.Name == "Количество") != null)
 						{
-							// Dots are swapped for commas before conversion, so the value is
-							// parsed with a decimal separator of comma; an empty or blank value
-							// becomes zero.
-							planningPosition.Quantity = Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Количество").Value)? "0" : tablePart.Records.First(x => x.Name == "Количество").Value.Replace('.', ','));
+							// Parsed with the invariant culture, a comma being read as the
+							// decimal dot; an empty or blank value becomes zero.
+							planningPosition.Quantity = Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Количество").Value)? "0" : tablePart.Records.First(x => x.Name == "Количество").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 						}
 
 						if (tablePart.Records.Find(x => x.Name == "Сумма") != null)
 						{
-							planningPosition.Summ = Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Сумма").Value) ? "0" : tablePart.Records.First(x => x.Name == "Сумма").Value.Replace('.', ','));
+							planningPosition.Summ = Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Сумма").Value) ? "0" : tablePart.Records.First(x => x.Name == "Сумма").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 						}
 
 						if (tablePart.Records.Find(x => x.Name == "Цена") != null)
 						{
-							planningPosition.Price = Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Цена").Value) ? "0" : tablePart.Records.First(x => x.Name == "Цена").Value.Replace('.', ','));
+							planningPosition.Price = Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Цена").Value) ? "0" : tablePart.Records.First(x => x.Name == "Цена").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 						}
 
 						if (tablePart.Records.Find(x => x.Name == "ХарактеристикаТекст") != null)
@@ -4837,7 +4824,7 @@ namespace Velvotra.Client.Operator.Integration1с
 
 						if (tablePart.Records.Find(x => x.Name == "Сумма") != null)
 						{
-							planQualifier.Summ = Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Сумма").Value) ? "0" : tablePart.Records.First(x => x.Name == "Сумма").Value.Replace('.', ','));
+							planQualifier.Summ = Convert.ToDecimal(string.IsNullOrWhiteSpace(tablePart.Records.First(x => x.Name == "Сумма").Value) ? "0" : tablePart.Records.First(x => x.Name == "Сумма").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 						}
 
 						if (!planQualifiers.ContainsKey(guidLine))
@@ -5293,17 +5280,16 @@ namespace Velvotra.Client.Operator.Integration1с
                                         newDogovorsPos.NodeId =
                                             ServerProxyCommon.Instance.GetOkpdNodeId1c(newDogovorsPos.NodeCode);
                                     }
-                                    // The number is read with ',' as the decimal separator. For
-                                    // example, "1234.50" becomes "1234,50" before conversion, and
-                                    // an empty value counts as 0.
+                                    // The number is read with the invariant culture, so "1234.50"
+                                    // is 1234.50 on every machine, and an empty value counts as 0.
                                     newDogovorsPos.Summ = Convert.ToDecimal(dogovorPosObj.Elements
                                         .First(x => x.Name == "СуммаВРублях").Value == string.Empty ? "0" :
                                         dogovorPosObj.Elements.First(x => x.Name == "СуммаВРублях").Value
-                                        .Replace('.', ','));
+                                        .Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                                     newDogovorsPos.Quantity = Convert.ToDecimal(dogovorPosObj.Elements
                                        .First(x => x.Name == "Количество").Value == string.Empty ? "0" :
                                        dogovorPosObj.Elements.First(x => x.Name == "Количество").
-                                       Value.Replace('.', ','));
+                                       Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                                     // The unit price is only set for a non-zero quantity. For
                                     // example, 1000 / 3 is rounded to 333.33.
                                     if (newDogovorsPos.Quantity != 0)
@@ -5996,10 +5982,9 @@ namespace Velvotra.Client.Operator.Integration1с
                 var listObjFromContractPos = createContractPlanPosition(planGuid, planparentNpp, dogovorGuid,
                     Convert.ToInt32(dogNpp), data.ContractPos[i], data.ContractQualifiers[0], ref rowNpp, cont);
                 x1cRecordsSet recordsSet = new x1cRecordsSet("ПланФинансированияОбязательств", new List<x1cProp>());
-                // This is the index of the last element of allObj. On the first pass that is the
-                // plan object; on later passes it is the last object added by the previous
-                // position, so each record set goes onto a different object.
-                lastIndexOfMinObj = allObj.IndexOf(allObj.Last());
+                // Taken on the first pass, when the last element of allObj is the plan object;
+                // later positions keep that index.
+                if (lastIndexOfMinObj == -1) lastIndexOfMinObj = allObj.IndexOf(allObj.Last());
                 List<x1cObj> tmpList = new List<x1cObj>();
                 foreach (var x in listObjFromContractPos)
                 {
@@ -6010,9 +5995,9 @@ namespace Velvotra.Client.Operator.Integration1с
                     else
                         tmpList.Add(x);
                 }
-                // The record set list is replaced, not appended to, so any record set already on
-                // that object is dropped.
-                allObj[lastIndexOfMinObj].RecordsSet = new List<x1cRecordsSet>();
+                // The record set list is created once, so every position's records stay on the
+                // plan object.
+                if (allObj[lastIndexOfMinObj].RecordsSet == null) allObj[lastIndexOfMinObj].RecordsSet = new List<x1cRecordsSet>();
                 allObj[lastIndexOfMinObj].RecordsSet.Add(recordsSet);
                 allObj.AddRange(tmpList);
             }
@@ -6222,8 +6207,8 @@ namespace Velvotra.Client.Operator.Integration1с
                     Convert.ToInt32(dogNpp), data.DogovorPos[i], data.DogovorQualifiers[0], ref rowNpp);
                 x1cRecordsSet recordsSet = new x1cRecordsSet("ПланФинансированияОбязательств", new List<x1cProp>());
                 // As in the contract export, each position's funding plan rows are attached to the
-                // last object added so far.
-                lastIndexOfMinObj = allObj.IndexOf(allObj.Last());
+                // plan object.
+                if (lastIndexOfMinObj == -1) lastIndexOfMinObj = allObj.IndexOf(allObj.Last());
                 List<x1cObj> tmpList = new List<x1cObj>();
                 foreach (var x in listObjFromDogovorPos)
                 {
@@ -6232,7 +6217,7 @@ namespace Velvotra.Client.Operator.Integration1с
                     else
                         tmpList.Add(x);
                 }
-                allObj[lastIndexOfMinObj].RecordsSet = new List<x1cRecordsSet>();
+                if (allObj[lastIndexOfMinObj].RecordsSet == null) allObj[lastIndexOfMinObj].RecordsSet = new List<x1cRecordsSet>();
                 allObj[lastIndexOfMinObj].RecordsSet.Add(recordsSet);
                 allObj.AddRange(tmpList);
             }
