@@ -241,11 +241,11 @@ namespace Velvotra.Client.Operator
             var hdw = new Wnd_TicketList();
             hdw.TicketEntityClick += TicketEntity_Click;
             helpdeskWindow = hdw;
+            System.Windows.Forms.Integration.ElementHost.EnableModelessKeyboardInterop(hdw);
             hdw.Show();
             hdw.Activate();
             helpdeskWindowOpened = true;
             hdw.Closed += hdw_Closed;
-            System.Windows.Threading.Dispatcher.Run();
         }
 
         void hdw_Closed(object sender, EventArgs e)
