@@ -193,7 +193,16 @@ namespace Velvotra.Client.Operator
                 // to ServerProxyCommon at a time, and a slow call delays the others.
                 lock (_guard)
                 {
-                    int messageCount = ServerProxyCommon.Instance.GetCountOfNewMail();
+                    int messageCount;
+                    try
+                    {
+                        messageCount = ServerProxyCommon.Instance.GetCountOfNewMail();
+                    }
+                    catch (Exception)
+                    {
+                        // A failed check is retried on the next pass.
+                        messageCount = 0;
+                    }
                     if (messageCount > 0)
                         this.Invoke(new Action(() => ShowNewMail(messageCount)));
                 }
@@ -235,12 +244,12 @@ namespace Velvotra.Client.Operator
         /// </summary>
         private void InitializeRuntimeUserMessage()
         {
-            // Defaults to 10 minutes. If the parameter exists but does not parse, TryParse sets
-            // the out value to 0, so the loop polls with no pause.
+            // Defaults to 10 minutes. If the parameter exists but does not parse, the default of
+            // 10 minutes is kept.
             int timeoutCheckingRuntimeUserMessage = 10;
             if (Parameters.Instance.Contains("TimeoutCheckingRuntimeUserMessage"))
             {
-                int.TryParse(Parameters.Instance.GetValue("TimeoutCheckingRuntimeUserMessage"), out timeoutCheckingRuntimeUserMessage);
+                if (!int.TryParse(Parameters.Instance.GetValue("TimeoutCheckingRuntimeUserMessage"), out timeoutCheckingRuntimeUserMessage)) timeoutCheckingRuntimeUserMessage = 10;
             }
 
             _timeoutCheckingRuntimeUserMessage = new TimeSpan(0, timeoutCheckingRuntimeUserMessage, 0);
@@ -357,9 +366,18 @@ namespace Velvotra.Client.Operator
             while (true)
             {
                 long[] countTrades;
-                lock (_guard)
+                try
                 {
-                    countTrades = ServerProxyCommon.Instance.CheckForReturnedTrades();
+                    lock (_guard)
+                    {
+                        countTrades = ServerProxyCommon.Instance.CheckForReturnedTrades();
+                    }
+                }
+                catch (Exception)
+                {
+                    // A failed check is retried on the next pass.
+                    Thread.Sleep(_timeout);
+                    continue;
                 }
                 // окно ждет пользователя вне блокировки, другие проверки идут дальше
                 if (countTrades[0] > 0)
@@ -458,7 +476,16 @@ namespace Velvotra.Client.Operator
             {
                 lock (_guard)
                 {
-                    DataTable ds = ServerProxyCommon.Instance.CheckOrdersConsideration();
+                    DataTable ds;
+                    try
+                    {
+                        ds = ServerProxyCommon.Instance.CheckOrdersConsideration();
+                    }
+                    catch (Exception)
+                    {
+                        // A failed check is retried on the next pass.
+                        ds = null;
+                    }
                     if (ds != null && ds.Rows.Count > 0)
                     {
                         string message = string.Empty;
@@ -566,7 +593,16 @@ namespace Velvotra.Client.Operator
                     }
                     _docStatusesString = _sb.ToString();
 
-                    DataTable ds = ServerProxyCommon.Instance.CheckForNewDoc(_lastNewDocDate, _docStatusesString);
+                    DataTable ds;
+                    try
+                    {
+                        ds = ServerProxyCommon.Instance.CheckForNewDoc(_lastNewDocDate, _docStatusesString);
+                    }
+                    catch (Exception)
+                    {
+                        // A failed check is retried on the next pass.
+                        ds = null;
+                    }
                     if (ds != null && ds.Rows.Count > 0)
                     {
                         // MaxTS is read from the first row only. The cast needs a byte array of at
@@ -617,7 +653,16 @@ namespace Velvotra.Client.Operator
             {
                 lock (_guard)
                 {
-                    DataSet ds = ServerProxyCommon.Instance.CheckForCompetitionDoc();
+                    DataSet ds;
+                    try
+                    {
+                        ds = ServerProxyCommon.Instance.CheckForCompetitionDoc();
+                    }
+                    catch (Exception)
+                    {
+                        // A failed check is retried on the next pass.
+                        ds = null;
+                    }
                     if (ds != null && ds.Tables.Contains("WordDoc") && ds.Tables["WordDoc"].Rows.Count > 0)
                     {
                         bool _isExists = false;
@@ -676,7 +721,16 @@ namespace Velvotra.Client.Operator
                 {
                     int wId = -1;
                     if (Velvotra.Common.GlobalOperatorInfo.SelectedAuthorizedAgency != null) wId = Velvotra.Common.GlobalOperatorInfo.SelectedAuthorizedAgency.Id;
-                    DataTable dt = ServerProxyCommon.Instance.GetRemindersForOrders(wId);
+                    DataTable dt;
+                    try
+                    {
+                        dt = ServerProxyCommon.Instance.GetRemindersForOrders(wId);
+                    }
+                    catch (Exception)
+                    {
+                        // A failed check is retried on the next pass.
+                        dt = null;
+                    }
 
                     if (dt != null && dt.Rows.Count > 0)
                     {
@@ -720,7 +774,16 @@ namespace Velvotra.Client.Operator
                     // request. The same orders can therefore be announced again on every pass.
                     _lastNewOrdersDate = 0;
 
-                    DataTable ds = ServerProxyCommon.Instance.CheckForNewOrders(_lastNewOrdersDate, _orderStatusesString);
+                    DataTable ds;
+                    try
+                    {
+                        ds = ServerProxyCommon.Instance.CheckForNewOrders(_lastNewOrdersDate, _orderStatusesString);
+                    }
+                    catch (Exception)
+                    {
+                        // A failed check is retried on the next pass.
+                        ds = null;
+                    }
                     if (ds != null && ds.Rows.Count > 0)
                     {
                         _bytes = (byte[])ds.Rows[0]["MaxTS"];
@@ -770,7 +833,16 @@ namespace Velvotra.Client.Operator
                 lock (_guard)
                 {
                     // A null agency passes null, not -1 as the other checks do.
-                    DataTable ds = ServerProxyCommon.Instance.CheckForNewComplains(GlobalOperatorInfo.SelectedAuthorizedAgency?.Id);
+                    DataTable ds;
+                    try
+                    {
+                        ds = ServerProxyCommon.Instance.CheckForNewComplains(GlobalOperatorInfo.SelectedAuthorizedAgency?.Id);
+                    }
+                    catch (Exception)
+                    {
+                        // A failed check is retried on the next pass.
+                        ds = null;
+                    }
                     if (ds != null && ds.Rows.Count > 0)
                     {
                         StringBuilder _sb = new StringBuilder("");

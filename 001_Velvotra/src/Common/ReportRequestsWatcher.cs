@@ -76,11 +76,10 @@ namespace Velvotra.Common
 
         static void WatchForNewRequests()
         {
-            // Defaults to 2 minutes when the parameter is absent; an unparsable value makes
-            // TryParse set 0, giving a zero sleep time.
+            // Defaults to 2 minutes when the parameter is absent or does not parse.
             var timeOutInMinutes = 2;
             if (Parameters.Instance.Contains("TimeoutFetchReportRequests"))
-                Int32.TryParse(Parameters.Instance.GetValue("TimeoutFetchReportRequests"), out timeOutInMinutes);
+                if (!Int32.TryParse(Parameters.Instance.GetValue("TimeoutFetchReportRequests"), out timeOutInMinutes)) timeOutInMinutes = 2;
             // Replaces the initial 30-second value, e.g. a parameter of "5" gives a 5-minute
             // TimeSpan.
             _sleepTime = new TimeSpan(0, timeOutInMinutes, 0);
