@@ -404,9 +404,9 @@ namespace Velvotra.Client.Operator
                     // empty, and Open then throws.
                     if (path.Substring(path.Length - 4, 4) == ".xls")
                     {
-                        // The "HDR={0}" text is never passed through string.Format, so it reaches
-                        // the provider exactly as written.
-                        connection.ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + path + @";Extended Properties=""Excel 8.0;HDR={0};IMEX=1;""";
+                        // HDR=NO matches the xlsx branch, so the first sheet row is read as
+                        // data.
+                        connection.ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + path + @";Extended Properties=""Excel 8.0;HDR=NO;IMEX=1;""";
                     }
                     if (path.Substring(path.Length - 4, 4) == "xlsx")
                     {
