@@ -429,6 +429,7 @@ namespace Velvotra.Client.Operator
         private void FillCriteriaTree()
         {
             this.tvOfferCriteria.Nodes.Clear();
+            this._offersFilter = string.Empty;
             this.AddBranch(this.dsOfferMark.Tables["Offer_Mark"], 0);
         }
 
