@@ -48,6 +48,7 @@ namespace Velvotra.Client.Operator {
         private CompareColumnsForm ccf;
 
         private int crrCompId;
+        private bool saveFailed;
 
         private DataRow currentDR;
         private string colname;
@@ -1655,6 +1656,7 @@ namespace Velvotra.Client.Operator {
 
         //Запись данных на сервер
         private void SaveChanges() {
+            saveFailed = false;
             try {
                 DataTable dt;
                 DataSet ds = new DataSet("DSforReduceOffers");
@@ -1669,6 +1671,12 @@ namespace Velvotra.Client.Operator {
                 if (ds!=null)
                     ServerProxyCommon.Instance.UpdateOfferPosAfterReduce(ds);
             } catch (Exception) {
+                saveFailed = true;
+                // The loaded tables go back to their loaded state; the edits stay in Differences.
+                Offer.RejectChanges();
+                Offer_Pos.RejectChanges();
+                Offer_Pos_Prop.RejectChanges();
+                Lot.RejectChanges();
                 Cursor.Current = Cursors.Default;
                 MessageBox.Show("Ошибка!", "Ошибка сохранения!", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
@@ -1687,10 +1695,13 @@ namespace Velvotra.Client.Operator {
         private void OfferReduce_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
             //закрытие формы и перехват события(если нужно меняет поведения кнопки)
             if (Differences.GetChanges() != null) {
-                // Yes saves and closes. No closes without saving. Cancel keeps the form open.
+                // Yes saves and closes, or keeps the form open if the save fails. No closes
+                // without saving. Cancel keeps the form open.
                 DialogResult myResult = MessageBox.Show("В данные были внесены изменения. Хотите ли вы сохранить изменения?", "Сохранить изменения?", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                 if (myResult == DialogResult.Yes) {
                     btnSaveChanges_Click(null, null);
+                    if (saveFailed)
+                        e.Cancel = true;
                 }
                 if (myResult == DialogResult.No) {
                     this.DialogResult = DialogResult.Cancel;
@@ -1749,6 +1760,8 @@ namespace Velvotra.Client.Operator {
             this.grpbChangeMultiline.Text = this.dgReduceOffer.TableStyles[this.currentDR.Table.TableName].GridColumnStyles[this.dgReduceOffer.CurrentCell.ColumnNumber].HeaderText;
             if (!(this.currentDR[this.colname] is System.DBNull))
                 this.tbChangeMultiline.Text = this.currentDR[this.colname].ToString();
+            else
+                this.tbChangeMultiline.Text = "";
         }
 
 		private void dgReduceLot_CurrentCellChanged(object sender, System.EventArgs e) {
@@ -1808,10 +1821,11 @@ namespace Velvotra.Client.Operator {
             if (EnterChangesInDataSet()) {
                 this.stbpDynamicStatus.Text = "Сохранение данных на сервер...";
                 SaveChanges();
-                // SaveChanges reports its own errors and returns normally, so this reload runs
-                // whether or not the save succeeded. The reload replaces all local data with the
+                // SaveChanges reports its own errors and returns normally, so the reload runs
+                // only when the save succeeded. The reload replaces all local data with the
                 // server's.
-                btnRefresh_Click(null, null);
+                if (!saveFailed)
+                    btnRefresh_Click(null, null);
             }
             this.stbpDynamicStatus.Text = "Готово.";
             ControlsDisabled(true);
