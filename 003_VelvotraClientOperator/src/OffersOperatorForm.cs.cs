@@ -546,6 +546,7 @@ namespace Velvotra.Client.Operator
                     {
                         // Yes runs the normal save, including the rating check.
                         btnSaveOffer_Click(null, null);
+                        e.Cancel = _data.HasChanges();
                     }
                     if (result == DialogResult.No)
                     {
