@@ -65,7 +65,7 @@ namespace Velvotra.Client.Operator
 			_currencyFormatProvider = new System.Globalization.NumberFormatInfo();
 			_currencyFormatProvider.NegativeSign = _useNegativePattern ? "-" : string.Empty;
 			_currencyFormatProvider.CurrencyPositivePattern = 3;
-			_currencyFormatProvider.CurrencyNegativePattern = 5;
+			_currencyFormatProvider.CurrencyNegativePattern = _useNegativePattern ? 5 : 15;
 			_currencyFormatProvider.NumberNegativePattern = 1;
 			_currencyFormatProvider.CurrencyGroupSeparator = " ";
 			_currencyFormatProvider.CurrencyDecimalSeparator = ",";
@@ -107,7 +107,7 @@ namespace Velvotra.Client.Operator
 				_display.CloseForm();
 
 			if (_saveDataTimer.Enabled)
-				_saveDataTimer.Stop();
+				SaveDataTimerTick(_saveDataTimer, System.EventArgs.Empty);
 		}
 
 		private void _view_LotChanged(object sender, Velvotra.Messages.OpenAuction.LotChangeEventArgs e)
@@ -618,6 +618,7 @@ namespace Velvotra.Client.Operator
 			bool competitionExist = true;
 			bool lotsExist = true;
 			bool acceptedExist = true;
+			bool updateFailed = false;
 
 			switch (action)
 			{
@@ -657,6 +658,8 @@ namespace Velvotra.Client.Operator
 						lotsExist = (resultData.Lots.Count > 0);
 						acceptedExist = (resultData.Candidates.Count > 0);
 					}
+					else
+						updateFailed = true;
 					break;
 			}
 
@@ -692,7 +695,8 @@ namespace Velvotra.Client.Operator
 			_view.SetServerTime(ServerTime.Time.ToLocalTime());
 
 			// Обновление информации выполнено
-			_summarize = false;
+			if (!updateFailed)
+				_summarize = false;
 		}
 
 		/// <summary>
