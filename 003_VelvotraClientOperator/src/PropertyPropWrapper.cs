@@ -211,11 +211,14 @@ namespace Velvotra.Client.Operator {
             System.Data.DataSet ds = new System.Data.DataSet();
             // GetChanges takes the deletions and additions of the whole Properties_Enum table, so
             // pending changes of other properties' values are sent along with these.
-            ds.Merge(CatalogCashDS.CatalogDS.Properties_Enum.GetChanges());
-            // Changes are accepted locally before the server call; the server's reply is then
+            DataTable enumChanges = CatalogCashDS.CatalogDS.Properties_Enum.GetChanges();
+            if (enumChanges == null) return;
+            ds.Merge(enumChanges);
+            // Changes are accepted locally after the server call returns; the server's reply is then
             // merged into the cache.
+            var reply = ServerProxyCommon.Instance.UpdateCatalog(ds);
             CatalogCashDS.CatalogDS.Properties_Enum.AcceptChanges();
-            CatalogCashDS.Merge(ServerProxyCommon.Instance.UpdateCatalog(ds));
+            CatalogCashDS.Merge(reply);
         }
 
         class PropertyTypeDescriptor : PropertyDescriptor {
