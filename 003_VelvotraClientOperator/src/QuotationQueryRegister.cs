@@ -1422,7 +1422,7 @@ namespace Velvotra.Client.Operator
             }
 
             QuotationQuery query = (QuotationQuery)r.DataBoundItem;
-            if (query.CoverOpenDate != null || query.CoverOpenDate == DateTime.MinValue)
+            if (query.CoverOpenDate != null && query.CoverOpenDate != DateTime.MinValue)
             {
                 MessageBox.Show("Конверт уже был вскрыт!", "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
