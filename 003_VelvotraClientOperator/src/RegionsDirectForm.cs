@@ -398,7 +398,7 @@ namespace Velvotra.Client.Operator
                 // This escapes the LIKE wildcards and the hyphen with brackets and doubles single
                 // quotes. For example, O'Ne* becomes O''Ne[*].
                 string filter = tbFilterRegions.Text.Trim().Replace("*", "[*]").Replace("-", "[-]").Replace("%", "[%]").Replace("'", "''");
-                sbRowFilter.AppendFormat("AND (RegionName LIKE '*{0}*') OR (RegionNumber LIKE '*{0}*')", filter);
+                sbRowFilter.AppendFormat(" AND (RegionName LIKE '*{0}*') OR (RegionNumber LIKE '*{0}*')", filter);
             }
 
             dvRegions.RowFilter = sbRowFilter.ToString();
