@@ -417,8 +417,8 @@ namespace Velvotra.Client.Operator {
         /// Обновление данных
         /// </summary>
         private void RefreshData() {
-            // Without a table there is nothing to key or show. The handlers below also assume
-            // propDT is not null.
+            // Without a table there is nothing to key or show. The handlers below also check
+            // that propDT is not null.
             if (propDT == null) {
                 return;
             }
@@ -442,6 +442,9 @@ namespace Velvotra.Client.Operator {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void buttonAdd_Click (object sender, EventArgs e) {
+            if (propDT == null) {
+                return;
+            }
             using (PropertyEditorForm form = new PropertyEditorForm(true, "QuotationQueryRequest")) {
                 form.ShowDialog(this);
                 if (form.DialogResult == DialogResult.OK) {
@@ -524,6 +527,9 @@ namespace Velvotra.Client.Operator {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void buttonSave_Click (object sender, EventArgs e) {
+            if (propDT == null) {
+                return;
+            }
             FillDataTable();
             // GetChanges returns null when nothing was edited, and then no server call is made.
             System.Data.DataTable changes = propDT.GetChanges();
@@ -532,7 +538,9 @@ namespace Velvotra.Client.Operator {
                 // restore the primary key and the item tags.
                 propDT = ServerProxyCommon.Instance.SetQuotationQueryRequestProperties(_comp_id, changes);
                 RefreshData();
-                FillPropetriesList();
+                if (propDT != null) {
+                    FillPropetriesList();
+                }
             }
         }
 
