@@ -85,6 +85,10 @@ namespace Velvotra.Client.Operator
 
 		private void SetFilters()
 		{
+			if (this._list == null)
+			{
+				return;
+			}
 			string customer = this.customerSearchTextBox.Text;
 			string name = this.nameSearchTextBox.Text;
 			string number = this.numberSearchTextBox.Text;
