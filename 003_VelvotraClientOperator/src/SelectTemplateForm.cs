@@ -38,6 +38,7 @@ namespace Velvotra.Client.Operator
             cbTemplate.DisplayMember = "Template_Name";
             cbTemplate.ValueMember = "Template_Id";
             cbTemplate.DataSource = dataSet.Tables["Template"];
+            bOK.Enabled = dataSet.Tables["Template"].DefaultView.Count > 0;
         }
 
         /// <summary>
@@ -57,8 +58,8 @@ namespace Velvotra.Client.Operator
 
         public int TemplateID
         {
-            // This needs a selected template. If no template matches CompType, the list is empty,
-            // SelectedValue is null and the cast throws.
+            // This needs a selected template; when no template matches CompType the list is empty
+            // and the accept button is disabled.
             get { return (int)cbTemplate.SelectedValue; }
         }
 
