@@ -716,13 +716,7 @@ namespace Velvotra.Common.Commission
                 }
                 catch (Exception exception)
                 {
-                    MessageBox.Show(this,
-                                    "Во время сохранения возникла ошибка. Данные не сохранены." +
-                                    "\r\n\r\n" +
-                                    "Текст ошибки:\r\n" + exception.Message,
-                                    "Сохранение данных",
-                                    MessageBoxButtons.OK,
-                                    MessageBoxIcon.Error);
+                    ShowSaveError(exception);
                 }
                 finally
                 {
@@ -746,6 +740,17 @@ namespace Velvotra.Common.Commission
             {
                 MessageBox.Show(string.Format("В составе комиссии должно быть не менее {0} членов комиссии", RequiredMembersForCommission), "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
+        }
+
+        private void ShowSaveError(Exception exception)
+        {
+            MessageBox.Show(this,
+                            "Во время сохранения возникла ошибка. Данные не сохранены." +
+                            "\r\n\r\n" +
+                            "Текст ошибки:\r\n" + exception.Message,
+                            "Сохранение данных",
+                            MessageBoxButtons.OK,
+                            MessageBoxIcon.Error);
         }
 
         /// <summary>
@@ -774,13 +779,7 @@ namespace Velvotra.Common.Commission
                         }
                         catch (Exception exception)
                         {
-                            MessageBox.Show(this,
-                                            "Во время сохранения возникла ошибка. Данные не сохранены." +
-                                            "\r\n\r\n" +
-                                            "Текст ошибки:\r\n" + exception.Message,
-                                            "Сохранение данных",
-                                            MessageBoxButtons.OK,
-                                            MessageBoxIcon.Error);
+                            ShowSaveError(exception);
                             return false;
                         }
                         FillForm();
