@@ -421,24 +421,7 @@ namespace Velvotra.Common.CompetitionDocuments
 				}
 				finally
 				{
-					object saveOptions = WdSaveOptions.wdDoNotSaveChanges;
-					if (document != null)
-					{
-						// Marking the document as saved stops Word from asking to save changes on exit.
-						document.Saved = true;
-						((_Document)document).Close(ref saveOptions, ref missing, ref missing);
-						Marshal.ReleaseComObject(document);
-					}
-
-					// Word is quit only when no other documents remain open, so other documents open
-					// in the same instance are left alone.
-					if (docs.Count == 0)
-					{
-						wordApp.Quit(ref saveOptions, ref missing, ref missing);
-					}
-
-					Marshal.ReleaseComObject(docs);
-					Marshal.ReleaseComObject(wordApp);
+					Velvotra.Common.WPF.CompetitionDocuments.Wnd_CompDocParams.CloseWordDocument(wordApp, docs, document);
 				}
 
 				return allBookmarkStr;

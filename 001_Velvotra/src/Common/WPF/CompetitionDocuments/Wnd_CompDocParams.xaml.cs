@@ -124,24 +124,34 @@ namespace Velvotra.Common.WPF.CompetitionDocuments
                 }
                 finally
                 {
-                    object saveOption = WdSaveOptions.wdDoNotSaveChanges;
-                    if (word != null)
-                    {
-                        // Marks the document as unchanged, so closing it does not save it.
-                        word.Saved = true;
-                        ((_Document)word).Close(ref saveOption, ref defaultObj, ref defaultObj);
-                        Marshal.ReleaseComObject(word);
-                    }
-                    // Word is quit only when no other documents remain open, so documents already
-                    // open in the same instance stay open.
-                    if (docs.Count == 0)
-                        ((_Application)wordApp).Quit(ref saveOption, ref defaultObj, ref defaultObj);
-                    Marshal.ReleaseComObject(docs);
-                    Marshal.ReleaseComObject(wordApp);
+                    CloseWordDocument(wordApp, docs, word);
                 }
                 return result;
             }
             return string.Empty;
+        }
+
+        /// <summary>
+        /// Closes the document read for its bookmarks without saving it and releases it, docs and
+        /// Word.
+        /// </summary>
+        internal static void CloseWordDocument(Application wordApp, Documents docs, Document word)
+        {
+            object saveOption = WdSaveOptions.wdDoNotSaveChanges;
+            object defaultObj = System.Reflection.Missing.Value;
+            if (word != null)
+            {
+                // Marks the document as unchanged, so closing it does not save it.
+                word.Saved = true;
+                ((_Document)word).Close(ref saveOption, ref defaultObj, ref defaultObj);
+                Marshal.ReleaseComObject(word);
+            }
+            // Word is quit only when no other documents remain open, so documents already
+            // open in the same instance stay open.
+            if (docs.Count == 0)
+                ((_Application)wordApp).Quit(ref saveOption, ref defaultObj, ref defaultObj);
+            Marshal.ReleaseComObject(docs);
+            Marshal.ReleaseComObject(wordApp);
         }
         /// <summary>
         /// Null until data is given; otherwise each read returns a new list sorted by name.
