@@ -193,16 +193,7 @@ namespace Velvotra.Client.Operator
                 // to ServerProxyCommon at a time, and a slow call delays the others.
                 lock (_guard)
                 {
-                    int messageCount;
-                    try
-                    {
-                        messageCount = ServerProxyCommon.Instance.GetCountOfNewMail();
-                    }
-                    catch (Exception)
-                    {
-                        // A failed check is retried on the next pass.
-                        messageCount = 0;
-                    }
+                    int messageCount = TryCheck(() => ServerProxyCommon.Instance.GetCountOfNewMail());
                     if (messageCount > 0)
                         this.Invoke(new Action(() => ShowNewMail(messageCount)));
                 }
@@ -237,6 +228,22 @@ namespace Velvotra.Client.Operator
             }
 
 
+        }
+
+        /// <summary>
+        /// Runs one server check of a polling loop; a failed check gives null (0 for a count)
+        /// and is retried on the next pass.
+        /// </summary>
+        private static T TryCheck<T>(Func<T> check)
+        {
+            try
+            {
+                return check();
+            }
+            catch (Exception)
+            {
+                return default(T);
+            }
         }
 
         /// <summary>
@@ -476,16 +483,7 @@ namespace Velvotra.Client.Operator
             {
                 lock (_guard)
                 {
-                    DataTable ds;
-                    try
-                    {
-                        ds = ServerProxyCommon.Instance.CheckOrdersConsideration();
-                    }
-                    catch (Exception)
-                    {
-                        // A failed check is retried on the next pass.
-                        ds = null;
-                    }
+                    DataTable ds = TryCheck(() => ServerProxyCommon.Instance.CheckOrdersConsideration());
                     if (ds != null && ds.Rows.Count > 0)
                     {
                         string message = string.Empty;
@@ -593,16 +591,7 @@ namespace Velvotra.Client.Operator
                     }
                     _docStatusesString = _sb.ToString();
 
-                    DataTable ds;
-                    try
-                    {
-                        ds = ServerProxyCommon.Instance.CheckForNewDoc(_lastNewDocDate, _docStatusesString);
-                    }
-                    catch (Exception)
-                    {
-                        // A failed check is retried on the next pass.
-                        ds = null;
-                    }
+                    DataTable ds = TryCheck(() => ServerProxyCommon.Instance.CheckForNewDoc(_lastNewDocDate, _docStatusesString));
                     if (ds != null && ds.Rows.Count > 0)
                     {
                         // MaxTS is read from the first row only. The cast needs a byte array of at
@@ -653,16 +642,7 @@ namespace Velvotra.Client.Operator
             {
                 lock (_guard)
                 {
-                    DataSet ds;
-                    try
-                    {
-                        ds = ServerProxyCommon.Instance.CheckForCompetitionDoc();
-                    }
-                    catch (Exception)
-                    {
-                        // A failed check is retried on the next pass.
-                        ds = null;
-                    }
+                    DataSet ds = TryCheck(() => ServerProxyCommon.Instance.CheckForCompetitionDoc());
                     if (ds != null && ds.Tables.Contains("WordDoc") && ds.Tables["WordDoc"].Rows.Count > 0)
                     {
                         bool _isExists = false;
@@ -721,16 +701,7 @@ namespace Velvotra.Client.Operator
                 {
                     int wId = -1;
                     if (Velvotra.Common.GlobalOperatorInfo.SelectedAuthorizedAgency != null) wId = Velvotra.Common.GlobalOperatorInfo.SelectedAuthorizedAgency.Id;
-                    DataTable dt;
-                    try
-                    {
-                        dt = ServerProxyCommon.Instance.GetRemindersForOrders(wId);
-                    }
-                    catch (Exception)
-                    {
-                        // A failed check is retried on the next pass.
-                        dt = null;
-                    }
+                    DataTable dt = TryCheck(() => ServerProxyCommon.Instance.GetRemindersForOrders(wId));
 
                     if (dt != null && dt.Rows.Count > 0)
                     {
@@ -774,16 +745,7 @@ namespace Velvotra.Client.Operator
                     // request. The same orders can therefore be announced again on every pass.
                     _lastNewOrdersDate = 0;
 
-                    DataTable ds;
-                    try
-                    {
-                        ds = ServerProxyCommon.Instance.CheckForNewOrders(_lastNewOrdersDate, _orderStatusesString);
-                    }
-                    catch (Exception)
-                    {
-                        // A failed check is retried on the next pass.
-                        ds = null;
-                    }
+                    DataTable ds = TryCheck(() => ServerProxyCommon.Instance.CheckForNewOrders(_lastNewOrdersDate, _orderStatusesString));
                     if (ds != null && ds.Rows.Count > 0)
                     {
                         _bytes = (byte[])ds.Rows[0]["MaxTS"];
@@ -833,16 +795,7 @@ namespace Velvotra.Client.Operator
                 lock (_guard)
                 {
                     // A null agency passes null, not -1 as the other checks do.
-                    DataTable ds;
-                    try
-                    {
-                        ds = ServerProxyCommon.Instance.CheckForNewComplains(GlobalOperatorInfo.SelectedAuthorizedAgency?.Id);
-                    }
-                    catch (Exception)
-                    {
-                        // A failed check is retried on the next pass.
-                        ds = null;
-                    }
+                    DataTable ds = TryCheck(() => ServerProxyCommon.Instance.CheckForNewComplains(GlobalOperatorInfo.SelectedAuthorizedAgency?.Id));
                     if (ds != null && ds.Rows.Count > 0)
                     {
                         StringBuilder _sb = new StringBuilder("");
