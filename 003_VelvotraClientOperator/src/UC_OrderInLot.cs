@@ -2040,6 +2040,8 @@ namespace Velvotra.Client.Operator {
 					int[] op_id = GetSelectedPositions();
 					if (op_id != null && op_id.Length != 0) {
 						DataRow lotRow = Velvotra.Common.DataGridUtils.GetCurrentRow(dgLot);
+						if (lotRow == null)
+							break;
 						// A lot row without Lot_Id is passed to the server as 0.
 						int lot_id = lotRow.IsNull("Lot_Id") ? 0 : (int)lotRow["Lot_Id"];
 						ServerProxyCommon.Instance.CopyOrderPosToComp(op_id, lot_id, chbOrderHeadToLot.Checked);
@@ -2095,7 +2097,7 @@ namespace Velvotra.Client.Operator {
 				}
 				decimal lot_sum = 0;
 				foreach (DataRow rwPos in OrderInLot.Tables["Lot_Pos"].Select("Lot_Id=" + rw["Lot_Id"].ToString())) {
-					lot_sum += (decimal)(rwPos["Summ"] is decimal ? rwPos["Summ"] : 0);
+					lot_sum += rwPos["Summ"] is decimal ? (decimal)rwPos["Summ"] : 0m;
 				}
 				rw["SumPos"] = lot_sum;
 			}
@@ -2188,7 +2190,7 @@ namespace Velvotra.Client.Operator {
       // column from counting as a modification.
       foreach (DataRow rwComp in OrderInLot.Tables["Competition"].Rows)
         rwComp["OutName"] = (rwComp.IsNull("CompCode") ? "" : "№" + rwComp["CompCode"].ToString() + " ") + rwComp["Comp_Name"].ToString();
-      OrderInLot.AcceptChanges();
+      OrderInLot.Tables["Competition"].AcceptChanges();
 
 			dvLot.Table = OrderInLot.Tables["Lot"];
 			dvLot_Pos.Table = OrderInLot.Tables["Lot_Pos"];

@@ -1,6 +1,11 @@
 namespace Velvotra.Tests.CompetitionFormation
 {
+    using System;
+    using System.Data;
     using System.Linq;
+    using System.Reflection;
+    using System.Windows.Forms;
+    using TenderTab = Velvotra.Client.Operator.UC_OrderInLot;
     using Velvotra.Common.WPF.CompatitionFormation;
     using Velvotra.Common.WPF.Tools;
     using Xunit;
@@ -92,6 +97,52 @@ namespace Velvotra.Tests.CompetitionFormation
             Assert.True(created.Lots.All(lot => lot.IsNew && lot.Source.ParentOrder == order));
             Assert.True(order.IsDeleted);
             Assert.Equal("Бумага", Helper.GetCompDataRow(created)["Comp_Name"]);
+        }
+
+        [Fact]
+        public void Tender_tab_sums_a_lot_over_positions_without_sum_and_keeps_a_site_flag_edit_for_saving()
+        {
+            var ds = new DataSet();
+            DataTable comp = ds.Tables.Add("Competition");
+            comp.Columns.Add("Comp_Id", typeof(int));
+            comp.Columns.Add("CompCode", typeof(int));
+            comp.Columns.Add("Comp_Name", typeof(string));
+            comp.Columns.Add("Type", typeof(int));
+            comp.Rows.Add(20, 15, "Бумага", 1);
+            DataTable lot = ds.Tables.Add("Lot");
+            lot.Columns.Add("Lot_Id", typeof(int));
+            lot.Columns.Add("Comp_Id", typeof(int));
+            lot.Columns.Add("SumPos", typeof(decimal));
+            lot.Rows.Add(21, 20, DBNull.Value);
+            DataTable pos = ds.Tables.Add("Lot_Pos");
+            pos.Columns.Add("Lot_Pos_Id", typeof(int));
+            pos.Columns.Add("Lot_Id", typeof(int));
+            pos.Columns.Add("Summ", typeof(decimal));
+            pos.Rows.Add(22, 21, 100.50m);
+            pos.Rows.Add(23, 21, DBNull.Value);
+            DataTable prop = ds.Tables.Add("Lot_Pos_Prop");
+            prop.Columns.Add("Lot_Pos_Id", typeof(int));
+            prop.Columns.Add("Prop_Id", typeof(int));
+            prop.Columns.Add("VisibleWWW", typeof(bool));
+            prop.Rows.Add(22, 1, false);
+            ds.Tables.Add("Lot_Head");
+
+            using (var tab = new TenderTab())
+            {
+                const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+                typeof(TenderTab).GetMethod("FillCompetitions", flags).Invoke(tab, new object[] { ds, 20 });
+                ((ListView)typeof(TenderTab).GetField("lvCompetitions", flags).GetValue(tab)).Items[0].Checked = true;
+                tab.CreateLotSumm();
+                var data = (DataSet)typeof(TenderTab).GetField("OrderInLot", flags).GetValue(tab);
+                Assert.Equal(100.50m, data.Tables["Lot"].Rows[0]["SumPos"]);
+
+                // видимость свойства на сайте переключена, затем набран текст поиска торгов
+                data.Tables["Lot_Pos_Prop"].Rows[0]["VisibleWWW"] = true;
+                ((TextBox)typeof(TenderTab).GetField("searchCompetitionTextBox", flags).GetValue(tab)).Text = "Бум";
+                DataSet changes = data.GetChanges(DataRowState.Modified);
+                Assert.NotNull(changes);
+                Assert.True((bool)changes.Tables["Lot_Pos_Prop"].Rows[0]["VisibleWWW"]);
+            }
         }
     }
 }
