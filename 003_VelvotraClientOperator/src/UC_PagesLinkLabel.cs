@@ -50,6 +50,13 @@ namespace Velvotra.Client.Operator
 				foreach (Control control in this.ControlsCollection)
 				{
 					this.linkLabelsPanel.Controls.Remove(control);
+					if (control != null)
+					{
+						Font font = control is LinkLabel ? control.Font : null;
+						control.Dispose();
+						if (font != null)
+							font.Dispose();
+					}
 				}
 				Array.Clear(this.ControlsCollection, 0, this.ControlsCollection.Length);
 			}
