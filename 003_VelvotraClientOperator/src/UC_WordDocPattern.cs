@@ -307,6 +307,7 @@ namespace Velvotra.Client.Operator
             if (dt == null)
                 return;
 
+            this.wordDocPatternDS.Tables["WordDocPattern"].Clear();
             this.wordDocPatternDS.Merge(dt);
 
             // Called without arguments, MergeData only rebinds the combo boxes, and the rows
