@@ -11,7 +11,7 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.Converters
     /// <summary>
     /// Multi-value converter that also serves as its own markup extension, so XAML can use it
     /// inline without a resource. Every path returns a DevExpress DefaultBoolean, never a plain
-    /// bool, except where values[1] is passed through.
+    /// bool.
     /// </summary>
     public class AllowEditingConverter : MarkupExtension, IMultiValueConverter
     {
@@ -47,12 +47,12 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.Converters
                 if (values[0] is string && !values[0].ToString().Equals("ACCEPTED") &&
                     !string.IsNullOrEmpty(values[0].ToString()))
                 {
-                    return values[1];
+                    return (bool)values[1] ? DefaultBoolean.True : DefaultBoolean.False;
                 }
 
                 if (values[0] is int && System.Convert.ToInt32(values[0]) != 0)
                 {
-                    return values[1];
+                    return (bool)values[1] ? DefaultBoolean.True : DefaultBoolean.False;
                 }
             }
 
