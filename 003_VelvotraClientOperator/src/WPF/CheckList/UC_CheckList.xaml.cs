@@ -513,7 +513,13 @@ namespace Velvotra.Client.Operator.WPF.CheckList
                             {
                                 args.Result = CheckCheckList(names, "DELETED", true);
                             }
-                            catch {}
+                            catch
+                            {
+                                args.Result = new List<ErrorMessage>
+                                {
+                                    new ErrorMessage("Ошибка при проверке проверочного листа.", MessageType.Error)
+                                };
+                            }
                         },
                         (o, args) =>
                         {
@@ -535,8 +541,8 @@ namespace Velvotra.Client.Operator.WPF.CheckList
                                 }
                             }
                             // The loading flag is cleared whether the user confirmed, declined or
-                            // the change failed. If the worker threw, Result is null and the check
-                            // helper receives no messages.
+                            // the change failed. If the worker threw, Result holds one error and
+                            // the check helper blocks the deletion.
                             IsMainDataLoading = false;
                         });
                 }
@@ -642,7 +648,13 @@ namespace Velvotra.Client.Operator.WPF.CheckList
                             {
                                 args.Result = CheckCheckList(names, newStatus.Name, true);
                             }
-                            catch {}
+                            catch
+                            {
+                                args.Result = new List<ErrorMessage>
+                                {
+                                    new ErrorMessage("Ошибка при проверке проверочного листа.", MessageType.Error)
+                                };
+                            }
                         },
                         (o, args) =>
                         {
@@ -1151,7 +1163,13 @@ namespace Velvotra.Client.Operator.WPF.CheckList
                                 // validation, with no status transition.
                                 args.Result = CheckCheckList(names, string.Empty, false);
                             }
-                            catch { }
+                            catch
+                            {
+                                args.Result = new List<ErrorMessage>
+                                {
+                                    new ErrorMessage("Ошибка при проверке проверочного листа.", MessageType.Error)
+                                };
+                            }
                         },
                         (o, args) =>
                         {
