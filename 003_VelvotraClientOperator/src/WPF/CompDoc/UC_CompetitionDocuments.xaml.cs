@@ -853,9 +853,8 @@ namespace Velvotra.Client.Operator.WPF.CompDoc
 
             // The integer division truncates the per-part share: with currentProgress 50 and 3
             // parts, 50/3 gives 16 per part, so the bar ends at 98 rather than 100. If every
-            // document has zero parts, totalFilesParts stays 0 and this line throws
-            // DivideByZeroException on the worker thread.
-            decimal onePartPrecent = (100 - currentProgress)/totalFilesParts;
+            // document has zero parts, totalFilesParts stays 0 and the per-part share is 0.
+            decimal onePartPrecent = totalFilesParts == 0 ? 0 : (100 - currentProgress)/totalFilesParts;
 
             foreach (var fileInfo in downloadFileList)
             {
