@@ -2079,7 +2079,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 		{
 			IsDataLoading = false;
 			btnImport1c.IsEnabled = true;
-			if (!string.IsNullOrWhiteSpace(args.Result?.ToString()))
+			if (args.Error == null && !string.IsNullOrWhiteSpace(args.Result?.ToString()))
 			{
 				DXMessageBox.Show("Данные 1с успешно загружены!\r\n" + args.Result, "Загрузка данных 1с", MessageBoxButton.OK, MessageBoxImage.Asterisk);
 			}
@@ -2105,7 +2105,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 
 		private void btnDeleteComp_Click(object sender, RoutedEventArgs routedEventArgs)
 		{
-			// The server check and the deletion cover only the first selected row, even when
+			// The server check and the deletion cover only the current row, even when
 			// several rows are selected.
 			List<DataRowView> selectedRows = dgMain.SelectedItems?.Cast<DataRowView>().ToList();
 			if (selectedRows?.Count > 0)
@@ -2115,19 +2115,20 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 				{
 					if (DXMessageBox.Show(this, "Вы действительно хотите удалить выбранные торги? \r\n" + dgMain_CurrentItem_Row_CompIdOrCompCode, "Удаление", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.Yes)
 					{
-						var compId = Convert.ToInt32(selectedRows[0]["Comp_Id"]);
+						var compId = dgMain_CurrentItem_Row_Comp_Id.Value;
 						base.IsMainDataLoading = true;
 						_backgroundWorker.UseBackgroundWorker(delegate (object o, DoWorkEventArgs args)
 						{
 							try
 							{
 								ErrorMessage[] performListCheck = ServerProxyCommon.Instance.CheckCompetitionBeforDelete(compId);
-								// If the check throws, the error is swallowed and Result stays
-								// null, which is passed on to the results dialog.
+								// If the check throws, its message is passed on to the results
+								// dialog as an error, which stops the deletion.
 								args.Result = (performListCheck == null) ? new List<ErrorMessage>() : new List<ErrorMessage>(performListCheck);
 							}
-							catch
+							catch (Exception ex)
 							{
+								args.Result = new List<ErrorMessage> { new ErrorMessage(ex.Message, MessageType.Error) };
 							}
 						}, delegate (object o, RunWorkerCompletedEventArgs args)
 						{
