@@ -562,7 +562,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
                             MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) ==
                         MessageBoxResult.Yes)
                     {
-                        int compId = Convert.ToInt32(dataRowViews[0]["Comp_Id"]);
+                        List<int> compIds = dataRowViews.Select(x => Convert.ToInt32(x["Comp_Id"])).ToList();
 
                         this.IsMainDataLoading = true;
 
@@ -570,15 +570,22 @@ namespace Velvotra.Client.Operator.WPF.Competitions
                         {
                             try
                             {
-                                ErrorMessage[] checkResult = ServerProxyCommon.Instance.CheckCompetitionBeforDelete(compId);
-                                // A null check result is treated as an empty list of problems. If
-                                // the server call throws, Result stays null.
-                                args.Result = checkResult == null
-                                    ? new List<ErrorMessage>()
-                                    : new List<ErrorMessage>(checkResult);
+                                List<ErrorMessage> checkResults = new List<ErrorMessage>();
+                                foreach (int compId in compIds)
+                                {
+                                    ErrorMessage[] checkResult = ServerProxyCommon.Instance.CheckCompetitionBeforDelete(compId);
+                                    // A null check result is treated as an empty list of problems. If
+                                    // the server call throws, its message is passed on as an error.
+                                    if (checkResult != null)
+                                    {
+                                        checkResults.AddRange(checkResult);
+                                    }
+                                }
+                                args.Result = checkResults;
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                args.Result = new List<ErrorMessage> { new ErrorMessage(ex.Message, MessageType.Error) };
                             }
                         }, (o, args) =>
                         {
@@ -586,11 +593,16 @@ namespace Velvotra.Client.Operator.WPF.Competitions
                             // results are shown and the operator agrees.
                             if (GeneralMethods.ShowCheckResultsAndAsk(this, args.Result as List<ErrorMessage>, "", "", "", false))
                             {
-                                if (ServerProxyCommon.Instance.DeleteCompetitionsWPF(compId) == true)
+                                bool allDeleted = true;
+                                foreach (int compId in compIds)
                                 {
-                                    this.RefreshData();
+                                    if (ServerProxyCommon.Instance.DeleteCompetitionsWPF(compId) != true)
+                                    {
+                                        allDeleted = false;
+                                    }
                                 }
-                                else
+                                this.RefreshData();
+                                if (!allDeleted)
                                 {
                                     DXMessageBox.Show(this, "Не удалось удалить строки плана закупок.", "Ошибка",
                                         MessageBoxButton.OK, MessageBoxImage.Hand);
