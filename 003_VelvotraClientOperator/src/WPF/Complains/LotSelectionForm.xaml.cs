@@ -56,8 +56,12 @@ namespace Velvotra.Client.Operator.WPF.Complains
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             tv_compList.Items.Clear();
-            // Casts throw if either date picker has been cleared. The filter box text is sent as
+            // Nothing is searched if either date picker has been cleared. The filter box text is sent as
             // is, including the hint text when untouched.
+            if (!dateStart.SelectedDate.HasValue || !dateEnd.SelectedDate.HasValue)
+            {
+                return;
+            }
             ds = ServerProxyCommon.Instance.GetCompetitionsAndLotsForSelection((DateTime)dateStart.SelectedDate, (DateTime)dateEnd.SelectedDate, filtertextbox.Text);
             if (ds == null)
             {
