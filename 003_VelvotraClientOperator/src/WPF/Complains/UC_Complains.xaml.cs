@@ -353,7 +353,7 @@ namespace Velvotra.Client.Operator.WPF.Complains
                 // Process.Start.
                 if (!string.IsNullOrWhiteSpace(url))
                 {
-                    if (url != null && !url.StartsWith("http://"))
+                    if (url != null && !(url.StartsWith("http://") || url.StartsWith("https://")))
                     {
                         url = "http://" + url;
                     }
