@@ -597,13 +597,17 @@ namespace Velvotra.Client.Operator.WPF.Contracts
                     ReportRenderResult renderResult = report.Render("MHTML");
                     byte[] detachedSign = CryptoProProvider.CreateDetachedMessageSignature(renderResult.ReportBody,
                         certificate);
-                    // When the server returns false, no message is built and the result for this
-                    // contract stays null.
+                    // When the server returns false, an error message is built for this contract.
                     bool addSignResult = ServerProxyCommon.Instance.AddContractSign(Convert.ToInt32(focusedRow["ContractId"]), certificate.RawData, renderResult.ReportBody, detachedSign);
                     if (addSignResult)
                     {
                         result = new Tuple<string, Velvotra.Common.MessageType>($"Контракт №{focusedRow["ContractNumer"]} успешно подписан.",
                                     Velvotra.Common.MessageType.Success);
+                    }
+                    else
+                    {
+                        result = new Tuple<string, Velvotra.Common.MessageType>($"Подпись контракта №{focusedRow["ContractNumer"]} завершилась неудачей.",
+                                    Velvotra.Common.MessageType.Error);
                     }
                 }
                 else
@@ -1101,7 +1105,7 @@ namespace Velvotra.Client.Operator.WPF.Contracts
             btnImport1c.IsEnabled = true;
             // Any non-blank result text counts as success and is appended to the message. A blank
             // or missing result is shown as a failure together with the error text, if any.
-            if (!string.IsNullOrWhiteSpace(args.Result?.ToString()))
+            if (args.Error == null && !string.IsNullOrWhiteSpace(args.Result?.ToString()))
                 MessageBox.Show("Данные 1с успешно загружены!\r\n" + args.Result?.ToString(), "Загрузка данных 1с", MessageBoxButton.OK, MessageBoxImage.Information);
             else
                 MessageBox.Show("Данные 1с не были загружены! " + (!string.IsNullOrWhiteSpace(args.Error?.Message) ? args.Error.Message : string.Empty), "Загрузка данных 1с", MessageBoxButton.OK, MessageBoxImage.Error);

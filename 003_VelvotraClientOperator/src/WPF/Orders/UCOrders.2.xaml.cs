@@ -312,7 +312,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
 
             // An empty or whitespace result counts as a failed import, even when no exception was
             // raised. The exception message is added to the error text when there is one.
-            if (!string.IsNullOrWhiteSpace(args.Result?.ToString()))
+            if (args.Error == null && !string.IsNullOrWhiteSpace(args.Result?.ToString()))
             {
                 DXMessageBox.Show("Данные 1с успешно загружены!\r\n" + args.Result.ToString(), "Загрузка данных 1с",
                     MessageBoxButton.OK, MessageBoxImage.Information);
