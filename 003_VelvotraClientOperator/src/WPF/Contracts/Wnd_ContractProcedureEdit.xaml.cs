@@ -13,13 +13,13 @@ namespace Velvotra.Client.Operator.WPF.Contracts
         public ContractDataClass ContractData { get; set; }
 
         /// <summary>
-        /// Typed as object for the editor binding. Convert.ToDateTime turns null into
-        /// DateTime.MinValue, not null.
+        /// Typed as object for the editor binding. A cleared editor (null) is stored as null, not
+        /// as DateTime.MinValue.
         /// </summary>
         public object StageEndDate
         {
             get { return ContractProcedureData.ContractProcedureDataClone.ProcedureExecutionsData.StageEndDate; }
-            set { ContractProcedureData.ContractProcedureDataClone.ProcedureExecutionsData.StageEndDate = Convert.ToDateTime(value); }
+            set { ContractProcedureData.ContractProcedureDataClone.ProcedureExecutionsData.StageEndDate = value == null ? (DateTime?)null : Convert.ToDateTime(value); }
         }
 
         /// <summary>
