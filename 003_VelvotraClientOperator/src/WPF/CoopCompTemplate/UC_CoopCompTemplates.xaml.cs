@@ -99,6 +99,8 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
             : base(isCooperativeCompetiton ? "CoopCompTemplates" : "StandardTemplates")
         {
             _isCooperativeCompetiton = isCooperativeCompetiton;
+            _statusFieldName = "CoopCompTemplate_Status";
+            _statusTextFieldName = "CoopCompTemplate_Status_Text";
             // Sets every mode-dependent name (data method, settings key, permission prefix,
             // module). It must run before lines 95 and 97, which read _defaultFilterColumn and
             // _additionalDataProviderMethodName.
