@@ -301,7 +301,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
                     }
 
                     if (id is int savedId && savedId > 0)
-                        args.Result = ServerProxyCommon.Instance.CheckCoopCompTemplate(Data.Id, string.Empty, false);
+                        args.Result = ServerProxyCommon.Instance.CheckCoopCompTemplate(savedId, string.Empty, false);
                     else
                     {
                         args.Result = new List<ErrorMessage>
@@ -381,7 +381,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
                             }
                         }
                         _backroundWorker.UseBackgroundWorker(
-                            (o, args) => { args.Result = ServerProxyCommon.Instance.CheckCoopCompTemplate(Data.Id, newStatus, true); },
+                            (o, args) => { args.Result = ServerProxyCommon.Instance.CheckCoopCompTemplate(savedId, newStatus, true); },
                             (o, args) =>
                             {
                                 var check = GeneralMethods.ShowCheckResultsAndAsk(this, args.Result as List<ErrorMessage>,
@@ -389,7 +389,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
                                     "Некоторые данные внесены некорректно, продолжить?", "", false);
                                 if (check)
                                 {
-                                    var changeStatus = ServerProxyCommon.Instance.ChangeCoopCompTemplateStatus(new[] { Data.Id }, newStatus, comment);
+                                    var changeStatus = ServerProxyCommon.Instance.ChangeCoopCompTemplateStatus(new[] { savedId }, newStatus, comment);
                                     // The non-short-circuit | means the data reloads after a
                                     // successful change, or whenever the window is already
                                     // unlocked.
