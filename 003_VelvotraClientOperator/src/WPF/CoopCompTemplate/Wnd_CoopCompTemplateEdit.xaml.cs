@@ -812,6 +812,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
         {
             if (this.IsDataLoaded)
             {
+                this.Data.PlanTemplateId = this.uniform_HeadContractProject.CurrentTemplate?.TemplateId ?? this.Data.PlanTemplateId;
                 // The plan-template handler also syncs OrderTemplateId from the order template
                 // list.
                 this.Data.OrderTemplateId = this.uniform_Head.CurrentTemplate?.TemplateId ?? this.Data.OrderTemplateId;
