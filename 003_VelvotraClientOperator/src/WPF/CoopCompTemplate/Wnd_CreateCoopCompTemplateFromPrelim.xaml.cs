@@ -131,6 +131,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
                             // stored only when the lookup gives null.
                             if (_filterData[(op1.LeftOperand as OperandProperty).PropertyName] == null)
                                 _filterData[(op1.LeftOperand as OperandProperty).PropertyName] = data;
+                            data = _filterData[(op1.LeftOperand as OperandProperty).PropertyName];
 
                             // GreaterOrEqual maps to the range start and Less to the range end.
                             if (op1.OperatorType == BinaryOperatorType.GreaterOrEqual)
