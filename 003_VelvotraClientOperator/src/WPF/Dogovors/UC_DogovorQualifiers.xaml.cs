@@ -306,9 +306,9 @@ namespace Velvotra.Client.Operator.WPF.Dogovors
         {
             if (_isQualifiers)
             {
-                // The count check uses qualifierCodeString, while FormTotalSummary registers its
-                // count on qualifierCode, so that custom item falls through to the sum branch.
-                if (e.Item is GridSummaryItem && ((GridSummaryItem)e.Item).FieldName == "qualifierCodeString")
+                // The count check uses qualifierCode, the field FormTotalSummary registers its
+                // count on.
+                if (e.Item is GridSummaryItem && ((GridSummaryItem)e.Item).FieldName == "qualifierCode")
                     e.TotalValue = string.Format("{0}", GridDataRowCount());
                 else if (dgMain.ItemsSource is DataTable && (dgMain.ItemsSource as DataTable).Rows.Count > 0 && (dgMain.ItemsSource as DataTable).Columns.Contains("QualifierTotalSum"))
                 {
@@ -548,10 +548,9 @@ namespace Velvotra.Client.Operator.WPF.Dogovors
                 }
                 else
                 {
-                    // The detail branch takes the value only when int.TryParse fails, and
-                    // Convert.ToInt32 is then tried on that same value; any exception is swallowed
-                    // and 0 is returned.
-                    if (IsDetail && SelectedDetailRow is DataRowView && dgDetail != null && !(SelectedDetailRow as DataRowView).Row.IsNull(dgDetail.CurrentColumn.FieldName) && !int.TryParse((SelectedDetailRow as DataRowView)[dgDetail.CurrentColumn.FieldName].ToString(), out temp))
+                    // The detail branch takes the value only when int.TryParse succeeds; any
+                    // exception is swallowed and 0 is returned.
+                    if (IsDetail && SelectedDetailRow is DataRowView && dgDetail != null && !(SelectedDetailRow as DataRowView).Row.IsNull(dgDetail.CurrentColumn.FieldName) && int.TryParse((SelectedDetailRow as DataRowView)[dgDetail.CurrentColumn.FieldName].ToString(), out temp))
                     {
                         return Convert.ToInt32((SelectedDetailRow as DataRowView)[dgDetail.CurrentColumn.FieldName]);
                     }
@@ -580,7 +579,7 @@ namespace Velvotra.Client.Operator.WPF.Dogovors
                 else
                 {
                     int temp;
-                    if (IsDetail && SelectedDetailRow is DataRowView && dgDetail != null && !(SelectedDetailRow as DataRowView).Row.IsNull(dgDetail.CurrentColumn.FieldName) && !int.TryParse((SelectedDetailRow as DataRowView)[dgDetail.CurrentColumn.FieldName].ToString(), out temp))
+                    if (IsDetail && SelectedDetailRow is DataRowView && dgDetail != null && !(SelectedDetailRow as DataRowView).Row.IsNull(dgDetail.CurrentColumn.FieldName) && int.TryParse((SelectedDetailRow as DataRowView)[dgDetail.CurrentColumn.FieldName].ToString(), out temp))
                     {
                         return Convert.ToInt32((SelectedDetailRow as DataRowView)[dgDetail.CurrentColumn.FieldName]);
                     }
@@ -1273,7 +1272,7 @@ namespace Velvotra.Client.Operator.WPF.Dogovors
                     (o, args) =>
                     {
                         IsMainDataLoading = false;
-                        if ((bool)args.Result)
+                        if (args.Error == null && (bool)args.Result)
                             RefreshData();
                     }
                 
@@ -1373,8 +1372,9 @@ namespace Velvotra.Client.Operator.WPF.Dogovors
                         {
                             args.Result = CheckDogovors(names, string.Empty, false);
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            args.Result = new List<ErrorMessage> { new ErrorMessage(ex.Message, MessageType.Error) };
                         }
                     }, (o, args) => {
                         GeneralMethods.ShowCheckResults(this, args.Result as List<ErrorMessage>, "Договор заполнен без ошибок", "Отчёт");
@@ -1616,7 +1616,7 @@ namespace Velvotra.Client.Operator.WPF.Dogovors
             if (rowHandle2Value != rowHandle1Value)
                 e.Result = e.SortOrder == ColumnSortOrder.Ascending ? rowHandle2Value - rowHandle1Value : rowHandle1Value - rowHandle2Value;
             else
-                e.Result = Comparer.Default.Compare(e.Value1, e.Value2);
+                e.Result = Comparer.Default.Compare(e.Value1 == DBNull.Value ? null : e.Value1, e.Value2 == DBNull.Value ? null : e.Value2);
 
             // Handled must be set or the grid ignores Result and falls back to its own comparison.
             e.Handled = true;
@@ -1741,7 +1741,7 @@ namespace Velvotra.Client.Operator.WPF.Dogovors
         {
             IsDataLoading = false;
             btnImport1c.IsEnabled = true;
-            if (!String.IsNullOrWhiteSpace(args.Result?.ToString()))
+            if (args.Error == null && !String.IsNullOrWhiteSpace(args.Result?.ToString()))
             {
                 DXMessageBox.Show("Данные 1с успешно загружены!\r\n" + args.Result, "Загрузка данных 1с", MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
