@@ -168,10 +168,10 @@ namespace Velvotra.Client.Operator.WPF.Integration1c
         {
             IsDataLoading = false;
             btnOK.IsEnabled = true;
-            // Success is judged only by a non-blank result text, which is shown to the operator; a
-            // null or blank result is reported as a failure, with the error message appended when
-            // one is present.
-            if (!string.IsNullOrWhiteSpace(args.Result?.ToString()))
+            // Success is judged by the absence of an error and a non-blank result text, which is
+            // shown to the operator; an error or a null or blank result is reported as a failure,
+            // with the error message appended when one is present.
+            if (args.Error == null && !string.IsNullOrWhiteSpace(args.Result?.ToString()))
             {
                 System.Windows.MessageBox.Show("Данные успешно экспортированы!\r\n" + args.Result.ToString(), "Экспорт 1с", MessageBoxButton.OK, MessageBoxImage.Information);
             }
