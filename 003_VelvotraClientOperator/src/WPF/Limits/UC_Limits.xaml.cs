@@ -931,7 +931,7 @@ namespace Velvotra.Client.Operator.WPF.Limits
         {
             // Clear the loading state first so the screen is usable again whatever the outcome.
             this.IsMainDataLoading = false;
-            if (args.Result != null)
+            if (args.Error == null && args.Result != null)
             {
                 List<ErrorMessage> errors = args.Result as List<ErrorMessage>;
                 GeneralMethods.ShowCheckResultsAndAsk(this, errors, "Не все лимиты были загружены!");
