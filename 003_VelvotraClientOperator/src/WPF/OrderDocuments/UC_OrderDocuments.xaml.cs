@@ -388,10 +388,10 @@ namespace Velvotra.Client.Operator.WPF.OrderDocuments
             {
                 // The selection is copied to a list on the UI thread so the worker never reads the
                 // grid's live SelectedItems.
-                IsMainDataLoading = true;
                 var documents = dgMain.SelectedItems.Cast<DataRowView>().ToList();
                 if (documents.Any())
                 {
+                    IsMainDataLoading = true;
                     _bwCheck.UseBackgroundWorker(
                         (o, args) => { args.Result = CheckDocumentBeforeSign(documents); },
                         (o, args) =>
@@ -410,12 +410,11 @@ namespace Velvotra.Client.Operator.WPF.OrderDocuments
                     "Подпись документа по заявке",
                     MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.OK)
             {
-                IsMainDataLoading = true;
-
                 var documents = dgMain.SelectedItems.Cast<DataRowView>().ToList();
 
                 if (documents.Any())
                 {
+                    IsMainDataLoading = true;
                     _bwCheck.UseBackgroundWorker(
                         (o, args) => { args.Result = CheckDocumentBeforeSign(documents); },
                         (o, args) =>
@@ -475,10 +474,10 @@ namespace Velvotra.Client.Operator.WPF.OrderDocuments
             string selectedSignature = CryptoProProvider.ShowSelectContainerDialog();
             if (selectedSignature != null)
             {
-                // The provider is disposed when this using block ends, yet the signing lambda
-                // below captures it and runs on a background worker. Signing therefore relies on
-                // the worker using the provider before disposal.
-                using (var crypto = new CryptoProProvider(selectedSignature, false))
+                // The provider is disposed when the signing worker completes, or at once when
+                // signing does not start.
+                var crypto = new CryptoProProvider(selectedSignature, false);
+                try
                 {
                     // The certificate validity window is sent to the server for the decision
                     // instead of being compared with the local clock. Only a true answer continues
@@ -492,16 +491,23 @@ namespace Velvotra.Client.Operator.WPF.OrderDocuments
                             (o, args) => { args.Result = SignDocument(documents, crypto); },
                             (o, args) =>
                             {
+                                ((IDisposable) crypto).Dispose();
                                 SignDocumentCompleted(args.Result as LinkedList<ErrorMessage>);
                             });
                     }
                     else
                     {
+                        ((IDisposable) crypto).Dispose();
                         DXMessageBox.Show(this, "Время действия сертификата уже кончилось, или ещё не наступило.",
                             "Подпись документа",
                             MessageBoxButton.OK, MessageBoxImage.Error);
                         IsMainDataLoading = false;
                     }
+                }
+                catch
+                {
+                    ((IDisposable) crypto).Dispose();
+                    throw;
                 }
             }
             else
@@ -605,12 +611,12 @@ namespace Velvotra.Client.Operator.WPF.OrderDocuments
             {
                 if (PermissionSet.LocalPermissions["OrderDoc", "UnsignOrderDocument"])
                 {
-                    // The loading flag is set before the empty-selection test, and nothing resets
-                    // it when no rows are selected. The same holds in both sign handlers.
-                    IsMainDataLoading = true;
+                    // The loading flag is set only when rows are selected. The same holds in both
+                    // sign handlers.
                     var documents = dgMain.SelectedItems.Cast<DataRowView>().ToList();
                     if (documents.Any())
                     {
+                        IsMainDataLoading = true;
                         // Detaching reuses the check worker rather than having its own.
                         _bwCheck.UseBackgroundWorker((o, args) => { args.Result = DetachSignature(documents); },
                             (o, args) => { DetachSignatureCompleted(args.Result as LinkedList<ErrorMessage>); });
