@@ -190,9 +190,10 @@ namespace Velvotra.Client.Operator.WPF.Orders {
         }
         
         private string GetFocusedFlag(string fieldName) {
-            // Convert.ToBoolean turns the cell value into the "1"/"0" filter value. For a DBNull
-            // cell this conversion fails.
-            return Convert.ToBoolean(dgMain.GetFocusedRowCellValue(fieldName)) ? "1" : "0";
+            // Convert.ToBoolean turns the cell value into the "1"/"0" filter value. A DBNull
+            // cell gives "0".
+            object value = dgMain.GetFocusedRowCellValue(fieldName);
+            return value != DBNull.Value && Convert.ToBoolean(value) ? "1" : "0";
         }
         
         private string GetFocusedText(string fieldName) {
@@ -323,9 +324,12 @@ namespace Velvotra.Client.Operator.WPF.Orders {
             if (!(sender is Label)) {
                 return;
             }
-            // These handlers read the selected item, not the clicked row, and do not check it for
-            // null. They rely on the click also selecting the row.
-            DataRowView row = dgMain.SelectedItem as DataRowView;
+            // These handlers take the row from the grid's current item, which the click makes
+            // current, and do nothing when there is none.
+            DataRowView row = dgMain.CurrentItem as DataRowView;
+            if (row == null) {
+                return;
+            }
             // If Competition_Type does not match an enum value, competitionType is null and the
             // purchase goes down the ordinary competition path.
             string competitionType = Enum.GetName(typeof(CompetitionType), row["Competition_Type"]);
@@ -344,7 +348,10 @@ namespace Velvotra.Client.Operator.WPF.Orders {
             if (!(sender is Label)) {
                 return;
             }
-            DataRowView row = dgMain.SelectedItem as DataRowView;
+            DataRowView row = dgMain.CurrentItem as DataRowView;
+            if (row == null) {
+                return;
+            }
             FilterData filter = new FilterData(null, null, null) { TextValue = row["Order_Id"].ToString(), FieldName = "OrderId" };
             OnOrderPlanCellClick(this, new CellClickEventArgs { Source = this, FilterData = filter });
         }
