@@ -529,7 +529,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
                     // With no mapped sorting column the grid field name itself becomes the server
                     // sort key, and the displayed values are compared directly.
                     sortingExpression = e.Column.FieldName;
-                    e.Result = Comparer.Default.Compare(e.Value1, e.Value2);
+                    e.Result = Comparer.Default.Compare(e.Value1 == DBNull.Value ? null : e.Value1, e.Value2 == DBNull.Value ? null : e.Value2);
                     e.Handled = true;
                 }
                 else
