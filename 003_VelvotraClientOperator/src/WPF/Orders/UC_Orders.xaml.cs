@@ -60,7 +60,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
         {
             var status = Convert.ToString(order["Order_Status"]);
 
-            var creatorId = order.DataView.Table.Columns.Contains("Creator") ? (int?)order["Creator"] : null;
+            var creatorId = order.DataView.Table.Columns.Contains("Creator") && !(order["Creator"] is DBNull) ? (int?)order["Creator"] : null;
 
             // The OrderOwners table is consulted only when UseMultipleOwnersForOrder is on.
             // Otherwise the single Owner column is compared with the current user.
