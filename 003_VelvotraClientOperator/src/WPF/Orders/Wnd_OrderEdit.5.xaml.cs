@@ -40,7 +40,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
             // Only top-level positions, with no Parent_Order_Pos_Id, are summed. Deleted rows must
             // be skipped because reading their fields throws. A total of zero leaves the stored
             // lot sum as it was.
-            var orderLotPosSum = (from DataRow x in AdditionalDS.Tables["Order_Pos"].Rows where x.RowState != DataRowState.Deleted && x.IsNull("Parent_Order_Pos_Id") && (int)x["Order_Lot_Id"] == (int)row["Order_Lot_Id"] select (decimal)x["Summ"]).Sum();
+            var orderLotPosSum = (from DataRow x in AdditionalDS.Tables["Order_Pos"].Rows where x.RowState != DataRowState.Deleted && x.IsNull("Parent_Order_Pos_Id") && (int)x["Order_Lot_Id"] == (int)row["Order_Lot_Id"] select x.IsNull("Summ") ? decimal.Zero : (decimal)x["Summ"]).Sum();
             if (orderLotPosSum != decimal.Zero)
             {
                 row["Order_Lot_Sum"] = orderLotPosSum;
@@ -279,7 +279,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
                     if (DXMessageBox.Show("Будут удалены все строки бюджетной росписи, относящиеся к одной строки плана. Вы действительно хотите удалить данную бюджетную роспись?", "Удаление записи", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                     {
                         var i = 0;
-                        var qualifiersOfSelectedPlan = _additionalDS.Tables["Order_Qualifiers_Year"].Select("Plan_Pos_Id = " + selectedRow["Plan_Pos_Id"]);
+                        var qualifiersOfSelectedPlan = selectedRow.Row.IsNull("Plan_Pos_Id") ? new[] { selectedRow.Row } : _additionalDS.Tables["Order_Qualifiers_Year"].Select("Plan_Pos_Id = " + selectedRow["Plan_Pos_Id"]);
                         while (i < qualifiersOfSelectedPlan.Length)
                         {
                             var added = qualifiersOfSelectedPlan[i].RowState == DataRowState.Added;
@@ -479,7 +479,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
             if (e.OldValue == null || IsDataLoaded == false)
                 return;
 
-            int competitionType = (int)(cbCompetitionType.EditValue ?? 0);
+            int competitionType = (int)(e.NewValue ?? 0);
             // The change is accepted for types below 300, for 301 to 304, or when at most one live
             // lot exists. Any other type requires a single lot and is reverted.
             if (competitionType < 300 || new[] { 301, 302, 303, 304 }.Contains(competitionType) || AdditionalDS.Tables["Order_Lot"].Select(string.Empty, string.Empty, DataViewRowState.Unchanged | DataViewRowState.Added | DataViewRowState.ModifiedOriginal).Length <= 1)
