@@ -127,6 +127,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
                 {
                     foreach (DataRow conditionRow in AdditionalDS.Tables["ContractLifeCycleConditions"].Rows)
                     {
+                        if (conditionRow.RowState == DataRowState.Deleted) continue;
                         // A DBNull sum counts as 0, so it can never exceed a non-negative order
                         // sum.
                         decimal deliverySum = 0, serviceSum = 0;
@@ -239,8 +240,10 @@ namespace Velvotra.Client.Operator.WPF.Orders
                 {
                     foreach (DataRow lot in _additionalDS.Tables["Order_Lot"].Rows)
                     {
+                        if (lot.RowState == DataRowState.Deleted) continue;
                         foreach (DataRow guarantee in _additionalDS.Tables["Guarantee"].Rows)
                         {
+                            if (guarantee.RowState == DataRowState.Deleted) continue;
                             if (_additionalDS.OrderLotGuarantee.Where(olg => olg.RowState != DataRowState.Deleted && olg.Order_Lot_Id == (int)lot["Order_Lot_Id"] && olg.GuaranteeTypeId == 1
                                                                              && olg.GuaranteeId == (int)guarantee["Guarantee_Id"]).Any()
                                 && !guarantee["Sum"].Equals(DBNull.Value))
@@ -351,6 +354,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
                 {
                     foreach (OrderDS.Order_PosRow row in _additionalDS.Order_Pos.Rows)
                     {
+                        if (row.RowState == DataRowState.Deleted) continue;
                         row.Quantity = 1m;
                         row.Summ = row.IsMaxPriceNull() ? 0 : row.MaxPrice;
                         row["QuantityView"] = 1.ToString("n6");
@@ -492,6 +496,10 @@ namespace Velvotra.Client.Operator.WPF.Orders
                             {
                                 recreateOrderId = UpdateOrder(changes, _orderData.Data);
                                 isChanges = true;
+                            }
+                            else
+                            {
+                                recreateOrderId = -1;
                             }
                             break;
                         }
