@@ -247,8 +247,8 @@ namespace Velvotra.Client.Operator.WPF.Orders
                         {
                             PrepareForSaving();
 
-                            toSave = CheckOrderBeforeSave() == false;
-                            IsDataLoaded = toSave;
+                            toSave = CheckOrderBeforeSave();
+                            IsDataLoaded = !toSave;
                         }
                     }
                 }
@@ -566,8 +566,8 @@ namespace Velvotra.Client.Operator.WPF.Orders
 
             decimal sum;
             sum = 0;
-            // Lots with a null Order_Lot_Sum count as 0.
-            foreach (DataRow rows in AdditionalDS.Order_Lot.Rows) { sum += Convert.ToDecimal(rows.IsNull("Order_Lot_Sum") == false ? rows["Order_Lot_Sum"]: 0); }
+            // Deleted lots are skipped; lots with a null Order_Lot_Sum count as 0.
+            foreach (DataRow rows in AdditionalDS.Order_Lot.Rows) { if (rows.RowState == DataRowState.Deleted) continue; sum += Convert.ToDecimal(rows.IsNull("Order_Lot_Sum") == false ? rows["Order_Lot_Sum"]: 0); }
 
             // Threshold examples: 6,000,000 with no CoopOrders rows on a non-cooperative
             // competition gives 0. The same 6,000,000 with CoopOrders rows falls through to -1,
