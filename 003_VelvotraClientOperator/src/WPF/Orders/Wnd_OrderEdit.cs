@@ -115,8 +115,8 @@ namespace Velvotra.Client.Operator.WPF.Orders
 					ParentObject = result,
 					CustomerPositionsSumm = GetOrderPosSumByCustomer((int)row["Order_Lot_Id"], customerId),
 					CustomerQualifiersSumm = GetOrderQualifiersSumByCustomer((int)row["Order_Lot_Id"], customerId),
-					CustomerFullName = customerRow?["Cust_Name"].ToString(),
-					CustomerShortName = customerRow?["FullName"].ToString(),
+					CustomerFullName = customerRow?["FullName"].ToString(),
+					CustomerShortName = customerRow?["Cust_Name"].ToString(),
 					CustomerId = customerId,
 					AdditionalGuaranteeInformation = guarantyType,
 					AccountsInformation = new List<AccountInformationDataClass>(),
@@ -383,7 +383,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
 			// With one recipient, the first position's recipient picks the link row.
 			var guaranteeRecord = AdditionalDS.Tables["OrderLotGuarantee"].Rows.Find(new object[] { orderLotId, orderPositions[0]["Recipient_Id"], guaranteeType });
 			if (guaranteeRecord == null) return null;
-			if (AdditionalDS.Tables["Guarantee"].Rows.Find((int)guaranteeRecord["GuaranteeId"]) == null) return null;
+			if (guaranteeRecord.IsNull("GuaranteeId") || AdditionalDS.Tables["Guarantee"].Rows.Find((int)guaranteeRecord["GuaranteeId"]) == null) return null;
 			var guaranteePercent = GetGuaranteePercent((int)guaranteeRecord["GuaranteeId"]);
 			var guaranteeSum = GetGuaranteeSum((int)guaranteeRecord["GuaranteeId"]);
 			var lotSum = orderLot.IsNull("Order_Lot_Sum") ? 0 : (decimal)orderLot["Order_Lot_Sum"];
