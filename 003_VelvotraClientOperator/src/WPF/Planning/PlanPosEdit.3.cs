@@ -48,8 +48,8 @@ namespace Velvotra.Client.Operator.WPF.Planning
 			{
 				saveErrors.Add(new ErrorMessage("Строка плана будет переведена в статус 'Отменена'", MessageType.Warning));
 			}
-			// A zero sum passes; only a negative value is reported as unfilled.
-			if (planPos.Summ < Decimal.Zero)
+			// A zero or negative sum is reported as unfilled.
+			if (planPos.Summ <= Decimal.Zero)
 			{
 				saveErrors.Add(new ErrorMessage("Не заполнена сумма", MessageType.Error));
 			}
