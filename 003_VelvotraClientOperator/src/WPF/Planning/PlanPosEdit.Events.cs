@@ -491,8 +491,8 @@ namespace Velvotra.Client.Operator.WPF.Planning
                     position.ReplaseOkpd(new CatalogCrossLink
                     {
                         NodeId = dataRow.IsNull("Node_Id") ? -1 : dataRow["Node_Id"] as int? ?? -1,
-                        Name = dataRow.IsNull("CatalogOKPDNode_Code") ? string.Empty : dataRow["CatalogOKPDNode_Code"].ToString(),
-                        Code = dataRow.IsNull("CatalogOKPDNode_Name") ? string.Empty : dataRow["CatalogOKPDNode_Name"].ToString(),
+                        Name = dataRow.IsNull("CatalogOKPDNode_Name") ? string.Empty : dataRow["CatalogOKPDNode_Name"].ToString(),
+                        Code = dataRow.IsNull("CatalogOKPDNode_Code") ? string.Empty : dataRow["CatalogOKPDNode_Code"].ToString(),
                         MetaType = CatalogMetaType.OKPD
                     });
 
