@@ -118,6 +118,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
                     // the same preference.
                     _crossLinks.RemoveAll(p => p.PreferenceId == _crossLink.PreferenceId);
                     _crossLink = null;
+                    OnPropertyChanged("Comment");
                 }
                 else
                     _crossLink?.Delete();
