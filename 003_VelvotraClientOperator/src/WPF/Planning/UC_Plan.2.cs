@@ -223,17 +223,26 @@ namespace Velvotra.Client.Operator.WPF.Planning
                     {
                         try
                         {
-                            // Any exception leaves Result null, and the completion handler
-                            // receives that null.
+                            // Any exception is passed as the Result, and the completion handler
+                            // shows its message.
                             args.Result = CheckPlanPos(names, string.Empty, false);
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            args.Result = ex;
                         }
                     },
                     (o, args) =>
                     {
-                        GeneralMethods.ShowCheckResults(this, args.Result as List<ErrorMessage>, "Строка плана-графика заполнена без ошибок", "Отчёт");
+                        var ex = args.Result as Exception;
+                        if (ex != null)
+                        {
+                            DXMessageBox.Show(this, ex.Message, "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
+                        }
+                        else
+                        {
+                            GeneralMethods.ShowCheckResults(this, args.Result as List<ErrorMessage>, "Строка плана-графика заполнена без ошибок", "Отчёт");
+                        }
                         IsMainDataLoading = false;
                     });
                 }
@@ -419,8 +428,8 @@ namespace Velvotra.Client.Operator.WPF.Planning
                     (DXMessageBox.Show(string.Format("Вы уверены что хотите отвязать от ПЗ {0} строк плана-графика?", 
                         poses.Count), "Внимание", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes))
                 {
-                    // Exceptions in the worker are swallowed, so a failed unbind shows whatever
-                    // the completion handler makes of a null result.
+                    // Exceptions in the worker are passed as the result, and the completion
+                    // handler shows their message.
                     IsMainDataLoading = false;
                     _backroundWorker.UseBackgroundWorker((o, args) => 
                     {
@@ -431,11 +440,19 @@ namespace Velvotra.Client.Operator.WPF.Planning
                             args.Result = ServerProxyCommon.Instance.UnbindPlanAndPurchase(string.Join(" ",
                                     poses.Select(p => p[_positionRootIdName].ToString()).ToArray()));
                         }
-                        catch { }
+                        catch (Exception ex) { args.Result = ex; }
                     },
                     (o, args) =>
                     {
-                        GeneralMethods.ShowCheckResults(this, args.Result as List<ErrorMessage>, "Строка плана-графика заполнена без ошибок", "Отчёт");
+                        var ex = args.Result as Exception;
+                        if (ex != null)
+                        {
+                            DXMessageBox.Show(this, ex.Message, "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
+                        }
+                        else
+                        {
+                            GeneralMethods.ShowCheckResults(this, args.Result as List<ErrorMessage>, "Строка плана-графика заполнена без ошибок", "Отчёт");
+                        }
                         IsMainDataLoading = false;
                     });
                 }
@@ -544,7 +561,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
         {
             IsDataLoading = false;
             btnImport1c.IsEnabled = true;
-            if (!string.IsNullOrWhiteSpace(args.Result?.ToString()))
+            if (args.Error == null && !string.IsNullOrWhiteSpace(args.Result?.ToString()))
             {
                 DXMessageBox.Show("Данные 1с успешно загружены!\r\n" + args.Result,
                     "Загрузка данных 1с", MessageBoxButton.OK, MessageBoxImage.Information);
