@@ -138,8 +138,9 @@ namespace Velvotra.Client.Operator.WPF.Planning
                                     }
                                 }
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                DXMessageBox.Show(this, ex.Message, "Создание заявки", MessageBoxButton.OK, MessageBoxImage.Error);
                             }
                         }
                         else
@@ -147,7 +148,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
                             DXMessageBox.Show(this, "Заявка не создана!", "Создание заявки", MessageBoxButton.OK, MessageBoxImage.Hand);
                         }
 
-                        // Runs on every completion path, including after the swallowed exception,
+                        // Runs on every completion path, including after a caught exception,
                         // so the loading indicator set in the worker is always cleared.
                         IsMainDataLoading = false;
                     });
