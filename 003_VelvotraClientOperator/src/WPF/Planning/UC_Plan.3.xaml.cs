@@ -711,12 +711,13 @@ namespace Velvotra.Client.Operator.WPF.Planning
                     {
                         try
                         {
-                            // If the check throws, args.Result stays null and is passed on as it
-                            // is.
+                            // An exception is turned into an error result, so the completion step
+                            // reports it instead of going on.
                             args.Result = CheckPlanPos(names, newStatus, true);
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            args.Result = new List<ErrorMessage> { new ErrorMessage(ex.Message, MessageType.Error) };
                         }
                     }, (o, args) =>
                     {

@@ -147,11 +147,14 @@ namespace Velvotra.Client.Operator.WPF.Planning
                     {
                         try
                         {
-                            // An exception leaves Result null. The completion step still runs and
-                            // passes null on as the check result.
+                            // An exception is turned into an error result, so the completion step
+                            // reports it instead of going on.
                             args.Result = CheckPlanPos(names, "DELETED", true);
                         }
-                        catch { }
+                        catch (Exception ex)
+                        {
+                            args.Result = new List<ErrorMessage> { new ErrorMessage(ex.Message, MessageType.Error) };
+                        }
                     },
                     (o, args) =>
                     {
@@ -493,11 +496,14 @@ namespace Velvotra.Client.Operator.WPF.Planning
                         {
                             args.Result = ServerProxyCommon.Instance.CheckTenderPlanBeforeSend(sentPlan);
                         }
-                        catch (Exception) { }
+                        catch (Exception ex)
+                        {
+                            args.Result = new List<ErrorMessage> { new ErrorMessage(ex.Message, MessageType.Error) };
+                        }
                     },
                     (o, args) =>
                     {
-                        // Null from a failed check is passed on as is. Sending goes ahead only if
+                        // A failed check arrives as an error result. Sending goes ahead only if
                         // the user accepts the results.
                         if (GeneralMethods.ShowCheckResultsAndAsk(this, args.Result as List<ErrorMessage>,
                             "Отправка плана-графика на ЕИС невозможна, так как некоторые строки заполнены с ошибками.",
