@@ -18,7 +18,7 @@ namespace Velvotra.Client.Operator.WPF
             var visibility = Visibility.Hidden;
             // System.Convert.ToBoolean throws on strings other than "True" or "False", so the
             // first binding must carry a bool-compatible value.
-            if (System.Convert.ToBoolean(values[0]))
+            if (values[0] != DependencyProperty.UnsetValue && System.Convert.ToBoolean(values[0]))
                 visibility = Visibility.Visible;
             return visibility;
         }
