@@ -163,7 +163,7 @@ namespace Velvotra.Client.Operator.WPF.PublicDiscussions
 						// dialog never offers an empty or removed status.
 						var dataRows =
 							dataSet.Tables["Status"].Rows
-								.Cast<DataRow>().Where(dr => dr.IsNull("Public_Discussion_Status") == false && dr.RowState != DataRowState.Deleted);
+								.Cast<DataRow>().Where(dr => dr.RowState != DataRowState.Deleted && dr.IsNull("Public_Discussion_Status") == false);
 						_statusesList =
 							dataRows.Cast<DataRow>()
 								.Select(
