@@ -813,14 +813,14 @@ namespace Velvotra.Client.Operator.WPF.PurchasePlan
                             {
                                 args.Result = CheckPositions(names, "DELETED", true);
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                args.Result = new List<ErrorMessage> { new ErrorMessage(ex.Message, MessageType.Error) };
                             }
                         },
                         (o, args) =>
                         {
-                            // A null result, which happens when the worker threw, is passed on
-                            // as-is, and the helper decides how to treat it.
+                            // A failed check arrives as an error result, so deletion does not go on.
                             if (GeneralMethods.ShowCheckResultsAndAsk(this, args.Result as List<ErrorMessage>, "", "", "", false))
                             {
                                 // Deletion is a status change to "DELETED" with an empty comment
@@ -953,8 +953,9 @@ namespace Velvotra.Client.Operator.WPF.PurchasePlan
                             {
                                 args.Result = CheckPositions(names, newStatus.Name);
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                args.Result = new List<ErrorMessage> { new ErrorMessage(ex.Message, MessageType.Error) };
                             }
                         },
                         (o, args) =>
@@ -1819,8 +1820,9 @@ namespace Velvotra.Client.Operator.WPF.PurchasePlan
                                 {
                                     arg.Result = ServerProxyCommon.Instance.CheckPurchasePlanBeforeSend(sentPlan.SendPlanId.Value);
                                 }
-                                catch
+                                catch (Exception ex)
                                 {
+                                    arg.Result = new List<ErrorMessage> { new ErrorMessage(ex.Message, MessageType.Error) };
                                 }
                             },
                             (odj, arg) =>
@@ -2067,8 +2069,9 @@ namespace Velvotra.Client.Operator.WPF.PurchasePlan
                         {
                             args.Result = CheckPositions(names, string.Empty, false);
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            args.Result = new List<ErrorMessage> { new ErrorMessage(ex.Message, MessageType.Error) };
                         }
                     },
                     (o, args) =>
@@ -2103,7 +2106,7 @@ namespace Velvotra.Client.Operator.WPF.PurchasePlan
         {
             var item = GetLastSelectedItem();
             // planId is null when the cell value is not an int, and then nothing happens.
-            var planId = item[_planIdName] as int?;
+            var planId = item?[_planIdName] as int?;
             if (planId != null)
             {
                 Wnd_TextEdit wndCommentSave = new Wnd_TextEdit()  { Title = "Комментарий", WindowStartupLocation = WindowStartupLocation.CenterOwner };
