@@ -497,19 +497,25 @@ namespace Velvotra.Client.Operator.WPF.PurchasePlan
                                 args.Result = !Data.CatalogOkpd.Any(p => !p.IsDeleted) ? null : ServerProxyCommon.Instance.GetParentOkpd(Data.CatalogOkpd.Where(p => !p.IsDeleted).Select(x => x.NodeId).ToList(), false)?.FirstOrDefault();
                             }
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            args.Result = ex;
                         }
                     }, (o, args) =>
                         {
                             var catalogCrossLink = args.Result as CatalogCrossLink;
-                            // A null result is also passed to SetMainClasificator. Only a result
-                            // with IsReal false is skipped.
-                            if (catalogCrossLink?.IsReal ?? true)
+                            var error = args.Result as Exception;
+                            if (error != null)
+                            {
+                                DXMessageBox.Show(this, string.Format("Не удалось определить основной код ОКПД2: {0}", error.Message), "Ошибка", MessageBoxButton.OK, MessageBoxImage.Hand);
+                            }
+                            // A null result is also passed to SetMainClasificator. A result with
+                            // IsReal false, or a failed request, is skipped.
+                            if (error == null && (catalogCrossLink?.IsReal ?? true))
                             {
                                 Data.SetMainClasificator(catalogCrossLink);
                             }
-                            if (Data.GenerateIdentificationCode())
+                            if (error == null && Data.GenerateIdentificationCode())
                             {
                                 OnPropertyChanged("IdentificationCode");
                             }
