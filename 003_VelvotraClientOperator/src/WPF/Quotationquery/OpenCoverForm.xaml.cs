@@ -159,6 +159,12 @@ namespace Velvotra.Client.Operator.WPF.Quotationquery
                 MessageBox.Show("Не указан участник!", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
+            int numberOfPages;
+            if (!int.TryParse(tb_numberOfpages.Text, out numberOfPages))
+            {
+                MessageBox.Show("Неверно указано количество страниц!", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             if (MessageBox.Show("Вы действительно хотите подать предложение?", "Внимание!", MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
             {
                 return;
@@ -171,9 +177,8 @@ namespace Velvotra.Client.Operator.WPF.Quotationquery
 
             _coverData.Lots.Add(lot);
             _coverData.Docs = _startData.Docs.Where(x => x.IsSelected).ToList();
-            // Throws FormatException on non-numeric page count text and OverflowException on
-            // values outside the Int32 range, before anything is sent.
-            _coverData.NumberOfPages = Convert.ToInt32(tb_numberOfpages.Text);
+            // The page count was parsed and checked above, before anything is sent.
+            _coverData.NumberOfPages = numberOfPages;
 
             ServerProxyCommon.Instance.SaveQuotationQueryCover(_coverData);
 
