@@ -616,7 +616,10 @@ namespace Velvotra.Client.Operator.WPF
                                 newStatus.Name);
 
                         }
-                        catch { }
+                        catch
+                        {
+                            args.Result = new List<ErrorMessage> { new ErrorMessage("Ошибка сервера", MessageType.Critical) };
+                        }
                     }, (o, args) =>
                     {
                         var errorMessages = args.Result as List<ErrorMessage>;
@@ -663,7 +666,7 @@ namespace Velvotra.Client.Operator.WPF
                 if (notAccess != null)
                 {
                     DXMessageBox.Show(this,
-                                      $"Недостаточно прав для удаления в статусе '{notAccess["StatusText"]}'.",
+                                      $"Недостаточно прав для удаления в статусе '{notAccess["PreliminaryOrder_Status_Text"]}'.",
                                       "Ошибка",
                                       MessageBoxButton.OK,
                                       MessageBoxImage.Error);
@@ -692,6 +695,7 @@ namespace Velvotra.Client.Operator.WPF
                         }
                         catch
                         {
+                            args.Result = new List<ErrorMessage> { new ErrorMessage("Ошибка сервера", MessageType.Critical) };
                         }
                     }, (o, args) =>
                     {
@@ -998,7 +1002,10 @@ namespace Velvotra.Client.Operator.WPF
                             // content check rather than a status transition check.
                             args.Result = CheckPreliminaryOrder(names, string.Empty, false);
                         }
-                        catch { }
+                        catch
+                        {
+                            args.Result = new List<ErrorMessage> { new ErrorMessage("Ошибка сервера", MessageType.Critical) };
+                        }
                     }, (o, args) =>
                     {
                         GeneralMethods.ShowCheckResults(this, args.Result as List<ErrorMessage>,
