@@ -52,10 +52,10 @@ namespace CompetiotionOrdersLibrary.Converters
                 {
                     if (values[0] is bool && values[1] is bool && values[2] is bool)
                         return ((bool)values[0] && (bool)values[1] && (bool)values[2]) ? DefaultBoolean.True : DefaultBoolean.False;
-                    // The cast assumes values[1] and values[2] are bool whenever values[0] is a
-                    // string.
+                    // When values[0] is a string, values[1] and values[2] count only if they are
+                    // bool; otherwise the result is False.
                     if (values[0] is string && !values[0].ToString().Equals("ACCEPTED") && !string.IsNullOrEmpty(values[0].ToString()))
-                        return ((bool)values[1] && (bool)values[2]) ? DefaultBoolean.True : DefaultBoolean.False;
+                        return (values[1] is bool && values[2] is bool && (bool)values[1] && (bool)values[2]) ? DefaultBoolean.True : DefaultBoolean.False;
                 }
                 else if (values != null && values.Length > 1 && values[0] is bool && values[1] is bool)
                     return ((bool)values[0]  && (bool)values[1]) ? DefaultBoolean.True : DefaultBoolean.False;
@@ -65,17 +65,17 @@ namespace CompetiotionOrdersLibrary.Converters
             {
                 // The generic branch covers any other parameter. values[1] is the permission flag,
                 // and values[0] selects the rule by its runtime type. A string or non-zero int
-                // returns the raw bool, not a DefaultBoolean.
+                // returns the flag converted to a DefaultBoolean.
                 if (values != null && values.Length > 1 && values[1] is bool)
                 {
                     // Если кнопка должна быть видимой для попозиционного коммерческого конкурса
                     if (values[0] is bool) return ((bool)values[0] && (bool)values[1]) ? DefaultBoolean.True : DefaultBoolean.False;
                     // Если кнопка должна быть видимой для конкурса цены
                     if (values[0] is string && !values[0].ToString().Equals("ACCEPTED") && !string.IsNullOrEmpty(values[0].ToString()))
-                        return values[1];
+                        return (bool)values[1] ? DefaultBoolean.True : DefaultBoolean.False;
                     // Если кнопка должна быть видимой для всех участников с порядоковым номером большим чем 0
                     if(values[0] is int && System.Convert.ToInt32(values[0]) != 0)
-                        return values[1];
+                        return (bool)values[1] ? DefaultBoolean.True : DefaultBoolean.False;
                 }
                 return DefaultBoolean.False;
             }
