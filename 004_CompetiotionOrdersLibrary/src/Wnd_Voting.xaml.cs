@@ -34,9 +34,9 @@ namespace CompetiotionOrdersLibrary {
                     return;
                 }
                 else if (result == MessageBoxResult.Yes) {
-                    // After saving, the close is still cancelled, so the window stays open.
-                    e.Cancel = true;
+                    // After a successful save the close proceeds; a failed save keeps the window open.
                     ucVoting.SaveData();
+                    e.Cancel = ucVoting.DialogResult != true;
                 }
             }
         }
