@@ -1129,12 +1129,12 @@ namespace CompetitionLimitedParticipationWelteTroExtension
             Voting[] votings = comissionSession.Votings.Where(voting => voting.Parameters.Contains(_votingSessionData.VotingTypeId)).ToArray();
             foreach (Voting voting in votings)
             {
-                var ext = voting.Extension as CandidateAccessVotingExtension;
+                var ext = voting.Extension as OfferVotingExtension;
                 if (ext != null)
                 {
                     foreach (int userId in userIds)
                     {
-                        voting.Results[userId] = ext.Allowed ? 1 : -1;
+                        voting.Results[userId] = ext.Status == "ACCEPTED" ? 1 : -1;
                     }
                 }
             }
@@ -1150,7 +1150,7 @@ namespace CompetitionLimitedParticipationWelteTroExtension
         private bool EditCurrentVotingThirdPart(ComissionInfo comissionInfo, ComissionSession comissionSession,
                                        string fieldName)
         {
-            Voting vot = GetCurrentVotingSecondPart(comissionSession, fieldName);
+            Voting vot = GetCurrentVotingThirdPart(comissionSession, fieldName);
             if (vot != null)
             {
                 var ext = vot.Extension as OfferVotingExtension;
@@ -1204,7 +1204,7 @@ namespace CompetitionLimitedParticipationWelteTroExtension
         /// <returns>True - в случае если в голосовании произошли какие либо изменения.</returns>
         private bool CalculateCurrentVotingThirdPart(ComissionSession comissionSession, string lotName)
         {
-            Voting vot = GetCurrentVotingSecondPart(comissionSession, lotName);
+            Voting vot = GetCurrentVotingThirdPart(comissionSession, lotName);
             if (vot != null)
             {
                 var ext = vot.Extension as OfferVotingExtension;

@@ -676,14 +676,12 @@ namespace ElectronicAuctionELLELIAClientExtension
             var votings = comissionSession.Votings.Where(voting => voting.Parameters.Contains(_votingSessionData.VotingTypeId));
             foreach (var voting in votings)
             {
-                var candidateAccessVoting = voting.Extension as CandidateAccessVotingExtension;
-                if (candidateAccessVoting != null)
+                var offerVoting = voting.Extension as OfferVotingExtension;
+                if (offerVoting != null)
                 {
                     foreach (var userId in userIds)
                     {
-                        // Offer votings have no CandidateAccessVotingExtension, so in the second
-                        // part only candidate-access votings receive defaults.
-                        voting.Results[userId] = candidateAccessVoting.Allowed ? 1 : -1;
+                        voting.Results[userId] = offerVoting.Status == "ACCEPTED" ? 1 : -1;
                     }
                 }
             }

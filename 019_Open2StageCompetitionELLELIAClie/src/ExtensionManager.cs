@@ -627,11 +627,11 @@ namespace Open2StageCompetitionELLELIAClientExtension
         {
             foreach (Voting voting in comissionSession.Votings.Where(voting => voting.Parameters.Contains(_votingSessionData.VotingTypeId)))
             {
-                CandidateAccessVotingExtension extension = voting.Extension as CandidateAccessVotingExtension;
+                OfferVotingExtension extension = voting.Extension as OfferVotingExtension;
                 if (extension != null)
                     foreach (int userId in userIds)
                     {
-                        voting.Results[userId] = extension.Allowed ? 1 : -1;
+                        voting.Results[userId] = extension.Status == "ACCEPTED" ? 1 : -1;
                     }
             }
         }

@@ -777,11 +777,11 @@ namespace OpenCompetitionELLELIAClientExtension
         {
             foreach (var voting in comissionSession.Votings.Where(voting => voting.Parameters.Contains(_votingSessionData.VotingTypeId)))
             {
-                var extension = voting.Extension as CandidateAccessVotingExtension;
+                var extension = voting.Extension as OfferVotingExtension;
                 if (extension != null)
                 {
                     foreach (var userId in userIds)
-                        voting.Results[userId] = (extension.Allowed ? 1 : -1);
+                        voting.Results[userId] = (extension.Status == "ACCEPTED" ? 1 : -1);
                 }
             }
         }

@@ -958,12 +958,12 @@ namespace RequestProposalsELLELIAClientExtension
                 item.Parameters.Contains(_votingSessionData.VotingTypeId)))
             {
                 var extension =
-                    voting.Extension as CandidateAccessVotingExtension;
+                    voting.Extension as OfferVotingExtension;
                 if (extension != null)
                 {
                     foreach (int id in userIds)
                     {
-                        voting.Results[id] = extension.Allowed ? 1 : -1;
+                        voting.Results[id] = extension.Status == "ACCEPTED" ? 1 : -1;
                     }
                 }
             }
