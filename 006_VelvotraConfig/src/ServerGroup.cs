@@ -137,9 +137,8 @@ namespace Velvotra.Config
 
         public override int GetHashCode()
         {
-            // Falls back to the object's identity hash, so two groups with the same name usually
-            // get different hash codes even though Equals says they match.
-            return base.GetHashCode();
+            // Based on Name alone, matching Equals.
+            return Name.GetHashCode();
         }
 
         public bool Equals(string groupName)
