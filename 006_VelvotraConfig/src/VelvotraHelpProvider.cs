@@ -315,9 +315,9 @@ namespace Velvotra.Config
                     ctrl.HandleDestroyed -= UnloadedWF;
                 }
                 Control parent = getParentWindowWF(ctrl);
-                // The window entry and its KeyDown handlers are removed only while some registered
+                // The window entry and its KeyDown handlers are removed only once no registered
                 // control still resolves to this top-level.
-                if (!registredWPFControlByPageIdWF.Any(x => getParentWindowWF(x.Key) == parent))
+                if (registredWPFControlByPageIdWF.Any(x => getParentWindowWF(x.Key) == parent))
                 {
                     return;
                 }
@@ -485,8 +485,8 @@ namespace Velvotra.Config
             }
         }
         /// <summary>
-        /// Removes the window entry before unlinking fe, so fe itself still counts in the Any
-        /// check.
+        /// Removes the window entry before unlinking fe, once no other linked element resolves to
+        /// the same root.
         /// </summary>
         static void Unloaded(object o, RoutedEventArgs e)
         {
@@ -496,7 +496,7 @@ namespace Velvotra.Config
             try
             {
                 FrameworkElement parent = getParentWindow(fe);
-                if (registredWPFControlByPageId.Any(x => object.Equals(getParentWindow(x.Key), parent)) && registredPairParentToControl.ContainsKey(parent))
+                if (!registredWPFControlByPageId.Any(x => !object.Equals(x.Key, fe) && object.Equals(getParentWindow(x.Key), parent)) && registredPairParentToControl.ContainsKey(parent))
                 {
                     registredPairParentToControl.Remove(parent);
                     parent.PreviewKeyDown -= PrevKeyDown;
