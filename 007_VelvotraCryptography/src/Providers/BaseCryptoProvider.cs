@@ -17,13 +17,13 @@ namespace Velvotra.Cryptography.Providers
 			switch (ActiveSystem)
 			{
 				case CryptoSystem.CryptoPro:
-					_provider = new CryptoProProvider(containerName, false);
+					_provider = new CryptoProProvider(containerName, silent);
 					return;
 				case CryptoSystem.RSA:
-					_provider = new RsaCryptoProvider(containerName, false);
+					_provider = new RsaCryptoProvider(containerName, silent);
 					return;
 				case CryptoSystem.TestXor:
-					_provider = new CryptoProProvider(containerName, false);
+					_provider = new CryptoProProvider(containerName, silent);
 					return;
 				default:
 					throw new NotSupportedException("Unknown crypto provider");
