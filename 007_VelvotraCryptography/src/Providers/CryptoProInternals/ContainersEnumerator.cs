@@ -59,8 +59,9 @@ namespace Velvotra.Cryptography.Providers.CryptoProInternals
                 _maxLength = _providerContext.GetMaxContainerNameLength();
             }
 
-            StringBuilder builder = new StringBuilder((int)_maxLength);
-            if (!CryptoAPI.CryptGetProvParam(_providerContext.Handle, CryptoAPI.ProviderParameter.PP_ENUMCONTAINERS, builder, ref _maxLength, (_current == null) ? CryptoAPI.CryptGetProvParamFlags.CRYPT_FIRST : CryptoAPI.CryptGetProvParamFlags.CRYPT_NEXT))
+            uint length = _maxLength;
+            StringBuilder builder = new StringBuilder((int)length);
+            if (!CryptoAPI.CryptGetProvParam(_providerContext.Handle, CryptoAPI.ProviderParameter.PP_ENUMCONTAINERS, builder, ref length, (_current == null) ? CryptoAPI.CryptGetProvParamFlags.CRYPT_FIRST : CryptoAPI.CryptGetProvParamFlags.CRYPT_NEXT))
             {
                 int lastError = System.Runtime.InteropServices.Marshal.GetLastWin32Error();
                 if (lastError == (int)CryptoAPI.WinErrors.ERROR_NO_MORE_ITEMS)
