@@ -273,7 +273,9 @@ namespace Velvotra.Cryptography.Providers.CryptoProInternals
             public CryptoAPI.CRYPT_OBJID_BLOB Subject;
             public CryptoAPI.CERT_PUBLIC_KEY_INFO SubjectPublicKeyInfo;
             public CryptoAPI.CRYPT_OBJID_BLOB IssuerUniqueId;
+            public uint IssuerUniqueIdUnusedBits;
             public CryptoAPI.CRYPT_OBJID_BLOB SubjectUniqueId;
+            public uint SubjectUniqueIdUnusedBits;
             public uint cExtension;
             public IntPtr rgExtension;
         }
