@@ -102,7 +102,7 @@ namespace Velvotra.Cryptography.Providers.CryptoProInternals
 			IntPtr hCtx;
 			uint paramType = 0;
 			bool freeProv;
-			// The freeProv result is ignored, and Dispose always releases the handle.
+			// Dispose releases the handle only when freeProv reports that the caller owns it.
 			if (!CryptoAPI.CryptAcquireCertificatePrivateKey(certificateHandle,
 				0, IntPtr.Zero, out hCtx, out paramType, out freeProv))
 			{
@@ -110,6 +110,7 @@ namespace Velvotra.Cryptography.Providers.CryptoProInternals
 			}
 
 			_handle = hCtx;
+			_ownsHandle = freeProv;
 		}
 
 		/// <summary>
@@ -119,7 +120,8 @@ namespace Velvotra.Cryptography.Providers.CryptoProInternals
 		{
 			if (_handle != IntPtr.Zero)
 			{
-				CryptoAPI.CryptReleaseContext(_handle, 0);
+				if (_ownsHandle)
+					CryptoAPI.CryptReleaseContext(_handle, 0);
 				_handle = IntPtr.Zero;
 			}
 		}
@@ -196,6 +198,8 @@ namespace Velvotra.Cryptography.Providers.CryptoProInternals
 		}
 
 		private IntPtr _handle = IntPtr.Zero;
+
+		private bool _ownsHandle = true;
 
 		private const int _DEFAULT_MAX_CONTAINER_NAME_LENGTH = 512;
 
