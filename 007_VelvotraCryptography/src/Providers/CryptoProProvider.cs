@@ -43,8 +43,10 @@ namespace Velvotra.Cryptography.Providers
 		/// <inheritdoc />
 		public CryptoProProvider(string containerName, bool silent)
 		{
-			_providerContext = new ProviderContext(containerName, silent, 75u);
+			var containerContext = new ProviderContext(containerName, silent, 75u);
+			_providerContext = containerContext;
 			_providerContext = new ProviderContext(GetProviderCertificate().Handle);
+			containerContext.Dispose();
 			ProvType = _providerContext.GetProviderContextType(_providerContext.Handle);
 		}
 
