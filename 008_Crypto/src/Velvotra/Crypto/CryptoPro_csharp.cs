@@ -15,7 +15,6 @@ namespace Velvotra.Crypto
             hCertStore = hStore;
             hProvider = hProv;
             certContext = null;
-            certContext = Module1.CertEnumCertificatesInStore(hCertStore,certContext);
         }
 
    	    [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -86,6 +85,14 @@ namespace Velvotra.Crypto
 
         public virtual void Dispose()
         {
+            unsafe
+            {
+                if (hCertStore != null)
+                {
+                    CertCloseStore(hCertStore, 0);
+                    hCertStore = null;
+                }
+            }
             if (releaseContext)
             {               
                 Module1.CryptReleaseContext(hProvider,0);
@@ -145,6 +152,9 @@ namespace Velvotra.Crypto
         private bool releaseContext;
         private uint hProvider;
         private unsafe void* hCertStore;
+
+        [DllImport("crypt32.dll")]
+        private static extern unsafe int CertCloseStore(void* hCertStore, uint dwFlags);
 
     }
 
