@@ -52,7 +52,7 @@ namespace Velvotra.RegionDLL
                         {
                             if (int.Parse(strCode[i]) != 0)
                             {
-                                retCode = int.Parse(strCode[i]);
+                                if (int.Parse(parentCode.Substring(i * 2, 2)) == 0) retCode = int.Parse(strCode[i]);
                                 break;
                             }
                         }
@@ -98,7 +98,8 @@ namespace Velvotra.RegionDLL
                     }
                     // In the other case the number fills the next pair and the rest is padded with
                     // zeros: parent "0102000000-00000" with retCode 3 gives "0102030000-00000". A
-                    // retCode of 100 or more makes this pair three digits wide.
+                    // retCode of 100 or more does not fit in the pair, and the return is a message instead of a code.
+                    if (retCode > 99) return "Достигнут предел нумерации, автоформирование кода невозможно";
                     newCode = newCode + retCode.ToString().PadLeft(2, '0');
                     newCode = newCode.PadRight(10, '0') + "-" + lastPartCode;
                 }
