@@ -23,8 +23,8 @@ namespace Velvotra.RegionDLL
         private static object missing = Missing.Value;
 
         /// <summary>
-        /// Fills the templates listed in the "CompWordDoc" table of word_ds. Only the last document
-        /// opened is saved before Word is closed.
+        /// Fills the templates listed in the "CompWordDoc" table of word_ds. Each document opened is
+        /// saved before Word is closed.
         /// </summary>
         public void CreateDocData(DataSet word_ds)
         {
@@ -54,8 +54,7 @@ namespace Velvotra.RegionDLL
             object odoc_format = WdOpenFormat.wdOpenFormatRTF;
 
             // Each row with a file is opened and filled from its path under Documents beside the
-            // executable, but only the last opened doc is saved at the end, under the last row's
-            // file name.
+            // executable, and is saved under its own file name.
             foreach (DataRow repl_row in word_ds.Tables["CompWordDoc"].Rows)
             {
                 if (repl_row != null && repl_row["DocFile"] != null)
@@ -70,8 +69,7 @@ namespace Velvotra.RegionDLL
                         else
                             odoc_format = WdOpenFormat.wdOpenFormatDocument;
 
-                        // When opening fails the error is shown and doc keeps its previous value,
-                        // so the filling below goes on with that earlier document.
+                        // When opening fails the error is shown and the row is skipped.
                         doc = docs.Open2000(ref filename, ref missing,
                             ref missing, ref missing, ref missing,
                             ref missing, ref missing,
@@ -82,6 +80,8 @@ namespace Velvotra.RegionDLL
                     {
                         string errstr = "Reopening the document with contents from the database failed with the following message:\n" + err.Message;
                         System.Windows.Forms.MessageBox.Show(errstr, "Reopen Failed", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        doc = null;
+                        continue;
                     }
 
                     // Bookmarks are filled only for rows that carry DocData. The value of DocData
@@ -94,8 +94,11 @@ namespace Velvotra.RegionDLL
 
                         // Bookmarks are visited in name order.
                         aRange.Bookmarks.DefaultSorting = WdBookmarkSortBy.wdSortByName;
+                        List<Bookmark> marks = new List<Bookmark>();
+                        foreach (Bookmark b in aRange.Bookmarks)
+                            marks.Add(b);
                         //Цикл: для каждой закладки в документе
-                        foreach (Bookmark singleBookmark in aRange.Bookmarks)
+                        foreach (Bookmark singleBookmark in marks)
                         {
                             oBookMark = (Bookmark)singleBookmark;
                             string strBookMarkValue;
@@ -263,9 +266,8 @@ namespace Velvotra.RegionDLL
                                             ntable.Borders.Enable = 1;
 
                                             // The extra column is added to the source DataTable
-                                            // itself, so it stays in the DataSet after this call
-                                            // and a second fill of the same bookmark would add it
-                                            // again and throw on the duplicate name.
+                                            // itself and is removed again once the rows are
+                                            // written.
                                             word_ds.Tables[tbl[0]["Name"].ToString()].Columns.Add("Сумма лота");
                                             word_ds.AcceptChanges();
 
@@ -301,6 +303,7 @@ namespace Velvotra.RegionDLL
                                                 }
                                                 rowCount++;
                                             }
+                                            word_ds.Tables[tbl[0]["Name"].ToString()].Columns.Remove("Сумма лота");
                                             int rnc = 2;
                                             int nwc = 0;
 
@@ -513,22 +516,23 @@ namespace Velvotra.RegionDLL
                             }
                         }
                     }
+
+                    // Указываем новый формат
+                    // The document is always saved in Word document format under the original
+                    // name, even when it was opened as RTF.
+                    object save_format = WdSaveFormat.wdFormatDocument;
+                    doc.SaveAs(ref filename, ref save_format,
+                        ref missing, ref missing, ref missing,
+                        ref missing, ref missing,
+                        ref missing, ref missing,
+                        ref missing, ref missing, ref missing,
+                        ref missing, ref missing, ref missing,
+                        ref missing);
                 }
             }
             ApplicationEvents2_Event app = (ApplicationEvents2_Event)word;
 
-            // Указываем новый формат
-            odoc_format = WdOpenFormat.wdOpenFormatDocument;
-            // The document is always saved in Word document format under the original name, even
-            // when it was opened as RTF.
-            doc.SaveAs(ref filename, ref odoc_format,
-                ref missing, ref missing, ref missing,
-                ref missing, ref missing,
-                ref missing, ref missing,
-                ref missing, ref missing, ref missing,
-                ref missing, ref missing, ref missing,
-                ref missing);
-            // The document was already saved by SaveAs, so Word closes without a second save
+            // Each document was already saved by SaveAs, so Word closes without a second save
             // prompt.
             object options = WdSaveOptions.wdDoNotSaveChanges;
             word.Quit(ref options, ref missing, ref missing);
@@ -579,8 +583,11 @@ namespace Velvotra.RegionDLL
             Bookmark oBookMark;
 
             aRange.Bookmarks.DefaultSorting = WdBookmarkSortBy.wdSortByName;
+            List<Bookmark> marks = new List<Bookmark>();
+            foreach (Bookmark b in aRange.Bookmarks)
+                marks.Add(b);
             //Цикл: для каждой закладки в документе
-            foreach (Bookmark singleBookmark in aRange.Bookmarks)
+            foreach (Bookmark singleBookmark in marks)
             {
                 oBookMark = (Bookmark)singleBookmark;
                 string strBookMarkValue;
@@ -1019,9 +1026,10 @@ namespace Velvotra.RegionDLL
                                     ntable.Cell(lastRow - 3, 1).Merge(ntable.Cell(lastRow - 3, ncols));
                                     // After row 4 columns 1 to 4 are merged, the former column 5
                                     // becomes cell (4,2), so the second merge joins it with
-                                    // whatever now sits at (4,4).
+                                    // whatever now sits at (4,4), when that cell exists.
                                     ntable.Cell(4, 1).Merge(ntable.Cell(4, 4));
-                                    ntable.Cell(4, 2).Merge(ntable.Cell(4, 4));
+                                    if (ncols >= 7)
+                                        ntable.Cell(4, 2).Merge(ntable.Cell(4, 4));
 
                                     ntable.Cell(1, 1).Range.ParagraphFormat.Alignment = WdParagraphAlignment.wdAlignParagraphRight;
                                     ntable.Cell(2, 1).Range.ParagraphFormat.Alignment = WdParagraphAlignment.wdAlignParagraphCenter;
