@@ -33,7 +33,8 @@ namespace Velvotra.RegionDLL
             Documents w_App = Word_App.Documents;
             // The temp name gets the attachment's extension appended, so a name like tmp1A2.tmp
             // becomes tmp1A2.tmp.rtf, and Word sees the real type.
-            var file = Path.GetTempFileName() + Path.GetExtension(DocumentName);
+            var tempFile = Path.GetTempFileName();
+            var file = tempFile + Path.GetExtension(DocumentName);
             object ofile = file;
             // Only an exact lowercase ".rtf" opens as RTF; any other extension, ".RTF" included,
             // opens as a Word document.
@@ -72,11 +73,13 @@ namespace Velvotra.RegionDLL
             r2.Borders[Microsoft.Office.Interop.Word.WdBorderType.wdBorderTop].Visible = true;
             // The result is always saved in Word format, even when the input was RTF, under the
             // same path that was opened.
-            format = Microsoft.Office.Interop.Word.WdOpenFormat.wdOpenFormatDocument;
+            format = Microsoft.Office.Interop.Word.WdSaveFormat.wdFormatDocument;
             Word_doc.SaveAs(ref ofile, ref format, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing);
             
             object doNotSaveChanges = Microsoft.Office.Interop.Word.WdSaveOptions.wdDoNotSaveChanges;
             Word_App.Quit(ref doNotSaveChanges, ref missing, ref missing);
+            if (file != tempFile)
+                File.Delete(tempFile);
 
             // The temp file is left on disk; the caller gets its full path.
             return ofile.ToString();
