@@ -141,7 +141,7 @@ namespace Velvotra.Common
             MinimumSize = new System.Drawing.Size(195, 279);
             Name = "CheckedListForm";
             ShowIcon = false;
-            Shown += CheckedList_Shown;
+            VisibleChanged += CheckedListForm_VisibleChanged;
             panel4.ResumeLayout(false);
             groupBoxName.ResumeLayout(false);
             groupBoxName.PerformLayout();
@@ -157,5 +157,11 @@ namespace Velvotra.Common
         private System.Windows.Forms.Button Cancelbutton;
         private System.Windows.Forms.Button OKbutton;
         #endregion
+
+        private void CheckedListForm_VisibleChanged(object sender, System.EventArgs e)
+        {
+            if (Visible)
+                CheckedList_Shown(sender, e);
+        }
     }
 }

@@ -108,9 +108,6 @@ namespace Velvotra.Common
                     item.Checked = CheckedItemList.ContainsKey(item.ImageKey);
                 }
             }
-            // The result is restored and then cleared, so it only holds a choice after OK in this
-            // showing.
-            CheckedItemList.Clear();
         }
 
         private void LVItems_SizeChanged(object sender, EventArgs e)
