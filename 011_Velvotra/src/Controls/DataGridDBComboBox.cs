@@ -91,8 +91,8 @@ namespace Velvotra.Controls {
 			_comboBox.Visible = false;
 			_textBox.Visible = false;
 			// The handler removed must match the one Edit attached, which depends on whether a
-			// DataSource is bound.
-			if (_comboBox.DataSource == null) _comboBox.TextChanged -= new EventHandler(CBoxValueChanged);
+			// DataSource is bound and on the drop-down style.
+			if (_comboBox.DataSource == null && _comboBox.DropDownStyle == ComboBoxStyle.DropDown) _comboBox.TextChanged -= new EventHandler(CBoxValueChanged);
 			else
 				_comboBox.SelectedValueChanged -= new EventHandler(CBoxValueChanged);
 			_textBox.TextChanged -= new EventHandler(TBoxValueChanged);
