@@ -102,6 +102,7 @@ namespace Velvotra.Controls
 			private void ModeProcess()
 			{
 				if(_isFilter) return;
+				_isNull = false;
 				if(_value is string)
 				{
 					if(_systemType == typeof(int) || _systemType == typeof(decimal))
@@ -374,9 +375,9 @@ namespace Velvotra.Controls
 				{
 					_sort = ((DataView)DataGrid.DataSource).Sort;
 					int pos1, pos2;		
-					// The column is found by substring, so a name that is part of another column's
-					// name can match the wrong sort entry.
-					pos1 = _sort.IndexOf(ColumnName);
+					// The column is found as a whole sort entry, so a name that is part of another
+					// column's name does not match that column's entry.
+					pos1 = FindSortEntry(_sort, ColumnName);
 					if(pos1 >= 0)
 					{
 						if((pos2=_sort.IndexOf(",",pos1))>=0)
@@ -409,6 +410,20 @@ namespace Velvotra.Controls
 				MessageBox.Show("Ошибка наложения сортировки.",
 					"Ошибка!",MessageBoxButtons.OK,MessageBoxIcon.Error);
 			}
+		}
+
+		private static int FindSortEntry(string sort, string column)
+		{
+			int pos = sort.IndexOf(column);
+			while(pos >= 0)
+			{
+				int end = pos + column.Length;
+				bool start = pos == 0 || sort[pos-1] == ' ' || sort[pos-1] == ',';
+				bool stop = end == sort.Length || sort[end] == ' ' || sort[end] == ',';
+				if(start && stop) return pos;
+				pos = sort.IndexOf(column, pos + 1);
+			}
+			return -1;
 		}
 
 		public void SortingClear()
