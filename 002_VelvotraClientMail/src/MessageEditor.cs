@@ -726,7 +726,7 @@ namespace Velvotra.ClientMail
 
         private void attachListView_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            if (e.KeyData == Keys.Delete && attachListView.SelectedItems.Count>0)
+            if (e.KeyData == Keys.Delete && attachListView.SelectedItems.Count>0 && !_readOnly)
             {
                 string[] names = new string[attachListView.SelectedItems.Count];
                 int i=0;
@@ -739,7 +739,7 @@ namespace Velvotra.ClientMail
                 DeleteAttach(names); 
             }
 
-            if (e.KeyData == Keys.Insert)
+            if (e.KeyData == Keys.Insert && !_readOnly)
             {
                 AddAttach();
                 return;

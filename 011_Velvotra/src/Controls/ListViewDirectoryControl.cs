@@ -154,7 +154,7 @@ namespace Velvotra.Controls
 		public bool MultiSelect
 		{
 			get { return _multiSelect; }
-			set { _multiSelect = value; }
+			set { _multiSelect = value; listView.AllowMultiselect = _multiSelect; }
 		}
 
 		/// <summary>
@@ -392,12 +392,12 @@ namespace Velvotra.Controls
 				return;
 			}
 			// Insert and Delete call the same paths as the add and delete buttons.
-			if (e.KeyData == Keys.Insert)
+			if (e.KeyData == Keys.Insert && !_readOnly)
 			{
 				Add();
 				return;
 			}
-			if (e.KeyData == (Keys.Delete))
+			if (e.KeyData == (Keys.Delete) && !_readOnly)
 			{
 				Delete();
 			}
