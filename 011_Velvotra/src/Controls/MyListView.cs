@@ -26,10 +26,10 @@ namespace Velvotra.Controls
             get
             {
                 CreateParams cp = base.CreateParams;
-                // Adding LVS_OWNERDRAWFIXED to the window style makes the native list send
-                // WM_DRAWITEM for every row, so the items must be painted by the owner; the style
+                // Clearing LVS_OWNERDRAWFIXED from the window style keeps the native list painting
+                // its own rows, as no WM_DRAWITEM handling exists here; the style
                 // is read only when the handle is created.
-                cp.Style |= LVS_OWNERDRAWFIXED;
+                cp.Style &= ~LVS_OWNERDRAWFIXED;
                 return cp;
             }
         }
