@@ -45,7 +45,7 @@ namespace Velvotra.Controls
 		/// <summary>
 		/// Changes the visual style used by one window only.
 		/// </summary>
-		[DllImport("uxtheme.dll", EntryPoint = "SetWindowTheme")]
+		[DllImport("uxtheme.dll", EntryPoint = "SetWindowTheme", CharSet = CharSet.Unicode)]
 		public static extern void SetWindowTheme(IntPtr hWnd, string subAppName, string subIdList);
 	}
 }
