@@ -341,7 +341,7 @@ public static class StringExtensions
 
         if ((start + len) > input.Length)
         {
-            len = Math.Min(input.Length - start, len - start);
+            len = input.Length - start;
         }
 
         return input.Substring(start, len);
