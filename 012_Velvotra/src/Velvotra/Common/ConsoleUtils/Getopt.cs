@@ -124,7 +124,7 @@ namespace Velvotra.Common.ConsoleUtils
 								o.Argument = arg.Substring(j + 1, arg.Length - j - 1);
 								j = arg.Length;
 							}
-							else if (i + 1 < args.Length && args[i + 1][0] != '-')
+							else if (i + 1 < args.Length && (args[i + 1].Length == 0 || args[i + 1][0] != '-'))
 							{
 								o.Argument = args[++i];
 								j = arg.Length;
@@ -155,7 +155,7 @@ namespace Velvotra.Common.ConsoleUtils
 						{
 							o.Argument = arg.Substring(sp + 1, arg.Length - sp - 1);
 						}
-						else if (i + 1 < args.Length && args[i + 1][0] != '-')
+						else if (i + 1 < args.Length && (args[i + 1].Length == 0 || args[i + 1][0] != '-'))
 						{
 							o.Argument = args[++i];
 						}
