@@ -177,12 +177,12 @@ namespace Velvotra.Common
         /// <summary>
         /// Возвращает список процентов накрутки закупающей организации
         /// </summary>
-        public IEnumerable<int> WholesaleCoefficientList => Parameters.Instance.GetValue("WholesaleCoefficientList").Split(',').Select(x => int.Parse(x));
+        public IEnumerable<int> WholesaleCoefficientList => Parameters.Instance.GetValue("WholesaleCoefficientList").Split(',').Select(x => x.Trim().TryParseToInt()).Where(x => x.HasValue).Select(x => x.Value);
 
         /// <summary>
         /// Возвращает список процентов НДС
         /// </summary>
-        public IEnumerable<int> VatCoefficientList => Parameters.Instance.GetValue("VatCoefficientList").Split(',').Select(x => int.Parse(x));
+        public IEnumerable<int> VatCoefficientList => Parameters.Instance.GetValue("VatCoefficientList").Split(',').Select(x => x.Trim().TryParseToInt()).Where(x => x.HasValue).Select(x => x.Value);
 
         /// <summary>
         /// Возвращает дату релиза новых функций при работе с ЕИС
