@@ -336,7 +336,7 @@ namespace Velvotra.Common
                 {
                     // Deleted rows are accepted first so RejectChanges cannot bring them back;
                     // they are gone before the server data is merged in.
-                    for (int i = 0; i < dt.Rows.Count; i++) if (dt.Rows[i].RowState == DataRowState.Deleted) dt.Rows[i].AcceptChanges();
+                    for (int i = dt.Rows.Count - 1; i >= 0; i--) if (dt.Rows[i].RowState == DataRowState.Deleted) dt.Rows[i].AcceptChanges();
                 }
                 // Other local edits are undone here, so the merged server data replaces them
                 // instead of competing with client values.
@@ -384,8 +384,8 @@ namespace Velvotra.Common
             // parentheses.
             if (filter.Trim() != "") tmp = filter + " AND ";
             tmp = tmp + "(" + column + " ";
-            // Numbers are compared without quotes and dates with quotes; template and column are
-            // inserted as given, so quotes in them are not escaped.
+            // Numbers are compared without quotes and dates with quotes; quotes in a text template
+            // are doubled, and the column is inserted as given.
             if ((type == System.Type.GetType("System.Int32")) || (type == System.Type.GetType("System.Decimal")))
             {
                 tmp = tmp + "= " + template + ")";
@@ -399,6 +399,7 @@ namespace Velvotra.Common
             else
             {
                 tmp = tmp + "LIKE '";
+                template = template?.Replace("'", "''");
                 // Mode 0 is an exact match, 1 means the value ends with the template, 2 means it
                 // starts with it, and any other mode matches anywhere.
                 switch (mode)
@@ -426,13 +427,13 @@ namespace Velvotra.Common
         public static void AddParentRelation(DataSet ds, string ChildTN, string ParentTN, string ChildCN, string ParentCN, string TargetCN, Type ColumnType, string SourceColumn)
         {
             // The relation name is the child table name followed by the parent table name; when a
-            // relation with that name already exists it is reused and the columns are not checked
-            // again.
+            // relation with that name already exists it is reused and its key columns are not
+            // checked again.
             string tmp_rel_name = ChildTN + ParentTN;
+            if (!ds.Tables[ChildTN].Columns.Contains(TargetCN))
+                ds.Tables[ChildTN].Columns.Add(TargetCN, ColumnType);
             if (!ds.Relations.Contains(tmp_rel_name))
             {
-                if (!ds.Tables[ChildTN].Columns.Contains(TargetCN))
-                    ds.Tables[ChildTN].Columns.Add(TargetCN, ColumnType);
 
                 // The relation is built without constraints, so child rows without a matching
                 // parent are allowed and the looked-up column is null for them.
@@ -674,7 +675,7 @@ namespace Velvotra.Common
             // The directory is created first so WriteAllBytes can write into a new path; an
             // existing file is overwritten.
             string folderName = Path.GetDirectoryName(filePath);
-            if (!Directory.Exists(folderName)) {
+            if (!string.IsNullOrEmpty(folderName) && !Directory.Exists(folderName)) {
                 Directory.CreateDirectory(folderName);
             }
             File.WriteAllBytes(filePath, fileBody);
