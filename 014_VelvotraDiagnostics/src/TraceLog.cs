@@ -313,6 +313,7 @@ namespace Velvotra.Diagnostics
                 // Блокируем файл
                 lock (_writer)
                 {
+                    if (this._closed) return;
                     // The size is checked before writing, so a file can grow past the limit by one
                     // message before it is rotated on the next write.
                     if (this._stream.Length > this._fileSize)
@@ -336,6 +337,7 @@ namespace Velvotra.Diagnostics
                 // Блокируем файл
                 lock (_writer)
                 {
+                    if (this._closed) return;
                     if (this._stream.Length > this._fileSize)
                     {
                         Rotate();
