@@ -309,7 +309,7 @@ namespace Velvotra.Mail.CommonData
                             name = name + " " + records[i];
                         }
                     }
-                    string email = getEmail(records[i]);
+                    string email = i < records.Length ? getEmail(records[i]) : "";
                     result.Add(new Contact() { Name = name, Email = email });
                 }
             }
