@@ -163,9 +163,24 @@ namespace Velvotra.Mail.CommonData.Tasks
             /// <param name="bgw">Новый поток</param>
             public void ReplaceBackGroundWorker(BackgroundWorker bgw)
             {
-                // Despite the name, assign ignores bgw and builds a new worker; the previous
-                // worker keeps its handler subscriptions.
-                assign(bgw, _commonData);
+                // The previous worker is detached from this task's handlers and bgw takes its
+                // place; without bgw a new worker is built by assign.
+                if (_backgroundWorker != null)
+                {
+                    _backgroundWorker.DoWork -= BackGroundWorker_DoWork;
+                    _backgroundWorker.ProgressChanged -= BackGroundWorker_ProgressChanged;
+                    _backgroundWorker.RunWorkerCompleted -= BackGroundWorker_RunWorkerCompleted;
+                }
+                if (bgw == null)
+                {
+                    assign(bgw, _commonData);
+                    return;
+                }
+                _backgroundWorker = bgw;
+                _backgroundWorker.WorkerReportsProgress = true;
+                _backgroundWorker.DoWork += BackGroundWorker_DoWork;
+                _backgroundWorker.ProgressChanged += BackGroundWorker_ProgressChanged;
+                _backgroundWorker.RunWorkerCompleted += BackGroundWorker_RunWorkerCompleted;
             }
 
             /// <summary>
