@@ -26,10 +26,12 @@ namespace Velvotra.Mail.CommonData.Tasks
             if (_contactsGroupParent != null)
                 _contactsGroupToAdd.ParentID = _contactsGroupParent.ID;
 
-            // If storage reports failure, no step is reported, no exception is thrown, and the
-            // on-screen book stays unchanged.
+            // If storage reports failure, no step is reported, the task completes with an error,
+            // and the on-screen book stays unchanged.
             if (CommonData.DatabaseAdapter.AddContactsGroup(_contactsGroupToAdd))
                 BackgroundWorker.ReportProgress(10);
+            else
+                throw new System.Exception(string.Format("Произошла ошибка в хранилище данных во время выполнения операции \"{0}\".", GetDescription()));
         }
 
         public override void BackGroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)

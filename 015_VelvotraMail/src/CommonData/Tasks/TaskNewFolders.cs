@@ -28,9 +28,11 @@ namespace Velvotra.Mail.CommonData.Tasks
             foreach (MessagesFolder folder in _messagesFoldersToAdd)
                 folder.ParentID = _messagesFolderParent != null ? _messagesFolderParent.ID : -1;
 
-            // On failure, the on-screen tree is not updated and no exception is thrown.
+            // On failure, the on-screen tree is not updated and the task completes with an error.
             if (_commonData.DatabaseAdapter.AddFolders(_messagesFoldersToAdd))
                 _backgroundWorker.ReportProgress(10);
+            else
+                throw new System.Exception(string.Format("Произошла ошибка в хранилище данных во время выполнения операции \"{0}\".", GetDescription()));
         }
 
         public override void BackGroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)

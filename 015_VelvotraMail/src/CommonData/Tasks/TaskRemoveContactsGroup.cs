@@ -22,10 +22,12 @@ namespace Velvotra.Mail.CommonData.Tasks
 
         public override void BackGroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // If storage reports failure, the task ends without an error and the on-screen book
+            // If storage reports failure, the task ends with an error and the on-screen book
             // keeps the group.
             if (CommonData.DatabaseAdapter.RemoveContactsGroup(_contactsGroupToRemove))
                 BackgroundWorker.ReportProgress(10);
+            else
+                throw new System.Exception(string.Format("Произошла ошибка в хранилище данных во время выполнения операции \"{0}\".", GetDescription()));
         }
 
         public override void BackGroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)

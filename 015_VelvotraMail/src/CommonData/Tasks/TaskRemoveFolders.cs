@@ -20,9 +20,11 @@ namespace Velvotra.Mail.CommonData.Tasks
 
         public override void BackGroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // On failure, nothing changes on screen and no exception is thrown.
+            // On failure, nothing changes on screen and the task completes with an error.
             if (CommonData.DatabaseAdapter.RemoveFolders(_messagesFolders))
                 _backgroundWorker.ReportProgress(10);
+            else
+                throw new System.Exception(string.Format("Произошла ошибка в хранилище данных во время выполнения операции \"{0}\".", GetDescription()));
         }
 
         public override void BackGroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)

@@ -24,10 +24,12 @@ namespace Velvotra.Mail.CommonData.Tasks
 
         public override void BackGroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // On failure, the on-screen book keeps the old name and parent, and no exception is
-            // thrown.
+            // On failure, the on-screen book keeps the old name and parent, and the task completes
+            // with an error.
             if (_commonData.DatabaseAdapter.UpdateContactsGroup(_contacsGroupToUpdate))
                 _backgroundWorker.ReportProgress(10);
+            else
+                throw new System.Exception(string.Format("Произошла ошибка в хранилище данных во время выполнения операции \"{0}\".", GetDescription()));
         }
 
         public override void BackGroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)

@@ -46,9 +46,11 @@ namespace Velvotra.Mail.CommonData.Tasks
         /// <param name="e">Аргументы события</param>
         public override void BackGroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // On a false result nothing is reported and the task still completes without an error.
+            // On a false result the task completes with an error.
             if (_commonData.DatabaseAdapter.UpdateMessagesFolders(_messagesFoldersToUpdate))
                 _backgroundWorker.ReportProgress(10);
+            else
+                throw new System.Exception(string.Format("Произошла ошибка в хранилище данных во время выполнения операции \"{0}\".", GetDescription()));
         }
 
         /// <summary>
@@ -75,9 +77,9 @@ namespace Velvotra.Mail.CommonData.Tasks
 
                     // The new parent must already be held, or the lookup fails.
                     if (mf.ParentID != -1)
-                        CommonFunctions.GetMessagesFolderOnID(mf.ParentID, _commonData.MessagesFolders).SubFolders.Add(mf);
+                        CommonFunctions.GetMessagesFolderOnID(mf.ParentID, _commonData.MessagesFolders).SubFolders.Add(currentMF);
                     else
-                        _commonData.MessagesFolders.Add(mf);
+                        _commonData.MessagesFolders.Add(currentMF);
 
                     // Name and parent are copied onto the old instance after it has been detached,
                     // so references to it see the new values.
