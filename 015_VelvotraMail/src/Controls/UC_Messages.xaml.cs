@@ -42,6 +42,7 @@ namespace Velvotra.Mail.Controls
             ColumnTitle = (this.GridViewData as GridView).Columns[4];
             ColumnDate = (this.GridViewData as GridView).Columns[5];
 
+            _selectedMessages = new ObservableCollection<Message>();
             // The ListView binds ItemsSource to its DataContext, so setting DataContext here is
             // what fills the list; the first-item selection below depends on it running first.
             ListView.DataContext = _messages;
@@ -54,10 +55,6 @@ namespace Velvotra.Mail.Controls
             {
                 ListView.ContextMenu = contextMenu;
             }
-            // Created after the first item is selected, yet ListView_SelectionChanged adds to this
-            // collection, so the initial selection can reach the handler while the field is still
-            // null.
-            _selectedMessages = new ObservableCollection<Message>();
         }
 
         public ObservableCollection<Message> Messages
