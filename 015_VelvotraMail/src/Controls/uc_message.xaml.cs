@@ -296,6 +296,10 @@ namespace Velvotra.Mail.Controls
                 catch {
                     result = false;
                 }
+                if (!resultshort)
+                {
+                    result = false;
+                }
                 _mapNamesToSignatures.Keys.ElementAt(i).VerificationResult = resultshort.ToString();
             }
 
