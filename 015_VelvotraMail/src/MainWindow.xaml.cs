@@ -573,7 +573,7 @@ namespace Velvotra.Mail
         {
             // Ticks that come while nobody is logged in are skipped, so Update only runs inside a
             // session.
-            if (_commonData.LoggedIn)
+            if ((_commonData != null) && _commonData.LoggedIn)
             {
                 _commonData.Update();
             }
@@ -951,7 +951,7 @@ namespace Velvotra.Mail
         {
             // Edit and show act on the first selected contact only, and do nothing when none is
             // selected.
-            if (SelectedContacts.Count > 0)
+            if ((SelectedContacts != null) && (SelectedContacts.Count > 0))
             {
                 EditContact(SelectedContacts[0], SelectedContactsGroup);
             }
@@ -1037,6 +1037,7 @@ namespace Velvotra.Mail
 
                 // Only a user group under the mouse makes the context menu add into that group.
                 _contextMenuAddNewContactsGroupToRoot = false;
+                MenuItemAddContactsGroup.IsEnabled = AddContactsGroupEnabled;
             }
         }
 
