@@ -32,10 +32,10 @@ namespace Velvotra.Mail.Windows
         public ContactsGroup SelectedContactsGroup { get { return _selectedContactsGroup; } }
 
         /// <summary>
-        /// Stays null until a group has been selected, so with an empty address book reading this
-        /// throws.
+        /// The contacts control stays null until a group has been selected, so with an empty address
+        /// book this returns an empty collection.
         /// </summary>
-        public ObservableCollection<Contact> SelectedContacts { get { return _uc_c.SelectedContacts; } }
+        public ObservableCollection<Contact> SelectedContacts { get { return _uc_c != null ? _uc_c.SelectedContacts : new ObservableCollection<Contact>(); } }
 
         private ContactsGroup _selectedContactsGroup { get { return (ContactsGroup)treeViewContacts.SelectedItem; } }      
 
