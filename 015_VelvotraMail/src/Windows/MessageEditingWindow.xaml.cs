@@ -439,6 +439,7 @@ namespace Velvotra.Mail.Windows
                     allSignaturesVerificationResult = false;
                 }
                 _mapNamesToSignatures.Keys.ElementAt(i).VerificationResult = isValid.ToString();
+                allSignaturesVerificationResult &= isValid;
             }
 
             // Посчитать общий результат проверки и забиндить его:
