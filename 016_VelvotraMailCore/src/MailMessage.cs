@@ -103,12 +103,11 @@ public class MailMessage {
 			}
 			_headers.Add(head,newHeader);
 		}
-		// Everything below reads ContentType, which is null when the message has no Content-Type
-		// header.
+		// A message without a Content-Type header is read as a single part.
 		if (headersOnly) return;
 		
 		/** Determine multipart message and multipart singning message */
-		if (ContentType.Value=="multipart/signed") {
+		if (ContentType!=null && ContentType.Value=="multipart/signed") {
 			string boundary = string.Format("--{0}",ContentType.Options["boundary"]);
 			last = text.IndexOf(boundary,last);
 			if (last<0) throw new ApplicationException("invalid boundary");
@@ -157,7 +156,7 @@ public class MailMessage {
 		}
     
     
-		if (ContentType.Value.StartsWith("multipart/")) {
+		if (ContentType!=null && ContentType.Value.StartsWith("multipart/")) {
 			/** Parse multipart message */
 			string boundary = string.Format("--{0}",ContentType.Options["boundary"]);
 			// The boundary search starts at the blank line that ends the header.
@@ -252,7 +251,8 @@ public class MailMessage {
                 _body = Utils.DecodeUTF7(block.Body);
               else
                 _body = block.Body;
-            }
+            } else
+              _body = block.Body;
 					} else {
 						bool encoded = (block.ContentTransferEncoding!=null && 
 						  block.ContentTransferEncoding.Value=="base64");

@@ -70,6 +70,16 @@ namespace Velvotra.Tests.Mail
             Assert.Equal("plain body", read.Body);
         }
 
+        // A message without Content-Type is one plain part; a first part without transfer encoding
+        // or charset keeps its text as the body.
+        [Theory]
+        [InlineData("Subject: x\r\n\r\nplain body")]
+        [InlineData("Content-Type: multipart/mixed; boundary=\"b\"\r\n\r\n--b\r\nContent-Type: text/plain\r\n\r\nplain body\r\n--b--")]
+        public void BodyIsReadWithoutEncodingDetails(string text)
+        {
+            Assert.Equal("plain body", new MailMessage(text).Body);
+        }
+
         [Fact]
         public void TextWithoutHeaderIsRejected()
         {
