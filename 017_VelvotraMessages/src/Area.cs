@@ -253,11 +253,11 @@ namespace Velvotra.Messages
 
 
             command.Parameters.Add(new System.Data.OleDb.OleDbParameter("@Name", System.Data.OleDb.OleDbType.VarChar, 50));
-            command.Parameters["@Name"].Value = this._name;
+            command.Parameters["@Name"].Value = (object)this._name ?? System.DBNull.Value;
 
 
             command.Parameters.Add(new System.Data.OleDb.OleDbParameter("@Code", System.Data.OleDb.OleDbType.VarChar, 50));
-            command.Parameters["@Code"].Value = this._code;
+            command.Parameters["@Code"].Value = (object)this._code ?? System.DBNull.Value;
 
         }
     }

@@ -167,7 +167,7 @@ namespace Velvotra.Messages
             command.Parameters["@Id"].Value = this._id;
 
             command.Parameters.Add(new System.Data.OleDb.OleDbParameter("@Title", System.Data.OleDb.OleDbType.VarChar, 50));
-            command.Parameters["@Title"].Value = this._title;
+            command.Parameters["@Title"].Value = (object)this._title ?? System.DBNull.Value;
         }
 
     }

@@ -250,13 +250,13 @@ namespace Velvotra.Messages
 
             // Size 2 here must match varchar(2) in ParametersDeclaration.
             command.Parameters.Add(new System.Data.OleDb.OleDbParameter("@Code", System.Data.OleDb.OleDbType.VarChar, 2));
-            command.Parameters["@Code"].Value = this._code;
+            command.Parameters["@Code"].Value = (object)this._code ?? System.DBNull.Value;
 
             command.Parameters.Add(new System.Data.OleDb.OleDbParameter("@Name", System.Data.OleDb.OleDbType.VarChar, 50));
-            command.Parameters["@Name"].Value = this._name;
+            command.Parameters["@Name"].Value = (object)this._name ?? System.DBNull.Value;
 
             command.Parameters.Add(new System.Data.OleDb.OleDbParameter("@Center", System.Data.OleDb.OleDbType.VarChar, 50));
-            command.Parameters["@Center"].Value = this._center;
+            command.Parameters["@Center"].Value = (object)this._center ?? System.DBNull.Value;
 
         }
 
