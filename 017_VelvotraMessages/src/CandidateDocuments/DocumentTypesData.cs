@@ -23,6 +23,15 @@ namespace Velvotra.Messages.CandidateDocuments
         /// </summary>
         private List<MyItems> _userTypes = new List<MyItems>();
 
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            if (_userTypes == null)
+            {
+                _userTypes = new List<MyItems>();
+            }
+        }
+
         [DataMember(Name = "_types")]
         private List<DocumentType> _types = new List<DocumentType>();
 
