@@ -42,7 +42,7 @@ namespace Velvotra.Messages
         [DataMember(Name = "Active")]
         public bool Active { get; set; }
 
-        [DataMember(Name = "tempPermissionsInt")]
+        [DataMember(Name = "CertificateRoleId")]
         public int? CertificateRoleId { get; set; }
 
         [DataMember(Name = "tempPermissionsInt")]
