@@ -121,7 +121,7 @@ namespace Velvotra.Messages
             // string is written in its place. Read uses the flag to restore null instead of "".
             writer.Write(this.DocumentDesc == null);
             writer.Write(this.DocumentDesc ?? string.Empty);
-            writer.Write(this.DocumentName);
+            writer.Write(this.DocumentName ?? string.Empty);
             writer.Write(this.EditDate.Ticks);
             writer.Write(this.FileName == null);
             writer.Write(this.FileName ?? string.Empty);

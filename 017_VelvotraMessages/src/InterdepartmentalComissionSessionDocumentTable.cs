@@ -141,7 +141,7 @@ namespace Velvotra.Messages {
             writer.Write((this.DocumentDesc == null));
             writer.Write((this.DocumentDesc ?? string.Empty));
             // DocumentName has no null flag. It is written as a plain length-prefixed string.
-            writer.Write(this.DocumentName);
+            writer.Write(this.DocumentName ?? string.Empty);
             writer.Write(this.EditDate.Ticks);
             writer.Write((this.FileName == null));
             writer.Write((this.FileName ?? string.Empty));

@@ -108,7 +108,7 @@ namespace Velvotra.Messages
             // fixed.
             writer.Write(this.DocumentDesc == null);
             writer.Write(this.DocumentDesc ?? string.Empty);
-            writer.Write(this.DocumentName);
+            writer.Write(this.DocumentName ?? string.Empty);
             writer.Write(this.EditDate.Ticks);
             writer.Write(this.FileName == null);
             writer.Write(this.FileName ?? string.Empty);
