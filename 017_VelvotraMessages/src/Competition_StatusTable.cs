@@ -169,6 +169,15 @@ namespace Velvotra.Messages
             // show the text.
             return Comp_Status_Text;
         }
+
+        /// <summary>
+        /// Хэш-код объекта по коду статуса.
+        /// </summary>
+        /// <returns>Хэш-код.</returns>
+        public override int GetHashCode()
+        {
+            return this.Comp_Status == null ? 0 : this.Comp_Status.GetHashCode();
+        }
         #endregion
     }
 }
