@@ -84,18 +84,21 @@ namespace Velvotra.Messages.ContractProjects
 		public int ContractId
 		{
 			get { return _contractId; }
+			private set {}
         }
 		
 		[System.Runtime.Serialization.DataMember(Name = "CandidateId")]
 		public int CandidateId
 		{
 			get { return _candidateId; }
+			private set {}
 		}
 
 	    [System.Runtime.Serialization.DataMember(Name = "CandidateName")]
 		public string CandidateName
 		{
 			get { return _candidateName; }
+			private set {}
         }
 
         [System.Runtime.Serialization.DataMember(Name = "ConrtractPrice")]
@@ -110,6 +113,7 @@ namespace Velvotra.Messages.ContractProjects
 		public bool PriceIsEditable
 		{
 			get { return _priceIsEditable; }
+			private set {}
 		}
 		
 		[System.Runtime.Serialization.DataMember(Name = "Documents")]
