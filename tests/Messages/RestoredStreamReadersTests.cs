@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Velvotra.Messages.Covers;
 using Velvotra.Messages.Covers2022;
 using Velvotra.Messages.Entities.Plan.Plan2014;
 using Velvotra.Messages.Orders;
@@ -44,6 +46,26 @@ namespace Velvotra.Tests.Messages
 
             Assert.Equal(new[] { 12 }, copy.UnusedPlan.Select(p => p.Id).ToArray());
             Assert.Equal(stream.Length, stream.Position);
+        }
+
+        [Fact]
+        public void Cover_without_registry_number_keeps_its_original_refusal_reasons_through_two_stream_trips()
+        {
+            var cover = new CandidateCover(5, null, null, "", null, false, null, 3, "ООО Ромашка", "Москва", true, 0, null, 0m,
+                null, 0, null, 0, null, null, null, new List<object> { 2 });
+
+            var again = new CandidateCover(Written(new CandidateCover(Written(cover))));
+
+            Assert.Equal(new object[] { 2 }, (List<object>)again.RefusalReasons);
+            Assert.False(again.RefusalReasonsChanged);
+        }
+
+        private static MemoryStream Written(CandidateCover cover)
+        {
+            var stream = new MemoryStream();
+            cover.Write(stream);
+            stream.Position = 0;
+            return stream;
         }
     }
 }

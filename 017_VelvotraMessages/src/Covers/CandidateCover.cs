@@ -215,6 +215,7 @@ namespace Velvotra.Messages.Covers
 		private decimal _originalOfferPrice = decimal.Zero;
 		[DataMember(Name = "_originalOfferPriceWithRuling")]
 		private decimal _originalOfferPriceWithRuling = decimal.Zero;
+		[DataMember(Name = "_originalOfferDate")]
 		private DateTime? _originalOfferDate = null;
 		[DataMember(Name = "_originalResume")]
 		private string _originalResume = null;
@@ -438,7 +439,7 @@ namespace Velvotra.Messages.Covers
 			_listCount = reader.ReadInt32();
 			if (_listCount > 0)
 			{
-				List<int> _RefusalReasons = new List<int>();
+				List<object> _RefusalReasons = new List<object>();
 
 				for (int i = 0; i < _listCount; ++i)
 				{
@@ -454,10 +455,11 @@ namespace Velvotra.Messages.Covers
 			if (reader.ReadBoolean())
 				this._originalNote = reader.ReadString();
 
-			// Unlike the current list, the original preference list is always non-null after
-			// reading, even when the flag is false.
+			// An original preference list matching the current one is shared with it, as
+			// AcceptChanges leaves them. Otherwise it is non-null after reading, even when the flag is false.
 			this._originalPreferencesId = new List<int>();
-			if (reader.ReadBoolean())
+			bool hasOriginalPreferences = reader.ReadBoolean();
+			if (hasOriginalPreferences)
 			{
 				_listCount = reader.ReadInt32();
 				for (int i = 0; i < _listCount; ++i)
@@ -465,6 +467,13 @@ namespace Velvotra.Messages.Covers
 					this._originalPreferencesId.Add(reader.ReadInt32());
 				}
 			}
+			if (hasOriginalPreferences ? this._preferencesId != null && this._originalPreferencesId.SequenceEqual(this._preferencesId) : this._preferencesId == null)
+				this._originalPreferencesId = this._preferencesId;
+			// The result and reason lists are shared the same way when they match.
+			if (this._originalRG3Results is List<object> originalResults && this.RG3Results is List<object> results && originalResults.SequenceEqual(results))
+				this._originalRG3Results = this.RG3Results;
+			if (this._originalRefusalReasons is List<object> originalReasons && this.RefusalReasons is List<object> reasons && originalReasons.SequenceEqual(reasons))
+				this._originalRefusalReasons = this.RefusalReasons;
 
 			// Количество коммерческих предложений
 			_listCount = reader.ReadInt32();
@@ -1036,9 +1045,9 @@ namespace Velvotra.Messages.Covers
 				writer.Write(this._originalAddressLegal ?? string.Empty);
 			}
 
-			// RegistryNumber is written without a null fallback, unlike RtsRequestsNumber on the
+			// RegistryNumber is written with a null fallback, like RtsRequestsNumber on the
 			// next line.
-			writer.Write(this.RegistryNumber);
+			writer.Write(this.RegistryNumber ?? string.Empty);
 			writer.Write(this.RtsRequestsNumber ?? string.Empty);
 
 			writer.Write((this.RegistryDate != null));
@@ -1062,7 +1071,7 @@ namespace Velvotra.Messages.Covers
 			writer.Write(this.RG3Result);
 			writer.Write(this.RG3Result2);
 
-			writer.Write(RG3ResultsNew);
+			writer.Write(RG3ResultsNew ?? string.Empty);
 
 			// Only a List<object> is written item by item. Any other value is written as a count
 			// of zero and reads back as null. Each item goes through Convert.ToInt32.
@@ -1127,7 +1136,7 @@ namespace Velvotra.Messages.Covers
 					writer.Write(id);
 			}
 
-			writer.Write(this._originalRegistryNumber);
+			writer.Write(this._originalRegistryNumber ?? string.Empty);
 			writer.Write(this._originalRegistryDate != null);
 			if (this._originalRegistryDate != null)
 				writer.Write(this._originalRegistryDate.Value.Ticks);
