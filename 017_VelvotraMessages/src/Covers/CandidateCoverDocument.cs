@@ -250,9 +250,18 @@ namespace Velvotra.Messages.Covers
             if (bodyLength > 0)
             {
                 _fileBody = new byte[bodyLength];
-                // A single Read call can return fewer bytes than requested near the end of the
-                // stream; the rest of the array then stays zero.
-                br.Read(_fileBody, 0, bodyLength);
+                // A single Read call can return fewer bytes than requested, so reading repeats
+                // until the whole body is filled or the stream ends.
+                int offset = 0;
+                while (offset < bodyLength)
+                {
+                    int read = br.Read(_fileBody, offset, bodyLength - offset);
+                    if (read == 0)
+                    {
+                        break;
+                    }
+                    offset += read;
+                }
             }
 
             // The numeric state is cast without a range check, so an unknown value is kept as an
