@@ -111,8 +111,7 @@ namespace Velvotra.Messages.Covers
                 _preferencesId.Add(br.ReadInt32());
             }
 
-            // The snapshot list is a separate instance, so after reading HasChanges reports a
-            // change through the reference comparison even when both lists hold the same ids.
+            // The snapshot list is a separate instance; HasChanges compares it by content.
             _originalPreferencesId = new List<int>();
             this._originalHasOffer = br.ReadBoolean();
             if (br.ReadBoolean())
@@ -151,10 +150,9 @@ namespace Velvotra.Messages.Covers
 
         public CandidateCoverOffer Clone()
         {
-            // PriceWithRuling, the domestic-origin fields, PreferencesId and RG3Results are not
-            // passed, so the copy starts with defaults and an empty preference list, and its
-            // snapshot is taken from those defaults.
-            return new CandidateCoverOffer(this.LotId
+            // The remaining fields are copied after construction, and the snapshot is then taken
+            // from the copied values.
+            var clone = new CandidateCoverOffer(this.LotId
                                     , this.LotNumber
                                     , this.LotName
                                     , this.HasOffer
@@ -163,7 +161,14 @@ namespace Velvotra.Messages.Covers
                                     , this.RG3
                                     , this.Rezume
                                     , this.Price
-                                    , this.OfferId);
+                                    , this.OfferId
+                                    , new List<int>(_preferencesId ?? new List<int>()));
+            clone.PriceWithRuling = this.PriceWithRuling;
+            clone.RussianProductOrigin = this.RussianProductOrigin;
+            clone.RussianProductOriginPercent = this.RussianProductOriginPercent;
+            clone.RG3Results = this.RG3Results == null ? null : new List<object>(this.RG3Results);
+            clone.AcceptChanges();
+            return clone;
         }
 
         [DataMember(Name = "HasOffer")]
@@ -266,9 +271,8 @@ namespace Velvotra.Messages.Covers
 
         public bool HasChanges()
         {
-            // Preferences compare by reference, not content: editing the list in place is not seen
-            // as a change, while assigning a new list with the same ids is. RG3Results is not
-            // tracked.
+            // Preferences compare by content, so in-place edits are seen and a new list with the
+            // same ids is not a change. RG3Results is not tracked.
             return   _originalHasOffer != HasOffer
                    || _originalRaiting != Raiting
                    || _originalAllowedStatus != AllowedStatus
@@ -279,7 +283,7 @@ namespace Velvotra.Messages.Covers
                    || _originalRussianProductOrigin != RussianProductOrigin
                    || _originalRussianProductOriginPercent != RussianProductOriginPercent
                    || _originalOfferId != OfferId
-                   || !ReferenceEquals(_originalPreferencesId, _preferencesId);
+                   || !(_originalPreferencesId ?? new List<int>()).SequenceEqual(_preferencesId ?? new List<int>());
         }
         public void AcceptChanges()
         {
@@ -300,9 +304,8 @@ namespace Velvotra.Messages.Covers
             _originalRussianProductOriginPercent = RussianProductOriginPercent;
 
             _originalOfferId = OfferId;
-            // The snapshot shares the same list instance as the current value, so HasChanges stays
-            // false until PreferencesId is reassigned.
-            _originalPreferencesId = _preferencesId;
+            // The snapshot is a copy of the current list, so later in-place edits show as changes.
+            _originalPreferencesId = _preferencesId == null ? null : new List<int>(_preferencesId);
         }
 
 
@@ -377,11 +380,11 @@ namespace Velvotra.Messages.Covers
             if(RG3Results != null)
             {
                 bw.Write(RG3Results.Count);
-                // Every element is unboxed as int; an element of another boxed type throws
-                // InvalidCastException partway through, leaving the stream incomplete.
-                foreach(int result in RG3Results)
+                // Every element is converted to int; an element that cannot be converted throws
+                // partway through, leaving the stream incomplete.
+                foreach(object result in RG3Results)
                 {
-                    bw.Write(result);
+                    bw.Write(Convert.ToInt32(result));
                 }
             }
         }
