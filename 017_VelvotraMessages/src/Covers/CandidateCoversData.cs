@@ -142,7 +142,7 @@ namespace Velvotra.Messages.Covers
 			// negative id cannot cause a later clash.
 			if (item.Id <= _minCoverId)
 			{
-				_minCoverId = item.Id;
+				_minCoverId = item.Id - 1;
 			}
 			_covers.Add(item);
 			RefreshDisplayList();
@@ -155,6 +155,7 @@ namespace Velvotra.Messages.Covers
 		{
 			_covers.Clear();
 			RefreshDisplayList();
+			ListChanged?.Invoke(this, new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
 		bool Contains(CandidateCover item)
@@ -200,12 +201,14 @@ namespace Velvotra.Messages.Covers
 		{
 			if (item.State == CandidateCover.UnitState.Deleted)
 				item.SetExist();
+			RefreshDisplayList();
+			ListChanged?.Invoke(this, new ListChangedEventArgs(ListChangedType.Reset, -1));
 			return item.State == CandidateCover.UnitState.Deleted;
         }
 
 		int IndexOf(CandidateCover item)
 		{
-			return _covers.IndexOf(item);
+			return _displayList.IndexOf(item);
         }
 
 		void Insert(int index, CandidateCover item)
@@ -218,7 +221,7 @@ namespace Velvotra.Messages.Covers
 
 		public void RemoveAt(int index)
 		{
-			Remove(_covers[index]);
+			Remove(_displayList[index]);
         }
 
 		/// <summary>
@@ -339,9 +342,14 @@ namespace Velvotra.Messages.Covers
 		object IList.this[int index]
 		{
 			get { return _displayList[index]; }
-			// The getter reads the display list but the setter writes _covers at that index, so
-			// with a filter or sort the two can refer to different covers.
-			set { _covers[index] = (CandidateCover)value; }
+			// Both the getter and the setter use the display-list position; the setter also
+			// replaces the same cover in _covers.
+			set
+			{
+				var cover = (CandidateCover)value;
+				_covers[_covers.IndexOf(_displayList[index])] = cover;
+				_displayList[index] = cover;
+			}
         }
 
 		[System.Runtime.Serialization.DataMember(Name = "Count")]
@@ -401,13 +409,14 @@ namespace Velvotra.Messages.Covers
 		{
 			var p = property.DisplayName;
 			if (p == "RegistryNumber")
-				_displayList.Sort((x, y) => (direction == ListSortDirection.Ascending ? 1 : -1) * x.RegistryNumber.CompareTo(y.RegistryNumber));
+				_displayList.Sort((x, y) => (direction == ListSortDirection.Ascending ? 1 : -1) * string.Compare(x.RegistryNumber, y.RegistryNumber));
 			else if (p == "CandidateName")
 				_displayList.Sort((x, y) => (direction == ListSortDirection.Ascending ? 1 : -1) * x.CandidateName.CompareTo(y.CandidateName));
 			else if (p == "AddressLegal")
-				_displayList.Sort((x, y) => (direction == ListSortDirection.Ascending ? 1 : -1) * x.AddressLegal.CompareTo(y.AddressLegal));
+				_displayList.Sort((x, y) => (direction == ListSortDirection.Ascending ? 1 : -1) * string.Compare(x.AddressLegal, y.AddressLegal));
 			else if (p == "RegistryDate")
 				_displayList.Sort((x, y) => (direction == ListSortDirection.Ascending ? 1 : -1) * x.RegistryDate.Value.CompareTo(y.RegistryDate.Value));
+			ListChanged?.Invoke(this, new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
 		public int Find(PropertyDescriptor property, object key)
@@ -575,7 +584,7 @@ namespace Velvotra.Messages.Covers
 				// ids already saved.
 				if (item.Id <= _minCoverId)
 				{
-					_minCoverId = item.Id;
+					_minCoverId = item.Id - 1;
 				}
 				_covers.Add(item);
 			}
