@@ -300,8 +300,8 @@ namespace Velvotra.Messages.Covers2022
                 hashCode = (hashCode * 397) ^ (_offerStatus != null ? _offerStatus.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (_resume != null ? _resume.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ _price.GetHashCode();
-                hashCode = (hashCode * 397) ^ (_preferencesId != null ? _preferencesId.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (_offerRejects != null ? _offerRejects.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (_preferencesId != null ? _preferencesId.Count : 0);
+                hashCode = (hashCode * 397) ^ (_offerRejects != null ? _offerRejects.Count : 0);
                 hashCode = (hashCode * 397) ^ LotId;
                 hashCode = (hashCode * 397) ^ LotNumber;
                 hashCode = (hashCode * 397) ^ (LotName != null ? LotName.GetHashCode() : 0);
