@@ -197,7 +197,7 @@ namespace Velvotra.Messages.Covers2022
             {
                 var hashCode = _status != null ? _status.GetHashCode() : 0;
                 hashCode = (hashCode * 397) ^ (_resume != null ? _resume.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (_offerItogRejects != null ? _offerItogRejects.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (_offerItogRejects != null ? _offerItogRejects.Count : 0);
                 hashCode = (hashCode * 397) ^ OfferItogId;
                 return hashCode;
             }
