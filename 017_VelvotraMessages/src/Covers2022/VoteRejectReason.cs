@@ -38,7 +38,7 @@ namespace Velvotra.Messages.Covers2022
 
 		public override void Write(Stream stream)
 		{
-			_writer = _writer ?? new BinaryWriter(stream);
+			_writer = new BinaryWriter(stream);
 			Write(_writer);
 		}
 
