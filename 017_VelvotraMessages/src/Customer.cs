@@ -19,8 +19,9 @@ namespace Velvotra.Messages
             "DECLARE @EGRN varchar(500); SET @EGRN = ?; DECLARE @CodeGRBS varchar(3); SET @CodeGRBS = ?; \r\n" +
             "DECLARE @CodeSubGRBS varchar(5); SET @CodeSubGRBS = ?; DECLARE @MunicipalType int; SET @MunicipalType = ?; \r\n" +
             "DECLARE @CustomerFinanceType int; SET @CustomerFinanceType = ?; DECLARE @LegalAct int; SET @LegalAct = ?; \r\n" +
+            "DECLARE @LegalAddress varchar(100); SET @LegalAddress = ?; \r\n" +
             "DECLARE @ActualAddress varchar(100); SET @ActualAddress = ?; DECLARE @BossName varchar(50); SET @BossName = ?; \r\n" +
-            "DECLARE @BossPost varchar(200); SET @BossPost = ?; DECLARE @BossPostDocument varchar(200); SET @BossPostDocument = ?;\r\n" +
+            "DECLARE @BossPost varchar(200); SET @BossPost = ?; \r\n" +
             "DECLARE @BossPhone varchar(100); SET @BossPhone = ?; \r\n" +
             "DECLARE @BossEmail varchar(50); SET @BossEmail = ?; DECLARE @BookkeeperName varchar(50); SET @BookkeeperName = ?; \r\n" +
             "DECLARE @BookkeeperPhone varchar(50); SET @BookkeeperPhone = ?; DECLARE @BookkeeperEmail varchar(50); SET @BookkeeperEmail = ?; \r\n" +
@@ -42,6 +43,7 @@ namespace Velvotra.Messages
             "DECLARE @OKOPF_id int; SET @OKOPF_id = ?;\r\n" +
             "DECLARE @BossNameForReports varchar(50); SET @BossNameForReports = ?;\r\n" +
             "DECLARE @BossPostForReports varchar(200); SET @BossPostForReports = ?;\r\n" +
+            "DECLARE @BossPostDocument varchar(200); SET @BossPostDocument = ?;\r\n" +
             "DECLARE @OrganizationTypeId INT; SET @OrganizationTypeId = ?;\r\n" +
             "DECLARE @BranchOfActivityId INT; SET @BranchOfActivityId = ?;\r\n" +
             "DECLARE @OKTMOPPO varchar(50); SET @OKTMOPPO = ?;\r\n" +
