@@ -138,13 +138,13 @@ DECLARE @SerialNumber varchar(250); SET @SerialNumber = ?;";
                         command.Parameters.Add(new OleDbParameter("@Name", OleDbType.VarChar, 50));
                         command.Parameters.Add(new OleDbParameter("@Post", OleDbType.VarChar, 250));
                         command.Parameters.Add(new OleDbParameter("@Phone", OleDbType.VarChar, 50));
+                        command.Parameters.Add(new OleDbParameter("@ValidFrom", OleDbType.VarChar, 50));
+                        command.Parameters.Add(new OleDbParameter("@ValidTo", OleDbType.VarChar, 50));
                         command.Parameters.Add(new OleDbParameter("@EMail", OleDbType.VarChar, 50));
                         // Size -1 marks an unbounded string, matching the varchar(MAX)
                         // declaration.
                         command.Parameters.Add(new OleDbParameter("@DisableReason", OleDbType.VarChar, -1));
                         command.Parameters.Add(new OleDbParameter("@Active", OleDbType.Boolean));
-                        command.Parameters.Add(new OleDbParameter("@ValidFrom", OleDbType.VarChar, 50));
-                        command.Parameters.Add(new OleDbParameter("@ValidTo", OleDbType.VarChar, 50));
                         command.Parameters.Add(new OleDbParameter("@TS", OleDbType.VarChar, 50));
                         command.Parameters.Add(new OleDbParameter("@SerialNumber", OleDbType.VarChar, 250));
                 }
@@ -176,9 +176,9 @@ DECLARE @SerialNumber varchar(250); SET @SerialNumber = ?;";
                         command.Parameters["@EMail"].Value = this.Email != null ? (object)Email : DBNull.Value;
                         command.Parameters["@DisableReason"].Value = this.DisableReason != null ? (object)DisableReason : DBNull.Value;
                         command.Parameters["@Active"].Value = this.Active;
-                        command.Parameters["@ValidFrom"].Value = this.ValidFrom;
-                        command.Parameters["@ValidTo"].Value = this.ValidTo;
-                        command.Parameters["@TS"].Value = this.TS;
+                        command.Parameters["@ValidFrom"].Value = this.ValidFrom.HasValue ? (object)this.ValidFrom.Value : DBNull.Value;
+                        command.Parameters["@ValidTo"].Value = this.ValidTo.HasValue ? (object)this.ValidTo.Value : DBNull.Value;
+                        command.Parameters["@TS"].Value = this.TS.HasValue ? (object)this.TS.Value : DBNull.Value;
                         command.Parameters["@SerialNumber"].Value = this.SerialNumber != null ? (object)SerialNumber : DBNull.Value;
 
                 }
