@@ -21,9 +21,8 @@ namespace Velvotra.Messages.Entities
 
         public virtual void Write(Stream stream)
         {
-            // The writer is created once and reused, so later calls keep writing through the first
-            // stream.
-            _writer = _writer ?? new BinaryWriter(stream);
+            // The writer is reused while the stream stays the same and recreated for a new stream.
+            if (_writer == null || _writer.BaseStream != stream) _writer = new BinaryWriter(stream);
             // A null Message is written as empty, so it reads back as an empty string, not null.
             _writer.Write(Message ?? string.Empty);
             _writer.Write(RowsCount);
@@ -33,7 +32,7 @@ namespace Velvotra.Messages.Entities
 
         public void Read(Stream stream)
         {
-            _reader = _reader ?? new BinaryReader(stream);
+            if (_reader == null || _reader.BaseStream != stream) _reader = new BinaryReader(stream);
             Message = _reader.ReadString();
             RowsCount = _reader.ReadInt32();
             var count = _reader.ReadInt32();
