@@ -22,8 +22,8 @@ namespace Velvotra.Messages.Entities
 
         #region serialize
 
-        [DataMember(Name = "_reader")] internal BinaryReader _reader;
-        [DataMember(Name = "_writer")] internal BinaryWriter _writer;
+        [IgnoreDataMember] internal BinaryReader _reader;
+        [IgnoreDataMember] internal BinaryWriter _writer;
 
         #endregion
 
