@@ -19,9 +19,8 @@ namespace Velvotra.Messages.Entities
         public override void Write(Stream stream)
         {
 
-            // The writer is created once and reused, so later calls keep writing to the first
-            // stream passed in.
-            _writer ??= new(stream);
+            // The writer is created for the stream passed in, so each call writes to that stream.
+            _writer = new(stream);
 
             _writer.Write(RootId);
 
