@@ -757,24 +757,24 @@ namespace Velvotra.Messages.Entities
 
 		public static bool EqualLegalProhibition(CatalogCrossLink a, CatalogCrossLink b)
 		{
-			return a.RuPreference == b.RuPreference ||
-				   a.DisabledsUnions == b.DisabledsUnions ||
-				   a.CriminalExecution == b.CriminalExecution ||
-				   a.EngineeringProducts == b.EngineeringProducts ||
-				   a.N19ContractPriceFormula == b.N19ContractPriceFormula ||
-				   a.MedicalDevices == b.MedicalDevices ||
-				   a.PvcMedicalDevices == b.PvcMedicalDevices ||
-				   a.LightIndustry == b.LightIndustry ||
-				   a.FoodIndustry == b.FoodIndustry ||
-				   a.ElectronicProducts == b.ElectronicProducts ||
-				   a.WoodEconomy == b.WoodEconomy ||
-				   a.SportsGuns == b.SportsGuns ||
-				   a.OnlineCompetition == b.OnlineCompetition ||
-				   a.StorageSystems == b.StorageSystems ||
-				   a.IndustrialGoodsBan == b.IndustrialGoodsBan ||
-				   a.IndustrialGoodsBanSpecial == b.IndustrialGoodsBanSpecial ||
-				   a.IndustrialGoodsRestriction == b.IndustrialGoodsRestriction ||
-				   a.ForRuPreference2List == b.ForRuPreference2List ||
+			return a.RuPreference == b.RuPreference &&
+				   a.DisabledsUnions == b.DisabledsUnions &&
+				   a.CriminalExecution == b.CriminalExecution &&
+				   a.EngineeringProducts == b.EngineeringProducts &&
+				   a.N19ContractPriceFormula == b.N19ContractPriceFormula &&
+				   a.MedicalDevices == b.MedicalDevices &&
+				   a.PvcMedicalDevices == b.PvcMedicalDevices &&
+				   a.LightIndustry == b.LightIndustry &&
+				   a.FoodIndustry == b.FoodIndustry &&
+				   a.ElectronicProducts == b.ElectronicProducts &&
+				   a.WoodEconomy == b.WoodEconomy &&
+				   a.SportsGuns == b.SportsGuns &&
+				   a.OnlineCompetition == b.OnlineCompetition &&
+				   a.StorageSystems == b.StorageSystems &&
+				   a.IndustrialGoodsBan == b.IndustrialGoodsBan &&
+				   a.IndustrialGoodsBanSpecial == b.IndustrialGoodsBanSpecial &&
+				   a.IndustrialGoodsRestriction == b.IndustrialGoodsRestriction &&
+				   a.ForRuPreference2List == b.ForRuPreference2List &&
 				   a.RussianPurchaseRequired == b.RussianPurchaseRequired;
 		}
 
