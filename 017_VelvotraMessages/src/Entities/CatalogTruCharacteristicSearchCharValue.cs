@@ -69,12 +69,12 @@ namespace Velvotra.Messages.Entities
         /// this code.
         /// </summary>
         [DataMember]
-        public int? CatalogTRUCharacteristicTypes_Id => Context_Chars?.First()?.CatalogTRUCharacteristicTypes_Id;
+        public int? CatalogTRUCharacteristicTypes_Id { get => Context_Chars?.First()?.CatalogTRUCharacteristicTypes_Id; private set { } }
         /// <summary>
         /// Taken from the first matching characteristic. Null before SetContext runs.
         /// </summary>
         [DataMember]
-        public string CharacteristicName => Context_Chars?.First()?.CharacteristicName;
+        public string CharacteristicName { get => Context_Chars?.First()?.CharacteristicName; private set { } }
         [DataMember]
         public string CharacteristicCode { get; set; }
         [DataMember]
