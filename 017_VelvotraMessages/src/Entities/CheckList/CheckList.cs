@@ -727,8 +727,8 @@ namespace Velvotra.Messages.Entities.CheckList
             _writer.Write(this.Id);
             _writer.Write(this.RootId);
             _writer.Write(this.Level);
-            // Status is written without a null fallback, so it must be set before writing.
-            _writer.Write(this.Status);
+            // Status is written with an empty fallback when it is not set.
+            _writer.Write(this.Status ?? string.Empty);
             _writer.Write(this.SignCount);
 
             _writer.Write(this.CuratorId.HasValue);
@@ -750,8 +750,8 @@ namespace Velvotra.Messages.Entities.CheckList
                 _writer.Write(this.Address ?? string.Empty);
             }
 
-            // Name is also written without a null fallback.
-            _writer.Write(this.Name);
+            // Name is also written with an empty fallback.
+            _writer.Write(this.Name ?? string.Empty);
 
             _writer.Write(this.ReestrDate.HasValue);
 
