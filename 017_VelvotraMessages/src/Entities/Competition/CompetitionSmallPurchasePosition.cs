@@ -307,10 +307,9 @@ namespace Velvotra.Messages.Entities.Competition
             if (this.OkpdId.HasValue)
             {
                 writer.Write(this.OkpdId.Value);
-                // OkpdName and OkpdCode are written without a null fallback, so a set id with a
-                // null name or code fails the string write.
-                writer.Write(this.OkpdName);
-                writer.Write(this.OkpdCode);
+                // OkpdName and OkpdCode fall back to an empty string when null.
+                writer.Write(this.OkpdName ?? string.Empty);
+                writer.Write(this.OkpdCode ?? string.Empty);
                 writer.Write(this.OkpdType);
             }
             
@@ -319,8 +318,8 @@ namespace Velvotra.Messages.Entities.Competition
             if (this.OkvedId.HasValue)
             {
                 writer.Write(this.OkvedId.Value);
-                writer.Write(this.OkvedName);
-                writer.Write(this.OkvedCode);
+                writer.Write(this.OkvedName ?? string.Empty);
+                writer.Write(this.OkvedCode ?? string.Empty);
             }
 
             writer.Write((this.EnumOkeuId.HasValue));
@@ -328,8 +327,8 @@ namespace Velvotra.Messages.Entities.Competition
             if (this.EnumOkeuId.HasValue)
             {
                 writer.Write(this.EnumOkeuId.Value);
-                // EnumOkeuName also has no null fallback here.
-                writer.Write(this.EnumOkeuName);
+                // EnumOkeuName also falls back to an empty string when null.
+                writer.Write(this.EnumOkeuName ?? string.Empty);
             }
 
             writer.Write((this.Cust_Id.HasValue));
