@@ -246,7 +246,10 @@ namespace Velvotra.Messages.Entities.CompetitionDocuments
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                return (Id * 397) ^ (DocName == null ? 0 : DocName.GetHashCode());
+            }
         }
     }
 }
