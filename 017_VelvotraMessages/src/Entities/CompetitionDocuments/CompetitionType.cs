@@ -124,7 +124,7 @@ namespace Velvotra.Messages.Entities.CompetitionDocuments
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode();
         }
     }
 }
