@@ -168,7 +168,7 @@ namespace Velvotra.Messages.Entities.CompetitionDocuments
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode();
         }
     }
 }
