@@ -175,7 +175,7 @@ namespace Velvotra.Messages.Entities.CompetitionDocuments
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode();
         }
     }
 }
