@@ -913,11 +913,18 @@ namespace Velvotra.Messages.Entities
             _competitionType = reader.ReadInt32();
             _competitionTypeText = reader.ReadString();
             _contractNumer = reader.ReadString();
-            // Unlike the other ids, 0 is not turned back into null here, so a customer and a
-            // candidate that were null are restored as 0.
+            // As with the other ids, 0 on the wire means null for the customer and the candidate.
             _customerId = reader.ReadInt32();
+            if (_customerId == 0)
+            {
+                _customerId = null;
+            }
             _customerName = reader.ReadString();
             _candidateId = reader.ReadInt32();
+            if (_candidateId == 0)
+            {
+                _candidateId = null;
+            }
             _candidateName = reader.ReadString();
             _ticks = reader.ReadInt64();
             if (_ticks == 0)
@@ -1131,9 +1138,8 @@ namespace Velvotra.Messages.Entities
             writer.Write(_competitionType);
             writer.Write(_competitionTypeText);
             writer.Write(_contractNumer);
-            // _customerId and _candidateId are written with 0 for null, but the reader keeps 0 as
-            // a value instead of turning it back into null. A null customer therefore comes back
-            // as 0.
+            // _customerId and _candidateId are written with 0 for null, and the reader turns 0
+            // back into null.
             writer.Write(_customerId ?? 0);
             writer.Write(_customerName);
             writer.Write(_candidateId ?? 0);
