@@ -199,7 +199,7 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             {
                 // Reads InternalDataSet, not InternalData. Returns null when the set has no table
                 // named Qualifiers.
-                if (!this.InternalDataSet.Tables.Contains("Qualifiers"))
+                if (this.InternalDataSet == null || !this.InternalDataSet.Tables.Contains("Qualifiers"))
                     return (DataTable)null;
                 return this.InternalDataSet.Tables["Qualifiers"];
             }
@@ -345,8 +345,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
 
         public ContractAdditionalDataClass(Stream stream)
         {
-            // Only InternalData is filled here. InternalDataSet stays null, so Qualifiers and
-            // Write need an instance built another way.
+            // Only InternalData is filled here. InternalDataSet stays null, so Qualifiers returns
+            // null and Write needs an instance built another way.
             this.InternalData = new Dictionary<string, List<AdditionalDataItemClass>>();
             BinaryReader reader = new BinaryReader(stream);
             // The table count comes first. A count of zero or less reads nothing and leaves
