@@ -83,11 +83,11 @@ namespace Velvotra.Messages.Entities.Contracts.WPF {
             if (ContractEnforcementsId.HasValue)
                 _writer.Write(ContractEnforcementsId.Value);
             _writer.Write(EnforcementType);
-            // Unlike the other classes, these strings are written without a null check, and
-            // BinaryWriter throws on a null string.
-            _writer.Write(DocNumber);
+            // Unlike the other classes, these strings are written without a null flag, so a null
+            // string is written as empty because BinaryWriter throws on a null string.
+            _writer.Write(DocNumber ?? string.Empty);
             _writer.Write(Amount);
-            _writer.Write(RegNumber);
+            _writer.Write(RegNumber ?? string.Empty);
         }
 
         public override void Read(Stream stream) {

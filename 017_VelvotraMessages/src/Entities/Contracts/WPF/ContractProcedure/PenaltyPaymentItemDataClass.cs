@@ -69,8 +69,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF.ContractProcedure
             {
                 _writer.Write(PenaltyPaymentItemId.Value);
             }
-            _writer.Write(DocumentName);
-            _writer.Write(DocumentNumber);
+            _writer.Write(DocumentName ?? string.Empty);
+            _writer.Write(DocumentNumber ?? string.Empty);
             _writer.Write(DocumentDate.HasValue);
             if (DocumentDate.HasValue)
             {

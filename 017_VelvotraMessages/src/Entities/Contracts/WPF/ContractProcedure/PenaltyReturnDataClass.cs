@@ -85,8 +85,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF.ContractProcedure
             {
                 _writer.Write(PenaltyAccrualReturnId.Value);
             }
-            _writer.Write(ReturnDocumentName);
-            _writer.Write(DocumentNumber);
+            _writer.Write(ReturnDocumentName ?? string.Empty);
+            _writer.Write(DocumentNumber ?? string.Empty);
             _writer.Write(DocumentDate.HasValue);
             if (DocumentDate.HasValue)
             {
