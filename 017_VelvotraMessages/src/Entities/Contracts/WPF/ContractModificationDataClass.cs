@@ -107,12 +107,11 @@ namespace Velvotra.Messages.Entities.Contracts.WPF {
             if (ContractModificationId.HasValue)
                 _writer.Write(ContractModificationId.Value);
             _writer.Write(ModificationTypeId);
-            // These strings are written without a null check, and BinaryWriter throws on a null
-            // string.
-            _writer.Write(ChangeReasonCode);
-            _writer.Write(ChangeReasonDocCode);
-            _writer.Write(ChangeReasonDocBase);
-            _writer.Write(ErrorCorrectionDescription);
+            // BinaryWriter throws on a null string, so null strings are written as empty strings.
+            _writer.Write(ChangeReasonCode ?? string.Empty);
+            _writer.Write(ChangeReasonDocCode ?? string.Empty);
+            _writer.Write(ChangeReasonDocBase ?? string.Empty);
+            _writer.Write(ErrorCorrectionDescription ?? string.Empty);
 
             _writer.Write(DamagePayments.Count);
             foreach (var damagePayment in DamagePayments) {
