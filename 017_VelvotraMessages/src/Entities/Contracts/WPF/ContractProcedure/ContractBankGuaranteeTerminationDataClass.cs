@@ -21,6 +21,7 @@ namespace Velvotra.Messages.Entities.Contracts.WPF.ContractProcedure
         /// <summary>
         /// گرٰش قشنزمثل قرددپ
         /// </summary>
+        [DataMember(Name = nameof(BankGuaranteeTerminationId))]
         public Int32? BankGuaranteeTerminationId { get; set; }
 
         /// <summary>
