@@ -118,10 +118,10 @@ namespace Velvotra.Messages.Entities.Contracts.WPF.ContractProcedure
             else if (_contractDelayWriteOffPenaltyDataClone != null)
             {
                 // The nested-record checks read ContractDelayPenaltyData and
-                // ContractWriteOffPenaltyData from the snapshot. The snapshot never sets these, so
-                // they stay null and these checks give false.
-                if (_contractDelayWriteOffPenaltyDataClone.TotalAmoun != TotalAmoun|| _contractDelayWriteOffPenaltyDataClone.Percent != Percent || (_contractDelayWriteOffPenaltyDataClone.ContractDelayPenaltyData?.IsChanged ?? false) || 
-                    (_contractDelayWriteOffPenaltyDataClone.ContractWriteOffPenaltyData?.IsChanged ?? false))
+                // ContractWriteOffPenaltyData from this record. Each of them compares against its
+                // own snapshot.
+                if (_contractDelayWriteOffPenaltyDataClone.TotalAmoun != TotalAmoun|| _contractDelayWriteOffPenaltyDataClone.Percent != Percent || (ContractDelayPenaltyData?.IsChanged ?? false) || 
+                    (ContractWriteOffPenaltyData?.IsChanged ?? false))
                     RowState = DataRowState.Modified;
             }
         }
