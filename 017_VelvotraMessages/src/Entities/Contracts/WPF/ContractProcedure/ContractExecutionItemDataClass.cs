@@ -227,8 +227,7 @@ namespace Velvotra.Messages.Entities.Contracts.WPF.ContractProcedure
 
 		/// <summary>
 		/// Copies the document objects field by field, but QuantityContractSubjects is shared by
-		/// reference, so edits to subjects also show up in the clone. SummOos is not copied and
-		/// stays zero in the clone.
+		/// reference, so edits to subjects also show up in the clone.
 		/// </summary>
 		public void CreateContractExecutionItemDataClone()
 		{
@@ -255,6 +254,7 @@ namespace Velvotra.Messages.Entities.Contracts.WPF.ContractProcedure
 				ProductQuantity = ProductQuantity,
 				QuantityContractSubjects = QuantityContractSubjects,
 				Summ = Summ,
+				SummOos = SummOos,
 				RowState = RowState
 			};
 		}
@@ -295,8 +295,13 @@ namespace Velvotra.Messages.Entities.Contracts.WPF.ContractProcedure
 				|| DocumentDate != _contractExecutionItemDataClone.DocumentDate
 				|| DocumentName != _contractExecutionItemDataClone.DocumentName
 				|| DocumentNumber != _contractExecutionItemDataClone.DocumentNumber
-				|| DocumentexecutionData != _contractExecutionItemDataClone.DocumentexecutionData
-				|| PayDocumentData != _contractExecutionItemDataClone.PayDocumentData
+				|| DocumentexecutionData?.DocumentNumber != _contractExecutionItemDataClone.DocumentexecutionData?.DocumentNumber
+				|| !Equals(DocumentexecutionData?.Code, _contractExecutionItemDataClone.DocumentexecutionData?.Code)
+				|| DocumentexecutionData?.DocumentDate != _contractExecutionItemDataClone.DocumentexecutionData?.DocumentDate
+				|| DocumentexecutionData?.Name != _contractExecutionItemDataClone.DocumentexecutionData?.Name
+				|| PayDocumentData?.DocumentNumber != _contractExecutionItemDataClone.PayDocumentData?.DocumentNumber
+				|| PayDocumentData?.DocumentDate != _contractExecutionItemDataClone.PayDocumentData?.DocumentDate
+				|| PayDocumentData?.DocumentName != _contractExecutionItemDataClone.PayDocumentData?.DocumentName
 				|| ProductQuantity != _contractExecutionItemDataClone.ProductQuantity
 				|| QuantityContractSubjects != _contractExecutionItemDataClone.QuantityContractSubjects
 				|| Summ != _contractExecutionItemDataClone.Summ
