@@ -55,9 +55,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF.ContractProcedure
 				_writer.Write(ContractHoldCashEnforcementsId.Value);
 			}
 
-			// ImproperSupplierInfo is written without a null fallback, so it must be set before
-			// Write.
-			_writer.Write(ImproperSupplierInfo);
+			// ImproperSupplierInfo is written with an empty-text fallback when it is not set.
+			_writer.Write(ImproperSupplierInfo ?? string.Empty);
 			_writer.Write(HoldAmount);
 
 			_writer.Write(HoldDate.HasValue);
