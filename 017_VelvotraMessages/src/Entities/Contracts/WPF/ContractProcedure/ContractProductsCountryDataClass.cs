@@ -179,6 +179,10 @@ namespace Velvotra.Messages.Entities.Contracts.WPF.ContractProcedure
         /// </summary>
         public void SetRowStatus()
         {
+            if (RowState == DataRowState.Deleted)
+            {
+                return;
+            }
 
             // A null, zero or negative id marks a record not yet stored, so it is Added regardless
             // of field values; the clone is not read on this path.
