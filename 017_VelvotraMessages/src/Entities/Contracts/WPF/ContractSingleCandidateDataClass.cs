@@ -104,10 +104,10 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             }
 
             _writer.Write(ContractsSingleCandidateReasonId);
-            // These strings are written without a null fallback, unlike the other records here.
-            _writer.Write(ReasonDocCode);
-            _writer.Write(ReportBase);
-            _writer.Write(ReportCode);
+            // These strings are written with an empty-string fallback for null values.
+            _writer.Write(ReasonDocCode ?? string.Empty);
+            _writer.Write(ReportBase ?? string.Empty);
+            _writer.Write(ReportCode ?? string.Empty);
         }
         public override void Read(Stream stream)
         {
