@@ -105,6 +105,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
                 RowState = DataRowState.Added;
             else
             {
+                if (original == null)
+                    return;
                 // Strings are compared by value with ==. After a round trip, null strings come
                 // back as empty, so null and empty would count as a change here.
                 if (ContractsPosDrugId == original.ContractsPosDrugId && ContractsPositionId == original.ContractsPositionId &&
