@@ -123,9 +123,9 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
         {
             base.Write(stream);
             _writer.Write(ContractDamagePaymentId);
-            // Both document strings are written without a null fallback.
-            _writer.Write(DocumentName);
-            _writer.Write(DocumentNumber);
+            // Both document strings are written with an empty-string fallback for null.
+            _writer.Write(DocumentName ?? string.Empty);
+            _writer.Write(DocumentNumber ?? string.Empty);
             _writer.Write(DocumentDate != null);
 
             if (DocumentDate != null)
