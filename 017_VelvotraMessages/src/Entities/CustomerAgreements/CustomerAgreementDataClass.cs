@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
 using Velvotra.Common;
 
@@ -149,6 +150,17 @@ namespace Velvotra.Messages.Entities.CustomerAgreements
             }
 
             CopyData(this, _customerAgreementDataClone);
+            _customerAgreementDataClone.CompetitionGroups = CompetitionGroups == null ? null : new List<CompetitionGroup>(CompetitionGroups);
+            _customerAgreementDataClone.MoreCustomers = MoreCustomers == null ? null : new List<KeyValuePair<int, string>>(MoreCustomers);
+        }
+
+        private static bool ListsDiffer<T>(List<T> current, List<T> snapshot)
+        {
+            if (current == null || snapshot == null)
+            {
+                return current != snapshot;
+            }
+            return !current.SequenceEqual(snapshot);
         }
 
         /// <summary>
@@ -180,8 +192,8 @@ namespace Velvotra.Messages.Entities.CustomerAgreements
                 // With no snapshot taken yet, the state is left as it is.
                 if (_customerAgreementDataClone != null)
                 {
-                    // The two lists are compared by reference, not by content. A new snapshot can
-                    // hold other list instances, and then this check comes out true.
+                    // The two lists are compared by content, element by element, against the
+                    // list copies held in the snapshot.
                     if (AgreementDate != _customerAgreementDataClone.AgreementDate ||
                         AgreementStatus != _customerAgreementDataClone.AgreementStatus ||
                         AgreementStatusText != _customerAgreementDataClone.AgreementStatusText ||
@@ -194,8 +206,8 @@ namespace Velvotra.Messages.Entities.CustomerAgreements
                         AuthorizedAgencySign != _customerAgreementDataClone.AuthorizedAgencySign ||
                         CustomerSign != _customerAgreementDataClone.CustomerSign ||
                         RowState != _customerAgreementDataClone.RowState ||
-                        CompetitionGroups != _customerAgreementDataClone.CompetitionGroups ||
-                        MoreCustomers != _customerAgreementDataClone.MoreCustomers)
+                        ListsDiffer(CompetitionGroups, _customerAgreementDataClone.CompetitionGroups) ||
+                        ListsDiffer(MoreCustomers, _customerAgreementDataClone.MoreCustomers))
                     {
                         RowState = DataRowState.Modified;
                     }
