@@ -1,8 +1,10 @@
 using System.Data;
 using System.Linq;
+using Velvotra.Common;
 using Velvotra.Common.WPF.CustomerAgreements.Performers.DataModel;
 using Velvotra.Common.WPF.Tools.DataSource;
 using Velvotra.Messages.Entities.CustomerAgreements;
+using Velvotra.Tests.Server;
 using Xunit;
 
 namespace Velvotra.Tests.Tools
@@ -42,6 +44,22 @@ namespace Velvotra.Tests.Tools
             Assert.Equal(new[] { saved }, root.ToArray());
             Assert.Equal(EntityState.Deleted, saved.State);
             Assert.Equal(DataRowState.Deleted, saved.Source.RowState);
+        }
+
+        [Fact]
+        public void PerformerWithoutUserNameGoesOutWithTheSave()
+        {
+            CustomerAgreementPerformers sent = null;
+            using (new AnsweringServer(r =>
+            {
+                sent = ((CustomerAgreementPerformers[])r.Arguments[0])[0];
+                return null;
+            }))
+            {
+                ServerProxyCommon.Instance.CustomerAgreementPerformersSave(new[] { new CustomerAgreementPerformers { CustomerAgreement_Id = 3, User_Id = "b" } });
+            }
+
+            Assert.Equal(new object[] { 3, "b", "" }, new object[] { sent.CustomerAgreement_Id, sent.User_Id, sent.User_Name });
         }
     }
 }

@@ -115,8 +115,8 @@ namespace Velvotra.Messages.Entities.CustomerAgreements
             base.Write(writer);
             writer.Write(CustomerAgreementPerformers_Id);
             writer.Write(CustomerAgreement_Id);
-            writer.Write(User_Id);
-            writer.Write(User_Name);
+            writer.Write(User_Id ?? string.Empty);
+            writer.Write(User_Name ?? string.Empty);
             writer.Write(TS.Ticks);
         }
 
