@@ -128,6 +128,7 @@ namespace Velvotra.Messages.Entities
                 Id = asNew ? -1 : Id,
                 Quantity = Quantity,
                 CreatedFrom = CreatedFrom,
+                EnumOkeuName = EnumOkeuName,
                 RowState = asNew ? System.Data.DataRowState.Added : RowState
             };
         }
