@@ -129,8 +129,7 @@ namespace Velvotra.Messages.Entities
             writer.Write(_contractsId);
             // Matches the reader: a null date is written as 0 ticks.
             writer.Write(_dateClose.HasValue ? _dateClose.Value.Ticks : 0);
-            // Ground is written without a null guard and throws if it is null.
-            writer.Write(_ground);
+            writer.Write(_ground ?? string.Empty);
             writer.Write(_summ);
             writer.Write(_terminationSumm);
             writer.Write((int)State);

@@ -161,7 +161,7 @@ namespace Velvotra.Messages.Entities
             writer.Write(this._id);
             writer.Write(this._dogovorId);
             writer.Write(this._dateClose.HasValue ? this._dateClose.Value.Ticks : 0L);
-            writer.Write(this._ground);
+            writer.Write(this._ground ?? string.Empty);
             writer.Write(this._summ);
             writer.Write(this._terminationSumm);
             writer.Write((int)State);
