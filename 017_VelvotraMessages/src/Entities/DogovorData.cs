@@ -320,7 +320,7 @@ namespace Velvotra.Messages.Entities
                 dogClose = new DogovorClose(dogovorId);
                 _dogovorClose.Add(dogClose);
             }
-            else
+            else if (dogClose.State != UnitState.Added)
                 dogClose.State = UnitState.Changed;
 
             // Only dated payments with a budget code and not deleted count toward the paid total.
@@ -344,7 +344,7 @@ namespace Velvotra.Messages.Entities
             foreach (var p in _dogovorCloseQualifiers)
                 p.Delete();
             
-            List<string> quals = qualifiers.Select(p => p.Code).Distinct().ToList();
+            List<string> quals = qualifiers.Select(p => p.Code).Union(executions.Select(p => p.QualifierCode)).Distinct().ToList();
             // Payments without a code were filtered out above, so this empty code never gets a
             // payment sum and only matches plan rows with an empty code.
             if (executions.Any(p => string.IsNullOrEmpty(p.QualifierCode)))
