@@ -141,6 +141,7 @@ namespace Velvotra.Messages.Entities
         public bool Public
         {
             get { return !_candidateId.HasValue; }
+            private set { }
         }
 
         [DataMember(Name = "TempFilePath")]
