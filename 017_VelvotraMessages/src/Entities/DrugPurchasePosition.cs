@@ -645,8 +645,8 @@ namespace Velvotra.Messages.Entities
         /// <param name="drug"></param>
         public void GetCopyTo(DrugPurchasePosition drug)
         {
-            // Data flows from the passed position into this instance.
-            CopyData(drug, this);
+            // Data flows from this instance into the passed position.
+            CopyData(this, drug);
         }
 
         public bool IsDeleted => RowState == DataRowState.Deleted;

@@ -662,9 +662,9 @@ namespace Velvotra.Messages.Entities.Plan
         }
 
         /// <summary>
-        /// This copies from drug into this instance, not the other way round.
+        /// This copies from this instance into drug.
         /// </summary>
-        public void GetCopyTo(PlanPositionDrug drug) => this.CopyData(drug, this);
+        public void GetCopyTo(PlanPositionDrug drug) => this.CopyData(this, drug);
 
         /// <summary>
         /// Edits to either reason info count as a change even when the row itself is Unchanged.
