@@ -36,8 +36,8 @@ namespace Velvotra.Messages.Entities.ForAuxiliaryMethods
         public void Write(Stream stream)
         {
             BinaryWriter writer = new BinaryWriter(stream);
-            // Throws if CodeOKPD is null, since strings are written length-prefixed.
-            writer.Write(this.CodeOKPD);
+            // A null CodeOKPD is written as an empty string, since strings are written length-prefixed.
+            writer.Write(this.CodeOKPD ?? string.Empty);
             writer.Write(this.ForSmallBusinesses);
             writer.Write(this.ForOnlineCompetition);
         }
