@@ -168,7 +168,7 @@ namespace Velvotra.Messages.Entities
         /// </summary>
         public override void Write(System.IO.Stream stream)
         {
-            _writer = _writer ?? new System.IO.BinaryWriter(stream);
+            _writer = new System.IO.BinaryWriter(stream);
             _writer.Write(CustomerId);
             _writer.Write(AuthorizedAgencyId);
             // A null list here would reach SetCollectionToStream; the constructors always assign

@@ -49,7 +49,7 @@ namespace Velvotra.Messages.Entities
 
         public override void Write(Stream stream)
         {
-            _writer = _writer ?? new BinaryWriter(stream);
+            _writer = new BinaryWriter(stream);
 
             // The dictionary has no direct stream form, so it is written as a list of Id/Name
             // pairs with the enum cast to int, and the reading constructor casts it back.
