@@ -214,13 +214,22 @@ namespace Velvotra.Messages.Entities.Integration1с
                 }
             }
 
-            // Preference cross-links and PlanPos entries are never renumbered by this method.
+            // PlanPos entries are never renumbered by this method.
             for (int i = 0; i < this._planQualifiers.Count; ++i)
             {
                 if (this._planQualifiers[i].PlanPosId == oldId &&
                     this._planQualifiers[i].State == UnitState.Added)
                 {
                     this._planQualifiers[i].PlanPosId = newId;
+                }
+            }
+
+            for (int i = 0; i < this._planPreferenceCrossLinks.Count; ++i)
+            {
+                if (this._planPreferenceCrossLinks[i].PlanPosId == oldId &&
+                    this._planPreferenceCrossLinks[i].State == UnitState.Added)
+                {
+                    this._planPreferenceCrossLinks[i].PlanPosId = newId;
                 }
             }
         }
