@@ -282,7 +282,7 @@ namespace Velvotra.Messages.Entities.Integration1с
             writer.Write(_typeBudget);
             writer.Write(_typeBudgetText ?? "");
             writer.Write(_noUsingSum);
-            writer.Write(_codeDop);
+            writer.Write(_codeDop ?? "");
             writer.Write(_unFundingSumm);
             // Writes the Economy presence flag, and then the value only when one exists.
             writer.Write(_economy.HasValue);
@@ -307,10 +307,10 @@ namespace Velvotra.Messages.Entities.Integration1с
         /// </summary>
         public PlanQualifier1c GetCopy(UnitState state = UnitState.Undefined)
         {
-            // The initializer assigns Code before _year. The split therefore runs with the default
-            // current year, not the source's Year.
+            // The initializer assigns _year before Code, so the split runs with the source's Year.
             return new PlanQualifier1c()
             {
+                _year = this.Year,
                 Code = this.Code,
                 _codeDop = this.CodeDop,
                 _noUsingSum = this.NoUsingSum,
@@ -321,8 +321,7 @@ namespace Velvotra.Messages.Entities.Integration1с
                 _unFundingSumm = this._unFundingSumm,
                 _economy = this._economy,
                 State = state == UnitState.Undefined ? this.State : state,
-                _id = -1,
-                _year = this.Year
+                _id = -1
             };
         }
     }

@@ -79,8 +79,8 @@ namespace Velvotra.Messages.Entities.Plan.Plan2014
 
         /// <summary>
         /// The full code is the concatenation of all six parts. Setting it splits the value by
-        /// Year, so assignment order matters. In GetCopy, Code is assigned before _year, so the
-        /// split sees the default year rather than the copied one.
+        /// Year, so assignment order matters. In GetCopy, _year is assigned before Code, so the
+        /// split sees the copied year.
         /// </summary>
         [DataMember(Name = "Code")]
         public string Code
@@ -316,6 +316,7 @@ namespace Velvotra.Messages.Entities.Plan.Plan2014
         {
             return new PlanQualifier()
                        {
+                           _year = Year,
                            Code = Code,
                            _codeDop = CodeDop,
                            _noUsingSum = NoUsingSum,
@@ -327,7 +328,6 @@ namespace Velvotra.Messages.Entities.Plan.Plan2014
                            _economy = _economy,
                            State = state == UnitState.Undefined ? State : state,
                            _id = -1,
-                           _year = Year,
                            NotFromPurchase = NotFromPurchase,
                            _nationalProjectId = _nationalProjectId,
                            NationalProject = NationalProject
