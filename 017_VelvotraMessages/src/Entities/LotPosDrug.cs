@@ -337,9 +337,9 @@ namespace Velvotra.Messages.Entities
       this.Quantity = copy.Quantity;
       this.Packaging1Quantity = copy.Packaging1Quantity;
       this.Packaging2Quantity = copy.Packaging2Quantity;
-      // Goes through the property, so a copy without an explicit total stores its automatic sum as
-      // a fixed value.
-      this.PackagingSummaryQuantity = copy.PackagingSummaryQuantity;
+      // Copies the backing field, so a copy without an explicit total keeps using the automatic
+      // sum.
+      this._packagingSummaryQuantity = copy._packagingSummaryQuantity;
       this.DosageEnumId = copy.DosageEnumId;
       this.DosageEnumName = copy.DosageEnumName;
       this.DrugChangeReasonName = copy.DrugChangeReasonName;
