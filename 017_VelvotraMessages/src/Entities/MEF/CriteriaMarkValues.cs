@@ -34,6 +34,11 @@ namespace Velvotra.Messages.Entities.MEF
             {
                 _mark = value;
 
+                if (commissionVotingsState == null)
+                {
+                    return;
+                }
+
                 foreach (var json in commissionVotingsState.Keys)
                 {
                     if (commissionVotingsState[json] != UnitState.Deleted)
@@ -128,7 +133,7 @@ namespace Velvotra.Messages.Entities.MEF
 
         public void Write(BinaryWriter bw)
         {
-            bw.Write(Mark);
+            bw.Write(Mark ?? string.Empty);
             bw.Write(CommissionVotings.Count);
             foreach (var item in CommissionVotings)
             {
