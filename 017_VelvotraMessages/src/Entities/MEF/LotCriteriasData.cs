@@ -63,8 +63,8 @@ namespace Velvotra.Messages.Entities.MEF
             LotId = br.ReadInt32();
             LotCriteriaId = br.ReadInt32();
             LotNumber = br.ReadInt32();
-            // BinaryWriter.Write(string) throws on null, so a LotName left null by Clear cannot be
-            // written until it is set again.
+            // BinaryWriter.Write(string) throws on null, so Write stores a null LotName as an empty
+            // string and it reads back as empty.
             LotName = br.ReadString();
             LotSum = br.ReadDouble();
             CriteriaCollection = new ObservableCollection<CriteriasCollection>();
@@ -86,7 +86,7 @@ namespace Velvotra.Messages.Entities.MEF
             bw.Write(LotId);
             bw.Write(LotCriteriaId);
             bw.Write(LotNumber);
-            bw.Write(LotName);
+            bw.Write(LotName ?? string.Empty);
             bw.Write(LotSum);
             // The count goes first so the reader knows how many criteria records follow.
             bw.Write(CriteriaCollection.Count);
