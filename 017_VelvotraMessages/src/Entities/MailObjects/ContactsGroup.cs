@@ -164,7 +164,7 @@ namespace Velvotra.Messages.Entities.MailObjects
             {
                 foreach (var contactsGroup in SubGroups)
                 {
-                    if (contactsGroup.ID == id)
+                    if (contactsGroup.IsExistGroupWithId(id))
                     {
                         isExist = true;
                         break;
