@@ -348,6 +348,7 @@ namespace Velvotra.Messages.Entities.MailObjects
             // Message's equality). Messages before it have already been removed and reported.
             // MessageDeletedEvent fires before the removal, so handlers still find the message in
             // Messages.
+            messages = messages.ToList();
             for(var i = 0; i < messages.Count(); ++i)
             {
                 if(!Messages.Contains(messages.ElementAt(i)))
@@ -356,7 +357,8 @@ namespace Velvotra.Messages.Entities.MailObjects
                 }
                 else
                 {
-                    MessageDeletedEvent(this, new MessageDeletedEventArgs(messages.ElementAt(i), _id));
+                    if (MessageDeletedEvent != null)
+                        MessageDeletedEvent(this, new MessageDeletedEventArgs(messages.ElementAt(i), _id));
                     Messages.Remove(messages.ElementAt(i));
                 }
             }
@@ -373,6 +375,7 @@ namespace Velvotra.Messages.Entities.MailObjects
             // The target receives them one at a time through AddMessages, in input order.
             if(this != newFolder)
             {
+                messages = messages.ToList();
                 for(var i = 0; i < messages.Count(); ++i)
                 {
                     this._messages.Remove(messages.ElementAt(i));
