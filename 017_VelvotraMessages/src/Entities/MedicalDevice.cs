@@ -234,7 +234,7 @@ namespace Velvotra.Messages.Entities
 
     public void Modified()
     {
-      int? id = this.Id;
+      int? id = this._id;
       int num = 0;
       // Entries whose id is zero or negative remain Added even after an edit, because they have
       // never been stored.
