@@ -28,18 +28,19 @@ namespace Velvotra.Messages.Entities
         public int? ObjectId { get; set; }
         public void Write(Stream stream)
         {
-            // Writing goes through Read, which is the method that actually emits the bytes, with
-            // the same layout the stream constructor reads.
-            Read(stream);
-        }
-
-        public void Read(Stream stream)
-        {
+            // Emits the bytes with the same layout the stream constructor reads.
             var bw = new BinaryWriter(stream);
             bw.Write(Text ?? string.Empty);
             bw.Write(ObjectId.HasValue);
             if(ObjectId.HasValue)
                 bw.Write(ObjectId.Value);
+        }
+
+        public void Read(Stream stream)
+        {
+            var reader = new BinaryReader(stream);
+            Text = reader.ReadString();
+            ObjectId = reader.ReadBoolean() ? reader.ReadInt32() : (int?)null;
         }
 
         public ISerializableListItem OutRead(Stream stream)
