@@ -632,6 +632,7 @@ namespace Velvotra.Messages.Entities.Plan.Plan2014
 					return CompTypeText + " - " + CompSubTypeText;
 				}
 			}
+			private set { }
 		}
 
 		[DataMember(Name = "FeatureText")]
