@@ -294,9 +294,8 @@ namespace Velvotra.Messages.Entities.Plan
 			_writer.Write(_sourceAddress ?? string.Empty);
 			_writer.Write(_docTypeId);
 			IOUtils.Write(_writer, _editDate);
-			// Unlike the other strings this one is written without a null fallback, so it must be
-			// non-null when written.
-			_writer.Write(_documentTypeName);
+			// Like the other strings this one is written with an empty-string fallback for null.
+			_writer.Write(_documentTypeName ?? string.Empty);
 			_writer.Write(_tempFileGuid.HasValue);
 			if (_tempFileGuid.HasValue)
 				_writer.Write(_tempFileGuid.Value.ToString());
