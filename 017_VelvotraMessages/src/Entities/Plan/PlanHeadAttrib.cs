@@ -242,6 +242,7 @@ namespace Velvotra.Messages.Entities.Plan
 				Id = Id,
 				MaxLength = MaxLength,
 				Name = Name,
+				Type = Type,
 				PlanPosId = PlanPosId,
 				_templatePosId = _templatePosId,
 				_templateId = _templateId,
@@ -264,6 +265,7 @@ namespace Velvotra.Messages.Entities.Plan
 			MaxLength = attr.MaxLength;
 			FieldName = attr.FieldName;
 			Name = attr.Name;
+			Type = attr.Type;
 			Required = attr.Required;
 			Id = attr.Id;
 			DocumentAttribId = attr.DocumentAttribId;
