@@ -117,7 +117,7 @@ namespace Velvotra.Messages.Entities.Plan
             if (NationalProjectId.HasValue)
             {
                 _writer.Write(NationalProjectId.Value);
-                _writer.Write(NationalProject);
+                _writer.Write(NationalProject ?? string.Empty);
             }
 
             SetCollectionToStream(Kosgus, stream);
