@@ -1008,13 +1008,13 @@ namespace Velvotra.Messages.Entities.Plan
         }
 
         /// <summary>
-        /// Single-position variant of the spread above. It is called with no position argument, so
-        /// the guard applies the stricter whole-line rules.
+        /// Single-position variant of the spread above. It passes the position to the guard, so
+        /// the guard applies the per-position rules.
         /// </summary>
         public void CalculatePositionSymByYear(PlanningPosition position)
         {
             decimal Summ = _planQualifiers.Where((PlanQualifier p) => !p.IsDeleted).Sum((PlanQualifier r) => r.Summ);
-            if (CanCalculatePositionSymByYear())
+            if (CanCalculatePositionSymByYear(position))
             {
                 List<YearPart<int, decimal>> list = _planQualifiers.Where((PlanQualifier qualifier) => !qualifier.IsDeleted && qualifier.Summ > 0m).GroupBy((PlanQualifier qualifier) => qualifier.Year).Select(delegate (IGrouping<int, PlanQualifier> qualifierYear)
                 {
