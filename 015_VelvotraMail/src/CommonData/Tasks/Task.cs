@@ -154,6 +154,14 @@ namespace Velvotra.Mail.CommonData.Tasks
             /// </summary>
             /// <returns>Описание</returns>
             public abstract string GetDescription();
+
+            /// <summary>
+            /// Ошибка хранилища данных при выполнении этой задачи: её бросают из DoWork, когда хранилище сообщает о неудаче
+            /// </summary>
+            protected Exception StorageError()
+            {
+                return new Exception(string.Format("Произошла ошибка в хранилище данных во время выполнения операции \"{0}\".", GetDescription()));
+            }
             #endregion
 
             #region ПУБЛИЧНЫЕ МЕТОДЫ

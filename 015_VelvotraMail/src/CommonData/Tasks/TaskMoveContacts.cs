@@ -87,7 +87,7 @@ namespace Velvotra.Mail.CommonData.Tasks
                         Thread.Sleep(100);
                 }
                 else
-                    throw new Exception(String.Format("Произошла ошибка в хранилище данных во время выполнения операции \"{0}\".", GetDescription()));
+                    throw StorageError();
             }
         }
 

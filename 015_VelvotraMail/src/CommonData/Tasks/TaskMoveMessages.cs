@@ -59,7 +59,7 @@ namespace Velvotra.Mail.CommonData.Tasks
             {
                 // A false result is reported as an exception, and the on-screen lists are left
                 // unchanged.
-                throw new System.Exception(string.Format("Произошла ошибка в хранилище данных во время выполнения операции \"{0}\".", GetDescription()));
+                throw StorageError();
             }
         }
 

@@ -32,7 +32,7 @@ namespace Velvotra.Mail.CommonData.Tasks
             if (_commonData.DatabaseAdapter.AddFolders(_messagesFoldersToAdd))
                 _backgroundWorker.ReportProgress(10);
             else
-                throw new System.Exception(string.Format("Произошла ошибка в хранилище данных во время выполнения операции \"{0}\".", GetDescription()));
+                throw StorageError();
         }
 
         public override void BackGroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)

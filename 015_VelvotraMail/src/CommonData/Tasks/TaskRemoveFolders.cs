@@ -24,7 +24,7 @@ namespace Velvotra.Mail.CommonData.Tasks
             if (CommonData.DatabaseAdapter.RemoveFolders(_messagesFolders))
                 _backgroundWorker.ReportProgress(10);
             else
-                throw new System.Exception(string.Format("Произошла ошибка в хранилище данных во время выполнения операции \"{0}\".", GetDescription()));
+                throw StorageError();
         }
 
         public override void BackGroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)

@@ -50,7 +50,7 @@ namespace Velvotra.Mail.CommonData.Tasks
             if (_commonData.DatabaseAdapter.UpdateMessagesFolders(_messagesFoldersToUpdate))
                 _backgroundWorker.ReportProgress(10);
             else
-                throw new System.Exception(string.Format("Произошла ошибка в хранилище данных во время выполнения операции \"{0}\".", GetDescription()));
+                throw StorageError();
         }
 
         /// <summary>
