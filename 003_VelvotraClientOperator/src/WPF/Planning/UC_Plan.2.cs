@@ -234,15 +234,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
                     },
                     (o, args) =>
                     {
-                        var ex = args.Result as Exception;
-                        if (ex != null)
-                        {
-                            DXMessageBox.Show(this, ex.Message, "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
-                        }
-                        else
-                        {
-                            GeneralMethods.ShowCheckResults(this, args.Result as List<ErrorMessage>, "Строка плана-графика заполнена без ошибок", "Отчёт");
-                        }
+                        ShowCheckResultsOrError(args.Result);
                         IsMainDataLoading = false;
                     });
                 }
@@ -444,15 +436,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
                     },
                     (o, args) =>
                     {
-                        var ex = args.Result as Exception;
-                        if (ex != null)
-                        {
-                            DXMessageBox.Show(this, ex.Message, "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
-                        }
-                        else
-                        {
-                            GeneralMethods.ShowCheckResults(this, args.Result as List<ErrorMessage>, "Строка плана-графика заполнена без ошибок", "Отчёт");
-                        }
+                        ShowCheckResultsOrError(args.Result);
                         IsMainDataLoading = false;
                     });
                 }
@@ -554,6 +538,23 @@ namespace Velvotra.Client.Operator.WPF.Planning
                 // The result's string form is shown to the user; a null or blank result is
                 // reported as a failed import.
                 args.Result = i.import1c(this, fileName);
+            }
+        }
+
+        /// <summary>
+        /// Shows the check results, or the message of the exception that a check worker passed on
+        /// as its result.
+        /// </summary>
+        private void ShowCheckResultsOrError(object result)
+        {
+            var ex = result as Exception;
+            if (ex != null)
+            {
+                DXMessageBox.Show(this, ex.Message, "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+            else
+            {
+                GeneralMethods.ShowCheckResults(this, result as List<ErrorMessage>, "Строка плана-графика заполнена без ошибок", "Отчёт");
             }
         }
 
