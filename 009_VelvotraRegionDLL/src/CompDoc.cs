@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using System.IO;
+using System.Linq;
 
 using System.Reflection;
 
@@ -94,11 +95,8 @@ namespace Velvotra.RegionDLL
 
                         // Bookmarks are visited in name order.
                         aRange.Bookmarks.DefaultSorting = WdBookmarkSortBy.wdSortByName;
-                        List<Bookmark> marks = new List<Bookmark>();
-                        foreach (Bookmark b in aRange.Bookmarks)
-                            marks.Add(b);
                         //Цикл: для каждой закладки в документе
-                        foreach (Bookmark singleBookmark in marks)
+                        foreach (Bookmark singleBookmark in aRange.Bookmarks.Cast<Bookmark>().ToList())
                         {
                             oBookMark = (Bookmark)singleBookmark;
                             string strBookMarkValue;
@@ -583,11 +581,8 @@ namespace Velvotra.RegionDLL
             Bookmark oBookMark;
 
             aRange.Bookmarks.DefaultSorting = WdBookmarkSortBy.wdSortByName;
-            List<Bookmark> marks = new List<Bookmark>();
-            foreach (Bookmark b in aRange.Bookmarks)
-                marks.Add(b);
             //Цикл: для каждой закладки в документе
-            foreach (Bookmark singleBookmark in marks)
+            foreach (Bookmark singleBookmark in aRange.Bookmarks.Cast<Bookmark>().ToList())
             {
                 oBookMark = (Bookmark)singleBookmark;
                 string strBookMarkValue;
