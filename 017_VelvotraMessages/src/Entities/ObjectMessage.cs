@@ -13,12 +13,9 @@ namespace Velvotra.Messages.Entities
 
         public ObjectMessage(Stream stream)
         {
-            var reader = new BinaryReader(stream);
             // The order is text, then a presence flag, then the optional id. Text written as null
             // comes back as an empty string.
-            Text = reader.ReadString();
-            if (reader.ReadBoolean())
-                ObjectId = reader.ReadInt32();
+            Read(stream);
         }
 
         #endregion
