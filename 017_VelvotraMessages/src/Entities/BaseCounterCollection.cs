@@ -21,8 +21,8 @@ namespace Velvotra.Messages.Entities
 
         public virtual void Write(Stream stream)
         {
-            // The writer is reused while the stream stays the same and recreated for a new stream.
-            if (_writer == null || _writer.BaseStream != stream) _writer = new BinaryWriter(stream);
+            // The writer is made for the stream passed in, so each call writes to that stream.
+            _writer = new BinaryWriter(stream);
             // A null Message is written as empty, so it reads back as an empty string, not null.
             _writer.Write(Message ?? string.Empty);
             _writer.Write(RowsCount);
