@@ -98,10 +98,10 @@ namespace Velvotra.Messages.Entities
 
             if(date.TruMeasureUnitCross != null && date.TruMeasureUnitCross.Any())
             {
-                // An incoming link is kept only if it differs from every local link in both TruId
-                // and EnumId, so sharing either one with any local link excludes it.
+                // An incoming link is kept unless some local link has both the same TruId
+                // and the same EnumId.
                 var trulist = date.TruMeasureUnitCross.Where(p =>
-                        TruMeasureUnitCross.All(o => p.TruId != o.TruId && p.EnumId != o.EnumId)
+                        TruMeasureUnitCross.All(o => p.TruId != o.TruId || p.EnumId != o.EnumId)
                 );
                 TruMeasureUnitCross.AddRange(trulist);
             }
