@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using Velvotra.Common.WPF.PreliminaryOrders.ViewModel;
 using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.PreliminaryOrders;
@@ -33,6 +34,17 @@ namespace Velvotra.Tests.PreliminaryOrders
             {
                 PermissionSet.LocalPermissions = previous;
             }
+        }
+
+        [Fact]
+        public void An_order_with_a_national_project_but_no_project_names_goes_through_the_stream()
+        {
+            var stream = new MemoryStream();
+            new PreliminaryOrder { PreliminaryOrderId = 5, NationalProjectId = 3 }.Write(stream);
+            stream.Position = 0;
+
+            var copy = new PreliminaryOrder(stream);
+            Assert.Equal(new object[] { 5, 3, "", "" }, new object[] { copy.PreliminaryOrderId, copy.NationalProjectId, copy.NationalProjectCode, copy.NationalProject });
         }
     }
 }

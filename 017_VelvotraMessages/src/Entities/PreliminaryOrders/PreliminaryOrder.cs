@@ -734,8 +734,8 @@ namespace Velvotra.Messages.Entities.PreliminaryOrders
             if (NationalProjectId.HasValue)
             {
                 _writer.Write(NationalProjectId.Value);
-                _writer.Write(NationalProjectCode);
-                _writer.Write(NationalProject);
+                _writer.Write(NationalProjectCode ?? string.Empty);
+                _writer.Write(NationalProject ?? string.Empty);
             }
 
             _writer.Write(SignCount);
