@@ -399,7 +399,7 @@ namespace Velvotra.Messages.Entities.Provision
                         // Because lifted comparison makes null != 0 true, the HasValue check is
                         // what keeps a missing percent out of this branch. GuaranteeData is this
                         // object unless the row is marked deleted.
-                        if (GuaranteeData.PrepaymentGuaranteePercent != 0 &&
+                        if (GuaranteeData != null && GuaranteeData.PrepaymentGuaranteePercent != 0 &&
                             GuaranteeData.PrepaymentGuaranteePercent.HasValue &&
                             ParentObject.TreasurySupportType == Constants.TreasurySupportType.SettlementsUnderTermsOfAdvancePaymentsTreasurySupport &&
                             ParentObject.IsTreasureSupport)
@@ -459,6 +459,8 @@ namespace Velvotra.Messages.Entities.Provision
                 // empty strings differ here, so a null value that comes back empty after Write and
                 // Read counts as a change. AccountsInformation and the delivery, service and
                 // prepayment values are not part of this check.
+                if (_originalData == null)
+                    return false;
                 return _originalData._additionalGuaranteeInformation != _additionalGuaranteeInformation ||
                     _originalData.BIC != BIC ||
                     _originalData.CorrespondentAccount != CorrespondentAccount ||
