@@ -233,12 +233,12 @@ namespace Velvotra.Messages.Entities.PurchasePlan
             }
 
             // Changes to linked positions mark the remark Modified through RowState even when its
-            // own fields are equal, and even when it is Deleted.
-            if ((RowState != DataRowState.Deleted
+            // own fields are equal, unless it is Deleted.
+            if (RowState != DataRowState.Deleted
                 && (Id != standard.Id
                     || !string.Equals(Text, standard.Text)
-                    || TypeId != standard.TypeId))
-                || this.Positions.Any(p => p.RowState != DataRowState.Unchanged))
+                    || TypeId != standard.TypeId
+                    || this.Positions.Any(p => p.RowState != DataRowState.Unchanged)))
             {
                 RowState = DataRowState.Modified;
             }
