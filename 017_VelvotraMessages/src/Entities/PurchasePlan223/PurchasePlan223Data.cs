@@ -347,10 +347,10 @@ namespace Velvotra.Messages.Entities.PurchasePlan223
 				return;
 			}
 			// Only these fields decide Modified; a change to strings such as CustomerName, Status,
-			// EtpUrl or UrlOS alone leaves the state as it was. Name must not be null here.
+			// EtpUrl or UrlOS alone leaves the state as it was. Name may be null here.
 			if (Id != standard.Id || CustomerId != standard.CustomerId || StartYear != standard.StartYear || EndYear != standard.EndYear ||
 				TradePlatformId != standard.TradePlatformId || PurchasePlanType != standard.PurchasePlanType ||
-				ApproveDate != standard.ApproveDate || !Name.Equals(standard.Name) || SummSizeCh15 != standard.SummSizeCh15 || ReportingYear != standard.ReportingYear)
+				ApproveDate != standard.ApproveDate || !string.Equals(Name, standard.Name) || SummSizeCh15 != standard.SummSizeCh15 || ReportingYear != standard.ReportingYear)
 			{
 				// The state is only ever raised to Modified here; a record that matches the
 				// reference again keeps its earlier state.
