@@ -264,7 +264,7 @@ namespace Velvotra.Messages.Entities.PurchasePlan
         public void CommitChanges()
         {
             // Requires that EditingCopy was accessed or created first, otherwise _editingCopy is
-            // null. LimitSum and LimitBalance are not copied back.
+            // null.
             Id = _editingCopy.Id;
             ParentId = _editingCopy.ParentId;
             BudgetTypeId = _editingCopy.BudgetTypeId;
@@ -277,6 +277,8 @@ namespace Velvotra.Messages.Entities.PurchasePlan
             AdditionalClassification = _editingCopy.AdditionalClassification;
             Sum = _editingCopy.Sum;
             Year = _editingCopy.Year;
+            LimitSum = _editingCopy.LimitSum;
+            LimitBalance = _editingCopy.LimitBalance;
             SetRowStatus();
         }
 
@@ -311,13 +313,16 @@ namespace Velvotra.Messages.Entities.PurchasePlan
             }
 
             // Needs a baseline here. With no argument and no original copy this dereferences null.
-            // Limit values and BudgetTypeText are not compared.
+            // Limit values and BudgetTypeText are compared as well.
             if (this.Id != standard.Id
                 || this.ParentId != standard.ParentId
                 || !Equals(this.BudgetTypeId, standard.BudgetTypeId)
                 || !string.Equals(Code, standard.Code)
                 || this.Sum != standard.Sum
-                || Year != standard.Year)
+                || Year != standard.Year
+                || LimitSum != standard.LimitSum
+                || LimitBalance != standard.LimitBalance
+                || !string.Equals(BudgetTypeText, standard.BudgetTypeText))
             {
                 // Never resets to Unchanged. Once Modified, a row stays Modified until
                 // ApplyChanges.

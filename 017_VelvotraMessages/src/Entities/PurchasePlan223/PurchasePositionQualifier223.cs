@@ -272,8 +272,7 @@ namespace Velvotra.Messages.Entities.PurchasePlan223
 		/// </summary>
 		public void CommitChanges()
 		{
-			// LimitSum and LimitBalance are not taken from the editing copy and keep their current
-			// values.
+			// LimitSum and LimitBalance are taken from the editing copy as well.
 			Id = _editingCopy.Id;
 			ParentId = _editingCopy.ParentId;
 			BudgetTypeId = _editingCopy.BudgetTypeId;
@@ -286,6 +285,8 @@ namespace Velvotra.Messages.Entities.PurchasePlan223
 			AdditionalClassification = _editingCopy.AdditionalClassification;
 			Sum = _editingCopy.Sum;
 			Year = _editingCopy.Year;
+			LimitSum = _editingCopy.LimitSum;
+			LimitBalance = _editingCopy.LimitBalance;
 			SetRowStatus();
 		}
 
@@ -314,10 +315,11 @@ namespace Velvotra.Messages.Entities.PurchasePlan223
 			}
 			// Code is compared as the joined string, so moving characters between parts without
 			// changing the whole string does not count as a change. LimitSum, LimitBalance and
-			// BudgetTypeText are not compared.
+			// BudgetTypeText are compared as well.
 			if (Id != standard.Id || ParentId != standard.ParentId || !Equals(BudgetTypeId, standard.BudgetTypeId) ||
 				!string.Equals(Code, standard.Code)  || Sum != standard.Sum ||
-				Year != standard.Year)
+				Year != standard.Year || LimitSum != standard.LimitSum ||
+				LimitBalance != standard.LimitBalance || !string.Equals(BudgetTypeText, standard.BudgetTypeText))
 			{
 				RowState = DataRowState.Modified;
 			}
