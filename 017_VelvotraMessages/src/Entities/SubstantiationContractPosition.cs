@@ -178,8 +178,24 @@ namespace Velvotra.Messages.Entities
         public void Revert()
         {
             if (RowState == DataRowState.Deleted)
+            {
+                if (_hasDeletedValues)
+                {
+                    ContractPrice = _deletedPrice;
+                    ContractQuantity = _deletedQuantity;
+                    _consumablesCost = _deletedConsumablesCost;
+                    _maintenanceCost = _deletedMaintenanceCost;
+                    _hasDeletedValues = false;
+                }
                 RowState = Id < 0 ? DataRowState.Added : DataRowState.Unchanged;
+            }
         }
+
+        private Decimal _deletedPrice;
+        private Decimal _deletedQuantity;
+        private Decimal? _deletedConsumablesCost;
+        private Decimal? _deletedMaintenanceCost;
+        private Boolean _hasDeletedValues;
 
         /// <summary>
         /// Zeroes the amounts after marking deleted so a deleted position adds nothing to Sum or to
@@ -187,6 +203,11 @@ namespace Velvotra.Messages.Entities
         /// </summary>
         public override void Delete()
         {
+            _deletedPrice = ContractPrice;
+            _deletedQuantity = ContractQuantity;
+            _deletedConsumablesCost = _consumablesCost;
+            _deletedMaintenanceCost = _maintenanceCost;
+            _hasDeletedValues = true;
             base.Delete();
             ContractPrice = 0;
             ContractQuantity = 0;
