@@ -38,7 +38,7 @@ namespace Velvotra.Messages.Entities
         /// </summary>
         public void Added()
         {
-            State = DataRowState.Added;
+            State = DataRowState.Unchanged;
         }
 
         /// <summary>
