@@ -55,10 +55,10 @@ namespace Velvotra.Messages.Entities
         }
 
         /// <summary>
-        /// This constructor does not call the default one, so the string properties stay null, and
-        /// Write would throw on a null string.
+        /// This constructor calls the default one, so the string properties start empty.
         /// </summary>
         public TicketEntity(int entityTypeId, int ticketId)
+            : this()
         {
             EntityType = entityTypeId;
             TicketId = ticketId;
