@@ -18,5 +18,17 @@ namespace Velvotra.Tests.PreliminaryOrders
             position.Characteristics.Add(new TruCharacteristic());  // не из каталога - ручная
             Assert.True(new PreliminaryOrderPositionVisibilityTools(new PreliminaryOrderPositionVM(position, data)).AddCharacteristicInfoReason);
         }
+
+        [Fact]
+        public void Filling_a_characteristic_twice_from_the_same_source_keeps_the_values()
+        {
+            var source = new TruCharacteristic { Values = new List<TruCharacteristicValue> { new TruCharacteristicValue() } };
+            var target = new TruCharacteristic();
+            target.Fill(source);
+            target.Fill(source);
+
+            Assert.Single(source.Values);
+            Assert.Single(target.Values);
+        }
     }
 }

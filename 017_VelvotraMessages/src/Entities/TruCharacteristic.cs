@@ -335,9 +335,9 @@ namespace Velvotra.Messages.Entities
             {
                 ValueState = DataRowState.Modified;
             }
-            // This clears the current list object, which may be shared with another
-            // characteristic.
-            Values.Clear();
+            // The current list object may be shared with another characteristic, so it is
+            // replaced with an empty list instead of being cleared.
+            _values = new List<TruCharacteristicValue>();
             
             // The source list is taken by reference, not copied, so both characteristics share the
             // same values.
