@@ -89,11 +89,16 @@ namespace Velvotra.Messages.Entities
                         // comments are only shown for No.
                         result.Comment = String.Empty;
                     }
-                    else
+                    else if (value == false)
                     {
                         result.No = true;
                         result.Yes = false;
                         result.Ignore = false;
+                    }
+                    else
+                    {
+                        result.Yes = false;
+                        result.No = false;
                     }
                 }
             }
