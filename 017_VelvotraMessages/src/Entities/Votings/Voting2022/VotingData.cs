@@ -190,8 +190,8 @@ namespace Velvotra.Messages.Entities.Votings.Voting2022
         {
             get
             {
-                // Only child objects are inspected. The object's own state and its scalar fields
-                // do not make this report a change.
+                // The object's own row state is inspected first, then its child objects.
+                if (RowState == DataRowState.Added || RowState == DataRowState.Modified || RowState == DataRowState.Deleted) return true;
                 if (CompetitiveCommissionSession?.IsChanged == true) return true;
                 if (CriteriaVoteData?.IsChanged == true) return true;
                 if (VotingSources?.Any(x => x.IsChanged) == true) return true;
