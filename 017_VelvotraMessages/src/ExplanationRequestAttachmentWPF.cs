@@ -124,6 +124,7 @@ namespace Velvotra.Messages
                     return UnitState.Deleted;
                 return UnitState.Unchanged;
             }
+            private set { }
         }
 
 
