@@ -226,7 +226,7 @@ namespace Velvotra.Messages
             get { return _doublePeriodBeg != 0 ? _doublePeriodBeg.ToString() : ""; }
             set
             {
-                _doublePeriodBeg = decimal.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out var val) ? val : 0;
+                _doublePeriodBeg = decimal.TryParse(value, NumberStyles.Any, CultureInfo.CurrentCulture, out var val) ? val : 0;
                 OnPropertyChanged(nameof(DoublePeriodBeg));
                 OnPropertyChanged(nameof(DoublePeriodBegView));
             }
@@ -237,7 +237,7 @@ namespace Velvotra.Messages
             get { return _doublePeriodEnd != 0 ? _doublePeriodEnd.ToString() : ""; }
             set
             {
-                _doublePeriodEnd = decimal.TryParse(value, NumberStyles.Any,CultureInfo.InvariantCulture, out var val) ? val : 0;
+                _doublePeriodEnd = decimal.TryParse(value, NumberStyles.Any,CultureInfo.CurrentCulture, out var val) ? val : 0;
                 OnPropertyChanged(nameof(DoublePeriodEnd));
                 OnPropertyChanged(nameof(DoublePeriodEndView));
             }
