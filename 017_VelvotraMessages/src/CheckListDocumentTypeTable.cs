@@ -70,13 +70,13 @@ namespace Velvotra.Messages
         /// <param name="stream">Поток на выходе.</param>
         public virtual void Write(Stream stream)
         {
-            // The order here must match Read exactly. This record has no null flags, so both
-            // strings must be non-null when written.
+            // The order here must match Read exactly. This record has no null flags, so a null
+            // string is written as empty.
             var writer = new BinaryWriter(stream);
             writer.Write(Convert.ToInt32(this.State));
             writer.Write(this.CheckListDocType_Id);
-            writer.Write(this.DisplayedName);
-            writer.Write(this.DocType_Name); 
+            writer.Write(this.DisplayedName ?? string.Empty);
+            writer.Write(this.DocType_Name ?? string.Empty); 
         }
 
         /// <summary>Чтение данных из потока.

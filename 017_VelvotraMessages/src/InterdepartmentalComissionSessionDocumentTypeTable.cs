@@ -80,8 +80,8 @@ namespace Velvotra.Messages {
             BinaryWriter writer = new BinaryWriter(stream);
             writer.Write(System.Convert.ToInt32((global::Velvotra.UnitState)(this.State)));
             writer.Write(this.InterdepartmentalComissionSessionDocumentType_Id);
-            writer.Write(this.DisplayedName);
-            writer.Write(this.DocType_Name);
+            writer.Write(this.DisplayedName ?? System.String.Empty);
+            writer.Write(this.DocType_Name ?? System.String.Empty);
         }
         
         /// <summary>

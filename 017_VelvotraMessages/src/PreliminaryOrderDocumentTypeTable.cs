@@ -60,15 +60,14 @@ namespace Velvotra.Messages
     
         /// <summary>
         /// The fixed order is State, Id, DisplayedName, DocType_Name, and Read must follow it.
-        /// There are no null flags, so a null name throws on write. Records filled by Reader always
-        /// carry non-null strings.
+        /// There are no null flags, so a null name is written as empty.
         /// </summary>
         public virtual void Write(Stream stream) {
             BinaryWriter writer = new BinaryWriter(stream);
             writer.Write(Convert.ToInt32(this.State));
             writer.Write(this.PreliminaryOrderDocumentType_Id);
-            writer.Write(this.DisplayedName);
-            writer.Write(this.DocType_Name);
+            writer.Write(this.DisplayedName ?? string.Empty);
+            writer.Write(this.DocType_Name ?? string.Empty);
         }
 
         public virtual void Read(Stream stream) {

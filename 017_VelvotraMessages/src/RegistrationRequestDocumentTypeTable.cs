@@ -60,15 +60,15 @@ namespace Velvotra.Messages
 
     
         /// <summary>
-        /// The layout is State, Id, DisplayedName, DocType_Name, with no null flags, so both
-        /// strings must be non-null. Read must consume the fields in the same order.
+        /// The layout is State, Id, DisplayedName, DocType_Name, with no null flags, so a null
+        /// string is written as empty. Read must consume the fields in the same order.
         /// </summary>
         public virtual void Write(Stream stream) {
             BinaryWriter writer = new BinaryWriter(stream);
             writer.Write(Convert.ToInt32(this.State));
             writer.Write(this.RegistrationRequestDocumentType_Id);
-            writer.Write(this.DisplayedName);
-            writer.Write(this.DocType_Name);
+            writer.Write(this.DisplayedName ?? string.Empty);
+            writer.Write(this.DocType_Name ?? string.Empty);
         }
 
         public virtual void Read(Stream stream) {

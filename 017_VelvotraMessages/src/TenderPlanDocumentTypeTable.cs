@@ -61,16 +61,15 @@ namespace Velvotra.Messages
 
     
         /// <summary>
-        /// Layout is State, Id, DisplayedName, Plan_DocType_Name, with no null flags. Either string
-        /// being null makes the write throw, so Reader's empty-string defaults keep database-loaded
-        /// records writable.
+        /// Layout is State, Id, DisplayedName, Plan_DocType_Name, with no null flags. A null string
+        /// is written as empty.
         /// </summary>
         public virtual void Write(Stream stream) {
             BinaryWriter writer = new BinaryWriter(stream);
             writer.Write(Convert.ToInt32(this.State));
             writer.Write(this.Plan_DocType_Id);
-            writer.Write(this.DisplayedName);
-            writer.Write(this.Plan_DocType_Name);
+            writer.Write(this.DisplayedName ?? string.Empty);
+            writer.Write(this.Plan_DocType_Name ?? string.Empty);
 
         }
 
