@@ -610,9 +610,10 @@ namespace Velvotra.Messages
             this.CodeOKVED = item.Code;
 
             var self = (LotPosition)this;
-            // Setting OKVED also replaces the property list, so whichever of SetCatalogGroup and
-            // SetOKVED is called last decides the properties.
-            self.FillPropertiesFromCatalogItem(item);
+            // Setting OKVED fills the property list only when no catalogue group is set, so the
+            // group's properties and their entered values are kept.
+            if (!this.NodeId.HasValue)
+                self.FillPropertiesFromCatalogItem(item);
         }
 
         [DataMember(Name = "HasChanges")]
