@@ -130,8 +130,8 @@ namespace Velvotra.Messages.MeasureUnits {
 			private set { }
 		}
 		public override string ToString() {
-			// FullName is used as a format string, so braces in a name would make this throw.
-			return string.Format(FullName);
+			// FullName is returned as is; a unit without a name yields an empty string.
+			return FullName ?? string.Empty;
 		}
 
 		/// <summary>
