@@ -226,6 +226,11 @@ namespace Velvotra.Messages
             return true;
 
         }
+
+        public override int GetHashCode()
+        {
+            return _id;
+        }
         #endregion
 
         /// <summary>

@@ -146,6 +146,15 @@ namespace Velvotra.Messages
 
             return true;
         }
+
+        /// <summary>
+        /// Возвращает хэш-код, согласованный с Equals.
+        /// </summary>
+        /// <returns></returns>
+        public override int GetHashCode()
+        {
+            return _id ^ (_title == null ? 0 : _title.GetHashCode());
+        }
         #endregion
 
 

@@ -232,6 +232,11 @@ namespace Velvotra.Messages
             return true;
 
         }
+
+        public override int GetHashCode()
+        {
+            return _id;
+        }
         #endregion
 
         [System.Runtime.Serialization.DataMemberAttribute(Name = "ParametersDeclaration")]
