@@ -28,6 +28,7 @@ namespace Velvotra.Messages.OpenAuction
         [DataMember]
         private PrimaryKeyCollection<Offer> _offers = new PrimaryKeyCollection<Offer>();
 
+        [DataMember(Name = "_cardNumberOriginal")]
         private int? _cardNumberOriginal = null;
         [DataMember(Name = "_acceptedToTradeOriginal")]
         private bool _acceptedToTradeOriginal = false;
