@@ -150,7 +150,7 @@ namespace Velvotra.Messages.OpenAuction
             writer.Write(_code);
             writer.Write(_startDate.Ticks);
             writer.Write(_status);
-            writer.Write(MeasureUnit);
+            writer.Write(MeasureUnit ?? string.Empty);
             writer.Write(MeasureUnitDecimals);
             writer.Write(_placingWay);
         }
