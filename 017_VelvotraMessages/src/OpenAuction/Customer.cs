@@ -29,6 +29,13 @@ namespace Velvotra.Messages.OpenAuction
         /// </summary>
         private PrimaryKeyCollection<Lot> _lots = new PrimaryKeyCollection<Lot>();
 
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            LotLinks = new List<int>();
+            _lots = new PrimaryKeyCollection<Lot>();
+        }
+
         #region Constructor
         public Customer(int id)
         {
@@ -154,7 +161,7 @@ namespace Velvotra.Messages.OpenAuction
         {
             BinaryWriter writer = new BinaryWriter(stream);
             writer.Write(_id);
-            writer.Write(_name);
+            writer.Write(_name == null ? string.Empty : _name);
             // Null full name and property are written as empty strings, so after a round trip they
             // read back as empty, not null.
             writer.Write(_fullName==null?string.Empty:_fullName);
