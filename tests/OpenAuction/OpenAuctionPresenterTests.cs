@@ -55,5 +55,16 @@ namespace Velvotra.Tests.OpenAuction
 
             Assert.Equal("(1 500,50 руб.)", (-1500.5m).ToString("C", format));
         }
+
+        [Fact]
+        public void Nine_steps_down_from_the_start_step_reach_the_minimal_step()
+        {
+            var lot = new Velvotra.Messages.OpenAuction.Lot(7, 0.05m, 0.005m, 0.005m) { Sum = 1000m, LotIsUp = true };
+            lot.CurrentStep = lot.StartStep;
+            for (int i = 0; i < 9; i++)
+                lot.NextStep();
+
+            Assert.True(lot.StepIsMinimal);
+        }
     }
 }

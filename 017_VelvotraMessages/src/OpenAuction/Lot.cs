@@ -334,9 +334,9 @@ namespace Velvotra.Messages.OpenAuction
                 // price are left alone; otherwise they are recomputed against the new start price.
                 if (_currentStep > 0.0M) // сумма устанавливается вторым оператором. Пересчитываем индекс, если установка была не первая 
                 {
-                    // Index is how many whole start steps the current step lies below the start
+                    // Index is how many step decrements the current step lies from the start
                     // step, rounded by Convert.ToInt32 (banker's rounding on .5).
-                    _stepIndex = System.Convert.ToInt32((this.StartStep - _currentStep) / this.StartStep);
+                    _stepIndex = System.Convert.ToInt32(Math.Abs(this.StartStep - _currentStep) / (_startPrice * _stepDelta));
                     // Clamps the index so it never exceeds the last position implied by start/min
                     // ratio; with 0.05 and 0.005 the cap is 9.
                     _stepIndex = Math.Min(_stepIndex, System.Convert.ToInt32(_startStep / _minStep) - 1);
@@ -533,9 +533,9 @@ namespace Velvotra.Messages.OpenAuction
                 // not recompute the offered price before the start price arrives.
                 if (_startPrice > 0.0M) // проверка _startPrice > 0.0M, иначе при копировании лотов поменятся стартовые цены
                 {
-                    // StartStep is zero when the start price is zero, so this division only runs
-                    // behind the guard above.
-                    _stepIndex = System.Convert.ToInt32((StartStep - _currentStep) / StartStep);
+                    // The step decrement is zero when the start price is zero, so this division only
+                    // runs behind the guard above. The index stays within the steps list.
+                    _stepIndex = Math.Min(System.Convert.ToInt32(Math.Abs(StartStep - _currentStep) / (_startPrice * _stepDelta)), _stepCount - 1);
                     CalculateLotOffer();
                 }
             }
@@ -554,6 +554,7 @@ namespace Velvotra.Messages.OpenAuction
                 }
                 return 0.0M;
             }
+            private set { }
         }
         /// <summary>
         /// стартовый размер шага в предложении
@@ -609,7 +610,7 @@ namespace Velvotra.Messages.OpenAuction
                     {
                         // Balance is the distance between the best price and the start price, less
                         // one current step, signed so it is positive in the bidding direction.
-                        return MathUtils.Round(LotIsUp ? _best.Price.Value - _startPrice - _currentStep : _startPrice - _best.Price.Value + _currentStep, Lot.Decimals);
+                        return MathUtils.Round(LotIsUp ? _best.Price.Value - _startPrice - _currentStep : _startPrice - _best.Price.Value - _currentStep, Lot.Decimals);
                     }
                 }
                 return 0.0M;
@@ -806,7 +807,7 @@ namespace Velvotra.Messages.OpenAuction
                     // price entirely.
                     BestOffer.Price = null;
                 }
-                if (this.LotPeriod != 0)
+                if (this.LotPeriod != 0 && _stepsCount != 0)
                     this.SetLastStep(); // рекалькуляция
                 return true;
             }
@@ -1221,7 +1222,7 @@ namespace Velvotra.Messages.OpenAuction
         {
             var writer = new BinaryWriter(stream);
             writer.Write(_id);
-            writer.Write(_name);
+            writer.Write(_name ?? string.Empty);
             writer.Write(_number);
             writer.Write(_sum);
             writer.Write(_status);
