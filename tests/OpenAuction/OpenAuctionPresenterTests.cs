@@ -57,6 +57,19 @@ namespace Velvotra.Tests.OpenAuction
         }
 
         [Fact]
+        public void Merging_into_a_state_without_a_competition_takes_the_competition_and_lots()
+        {
+            var state = new Velvotra.Messages.OpenAuction.OpenAuctionData();
+            var update = new Velvotra.Messages.OpenAuction.OpenAuctionData { Competition = new Velvotra.Messages.OpenAuction.Competition(5, "TRADE") };
+            update.Lots.Add(new Velvotra.Messages.OpenAuction.Lot(7));
+
+            state.Merge(update);
+
+            Assert.Equal(5, state.Competition.Id);
+            Assert.True(state.Lots.Contains(7));
+        }
+
+        [Fact]
         public void Nine_steps_down_from_the_start_step_reach_the_minimal_step()
         {
             var lot = new Velvotra.Messages.OpenAuction.Lot(7, 0.05m, 0.005m, 0.005m) { Sum = 1000m, LotIsUp = true };

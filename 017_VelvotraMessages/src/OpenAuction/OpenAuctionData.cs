@@ -294,9 +294,11 @@ namespace Velvotra.Messages.OpenAuction
 		{
 			if (update.Competition != null)
 			{
-				// Requires a current competition; an update carrying one while this state has none
-				// throws NullReferenceException.
-				_competition.Merge(update.Competition);
+				// A state without a competition takes the update's competition by reference.
+				if (_competition == null)
+					_competition = update.Competition;
+				else
+					_competition.Merge(update.Competition);
 			}
 
 			// Items new to this state are added by reference, so the update object and this state
@@ -409,16 +411,16 @@ namespace Velvotra.Messages.OpenAuction
 			foreach (var customer in _customers)
 				customer.LinkWithLots(_lots);
 
-			// Requires Competition to be set, or this loop throws.
+			// Without a Competition, best offers are computed with each lot's own flag.
 			foreach (Lot lot in _lots)
 			{
 				var isPublic = lot.IsPublicOffer;
 				// For the step-reduction placing way, best offers are always computed as if
 				// public, then the lot's own flag is restored.
-				if (this.Competition.PlacingWay == ReductionByStepPlacingWay)
+				if (this.Competition != null && this.Competition.PlacingWay == ReductionByStepPlacingWay)
 					lot.IsPublicOffer = true;
 				lot.CalculateBestOffers();
-				if (this.Competition.PlacingWay == ReductionByStepPlacingWay)
+				if (this.Competition != null && this.Competition.PlacingWay == ReductionByStepPlacingWay)
 					lot.IsPublicOffer = isPublic;
 			}
 		}
