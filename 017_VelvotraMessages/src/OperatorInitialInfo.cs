@@ -154,8 +154,8 @@ namespace Velvotra.Messages
             {
                 _calendarInfo[i].Write(stream);
             }
-            writer.Write(RegistersData.Length);
-            for (int i = 0; i < RegistersData.Length; i++)
+            writer.Write(RegistersData?.Length ?? 0);
+            for (int i = 0; i < RegistersData?.Length; i++)
             {
                 RegistersData[i].Write(stream);
             }
