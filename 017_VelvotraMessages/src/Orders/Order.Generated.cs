@@ -70,13 +70,13 @@ namespace Velvotra.Messages.Orders
         /// </summary>
         [DataMember(Name = "ParametersDeclaration")]
         public string ParametersDeclaration = @"DECLARE @ID int; SET @ID = ?; 
-    DECLARE @Name varchar; SET @Name = ?; DECLARE @OutputNumber varchar; SET @OutputNumber = ?; 
-    DECLARE @OutputDate datetime; SET @OutputDate = ?; DECLARE @InputNumber varchar; SET @InputNumber = ?; 
+    DECLARE @Name varchar(max); SET @Name = ?; DECLARE @OutputNumber varchar(max); SET @OutputNumber = ?; 
+    DECLARE @OutputDate datetime; SET @OutputDate = ?; DECLARE @InputNumber varchar(max); SET @InputNumber = ?; 
     DECLARE @InputDate datetime; SET @InputDate = ?; DECLARE @PlacingType int; SET @PlacingType = ?; 
     DECLARE @GroupId int; SET @GroupId = ?;
     DECLARE @CustomerId int; SET @CustomerId = ?;
-    DECLARE @Status varchar; SET @Status = ?; DECLARE @CreateDate datetime; SET @CreateDate = ?; 
-    DECLARE @ContactPerson int; SET @ContactPerson = ?; DECLARE @Owner varchar; SET @Owner = ?; ";
+    DECLARE @Status varchar(max); SET @Status = ?; DECLARE @CreateDate datetime; SET @CreateDate = ?; 
+    DECLARE @ContactPerson int; SET @ContactPerson = ?; DECLARE @Owner varchar(max); SET @Owner = ?; ";
 
         [DataMember(Name = "_defaultCatalogGroup")]
         private CatalogItem _defaultCatalogGroup;
