@@ -177,8 +177,8 @@ namespace Velvotra.Messages.Orders
             writer.Write((int)_rowState);
             writer.Write(_id);
             writer.Write(_orderId);
-            writer.Write(_name);
-            writer.Write(_fileName);
+            writer.Write(_name ?? String.Empty);
+            writer.Write(_fileName ?? String.Empty);
 
             // Nullable strings are written as a presence flag followed by the value, because
             // BinaryWriter.Write(string) throws on null.
@@ -211,7 +211,7 @@ namespace Velvotra.Messages.Orders
             writer.Write(_currentUserIsLockOwner);
 
             writer.Write(_status);
-            writer.Write(_type);
+            writer.Write(_type ?? String.Empty);
             writer.Write(_typeId);
             // A missing date is written as 0, so a date whose binary form is 0 comes back as null.
             writer.Write(_dateAdd?.Ticks ?? 0);
