@@ -1,6 +1,8 @@
+using System.Data;
 using System.Linq;
 using Velvotra.Common;
 using Velvotra.Messages.Entities;
+using Velvotra.Messages.Orders;
 using Velvotra.Messages.Tools;
 using Xunit;
 
@@ -33,6 +35,21 @@ namespace Velvotra.Tests.Messages
 
             order.Qualifiers[1].Delete();
             Assert.Equal(MessageType.Error, CheckOrderQualifiersYear.CheckSum(order).Single().Type);
+        }
+
+        [Fact]
+        public void Editing_request_properties_of_a_loaded_position_marks_it_changed()
+        {
+            var table = new DataTable();
+            for (int i = 0; i < 13; i++) table.Columns.Add();
+            table.Rows.Add();
+            using (var reader = table.CreateDataReader())
+            {
+                reader.Read();
+                var position = new OrderPosition(reader);
+                position.RequestProperties = "color: blue";
+                Assert.True(position.HasChanges);
+            }
         }
     }
 }

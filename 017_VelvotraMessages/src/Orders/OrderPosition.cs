@@ -730,7 +730,7 @@ namespace Velvotra.Messages.Orders
 		{
 			if (!Equals(oldValue, newValue) && State != UnitState.Added && State != UnitState.Deleted)
 			{
-				State = UnitState.Changed;
+				_state = UnitState.Changed;
 			}
 		}
 
