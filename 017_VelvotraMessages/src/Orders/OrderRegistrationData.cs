@@ -365,7 +365,7 @@ namespace Velvotra.Messages.Orders
                 // This is reached only when exactly one of the two values is null.
                 return true;
             }            
-            
+            private set { }
         }
 
         /// <summary>
@@ -384,7 +384,7 @@ namespace Velvotra.Messages.Orders
 
                 return true;
             }
-
+            private set { }
         }
 
         /// <summary>
