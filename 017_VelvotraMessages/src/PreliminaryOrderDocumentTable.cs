@@ -87,7 +87,7 @@ namespace Velvotra.Messages
             w.Write(DocumentDesc == null);
             w.Write(DocumentDesc ?? string.Empty);
             // DocumentName is written without a null flag.
-            w.Write(DocumentName);
+            w.Write(DocumentName ?? string.Empty);
             w.Write(EditDate.Ticks);
             w.Write(FileName == null);
             w.Write(FileName ?? string.Empty);
