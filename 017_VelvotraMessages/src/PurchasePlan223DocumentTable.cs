@@ -81,7 +81,7 @@ namespace Velvotra.Messages
             // placeholder before moving to the next field.
             w.Write(DocumentDesc == null);
             w.Write(DocumentDesc ?? string.Empty);
-            w.Write(DocumentName);
+            w.Write(DocumentName ?? string.Empty);
             w.Write(EditDate.Ticks);
             w.Write(FileName == null);
             w.Write(FileName ?? string.Empty);

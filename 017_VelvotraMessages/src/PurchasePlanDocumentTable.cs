@@ -81,7 +81,7 @@ namespace Velvotra.Messages
             // layout the same whether the value is null or not.
             w.Write(DocumentDesc == null);
             w.Write(DocumentDesc ?? string.Empty);
-            w.Write(DocumentName);
+            w.Write(DocumentName ?? string.Empty);
             w.Write(EditDate.Ticks);
             w.Write(FileName == null);
             w.Write(FileName ?? string.Empty);

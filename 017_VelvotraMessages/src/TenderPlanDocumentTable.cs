@@ -122,9 +122,8 @@ namespace Velvotra.Messages
             writer.Write(TS.Ticks);
             writer.Write(DocumentDesc == null);
             writer.Write((DocumentDesc == null ? string.Empty : DocumentDesc));
-            // DocumentName has no null flag; BinaryWriter.Write throws ArgumentNullException if it
-            // is null.
-            writer.Write(DocumentName);
+            // DocumentName has no null flag; a null name is written as an empty string.
+            writer.Write(DocumentName ?? string.Empty);
             writer.Write(EditDate.Ticks);
             writer.Write(FileName == null);
             writer.Write((FileName == null ? string.Empty : FileName));
