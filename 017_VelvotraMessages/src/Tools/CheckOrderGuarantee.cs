@@ -47,7 +47,7 @@ namespace Velvotra.Messages.Tools
             // This 2 percent cap is checked only when an active preference with Id 2 exists.
             var preference = order.Preferences.FirstOrDefault(x => x.IsDeleted == false && x.PreferenceId == 2);
             if (preference != null)
-                if (order.Guarantees.FirstOrDefault(x => x.IsDeleted == false && x.Percent > 2) != null)
+                if (order.Guarantees.FirstOrDefault(x => x.IsDeleted == false && x.GuaranteeType == GuaranteeTypes.OfferGuarantee && x.Percent > 2) != null)
                 {
                     output.Add(new ErrorMessage("При установлении преимуществ для организаций инвалидов и УИС размер обеспечения заявки не может превышать 2% ", MessageType.Error));
                 }
