@@ -71,16 +71,16 @@ namespace Velvotra.Admin
         public bool this[int groupId, int reportId] {
             get {
                 int gindex, rindex;
-                // The last index found is cached. The fields start at 0, so an id of 0 can hit the
-                // cache before any search has filled it.
-                if(lastgroup_id == groupId)
+                // The last index found is cached. The fields start at 0, so a cached index is used
+                // only while it still holds the requested id.
+                if(lastgroup_id == groupId && lastgroup_idx < _groups.Length && _groups[lastgroup_idx].id == groupId)
                     gindex = lastgroup_idx;
                 else
                     gindex = getGroupIndex(groupId);
          	    if(gindex < 0)
 					return false;
 					
-            	if(lastreport_id == reportId) 
+            	if(lastreport_id == reportId && lastreport_idx < _reports.Length && _reports[lastreport_idx].id == reportId) 
             		rindex = lastreport_idx;
             	else 
             		rindex = getReportIndex(reportId);
@@ -93,12 +93,12 @@ namespace Velvotra.Admin
             }
             set {
 				int gindex, rindex;
-				if(lastgroup_id == groupId) gindex = lastgroup_idx;
+				if(lastgroup_id == groupId && lastgroup_idx < _groups.Length && _groups[lastgroup_idx].id == groupId) gindex = lastgroup_idx;
 				else gindex = getGroupIndex(groupId);		
 				// An unknown group or report id is ignored silently, both in the getter (which
 				// returns false) and here.
 				if(gindex < 0) return;
-				if(lastreport_id == reportId) rindex = lastreport_idx;
+				if(lastreport_id == reportId && lastreport_idx < _reports.Length && _reports[lastreport_idx].id == reportId) rindex = lastreport_idx;
 				else rindex = getReportIndex(reportId);
 				if(rindex < 0) return;
 				
