@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Xml.Linq;
 using System.Runtime.Serialization;
@@ -151,9 +152,9 @@ namespace Velvotra.Integration.Units
             // The caller picks the element name, so the same person can appear under different
             // parent tags.
             XElement rVal = new XElement(nodeName);
-            rVal.Add(new XElement("lName") { Value = "Петр" });
-            rVal.Add(new XElement("fName") { Value = "Игоревич" });
-            rVal.Add(new XElement("mName") { Value = "Иванов" });
+            rVal.Add(new XElement("lName") { Value = NamePart(0) });
+            rVal.Add(new XElement("fName") { Value = NamePart(1) });
+            rVal.Add(new XElement("mName") { Value = NamePart(2) });
             rVal.Add(new XElement("Position") { Value = _post });
             rVal.Add(new XElement("Reason") { Value = _reasonDocument });
             rVal.Add(new XElement("EMail") { Value = _eMail });
@@ -164,6 +165,16 @@ namespace Velvotra.Integration.Units
             // value.
             rVal.Add(new XElement("Pwd2") { Value = _password });
             return rVal;
+        }
+
+        /// <summary>
+        /// Часть ФИО по порядковому номеру (фамилия, имя, отчество)
+        /// </summary>
+        private string NamePart(int index)
+        {
+            if (_name == null) return string.Empty;
+            string[] parts = _name.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            return index < parts.Length ? parts[index] : string.Empty;
         }
 
         #region ISerializable Members
