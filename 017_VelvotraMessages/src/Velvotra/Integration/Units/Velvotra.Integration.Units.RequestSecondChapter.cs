@@ -58,13 +58,13 @@ namespace Velvotra.Integration.Units
 		public IEnumerable<CommissionVotingResult> VotingResult
 		{
 			get { return _commissionVotingResults; }
-			private set { }
+			private set { _commissionVotingResults = value == null ? new List<CommissionVotingResult>() : value.ToList(); }
 		}
         [DataMember(Name = "VotingResultList")]
         public List<CommissionVotingResult> VotingResultList
         {
             get { return _commissionVotingResults; }
-            private set { }
+            private set { _commissionVotingResults = value ?? new List<CommissionVotingResult>(); }
         }
 
 		public RequestSecondChapter()
@@ -154,7 +154,7 @@ namespace Velvotra.Integration.Units
 
 			if (!Allowed)
 			{
-				request.Add(new XElement("rejectreason") { Value = Summary });
+				request.Add(new XElement("rejectreason") { Value = Summary ?? string.Empty });
 			}
 
 			return request;
