@@ -117,16 +117,16 @@ namespace Velvotra.MailCore
 		{
 			// An existing mailbox and user pair gains the extra group instead of being added as a
 			// second entry.
+			MailUser address = new MailUser(mailBox, name, userId, group);
 			foreach (MailUser item in _addressBook)
 			{
-				if (item.Mailbox == mailBox && item.User == userId)
+				if (item.Mailbox == address.Mailbox && item.User == address.User)
 				{
 					item.AddGroup(group);
 					return;
 				}
 			}
 
-			MailUser address = new MailUser(mailBox, name, userId, group);
 			_addressBook.Add(address);
 		}
 
@@ -888,6 +888,7 @@ namespace Velvotra.MailCore
 					return (MailUser)_list[0];
 				return null;
 			}
+			private set { }
 		}
 		internal void Add(MailUser user)
 		{
