@@ -51,7 +51,7 @@ namespace Velvotra.Messages.Votings
         {
             _id = id;
             _rg3 = rg3;
-            _rg3Comment = rg3comment;
+            _rg3Comment = rg3comment ?? string.Empty;
             _allowed = allowed;
         }
 
