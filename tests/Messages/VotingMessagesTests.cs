@@ -71,5 +71,13 @@ namespace Velvotra.Tests.Messages
 
             Assert.Equal(new[] { "Нет документов", "Цена выше НМЦ" }, copy.Select(reason => reason.Description));
         }
+
+        [Fact]
+        public void Offer_extension_without_comment_or_status_is_serialized()
+        {
+            var copy = Serializer.Clone(new OfferVotingExtension(9, 4, null, null));
+
+            Assert.Equal(new object[] { 9, 4, "", "" }, new object[] { copy.Id, copy.RG3, copy.RG3Comment, copy.Status });
+        }
     }
 }

@@ -75,8 +75,8 @@ namespace Velvotra.Messages.Votings
             var bw = new BinaryWriter(stream);
             bw.Write(Id);
             bw.Write(RG3);
-            bw.Write(RG3Comment);
-            bw.Write(Status);
+            bw.Write(RG3Comment ?? string.Empty);
+            bw.Write(Status ?? string.Empty);
 
             bw.Write(RG3Results != null);
             if (RG3Results != null)
