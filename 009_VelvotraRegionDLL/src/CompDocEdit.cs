@@ -25,8 +25,6 @@ namespace Velvotra.RegionDLL
                 // Office Word must be installed on the server. Each call starts and quits its own
                 // Word process.
                 oWord = new Word.Application();
-                oDoc = new Word.Document();
-
                 oDoc = oWord.Documents.Open(WordFileName);
                 oDoc.Activate();
 
@@ -46,7 +44,7 @@ namespace Velvotra.RegionDLL
                     TagText = "";
                     EPos = FindEndOfTag(oWord, "</SN>");
                     // When a matching </SN> is not found after the tag, nothing is deleted and the
-                    // same <SN> is found again on the next pass.
+                    // search stops.
                     if (EPos > 0 && EPos > CPos)
                     {
                         oWord.Selection.Start = CPos;
@@ -69,6 +67,10 @@ namespace Velvotra.RegionDLL
                         // The footnote takes the font of the text at the place where the tag was.
                         newnote.Range.Font = oWord.Selection.Font;
                         newnote.Range.ParagraphFormat.Alignment = Word.WdParagraphAlignment.wdAlignParagraphJustify;
+                    }
+                    else
+                    {
+                        break;
                     }
                     oWord.Selection.Find.Text = "<SN>";
                 }
@@ -182,6 +184,10 @@ namespace Velvotra.RegionDLL
                             oWord.Selection.Start = EPos - strFindOpenTag.Length;
                             oWord.Selection.End = EPos + strFindCloseTag.Length - strFindOpenTag.Length;
                             oWord.Selection.Delete();
+                        }
+                        else
+                        {
+                            break;
                         }
                         oWord.Selection.Find.Text = strFindOpenTag;
                     }
