@@ -368,6 +368,7 @@ namespace Open2StageCompetitionELLELIAClientExtension
             }
 
             dbl.Add(values);
+            result.Add(0, dbl);
             return result;
         }
 
@@ -588,6 +589,7 @@ namespace Open2StageCompetitionELLELIAClientExtension
             }
 
             dbl.Add(values);
+            result.Add(0, dbl);
             return result;
         }
 
