@@ -284,7 +284,7 @@ namespace CompetitionLimitedParticipationWelteTroExtension
                     Tag = partsSessionData[2],
                     MinWidth = 150
                 };
-                foreach (GridColumn column in _wndCandidateCovers.dgLots.Columns)
+                foreach (GridColumn column in _wndCandidateCovers.dgLots.Columns.Cast<GridColumn>().ToList())
                 {
                     if (column.Visible)
                         votingBand.Columns.Add(column);

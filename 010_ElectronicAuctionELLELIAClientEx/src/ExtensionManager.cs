@@ -144,7 +144,7 @@ namespace ElectronicAuctionELLELIAClientExtension
                     Tag = new VotingSessionData(SecondPartSessionType, VotingTypeSecondPart),
                     MinWidth = 150
                 };
-                foreach (GridColumn column in _wndCandidateCovers.dgLots.Columns)
+                foreach (GridColumn column in _wndCandidateCovers.dgLots.Columns.Cast<GridColumn>().ToList())
                 {
                     if (column.Visible)
                         votingBand.Columns.Add(column);

@@ -122,7 +122,7 @@ namespace Open2StageCompetitionELLELIAClientExtension
                     Tag = new VotingSessionData(SessionTypeSecondPart, VotingTypeSecondPart),
                     MinWidth = 150
                 };
-                foreach (GridColumn column in _wndCandidateCovers.dgLots.Columns)
+                foreach (GridColumn column in _wndCandidateCovers.dgLots.Columns.Cast<GridColumn>().ToList())
                 {
                     if (column.Visible)
                         votingBand.Columns.Add(column);

@@ -226,7 +226,7 @@ namespace OpenCompetitionELLELIAClientExtension
                         MinWidth = 150
                     };
 
-                foreach (GridColumn dgLotsColumn in _wndCandidateCovers.dgLots.Columns)
+                foreach (GridColumn dgLotsColumn in _wndCandidateCovers.dgLots.Columns.Cast<GridColumn>().ToList())
                 {
                     switch (dgLotsColumn.FieldName)
                     {

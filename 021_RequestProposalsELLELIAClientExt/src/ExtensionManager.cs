@@ -229,7 +229,7 @@ namespace RequestProposalsELLELIAClientExtension
 
                 // Only columns still visible after the switch are moved into the second-part band.
                 // Hidden columns, such as PriceWithRuling outside Altai, are left out of any band.
-                foreach (GridColumn column in _wndCandidateCovers.dgLots.Columns)
+                foreach (GridColumn column in _wndCandidateCovers.dgLots.Columns.Cast<GridColumn>().ToList())
                 {
                     switch (column.FieldName)
                     {
