@@ -443,7 +443,7 @@ namespace OpenCompetitionELLELIAClientExtension
                 foreach (CandidateCover cover in _wndCandidateCovers.OrdersData.FullCoversCollection)
                 {
                     if (sessionDateTime.HasValue)
-                        if (cover.RegistryDate.Value.CompareTo(sessionDateTime.Value) <= 0
+                        if (cover.RegistryDate == null || cover.RegistryDate.Value.CompareTo(sessionDateTime.Value) <= 0
                             ) continue;
                     sessionDateTime = cover.RegistryDate;
                 }

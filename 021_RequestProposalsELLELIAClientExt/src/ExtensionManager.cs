@@ -565,8 +565,8 @@ namespace RequestProposalsELLELIAClientExtension
 
         /// <summary>
         /// For the main type this returns the latest RegistryDate among all covers, and the current
-        /// time for other types or when there are no covers. A cover with no RegistryDate makes
-        /// .Value throw once a date has been found, and when it comes first it is assigned as null
+        /// time for other types or when there are no covers. A cover with no RegistryDate is
+        /// skipped once a date has been found, and when it comes first it is assigned as null
         /// and is then replaced by the next cover's date.
         /// </summary>
         private DateTime GetSessionDateTime()
@@ -578,7 +578,7 @@ namespace RequestProposalsELLELIAClientExtension
                 {
                     if (date != null)
                     {
-                        if (cover.RegistryDate.Value.CompareTo(date.Value) <= 0)
+                        if (cover.RegistryDate == null || cover.RegistryDate.Value.CompareTo(date.Value) <= 0)
                             continue;
                     }
                     date = cover.RegistryDate;
