@@ -36,6 +36,9 @@ namespace Velvotra.Starter
             foreach (string arg in args)
             {
                 string[] parts = splitRegex.Split(arg, 3);
+                // A token without a leading "-", "--" or "/" is a value, even if it contains "=".
+                if (parts[0].Length != 0)
+                    parts = new string[] { arg };
                 switch (parts.Length)
                 {
                     // A bare token is the value of the pending switch; with no pending switch it
