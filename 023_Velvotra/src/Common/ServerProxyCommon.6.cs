@@ -963,7 +963,7 @@ namespace Velvotra.Common
         public IList<ErrorMessage> DeleteCheckListSign(Dictionary<int, string> ids, string comment)
         {
             // The arguments and the cast match DeleteAllCheckListSign above.
-            return (List<ErrorMessage>)CallMethod(nameof(DeleteAllCheckListSign), new object[] { ids, comment });
+            return (List<ErrorMessage>)CallMethod(nameof(DeleteCheckListSign), new object[] { ids, comment });
         }
 
         /// <summary>
