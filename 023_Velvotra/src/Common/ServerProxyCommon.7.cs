@@ -156,7 +156,7 @@ namespace Velvotra.Common
         /// Синхронный вариант метода <see cref="GetSubstantiationDictionary"/>
         /// </summary>
         public SubstantiationDictionaries GetSubstantiationDictionary(int orderId)
-        { return (SubstantiationDictionaries)CallMethod("GetSubstantiationDictionary"); }
+        { return (SubstantiationDictionaries)CallMethod("GetSubstantiationDictionary", orderId); }
 
         /// <summary>
         /// Синхронный вариант метода <see cref="GetNomenclaturePosList"/>
