@@ -529,6 +529,7 @@ namespace Velvotra.Transport.Client
                             else if (msg.Contains($"Протоколу HTTP не удалось зарегистрировать URL-адрес http://+:{config.Port + p}/Ellelia"))
                             {
                                 AddAddress($"http://+:{config.Port + p}/Ellelia/{config.ServerName + "Duplex"}");
+                                i++;
                             }
                             else
                                 i++;
@@ -540,9 +541,15 @@ namespace Velvotra.Transport.Client
                             else if (ex.Message.Contains("Операция открытия не завершилась в течение указанного периода ожидания"))
                                 i += 5;
                             else
+                            {
+                                _dispatcherServiceInvokerDuplex?.Dispose();
+                                _dispatcherServiceInvokerDuplex = null;
                                 return;
+                            }
                         }
                     }
+                    _dispatcherServiceInvokerDuplex?.Dispose();
+                    _dispatcherServiceInvokerDuplex = null;
                 }
             }
         }
@@ -563,7 +570,7 @@ namespace Velvotra.Transport.Client
             }
             else
             {
-                reply = VerifyAndDecryptReply(encryptedReply);
+                reply = VerifyAndDecryptReply(encryptedReply, encryptedRequest.OnlySign, encryptedRequest.AnotherSignature);
             }
             ServerUtcTime = reply.ServerUtcTime;
             return reply;
@@ -615,7 +622,7 @@ namespace Velvotra.Transport.Client
             }
             else
             {
-                reply = VerifyAndDecryptReply(message);
+                reply = VerifyAndDecryptReply(message, _cryptoProvider.ForSignOnly(), _cryptoProvider.ForAnotherSignature());
             }
 
             ServerUtcTime = reply.ServerUtcTime;
