@@ -239,10 +239,10 @@ namespace Velvotra.XmlConfig
 
 		public XAttributeCollection(int capacity)
 		{
-			if (capacity > 0)
+			if (capacity < 0)
 				throw new ArgumentOutOfRangeException("capacity");
 
-			_items = new XAttribute[_defaultCapacity];
+			_items = new XAttribute[capacity];
 		}
 
 		public XAttribute this[int index]
@@ -617,6 +617,7 @@ namespace Velvotra.XmlConfig
 		public virtual void Load(string fileName)
 		{
 			_document.Load(fileName);
+			_rootNode = null;
 
 			// AfterRead relies on Elements and Attributes already being filled by Read.
 			Read();
@@ -1170,10 +1171,10 @@ namespace Velvotra.XmlConfig
 
 		public XElementCollection(int capacity)
 		{
-			if (capacity > 0)
+			if (capacity < 0)
 				throw new ArgumentOutOfRangeException("capacity");
 
-			_items = new XElement[_defaultCapacity];
+			_items = new XElement[capacity];
 		}
 
 		public XElement this[int index]
@@ -1494,23 +1495,23 @@ namespace Velvotra.XmlConfig
 			// 12345.23
 			// -10.1
 			// +10.1
-			decimalParseRegex = new Regex(@"^[-+]?[0-9]{1,16}\.[0-9]{1,5}$", RegexOptions.Compiled | RegexOptions.Singleline);
+			decimalParseRegex = new Regex(@"^[-+]?[0-9]{1,16}([.,][0-9]{1,5})?$", RegexOptions.Compiled | RegexOptions.Singleline);
 
 			_inited = true;
 		}
 
 		public static decimal DecimalParse(string value)
 		{
-			// A null value throws here. Otherwise a decimal point and 1 to 5 fractional digits are
-			// required. For example "-10.1" gives -10.1, but "10", "10,5" and "1.123456" all give
-			// 0.
+			// A null value throws here. Otherwise an optional point or comma with 1 to 5 fractional
+			// digits is accepted. For example "-10.1" gives -10.1, "10" gives 10 and "10,5" gives
+			// 10.5, but "1.123456" gives 0.
 			value = value.Trim();
 
 			if (decimalParseRegex.IsMatch(value))
 			{
 				// The invariant culture keeps "." as the separator in every locale, matching the
 				// pattern.
-				return decimal.Parse(value, CultureInfo.InvariantCulture);
+				return decimal.Parse(value.Replace(',', '.'), CultureInfo.InvariantCulture);
 			}
 
 			return _defaultDecimalValue;
