@@ -302,14 +302,15 @@ namespace Velvotra.Common.WPF.Competition
 					}
 
 					var guaranteePercent = GetGuaranteePercent((int)lotGuaranteeRow["GuaranteeId"]);
+					var guaranteeSum = GetGuaranteeSum((int)lotGuaranteeRow["GuaranteeId"]);
 					// A guarantee with a zero or empty percent and a zero or empty sum is deleted
 					// from the set while the text is being built. GetChanges will then report this deletion.
-					if (guaranteePercent == decimal.Zero && GetGuaranteeSum((int)lotGuaranteeRow["GuaranteeId"]) == decimal.Zero)
+					if (guaranteePercent == decimal.Zero && guaranteeSum == decimal.Zero)
 					{
 						dsProvision.Tables["Guarantee"].Rows.Find(lotGuaranteeRow["GuaranteeId"]).Delete();
 					}
 
-					if (guaranteePercent == decimal.Zero && GetGuaranteeSum((int)lotGuaranteeRow["GuaranteeId"]) == decimal.Zero)
+					if (guaranteePercent == decimal.Zero && guaranteeSum == decimal.Zero)
 					{
 						if (appendCustomerName)
 						{
@@ -323,7 +324,6 @@ namespace Velvotra.Common.WPF.Competition
 						continue;
 					}
 
-					var guaranteeSum = GetGuaranteeSum((int)lotGuaranteeRow["GuaranteeId"]);
 					var lotSum = (lotRow.IsNull("Lot_Sum")) ? decimal.Zero : (decimal)lotRow["Lot_Sum"];
 
 					// With a zero lot sum, a message is written in place of the amount.
