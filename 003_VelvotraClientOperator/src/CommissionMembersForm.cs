@@ -477,8 +477,7 @@ namespace Velvotra.Client.Operator
 			}
 			catch (Exception error)
 			{
-				MessageBox.Show(this, "Во время сохранения возникла ошибка. Данные не сохранены.\r\n\r\nТекст ошибки:\r\n" + error.Message,
-				                "Сохранение данных", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				ShowSaveError(error);
 			}
 			finally
 			{
@@ -493,6 +492,11 @@ namespace Velvotra.Client.Operator
 			// the data is left in.
 			FillForm();
 			updateWizardButton();
+		}
+		private void ShowSaveError(Exception error)
+		{
+			MessageBox.Show(this, "Во время сохранения возникла ошибка. Данные не сохранены.\r\n\r\nТекст ошибки:\r\n" + error.Message,
+			                "Сохранение данных", MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 		/// <summary>
 		/// Returns true when there are no changes, or the user chose Yes (saved) or No (kept
@@ -513,8 +517,7 @@ namespace Velvotra.Client.Operator
 					}
 					catch (Exception error)
 					{
-						MessageBox.Show(this, "Во время сохранения возникла ошибка. Данные не сохранены.\r\n\r\nТекст ошибки:\r\n" + error.Message,
-						                "Сохранение данных", MessageBoxButtons.OK, MessageBoxIcon.Error);
+						ShowSaveError(error);
 						return false;
 					}
 					FillForm();
