@@ -260,9 +260,9 @@ namespace Velvotra.Common.WPF.Ticket
         {
             // Both ids are checked for DBNull first because Convert.ToInt32 throws on DBNull.
             // Without EntityTypeId the click does nothing.
-            if (dgMain.SelectedItem is DataRowView record && !record.Row.IsNull("EntityId") && !record.Row.IsNull("EntityTypeId"))
+            if (dgMain.SelectedItem is DataRowView record && !record.Row.IsNull("TicketId") && !record.Row.IsNull("EntityTypeId"))
             {
-                var oEntity = new TicketEntity(Convert.ToInt32(record["EntityTypeId"]), Convert.ToInt32(record["EntityId"]));
+                var oEntity = new TicketEntity(Convert.ToInt32(record["EntityTypeId"]), Convert.ToInt32(record["TicketId"]));
                 // The control does not open the record itself. It raises TicketEntityClick, and
                 // with no subscriber nothing happens.
                 OnTicketEntityClickClick(this, new TicketEntityEventArgs(oEntity));
