@@ -12,7 +12,7 @@ namespace Velvotra.Tests.ClientCommon
     [Collection("ClientStarter")]
     public class ClientStarterTests : IDisposable
     {
-        // ClientStarter is abstract: the program's subclass (OperatorStarter, 003) loads its own section;
+        // ClientStarter is abstract: the program's subclass (OperatorStarter, ClientOperator) loads its own section;
         // here the shared Common section is the whole file.
         private class Starter : ClientStarter
         {

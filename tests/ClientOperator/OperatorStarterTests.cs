@@ -20,7 +20,7 @@ namespace Velvotra.Tests.ClientOperator
         }
 
         private static string RunDirectory([CallerFilePath] string thisFile = null) =>
-            Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "003_VelvotraClientOperator", "run");
+            Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "ClientOperator", "run");
 
         [Fact]
         public void Init_ReadsShippedRunFilesForStandInServer()

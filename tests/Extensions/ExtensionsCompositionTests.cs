@@ -9,17 +9,17 @@ using Xunit;
 namespace Velvotra.Tests.Extensions
 {
     /// <summary>
-    /// Расширения конкурсов (005, 010, 019, 020, 021) в папке Extensions сборки, откуда их собирает
+    /// Расширения конкурсов (*ClientExtension) в папке Extensions сборки, откуда их собирает
     /// CustomUserControl.Compose. Под Mono каталог папки (DirectoryCatalog) не строится и ExtensionManager не создаётся:
     /// их типы ссылаются на окна WPF; поэтому каталог MEF строится по самим типам ExtensionManager, а CheckExtension не вызывается.
     /// </summary>
     public class ExtensionsCompositionTests
     {
-        // Extensions рядом с программой: 003_VelvotraClientOperator/bin/Debug (тесты в tests/bin/Debug)
+        // Extensions рядом с программой: ClientOperator/bin/Debug (тесты в tests/bin/Debug)
         // или $(VELVOTRA_OUT)/bin/ClientOperator/Debug (тесты в $(VELVOTRA_OUT)/bin/Velvotra.Tests/Debug)
         private static readonly string ExtensionsPath = new[]
         {
-            Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "003_VelvotraClientOperator", "bin", "Debug", "Extensions"),
+            Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "ClientOperator", "bin", "Debug", "Extensions"),
             Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "ClientOperator", "Debug", "Extensions")
         }.First(Directory.Exists);
 

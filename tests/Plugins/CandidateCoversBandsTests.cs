@@ -16,7 +16,7 @@ namespace Velvotra.Tests.Plugins
     {
         private static readonly string ExtensionsPath = new[]
         {
-            Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "003_VelvotraClientOperator", "bin", "Debug", "Extensions"),
+            Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "ClientOperator", "bin", "Debug", "Extensions"),
             Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "ClientOperator", "Debug", "Extensions")
         }.First(Directory.Exists);
 
