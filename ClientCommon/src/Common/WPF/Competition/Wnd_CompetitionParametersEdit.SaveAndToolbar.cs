@@ -30,7 +30,7 @@ using Velvotra.Messages.Lots;
 namespace Velvotra.Common.WPF.Competition
 {
     /// <summary>
-    /// Interaction logic for WND_CompetitionParametersEdit.xaml
+    /// Interaction logic for Wnd_CompetitionParametersEdit.xaml
     /// </summary>
     public partial class Wnd_CompetitionParametersEdit : DXWindow, INotifyPropertyChanged
     {
