@@ -25,12 +25,12 @@ namespace Velvotra.Common.WPF.Criteria
             PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
             if (propertyChanged == null)
                 return;
-            propertyChanged((object)this, new PropertyChangedEventArgs(name));
+            propertyChanged(this, new PropertyChangedEventArgs(name));
         }
 
         public object OwnerAny
         {
-            set => GlobalOperatorInfo.Owner((Window)this, value);
+            set => GlobalOperatorInfo.Owner(this, value);
         }
 
         protected override void OnContentRendered(EventArgs e)
@@ -40,7 +40,7 @@ namespace Velvotra.Common.WPF.Criteria
             // so later renders return here.
             if (_OnContentRendered_ignore || !(_OnContentRendered_ignore = true))
                 return;
-            this.mwindow_Loaded((object)this, (RoutedEventArgs)null);
+            this.mwindow_Loaded(this, null);
         }
 
         private void mwindow_Loaded(object sender, RoutedEventArgs e) => this.LoadMainData();
@@ -48,12 +48,12 @@ namespace Velvotra.Common.WPF.Criteria
         public Wnd_CatalogCriteria()
         {
             this.InitializeComponent();
-            GlobalOperatorInfo.SetStartPosAndSize((Window)this);
+            GlobalOperatorInfo.SetStartPosAndSize(this);
             // Must follow InitializeComponent, because gridcntrl is null until the XAML is built.
-            GlobalOperatorInfo.SetColWidths((Window)this, this.gridcntrl);
+            GlobalOperatorInfo.SetColWidths(this, this.gridcntrl);
         }
 
-        private Dictionary<string, string> _oosCodeDictionary = (Dictionary<string, string>)null;
+        private Dictionary<string, string> _oosCodeDictionary = null;
 
         public Dictionary<string, string> OosCodeDictionary
         {
@@ -69,10 +69,10 @@ namespace Velvotra.Common.WPF.Criteria
 
         private void LoadMainData()
         {
-            Wnd_CatalogCriteriaContext data = (Wnd_CatalogCriteriaContext)null;
+            Wnd_CatalogCriteriaContext data = null;
             // The next line reads data, so this relies on the action having run by the time the
             // call returns.
-            GlobalOperatorInfo.ThrowNewAsyncAction((Window)this, "загрузка справочника АРМ", (System.Action)(() => data = ServerProxyCommon.Instance.GetWnd_CatalogCriteria()));
+            GlobalOperatorInfo.ThrowNewAsyncAction(this, "загрузка справочника АРМ", () => data = ServerProxyCommon.Instance.GetWnd_CatalogCriteria());
             this.Wnd_CatalogCriteriaContextVM = new Wnd_CatalogCriteriaContextVM(data);
             this.Wnd_CatalogCriteriaContextVM.GetData().HasChanges_Prepare(true);
             // Adds a blank first entry so an empty code has a label. ToDictionary throws if the
@@ -83,55 +83,55 @@ namespace Velvotra.Common.WPF.Criteria
                 Name = ""
             });
             // Maps each code to its label, e.g. Code "01", Name "X" gives "[01]X".
-            this.OosCodeDictionary = data.CriteriaOosCodes.ToDictionary<CriteriaOosCode, string, string>((Func<CriteriaOosCode, string>)(x => x.Code), (Func<CriteriaOosCode, string>)(x => "[" + x.Code + "]" + x.Name));
+            this.OosCodeDictionary = data.CriteriaOosCodes.ToDictionary<CriteriaOosCode, string, string>(x => x.Code, x => "[" + x.Code + "]" + x.Name);
             this.OnPropertyChanged("Wnd_CatalogCriteriaContextVM");
         }
 
         private bool Check()
         {
             // Deleted and detached rows are left out of every rule below.
-            CriteriaVM[] array = this.Wnd_CatalogCriteriaContextVM.Criterias.Where<CriteriaVM>((Func<CriteriaVM, bool>)(x => !x.GetData().IsDeletedOrDetachedState())).ToArray<CriteriaVM>();
+            CriteriaVM[] liveCriterias = this.Wnd_CatalogCriteriaContextVM.Criterias.Where<CriteriaVM>(x => !x.GetData().IsDeletedOrDetachedState()).ToArray<CriteriaVM>();
             // First rule: an actual folder must have no parent. A null Parent counts as -1, the
             // root marker.
-            CriteriaVM[] source1 = array.ToArray<CriteriaVM>().Where<CriteriaVM>((Func<CriteriaVM, bool>)(x => x.IsFolder)).ToArray<CriteriaVM>().Where<CriteriaVM>((Func<CriteriaVM, bool>)(x => x.Actual)).Where<CriteriaVM>((Func<CriteriaVM, bool>)(x =>
+            CriteriaVM[] foldersWithParent = liveCriterias.ToArray<CriteriaVM>().Where<CriteriaVM>(x => x.IsFolder).ToArray<CriteriaVM>().Where<CriteriaVM>(x => x.Actual).Where<CriteriaVM>(x =>
             {
                 int? parent = x.Parent;
-                int num = -1;
-                return (parent ?? num) != num;
-            })).ToArray<CriteriaVM>();
-            if (((IEnumerable<CriteriaVM>)source1).Count<CriteriaVM>() != 0)
+                int rootMarker = -1;
+                return (parent ?? rootMarker) != rootMarker;
+            }).ToArray<CriteriaVM>();
+            if (foldersWithParent.Count<CriteriaVM>() != 0)
             {
-                MessageBoxResult messageBoxResult = DevExpress.Xpf.Core.DXMessageBox.Show((FrameworkElement)this, "шаблон должен быть только корневым элементом \r\n" + string.Join("\r\n", (((IEnumerable<CriteriaVM>)source1).Select<CriteriaVM, string>((Func<CriteriaVM, string>)(x => x.GetData()?.GetCriteriaParent()?.Criteria_Name?.Truncate(15, false) + " -> " + x.Criteria_Name))).ToArray<string>()).Truncate(300, false), "Игнорировать ошибку?", MessageBoxButton.YesNo);
+                MessageBoxResult messageBoxResult = DevExpress.Xpf.Core.DXMessageBox.Show((FrameworkElement)this, "шаблон должен быть только корневым элементом \r\n" + string.Join("\r\n", (foldersWithParent.Select<CriteriaVM, string>(x => x.GetData()?.GetCriteriaParent()?.Criteria_Name?.Truncate(15, false) + " -> " + x.Criteria_Name)).ToArray<string>()).Truncate(300, false), "Игнорировать ошибку?", MessageBoxButton.YesNo);
                 // Every rule can be overridden with Yes. No stops the save.
                 if (messageBoxResult == MessageBoxResult.No)
                     return false;
             }
             // Second rule: an actual root row must be a folder.
-            CriteriaVM[] source2 = ((IEnumerable<CriteriaVM>)array.ToArray<CriteriaVM>().Where<CriteriaVM>((Func<CriteriaVM, bool>)(x =>
+            CriteriaVM[] rootsNotFolders = liveCriterias.ToArray<CriteriaVM>().Where<CriteriaVM>(x =>
             {
                 int? parent = x.Parent;
-                int num = -1;
-                return (parent ?? num) == num;
-            })).ToArray<CriteriaVM>()).Where<CriteriaVM>((Func<CriteriaVM, bool>)(x => x.Actual)).Where<CriteriaVM>((Func<CriteriaVM, bool>)(x => !x.IsFolder)).ToArray<CriteriaVM>();
-            if (((IEnumerable<CriteriaVM>)source2).Count<CriteriaVM>() != 0)
+                int rootMarker = -1;
+                return (parent ?? rootMarker) == rootMarker;
+            }).ToArray<CriteriaVM>().Where<CriteriaVM>(x => x.Actual).Where<CriteriaVM>(x => !x.IsFolder).ToArray<CriteriaVM>();
+            if (rootsNotFolders.Count<CriteriaVM>() != 0)
             {
-                MessageBoxResult messageBoxResult = DevExpress.Xpf.Core.DXMessageBox.Show((FrameworkElement)this, "корневым элементом должен быть только шаблон \r\n" + string.Join("\r\n", (source2.Select<CriteriaVM, string>((Func<CriteriaVM, string>)(x => x.Criteria_Name))).ToArray<string>()).Truncate(300, false), "Игнорировать ошибку?", MessageBoxButton.YesNo);
+                MessageBoxResult messageBoxResult = DevExpress.Xpf.Core.DXMessageBox.Show((FrameworkElement)this, "корневым элементом должен быть только шаблон \r\n" + string.Join("\r\n", (rootsNotFolders.Select<CriteriaVM, string>(x => x.Criteria_Name)).ToArray<string>()).Truncate(300, false), "Игнорировать ошибку?", MessageBoxButton.YesNo);
                 if (messageBoxResult == MessageBoxResult.No)
                     return false;
             }
             // Third rule: an actual indicator whose parent is another actual indicator. Only
             // actual, non-deleted indicators are searched as parents.
-            CriteriaVM[] indicatorChildIndicators = ((IEnumerable<CriteriaVM>)array).Where<CriteriaVM>((Func<CriteriaVM, bool>)(x => x.Actual && x.IsIndicator)).ToArray<CriteriaVM>();
-            CriteriaVM[] array2 = indicatorChildIndicators.Where<CriteriaVM>((Func<CriteriaVM, bool>)(x => indicatorChildIndicators.FirstOrDefault<CriteriaVM>((Func<CriteriaVM, bool>)(y =>
+            CriteriaVM[] actualIndicators = liveCriterias.Where<CriteriaVM>(x => x.Actual && x.IsIndicator).ToArray<CriteriaVM>();
+            CriteriaVM[] indicatorsUnderIndicators = actualIndicators.Where<CriteriaVM>(x => actualIndicators.FirstOrDefault<CriteriaVM>(y =>
             {
                 int? id = y.Id;
                 int? parent = x.Parent;
                 // Ids match when both hold the same value or both are null.
                 return id.GetValueOrDefault() == parent.GetValueOrDefault() & id.HasValue == parent.HasValue;
-            }))?.IsIndicator ?? false)).ToArray<CriteriaVM>();
-            if (((IEnumerable<CriteriaVM>)array2).Count<CriteriaVM>() != 0)
+            })?.IsIndicator ?? false).ToArray<CriteriaVM>();
+            if (indicatorsUnderIndicators.Count<CriteriaVM>() != 0)
             {
-                MessageBoxResult messageBoxResult = DevExpress.Xpf.Core.DXMessageBox.Show((FrameworkElement)this, "показатель не может быть дочерним показателю \r\n" + string.Join("\r\n", (((IEnumerable<CriteriaVM>)array2).Select<CriteriaVM, string>((Func<CriteriaVM, string>)(x => x.Criteria_Name))).ToArray<string>()).Truncate(300, false), "Игнорировать ошибку?", MessageBoxButton.YesNo);
+                MessageBoxResult messageBoxResult = DevExpress.Xpf.Core.DXMessageBox.Show((FrameworkElement)this, "показатель не может быть дочерним показателю \r\n" + string.Join("\r\n", (indicatorsUnderIndicators.Select<CriteriaVM, string>(x => x.Criteria_Name)).ToArray<string>()).Truncate(300, false), "Игнорировать ошибку?", MessageBoxButton.YesNo);
                 if (messageBoxResult == MessageBoxResult.No)
                     return false;
             }
@@ -145,7 +145,7 @@ namespace Velvotra.Common.WPF.Criteria
                 return false;
             this.Wnd_CatalogCriteriaContextVM.GetData().RemoveNonModified();
             bool retofexec = false;
-            GlobalOperatorInfo.ThrowNewAsyncAction((Window)this, "сохранение", (System.Action)(() => retofexec = ServerProxyCommon.Instance.SetWnd_CatalogCriteria(this.Wnd_CatalogCriteriaContextVM.GetData())));
+            GlobalOperatorInfo.ThrowNewAsyncAction(this, "сохранение", () => retofexec = ServerProxyCommon.Instance.SetWnd_CatalogCriteria(this.Wnd_CatalogCriteriaContextVM.GetData()));
             return retofexec;
         }
 
@@ -181,8 +181,8 @@ namespace Velvotra.Common.WPF.Criteria
             CriteriaVM sel = this.gridcntrl.SelectedItem as CriteriaVM;
             // Resolves the view model of the selected row's parent. It is null when nothing is
             // selected or no row holds that parent.
-            sel = this.Wnd_CatalogCriteriaContextVM.Criterias.FirstOrDefault<CriteriaVM>((Func<CriteriaVM, bool>)(x => x.GetData() == sel?.GetData()?.GetCriteriaParent()));
-            this.Wnd_CatalogCriteriaContextVM.AddNewRootUniformLotCriteriaCommand.Execute((object)sel);
+            sel = this.Wnd_CatalogCriteriaContextVM.Criterias.FirstOrDefault<CriteriaVM>(x => x.GetData() == sel?.GetData()?.GetCriteriaParent());
+            this.Wnd_CatalogCriteriaContextVM.AddNewRootUniformLotCriteriaCommand.Execute(sel);
         }
 
         private void Save_Click(object sender, RoutedEventArgs e)
@@ -218,7 +218,7 @@ namespace Velvotra.Common.WPF.Criteria
             CriteriaVM input = this.gridcntrl.SelectedItems.OfType<CriteriaVM>().FirstOrDefault<CriteriaVM>();
             if (input == null)
                 return;
-            this.Copy(input, (Velvotra.Messages.Entities.Criteria)null);
+            this.Copy(input, null);
         }
 
         private void Copy(CriteriaVM input, Velvotra.Messages.Entities.Criteria parent)
@@ -232,13 +232,13 @@ namespace Velvotra.Common.WPF.Criteria
             this.Wnd_CatalogCriteriaContextVM.Criterias.Add(new CriteriaVM(data));
             // The ToArray snapshot is required. The recursive calls add to Criterias, and changing
             // it mid-enumeration would throw InvalidOperationException.
-            foreach (CriteriaVM input1 in ((IEnumerable<CriteriaVM>)((IEnumerable<CriteriaVM>)this.Wnd_CatalogCriteriaContextVM.Criterias).Where<CriteriaVM>((Func<CriteriaVM, bool>)(x =>
+            foreach (CriteriaVM child in this.Wnd_CatalogCriteriaContextVM.Criterias.Where<CriteriaVM>(x =>
             {
-                int? parent1 = x.Parent;
+                int? childParent = x.Parent;
                 int? id = input.Id;
-                return parent1.GetValueOrDefault() == id.GetValueOrDefault() & parent1.HasValue == id.HasValue;
-            })).ToArray<CriteriaVM>()).ToArray<CriteriaVM>())
-                this.Copy(input1, data);
+                return childParent.GetValueOrDefault() == id.GetValueOrDefault() & childParent.HasValue == id.HasValue;
+            }).ToArray<CriteriaVM>().ToArray<CriteriaVM>())
+                this.Copy(child, data);
         }
     }
 }
