@@ -611,7 +611,7 @@ namespace Velvotra.Common.WPF
         {
             get
             {
-                return (object)this.GetValue(UC_ParametrsIntegrationElement.FingerProperty);
+                return this.GetValue(UC_ParametrsIntegrationElement.FingerProperty);
             }
             set
             {

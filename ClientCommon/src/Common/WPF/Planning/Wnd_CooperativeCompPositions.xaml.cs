@@ -66,7 +66,7 @@ namespace Velvotra.Common.WPF.Planning
         /// </summary>
         private void ServerProxyCommon_Instance_GetCooperativeCompPositions()
         {
-            int    curId           = (int)GlobalOperatorInfo.ReturnedValue_curId;
+            int    curId           = GlobalOperatorInfo.ReturnedValue_curId;
             int    cust_id         = (int)GlobalOperatorInfo.InputedValues[0];
             bool   getCooperativeCompPosition = (bool)GlobalOperatorInfo.InputedValues[1];
             int    startPosition = (int) GlobalOperatorInfo.InputedValues[2];

@@ -38,7 +38,6 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.Services
             // last "7-ABC" and tender "XYZ" give "8-XYZ". An empty last number gives "1-XYZ".
             if (systemUuId == "BE64BBF3-ADD9-70AD-CC293F9CD5F3446A")
             {
-                var part2 = compNumber;
                 int number = 00;
                 if (last.Trim() != "")
                 {
@@ -48,7 +47,7 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.Services
 
                 }
                 number++;
-                registryNumber = number.ToString() + "-" + part2;
+                registryNumber = number.ToString() + "-" + compNumber;
             }
             // For any other system an empty string is returned, so auto-numbering produces a blank
             // number.
