@@ -92,24 +92,24 @@ namespace Velvotra.Common.WPF.Competition
 				// created. If a guarantee id changes, Cascade writes the new id into the lot. If
 				// the guarantee is deleted, SetNull clears the lot's reference instead of deleting
 				// the lot.
-				var providRel6 = new DataRelation("Lot_WarrantyGuarantee", dsProvision.Tables["Guarantee"].Columns["Guarantee_Id"],
+				var lotWarrantyGuaranteeRelation = new DataRelation("Lot_WarrantyGuarantee", dsProvision.Tables["Guarantee"].Columns["Guarantee_Id"],
 					dsProvision.Tables["Lot"].Columns["WarrantyGuarantee"], true);
-				dsProvision.Relations.Add(providRel6);
+				dsProvision.Relations.Add(lotWarrantyGuaranteeRelation);
 
-				providRel6.ChildKeyConstraint.UpdateRule = Rule.Cascade;
-				providRel6.ChildKeyConstraint.DeleteRule = Rule.SetNull;
+				lotWarrantyGuaranteeRelation.ChildKeyConstraint.UpdateRule = Rule.Cascade;
+				lotWarrantyGuaranteeRelation.ChildKeyConstraint.DeleteRule = Rule.SetNull;
 			}
 
 			if (!dsProvision.Relations.Contains("LotGuarantee_Guarantee"))
 			{
 				// This is the relation GetParentRow and SetParentRow use under the name
 				// "LotGuarantee_Guarantee". If the name changes here, those calls must change too.
-				var providRel3 = new DataRelation("LotGuarantee_Guarantee", dsProvision.Tables["Guarantee"].Columns["Guarantee_Id"],
+				var lotGuaranteeRelation = new DataRelation("LotGuarantee_Guarantee", dsProvision.Tables["Guarantee"].Columns["Guarantee_Id"],
 					dsProvision.Tables["LotGuarantee"].Columns["GuaranteeId"], true);
-				dsProvision.Relations.Add(providRel3);
+				dsProvision.Relations.Add(lotGuaranteeRelation);
 
-				providRel3.ChildKeyConstraint.UpdateRule = Rule.Cascade;
-				providRel3.ChildKeyConstraint.DeleteRule = Rule.SetNull;
+				lotGuaranteeRelation.ChildKeyConstraint.UpdateRule = Rule.Cascade;
+				lotGuaranteeRelation.ChildKeyConstraint.DeleteRule = Rule.SetNull;
 			}
 
 			if (dsProvision.Tables["Guarantee"].PrimaryKey.Length == 0)

@@ -429,15 +429,15 @@ namespace Velvotra.Common.WPF.Competition
                                            && (x[keycolumn] != DBNull.Value)
                                            select x;
 
-                        int maxrow1 = 1;
-                        int maxrow2 = 1;
+                        int maxDeletedKey = 1;
+                        int maxLiveKey = 1;
                         if (delrecords.Count() > 0)
-                            maxrow1 = delrecords.Max(x => (int)x[keycolumn, DataRowVersion.Original]);
+                            maxDeletedKey = delrecords.Max(x => (int)x[keycolumn, DataRowVersion.Original]);
 
                         if (otherrecords.Count() > 0)
-                            maxrow2 = otherrecords.Max(x => (int)x[keycolumn]);
+                            maxLiveKey = otherrecords.Max(x => (int)x[keycolumn]);
 
-                        maxval = Math.Max(maxrow1, maxrow2) + 1;
+                        maxval = Math.Max(maxDeletedKey, maxLiveKey) + 1;
                     }
 
                     row[keycolumn] = maxval;

@@ -73,7 +73,7 @@ namespace Velvotra.Common.WPF.Planning
             // Refresh passes pageRowCount here, the number of rows to fetch, not a last row index.
             int    endPosition      = (int)GlobalOperatorInfo.InputedValues[3];
             FilterDictionary dicFilters      = (FilterDictionary)GlobalOperatorInfo.InputedValues[4];
-            GlobalOperatorInfo.ReturnedValue[curId] = (DataSet)ServerProxyCommon.Instance.GetCooperativeCompPositions(cust_id, getCooperativeCompPosition, startPosition, endPosition, dicFilters);
+            GlobalOperatorInfo.ReturnedValue[curId] = ServerProxyCommon.Instance.GetCooperativeCompPositions(cust_id, getCooperativeCompPosition, startPosition, endPosition, dicFilters);
         }
 
         private void ServerProxyCommon_Instance_UpdateCooperativeCompPositions()
@@ -696,21 +696,21 @@ namespace Velvotra.Common.WPF.Planning
         {
             foreach (DataRow propertyRow in PropertiesTable.Rows)
             {
-                var r = CooperativeCompPositionsPropertiesTable.Select("CooperativeCompPositions_Id = " + positionRow["CooperativeCompPositions_Id"] + "AND Prop_Id = " + propertyRow["Prop_Id"]);
-                if (r.Length == 0)
+                var existingRows = CooperativeCompPositionsPropertiesTable.Select("CooperativeCompPositions_Id = " + positionRow["CooperativeCompPositions_Id"] + "AND Prop_Id = " + propertyRow["Prop_Id"]);
+                if (existingRows.Length == 0)
                 {
                     // A missing position/property pair becomes a new Added row, which HasChanges
                     // counts.
-                    DataRow r2 = CooperativeCompPositionsPropertiesTable.NewRow();
-                    r2["CooperativeCompPositions_Id"] = positionRow["CooperativeCompPositions_Id"];
-                    r2["Prop_Id"] = propertyRow["Prop_Id"];
-                    r2["PropValue"] = positionRow["temp_Prop_Name_" + propertyRow["Prop_Id"]];
+                    DataRow newPropertyRow = CooperativeCompPositionsPropertiesTable.NewRow();
+                    newPropertyRow["CooperativeCompPositions_Id"] = positionRow["CooperativeCompPositions_Id"];
+                    newPropertyRow["Prop_Id"] = propertyRow["Prop_Id"];
+                    newPropertyRow["PropValue"] = positionRow["temp_Prop_Name_" + propertyRow["Prop_Id"]];
 
-                    CooperativeCompPositionsPropertiesTable.Rows.Add(r2);
+                    CooperativeCompPositionsPropertiesTable.Rows.Add(newPropertyRow);
                 }
                 else
                 {
-                    r[0]["PropValue"] = positionRow["temp_Prop_Name_" + propertyRow["Prop_Id"]];
+                    existingRows[0]["PropValue"] = positionRow["temp_Prop_Name_" + propertyRow["Prop_Id"]];
                 }
             }
         }

@@ -17,11 +17,11 @@ namespace Velvotra.Common.WPF.Tools.PropertyAttribute {
 
 		protected override ValidationResult IsValid(object value, ValidationContext validationContext) {
 			object instance = validationContext.ObjectInstance;
-			PropertyDescriptor value1 = TypeDescriptor.GetProperties(instance.GetType()).Find(_property, false);
-			if(value1 == null) {
+			PropertyDescriptor otherProperty = TypeDescriptor.GetProperties(instance.GetType()).Find(_property, false);
+			if(otherProperty == null) {
 				throw new ArgumentException("Invalid property name", _property);
 			}
-			return Equals(value1.GetValue(instance), _value)
+			return Equals(otherProperty.GetValue(instance), _value)
 				? base.IsValid(value, validationContext)
 				: ValidationResult.Success;
 		}

@@ -25,11 +25,11 @@ namespace Velvotra.Common.WPF.Tools.PropertyAttribute {
 		protected override ValidationResult IsValid(object value, ValidationContext validationContext) {
 			object instance = validationContext.ObjectInstance;
 			System.Type type = instance.GetType();
-			PropertyDescriptor value1 = TypeDescriptor.GetProperties(type).Find(_property, false);
-			if(value1 == null) {
+			PropertyDescriptor otherProperty = TypeDescriptor.GetProperties(type).Find(_property, false);
+			if(otherProperty == null) {
 				throw new ArgumentException("Invalid property name", _property);
 			}
-			object propertyValue = value1.GetValue(instance);
+			object propertyValue = otherProperty.GetValue(instance);
 			// Without reverse, the other property must be strictly later: other 2024-03-01 vs
 			// value 2024-02-01 passes; equal dates fail. A null on either side also fails, and a
 			// non-DateTime value throws on the cast.
@@ -58,11 +58,11 @@ namespace Velvotra.Common.WPF.Tools.PropertyAttribute {
 			object instance = validationContext.ObjectInstance;
 			Type type = instance.GetType();
 			// Lookup is case-sensitive and throws when the named property does not exist.
-			PropertyDescriptor value1 = TypeDescriptor.GetProperties(type).Find(_property, false);
-			if(value1 == null) {
+			PropertyDescriptor otherProperty = TypeDescriptor.GetProperties(type).Find(_property, false);
+			if(otherProperty == null) {
 				throw new ArgumentException("Invalid property name", _property);
 			}
-			object propertyValue = value1.GetValue(instance);
+			object propertyValue = otherProperty.GetValue(instance);
 			return !Equals(propertyValue, _value) 
 				? base.IsValid(value, validationContext) 
 				: ValidationResult.Success;
