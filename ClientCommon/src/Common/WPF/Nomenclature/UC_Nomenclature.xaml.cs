@@ -635,9 +635,9 @@ namespace Velvotra.Common.WPF.Nomenclature
                         {
                             // All selected ids are sent in one request. A false or null reply is
                             // treated as failure, and the grid is not refreshed in that case.
-                            var flag = ServerProxyCommon.Instance.ChangeNomenclaturePositionStatus(names.Keys.ToList(),
+                            var statusChanged = ServerProxyCommon.Instance.ChangeNomenclaturePositionStatus(names.Keys.ToList(),
                                 newStatus.Status);
-                            if (flag == true)
+                            if (statusChanged == true)
                             {
                                 RefreshData();
                             }
@@ -728,9 +728,9 @@ namespace Velvotra.Common.WPF.Nomenclature
                                     "", ""))
                         {
 
-                            var flag = ServerProxyCommon.Instance.ChangeNomenclaturePositionStatus(names.Keys.ToList(),
+                            var statusChanged = ServerProxyCommon.Instance.ChangeNomenclaturePositionStatus(names.Keys.ToList(),
                                 "DELETED");
-                            if (flag == true)
+                            if (statusChanged == true)
                             {
                                 RefreshData();
                             }
