@@ -201,8 +201,7 @@ namespace Velvotra.Common.WPF.Tools
         /// <returns></returns>
         public DataSet GetZMOCompetitionsAdditionalData()
         {
-            var additionalData = ServerProxyCommon.Instance.GetZMOCompetitionsAdditionalDataWPF();
-            return additionalData;
+            return ServerProxyCommon.Instance.GetZMOCompetitionsAdditionalDataWPF();
         }
         
         /// <summary>

@@ -593,11 +593,10 @@ namespace Velvotra.Common.WPF.Tools.Converters
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // Going back, only the text value is set on a new filter object.
-            var data = new Velvotra.Messages.FilterData(null)
+            return new Velvotra.Messages.FilterData(null)
             {
                 TextValue = (value?.ToString())
             };
-            return data;
         }
     }
 

@@ -171,12 +171,11 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel.OrderApprovals
 
 		public OrderApproval GetNewOrderApproval()
 		{
-			OrderApproval result = new OrderApproval
+			return new OrderApproval
 			{
 				Id = _orderApprovals.Any() ? Math.Min(-1, _orderApprovals.Min(p => p.Id) - 1) : -1, 
 				OrderId = ParentId ?? -1
 			};
-			return result;
 		}
 
 		public void AddApproval()
