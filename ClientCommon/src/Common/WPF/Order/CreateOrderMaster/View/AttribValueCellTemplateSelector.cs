@@ -25,11 +25,11 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.View
             var cell = (GridCellData)item;
             if (cell != null)
             {
-                var grid = (GridControl)(((GridColumnData)cell).View).Parent;
+                var grid = (GridControl)cell.View.Parent;
                 var headAttrib = cell.RowData.Row as HeadAttribVM;
                 // Other columns, or rows that are not HeadAttribVM, get null so the grid uses its
                 // default template.
-                if ((((GridColumnData)cell).Column.FieldName == "TextValue") && headAttrib != null)
+                if ((cell.Column.FieldName == "TextValue") && headAttrib != null)
                 {
                     switch (headAttrib.Type)
                     {

@@ -217,7 +217,7 @@ namespace Velvotra.Common.WPF.Order.CreateOrderMaster.ViewModel
         {
             var eCheck = (e as System.Windows.RoutedEventArgs).Source as CheckEdit;
 
-            var cellData = (GridCellData)(eCheck as CheckEdit)?.DataContext;
+            var cellData = (GridCellData)eCheck?.DataContext;
             var haVM = (cellData?.RowData.Row as HeadAttribVM);
 
             // Only the HasWarrantyPeriod flag is handled: checking it adds the WarrantyPeriod_Time

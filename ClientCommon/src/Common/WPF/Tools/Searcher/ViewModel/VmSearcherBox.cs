@@ -116,7 +116,7 @@ namespace Velvotra.Common.WPF.Tools.Searcher.ViewModel
         /// </summary>
         bool IsSearch(T item)
         {
-            return !string.IsNullOrEmpty(SearchText) && _predicate((string)SearchText, item);
+            return !string.IsNullOrEmpty(SearchText) && _predicate(SearchText, item);
         }
 
         public bool IsReadOnly { get; }
