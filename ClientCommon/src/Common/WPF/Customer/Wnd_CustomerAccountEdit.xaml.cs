@@ -105,18 +105,18 @@ namespace Velvotra.Common.WPF.Customer
         {
             // Bound edits are already written into the DataContext object, so every snapshotted
             // field is put back before closing.
-            var z = (this.DataContext as CustomerAccount);
-            if (z != null)
+            var editedAccount = (this.DataContext as CustomerAccount);
+            if (editedAccount != null)
             {
-                z.PaymentAccount = _account.PaymentAccount;
-                z.OrganizationAccounts_Id = _account.OrganizationAccounts_Id;
-                z.BankName = _account.BankName;
-                z.BIK = _account.BIK;
-                z.BankAddress = _account.BankAddress;
-                z.CorrAccount = _account.CorrAccount;
-                z.PersonalAccount = _account.PersonalAccount;
-                z.IsDefault = _account.IsDefault;
-                z.Actual = _account.Actual;
+                editedAccount.PaymentAccount = _account.PaymentAccount;
+                editedAccount.OrganizationAccounts_Id = _account.OrganizationAccounts_Id;
+                editedAccount.BankName = _account.BankName;
+                editedAccount.BIK = _account.BIK;
+                editedAccount.BankAddress = _account.BankAddress;
+                editedAccount.CorrAccount = _account.CorrAccount;
+                editedAccount.PersonalAccount = _account.PersonalAccount;
+                editedAccount.IsDefault = _account.IsDefault;
+                editedAccount.Actual = _account.Actual;
             }
             Close();
         }

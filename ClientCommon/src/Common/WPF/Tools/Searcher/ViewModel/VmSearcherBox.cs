@@ -143,9 +143,9 @@ namespace Velvotra.Common.WPF.Tools.Searcher.ViewModel
                             Matches.RaiseListChangedEvents = false;
                             Matches.Clear();
 
-                            foreach (T item1 in _source.Matches)
+                            foreach (T match in _source.Matches)
                             {
-                                Matches.Add(item1);
+                                Matches.Add(match);
                             }
 
                             Matches.RaiseListChangedEvents = true;
