@@ -26,7 +26,7 @@ namespace Velvotra.Tests.ClientCommon
         {
             using (new AnsweringServer(r => new[] { 7, 12 }))
             {
-                // MainForm.5 (InitializeExplanationRequestsNotifications): первый опрос - сразу, следующий - через сутки.
+                // MainForm.Notifications (InitializeExplanationRequestsNotifications): первый опрос - сразу, следующий - через сутки.
                 var called = new ManualResetEvent(false);
                 new ExplanationRequestsWatcher(() => called.Set(), 24 * 60);
 
@@ -46,7 +46,7 @@ namespace Velvotra.Tests.ClientCommon
             try
             {
                 var menu = new ToolStripMenuItem();
-                // MainForm.4: меню строится для этих разделов; вкладка торгов ЗМО (MainForm.8) спрашивает "ZMOcompetitions".
+                // MainForm.RationingTabsAndMenu: меню строится для этих разделов; вкладка торгов ЗМО (MainForm.MenuHandlers) спрашивает "ZMOcompetitions".
                 var reportMenu = new ReportMenu(new[] { "orders", "competitions", "plan", "comp_doc", "coopcomptemplate", "purchase", "dogovors", "checklist", "standardtemplate", "preliminaryorder" });
                 reportMenu.LoadReportMenu(menu);
                 reportMenu.PopulateReportMenu("ZMOcompetitions", name => null, 1);

@@ -37,7 +37,7 @@ namespace Velvotra.Tests.Resources
         [Fact]
         public void The_hammer_icon_and_every_image_of_the_contracts_register_markup_load_from_the_built_assemblies()
         {
-            // MainForm.9/MainForm.10/Wnd_CoopCompTemplateEdit give this icon to the windows they open.
+            // MainForm.DirectoryMenus/MainForm.HelpDeskAndLinks/Wnd_CoopCompTemplateEdit give this icon to the windows they open.
             AssertPngResource("pack://application:,,,/ResourcesLibrary;component/Icons/hammer_icon.png");
 
             // The URIs as the contracts register's compiled markup holds them.
