@@ -13,7 +13,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
         /// Шаблоны ячеек, которые LoadGridParamsAdditionalActions берёт из dgMain.Resources: ссылка - метка со значением
         /// ячейки, щелчок по которой вызывает обработчик ячейки (переход к торгам, плану, плану-графику, шаблону,
         /// предварительной заявке, договору, предыдущей заявке, на сайт ЕИС или в окно заявки). Шаблоны строятся здесь,
-        /// а не в разметке: обработчик события в шаблоне разметки дал бы второй IStyleConnector.Connect рядом с UCOrders.2.cs.
+        /// а не в разметке: обработчик события в шаблоне разметки дал бы второй IStyleConnector.Connect рядом с UCOrders.StyleConnector.cs.
         /// </summary>
         private void dgOrders_Initialized(object sender, EventArgs e)
         {
