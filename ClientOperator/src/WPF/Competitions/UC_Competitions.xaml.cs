@@ -311,8 +311,8 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			DataTable dataTable = dgMain.ItemsSource as DataTable;
 			// The total comes from CompetitionTotalSum on the first row, which is assumed to hold
 			// the total over all pages. With no rows, 0 is shown.
-			object obj = ((dataTable != null && dataTable.Rows.Count > 0) ? (dgMain.ItemsSource as DataTable).Rows[0]["CompetitionTotalSum"] : ((object)0));
-			e.TotalValue = string.Format("Итого: {0:C}", obj);
+			object totalSum = ((dataTable != null && dataTable.Rows.Count > 0) ? (dgMain.ItemsSource as DataTable).Rows[0]["CompetitionTotalSum"] : ((object)0));
+			e.TotalValue = string.Format("Итого: {0:C}", totalSum);
 		}
 
 		public void RefreshCompetition()
@@ -375,11 +375,11 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			{
 				// Saved filter fields are re-added only for columns that exist in the current
 				// grid.
-				foreach (string item3 in from key in FiltersItems
+				foreach (string columnName in from key in FiltersItems
 					where dgMain.Columns[key] != null
 					select key)
 				{
-					stackPanelDropTarget.AddFilterItem(dgMain.Columns[item3]);
+					stackPanelDropTarget.AddFilterItem(dgMain.Columns[columnName]);
 				}
 			}
 			if (PermissionSet.LocalPermissions["WordDoc", "UseDocumentsDirectoryWPF"] && dgMain.Columns["CompetitionDocuments"] != null)
@@ -787,12 +787,12 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			{
 				return;
 			}
-			string text = dataRowView["EtpUrl"] as string;
-			if (!string.IsNullOrWhiteSpace(text))
+			string etpUrl = dataRowView["EtpUrl"] as string;
+			if (!string.IsNullOrWhiteSpace(etpUrl))
 			{
 				Process.Start(new ProcessStartInfo
 				{
-					FileName = text,
+					FileName = etpUrl,
 					UseShellExecute = true
 				});
 			}
@@ -916,13 +916,13 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			{
 				// The Type column is converted to an int so it can be compared with
 				// CompetitionType values.
-				int num = Convert.ToInt32(dataRowView.Row["Type"]);
-				btnOpenAuction.IsEnabled = (num == Convert.ToInt32(CompetitionType.SimpleCalendar) || num == Convert.ToInt32(CompetitionType.Competition)) && base.IsSingleRowSelected;
-				btnCommissionWPF.IsEnabled = num != Convert.ToInt32(CompetitionType.AfterPlan) && base.IsSingleRowSelected;
+				int competitionType = Convert.ToInt32(dataRowView.Row["Type"]);
+				btnOpenAuction.IsEnabled = (competitionType == Convert.ToInt32(CompetitionType.SimpleCalendar) || competitionType == Convert.ToInt32(CompetitionType.Competition)) && base.IsSingleRowSelected;
+				btnCommissionWPF.IsEnabled = competitionType != Convert.ToInt32(CompetitionType.AfterPlan) && base.IsSingleRowSelected;
 				string[] collection = "PUBLIC,CLOSED,CLOSEDNOTRADE".Split(',');
 				// Contract projects are enabled only for electronic auctions that are published or
 				// closed, and only when a single row is selected.
-				btnContracts.IsEnabled = (num == Convert.ToInt32(CompetitionType.ElectronicAuction)) && collection.Contains(dataRowView.Row["Comp_Status"].ToString()) && base.IsSingleRowSelected;
+				btnContracts.IsEnabled = (competitionType == Convert.ToInt32(CompetitionType.ElectronicAuction)) && collection.Contains(dataRowView.Row["Comp_Status"].ToString()) && base.IsSingleRowSelected;
 			}
 			else
 			{
@@ -950,30 +950,30 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 		{
 			DataRow row = (dgMain.CurrentItem as DataRowView)?.Row;
 			if (row == null) return false;
-			bool flag = IsCompetitionOwner();
-			if (!flag && PermissionSet.LocalPermissions["Competition", "EditFromMyOrganization"])
+			bool canChange = IsCompetitionOwner();
+			if (!canChange && PermissionSet.LocalPermissions["Competition", "EditFromMyOrganization"])
 			{
-				int num2 = GlobalClientInfo.CustomerId;
+				int customerId = GlobalClientInfo.CustomerId;
 				// Only the first id in the comma-separated CustomersID value is compared with the
 				// operator's customer.
-				int? num = ((row.Table.Columns.Contains("CustomersID")) ? (row["CustomersID"].ToString().Split(',').FirstOrDefault().TryParseToInt()) : null);
-				int? num3 = ((row.Table.Columns.Contains("AuthorizedAgencyId")) ? (!row.IsNull("AuthorizedAgencyId")?(int?)row["AuthorizedAgencyId"]:(int?)null) : null);
+				int? firstCustomerId = ((row.Table.Columns.Contains("CustomersID")) ? (row["CustomersID"].ToString().Split(',').FirstOrDefault().TryParseToInt()) : null);
+				int? agencyId = ((row.Table.Columns.Contains("AuthorizedAgencyId")) ? (!row.IsNull("AuthorizedAgencyId")?(int?)row["AuthorizedAgencyId"]:(int?)null) : null);
 				// A customer match counts only when the tender has no authorized agency, or its
 				// agency is the self-placement mark.
-				bool value = !num3.HasValue || (num3.HasValue && num3 == AuthorizedAgencySpecialMarks.SelfPlacement);
+				bool isSelfPlacement = !agencyId.HasValue || (agencyId.HasValue && agencyId == AuthorizedAgencySpecialMarks.SelfPlacement);
 				// An agency id equal to the operator's customer id also grants the edit right.
-				if ((num3 != null && num2 == num3) || ((num.HasValue && (num2 == num.Value)) && value))
+				if ((agencyId != null && customerId == agencyId) || ((firstCustomerId.HasValue && (customerId == firstCustomerId.Value)) && isSelfPlacement))
 				{
-					flag = true;
+					canChange = true;
 				}
 			}
-			if (!flag)
+			if (!canChange)
 			{
 				// The all-organizations permission is checked last, as a fallback when neither
 				// ownership nor an organization match grants access.
-				flag = PermissionSet.LocalPermissions["Competition", "EditFromAllOrganizations"];
+				canChange = PermissionSet.LocalPermissions["Competition", "EditFromAllOrganizations"];
 			}
-			return flag;
+			return canChange;
 		}
 
 		private void btnOrderCard_Click(object sender, RoutedEventArgs e)
@@ -1018,8 +1018,8 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			DataRowView dataRowView = dgMain.CurrentItem as DataRowView;
 			if (dataRowView == null) return;
 			// The type enum name is also the permission section checked for the Edit right.
-			string text = Enum.GetName(typeof(CompetitionType), dataRowView.Row["Type"]);
-			if (!IsCompetitionOwner() && !PermissionSet.LocalPermissions[text, "Edit"])
+			string typeName = Enum.GetName(typeof(CompetitionType), dataRowView.Row["Type"]);
+			if (!IsCompetitionOwner() && !PermissionSet.LocalPermissions[typeName, "Edit"])
 			{
 				DXMessageBox.Show("Недостаточно прав!");
 				return;
@@ -1044,8 +1044,8 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			DataRowView dataRowView = dgMain.CurrentItem as DataRowView;
 			if (dataRowView != null)
 			{
-				string text = Enum.GetName(typeof(CompetitionType), dataRowView.Row["Type"]);
-				if (IsCompetitionOwner() || PermissionSet.LocalPermissions[text, "Edit"])
+				string typeName = Enum.GetName(typeof(CompetitionType), dataRowView.Row["Type"]);
+				if (IsCompetitionOwner() || PermissionSet.LocalPermissions[typeName, "Edit"])
 				{
 					int competitionId = Convert.ToInt32(dataRowView.Row["Comp_Id"]);
 					// Each permission ORs in its own bit (8, 16, 4, 32, 2) when granted and 1 when
@@ -1330,36 +1330,35 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 
 		private List<int> CompetitionIdToChangeStatus(IList selectedRows, string newStatus)
 		{
-			List<int> list = new List<int>();
-			List<ErrorMessage> list2 = new List<ErrorMessage>();
+			List<int> passedIds = new List<int>();
+			List<ErrorMessage> checkResults = new List<ErrorMessage>();
 			foreach (DataRowView selectedRow in selectedRows)
 			{
-				int num = Convert.ToInt32(selectedRow.Row["Comp_Id"]);
+				int competitionId = Convert.ToInt32(selectedRow.Row["Comp_Id"]);
 				string compCode = selectedRow.Row["CompCode"].ToString();
-				List<ErrorMessage> list3 = ServerProxyCommon.Instance.CheckCompetition(num, newStatus, forStautusChange: true);
+				List<ErrorMessage> errors = ServerProxyCommon.Instance.CheckCompetition(competitionId, newStatus, forStautusChange: true);
 				// A null result from the server check becomes a blocking error, so the tender is
 				// left out rather than treated as passing.
-				if (list3 == null)
+				if (errors == null)
 				{
-					list3 = new List<ErrorMessage>();
-					list3.Add(new ErrorMessage("Произошла ошибка во время проверки. Обратитесь в техническую поддержку.", MessageType.Error));
+					errors = new List<ErrorMessage>();
+					errors.Add(new ErrorMessage("Произошла ошибка во время проверки. Обратитесь в техническую поддержку.", MessageType.Error));
 				}
-				List<ErrorMessage> list4 = list3;
-				list4.ForEach(delegate(ErrorMessage x)
+				errors.ForEach(delegate(ErrorMessage x)
 				{
 					x.ObjectName = compCode;
 				});
-				list2.AddRange(list4);
-				if (list4.All((ErrorMessage x) => x.Type != MessageType.Error))
+				checkResults.AddRange(errors);
+				if (errors.All((ErrorMessage x) => x.Type != MessageType.Error))
 				{
-					list.Add(num);
+					passedIds.Add(competitionId);
 				}
 			}
 			// The continue prompt is offered only when at least one tender passed. The
 			// partial-change wording is used only when some, but not all, tenders passed.
-			if (GeneralMethods.ShowCheckResultsAndAsk(this, list2, "Смена статуса невозможна, так как имеются ошибки.", (list.Count > 0 && list.Count != selectedRows.Count) ? $"Часть торгов содержит ошибки, смена статуса доступна только для торгов, не содержащих ошибок. Статус будет изменён для {list.Count} из {selectedRows.Count}. Продолжить?" : "Некоторые данные внесены некорректно, продолжить?", string.Empty, list.Count > 0))
+			if (GeneralMethods.ShowCheckResultsAndAsk(this, checkResults, "Смена статуса невозможна, так как имеются ошибки.", (passedIds.Count > 0 && passedIds.Count != selectedRows.Count) ? $"Часть торгов содержит ошибки, смена статуса доступна только для торгов, не содержащих ошибок. Статус будет изменён для {passedIds.Count} из {selectedRows.Count}. Продолжить?" : "Некоторые данные внесены некорректно, продолжить?", string.Empty, passedIds.Count > 0))
 			{
-				return list;
+				return passedIds;
 			}
 			return new List<int>();
 		}
@@ -1425,8 +1424,8 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			{
 				if (Convert.ToInt32(dataRowView.Row["LotsCount"]) > 0)
 				{
-					int num = Convert.ToInt32(dataRowView.Row["Type"]);
-					switch (num)
+					int competitionType = Convert.ToInt32(dataRowView.Row["Type"]);
+					switch (competitionType)
 					{
 					case 0:
 					case 4:
@@ -1455,9 +1454,9 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			if (dataRowView == null)
 				return;
 			
-			string text = Enum.GetName(typeof(CompetitionType), Convert.ToInt32(dataRowView.Row["Type"]));
+			string typeName = Enum.GetName(typeof(CompetitionType), Convert.ToInt32(dataRowView.Row["Type"]));
 
-			if (IsCompetitionOwner() || PermissionSet.LocalPermissions[text, "Edit"])
+			if (IsCompetitionOwner() || PermissionSet.LocalPermissions[typeName, "Edit"])
 			{
 				new Velvotra.Common.WPF.Competition.Wnd_CompetitionRequiredDoc(
 					Convert.ToInt32(dataRowView.Row["Comp_Id"]),
@@ -1507,15 +1506,15 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 				{
 					return;
 				}
-				int num = Convert.ToInt32(dataRowView.Row["Comp_Id"]);
-				string value = string.Empty;
+				int competitionId = Convert.ToInt32(dataRowView.Row["Comp_Id"]);
+				string checkWarning = string.Empty;
 				if (Velvotra.Common.Parameters.Instance["UseCheckCompetitionBeforeUsersQueriesOpenning"])
 				{
-					value = ServerProxyCommon.Instance.CheckCompetitionBeforeUsersQueriesOpenning(num);
+					checkWarning = ServerProxyCommon.Instance.CheckCompetitionBeforeUsersQueriesOpenning(competitionId);
 				}
-				if (!string.IsNullOrWhiteSpace(value))
+				if (!string.IsNullOrWhiteSpace(checkWarning))
 				{
-					DXMessageBox.Show(this, value, "Предупреждение!", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+					DXMessageBox.Show(this, checkWarning, "Предупреждение!", MessageBoxButton.OK, MessageBoxImage.Asterisk);
 				}
 				// The numeric types 322, 324 and 325 open the participants-applications window.
 				// Types 317 and 318 open the electronic covers window. All other types try an
@@ -1526,7 +1525,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 				{
 					var messageBoxService = new Velvotra.Common.WPF.Tools.DXMessages.CenterOwnerMessageBoxService();
 					new Velvotra.Common.WPF.ParticipantsApplications.Wnd_ParticipantsApplications(new Velvotra.Common.WPF.ParticipantsApplications.ViewModels.ParticipantsApplicationsVm(
-						num, new Velvotra.Common.WPF.ParticipantsApplications.Services.CoversLoadService(messageBoxService),
+						competitionId, new Velvotra.Common.WPF.ParticipantsApplications.Services.CoversLoadService(messageBoxService),
 						messageBoxService, false))
 					{
 						WindowStartupLocation = WindowStartupLocation.CenterScreen
@@ -1536,7 +1535,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 				else if ((int)dataRowView.Row["Type"] == 317 ||
 				         (int)dataRowView.Row["Type"] == 318)
 				{
-					new Client.Operator.WPF.CompCovers.Wnd_CandidateCoversOpenEComp(num, (int)dataRowView.Row["Type"]).ShowDialog();
+					new Client.Operator.WPF.CompCovers.Wnd_CandidateCoversOpenEComp(competitionId, (int)dataRowView.Row["Type"]).ShowDialog();
 					return;
 				}
 				if (Compose() && base.FilePersistenceExtensions != null)
@@ -1547,11 +1546,11 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 						where extension.CheckExtension(dataRowView.Row["Type"])
 						select extension)
 					{
-						item.RunClientExtension(num, string.Empty, dataRowView.Row["Type"], dataRowView.Row["TradePlatforms_Id"]);
+						item.RunClientExtension(competitionId, string.Empty, dataRowView.Row["Type"], dataRowView.Row["TradePlatforms_Id"]);
 						return;
 					}
 				}
-				using CompetitionRequestsForm competitionRequestsForm = new CompetitionRequestsForm(num);
+				using CompetitionRequestsForm competitionRequestsForm = new CompetitionRequestsForm(competitionId);
 				competitionRequestsForm.TradePlatforms_Id = ((!dataRowView.Row["TradePlatforms_Id"].Equals(DBNull.Value)) ? new int?(Convert.ToInt32(dataRowView.Row["TradePlatforms_Id"])) : null);
 				if (competitionRequestsForm.RefreshData())
 				{
@@ -1578,11 +1577,11 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 		{
 			if (dgMain.CurrentItem is DataRowView dataRowView)
 			{
-				int num = Convert.ToInt32(dataRowView.Row["Type"]);
-				string text = Enum.GetName(typeof(CompetitionType), num);
-				if (IsCompetitionOwner() || PermissionSet.LocalPermissions[text, "Edit"])
+				int competitionType = Convert.ToInt32(dataRowView.Row["Type"]);
+				string typeName = Enum.GetName(typeof(CompetitionType), competitionType);
+				if (IsCompetitionOwner() || PermissionSet.LocalPermissions[typeName, "Edit"])
 				{
-					Velvotra.Common.Commission.CommissionMembersForm commissionMembersForm = new Velvotra.Common.Commission.CommissionMembersForm(Convert.ToInt32(dataRowView.Row["Comp_Id"]), base.SelectedAuthorizedAgencyId, num);
+					Velvotra.Common.Commission.CommissionMembersForm commissionMembersForm = new Velvotra.Common.Commission.CommissionMembersForm(Convert.ToInt32(dataRowView.Row["Comp_Id"]), base.SelectedAuthorizedAgencyId, competitionType);
 					commissionMembersForm.TradePlatforms_Id = ((!dataRowView.Row["TradePlatforms_Id"].Equals(DBNull.Value)) ? new int?(Convert.ToInt32(dataRowView.Row["TradePlatforms_Id"])) : null);
 					commissionMembersForm.Show();
 				}
@@ -1597,11 +1596,11 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 		{
 			if (dgMain.CurrentItem is DataRowView dataRowView)
 			{
-				int num = Convert.ToInt32(dataRowView.Row["Type"]);
-				string text = Enum.GetName(typeof(CompetitionType), num);
-				if (IsCompetitionOwner() || PermissionSet.LocalPermissions[text, "Edit"])
+				int competitionType = Convert.ToInt32(dataRowView.Row["Type"]);
+				string typeName = Enum.GetName(typeof(CompetitionType), competitionType);
+				if (IsCompetitionOwner() || PermissionSet.LocalPermissions[typeName, "Edit"])
 				{
-					new Velvotra.Common.WPF.Commission.Wnd_CommissionManager(Convert.ToInt32(dataRowView.Row["Comp_Id"]), base.SelectedAuthorizedAgencyId, num).ShowDialog();
+					new Velvotra.Common.WPF.Commission.Wnd_CommissionManager(Convert.ToInt32(dataRowView.Row["Comp_Id"]), base.SelectedAuthorizedAgencyId, competitionType).ShowDialog();
 				}
 				else
 				{
@@ -1780,7 +1779,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 				return;
 			}
 
-			int num = Convert.ToInt32(dataRowView.Row["Comp_Id"]);
+			int competitionId = Convert.ToInt32(dataRowView.Row["Comp_Id"]);
 
 			
 			string compStatus = dataRowView.Row["Comp_Status"].ToString();
@@ -1794,7 +1793,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			// if there are more than 1 lot selhct one
 			if (Convert.ToInt32(dataRowView.Row["LotsCount"]) > 1)
 			{
-				using Velvotra.Common.Contracts.SelectLotForm selectLotForm = new Velvotra.Common.Contracts.SelectLotForm(num);
+				using Velvotra.Common.Contracts.SelectLotForm selectLotForm = new Velvotra.Common.Contracts.SelectLotForm(competitionId);
 
 				if (selectLotForm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 				{
@@ -1810,7 +1809,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 				selectedLotId = 0;
 			}
 
-			int? contractId = ServerProxyCommon.Instance.CreateContractFromCompetition(num, selectedLotId);
+			int? contractId = ServerProxyCommon.Instance.CreateContractFromCompetition(competitionId, selectedLotId);
 			if (contractId.HasValue)
 			{
 				using (Velvotra.Common.Contracts.ContractForm contractForm = new Velvotra.Common.Contracts.ContractForm(contractId.Value))
@@ -1863,17 +1862,17 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 				{
 					return;
 				}
-				int num = ServerProxyCommon.Instance.CreateDogovorFromCompetition(Convert.ToInt32(dataRowView.Row["Comp_Id"]));
+				int dogovorId = ServerProxyCommon.Instance.CreateDogovorFromCompetition(Convert.ToInt32(dataRowView.Row["Comp_Id"]));
 				// A non-positive id means no agreement was created, so the method stops without
 				// refreshing.
-				if (num <= 0)
+				if (dogovorId <= 0)
 				{
 					return;
 				}
 				if (PermissionSet.LocalPermissions["Dogovor", "EditDogovor"])
 				{
 					base.IsMainDataLoading = true;
-					Dogovor dogovor = ServerProxyCommon.Instance.GetDogovor(num);
+					Dogovor dogovor = ServerProxyCommon.Instance.GetDogovor(dogovorId);
 					base.IsMainDataLoading = false;
 					if (dogovor != null)
 					{
@@ -1967,27 +1966,27 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			dataTable.Columns.Add("Full_Name", typeof(string));
 			if (GlobalOperatorInfo.SelectedAuthorizedAgency != null && tablePerformersToFilter != null && !PermissionSet.LocalPermissions["Competition", "AllowViewPerformersFromAllOrgForFilters"])
 			{
-				foreach (DataRow item in from row in tablePerformersToFilter.AsEnumerable()
+				foreach (DataRow user in from row in tablePerformersToFilter.AsEnumerable()
 					where row.Field<int?>("User_Org_Id") == GlobalOperatorInfo.SelectedAuthorizedAgency.Id
 					select row)
 				{
 					dataTable.LoadDataRow(new object[3]
 					{
-						item.Field<string>("User_Id"),
-						item.Field<string>("User_Name"),
-						item.Field<string>("Full_Name")
+						user.Field<string>("User_Id"),
+						user.Field<string>("User_Name"),
+						user.Field<string>("Full_Name")
 					}, fAcceptChanges: false);
 				}
 			}
 			else if (tablePerformersToFilter != null && PermissionSet.LocalPermissions["Competition", "AllowViewPerformersFromAllOrgForFilters"])
 			{
-				foreach (DataRow item2 in tablePerformersToFilter.AsEnumerable())
+				foreach (DataRow user in tablePerformersToFilter.AsEnumerable())
 				{
 					dataTable.LoadDataRow(new object[3]
 					{
-						item2.Field<string>("User_Id"),
-						item2.Field<string>("User_Name"),
-						item2.Field<string>("Full_Name")
+						user.Field<string>("User_Id"),
+						user.Field<string>("User_Name"),
+						user.Field<string>("Full_Name")
 					}, fAcceptChanges: false);
 				}
 			}
@@ -2005,8 +2004,8 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			if (((sender as System.Windows.Controls.Image)?.DataContext as EditGridCellData)?.RowData.Row is DataRowView dataRowView)
 			{
 				// The cast assumes Comp_Id is stored as a boxed int.
-				int num = (int)dataRowView.Row["Comp_Id"];
-				if (Velvotra.Common.Competition.CompetitionErrorsDialog.Open(ServerProxyCommon.Instance.GetErrorsForCompetition(num), num))
+				int competitionId = (int)dataRowView.Row["Comp_Id"];
+				if (Velvotra.Common.Competition.CompetitionErrorsDialog.Open(ServerProxyCommon.Instance.GetErrorsForCompetition(competitionId), competitionId))
 				{
 					RefreshData();
 				}
@@ -2018,17 +2017,17 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			System.Windows.Controls.Image image = sender as System.Windows.Controls.Image;
 			if (((image?.DataContext as EditGridCellData)?.RowData.Row is DataRowView dataRowView))
 			{
-				string text = dataRowView.Row["ErrorsCount"].ToString();
+				string errorsCount = dataRowView.Row["ErrorsCount"].ToString();
 				// An empty count is shown as "no errors". Any other value is shown as a count.
-				if (string.IsNullOrEmpty(text))
+				if (string.IsNullOrEmpty(errorsCount))
 				{
 					image.ToolTip = "Нет ошибок";
 					return;
 				}
-				string text2 = "Найдено ошибок: " + text;
-				if (text2 != string.Empty)
+				string toolTip = "Найдено ошибок: " + errorsCount;
+				if (toolTip != string.Empty)
 				{
-					image.ToolTip = text2;
+					image.ToolTip = toolTip;
 				}
 			}
 		}
@@ -2134,8 +2133,8 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 						{
 							if (GeneralMethods.ShowCheckResultsAndAsk(this, args.Result as List<ErrorMessage>, "", "", "", false))
 							{
-								bool? flag2 = ServerProxyCommon.Instance.DeleteCompetitionsWPF(compId);
-								if (flag2 == true)
+								bool? deleted = ServerProxyCommon.Instance.DeleteCompetitionsWPF(compId);
+								if (deleted == true)
 								{
 									RefreshData();
 								}
@@ -2242,42 +2241,42 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 
 		private List<ErrorMessage> SetCompetitionSign(DataRowView focusedRow, X509Certificate2 certificate)
 		{
-			List<ErrorMessage> list = new List<ErrorMessage>();
+			List<ErrorMessage> messages = new List<ErrorMessage>();
 			// An expired or not yet valid certificate adds an error. That error stops the signing
 			// below and adds a second failure message.
 			if (!ServerProxyCommon.Instance.SatisfyCertificateTimeAction(certificate.NotBefore, certificate.NotAfter))
 			{
-				list.Add(new ErrorMessage($"Подпись торгов {focusedRow["CompCode"]} завершилась неудачей. Время действия сертификата уже кончилось, или ещё не наступило.", MessageType.Error));
+				messages.Add(new ErrorMessage($"Подпись торгов {focusedRow["CompCode"]} завершилась неудачей. Время действия сертификата уже кончилось, или ещё не наступило.", MessageType.Error));
 			}
 			int compId = Convert.ToInt32(focusedRow["Comp_Id"]);
 			CompetitionForSign competitionForSign = ServerProxyCommon.Instance.GetCompetitionForSign(compId);
-			string text = string.Empty;
-			if (competitionForSign != null && list.All((ErrorMessage x) => x.Type != MessageType.Error))
+			string serializedCompetition = string.Empty;
+			if (competitionForSign != null && messages.All((ErrorMessage x) => x.Type != MessageType.Error))
 			{
 				DataContractSerializer serializer = new DataContractSerializer(competitionForSign.GetType());
 				StringBuilder stringBuilder = new StringBuilder();
 
 				XmlWriter xmlWriter = new XmlTextWriter(new StringWriter(stringBuilder));
 				serializer.WriteObject(xmlWriter, competitionForSign);
-				text += stringBuilder;
+				serializedCompetition += stringBuilder;
 				// The signature is made over the UTF-8 bytes of the serialized tender, and the
 				// same bytes are sent to the server with it.
-				byte[] bytes = Encoding.UTF8.GetBytes(text);
-				byte[] array = CryptoProProvider.CreateDetachedMessageSignature(bytes, certificate);
-				if (ServerProxyCommon.Instance.AddCompetitionSign(Convert.ToInt32(focusedRow["Comp_Id"]), certificate.RawData, bytes, array))
+				byte[] bytes = Encoding.UTF8.GetBytes(serializedCompetition);
+				byte[] signature = CryptoProProvider.CreateDetachedMessageSignature(bytes, certificate);
+				if (ServerProxyCommon.Instance.AddCompetitionSign(Convert.ToInt32(focusedRow["Comp_Id"]), certificate.RawData, bytes, signature))
 				{
-					list.Add(new ErrorMessage($"Торги {focusedRow["CompCode"]} успешно подписаны.", MessageType.Information));
+					messages.Add(new ErrorMessage($"Торги {focusedRow["CompCode"]} успешно подписаны.", MessageType.Information));
 				}
 				else
 				{
-					list.Add(new ErrorMessage($"Подпись торгов {focusedRow["CompCode"]} завершилась неудачей. Ошибка сервера при  установке подписи. Обратитесь, пожалуйста, в техническую поддержку за помощью.", MessageType.Error));
+					messages.Add(new ErrorMessage($"Подпись торгов {focusedRow["CompCode"]} завершилась неудачей. Ошибка сервера при  установке подписи. Обратитесь, пожалуйста, в техническую поддержку за помощью.", MessageType.Error));
 				}
 			}
 			else
 			{
-				list.Add(new ErrorMessage($"Подпись торгов {focusedRow["CompCode"]} завершилась неудачей. Обратитесь, пожалуйста, в техническую поддержку за помощью.", MessageType.Error));
+				messages.Add(new ErrorMessage($"Подпись торгов {focusedRow["CompCode"]} завершилась неудачей. Обратитесь, пожалуйста, в техническую поддержку за помощью.", MessageType.Error));
 			}
-			return list;
+			return messages;
 		}
 
 		private void BackgroundWorkerDoWork(object sender, DoWorkEventArgs e)
@@ -2286,7 +2285,7 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			{
 				return;
 			}
-			List<ErrorMessage> list = new List<ErrorMessage>();
+			List<ErrorMessage> messages = new List<ErrorMessage>();
 			X509Certificate2 certificate = null;
 			_wndWaitIndicator.Text = "Загрузка...";
 			try
@@ -2302,26 +2301,25 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			}
 			catch (Velvotra.Cryptography.Exceptions.CryptoAPIException ex)
 			{
-				list.Add(new ErrorMessage("Ошибка при подписании торгов :" + (ex.Message ?? string.Empty), MessageType.Error));
+				messages.Add(new ErrorMessage("Ошибка при подписании торгов :" + (ex.Message ?? string.Empty), MessageType.Error));
 			}
 			catch
 			{
-				list.Add(new ErrorMessage("Ошибка при подписании торгов", MessageType.Error));
+				messages.Add(new ErrorMessage("Ошибка при подписании торгов", MessageType.Error));
 			}
-			List<DataRowView> list2 = _wndWaitIndicator.InternalData as List<DataRowView>;
+			List<DataRowView> rowsToSign = _wndWaitIndicator.InternalData as List<DataRowView>;
 			backgroundWorker.ReportProgress(0);
 			// Signing runs only when the certificate was obtained without errors. Progress is
 			// reported with a zero-based index, which the text shows plus one.
-			if (list2 != null && list2.Count > 0 && !list.Any())
+			if (rowsToSign != null && rowsToSign.Count > 0 && !messages.Any())
 			{
-				for (int i = 0; i < list2.Count; i++)
+				for (int i = 0; i < rowsToSign.Count; i++)
 				{
 					backgroundWorker.ReportProgress(i);
-					List<ErrorMessage> collection = SetCompetitionSign(list2[i], certificate);
-					list.AddRange(collection);
+					messages.AddRange(SetCompetitionSign(rowsToSign[i], certificate));
 				}
 			}
-			e.Result = list;
+			e.Result = messages;
 			_wndWaitIndicator.Text = "Загрузка...";
 		}
 
