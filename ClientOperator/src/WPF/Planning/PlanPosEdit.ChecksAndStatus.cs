@@ -148,10 +148,10 @@ namespace Velvotra.Client.Operator.WPF.Planning
 				// Only Cyrillic letters and digits count as significant, so spaces, punctuation
 				// and Latin letters don't reach the 5-character minimum checked below. Example:
 				// "Нет, СМП" leaves "НетСМП", which is 6 characters.
-				var text = Regex.Replace(planPos.ReasonForLackOfSMB ?? string.Empty, "[^а-яА-Я0-9]", "");
+				var reasonText = Regex.Replace(planPos.ReasonForLackOfSMB ?? string.Empty, "[^а-яА-Я0-9]", "");
 
 				// в качестве обоснования отказа выбрана "иная причина", но не указано текстовое описание причины отказа
-				if (cbOtherReasonForLackOfSmbSource.IsChecked == true && string.IsNullOrWhiteSpace(text) && Info.LackSmbReasons.Any())
+				if (cbOtherReasonForLackOfSmbSource.IsChecked == true && string.IsNullOrWhiteSpace(reasonText) && Info.LackSmbReasons.Any())
 				{
 					saveErrors.Add(new ErrorMessage("В качестве причины отказа от СМП выбран пункт “Иное”, " +
 					                                "в этом случае требуется заполнить текстовое описание. " +
@@ -170,7 +170,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
 					{
 						if (!PermissionSet.LocalPermissions["Planning", "IgnoreReasonForLackOfSMB"])
 						{
-							if (string.IsNullOrWhiteSpace(text) || text.Length < 5)
+							if (string.IsNullOrWhiteSpace(reasonText) || reasonText.Length < 5)
 							{
 								// для проверки условия сумма <= 20 млн
 								if (PlanData.PlanPos.Summ <= 20000000M && PlanData.PlanPos.Summ > Decimal.Zero)

@@ -245,7 +245,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
 			decimal sum = decimal.Zero;
 			// The new stage number is the highest number present in the list plus one, whatever
 			// each row's state is. If no row has a number, it is 1.
-			var num = list.Any(p => p.StagesNumber.HasValue) ? list.Where(p => p.StagesNumber.HasValue).Max(p => p.StagesNumber) + 1 : 1;
+			var stageNumber = list.Any(p => p.StagesNumber.HasValue) ? list.Where(p => p.StagesNumber.HasValue).Max(p => p.StagesNumber) + 1 : 1;
 			// Dates and amount are prefilled only when stages are edited as rows rather than as
 			// text.
 			if ((type == 0 && !UsePlanPosPaymentsAsText ||
@@ -269,11 +269,11 @@ namespace Velvotra.Client.Operator.WPF.Planning
 				sum = type == 0 ? (CurrentPlanPos.Summ - PlanData.PlanPosPayments.Where(p => p.State != UnitState.Deleted).Sum(p => p.Summ)) : decimal.Zero;
 			}
 			// With the contract-date option, the first stage is left without a start date.
-			if (SystemUUID.IsBuriatRepublic && cbFromContractDateSource != null && cbFromContractDateSource.IsChecked == true && num == 1)
+			if (SystemUUID.IsBuriatRepublic && cbFromContractDateSource != null && cbFromContractDateSource.IsChecked == true && stageNumber == 1)
 			{
 				dateStart = null;
 			}
-			list.Add(new PlanPosExecution(CurrentPlanPos.PlanPosId) { StartDate = dateStart, EndDate = dateEnd, ExecutionType = type, Summ = sum, StagesNumber = num });
+			list.Add(new PlanPosExecution(CurrentPlanPos.PlanPosId) { StartDate = dateStart, EndDate = dateEnd, ExecutionType = type, Summ = sum, StagesNumber = stageNumber });
 
 			PlanData.SotrStage(type, type == 0 ? UsePlanPosPaymentsAsText : UsePlanPosDeliveryAsText);
 

@@ -123,20 +123,20 @@ namespace Velvotra.Client.Operator.WPF.Planning
 				GridControl gridControl = dgPlan;
 				// The count stays null when the grid or its selection is null. The single-row
 				// check then fails, so the result is true.
-				int? num = null;
-				int num2;
+				int? selectedCount = null;
+				int singleRowCount;
 				if (gridControl == null)
 				{
-					num2 = 1;
+					singleRowCount = 1;
 				}
 				else
 				{
 					var selectedItems = gridControl.SelectedItems;
-					num = ((selectedItems != null) ? new int?(selectedItems.Count) : null);
-					num2 = 1;
+					selectedCount = ((selectedItems != null) ? new int?(selectedItems.Count) : null);
+					singleRowCount = 1;
 				}
 
-				if (!(num.GetValueOrDefault() == num2 && num != null))
+				if (!(selectedCount.GetValueOrDefault() == singleRowCount && selectedCount != null))
 				{
 					return true;
 				}
@@ -159,9 +159,9 @@ namespace Velvotra.Client.Operator.WPF.Planning
 			{
 				// Null propagates through the grid and its selection. A lifted comparison with
 				// null yields false, so a missing grid counts as nothing selected.
-				int? num = dgPlan?.SelectedItems?.Count;
+				int? selectedCount = dgPlan?.SelectedItems?.Count;
 
-				return num > 0;
+				return selectedCount > 0;
 			}
 		}
 
@@ -196,8 +196,8 @@ namespace Velvotra.Client.Operator.WPF.Planning
 					}
 					else
 					{
-						string text = lastSelectedItem["Plan_Status"].ToString().ToUpper();
-						result = (string.Equals(text, "SETTOOOS") || string.Equals(text, "PUBLIC"));
+						string planStatus = lastSelectedItem["Plan_Status"].ToString().ToUpper();
+						result = (string.Equals(planStatus, "SETTOOOS") || string.Equals(planStatus, "PUBLIC"));
 					}
 				}
 
@@ -238,14 +238,14 @@ namespace Velvotra.Client.Operator.WPF.Planning
 					}
 					else
 					{
-						string text = lastSelectedItem["Plan_Status"].ToString().ToUpper();
-						if (string.Equals(text, "SETTOOOS"))
+						string planStatus = lastSelectedItem["Plan_Status"].ToString().ToUpper();
+						if (string.Equals(planStatus, "SETTOOOS"))
 						{
 							result = "Отказаться от отмены";
 						}
 						else
 						{
-							result = (string.Equals(text, "PUBLIC") ? "Отменить" : "Отменить/Отказаться от отмены");
+							result = (string.Equals(planStatus, "PUBLIC") ? "Отменить" : "Отменить/Отказаться от отмены");
 						}
 					}
 				}
@@ -278,27 +278,26 @@ namespace Velvotra.Client.Operator.WPF.Planning
 					}
 
 					System.Collections.IList selectedItems = gridControl.SelectedItems;
-					bool? flag;
+					bool? hasNonCooperativeRow;
 					int valueOrDefault;
 					if (selectedItems == null)
 					{
-						bool? flag2 = default;
-						flag = flag2;
+						hasNonCooperativeRow = null;
 					}
 					else
 					{
-						flag = new bool?(selectedItems.Cast<DataRowView>().Any(delegate(DataRowView s)
+						hasNonCooperativeRow = new bool?(selectedItems.Cast<DataRowView>().Any(delegate(DataRowView s)
 						{
 							// The "as bool?" cast turns DBNull into null, so an empty cell does
 							// not count as false.
-							bool? num = s["IsCooperativeCompetiton"] as bool?;
+							bool? isCooperative = s["IsCooperativeCompetiton"] as bool?;
 							bool valueOrDefault2 = false;
-							return num.GetValueOrDefault() == valueOrDefault2 && num != null;
+							return isCooperative.GetValueOrDefault() == valueOrDefault2 && isCooperative != null;
 						}));
 					}
 
 					// A null selection list is treated like "no blocking row found".
-					valueOrDefault = (flag ?? false) ? 1 : 0;
+					valueOrDefault = (hasNonCooperativeRow ?? false) ? 1 : 0;
 					return valueOrDefault == 0;
 				}
 
