@@ -1556,7 +1556,7 @@ namespace Velvotra.Client.Operator.Integration1с
             {
                 var nomer = dogovor.Link.Props.Find(x => x.Name == "Номер").Value;
                 var dogovorGuid1c = dogovor.Elements.Find(x => x.Name == "Договор").Link.Props.Find(x => x.Name == "{УникальныйИдентификатор}").Value;
-                var flag = false;
+                var alreadyKept = false;
                 // clearObj holds at most one document per contract identifier, so the scan is
                 // linear per document and quadratic overall.
                 for (var index = 0; index < clearObj.Count; index++)
@@ -1570,12 +1570,12 @@ namespace Velvotra.Client.Operator.Integration1с
                         {
                             clearObj[index] = dogovor;
                         }
-                        flag = true;
+                        alreadyKept = true;
                     }
                 }
                 // A contract seen for the first time is added as is; later documents for it can
                 // only replace it, never add a second entry.
-                if (!flag)
+                if (!alreadyKept)
                 {
                     clearObj.Add(dogovor);
                 }
@@ -4882,25 +4882,25 @@ namespace Velvotra.Client.Operator.Integration1с
 					// record matches its position among the new records added below.
 					executeGuids.Clear();
 					int i = 0;
-					foreach (var row1 in dogovorExecution)
+					foreach (var execution in dogovorExecution)
 					{
 						// Execution keys have the form contract identifier, bar, execution
 						// identifier; only records of this contract are attached here.
-						if (row1.Key.Split('|')[0] == row.Key)
+						if (execution.Key.Split('|')[0] == row.Key)
 						{
 							if (dogovorData[row.Key].DogovorExecution == null)
 							{
 								dogovorData[row.Key].DogovorExecution = new List<DogovorExecution>();
 							}
 
-							if (row1.Value.State != UnitState.Deleted)
+							if (execution.Value.State != UnitState.Deleted)
 							{
-								dogovorData[row.Key].DogovorExecution.Add(row1.Value);
+								dogovorData[row.Key].DogovorExecution.Add(execution.Value);
 							}
 
-							if (row1.Value.State == UnitState.New)
+							if (execution.Value.State == UnitState.New)
 							{
-								executeGuids.Add(i, row1.Key.Split('|')[1]);
+								executeGuids.Add(i, execution.Key.Split('|')[1]);
 								i += 1;
 							}
 						}
@@ -4908,16 +4908,16 @@ namespace Velvotra.Client.Operator.Integration1с
 
 					// Deleted execution records are appended after the others, so the positions
 					// recorded for new records stay valid in the saved list.
-					foreach (var row1 in dogovorExecution)
+					foreach (var execution in dogovorExecution)
 					{
 						if (dogovorData[row.Key].DogovorExecution == null)
 						{
 							dogovorData[row.Key].DogovorExecution = new List<DogovorExecution>();
 						}
 
-						if (row1.Value.State == UnitState.Deleted)
+						if (execution.Value.State == UnitState.Deleted)
 						{
-							dogovorData[row.Key].DogovorExecution.Add(row1.Value);
+							dogovorData[row.Key].DogovorExecution.Add(execution.Value);
 						}
 					}
 
@@ -9967,64 +9967,64 @@ namespace Velvotra.Client.Operator.Integration1с
             List<x1cObj> list = new List<x1cObj>();
             x1cObj xObj = new x1cObj();
             xObj.Npp = npp.ToString();
-            List<x1cProp> list2 = new List<x1cProp>();
-            list2.Add(new x1cProp());
-            list2.Last().Name = "Договор";
-            list2.Last().Type = "СправочникСсылка.Договоры";
+            List<x1cProp> props = new List<x1cProp>();
+            props.Add(new x1cProp());
+            props.Last().Name = "Договор";
+            props.Last().Type = "СправочникСсылка.Договоры";
             x1cLink x1cLink = new x1cLink();
             x1cLink.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", DogovorGuid));
             x1cLink.Npp = DogovorNpp.ToString();
-            list2.Last().Link = x1cLink;
+            props.Last().Link = x1cLink;
             foreach (DogovorQualifier item in qualifiers)
             {
-                list2.Add(new x1cProp());
-                list2.Last().Name = "КБК";
-                list2.Last().Type = "СправочникСсылка.КБК";
+                props.Add(new x1cProp());
+                props.Last().Name = "КБК";
+                props.Last().Type = "СправочникСсылка.КБК";
                 x1cLink x1cLink2 = new x1cLink();
-                string text = string.Empty;
+                string kbkCode = string.Empty;
                 // Codes for years before 2016 are cut to 17 characters, later ones to 20. A code
                 // shorter than the limit is used whole. For example, a 25-character code for 2017
                 // becomes its first 20 characters.
                 if (item.Year < 2016 && item.Code.Length >= 17)
                 {
-                    text = item.Code.Substring(0, 17);
+                    kbkCode = item.Code.Substring(0, 17);
                 }
                 else if (item.Code.Length >= 20)
                 {
-                    text = item.Code.Substring(0, 20);
+                    kbkCode = item.Code.Substring(0, 20);
                 }
                 else
                 {
-                    text = item.Code;
+                    kbkCode = item.Code;
                 }
                 // An existing КБК guid is reused so the same code always maps to one guid. A new
                 // guid is generated and registered only for a non-blank code. A blank code keeps
                 // whatever the lookup returned.
-                string str = ServerProxyCommon.Instance.GetGuidKBK(text);
-                if (string.IsNullOrEmpty(str) && !string.IsNullOrWhiteSpace(text))
+                string kbkGuid = ServerProxyCommon.Instance.GetGuidKBK(kbkCode);
+                if (string.IsNullOrEmpty(kbkGuid) && !string.IsNullOrWhiteSpace(kbkCode))
                 {
-                    str = new Tools().randomGuid1c();
-                    ServerProxyCommon.Instance.AddKBKCorrelation(str, text);
+                    kbkGuid = new Tools().randomGuid1c();
+                    ServerProxyCommon.Instance.AddKBKCorrelation(kbkGuid, kbkCode);
                 }
 
-                x1cLink2.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", str));
+                x1cLink2.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", kbkGuid));
                 // npp is incremented before createKBK, which does not increment it. The КБК link
                 // and the КБК object therefore carry the same number.
                 npp++;
                 x1cLink2.Npp = npp.ToString();
-                list2.Last().Link = x1cLink2;
-                if (!string.IsNullOrEmpty(text))
+                props.Last().Link = x1cLink2;
+                if (!string.IsNullOrEmpty(kbkCode))
                 {
-                    list.Add(createKBK(str, text, ref npp));
+                    list.Add(createKBK(kbkGuid, kbkCode, ref npp));
                 }
                 else
                 {
-                    list.Add(createKBK(str, "", ref npp));
+                    list.Add(createKBK(kbkGuid, "", ref npp));
                 }
 
-                list2.Add(new x1cProp());
-                list2.Last().Name = "КОСГУ";
-                list2.Last().Type = "СправочникСсылка.КОСГУ";
+                props.Add(new x1cProp());
+                props.Last().Name = "КОСГУ";
+                props.Last().Type = "СправочникСсылка.КОСГУ";
                 x1cLink x1cLink3 = new x1cLink();
                 // КОСГУ is the last three characters of the full, untruncated code. A code of
                 // exactly three characters or fewer gets an empty КОСГУ code.
@@ -10039,12 +10039,12 @@ namespace Velvotra.Client.Operator.Integration1с
 
                 npp++;
                 x1cLink3.Npp = npp.ToString();
-                list2.Last().Link = x1cLink3;
+                props.Last().Link = x1cLink3;
             }
 
-            list2.Add(new x1cProp());
-            list2.Last().Name = "Регистратор";
-            list2.Last().Type = "ДокументСсылка.ПланФинансированияОбязательства";
+            props.Add(new x1cProp());
+            props.Last().Name = "Регистратор";
+            props.Last().Type = "ДокументСсылка.ПланФинансированияОбязательства";
             x1cLink x1cLink4 = new x1cLink();
             x1cLink4.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", pppGuid));
             x1cLink4.Props.Add(new x1cProp("Код", "Строка", ""));
@@ -10052,30 +10052,30 @@ namespace Velvotra.Client.Operator.Integration1с
             // fallback is used for Период so the two dates agree.
             x1cLink4.Props.Add(new x1cProp("Дата", "Дата", convertTo1cDate(DogPos.Date ?? DateTime.Now.Date)));
             x1cLink4.Npp = PlanNpp.ToString();
-            list2.Last().Link = x1cLink4;
-            list2.Add(new x1cProp());
-            list2.Last().Name = "ИсточникСредств";
-            list2.Last().Type = "СправочникСсылка.ИсточникиСредств";
+            props.Last().Link = x1cLink4;
+            props.Add(new x1cProp());
+            props.Last().Name = "ИсточникСредств";
+            props.Last().Type = "СправочникСсылка.ИсточникиСредств";
             x1cLink x1cLink5 = new x1cLink();
             x1cLink5.Props.Add(new x1cProp("Код", "Строка", "01"));
             npp++;
             x1cLink5.Npp = npp.ToString();
-            list2.Last().Link = x1cLink5;
-            list2.Add(new x1cProp("Период", "Дата", convertTo1cDate(DogPos.Date ?? DateTime.Now.Date)));
-            list2.Add(new x1cProp());
-            list2.Last().Name = "СуммаВРублях";
-            list2.Last().Type = "Число";
+            props.Last().Link = x1cLink5;
+            props.Add(new x1cProp("Период", "Дата", convertTo1cDate(DogPos.Date ?? DateTime.Now.Date)));
+            props.Add(new x1cProp());
+            props.Last().Name = "СуммаВРублях";
+            props.Last().Type = "Число";
             // decimal.ToString follows the current culture, so a comma separator is switched to a
             // dot. For example, "1234,50" becomes "1234.50".
-            list2.Last().Value = DogPos.Summ.ToString().Replace(',', '.');
-            list2.Add(new x1cProp("ОКП", "Строка", DogPos.NodeCode));
-            list2.Add(new x1cProp("Количество", "Число", DogPos.Quantity.ToString().Replace(',', '.')));
-            list2.Add(new x1cProp());
-            list2.Last().Name = "СуммаВВалюте";
-            list2.Last().Type = "Число";
+            props.Last().Value = DogPos.Summ.ToString().Replace(',', '.');
+            props.Add(new x1cProp("ОКП", "Строка", DogPos.NodeCode));
+            props.Add(new x1cProp("Количество", "Число", DogPos.Quantity.ToString().Replace(',', '.')));
+            props.Add(new x1cProp());
+            props.Last().Name = "СуммаВВалюте";
+            props.Last().Type = "Число";
             // The currency amount is written with the same value as the ruble amount.
-            list2.Last().Value = DogPos.Summ.ToString().Replace(',', '.');
-            xObj.Elements.AddRange(list2);
+            props.Last().Value = DogPos.Summ.ToString().Replace(',', '.');
+            xObj.Elements.AddRange(props);
             xObj.PravName = "ПланФинансированияОбязательств";
             xObj.Type = "РегистрСведенийЗапись";
             list.Add(xObj);
@@ -10092,42 +10092,42 @@ namespace Velvotra.Client.Operator.Integration1с
             List<x1cObj> list = new List<x1cObj>();
             x1cObj xObj = new x1cObj();
             xObj.Npp = npp.ToString();
-            List<x1cProp> list2 = new List<x1cProp>();
-            list2.Add(new x1cProp());
-            list2.Last().Name = "Договор";
-            list2.Last().Type = "СправочникСсылка.Договоры";
+            List<x1cProp> props = new List<x1cProp>();
+            props.Add(new x1cProp());
+            props.Last().Name = "Договор";
+            props.Last().Type = "СправочникСсылка.Договоры";
             x1cLink x1cLink = new x1cLink();
             x1cLink.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", DogovorGuid));
             x1cLink.Npp = DogovorNpp.ToString();
-            list2.Last().Link = x1cLink;
-            list2.Add(new x1cProp());
-            list2.Last().Name = "КБК";
-            list2.Last().Type = "СправочникСсылка.КБК";
+            props.Last().Link = x1cLink;
+            props.Add(new x1cProp());
+            props.Last().Name = "КБК";
+            props.Last().Type = "СправочникСсылка.КБК";
             x1cLink x1cLink2 = new x1cLink();
             // Only the first 17 characters identify the КБК here, whatever the year.
-            string text = ServerProxyCommon.Instance.GetGuidKBK(kbkValue.Substring(0, 17));
-            if (string.IsNullOrEmpty(text))
+            string kbkGuid = ServerProxyCommon.Instance.GetGuidKBK(kbkValue.Substring(0, 17));
+            if (string.IsNullOrEmpty(kbkGuid))
             {
-                text = new Tools().randomGuid1c();
-                ServerProxyCommon.Instance.AddKBKCorrelation(text, kbkValue.Substring(0, 17));
+                kbkGuid = new Tools().randomGuid1c();
+                ServerProxyCommon.Instance.AddKBKCorrelation(kbkGuid, kbkValue.Substring(0, 17));
             }
 
-            x1cLink2.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", text));
+            x1cLink2.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", kbkGuid));
             npp++;
             x1cLink2.Npp = npp.ToString();
-            list2.Last().Link = x1cLink2;
+            props.Last().Link = x1cLink2;
             if (!string.IsNullOrEmpty(kbkValue))
             {
-                list.Add(createKBK(text, kbkValue.Substring(0, 17), ref npp));
+                list.Add(createKBK(kbkGuid, kbkValue.Substring(0, 17), ref npp));
             }
             else
             {
-                list.Add(createKBK(text, "", ref npp));
+                list.Add(createKBK(kbkGuid, "", ref npp));
             }
 
-            list2.Add(new x1cProp());
-            list2.Last().Name = "КОСГУ";
-            list2.Last().Type = "СправочникСсылка.КОСГУ";
+            props.Add(new x1cProp());
+            props.Last().Name = "КОСГУ";
+            props.Last().Type = "СправочникСсылка.КОСГУ";
             x1cLink x1cLink3 = new x1cLink();
             if (!string.IsNullOrEmpty(kbkValue))
             {
@@ -10142,32 +10142,32 @@ namespace Velvotra.Client.Operator.Integration1с
 
             npp++;
             x1cLink3.Npp = npp.ToString();
-            list2.Last().Link = x1cLink3;
-            list2.Add(new x1cProp());
-            list2.Last().Name = "Регистратор";
-            list2.Last().Type = "ДокументСсылка.ПланФинансированияОбязательства";
+            props.Last().Link = x1cLink3;
+            props.Add(new x1cProp());
+            props.Last().Name = "Регистратор";
+            props.Last().Type = "ДокументСсылка.ПланФинансированияОбязательства";
             x1cLink x1cLink4 = new x1cLink();
             x1cLink4.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", pppGuid));
             // TradeDate is converted with Convert.ToDateTime, so its text must parse in the
             // current culture.
             x1cLink4.Props.Add(new x1cProp("Дата", "Дата", convertTo1cDate(Convert.ToDateTime(pp.TradeDate))));
             x1cLink4.Npp = PlanNpp.ToString();
-            list2.Last().Link = x1cLink4;
-            list2.Add(new x1cProp());
-            list2.Last().Name = "ИсточникСредств";
-            list2.Last().Type = "СправочникСсылка.ИсточникиСредств";
+            props.Last().Link = x1cLink4;
+            props.Add(new x1cProp());
+            props.Last().Name = "ИсточникСредств";
+            props.Last().Type = "СправочникСсылка.ИсточникиСредств";
             x1cLink x1cLink5 = new x1cLink();
             x1cLink5.Props.Add(new x1cProp("Код", "Строка", "01"));
             npp++;
             x1cLink5.Npp = npp.ToString();
-            list2.Last().Link = x1cLink5;
-            list2.Add(new x1cProp("Период", "Дата", convertTo1cDate(Convert.ToDateTime(pp.TradeDate))));
-            list2.Add(new x1cProp());
-            list2.Last().Name = "СуммаВРублях";
-            list2.Last().Type = "Число";
-            list2.Last().Value = pposition.Summ.ToString().Replace(',', '.');
-            list2.Add(new x1cProp("ОКП", "Строка", pposition.OkpdCode));
-            xObj.Elements.AddRange(list2);
+            props.Last().Link = x1cLink5;
+            props.Add(new x1cProp("Период", "Дата", convertTo1cDate(Convert.ToDateTime(pp.TradeDate))));
+            props.Add(new x1cProp());
+            props.Last().Name = "СуммаВРублях";
+            props.Last().Type = "Число";
+            props.Last().Value = pposition.Summ.ToString().Replace(',', '.');
+            props.Add(new x1cProp("ОКП", "Строка", pposition.OkpdCode));
+            xObj.Elements.AddRange(props);
             xObj.PravName = "ПланФинансированияОбязательств";
             xObj.Type = "РегистрСведенийЗапись";
             list.Add(xObj);
