@@ -612,12 +612,12 @@ namespace Velvotra.Client.Operator
                             // The type's first public constructor is invoked with no arguments, so
                             // that constructor must take none. With no public constructor the
                             // result is "".
-                            ConstructorInfo[] cqnst = type_.GetConstructors();
-                            if (cqnst.Length <= 0)
+                            ConstructorInfo[] constructors = type_.GetConstructors();
+                            if (constructors.Length <= 0)
                                 return "";
-                            object obj = cqnst[0].Invoke(null);
+                            object instance = constructors[0].Invoke(null);
                             object result =
-                                mi.Invoke(obj, new string[] { _parent, _last });
+                                mi.Invoke(instance, new string[] { _parent, _last });
                             return result.ToString();
                         }
                     }

@@ -49,9 +49,9 @@ namespace Velvotra.Client.Operator
         {
             // The mail menu is hidden as well as disabled when the operator lacks the
             // "UseMailSystem" right in "MailSystem".
-            bool flag = PermissionSet.LocalPermissions["MailSystem", "UseMailSystem"];
-            menuItemMail.Visible = flag;
-            menuItemMail.Enabled = flag;
+            bool useMailSystem = PermissionSet.LocalPermissions["MailSystem", "UseMailSystem"];
+            menuItemMail.Visible = useMailSystem;
+            menuItemMail.Enabled = useMailSystem;
         }
 
         private void mailMenuItem_Click(object sender, EventArgs e)
@@ -599,11 +599,11 @@ namespace Velvotra.Client.Operator
         /// </summary>
         private void ClearTempFile()
         {
-            var strArr =  Application.StartupPath + "\\Documents\\Temp\\";
-            if (Directory.Exists(strArr))
+            var tempFolder =  Application.StartupPath + "\\Documents\\Temp\\";
+            if (Directory.Exists(tempFolder))
             {
-                var dirInfo = Directory.GetFiles(strArr);
-                foreach (var item in dirInfo)
+                var tempFiles = Directory.GetFiles(tempFolder);
+                foreach (var item in tempFiles)
                 {
                     try
                     {

@@ -132,9 +132,9 @@ namespace Velvotra.Client.Operator
         {
             if (sender != null)
             {
-                var _str = ((string)sender).Split('|');
-                var orderCode = _str[0];
-                var compCode = _str[1];
+                var codes = ((string)sender).Split('|');
+                var orderCode = codes[0];
+                var compCode = codes[1];
                 //используем фейковое событие с нужными параметрами для поиска нужного заказа
                 if (String.IsNullOrWhiteSpace(compCode))
                     ucOrders_OrderCompetitionCellClick(sender, new CellClickEventArgs()
@@ -433,10 +433,10 @@ namespace Velvotra.Client.Operator
                     // A name attribute is added to the XPath, so repeated sibling tags such as
                     // several grid entries match their own user element and not just the first
                     // one. For example, ./Grids then ./Grids/Grid[@name='orders'].
-                    var a = element.Attribute("name");
+                    var nameAttribute = element.Attribute("name");
                     // Children of the root get no leading slash, giving ./Popup rather than
                     // .//Popup.
-                    string newPath = $"{path}{(path == "./" ? string.Empty : "/")}{element.Name}{(a == null ? string.Empty : $"[@name='{a.Value}']")}";
+                    string newPath = $"{path}{(path == "./" ? string.Empty : "/")}{element.Name}{(nameAttribute == null ? string.Empty : $"[@name='{nameAttribute.Value}']")}";
 
                     FillXMLDocument(DefaultDocument, UserDefined, newPath);
                 }

@@ -554,7 +554,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
             LegendPopUp.IsOpen = !LegendPopUp.IsOpen;
         }
 
-        private void SetIgnoringSentOrders(bool flag)
+        private void SetIgnoringSentOrders(bool ignoring)
         {
             if (PermissionSet.LocalPermissions["Order", "AllowUseIgnoringCountOfOrdersToSent"])
             {
@@ -567,7 +567,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
                         (current, orderRow) => current + orderRow["Order_Id"] + " "
                     ).Trim();
 
-                    string errorText = ServerProxyCommon.Instance.SetIgnoringSentOrders(orderIdsString, flag);
+                    string errorText = ServerProxyCommon.Instance.SetIgnoringSentOrders(orderIdsString, ignoring);
 
                     if (!string.IsNullOrEmpty(errorText))
                     {
@@ -577,7 +577,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
                     {
                         // The local rows are changed only after the server reports no error, so
                         // the grid matches the stored state without a reload.
-                        selectedItems.ForEach(orderRow => orderRow["IgnoringSentOrders"] = flag);
+                        selectedItems.ForEach(orderRow => orderRow["IgnoringSentOrders"] = ignoring);
                     }
                 }
             }
