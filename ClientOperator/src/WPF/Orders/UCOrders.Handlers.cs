@@ -109,7 +109,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
             {
                 return;
             }
-            //если заявка не новая, предлагаем создать из неё новую заявку (см. описание задачи 11496).
+            //если заявка не новая, предлагаем создать из неё новую заявку.
             if (Velvotra.Common.Parameters.Instance["UseLinkedOrders"] && !Equals(drv["Order_Status"], "NEW"))
             {
                 MessageBoxResult dialogResult = DXMessageBox.Show(
