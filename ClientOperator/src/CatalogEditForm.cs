@@ -562,7 +562,7 @@ namespace Velvotra.Client.Operator
                 String var;
                 // The text is wrapped in % on both sides, so "abc" is sent as "%abc%". An empty
                 // box sends "%%".
-                var = "%" + tbFindStr.Text.ToString() + "%";
+                var = "%" + tbFindStr.Text + "%";
                dr = ServerProxyCommon.Instance.FindCatalogByStrName(var);
                 dgSearchResults.DataSource = dr;
                 // DataMember "Catalog" matches the table style's MappingName. That is what applies
@@ -1035,11 +1035,11 @@ namespace Velvotra.Client.Operator
 		        }
 
 		        if (!tbFindStr.Text.Trim().Substring(0, 1).Equals("%"))
-			        tbFindStr.Text = "%" + tbFindStr.Text.ToString();
+			        tbFindStr.Text = "%" + tbFindStr.Text;
 
 		        if (!tbFindStr.Text.Trim().Substring(
 			        tbFindStr.Text.Trim().Length - 1, 1).Equals("%"))
-			        tbFindStr.Text = tbFindStr.Text.ToString() + "%";
+			        tbFindStr.Text = tbFindStr.Text + "%";
 
 	        }
 	        else
@@ -1052,14 +1052,14 @@ namespace Velvotra.Client.Operator
 
 		        if (!tbFindStr.Text.Trim().Equals("") && 
 			        tbFindStr.Text.Trim().Substring(0, 1).Equals("%"))
-			        tbFindStr.Text = tbFindStr.Text.ToString().Trim().Substring(1, 
+			        tbFindStr.Text = tbFindStr.Text.Trim().Substring(1, 
 				        tbFindStr.Text.Trim().Length - 2);
 
 		        if (!tbFindStr.Text.Trim().Equals("") && 
 			        tbFindStr.Text.Trim().Substring(
 			        tbFindStr.Text.Trim().Length - 1, 1).Equals("%"))
 			        tbFindStr.Text = 
-				        tbFindStr.Text.ToString().Trim().Substring(0, 
+				        tbFindStr.Text.Trim().Substring(0, 
 				        tbFindStr.Text.Trim().Length - 2);
 
 	        }

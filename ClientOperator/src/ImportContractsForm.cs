@@ -113,7 +113,7 @@ namespace Velvotra.Client.Operator
                         var xml = new XDocument(XElement.Load(path));
 
 
-                        message.СonfirmMessageNumber = Convert.ToInt32(xml.Root.XPathSelectElement("./СonfirmMessageNumber").Value.ToString());
+                        message.СonfirmMessageNumber = Convert.ToInt32(xml.Root.XPathSelectElement("./СonfirmMessageNumber").Value);
 
                         // A file with no Contract elements still sends a message with an empty
                         // list.
@@ -123,7 +123,7 @@ namespace Velvotra.Client.Operator
                             // The GUID is taken from the first attribute of Contract, whatever its
                             // name. A Contract with no attributes throws and nothing is sent.
                             contract.GUID = xmlElement.FirstAttribute.Value.ToString();
-                            contract.MessageNumber = Convert.ToInt32(xmlElement.XPathSelectElement("./MessageNumber").Value.ToString());
+                            contract.MessageNumber = Convert.ToInt32(xmlElement.XPathSelectElement("./MessageNumber").Value);
 
                             message.Contracts.Add(contract);
                         }
@@ -159,13 +159,13 @@ namespace Velvotra.Client.Operator
                     {
                         var xml = new XDocument(XElement.Load(path));
 
-                        message.MessageNumber = Convert.ToInt32(xml.Root.XPathSelectElement("./MessageNumber").Value.ToString());
+                        message.MessageNumber = Convert.ToInt32(xml.Root.XPathSelectElement("./MessageNumber").Value);
                         // LastConfirmMessageNumber must be present but may be empty; when empty
                         // the message keeps its default value. A missing element throws and the
                         // whole file is rejected.
                         if (xml.Root.XPathSelectElement("./LastConfirmMessageNumber").Value != string.Empty)
                         {
-                            message.LastConfirmMessageNumber = Convert.ToInt32(xml.Root.XPathSelectElement("./LastConfirmMessageNumber").Value.ToString());
+                            message.LastConfirmMessageNumber = Convert.ToInt32(xml.Root.XPathSelectElement("./LastConfirmMessageNumber").Value);
                         }
 
                         foreach (var xmlElement in xml.Root.XPathSelectElements("./Documents/Document"))
@@ -175,25 +175,25 @@ namespace Velvotra.Client.Operator
                             // field at its default, and a missing one rejects the whole file.
                             if (xmlElement.XPathSelectElement("./ContractGUID").Value != string.Empty)
                             {
-                                document.ContractGUID = xmlElement.XPathSelectElement("./ContractGUID").Value.ToString();
+                                document.ContractGUID = xmlElement.XPathSelectElement("./ContractGUID").Value;
                             }
                             if (xmlElement.XPathSelectElement("./DocumentGUID").Value != string.Empty)
                             {
-                                document.DocumentGUID = xmlElement.XPathSelectElement("./DocumentGUID").Value.ToString();
+                                document.DocumentGUID = xmlElement.XPathSelectElement("./DocumentGUID").Value;
                             }
                             if (xmlElement.XPathSelectElement("./DocumentSumm").Value != string.Empty)
                             {
                                 // The file's dot decimal separator is parsed with the invariant
                                 // culture, so "1500.25" is read the same on every machine.
-                                document.DocumentSumm = Convert.ToDecimal(xmlElement.XPathSelectElement("./DocumentSumm").Value.ToString(), CultureInfo.InvariantCulture);
+                                document.DocumentSumm = Convert.ToDecimal(xmlElement.XPathSelectElement("./DocumentSumm").Value, CultureInfo.InvariantCulture);
                             }
                             if (xmlElement.XPathSelectElement("./DocumentDate").Value != string.Empty)
                             {
-                                document.DocumentDate = Convert.ToDateTime(xmlElement.XPathSelectElement("./DocumentDate").Value.ToString());
+                                document.DocumentDate = Convert.ToDateTime(xmlElement.XPathSelectElement("./DocumentDate").Value);
                             }
                             if (xmlElement.XPathSelectElement("./DocumentNumber").Value != string.Empty)
                             {
-                                document.DocumentNumber = xmlElement.XPathSelectElement("./DocumentNumber").Value.ToString();
+                                document.DocumentNumber = xmlElement.XPathSelectElement("./DocumentNumber").Value;
                             }
 
                             message.Documents.Add(document);

@@ -327,8 +327,8 @@ namespace Velvotra.Client.Operator
                         qualifier.Type = type;
                         // Each tr must contain CODE and NAME children. If either is missing,
                         // XPathSelectElement returns null and .Value throws.
-                        qualifier.Code = xmlQualifier.XPathSelectElement("./CODE").Value.ToString();
-                        qualifier.Name = xmlQualifier.XPathSelectElement("./NAME").Value.ToString();
+                        qualifier.Code = xmlQualifier.XPathSelectElement("./CODE").Value;
+                        qualifier.Name = xmlQualifier.XPathSelectElement("./NAME").Value;
                         qualifier.Date = date;
                         // The same date variable is reused as the out target. A parsed INSERTED
                         // value therefore carries over as the default date for every later row
@@ -336,7 +336,7 @@ namespace Velvotra.Client.Operator
                         // DateTime.MinValue, and that value is then used for later rows without
                         // INSERTED.
                         if (xmlQualifier.Elements("INSERTED").Count() > 0 &&
-                            DateTime.TryParse(xmlQualifier.XPathSelectElement("./INSERTED").Value.ToString(), out date))
+                            DateTime.TryParse(xmlQualifier.XPathSelectElement("./INSERTED").Value, out date))
                         {
                             qualifier.Date = date;
                         }

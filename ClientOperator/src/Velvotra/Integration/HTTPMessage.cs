@@ -134,7 +134,7 @@ namespace Velvotra.Integration
             // for every later call. Convert.ToInt32 throws if buID is not an integer.
             if (wsr.Status == 0)
             {
-                _session = ResponseToXElement(wsr.Response).Element("UniqueToken").Value.ToString();
+                _session = ResponseToXElement(wsr.Response).Element("UniqueToken").Value;
                 _etpUser = Convert.ToInt32(ResponseToXElement(wsr.Response).Element("buID").Value);
             }
             ret = wsr.Status == 0;
