@@ -46,8 +46,7 @@ namespace Velvotra.Client.Operator
 					return null;
 				}
 
-				var selectedItem = (Velvotra.Messages.Entities.Plan.Plan2014.IdenticalPlaceNames)this.lvIdenticalPlaceNames.SelectedItems[0].Tag;
-				return selectedItem;
+				return (Velvotra.Messages.Entities.Plan.Plan2014.IdenticalPlaceNames)this.lvIdenticalPlaceNames.SelectedItems[0].Tag;
 			}
 		}
 

@@ -520,14 +520,12 @@ namespace Velvotra.Integration
 
         private byte[] SignXML(XElement elem)
         {
-            byte[] res = null;
-            return res;
+            return null;
         }
 
         private string SignXML_s(XElement elem)
         {
-            string res = null;
-            return res;
+            return null;
         }
 
         /// <summary>

@@ -125,8 +125,7 @@ namespace Velvotra.Client.Operator.WPF.CompDoc
                 }
                 // The shared DefaultView is returned, so any sort or row filter set by one caller
                 // is seen by every other caller.
-                DataView view = _users.DefaultView;
-                return view;
+                return _users.DefaultView;
             }
         }
         private DataTable _users;

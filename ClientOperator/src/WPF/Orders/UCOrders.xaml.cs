@@ -119,8 +119,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
                     var competionTypeStr = dataRow.Row["Competition_Type"].ToString();
                     // An unparseable or empty Competition_Type yields whatever TryEnum returns for
                     // failure, and not an exception from this property.
-                    var competitionType = competionTypeStr.TryEnum<Velvotra.Common.Constants.CompetitionType>();
-                    return competitionType;
+                    return competionTypeStr.TryEnum<Velvotra.Common.Constants.CompetitionType>();
                 }
 
                 return null;
