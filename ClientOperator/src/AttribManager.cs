@@ -656,9 +656,9 @@ namespace Velvotra.Client.Operator
         private void OpenInNew_Click(object sender, EventArgs e)
         {
             // A DBNull cell gives null here, hence the fallback to an empty string.
-            string str = AttribDataGridView.CurrentRow.Cells["Attrib_TextValue"].Value as string;
+            string textValue = AttribDataGridView.CurrentRow.Cells["Attrib_TextValue"].Value as string;
             TextForm form = new TextForm();
-            form.TextValue = (str ?? string.Empty).Trim();
+            form.TextValue = (textValue ?? string.Empty).Trim();
             form.FormCaption = String.Empty;
             if (form.ShowDialog(this) == DialogResult.OK)
             {

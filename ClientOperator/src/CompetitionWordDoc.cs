@@ -945,14 +945,14 @@ namespace Velvotra.Client.Operator
                                 MethodInfo mi = myType.GetMethod("CreateDocData");
                                 if (mi != null)
                                 {
-                                    ConstructorInfo[] cwa = myType.GetConstructors();
-                                    if (cwa.Length > 0)
+                                    ConstructorInfo[] constructors = myType.GetConstructors();
+                                    if (constructors.Length > 0)
                                     {
                                 
                                         // The constructor is invoked with no arguments, so the
                                         // first constructor found must take no parameters.
-                                        object t = cwa[0].Invoke(null);
-                                        mi.Invoke(t, new object[] { ds }); 
+                                        object instance = constructors[0].Invoke(null);
+                                        mi.Invoke(instance, new object[] { ds }); 
                                         return true;
                                     }
                                     else

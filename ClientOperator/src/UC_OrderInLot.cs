@@ -1477,12 +1477,12 @@ namespace Velvotra.Client.Operator {
 			}
 			comp_id = GetSelectedCompetition();
 
-      var aa = GlobalOperatorInfo.SelectedAuthorizedAgency;
+      var agency = GlobalOperatorInfo.SelectedAuthorizedAgency;
       // -1 tells the server that no authorized agency is selected. comp_id and order_id use -1 the
       // same way.
-      int aaId = (aa == null ? -1 : aa.Id);
+      int agencyId = (agency == null ? -1 : agency.Id);
 
-      DataSet ds = ServerProxyCommon.Instance.getLotsAndOrderPos(comp_id, order_id, aaId);
+      DataSet ds = ServerProxyCommon.Instance.getLotsAndOrderPos(comp_id, order_id, agencyId);
       if (ds != null) {
         try {
           // The control is disabled while the tables are rebuilt and re-enabled on both the
@@ -1599,9 +1599,9 @@ namespace Velvotra.Client.Operator {
 		}
 		
 		private void bNewCompetition_Click(object sender, EventArgs e) {
-      var aa = GlobalOperatorInfo.SelectedAuthorizedAgency;
-      int? aaId = aa != null ? aa.Id : (int?)null;
-			using (NewCompetitionDialog frm = new NewCompetitionDialog(aaId)) {
+      var agency = GlobalOperatorInfo.SelectedAuthorizedAgency;
+      int? agencyId = agency != null ? agency.Id : (int?)null;
+			using (NewCompetitionDialog frm = new NewCompetitionDialog(agencyId)) {
 				frm.ShowDialog(this);
 				if (frm.DialogResult == DialogResult.OK) {
 					// 1900-01-01 is the "date not set" value. The quotation branch below compares
@@ -1782,9 +1782,9 @@ namespace Velvotra.Client.Operator {
 				MessageBox.Show("Не выбраны торги для редактирования параметров", "Ошибка", MessageBoxButtons.OK);
 				return;
 			}
-      var aa = GlobalOperatorInfo.SelectedAuthorizedAgency;
-      int? aaId = (aa == null ? (int?)null : aa.Id);
-      using (CompetitionParametersEditorForm frmCompetitionParameters = new CompetitionParametersEditorForm(comp_id, aaId)) {
+      var agency = GlobalOperatorInfo.SelectedAuthorizedAgency;
+      int? agencyId = (agency == null ? (int?)null : agency.Id);
+      using (CompetitionParametersEditorForm frmCompetitionParameters = new CompetitionParametersEditorForm(comp_id, agencyId)) {
         frmCompetitionParameters.ReadOnly = false;
         frmCompetitionParameters.ShowDialog();
         // Re-evaluates expression columns after the parameters dialog, whether or not it saved.
@@ -1836,10 +1836,10 @@ namespace Velvotra.Client.Operator {
 			if (compRow == null) {
 				return;
 			}
-      var aa = GlobalOperatorInfo.SelectedAuthorizedAgency;
-      var aaId = aa == null ? -1 : aa.Id;
+      var agency = GlobalOperatorInfo.SelectedAuthorizedAgency;
+      var agencyId = agency == null ? -1 : agency.Id;
       // The commission form is opened modeless. -1 stands for no authorized agency.
-      var cmform = new Velvotra.Common.Commission.CommissionMembersForm(comp_id, aaId, (int)compRow["Type"]);
+      var cmform = new Velvotra.Common.Commission.CommissionMembersForm(comp_id, agencyId, (int)compRow["Type"]);
 			cmform.Show();
 		}
 
@@ -2156,9 +2156,9 @@ namespace Velvotra.Client.Operator {
 				return;
 			}
 			int comp_id = GetSelectedCompetition();
-      var aa = GlobalOperatorInfo.SelectedAuthorizedAgency;
-      int aaId = (aa == null ? -1 : aa.Id);
-      DataSet ds = ServerProxyCommon.Instance.GetLotPosWithComps(comp_id, aaId);
+      var agency = GlobalOperatorInfo.SelectedAuthorizedAgency;
+      int agencyId = (agency == null ? -1 : agency.Id);
+      DataSet ds = ServerProxyCommon.Instance.GetLotPosWithComps(comp_id, agencyId);
 			FillCompetitions(ds, comp_id);
 		}
 
@@ -2235,8 +2235,8 @@ namespace Velvotra.Client.Operator {
 
 		private void bRefreshOrders_Click(object sender, EventArgs e) {
 			int order_id = lvOrders.SelectedItems.Count == 0 ? 0 : (int)lvOrders.SelectedItems[0].Tag;
-			DataSet ds1 = ServerProxyCommon.Instance.GetOrderPosWithOrders(order_id);
-			FillOrders(ds1, order_id);
+			DataSet orderPositions = ServerProxyCommon.Instance.GetOrderPosWithOrders(order_id);
+			FillOrders(orderPositions, order_id);
 		}
 
     private void FillOrders(DataSet ds, int order_id) {
@@ -2534,8 +2534,8 @@ namespace Velvotra.Client.Operator {
 		/// </summary>
 		private int[] GetSelectedOrders() {
 			ArrayList al_id = new ArrayList();
-			int c = lvOrders.Items.Count;
-			for (int i = 0; i < c; i++) {
+			int count = lvOrders.Items.Count;
+			for (int i = 0; i < count; i++) {
 				if (lvOrders.Items[i].Checked) {
 					al_id.Add(lvOrders.Items[i].Tag);
 				}
@@ -2551,8 +2551,8 @@ namespace Velvotra.Client.Operator {
 		/// is off, so at most one item is checked.
 		/// </summary>
 		private int GetSelectedCompetition() {
-			int c = lvCompetitions.Items.Count;
-			for (int i = 0; i < c; i++) {
+			int count = lvCompetitions.Items.Count;
+			for (int i = 0; i < count; i++) {
 				if (lvCompetitions.Items[i].Checked) {
 					return (int)lvCompetitions.Items[i].Tag;
 				}
@@ -2561,8 +2561,8 @@ namespace Velvotra.Client.Operator {
 		}
 
 		private string GetSelectedCompetitionName() {
-			int c = lvCompetitions.Items.Count;
-			for (int i = 0; i < c; i++) {
+			int count = lvCompetitions.Items.Count;
+			for (int i = 0; i < count; i++) {
 				if (lvCompetitions.Items[i].Checked) {
 					return lvCompetitions.Items[i].Text;
 				}

@@ -847,19 +847,19 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			{
 				return;
 			}
-			string s = dataRowView["ReestrNumberOS"] as string;
-			string s2 = (dataRowView.Row.Table.Columns.Contains("UrlOS") 
+			string reestrNumberOS = dataRowView["ReestrNumberOS"] as string;
+			string urlOS = (dataRowView.Row.Table.Columns.Contains("UrlOS") 
 				                    ? dataRowView["UrlOS"] as string 
 				                    : string.Empty);
 			// A portal URL leaves the label with its template styling. Otherwise a registry number
 			// alone gives a dark-blue link, and with neither the label is disabled so clicks are
 			// ignored.
-			if (!string.IsNullOrWhiteSpace(s2)
-			    && Regex.IsMatch(s2.ToLower(), @"[a-z0-9\\\/:\.]+zakupki\.gov\.ru.+"))
+			if (!string.IsNullOrWhiteSpace(urlOS)
+			    && Regex.IsMatch(urlOS.ToLower(), @"[a-z0-9\\\/:\.]+zakupki\.gov\.ru.+"))
 			{
 				return;
 			}
-			if (!string.IsNullOrWhiteSpace(s))
+			if (!string.IsNullOrWhiteSpace(reestrNumberOS))
 			{
 				label.Foreground = Brushes.DarkBlue;
 				return;
@@ -897,8 +897,8 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 			{
 				// The EtpUrl column may be missing from the data. In that case the cell is treated
 				// as having no link.
-				string s = (dataRowView.Row.Table.Columns.Contains("EtpUrl") ? (dataRowView["EtpUrl"] as string) : string.Empty);
-				if (!string.IsNullOrWhiteSpace(s))
+				string etpUrl = (dataRowView.Row.Table.Columns.Contains("EtpUrl") ? (dataRowView["EtpUrl"] as string) : string.Empty);
+				if (!string.IsNullOrWhiteSpace(etpUrl))
 				{
 					return;
 				}
@@ -1946,10 +1946,10 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 		{
 			// The string always starts with the prefix, so it is never empty and the tooltip is
 			// always set for an Image.
-			string a = "Найдено ошибок: " + (((sender as System.Windows.Controls.Image)?.DataContext as EditGridCellData)?.RowData.Row as DataRowView)?.Row["ErrorsCount"];
-			if (a != string.Empty && sender is System.Windows.Controls.Image)
+			string toolTip = "Найдено ошибок: " + (((sender as System.Windows.Controls.Image)?.DataContext as EditGridCellData)?.RowData.Row as DataRowView)?.Row["ErrorsCount"];
+			if (toolTip != string.Empty && sender is System.Windows.Controls.Image)
 			{
-				((System.Windows.Controls.Image)sender).ToolTip = a;
+				((System.Windows.Controls.Image)sender).ToolTip = toolTip;
 			}
 		}
 

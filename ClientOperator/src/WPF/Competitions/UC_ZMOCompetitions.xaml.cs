@@ -1457,8 +1457,8 @@ namespace Velvotra.Client.Operator.WPF.Competitions
             // table. It is not summed over the visible rows, so paging and filtering on the client
             // do not change it. With no rows the value is 0. Either way it is formatted as
             // currency in the current culture, e.g. "Итого: 0,00 ₽" under a Russian culture.
-            var s = (dgMain.ItemsSource as DataTable)?.Rows.Count > 0 ? ((DataTable)dgMain.ItemsSource).Rows[0]["CompetitionTotalSum"]  : 0;
-            e.TotalValue = string.Format("Итого: {0:C}", s);
+            var totalSum = (dgMain.ItemsSource as DataTable)?.Rows.Count > 0 ? ((DataTable)dgMain.ItemsSource).Rows[0]["CompetitionTotalSum"]  : 0;
+            e.TotalValue = string.Format("Итого: {0:C}", totalSum);
         }
         
         private void dgMainView_CurrentItemChanged(object sender, CurrentItemChangedEventArgs e)

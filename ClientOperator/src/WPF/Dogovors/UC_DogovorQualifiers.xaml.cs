@@ -542,9 +542,9 @@ namespace Velvotra.Client.Operator.WPF.Dogovors
                 int temp;
                 if (dgMain.CurrentColumn.FieldName.ToLower().Equals("qualifieryear"))
                 {
-                    string str = dgMain.GetFocusedRowCellValue(dgMain.CurrentColumn.FieldName) as string;
-                    if (!string.IsNullOrEmpty(str))
-                        return str.Split(',').Select(p => Convert.ToInt32(p.Trim())).Min();
+                    string cellValue = dgMain.GetFocusedRowCellValue(dgMain.CurrentColumn.FieldName) as string;
+                    if (!string.IsNullOrEmpty(cellValue))
+                        return cellValue.Split(',').Select(p => Convert.ToInt32(p.Trim())).Min();
                 }
                 else
                 {
@@ -572,9 +572,9 @@ namespace Velvotra.Client.Operator.WPF.Dogovors
             {
                 if (dgMain.CurrentColumn.FieldName.ToLower().Equals("qualifieryear"))
                 {
-                    string str = dgMain.GetFocusedRowCellValue(dgMain.CurrentColumn.FieldName) as string;
-                    if (!string.IsNullOrEmpty(str))
-                        return str.Split(',').Select(p => Convert.ToInt32(p.Trim())).Max();
+                    string cellValue = dgMain.GetFocusedRowCellValue(dgMain.CurrentColumn.FieldName) as string;
+                    if (!string.IsNullOrEmpty(cellValue))
+                        return cellValue.Split(',').Select(p => Convert.ToInt32(p.Trim())).Max();
                 }
                 else
                 {

@@ -516,30 +516,30 @@ namespace Velvotra.Client.Operator.WPF.PublicDiscussions
 			var dSet = (DataSet)((ObjectDataProvider)DataContext).Data;
 	        var userEtalonTable = dSet.Tables["UsersEtalon"];
 
-			var t = new DataTable( "Users" );
-			t.Columns.Add( "User_Id", typeof( string ) );
-			t.Columns.Add( "User_Name", typeof( string ) );
-			t.Columns.Add( "Full_Name", typeof( string ) );
+			var usersTable = new DataTable( "Users" );
+			usersTable.Columns.Add( "User_Id", typeof( string ) );
+			usersTable.Columns.Add( "User_Name", typeof( string ) );
+			usersTable.Columns.Add( "Full_Name", typeof( string ) );
 
 			// With no agency selected, or no "UsersEtalon" table, the table is still added but
 			// holds no user rows. Rows with a null organization id are skipped before the int
 			// conversion, which would otherwise throw.
 			if (GlobalOperatorInfo.SelectedAuthorizedAgency != null && userEtalonTable != null)
 				foreach (var row in userEtalonTable.AsEnumerable().Where(row => row.IsNull("User_Org_Id") == false && row.Field<int>("User_Org_Id") == GlobalOperatorInfo.SelectedAuthorizedAgency.Id))
-					t.LoadDataRow(new object[] { row.Field<string>( "User_Id" ), row.Field<string>( "User_Name" ), row.Field<string>( "Full_Name") }, false );
+					usersTable.LoadDataRow(new object[] { row.Field<string>( "User_Id" ), row.Field<string>( "User_Name" ), row.Field<string>( "Full_Name") }, false );
 
 			// A DataSet cannot hold two tables with the same name, so the old table must go before
 			// the new one is added.
 			if (dSet.Tables.Contains("Users"))
 				dSet.Tables.Remove( dSet.Tables["Users"] );
 
-			dSet.Tables.Add(t);
+			dSet.Tables.Add(usersTable);
 
 			// An extra item for filtering on empty values is added after the user rows, so the
 			// combo box always has at least that entry.
-			CustomFilterControl.InsertNullAvailableCheckBoxListItem(t, "User_Id", "Full_Name");
+			CustomFilterControl.InsertNullAvailableCheckBoxListItem(usersTable, "User_Id", "Full_Name");
 
-			return t;
+			return usersTable;
         }
 
         private void ManySelectedCase()
