@@ -919,10 +919,10 @@ namespace Velvotra.Client.Operator.WPF.Competitions
 				int competitionType = Convert.ToInt32(dataRowView.Row["Type"]);
 				btnOpenAuction.IsEnabled = (competitionType == Convert.ToInt32(CompetitionType.SimpleCalendar) || competitionType == Convert.ToInt32(CompetitionType.Competition)) && base.IsSingleRowSelected;
 				btnCommissionWPF.IsEnabled = competitionType != Convert.ToInt32(CompetitionType.AfterPlan) && base.IsSingleRowSelected;
-				string[] collection = "PUBLIC,CLOSED,CLOSEDNOTRADE".Split(',');
+				string[] contractStatuses = "PUBLIC,CLOSED,CLOSEDNOTRADE".Split(',');
 				// Contract projects are enabled only for electronic auctions that are published or
 				// closed, and only when a single row is selected.
-				btnContracts.IsEnabled = (competitionType == Convert.ToInt32(CompetitionType.ElectronicAuction)) && collection.Contains(dataRowView.Row["Comp_Status"].ToString()) && base.IsSingleRowSelected;
+				btnContracts.IsEnabled = (competitionType == Convert.ToInt32(CompetitionType.ElectronicAuction)) && contractStatuses.Contains(dataRowView.Row["Comp_Status"].ToString()) && base.IsSingleRowSelected;
 			}
 			else
 			{
