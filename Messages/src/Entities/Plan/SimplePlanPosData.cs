@@ -506,13 +506,13 @@ namespace Velvotra.Messages.Entities.Plan
             {
                 planSubstantiation.ApplyChanges();
             }
-            foreach (PreferenseRequirement item2 in _restrictionSection)
+            foreach (PreferenseRequirement restriction in _restrictionSection)
             {
-                item2.ApplyChanges();
+                restriction.ApplyChanges();
             }
-            foreach (CandidateRequirement item3 in _candidateRequirements)
+            foreach (CandidateRequirement candidateRequirement in _candidateRequirements)
             {
-                item3.ApplyChanges();
+                candidateRequirement.ApplyChanges();
             }
             _planPos.SetUnchanged();
             Substantiation.ApplyChanges();
@@ -542,10 +542,10 @@ namespace Velvotra.Messages.Entities.Plan
                 // Deleted stages stay in the reordered list but take no number, so live stages are
                 // numbered without gaps.
                 _planPosPayments = (byNumber ? _planPosPayments.OrderBy((PlanPosExecution p) => p.StagesNumber).ToList() : _planPosPayments.OrderBy((PlanPosExecution p) => p.StartDate).ToList());
-                int num = 0;
-                foreach (PlanPosExecution item2 in _planPosPayments.Where((PlanPosExecution p) => p.State != UnitState.Deleted))
+                int stageNumber = 0;
+                foreach (PlanPosExecution payment in _planPosPayments.Where((PlanPosExecution p) => p.State != UnitState.Deleted))
                 {
-                    item2.StagesNumber = ++num;
+                    payment.StagesNumber = ++stageNumber;
                 }
             }
             else
@@ -564,10 +564,10 @@ namespace Velvotra.Messages.Entities.Plan
                     }
                 }
                 _planPosDelivery = (byNumber ? _planPosDelivery.OrderBy((PlanPosExecution p) => p.StagesNumber).ToList() : _planPosDelivery.OrderBy((PlanPosExecution p) => p.StartDate).ToList());
-                int num2 = 0;
-                foreach (PlanPosExecution item3 in _planPosDelivery.Where((PlanPosExecution p) => p.State != UnitState.Deleted))
+                int stageNumber = 0;
+                foreach (PlanPosExecution delivery in _planPosDelivery.Where((PlanPosExecution p) => p.State != UnitState.Deleted))
                 {
-                    item3.StagesNumber = ++num2;
+                    delivery.StagesNumber = ++stageNumber;
                 }
             }
         }
@@ -603,9 +603,9 @@ namespace Velvotra.Messages.Entities.Plan
             {
                 planDocument.PlanPosId = planPosId;
             }
-            foreach (PlanPosExecution item2 in _planPosDelivery)
+            foreach (PlanPosExecution delivery in _planPosDelivery)
             {
-                item2.PlanPosId = planPosId;
+                delivery.PlanPosId = planPosId;
             }
             foreach (PlanPosCrossLink planProhibition in _planProhibitions)
             {
@@ -663,70 +663,70 @@ namespace Velvotra.Messages.Entities.Plan
             _state = (UnitState)binaryReader.ReadInt32();
             // A single counter is reused for every collection. A negative count simply skips that
             // collection.
-            int num = binaryReader.ReadInt32();
-            for (int i = 0; i < num; i++)
+            int count = binaryReader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 // Child records read straight from the shared stream, so each must consume exactly
                 // its own bytes.
                 _planPreferenceCrossLinks.Add(new PlanPreferenceCrossLink(stream));
             }
-            num = binaryReader.ReadInt32();
-            for (int j = 0; j < num; j++)
+            count = binaryReader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 _planPosPayments.Add(new PlanPosExecution(stream));
             }
-            num = binaryReader.ReadInt32();
-            for (int k = 0; k < num; k++)
+            count = binaryReader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 _catalogOkvedCrossLinks.Add(new PlanPosCatalog(stream));
             }
-            num = binaryReader.ReadInt32();
-            for (int l = 0; l < num; l++)
+            count = binaryReader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 _planQualifiers.Add(new PlanQualifier(stream));
             }
-            num = binaryReader.ReadInt32();
-            for (int m = 0; m < num; m++)
+            count = binaryReader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 _positions.Add(new PlanningPosition(stream));
             }
-            num = binaryReader.ReadInt32();
-            for (int n = 0; n < num; n++)
+            count = binaryReader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 _planDocuments.Add(new PlanDocument(stream));
             }
-            num = binaryReader.ReadInt32();
-            for (int num2 = 0; num2 < num; num2++)
+            count = binaryReader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 _planPosDelivery.Add(new PlanPosExecution(stream));
             }
-            num = binaryReader.ReadInt32();
-            for (int num3 = 0; num3 < num; num3++)
+            count = binaryReader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 _planProhibitions.Add(new PlanPosCrossLink(stream));
             }
-            num = binaryReader.ReadInt32();
-            for (int num4 = 0; num4 < num; num4++)
+            count = binaryReader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 _headAttribs.Add(new PlanHeadAttrib(stream));
             }
-            num = binaryReader.ReadInt32();
-            for (int num5 = 0; num5 < num; num5++)
+            count = binaryReader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 _purchasePlanCrossLinks.Add(new PlanPurchasePlanCrossLink(stream));
             }
-            num = binaryReader.ReadInt32();
-            for (int num6 = 0; num6 < num; num6++)
+            count = binaryReader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 _planSubstantiations.Add(new PlanSubstantiation(stream));
             }
-            num = binaryReader.ReadInt32();
-            for (int num7 = 0; num7 < num; num7++)
+            count = binaryReader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 _restrictionSection.Add(new PreferenseRequirement(stream));
             }
-            num = binaryReader.ReadInt32();
-            for (int num8 = 0; num8 < num; num8++)
+            count = binaryReader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 _candidateRequirements.Add(new CandidateRequirement(stream));
             }
@@ -800,14 +800,14 @@ namespace Velvotra.Messages.Entities.Plan
                 planSubstantiation.Write(stream);
             }
             binaryWriter.Write(_restrictionSection.Count);
-            foreach (PreferenseRequirement item2 in _restrictionSection)
+            foreach (PreferenseRequirement restriction in _restrictionSection)
             {
-                item2.Write(stream);
+                restriction.Write(stream);
             }
             binaryWriter.Write(_candidateRequirements.Count);
-            foreach (CandidateRequirement item3 in _candidateRequirements)
+            foreach (CandidateRequirement candidateRequirement in _candidateRequirements)
             {
-                item3.Write(stream);
+                candidateRequirement.Write(stream);
             }
             Substantiation.Write(stream);
             _planPos.Write(stream);
@@ -866,15 +866,15 @@ namespace Velvotra.Messages.Entities.Plan
                     substantiationMethod.TotalSum += MathUtils.Round(Substantiation.CalculateMainPrice(item.Id, substantiationMethod).GetValueOrDefault() * item.Quantity.GetValueOrDefault(), 2);
                 }
             }
-            foreach (PlanningPosition item2 in Positions)
+            foreach (PlanningPosition position in Positions)
             {
                 // SubstantiationName counts all linked methods. MainSubstantiationName counts only
                 // the methods actually used for the price. With one method, its type name is
                 // shown; with none, the text is empty.
-                List<int> allMethods = Substantiation.GetMethodByPlanPosition(item2.Id, false);
-                item2.SubstantiationName = ((allMethods.Count > 1) ? $"{allMethods.Count} методов обоснования НМЦ" : (Substantiation.SubstantiationMethods.FirstOrDefault((SubstantiationMethod p) => p.Id == allMethods.FirstOrDefault())?.MethodTypeName ?? string.Empty));
-                List<int> usedMethods = Substantiation.GetMethodByPlanPosition(item2.Id, true);
-                item2.MainSubstantiationName = ((usedMethods.Count > 1) ? $"{usedMethods.Count} методов обоснования НМЦ" : (Substantiation.SubstantiationMethods.FirstOrDefault((SubstantiationMethod p) => p.Id == usedMethods.FirstOrDefault())?.MethodTypeName ?? string.Empty));
+                List<int> allMethods = Substantiation.GetMethodByPlanPosition(position.Id, false);
+                position.SubstantiationName = ((allMethods.Count > 1) ? $"{allMethods.Count} методов обоснования НМЦ" : (Substantiation.SubstantiationMethods.FirstOrDefault((SubstantiationMethod p) => p.Id == allMethods.FirstOrDefault())?.MethodTypeName ?? string.Empty));
+                List<int> usedMethods = Substantiation.GetMethodByPlanPosition(position.Id, true);
+                position.MainSubstantiationName = ((usedMethods.Count > 1) ? $"{usedMethods.Count} методов обоснования НМЦ" : (Substantiation.SubstantiationMethods.FirstOrDefault((SubstantiationMethod p) => p.Id == usedMethods.FirstOrDefault())?.MethodTypeName ?? string.Empty));
             }
         }
 
@@ -936,9 +936,9 @@ namespace Velvotra.Messages.Entities.Plan
                     // 100.00. A zero quantity divides by 1, and a zero result falls back to the
                     // position price.
                     decimal quantity = hasNumericAmount ? (position.FirstYearQuantity + position.SecondYearQuantity + position.NextYearsQuantity) : 1m;
-                    decimal num = position.FirstYearSum + position.SecondYearSum + position.NextYearsSum;
-                    decimal num2 = hasNumericAmount ? MathUtils.Round(num / ((quantity > 0m) ? quantity : 1m), 2) : num;
-                    decimal value = (num2 > 0m) ? num2 : (position.Price ?? 0m);
+                    decimal sum = position.FirstYearSum + position.SecondYearSum + position.NextYearsSum;
+                    decimal averagePrice = hasNumericAmount ? MathUtils.Round(sum / ((quantity > 0m) ? quantity : 1m), 2) : sum;
+                    decimal value = (averagePrice > 0m) ? averagePrice : (position.Price ?? 0m);
                     position.SetFirstYear(quantity, value, null);
                     position.SetSecondYear(0m, null, null);
                     position.SetNextYears(0m, null, null);
@@ -947,11 +947,11 @@ namespace Velvotra.Messages.Entities.Plan
                 {
                     // With a two-year span, year 1 is kept, and year 2 plus later years are merged
                     // into year 2 in the same way.
-                    decimal quantity2 = hasNumericAmount ? (position.SecondYearQuantity + position.NextYearsQuantity) : 1m;
-                    decimal num3 = position.SecondYearSum + position.NextYearsSum;
-                    decimal num4 = hasNumericAmount ? MathUtils.Round(num3 / ((quantity2 > 0m) ? quantity2 : 1m), 2) : num3;
-                    decimal value2 = (num4 > 0m) ? num4 : (position.Price ?? 0m);
-                    position.SetSecondYear(quantity2, value2, null);
+                    decimal quantity = hasNumericAmount ? (position.SecondYearQuantity + position.NextYearsQuantity) : 1m;
+                    decimal sum = position.SecondYearSum + position.NextYearsSum;
+                    decimal averagePrice = hasNumericAmount ? MathUtils.Round(sum / ((quantity > 0m) ? quantity : 1m), 2) : sum;
+                    decimal value = (averagePrice > 0m) ? averagePrice : (position.Price ?? 0m);
+                    position.SetSecondYear(quantity, value, null);
                     position.SetNextYears(0m, null, null);
                 }
                 else if (endYear - startYear >= 3)
@@ -959,11 +959,10 @@ namespace Velvotra.Messages.Entities.Plan
                     // With three or more years, only the later-years bucket is reset. Its price
                     // comes from the position price for numeric amounts, or from the later-years
                     // sum otherwise, falling back to the position price when that is not positive.
-                    decimal quantity3 = hasNumericAmount ? position.NextYearsQuantity : 1m;
-                    decimal? num5 = (hasNumericAmount ? position.Price : new decimal?(position.NextYearsSum));
-                    decimal? num6 = num5;
-                    decimal? valuePrice = ((num6.GetValueOrDefault() > 0m && num6.HasValue) ? num5 : position.Price);
-                    position.SetNextYears(quantity3, valuePrice, null);
+                    decimal quantity = hasNumericAmount ? position.NextYearsQuantity : 1m;
+                    decimal? price = (hasNumericAmount ? position.Price : new decimal?(position.NextYearsSum));
+                    decimal? valuePrice = ((price.GetValueOrDefault() > 0m && price.HasValue) ? price : position.Price);
+                    position.SetNextYears(quantity, valuePrice, null);
                 }
             }
         }
@@ -990,14 +989,14 @@ namespace Velvotra.Messages.Entities.Plan
                 {
                     // Years up to and including the current year fold into the current year.
                     // Everything from current + 3 onward folds into the later-years bucket.
-                    decimal num = list.Where((YearPart<int, decimal> q) => q.Year <= PlanPos.CurrentYear).Sum((YearPart<int, decimal> p) => p.Part);
-                    decimal num2 = list.Where((YearPart<int, decimal> q) => q.Year == PlanPos.CurrentYear + 1).Sum((YearPart<int, decimal> p) => p.Part);
-                    decimal num3 = list.Where((YearPart<int, decimal> q) => q.Year == PlanPos.CurrentYear + 2).Sum((YearPart<int, decimal> p) => p.Part);
-                    decimal num4 = list.Where((YearPart<int, decimal> q) => q.Year >= PlanPos.CurrentYear + 3).Sum((YearPart<int, decimal> p) => p.Part);
-                    position.SetCurrentYear(num / Summ, num, num);
-                    position.SetFirstYear(num2 / Summ, num2, num2);
-                    position.SetSecondYear(num3 / Summ, num3, num3);
-                    position.SetNextYears(num4 / Summ, num4, num4);
+                    decimal currentYearSum = list.Where((YearPart<int, decimal> q) => q.Year <= PlanPos.CurrentYear).Sum((YearPart<int, decimal> p) => p.Part);
+                    decimal firstYearSum = list.Where((YearPart<int, decimal> q) => q.Year == PlanPos.CurrentYear + 1).Sum((YearPart<int, decimal> p) => p.Part);
+                    decimal secondYearSum = list.Where((YearPart<int, decimal> q) => q.Year == PlanPos.CurrentYear + 2).Sum((YearPart<int, decimal> p) => p.Part);
+                    decimal nextYearsSum = list.Where((YearPart<int, decimal> q) => q.Year >= PlanPos.CurrentYear + 3).Sum((YearPart<int, decimal> p) => p.Part);
+                    position.SetCurrentYear(currentYearSum / Summ, currentYearSum, currentYearSum);
+                    position.SetFirstYear(firstYearSum / Summ, firstYearSum, firstYearSum);
+                    position.SetSecondYear(secondYearSum / Summ, secondYearSum, secondYearSum);
+                    position.SetNextYears(nextYearsSum / Summ, nextYearsSum, nextYearsSum);
                     // Totals are taken back from the yearly breakdown so the position's quantity,
                     // sum and price stay consistent with it.
                     position.Quantity = position.PlanningByYears.TotalQuantity;
@@ -1020,14 +1019,14 @@ namespace Velvotra.Messages.Entities.Plan
                 {
                     return new YearPart<int, decimal>(qualifierYear.Key, qualifierYear.Sum((PlanQualifier q) => q.Summ));
                 }).ToList();
-                decimal num = list.Where((YearPart<int, decimal> q) => q.Year <= PlanPos.CurrentYear).Sum((YearPart<int, decimal> p) => p.Part);
-                decimal num2 = list.Where((YearPart<int, decimal> q) => q.Year == PlanPos.CurrentYear + 1).Sum((YearPart<int, decimal> p) => p.Part);
-                decimal num3 = list.Where((YearPart<int, decimal> q) => q.Year == PlanPos.CurrentYear + 2).Sum((YearPart<int, decimal> p) => p.Part);
-                decimal num4 = list.Where((YearPart<int, decimal> q) => q.Year >= PlanPos.CurrentYear + 3).Sum((YearPart<int, decimal> p) => p.Part);
-                position.SetCurrentYear(num / Summ, num, num);
-                position.SetFirstYear(num2 / Summ, num2, num2);
-                position.SetSecondYear(num3 / Summ, num3, num3);
-                position.SetNextYears(num4 / Summ, num4, num4);
+                decimal currentYearSum = list.Where((YearPart<int, decimal> q) => q.Year <= PlanPos.CurrentYear).Sum((YearPart<int, decimal> p) => p.Part);
+                decimal firstYearSum = list.Where((YearPart<int, decimal> q) => q.Year == PlanPos.CurrentYear + 1).Sum((YearPart<int, decimal> p) => p.Part);
+                decimal secondYearSum = list.Where((YearPart<int, decimal> q) => q.Year == PlanPos.CurrentYear + 2).Sum((YearPart<int, decimal> p) => p.Part);
+                decimal nextYearsSum = list.Where((YearPart<int, decimal> q) => q.Year >= PlanPos.CurrentYear + 3).Sum((YearPart<int, decimal> p) => p.Part);
+                position.SetCurrentYear(currentYearSum / Summ, currentYearSum, currentYearSum);
+                position.SetFirstYear(firstYearSum / Summ, firstYearSum, firstYearSum);
+                position.SetSecondYear(secondYearSum / Summ, secondYearSum, secondYearSum);
+                position.SetNextYears(nextYearsSum / Summ, nextYearsSum, nextYearsSum);
                 position.Quantity = position.PlanningByYears.TotalQuantity;
                 position.Summ = position.PlanningByYears.TotalSum;
                 position.Price = position.PlanningByYears.AvgPrice;
@@ -1114,14 +1113,14 @@ namespace Velvotra.Messages.Entities.Plan
             // Every known type missing from the list gets a placeholder row created already
             // Deleted. It is therefore kept but inactive until AddSubstantiation revives it. The
             // Different type gets no name.
-            foreach (KeyValuePair<SubstantiationMethodType, string> item2 in _substantiationTypes.Where((KeyValuePair<SubstantiationMethodType, string> type) => PlanSubstantiations.All((PlanSubstantiation p) => p.Type != type.Key)))
+            foreach (KeyValuePair<SubstantiationMethodType, string> missingType in _substantiationTypes.Where((KeyValuePair<SubstantiationMethodType, string> type) => PlanSubstantiations.All((PlanSubstantiation p) => p.Type != type.Key)))
             {
                 PlanSubstantiations.Add(new PlanSubstantiation
                 {
                     Id = -1,
-                    Type = item2.Key,
+                    Type = missingType.Key,
                     ParentId = PlanPos.PlanPosId,
-                    Name = ((item2.Key == SubstantiationMethodType.Different) ? string.Empty : item2.Value),
+                    Name = ((missingType.Key == SubstantiationMethodType.Different) ? string.Empty : missingType.Value),
                     RowState = DataRowState.Deleted
                 });
             }
@@ -1410,15 +1409,15 @@ namespace Velvotra.Messages.Entities.Plan
                         State = UnitState.Added
                     };
                 }).ToList();
-                foreach (PlanQualifier item2 in _planQualifiers.Where((PlanQualifier p) => EqualsKBK(p, source)))
+                foreach (PlanQualifier existing in _planQualifiers.Where((PlanQualifier p) => EqualsKBK(p, source)))
                 {
                     // Rows never saved are marked Undefined and then physically removed. Saved
                     // rows are only marked Deleted so the deletion is stored.
-                    item2.State = ((item2.State == UnitState.Added) ? UnitState.Undefined : UnitState.Deleted);
+                    existing.State = ((existing.State == UnitState.Added) ? UnitState.Undefined : UnitState.Deleted);
                 }
                 _planQualifiers.RemoveAll((PlanQualifier p) => p.State == UnitState.Undefined);
-                decimal num = qualifier.Summ - list.Sum((PlanQualifier p) => p.Summ);
-                if (num > 0m || qualifier.Summ == 0m)
+                decimal remainder = qualifier.Summ - list.Sum((PlanQualifier p) => p.Summ);
+                if (remainder > 0m || qualifier.Summ == 0m)
                 {
                     list.Add(new PlanQualifier
                     {
@@ -1429,7 +1428,7 @@ namespace Velvotra.Messages.Entities.Plan
                         TypeBudgetText = qualifier.TypeBudgetText,
                         NationalProjectId = qualifier.NationalProjectId,
                         NationalProject = qualifier.NationalProject,
-                        Summ = num,
+                        Summ = remainder,
                         State = UnitState.Added
                     });
                 }
@@ -1698,8 +1697,7 @@ namespace Velvotra.Messages.Entities.Plan
         {
             foreach (PlanningPosition position in Positions)
             {
-                decimal? num = Substantiation.CalculateMainPrice(position.Id);
-                position.SetPrice(num.GetValueOrDefault());
+                position.SetPrice(Substantiation.CalculateMainPrice(position.Id).GetValueOrDefault());
             }
         }
 
