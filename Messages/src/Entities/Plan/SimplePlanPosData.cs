@@ -619,9 +619,9 @@ namespace Velvotra.Messages.Entities.Plan
             {
                 planSubstantiation.ParentId = planPosId;
             }
-            foreach (PreferenseRequirement item3 in _restrictionSection)
+            foreach (PreferenseRequirement restriction in _restrictionSection)
             {
-                item3.ParentId = planPosId;
+                restriction.ParentId = planPosId;
             }
             foreach (CandidateRequirement candidateRequirement in _candidateRequirements)
             {
@@ -1060,8 +1060,8 @@ namespace Velvotra.Messages.Entities.Plan
             }
             if (Summ > 0m && !PlanPos.DrugPurchase && Positions.Count((PlanningPosition p) => !p.IsDeleted) <= 1)
             {
-                int? deliveryWorks2 = PlanPos.DeliveryWorks;
-                return deliveryWorks2 == 1 || deliveryWorks2 == 2;
+                int? deliveryWorks = PlanPos.DeliveryWorks;
+                return deliveryWorks == 1 || deliveryWorks == 2;
             }
             return false;
         }
@@ -1085,17 +1085,17 @@ namespace Velvotra.Messages.Entities.Plan
             {
                 return;
             }
-            foreach (PlanningPosition position2 in _positions)
+            foreach (PlanningPosition position in _positions)
             {
-                position2.Quantity = completeQuantity;
-                position2.Summ = position2.Price.GetValueOrDefault();
+                position.Quantity = completeQuantity;
+                position.Summ = position.Price.GetValueOrDefault();
                 if (detailsInYearPainting)
                 {
-                    position2.PlanningByYears.SetHasNumericAmoun(false);
+                    position.PlanningByYears.SetHasNumericAmoun(false);
                 }
                 else
                 {
-                    position2.SetAllQuantityToCurrentYear();
+                    position.SetAllQuantityToCurrentYear();
                 }
             }
         }
@@ -1664,15 +1664,14 @@ namespace Velvotra.Messages.Entities.Plan
                         RowState = DataRowState.Added
                     };
                     planPositionDrug.FillOkpd(position.Okpd);
-                    PlanPositionDrug item = planPositionDrug;
-                    position.Medications.Add(item);
+                    position.Medications.Add(planPositionDrug);
                 }
                 else if (!position.HasBaseMedication)
                 {
-                    PlanPositionDrug planPositionDrug2 = position.Medications.FirstOrDefault();
-                    if (planPositionDrug2 != null)
+                    PlanPositionDrug firstMedication = position.Medications.FirstOrDefault();
+                    if (firstMedication != null)
                     {
-                        planPositionDrug2.BasicUnit = true;
+                        firstMedication.BasicUnit = true;
                     }
                 }
                 position.DrugPurchase = true;
