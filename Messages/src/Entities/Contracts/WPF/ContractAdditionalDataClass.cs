@@ -29,8 +29,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
                 // The dictionary key differs from the property name. The list is stored under the
                 // table or column name written to the stream.
                 if (this.InternalData == null || !this.InternalData.ContainsKey("CompetitionTypes"))
-                    return (object)null;
-                return (object)this.InternalData["CompetitionTypes"];
+                    return null;
+                return this.InternalData["CompetitionTypes"];
             }
             // The assigned value is discarded. This list changes only through InternalData.
             private set
@@ -44,8 +44,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             get
             {
                 if (this.InternalData == null || !this.InternalData.ContainsKey("Contracts_SingleCandidateReasons"))
-                    return (object)null;
-                return (object)this.InternalData["Contracts_SingleCandidateReasons"];
+                    return null;
+                return this.InternalData["Contracts_SingleCandidateReasons"];
             }
             private set
             {
@@ -58,8 +58,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             get
             {
                 if (this.InternalData == null || !this.InternalData.ContainsKey("Contracts_SingleCandidateReasonDocuments"))
-                    return (object)null;
-                return (object)this.InternalData["Contracts_SingleCandidateReasonDocuments"];
+                    return null;
+                return this.InternalData["Contracts_SingleCandidateReasonDocuments"];
             }
             private set
             {
@@ -72,8 +72,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             get
             {
                 if (this.InternalData == null || !this.InternalData.ContainsKey("ContractPriceTypes"))
-                    return (object)null;
-                return (object)this.InternalData["ContractPriceTypes"];
+                    return null;
+                return this.InternalData["ContractPriceTypes"];
             }
             private set
             {
@@ -86,8 +86,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             get
             {
                 if (this.InternalData == null || !this.InternalData.ContainsKey("BudgetOff"))
-                    return (object)null;
-                return (object)this.InternalData["BudgetOff"];
+                    return null;
+                return this.InternalData["BudgetOff"];
             }
             private set
             {
@@ -100,8 +100,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             get
             {
                 if (this.InternalData == null || !this.InternalData.ContainsKey("Budget"))
-                    return (object)null;
-                return (object)this.InternalData["Budget"];
+                    return null;
+                return this.InternalData["Budget"];
             }
             private set
             {
@@ -114,8 +114,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             get
             {
                 if (this.InternalData == null || !this.InternalData.ContainsKey("TypeBudget"))
-                    return (object)null;
-                return (object)this.InternalData["TypeBudget"];
+                    return null;
+                return this.InternalData["TypeBudget"];
             }
             private set
             {
@@ -128,8 +128,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             get
             {
                 if (this.InternalData == null || !this.InternalData.ContainsKey("TypeBudgetOff"))
-                    return (object)null;
-                return (object)this.InternalData["TypeBudgetOff"];
+                    return null;
+                return this.InternalData["TypeBudgetOff"];
             }
             private set
             {
@@ -142,8 +142,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             get
             {
                 if (this.InternalData == null || !this.InternalData.ContainsKey("OKTMO"))
-                    return (object)null;
-                return (object)this.InternalData["OKTMO"];
+                    return null;
+                return this.InternalData["OKTMO"];
             }
             private set
             {
@@ -156,8 +156,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             get
             {
                 if (this.InternalData == null || !this.InternalData.ContainsKey("Contracts_ChangeReasons"))
-                    return (object)null;
-                return (object)this.InternalData["Contracts_ChangeReasons"];
+                    return null;
+                return this.InternalData["Contracts_ChangeReasons"];
             }
             private set
             {
@@ -170,8 +170,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             get
             {
                 if (this.InternalData == null || !this.InternalData.ContainsKey("Contracts_ChangeReasonDocuments"))
-                    return (object)null;
-                return (object)this.InternalData["Contracts_ChangeReasonDocuments"];
+                    return null;
+                return this.InternalData["Contracts_ChangeReasonDocuments"];
             }
             private set
             {
@@ -184,8 +184,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             get
             {
                 if (this.InternalData == null || !this.InternalData.ContainsKey("EnumOKEU"))
-                    return (object)null;
-                return (object)this.InternalData["EnumOKEU"];
+                    return null;
+                return this.InternalData["EnumOKEU"];
             }
             private set
             {
@@ -200,7 +200,7 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
                 // Reads InternalDataSet, not InternalData. Returns null when the set has no table
                 // named Qualifiers.
                 if (this.InternalDataSet == null || !this.InternalDataSet.Tables.Contains("Qualifiers"))
-                    return (DataTable)null;
+                    return null;
                 return this.InternalDataSet.Tables["Qualifiers"];
             }
             private set
@@ -215,8 +215,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
         [DataMember(Name = "ExecutionQualifierTypes")]
         public List<AdditionalDataItemClass> ExecutionQualifierTypes => new List<AdditionalDataItemClass>()
     {
-      new AdditionalDataItemClass() { Id = (object) 12, Name = "Внебюджетные средства" },
-      new AdditionalDataItemClass() { Id = (object) 15, Name = "Бюджетные средства" }
+      new AdditionalDataItemClass() { Id = 12, Name = "Внебюджетные средства" },
+      new AdditionalDataItemClass() { Id = 15, Name = "Бюджетные средства" }
     };
 
         [DataMember(Name = "ExecutionDocumentTypes")]
@@ -225,8 +225,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             get
             {
                 if (this.InternalData == null || !this.InternalData.ContainsKey("ExecutionDocumentTypes"))
-                    return (object)null;
-                return (object)this.InternalData["ExecutionDocumentTypes"];
+                    return null;
+                return this.InternalData["ExecutionDocumentTypes"];
             }
             private set
             {
@@ -239,8 +239,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             get
             {
                 if (this.InternalData == null || !this.InternalData.ContainsKey("ExecutionDocumentKinds"))
-                    return (object)null;
-                return (object)this.InternalData["ExecutionDocumentKinds"];
+                    return null;
+                return this.InternalData["ExecutionDocumentKinds"];
             }
             private set
             {
@@ -253,8 +253,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             get
             {
                 if (this.InternalData == null || !this.InternalData.ContainsKey("Countries"))
-                    return (object)null;
-                return (object)this.InternalData["Countries"];
+                    return null;
+                return this.InternalData["Countries"];
             }
             private set
             {
@@ -267,8 +267,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             get
             {
                 if (this.InternalData == null || !this.InternalData.ContainsKey("ContractsCloseReasons"))
-                    return (object)null;
-                return (object)this.InternalData["ContractsCloseReasons"];
+                    return null;
+                return this.InternalData["ContractsCloseReasons"];
             }
             private set
             {
@@ -281,8 +281,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             get
             {
                 if (this.InternalData == null || !this.InternalData.ContainsKey("ContractsCloseReasonDocuments"))
-                    return (object)null;
-                return (object)this.InternalData["ContractsCloseReasonDocuments"];
+                    return null;
+                return this.InternalData["ContractsCloseReasonDocuments"];
             }
             private set
             {
@@ -296,8 +296,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             {
                 // Stored under "Contracts_Status", not the property name.
                 if (this.InternalData == null || !this.InternalData.ContainsKey("Contracts_Status"))
-                    return (object)null;
-                return (object)this.InternalData["Contracts_Status"];
+                    return null;
+                return this.InternalData["Contracts_Status"];
             }
             private set
             {
@@ -351,8 +351,8 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             BinaryReader reader = new BinaryReader(stream);
             // The table count comes first. A count of zero or less reads nothing and leaves
             // InternalData empty.
-            int int32 = reader.ReadInt32();
-            for (int index = 0; index < int32; ++index)
+            int tableCount = reader.ReadInt32();
+            for (int index = 0; index < tableCount; ++index)
                 this.GetDataTableDataFromStream(reader);
         }
 
@@ -383,12 +383,12 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
         private void GetDataTableDataFromStream(BinaryReader reader)
         {
             string key = reader.ReadString();
-            int num = reader.ReadInt32();
+            int itemCount = reader.ReadInt32();
             List<AdditionalDataItemClass> dataItemClassList = new List<AdditionalDataItemClass>();
-            for (int index = 0; index < num; ++index)
+            for (int index = 0; index < itemCount; ++index)
             {
                 AdditionalDataItemClass dataItemClass = new AdditionalDataItemClass();
-                dataItemClass.Id = (object)reader.ReadString();
+                dataItemClass.Id = reader.ReadString();
                 dataItemClass.Name = reader.ReadString();
                 dataItemClass.Description = reader.ReadString();
                 dataItemClassList.Add(dataItemClass);
@@ -405,7 +405,7 @@ namespace Velvotra.Messages.Entities.Contracts.WPF
             PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
             if (propertyChanged == null)
                 return;
-            propertyChanged((object)this, new PropertyChangedEventArgs(propertyName));
+            propertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }
