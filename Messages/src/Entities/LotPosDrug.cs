@@ -79,7 +79,7 @@ namespace Velvotra.Messages.Entities
         // Warns only when an explicit total is set and differs from Packaging1Quantity ×
         // Packaging2Quantity, e.g. 10 × 3 = 30 against a stored 25. With no explicit total the
         // getter falls back to the product, so no warning shows.
-        return packagingSummaryQuantityAutoSum.GetValueOrDefault() == packagingSummaryQuantity.GetValueOrDefault() & packagingSummaryQuantityAutoSum.HasValue == packagingSummaryQuantity.HasValue ? (string) null : "(!)";
+        return packagingSummaryQuantityAutoSum.GetValueOrDefault() == packagingSummaryQuantity.GetValueOrDefault() & packagingSummaryQuantityAutoSum.HasValue == packagingSummaryQuantity.HasValue ? null : "(!)";
       }
     }
 
@@ -93,7 +93,7 @@ namespace Velvotra.Messages.Entities
         decimal? summaryQuantity = this.PackagingSummaryQuantity;
         // Shows the total with four decimals plus any "(!)" marker, e.g. "30.0000" or
         // "25.0000(!)". With no total and no warning the result is an empty string.
-        return (summaryQuantity.HasValue ? summaryQuantity.GetValueOrDefault().ToString("0.0000") : (string) null) + this.PackagingSummaryQuantityOnlyCheckWarning;
+        return (summaryQuantity.HasValue ? summaryQuantity.GetValueOrDefault().ToString("0.0000") : null) + this.PackagingSummaryQuantityOnlyCheckWarning;
       }
     }
 
@@ -106,17 +106,16 @@ namespace Velvotra.Messages.Entities
       {
         // The product is defined only when both packaging quantities are set; either one null
         // gives null rather than zero.
-        decimal? nullable1 = this.Packaging1Quantity;
-        decimal? nullable2;
-        if (!nullable1.HasValue)
+        decimal? packaging1Quantity = this.Packaging1Quantity;
+        decimal? packaging2Quantity;
+        if (!packaging1Quantity.HasValue)
           return new decimal?();
-        nullable2 = this.Packaging2Quantity;
-        if (!nullable2.HasValue)
+        packaging2Quantity = this.Packaging2Quantity;
+        if (!packaging2Quantity.HasValue)
           return new decimal?();
-        nullable1 = this.Packaging1Quantity;
-        nullable2 = this.Packaging2Quantity;
-        decimal? nullable3 = nullable2.HasValue ? new decimal?((decimal) nullable2.GetValueOrDefault()) : new decimal?();
-        return !(nullable1.HasValue & nullable3.HasValue) ? new decimal?() : new decimal?(nullable1.GetValueOrDefault() * nullable3.GetValueOrDefault());
+        packaging1Quantity = this.Packaging1Quantity;
+        packaging2Quantity = this.Packaging2Quantity;
+        return !(packaging1Quantity.HasValue & packaging2Quantity.HasValue) ? new decimal?() : new decimal?(packaging1Quantity.GetValueOrDefault() * packaging2Quantity.GetValueOrDefault());
       }
     }
 
@@ -173,57 +172,57 @@ namespace Velvotra.Messages.Entities
       CommonDrugPurchasePosition item)
     {
       this.LotPosId = lotPosId;
-      int? nullable1;
+      int? catalogMnnTradeNamesId;
       if (!mustSpecifyDrugPackage)
       {
-        nullable1 = new int?();
+        catalogMnnTradeNamesId = new int?();
       }
       else
       {
         int? mnnTradeNameId = item.MnnTradeNameId;
-        nullable1 = mnnTradeNameId.HasValue ? new int?(mnnTradeNameId.GetValueOrDefault()) : new int?();
+        catalogMnnTradeNamesId = mnnTradeNameId.HasValue ? new int?(mnnTradeNameId.GetValueOrDefault()) : new int?();
       }
-      this.CatalogMNNTradeNamesId = nullable1;
+      this.CatalogMNNTradeNamesId = catalogMnnTradeNamesId;
       this.CatalogMNNId = item.MnnId;
       this.DosageGRLSValue = item.DosageGrlsValue;
       this.EnumOKEUId = item.EnumOkeuId;
       this.EnumOkeuName = item.EnumOkeuName;
       this.MedicamentalFormName = item.MedicamentalFormName;
       this.CatalogMNNName = item.MnnName;
-      this.TradeName = mustSpecifyDrugPackage ? item.TradeName : (string) null;
-      int? nullable2;
+      this.TradeName = mustSpecifyDrugPackage ? item.TradeName : null;
+      int? packaging2Quantity;
       if (!mustSpecifyDrugPackage)
       {
-        nullable2 = new int?();
+        packaging2Quantity = new int?();
       }
       else
       {
         int? packagingQuantity = item.PackagingQuantity;
-        nullable2 = packagingQuantity.HasValue ? new int?(packagingQuantity.GetValueOrDefault()) : new int?();
+        packaging2Quantity = packagingQuantity.HasValue ? new int?(packagingQuantity.GetValueOrDefault()) : new int?();
       }
-      this.Packaging2Quantity = nullable2;
-      decimal? nullable3;
+      this.Packaging2Quantity = packaging2Quantity;
+      decimal? packaging1Quantity;
       if (!mustSpecifyDrugPackage)
       {
-        nullable3 = new decimal?();
+        packaging1Quantity = new decimal?();
       }
       else
       {
         decimal? primaryPackagingQuantity = item.PrimaryPackagingQuantity;
-        nullable3 = primaryPackagingQuantity.HasValue ? new decimal?(primaryPackagingQuantity.GetValueOrDefault()) : new decimal?();
+        packaging1Quantity = primaryPackagingQuantity.HasValue ? new decimal?(primaryPackagingQuantity.GetValueOrDefault()) : new decimal?();
       }
-      this.Packaging1Quantity = nullable3;
-      decimal? nullable4;
+      this.Packaging1Quantity = packaging1Quantity;
+      decimal? summaryQuantity;
       if (!mustSpecifyDrugPackage)
       {
-        nullable4 = new decimal?();
+        summaryQuantity = new decimal?();
       }
       else
       {
         decimal? packagingSummaryQuantity = item.PackagingSummaryQuantity;
-        nullable4 = packagingSummaryQuantity.HasValue ? new decimal?(packagingSummaryQuantity.GetValueOrDefault()) : new decimal?();
+        summaryQuantity = packagingSummaryQuantity.HasValue ? new decimal?(packagingSummaryQuantity.GetValueOrDefault()) : new decimal?();
       }
-      this.PackagingSummaryQuantity = nullable4;
+      this.PackagingSummaryQuantity = summaryQuantity;
       this.DosageEnumId = item.DosageEnumId;
       this.DosageEnumName = item.DosageEnumName;
       // New items start as Added so SaveChanges keeps them Added instead of marking them Changed.
