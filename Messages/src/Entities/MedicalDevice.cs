@@ -24,20 +24,18 @@ namespace Velvotra.Messages.Entities
     {
       get
       {
-        int? nullable = this._id;
-        int num = 0;
+        int? id = this._id;
         // Zero or negative ids read back as null, so unsaved entries look id-less to callers.
-        return nullable.GetValueOrDefault() <= num & nullable.HasValue ? new int?() : this._id;
+        return id.GetValueOrDefault() <= 0 & id.HasValue ? new int?() : this._id;
       }
       set
       {
         this.SetState<int?>(this._id, value);
         this._id = value;
-        int? nullable = this._id;
-        int num = 0;
+        int? id = this._id;
         // A null or negative id also clears Code and Name, so resetting the id blanks the display
         // text.
-        if (!(nullable.GetValueOrDefault() < num & nullable.HasValue) && this._id.HasValue)
+        if (!(id.GetValueOrDefault() < 0 & id.HasValue) && this._id.HasValue)
           return;
         this.Code = string.Empty;
         this.Name = string.Empty;
@@ -139,8 +137,7 @@ namespace Velvotra.Messages.Entities
         if (!id.HasValue)
           return false;
         id = this.Id;
-        int num = 0;
-        return id.GetValueOrDefault() > num & id.HasValue;
+        return id.GetValueOrDefault() > 0 & id.HasValue;
       }
     }
 
@@ -235,10 +232,9 @@ namespace Velvotra.Messages.Entities
     public void Modified()
     {
       int? id = this._id;
-      int num = 0;
       // Entries whose id is zero or negative remain Added even after an edit, because they have
       // never been stored.
-      this._rowState = id.GetValueOrDefault() <= num & id.HasValue ? DataRowState.Added : DataRowState.Modified;
+      this._rowState = id.GetValueOrDefault() <= 0 & id.HasValue ? DataRowState.Added : DataRowState.Modified;
     }
 
     /// <summary>
