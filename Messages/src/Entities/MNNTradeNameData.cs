@@ -35,11 +35,11 @@ namespace Velvotra.Messages.Entities
     {
       BinaryReader binaryReader = new BinaryReader(stream);
       this.RowsCount = binaryReader.ReadInt32();
-      int num1 = binaryReader.ReadInt32();
+      int count = binaryReader.ReadInt32();
       if (this.MNNTradeNameItems == null)
         this.MNNTradeNameItems = new List<MNNTradeNameItem>();
       this.MNNTradeNameItems.Clear();
-      for (int index = 0; index < num1; ++index)
+      for (int index = 0; index < count; ++index)
         this.MNNTradeNameItems.Add(new MNNTradeNameItem(stream));
     }
 

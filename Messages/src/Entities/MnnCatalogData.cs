@@ -36,11 +36,11 @@ namespace Velvotra.Messages.Entities
     {
       BinaryReader binaryReader = new BinaryReader(stream);
       this.RowsCount = binaryReader.ReadInt32();
-      int num1 = binaryReader.ReadInt32();
+      int count = binaryReader.ReadInt32();
       if (this.MnnCatalogItems == null)
         this.MnnCatalogItems = new List<MnnCatalogItem>();
       this.MnnCatalogItems.Clear();
-      for (int index = 0; index < num1; ++index)
+      for (int index = 0; index < count; ++index)
         this.MnnCatalogItems.Add(new MnnCatalogItem(stream));
     }
 

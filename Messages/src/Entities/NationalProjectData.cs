@@ -43,11 +43,11 @@ namespace Velvotra.Messages.Entities
       this.RowsCount = binaryReader.ReadInt32();
       // The number of items that follow, separate from RowsCount; it must match the order used by
       // Write.
-      int num1 = binaryReader.ReadInt32();
+      int count = binaryReader.ReadInt32();
       if (this.NationalProjects == null)
         this.NationalProjects = new List<NationalProject>();
       this.NationalProjects.Clear();
-      for (int index = 0; index < num1; ++index)
+      for (int index = 0; index < count; ++index)
         this.NationalProjects.Add(new NationalProject(stream));
     }
 
