@@ -31,15 +31,13 @@ namespace Velvotra.Messages.Entities.Plan.Plan2014
             {
                 // Each item consumes its own bytes from the same stream, so the stream position
                 // must sit right after the count.
-                var item1 = new PlanningPosition(stream);
-                _positions.Add(item1);
+                _positions.Add(new PlanningPosition(stream));
             }
 
             count = reader.ReadInt32();
             for (int i = 0; i < count; i++)
             {
-                var item2 = new PlanPos(stream);
-                _planPos.Add(item2);
+                _planPos.Add(new PlanPos(stream));
             }
         }
 
@@ -51,15 +49,15 @@ namespace Velvotra.Messages.Entities.Plan.Plan2014
             var writer = new BinaryWriter(stream);
 
             writer.Write(_positions.Count);
-            foreach (var item1 in _positions)
+            foreach (var position in _positions)
             {
-                item1.Write(stream);
+                position.Write(stream);
             }
 
             writer.Write(_planPos.Count);
-            foreach (var item2 in _planPos)
+            foreach (var planPos in _planPos)
             {
-                item2.Write(stream);
+                planPos.Write(stream);
             }
         }
         /// <summary>
