@@ -402,18 +402,18 @@ namespace Velvotra.Messages.Entities.PurchasePlan223
             Positions = GetCollectionFromStream<PurchasePlan223Position>(stream);
             Volumes = GetCollectionFromStream<PurchasePlan223Volume>(stream);
             BudgetFinance = GetCollectionFromStream<PurchasePlan223RowBudgetFinance>(stream);
-            var num = 0;
+            var count = 0;
             Documents = new List<PurchasePlan223DocumentTable>();
-            num = _reader.ReadInt32();
-            for (var index = 0; index < num; ++index)
+            count = _reader.ReadInt32();
+            for (var index = 0; index < count; ++index)
                 Documents.Add(new PurchasePlan223DocumentTable(stream));
             Preferences = new List<object>();
-            num = _reader.ReadInt32();
-            for (var index = 0; index < num; ++index)
+            count = _reader.ReadInt32();
+            for (var index = 0; index < count; ++index)
                 Preferences.Add(_reader.ReadInt32());
             Constraint = new List<object>();
-            num = _reader.ReadInt32();
-            for (var index = 0; index < num; ++index)
+            count = _reader.ReadInt32();
+            for (var index = 0; index < count; ++index)
                 Constraint.Add(_reader.ReadInt32());
             Qualifiers = GetCollectionFromStream<PurchasePositionQualifier223>(stream);
             CompTypeJustification = _reader.ReadString();
@@ -563,7 +563,7 @@ namespace Velvotra.Messages.Entities.PurchasePlan223
                 // as StatusText, PurchaseMethodName, OkatoCode, PlanName, dates StartDate and
                 // EndDate, or TemplateDisplayName do not mark the row modified on their own. Add
                 // any new persisted field here as well as in GetCopy.
-                var flag = Id != standard.Id || !string.Equals(Name, standard.Name) ||
+                var fieldsChanged = Id != standard.Id || !string.Equals(Name, standard.Name) ||
                            !string.Equals(AdditionalInfo, standard.AdditionalInfo) ||
                            !string.Equals(MinRequirements, standard.MinRequirements) ||
                            ChangedGWSAndDates != standard.ChangedGWSAndDates ||
@@ -603,14 +603,14 @@ namespace Velvotra.Messages.Entities.PurchasePlan223
                 // A row marked deleted keeps that state; only undeleted rows move between Modified
                 // and Unchanged.
                 if (DataRowState != DataRowState.Deleted)
-                    DataRowState = flag ? DataRowState.Modified : DataRowState.Unchanged;
+                    DataRowState = fieldsChanged ? DataRowState.Modified : DataRowState.Unchanged;
                 // A deleted row keeps RowState Deleted; child changes must not turn it back into
                 // Modified.
                 if (RowState == DataRowState.Deleted)
                     return;
                 // Child changes mark the row Modified, but RowState is never reset to Unchanged
                 // here. Once modified, it stays so until ApplyChanges.
-                if (flag || Positions?.Any(p => p.IsChanged) == true || Volumes?.Any(p => p.IsChanged) == true ||
+                if (fieldsChanged || Positions?.Any(p => p.IsChanged) == true || Volumes?.Any(p => p.IsChanged) == true ||
                     Documents?.Any(a => a.State != default) == true ||
                     BudgetFinance?.Any(p => p.IsChanged) == true)
                 {
@@ -665,14 +665,14 @@ namespace Velvotra.Messages.Entities.PurchasePlan223
         private void SortPosition()
         {
             Positions.Sort(ComparePosition);
-            int num = 0;
+            int ordinalNumber = 0;
             // Gives unnumbered positions a provisional value. The next loop overwrites it anyway,
             // so the final numbers depend only on the sort order.
-            foreach (var purchasePlan223Position1 in Positions.Where(p =>
+            foreach (var unnumbered in Positions.Where(p =>
                 p.RowState != DataRowState.Deleted && !p.OrdinalNumber.HasValue))
-                purchasePlan223Position1.OrdinalNumber = 1;
-            foreach (var position1 in Positions.Where(p => p.RowState != DataRowState.Deleted))
-                position1.OrdinalNumber = ++num;
+                unnumbered.OrdinalNumber = 1;
+            foreach (var position in Positions.Where(p => p.RowState != DataRowState.Deleted))
+                position.OrdinalNumber = ++ordinalNumber;
         }
 
         private static int ComparePosition(PurchasePlan223Position x, PurchasePlan223Position y)
