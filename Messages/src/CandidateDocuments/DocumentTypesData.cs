@@ -165,23 +165,23 @@ namespace Velvotra.Messages.CandidateDocuments
             // item constructors keep reading.
             BinaryReader binaryReader = new BinaryReader(stream);
             RowsCount = binaryReader.ReadInt32();
-            int num = binaryReader.ReadInt32();
-            for (int i = 0; i < num; i++)
+            int count = binaryReader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 _systemTypes.Add(new DocumentSystemType(stream));
             }
-            num = binaryReader.ReadInt32();
-            for (int j = 0; j < num; j++)
+            count = binaryReader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 _types.Add(new DocumentType(stream));
             }
-            num = binaryReader.ReadInt32();
-            for (int k = 0; k < num; k++)
+            count = binaryReader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 _competitionTypes.Add(new MyItems(stream));
             }
-            num = binaryReader.ReadInt32();
-            for (int l = 0; l < num; l++)
+            count = binaryReader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 _userTypes.Add(new MyItems(stream));
             }

@@ -97,8 +97,8 @@ namespace Velvotra.Messages.Entities.Provision
             TreasurySupportType = IOUtils.ReadNullableString(_reader);
             // Children are appended, not replaced, so reading into an object that already has
             // customers keeps the old ones as well.
-            int num = _reader.ReadInt32();
-            for (int i = 0; i < num; i++)
+            int count = _reader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 // Each child reads itself from the same stream right after the count, so the
                 // stream stays positioned for the next child.
