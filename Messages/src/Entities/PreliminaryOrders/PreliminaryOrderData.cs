@@ -259,10 +259,10 @@ namespace Velvotra.Messages.Entities.PreliminaryOrders
         private void SortPosition()
         {
             Positions.Sort(ComparePosition);
-            int num = 0;
+            int number = 0;
             foreach (Position position in Positions.Where(p => !p.IsDeleted))
             {
-                position.Number = ++num;
+                position.Number = ++number;
             }
         }
 
