@@ -169,18 +169,18 @@ namespace Velvotra.Messages.Entities.Plan.Plan2014 {
         /// StartDate and EndDate go through their setters, but State is overwritten with Added
         /// right after, so the SetChanged calls have no lasting effect.
         /// </summary>
-        public PlanPosExecution(int id, int planPosId, int num, DateTime? start, DateTime? end) {
+        public PlanPosExecution(int id, int planPosId, int stagesNumber, DateTime? start, DateTime? end) {
             _id = id;
             _planPosId = planPosId;
-            _stagesNumber = num;
+            _stagesNumber = stagesNumber;
             StartDate = start;
             EndDate = end;
             this.State = UnitState.Added;
         }
 
-        public PlanPosExecution(int planPosId, int num, DateTime? start, DateTime? end) {
+        public PlanPosExecution(int planPosId, int stagesNumber, DateTime? start, DateTime? end) {
             _planPosId = planPosId;
-            _stagesNumber = num;
+            _stagesNumber = stagesNumber;
             StartDate = start;
             EndDate = end;
             this.State = UnitState.Added;
