@@ -1063,10 +1063,10 @@ namespace Velvotra.Messages.Entities
 
 			// The coefficient adds a markup on top. For example, a coefficient of 0.2 turns 100
 			// into 120. It applies only when it is positive.
-			var wholesaleCoefficient2 = GetWholesaleCoefficient(positionId);
-			if (wholesaleCoefficient2 != null && contractPrice != null && wholesaleCoefficient2 > 0)
+			var coefficient = GetWholesaleCoefficient(positionId);
+			if (coefficient != null && contractPrice != null && coefficient > 0)
 			{
-				contractPrice *= (tradeCount + wholesaleCoefficient2);
+				contractPrice *= (tradeCount + coefficient);
 			}
 
 			return contractPrice;
@@ -1351,12 +1351,12 @@ namespace Velvotra.Messages.Entities
 
 						pair.Coefficient = coeff;
 
-						foreach (var pair2 in PositionSourcePairs.Where(p =>
+						foreach (var sourcePair in PositionSourcePairs.Where(p =>
 							p.PositionId == pair.PositionId &&
 							(p.SourceType == SubstantiationSourceType.Contracts ||
 							 p.SourceType == SubstantiationSourceType.Jnvlp)))
 						{
-							pair2.Coefficient = null;
+							sourcePair.Coefficient = null;
 						}
 					}
 				}
@@ -1368,13 +1368,13 @@ namespace Velvotra.Messages.Entities
 													   p.SourceType == SubstantiationSourceType.DrugPurchase &&
 													   (p.Coefficient ?? 0) != 0))
 					{
-						foreach (var pair2 in
+						foreach (var sourcePair in
 							PositionSourcePairs.Where(p =>
 								p.PositionId == pair.PositionId &&
 								(p.SourceType == SubstantiationSourceType.Contracts ||
 								 p.SourceType == SubstantiationSourceType.Jnvlp)))
 						{
-							pair2.Coefficient = pair.Coefficient;
+							sourcePair.Coefficient = pair.Coefficient;
 						}
 						pair.Coefficient = null;
 					}
