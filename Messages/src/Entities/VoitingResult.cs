@@ -109,13 +109,12 @@ namespace Velvotra.Messages.Entities
             if (reader.ReadBoolean()) OfferPrice = reader.ReadDecimal();
             if (reader.ReadBoolean()) OfferPriceWithRuling = reader.ReadDecimal();
             if (reader.ReadBoolean()) Rating = reader.ReadInt32();
-            var count1 = reader.ReadInt32();
-            for (var i = 0; i < count1; i++)
+            var documentCount = reader.ReadInt32();
+            for (var i = 0; i < documentCount; i++)
             {
                 // Documents are read through the shared reader, and Write passes its writer to
                 // them, so their stream position stays in step with this record.
-                var customer = new CandidateCoverDocument(reader);
-                _documents.Add(customer);
+                _documents.Add(new CandidateCoverDocument(reader));
             }
         }
 

@@ -195,11 +195,10 @@ namespace Velvotra.Messages.Entities
             // reader. BinaryReader does not buffer reads into strings or primitives, so the
             // positions stay in step.
             _protocol = new VoitingProtocolInfo(stream);
-            var count2 = reader.ReadInt32();
-            for (var i = 0; i < count2; i++)
+            var resultCount = reader.ReadInt32();
+            for (var i = 0; i < resultCount; i++)
             {
-                var row = new VoitingResult(stream);
-                _results.Add(row);
+                _results.Add(new VoitingResult(stream));
             }
         }
 
