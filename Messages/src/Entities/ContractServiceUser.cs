@@ -44,8 +44,7 @@ namespace Velvotra.Messages.Entities
         }
         public static bool IsValidEmail(string em)
         {
-            bool isEmail = Regex.IsMatch(em, @"[a-zA-Z0-9а-яА-Я\-_]+\@[a-zA-Z0-9а-яА-Я\-_]+\.[a-zA-Z0-9\.а-яА-Я\-_]+");
-            return isEmail;
+            return Regex.IsMatch(em, @"[a-zA-Z0-9а-яА-Я\-_]+\@[a-zA-Z0-9а-яА-Я\-_]+\.[a-zA-Z0-9\.а-яА-Я\-_]+");
         }
         public static bool IsValidPhone(string ph)
         {

@@ -988,8 +988,7 @@ namespace Velvotra.Messages.Entities
 		public Position CreateCopy(Position pos)
 		{
 			int newId = Positions.Any() ? Math.Min(-1, Positions.Min(p => p.Id) - 1) : -1;
-			var res = pos.GetCopy(newId);
-			return res;
+			return pos.GetCopy(newId);
 		}
 
 		/// <summary>
@@ -1029,8 +1028,7 @@ namespace Velvotra.Messages.Entities
 		/// </summary>
 		public QualifierYear GetCopyQualifier(int qualifierId)
 		{
-			QualifierYear res = Qualifiers.FirstOrDefault(p => p.Id == qualifierId)?.GetCopy(Qualifiers.Any() ? Math.Min(-1, Qualifiers.Min(p => p.Id) - 1) : -1);
-			return res;
+			return Qualifiers.FirstOrDefault(p => p.Id == qualifierId)?.GetCopy(Qualifiers.Any() ? Math.Min(-1, Qualifiers.Min(p => p.Id) - 1) : -1);
 		}
 
 		public FullOrderData GetCopy()

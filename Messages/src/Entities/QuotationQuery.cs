@@ -41,8 +41,7 @@ namespace Velvotra.Messages.Entities {
       // 0.
       get {
         try {
-          var number = Convert.ToInt32(_regNumber.Substring(5, _regNumber.Length - 10));
-          return number;
+          return Convert.ToInt32(_regNumber.Substring(5, _regNumber.Length - 10));
         }
         catch {
           return default(int);

@@ -420,8 +420,7 @@ namespace Velvotra.Messages.Entities
         public ISerializableListItem OutRead(Stream stream)
         {
             // Builds a new item from the stream; the current instance is not changed.
-            LotCriteria item = new LotCriteria(stream);
-            return item;
+            return new LotCriteria(stream);
         }
 
         #endregion
