@@ -143,13 +143,12 @@ namespace Velvotra.Messages.Entities
         /// </summary>
         public override bool Equals(Object other)
         {
-            UserGroup temp = other as UserGroup;
-            if ((UserGroup)temp == null)
+            UserGroup otherGroup = other as UserGroup;
+            if (otherGroup == null)
                 return false;
 
             // Return true if the fields match:
-            var f = (this == other) || (GroupId == temp._groupId);
-            return f;
+            return (this == other) || (GroupId == otherGroup._groupId);
         }
 
         /// <summary>
