@@ -120,11 +120,10 @@ namespace Velvotra.Messages
                 Date = IOUtils.ReadDateTime(br);
             }
             Place = br.ReadString();
-            int uc = br.ReadInt32();
-            for (int i = 0; i < uc; ++i)
+            int count = br.ReadInt32();
+            for (int i = 0; i < count; ++i)
             {
-                var d = new CheckListDocumentVoitingResult(stream);
-                _results.Add(d);
+                _results.Add(new CheckListDocumentVoitingResult(stream));
             }
         }
         public void Reader(DbDataReader reader)

@@ -74,17 +74,15 @@ namespace Velvotra.Messages
         public virtual void Read(Stream stream)
         {
             BinaryReader br = new BinaryReader(stream);
-            int uc = br.ReadInt32();
-            for (int i = 0; i < uc; ++i)
+            int count = br.ReadInt32();
+            for (int i = 0; i < count; ++i)
             {
-                var d = new CheckListDocumentComissionSession(stream);
-                _sessions.Add(d);
+                _sessions.Add(new CheckListDocumentComissionSession(stream));
             }
-            uc = br.ReadInt32();
-            for (int i = 0; i < uc; ++i)
+            count = br.ReadInt32();
+            for (int i = 0; i < count; ++i)
             {
-                var d = new CheckListWorkGroup(stream);
-                _workGroup.Add(d);
+                _workGroup.Add(new CheckListWorkGroup(stream));
             }
         }
     }

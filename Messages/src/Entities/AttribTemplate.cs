@@ -90,44 +90,38 @@ namespace Velvotra.Messages.Entities
                int count = reader.ReadInt32();
                for (int i = 0; i < count; i++)
                {
-                   Template tm = new Template(stream);
-                   _template.Add(tm);
+                   _template.Add(new Template(stream));
                }
 
                count = reader.ReadInt32();
                for (int i = 0; i < count; i++)
                {
-                   Attributes at = new Attributes(stream);
-                   _attributes.Add(at);
+                   _attributes.Add(new Attributes(stream));
                }
 
 
                count = reader.ReadInt32();
                for (int i = 0; i < count; i++)
                {
-                   CrossAttributesTemplate Cat = new CrossAttributesTemplate(stream);
-                   Cross.Add(Cat); 
+                   Cross.Add(new CrossAttributesTemplate(stream)); 
                }
 
                count = reader.ReadInt32();
                for (int i = 0; i < count; i++)
                {
-                   TemplateDW tDW = new TemplateDW(stream);
-                   _templateDW.Add(tDW);
+                   _templateDW.Add(new TemplateDW(stream));
                }
 
                count = reader.ReadInt32();
                for (int i = 0; i < count; i++)
                {
-                   TemplatePW tPW = new TemplatePW(stream);
-                   _templatePW.Add(tPW);
+                   _templatePW.Add(new TemplatePW(stream));
                }
 
                count = reader.ReadInt32();
                for (int i = 0; i < count; i++)
                {
-                   TemplatePosTradePlatforms TempPosTr = new TemplatePosTradePlatforms(stream);
-                   _templatePosTradePlatforms.Add(TempPosTr);
+                   _templatePosTradePlatforms.Add(new TemplatePosTradePlatforms(stream));
                }
 
         }

@@ -166,8 +166,7 @@ namespace Velvotra.Messages.Entities
             count = reader.ReadInt32();
             for (int i = 0; i < count; i++)
             {
-                var qual = new MyItems(stream);
-                _statuses.Add(qual);
+                _statuses.Add(new MyItems(stream));
             }
 
             count = reader.ReadInt32();

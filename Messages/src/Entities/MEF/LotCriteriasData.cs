@@ -71,8 +71,7 @@ namespace Velvotra.Messages.Entities.MEF
             var count = br.ReadInt32();
             for (int i = 0; i < count; i++)
             {
-                var ITEM = new CriteriasCollection(br);
-                CriteriaCollection.Add(ITEM);
+                CriteriaCollection.Add(new CriteriasCollection(br));
             }
         }
 
