@@ -145,16 +145,14 @@ namespace Velvotra.Messages.Entities
 
             // A zero count leaves the list empty. The list starts from its field initializer, so
             // it is never null after reading.
-            int lotCount = reader.ReadInt32();
-            for (int i = 0; i < lotCount; i++)
+            int count = reader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
-                QuotationCoverLotData q_lot = new QuotationCoverLotData(stream);
-                _lots.Add(q_lot);
+                _lots.Add(new QuotationCoverLotData(stream));
             }
             _qq = new QuotationQuery(stream);
-            // The variable is reused to hold the doc count, even though it is named for lots.
-            lotCount = reader.ReadInt32();
-            for (int i = 0; i < lotCount; i++)
+            count = reader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 CandidateCompetitionRequiredDoc doc = new CandidateCompetitionRequiredDoc(stream);
                 _docs.Add(doc);
@@ -221,14 +219,13 @@ namespace Velvotra.Messages.Entities
             BinaryReader reader = new BinaryReader(stream);
             _compCode = reader.ReadString();
             _comp_Id = reader.ReadString();
-            int lotCount = reader.ReadInt32();
-            for (int i = 0; i < lotCount; i++)
+            int count = reader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
-                QuotationCoverLotData q_lot = new QuotationCoverLotData(stream);
-                _lots.Add(q_lot);
+                _lots.Add(new QuotationCoverLotData(stream));
             }
-            lotCount = reader.ReadInt32();
-            for (int i = 0; i < lotCount; i++)
+            count = reader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 CandidateCompetitionRequiredDoc doc = new CandidateCompetitionRequiredDoc(stream);
                 _docs.Add(doc);
@@ -357,8 +354,7 @@ namespace Velvotra.Messages.Entities
             int cCount = reader.ReadInt32();
             for (int i = 0; i < cCount; i++)
             {
-                LotCriteria lc = new LotCriteria(stream);
-                _criteria.Add(lc);
+                _criteria.Add(new LotCriteria(stream));
             }
         }
     }
