@@ -308,23 +308,23 @@ namespace Velvotra.Messages.Entities {
       _regNumber = reader.ReadString();
       // Dates are stored as ticks, with 0 meaning null. A value of DateTime.MinValue also has 0
       // ticks and so reads back as null.
-      long coverDateLong = (long)reader.ReadInt64();
+      long coverDateLong = reader.ReadInt64();
       if (coverDateLong == 0)
         _coverDate = null;
       else
         _coverDate = new DateTime(coverDateLong);
-      _offerPrice = (decimal)reader.ReadDecimal();
-      _numberOfPages = (int)reader.ReadInt32();
-      _otherInformation = (string)reader.ReadString();
+      _offerPrice = reader.ReadDecimal();
+      _numberOfPages = reader.ReadInt32();
+      _otherInformation = reader.ReadString();
       _organizationName = reader.ReadString();
       _candidateName = reader.ReadString();
       _candidateId = reader.ReadInt32();
-      long biddingEndDateLong = (long)reader.ReadInt64();
+      long biddingEndDateLong = reader.ReadInt64();
       if (biddingEndDateLong == 0)
         BiddingEndDate = null;
       else
         BiddingEndDate = new DateTime(biddingEndDateLong);
-      long offerConsideringDateLong = (long)reader.ReadInt64();
+      long offerConsideringDateLong = reader.ReadInt64();
       if (offerConsideringDateLong == 0)
         OfferConsideringDate = null;
       else
@@ -338,7 +338,7 @@ namespace Velvotra.Messages.Entities {
       FileNumber = reader.ReadInt32();
       _type = reader.ReadInt32();
       _sentToPerformer = reader.ReadBoolean();
-      long coverOpenDateLong = (long)reader.ReadInt64();
+      long coverOpenDateLong = reader.ReadInt64();
       if (coverOpenDateLong == 0)
         _coverOpenDate = null;
       else
