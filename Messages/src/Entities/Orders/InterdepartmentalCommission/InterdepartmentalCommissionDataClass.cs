@@ -18,7 +18,7 @@ namespace Velvotra.Messages.Entities.Orders.InterdepartmentalCommission
         /// <summary>
         /// Type 1 is treated as a working group; any other type id gives false.
         /// </summary>
-        public bool IsWorkingGroup => CommissionTypeId == 1;
+        public bool IsWorkingGroup => CommissionTypeId == (int)CommissionType.WorkGroup;
         public IList<InterdepartmentalCommissionMemberDataClass> CommissionMembersList { get; set; }
 
         /// <summary>
