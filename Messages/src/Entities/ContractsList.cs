@@ -54,8 +54,8 @@ namespace Velvotra.Messages.Entities
         {
             BinaryReader reader = new BinaryReader(stream);
             // Count prefix, then each contract read from the same stream in turn.
-            int c = reader.ReadInt32();
-            for (int j = 0; j < c; j++)
+            int count = reader.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 // Contract builds its own reader over the stream; this works because BinaryReader
                 // reads only the bytes it asks for.

@@ -139,32 +139,32 @@ namespace Velvotra.Messages.Entities
         public DogovorData(Stream stream)
         {
             BinaryReader reader = new BinaryReader(stream);
-            int c = reader.ReadInt32();
-            for (int i = 0; i < c; i++)
+            int count = reader.ReadInt32();
+            for (int i = 0; i < count; i++)
                 this._dogovorPos.Add(new DogovorPos(stream));
 
-            c = reader.ReadInt32();
-            for (int i = 0; i < c; i++)
+            count = reader.ReadInt32();
+            for (int i = 0; i < count; i++)
                 this._dogovorQualifiers.Add(new DogovorQualifier(stream));
 
-            c = reader.ReadInt32();
-            for (int i = 0; i < c; i++)
+            count = reader.ReadInt32();
+            for (int i = 0; i < count; i++)
                 this._dogovorExecution.Add(new DogovorExecution(stream));
 
-            c = reader.ReadInt32();
-            for (int i = 0; i < c; i++)
+            count = reader.ReadInt32();
+            for (int i = 0; i < count; i++)
                 this._dogovorClose.Add(new DogovorClose(stream));
 
-            c = reader.ReadInt32();
-            for (int i = 0; i < c; i++)
+            count = reader.ReadInt32();
+            for (int i = 0; i < count; i++)
                 this._planQualifiers.Add(new Qualifier(stream));
 
-            c = reader.ReadInt32();
-            for (int i = 0; i < c; i++)
+            count = reader.ReadInt32();
+            for (int i = 0; i < count; i++)
                 this.DogovorTerminationQualifiers.Add(new DogovorQualifier(stream));
 
-            c = reader.ReadInt32();
-            for (int i = 0; i < c; i++)
+            count = reader.ReadInt32();
+            for (int i = 0; i < count; i++)
                 this.DogovorCloseQualifiers.Add(new DogovorQualifier(stream));
 
             // A flag byte marks whether a contract record follows, since it may be null.

@@ -114,15 +114,15 @@ namespace Velvotra.Messages.Entities.MailObjects
             _isExpanded = br.ReadBoolean();
             _isSelected = br.ReadBoolean();
 
-            int temp = br.ReadInt32();
-            for (int i = 0; i < temp; i++)
+            int count = br.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 Contact contact = new Contact(stream);
                 _contacts.Add(contact);
             }
 
-            temp = br.ReadInt32();
-            for (int i = 0; i < temp; i++)
+            count = br.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 var contactsGroup = new ContactsGroup(stream);
                 _subGroups.Add(contactsGroup);

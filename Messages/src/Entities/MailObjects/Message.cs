@@ -159,16 +159,16 @@ namespace Velvotra.Messages.Entities.MailObjects
             _fromOrganization = br.ReadString();
             _fromRole = br.ReadString();
 
-            int temp = br.ReadInt32();
+            int count = br.ReadInt32();
             _toIDs = new List<string>();
-            for (int i = 0; i < temp; i++)
+            for (int i = 0; i < count; i++)
             {
                 _toIDs.Add(br.ReadString());
             }
 
-            temp = br.ReadInt32();
+            count = br.ReadInt32();
             _toNames = new List<string>();
-            for (int i = 0; i < temp; i++)
+            for (int i = 0; i < count; i++)
             {
                 _toNames.Add(br.ReadString());
             }
@@ -180,8 +180,8 @@ namespace Velvotra.Messages.Entities.MailObjects
             _important = br.ReadBoolean();
             _title = br.ReadString();
 
-            temp = br.ReadInt32();
-            for (int i = 0; i < temp; i++)
+            count = br.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 Attachment attach = new Attachment(stream);
                 _attachments.Add(attach);
@@ -201,16 +201,16 @@ namespace Velvotra.Messages.Entities.MailObjects
                 _typeOfChild = (TypeOfMessage)br.ReadInt32();
             }
 
-            temp = br.ReadInt32();
-            for (int i = 0; i < temp; i++)
+            count = br.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 Message msg = new Message(stream);
                 _subMessages.Add(msg);
             }
 
 
-            temp = br.ReadInt32();
-            for (int i = 0; i < temp; i++)
+            count = br.ReadInt32();
+            for (int i = 0; i < count; i++)
             {
                 Signature signature = new Signature(stream);
                 _signatures.Add(signature);
