@@ -146,24 +146,24 @@ namespace Velvotra.Messages.Entities
 			}
 
 			// Stages whose Id is not found here are new and are added as copies.
-			var tmp =
+			var newStages =
 				editiongStages.Where(p => Stages.All(e => e.Id != p.Id) && !p.IsDeleted)
 					.ToList();
 
-			AddStages(tmp);
+			AddStages(newStages);
 
 			// Stages that were added and then deleted are never stored, so they are dropped
 			// instead of being kept as deletions.
 			Stages.RemoveAll(p => p.IsNew && p.IsDeleted);
 		}
 
-		private void AddStages(List<DeliveryStage> tmp)
+		private void AddStages(List<DeliveryStage> newStages)
 		{
 			// New Ids are negative and count down from below the smallest Id in use. With Ids {5,
 			// -2} the first new Id is -3; with {5} it is -1.
 			var id = Stages.Any() ? Math.Min(-1, Stages.Min(p => p.Id) - 1) : -1;
 
-			foreach (var stage in tmp)
+			foreach (var stage in newStages)
 			{
 				var copy = stage.GetCopy(true);
 				copy.Id = id--;

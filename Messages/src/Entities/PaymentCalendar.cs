@@ -599,23 +599,23 @@ namespace Velvotra.Messages.Entities
 
             // Edited stages whose id is not found here are new and are added as copies with fresh
             // negative ids.
-            var tmp = editiongStages.Where(p => Stages.All(e => e.Id != p.Id)).Where(p => !p.IsDeleted).ToList();
+            var newStages = editiongStages.Where(p => Stages.All(e => e.Id != p.Id)).Where(p => !p.IsDeleted).ToList();
 
-            AddStages(tmp);
+            AddStages(newStages);
 
             // Stages that were added and then deleted before saving have nothing to persist, so
             // they are dropped from the list instead of being kept as deletions.
             Stages.RemoveAll(p => p.IsNew && p.IsDeleted);
         }
 
-        private void AddStages(List<PaymentStage> tmp)
+        private void AddStages(List<PaymentStage> newStages)
         {
             // New ids are negative and decrease from the smallest id in the list, so they never
             // collide with stored positive ids or with ids already handed out. Example: with ids
             // 12, -1 and -3 present, the next ids are -4, -5 and so on; with only positive ids,
             // numbering starts at -1.
             int startId = Stages.Any() ? Math.Min(-1, Stages.Min(p => p.Id) - 1) : -1;
-            foreach (var pos in tmp)
+            foreach (var pos in newStages)
             {
                 var newPos = pos.GetCopy(true);
                 newPos.Id = startId--;
