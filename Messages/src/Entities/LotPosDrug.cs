@@ -124,10 +124,10 @@ namespace Velvotra.Messages.Entities
     {
       get
       {
-        decimal? nullable = this._packagingSummaryQuantity;
+        decimal? summaryQuantity = this._packagingSummaryQuantity;
         // An explicit total wins. Otherwise the product of the two packaging quantities is used,
         // so setting the total to null re-enables the automatic sum.
-        return !nullable.HasValue ? this.PackagingSummaryQuantity_AutoSum : nullable;
+        return !summaryQuantity.HasValue ? this.PackagingSummaryQuantity_AutoSum : summaryQuantity;
       }
       set => this._packagingSummaryQuantity = value;
     }

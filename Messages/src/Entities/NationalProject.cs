@@ -129,7 +129,7 @@ namespace Velvotra.Messages.Entities
       this.State = (UnitState) reader.ReadInt32();
     }
 
-    public ISerializableListItem OutRead(Stream stream) => (ISerializableListItem) new NationalProject(stream);
+    public ISerializableListItem OutRead(Stream stream) => new NationalProject(stream);
 
     /// <summary>
     /// A null other is never equal, because the lifted id has no value.
@@ -137,9 +137,9 @@ namespace Velvotra.Messages.Entities
     public bool Equals(NationalProject other)
     {
       int nationalProjectId = this.NationalProjectId;
-      int? nullable = other?.NationalProjectId;
-      int valueOrDefault = nullable.GetValueOrDefault();
-      return nationalProjectId == valueOrDefault & nullable.HasValue;
+      int? otherId = other?.NationalProjectId;
+      int valueOrDefault = otherId.GetValueOrDefault();
+      return nationalProjectId == valueOrDefault & otherId.HasValue;
     }
   }
 }
