@@ -129,50 +129,43 @@ namespace Velvotra.Messages.Entities
             int count = sr.ReadInt32();
             for (int i = 0; i < count; i++)
             {
-                Ground p = new Ground(stream);
-                _ground.Add(p);
+                _ground.Add(new Ground(stream));
             }
 
             count = sr.ReadInt32();
             for (int i = 0; i < count; i++)
             {
-                MeasureUnit p = new MeasureUnit(stream);
-                _measureUnits.Add(p);
+                _measureUnits.Add(new MeasureUnit(stream));
             }
 
             count = sr.ReadInt32();
             for (int i = 0; i < count; i++)
             {
-                Qualifier p = new Qualifier(stream);
-                _qualifiers.Add(p);
+                _qualifiers.Add(new Qualifier(stream));
             }
 
             count = sr.ReadInt32();
             for (int i = 0; i < count; i++)
             {
-                Performer p = new Performer(stream);
-                _performers.Add(p);
+                _performers.Add(new Performer(stream));
             }
 
             count = sr.ReadInt32();
             for (int i = 0; i < count; i++)
             {
-                DogovorStatus p = new DogovorStatus(stream);
-                _statuses.Add(p);
+                _statuses.Add(new DogovorStatus(stream));
             }
 
             count = sr.ReadInt32();
             for (int i = 0; i < count; i++)
             {
-                IdenticalPlaceNames p = new IdenticalPlaceNames(stream);
-                _identicalPlaceNames.Add(p);
+                _identicalPlaceNames.Add(new IdenticalPlaceNames(stream));
             }
 
             count = sr.ReadInt32();
             for (int i = 0; i < count; i++)
             {
-                MunicipalType p = new MunicipalType(stream);
-                _municipalTypes.Add(p);
+                _municipalTypes.Add(new MunicipalType(stream));
             }
 
             // TradePlatforms, ReasonsForDecision and DogovorTypes share the MyItems type, so only
@@ -181,29 +174,25 @@ namespace Velvotra.Messages.Entities
             count = sr.ReadInt32();
             for (int i = 0; i < count; i++)
             {
-                MyItems p = new MyItems(stream);
-                _tradePlatforms.Add(p);
+                _tradePlatforms.Add(new MyItems(stream));
             }
 
             count = sr.ReadInt32();
             for (int i = 0; i < count; i++)
             {
-                MyItems p = new MyItems(stream);
-                _reasonsForDecision.Add(p);
+                _reasonsForDecision.Add(new MyItems(stream));
             }
 
             count = sr.ReadInt32();
             for (int i = 0; i < count; i++)
             {
-                TypeBudget p = new TypeBudget(stream);
-                _budgetTypes.Add(p);
+                _budgetTypes.Add(new TypeBudget(stream));
             }
 
             count = sr.ReadInt32();
             for (int i = 0; i < count; i++)
             {
-                MyItems p = new MyItems(stream);
-                _dogovorTypes.Add(p);
+                _dogovorTypes.Add(new MyItems(stream));
             }
         }
 

@@ -47,63 +47,63 @@ namespace Velvotra.Messages.Entities.Plan.Plan2014
 			var count = _reader.ReadInt32();
 			for (int i = 0; i < count; i++)
 			{
-				var m = new TradeType(stream); _tradeTypes.Add(m);
+				_tradeTypes.Add(new TradeType(stream));
 			}
 			count = _reader.ReadInt32();
 			for (int i = 0; i < count; i++)
 			{
-				var m = new MeasureUnit(stream); _measureUnits.Add(m);
+				_measureUnits.Add(new MeasureUnit(stream));
 			}
 			count = _reader.ReadInt32();
 			for (int i = 0; i < count; i++)
 			{
-				var m = new TypeBudget(stream); _typeBudgetList.Add(m);
+				_typeBudgetList.Add(new TypeBudget(stream));
 			}
 			count = _reader.ReadInt32();
 			for (int i = 0; i < count; i++)
 			{
-				var m = new Qualifier(stream); _qualifiers.Add(m);
+				_qualifiers.Add(new Qualifier(stream));
 			}
 			count = _reader.ReadInt32();
 			for (int i = 0; i < count; i++)
 			{
-				var m = new PlanStatus(stream); _statuses.Add(m);
+				_statuses.Add(new PlanStatus(stream));
 			}
 			count = _reader.ReadInt32();
 			for (int i = 0; i < count; i++)
 			{
-				var m = new Preference(stream); _preferences.Add(m);
+				_preferences.Add(new Preference(stream));
 			}
 			count = _reader.ReadInt32();
 			for (int i = 0; i < count; i++)
 			{
-				var m = new PlanEditRezume(stream); _rezumes.Add(m);
+				_rezumes.Add(new PlanEditRezume(stream));
 			}
 
 			count = _reader.ReadInt32();
 			for (int i = 0; i < count; i++)
 			{
-				var m = new Performer(stream); _performers.Add(m);
+				_performers.Add(new Performer(stream));
 			}
 			count = _reader.ReadInt32();
 			for (int i = 0; i < count; i++)
 			{
-				var m = new PeriodType(stream); _periodTypes.Add(m);
+				_periodTypes.Add(new PeriodType(stream));
 			}
 			count = _reader.ReadInt32();
 			for (int i = 0; i < count; i++)
 			{
-				var m = new PlanPeriod(stream); _planPeriods.Add(m);
+				_planPeriods.Add(new PlanPeriod(stream));
 			}
 			count = _reader.ReadInt32();
 			for (int i = 0; i < count; i++)
 			{
-				var m = new TradeSubType(stream); _tradeSubTypes.Add(m);
+				_tradeSubTypes.Add(new TradeSubType(stream));
 			}
 			count = _reader.ReadInt32();
 			for (int i = 0; i < count; i++)
 			{
-				var m = new FinansSupportType(stream); _finansSupports.Add(m);
+				_finansSupports.Add(new FinansSupportType(stream));
 			}
 			count = _reader.ReadInt32();
 			for (int i = 0; i < count; i++)
