@@ -251,9 +251,9 @@ namespace Velvotra.Messages
             {
                 bw.Write(true);
                 bw.Write(this.tempPermissionsInt.Length);
-                foreach (int b in this.tempPermissionsInt)
+                foreach (int permission in this.tempPermissionsInt)
                 {
-                    bw.Write(b);
+                    bw.Write(permission);
                 }
             }
 

@@ -278,9 +278,9 @@ namespace Velvotra.Messages.OpenAuction
 					changes.Candidates.Add(i);
 				}
 			}
-			foreach (string b in _stamps.Keys)
+			foreach (string name in _stamps.Keys)
 			{
-				changes.SetStamp(b, _stamps[b]);
+				changes.SetStamp(name, _stamps[name]);
 			}
 
 			return changes;

@@ -864,9 +864,9 @@ namespace Velvotra.Messages.Entities.PurchasePlan
 
             if (Qualifiers != null)
             {
-                foreach (var x in Qualifiers)
+                foreach (var qualifier in Qualifiers)
                 {
-                    x.SetRowStatus();
+                    qualifier.SetRowStatus();
                 }
             }
 
