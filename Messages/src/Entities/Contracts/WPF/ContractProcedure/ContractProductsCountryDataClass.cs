@@ -124,7 +124,7 @@ namespace Velvotra.Messages.Entities.Contracts.WPF.ContractProcedure
             _writer.Write(ContractsProductCountryId.HasValue);
             if (ContractsProductCountryId.HasValue)
             {
-                _writer.Write((int)ContractsProductCountryId.Value);
+                _writer.Write(ContractsProductCountryId.Value);
             }
             _writer.Write(CountryCode ?? string.Empty);
             _writer.Write(CountryFullName ?? string.Empty);

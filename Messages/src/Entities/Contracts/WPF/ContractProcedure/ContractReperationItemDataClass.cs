@@ -119,12 +119,12 @@ namespace Velvotra.Messages.Entities.Contracts.WPF.ContractProcedure
             _writer.Write(CloseReparationId.HasValue);
             if (CloseReparationId.HasValue)
             {
-                _writer.Write((int)CloseReparationId.Value);
+                _writer.Write(CloseReparationId.Value);
             }
             _writer.Write(CloseReparationDocumentTypeId.HasValue);
             if (CloseReparationDocumentTypeId.HasValue)
             {
-                _writer.Write((int)CloseReparationDocumentTypeId.Value);
+                _writer.Write(CloseReparationDocumentTypeId.Value);
             }
 
             _writer.Write(ReparationDocumentCode ?? string.Empty);

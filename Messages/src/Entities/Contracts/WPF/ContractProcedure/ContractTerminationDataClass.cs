@@ -160,7 +160,7 @@ namespace Velvotra.Messages.Entities.Contracts.WPF.ContractProcedure
             _writer.Write(ContractsCloseId.HasValue);
             if (ContractsCloseId.HasValue)
             {
-                _writer.Write((int)ContractsCloseId.Value);
+                _writer.Write(ContractsCloseId.Value);
             }
             _writer.Write(Summ);
             _writer.Write(TerminationDate.HasValue);

@@ -125,12 +125,12 @@ namespace Velvotra.Messages.Entities.Contracts.WPF.ContractProcedure
             _writer.Write(PenaltyAccrualId.HasValue);
             if (PenaltyAccrualId.HasValue)
             {
-                _writer.Write((int)PenaltyAccrualId.Value);
+                _writer.Write(PenaltyAccrualId.Value);
             }
             _writer.Write(PenaltyAccrualReturnId.HasValue);
             if (PenaltyAccrualReturnId.HasValue)
             {
-                _writer.Write((int)PenaltyAccrualReturnId.Value);
+                _writer.Write(PenaltyAccrualReturnId.Value);
             }
             _writer.Write(ContractSideId);
             _writer.Write(PenaltyTypeId);
