@@ -256,7 +256,7 @@ namespace Velvotra.Messages.Entities
         /// </summary>
         public DogovorPos CreateNewDogovorPos(int dogovorId, bool forExecution)
         {
-            return new DogovorPos((_dogovorPos.Any() ? Math.Min(-1, _dogovorPos.Min(p => p.Id) - 1) : -1), dogovorId, forExecution) { CatalogType = 1 };
+            return new DogovorPos((_dogovorPos.Any() ? Math.Min(-1, _dogovorPos.Min(p => p.Id) - 1) : -1), dogovorId, forExecution) { CatalogType = (int)CatalogMetaType.OKPD };
         }
 
         public DogovorPos CreateNewDogovorPos(DogovorPos pos)

@@ -31,7 +31,7 @@ namespace Velvotra.Messages.Entities
 
         /// <summary>
         /// Builds an execution line from an existing plan line: the source Id becomes PosId,
-        /// ForExecution is forced to true, CatalogType is forced to 1, and the copy is marked Added
+        /// ForExecution is forced to true, CatalogType is forced to OKPD, and the copy is marked Added
         /// under the given id.
         /// </summary>
         public DogovorPos(int id, DogovorPos pos)
@@ -54,7 +54,7 @@ namespace Velvotra.Messages.Entities
             _date = pos.Date;
             _identicalPlaceNamesCode = pos.IdenticalPlaceNamesCode;
             _identicalPlaceNames = pos.IdenticalPlaceNames;
-            _catalogType = 1;
+            _catalogType = (int)CatalogMetaType.OKPD;
             _hasNumericAmount = true;
             this.State = UnitState.Added;
         }
@@ -318,7 +318,7 @@ namespace Velvotra.Messages.Entities
         [DataMember(Name = "CodeOkdp")]
         public string CodeOkdp
         {
-            get { return CatalogType == 0 ? _nodeCode : String.Empty; }
+            get { return CatalogType == (int)CatalogMetaType.OKDP ? _nodeCode : String.Empty; }
             private set { }
         }
 
@@ -326,7 +326,7 @@ namespace Velvotra.Messages.Entities
         [DataMember(Name = "NameOkdp")]
         public string NameOkdp
         {
-            get { return CatalogType == 0 ? _nodeName : String.Empty; }
+            get { return CatalogType == (int)CatalogMetaType.OKDP ? _nodeName : String.Empty; }
             private set { }
         }
 
@@ -334,7 +334,7 @@ namespace Velvotra.Messages.Entities
         [DataMember(Name = "CodeOkpd")]
         public string CodeOkpd
         {
-            get { return CatalogType == 1 ? _nodeCode : String.Empty; }
+            get { return CatalogType == (int)CatalogMetaType.OKPD ? _nodeCode : String.Empty; }
             private set { }
         }
 
@@ -342,7 +342,7 @@ namespace Velvotra.Messages.Entities
         [DataMember(Name = "NameOkpd")]
         public string NameOkpd
         {
-            get { return CatalogType == 1 ? _nodeName : String.Empty; }
+            get { return CatalogType == (int)CatalogMetaType.OKPD ? _nodeName : String.Empty; }
             private set { }
         }
 
