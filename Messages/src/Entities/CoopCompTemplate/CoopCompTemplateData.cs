@@ -1345,9 +1345,8 @@ namespace Velvotra.Messages.Entities.CoopCompTemplate
 
         public void AddOkpd(int nodeId, string code, string name, string catalogName)
         {
-            // The search matches MetaType 0 while new rows get OKDP, so re-adding finds an
-            // existing row only if OKDP equals 0.
-            var existed = CatalogOkpd.FirstOrDefault(p => p.MetaType == 0 && p.NodeId == nodeId);
+            // New rows get OKDP, so re-adding a node finds its existing OKDP row.
+            var existed = CatalogOkpd.FirstOrDefault(p => p.MetaType == CatalogMetaType.OKDP && p.NodeId == nodeId);
             if (existed == null)
             {
                 CatalogOkpd.Add(new CatalogCrossLink
