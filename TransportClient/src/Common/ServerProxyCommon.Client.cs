@@ -120,9 +120,9 @@ namespace Velvotra.Common
             CallMethod("ChangeCompetitionStatusWriteInfo", new object[] { id, date, modificationNumber });
         }
 
-        public void ChangeComplainStatus(int id, int id2)
+        public void ChangeComplainStatus(int complainId, int statusId)
         {
-            CallMethod("ChangeComplainStatus", new object[] { id, id2 });
+            CallMethod("ChangeComplainStatus", new object[] { complainId, statusId });
         }
 
         public void ChangeOrderOwner(int[] id, string newOwner)
@@ -130,9 +130,9 @@ namespace Velvotra.Common
             CallMethod("ChangeOrderOwner", new object[] { id, newOwner });
         }
 
-        public void ChangeStatusRegistrationRequest(int id, string text, string savedTextValue)
+        public void ChangeStatusRegistrationRequest(int id, string newStatus, string savedTextValue)
         {
-            CallMethod("ChangeStatusRegistrationRequest", new object[] { id, text, savedTextValue });
+            CallMethod("ChangeStatusRegistrationRequest", new object[] { id, newStatus, savedTextValue });
         }
 
         public List<ErrorMessage> CheckCompetition(int compId, string newStatus, bool forStautusChange)
@@ -316,9 +316,9 @@ namespace Velvotra.Common
             return (bool)CallMethod("DeleteContractProjectDocuments", new object[] { contractId, docIds });
         }
 
-        public void DeleteMailMessages(string mailbox, string[] ms)
+        public void DeleteMailMessages(string mailbox, string[] messages)
         {
-            CallMethod("DeleteMailMessages", new object[] { mailbox, ms });
+            CallMethod("DeleteMailMessages", new object[] { mailbox, messages });
         }
 
         public void DeleteOffer(int id)
@@ -421,14 +421,14 @@ namespace Velvotra.Common
             return (OrderDocument)CallMethod("FetchOrderDocForEdit", new object[] { id });
         }
 
-        public DataSet FindCatalogByStrName(string var)
+        public DataSet FindCatalogByStrName(string namePattern)
         {
-            return (DataSet)CallMethod("FindCatalogByStrName", new object[] { var });
+            return (DataSet)CallMethod("FindCatalogByStrName", new object[] { namePattern });
         }
 
-        public string GenerateCandidateReestrNumber(int param0)
+        public string GenerateCandidateReestrNumber(int candidateId)
         {
-            return (string)CallMethod("GenerateCandidateReestrNumber", new object[] { param0 });
+            return (string)CallMethod("GenerateCandidateReestrNumber", new object[] { candidateId });
         }
 
         public string GenerateCompetitionCode(int competition)
@@ -456,14 +456,14 @@ namespace Velvotra.Common
             return (DownloadFileInfo)CallMethod("GetCandidateAccDocFileInfo", new object[] { id });
         }
 
-        public byte[] GetCandidateAccDocFilePart(int id, int id2)
+        public byte[] GetCandidateAccDocFilePart(int id, int partNumber)
         {
-            return (byte[])CallMethod("GetCandidateAccDocFilePart", new object[] { id, id2 });
+            return (byte[])CallMethod("GetCandidateAccDocFilePart", new object[] { id, partNumber });
         }
 
-        public DataSet GetCandidateCertificatesInfo(int param0)
+        public DataSet GetCandidateCertificatesInfo(int candidateId)
         {
-            return (DataSet)CallMethod("GetCandidateCertificatesInfo", new object[] { param0 });
+            return (DataSet)CallMethod("GetCandidateCertificatesInfo", new object[] { candidateId });
         }
 
         public RequiredDocumentsData GetCandidateCompetitionRequiredDocs(int competitionId)
@@ -571,9 +571,9 @@ namespace Velvotra.Common
             return (DataSet)CallMethod("GetCompetitionDocumentStartData");
         }
 
-        public DataSet GetCompetitionDocumentsList(string statuses, string hDimFilter, DateTime? startDate, DateTime? finishDate, string user, string text, string competitionTypes, DateTime? startSentToMediaDate, DateTime? finishSentToMediaDate, DateTime? startPlannedPublicDate, DateTime? finishPlannedPublicDate, string hDimFilterCriteria, string documentTypes, int? tpId, string text2, int organizationID)
+        public DataSet GetCompetitionDocumentsList(string statuses, string hDimFilter, DateTime? startDate, DateTime? finishDate, string user, string reestrNumber, string competitionTypes, DateTime? startSentToMediaDate, DateTime? finishSentToMediaDate, DateTime? startPlannedPublicDate, DateTime? finishPlannedPublicDate, string hDimFilterCriteria, string documentTypes, int? tpId, string reestrNumberOS, int organizationID)
         {
-            return (DataSet)CallMethod("GetCompetitionDocumentsList", new object[] { statuses, hDimFilter, startDate, finishDate, user, text, competitionTypes, startSentToMediaDate, finishSentToMediaDate, startPlannedPublicDate, finishPlannedPublicDate, hDimFilterCriteria, documentTypes, tpId, text2, organizationID });
+            return (DataSet)CallMethod("GetCompetitionDocumentsList", new object[] { statuses, hDimFilter, startDate, finishDate, user, reestrNumber, competitionTypes, startSentToMediaDate, finishSentToMediaDate, startPlannedPublicDate, finishPlannedPublicDate, hDimFilterCriteria, documentTypes, tpId, reestrNumberOS, organizationID });
         }
 
         public CatalogNode[] GetCompetitionGroupCatalog()
@@ -771,9 +771,9 @@ namespace Velvotra.Common
             return (string)CallMethod("GetMessageForCompDoc", new object[] { id });
         }
 
-        public DataSet GetOccupationData(int param0)
+        public DataSet GetOccupationData(int candidateId)
         {
-            return (DataSet)CallMethod("GetOccupationData", new object[] { param0 });
+            return (DataSet)CallMethod("GetOccupationData", new object[] { candidateId });
         }
 
         public OccupationsList GetOccupationsList()
@@ -821,9 +821,9 @@ namespace Velvotra.Common
             return (DownloadFileInfo)CallMethod("GetOrderDocumentFileInfo", new object[] { docId });
         }
 
-        public byte[] GetOrderDocumentFilePart(int id, int id2)
+        public byte[] GetOrderDocumentFilePart(int id, int partNumber)
         {
-            return (byte[])CallMethod("GetOrderDocumentFilePart", new object[] { id, id2 });
+            return (byte[])CallMethod("GetOrderDocumentFilePart", new object[] { id, partNumber });
         }
 
         public DataSet GetOrderPosWithOrders(int order_id)
@@ -966,14 +966,14 @@ namespace Velvotra.Common
             return (TradeType[])CallMethod("GetTradeTypes");
         }
 
-        public WebJournalHistory GetWebDocJournalContractProcedureData(string text, string text2)
+        public WebJournalHistory GetWebDocJournalContractProcedureData(string tableName, string reestrNumber)
         {
-            return (WebJournalHistory)CallMethod("GetWebDocJournalContractProcedureData", new object[] { text, text2 });
+            return (WebJournalHistory)CallMethod("GetWebDocJournalContractProcedureData", new object[] { tableName, reestrNumber });
         }
 
-        public WebJournalHistory GetWebDocJournalDataByDescription(string text, int id)
+        public WebJournalHistory GetWebDocJournalDataByDescription(string description, int id)
         {
-            return (WebJournalHistory)CallMethod("GetWebDocJournalDataByDescription", new object[] { text, id });
+            return (WebJournalHistory)CallMethod("GetWebDocJournalDataByDescription", new object[] { description, id });
         }
 
         public WebJournalHistory GetWebDocJournalRootData(string tableName, int value)
@@ -1011,19 +1011,19 @@ namespace Velvotra.Common
             return (bool)CallMethod("IsItHaveToSign", new object[] { selectedDocumentId });
         }
 
-        public DataSet LimitsCompetitionsDetails(DateTime date, DateTime date2, int id, string text)
+        public DataSet LimitsCompetitionsDetails(DateTime date, DateTime date2, int year, string qualifierCode)
         {
-            return (DataSet)CallMethod("LimitsCompetitionsDetails", new object[] { date, date2, id, text });
+            return (DataSet)CallMethod("LimitsCompetitionsDetails", new object[] { date, date2, year, qualifierCode });
         }
 
-        public DataSet LimitsContractsDetails(DateTime date, DateTime date2, int id, string text)
+        public DataSet LimitsContractsDetails(DateTime date, DateTime date2, int year, string qualifierCode)
         {
-            return (DataSet)CallMethod("LimitsContractsDetails", new object[] { date, date2, id, text });
+            return (DataSet)CallMethod("LimitsContractsDetails", new object[] { date, date2, year, qualifierCode });
         }
 
-        public DataSet LimitsDogovorsDetails(DateTime date, DateTime date2, int id, string text)
+        public DataSet LimitsDogovorsDetails(DateTime date, DateTime date2, int year, string qualifierCode)
         {
-            return (DataSet)CallMethod("LimitsDogovorsDetails", new object[] { date, date2, id, text });
+            return (DataSet)CallMethod("LimitsDogovorsDetails", new object[] { date, date2, year, qualifierCode });
         }
 
         public ErrorMessage[] ListGWSSave(ListGWSTable[] nodeTableList)
@@ -1171,9 +1171,9 @@ namespace Velvotra.Common
             CallMethod("SaveLotCard", new object[] { lotCardId, data });
         }
 
-        public DataSet SaveOccupationData(int param0, int[] param1)
+        public DataSet SaveOccupationData(int candidateId, int[] occupations)
         {
-            return (DataSet)CallMethod("SaveOccupationData", new object[] { param0, param1 });
+            return (DataSet)CallMethod("SaveOccupationData", new object[] { candidateId, occupations });
         }
 
         public OrderDocument SaveOrderDocuments(OrderDocument[] orderDocument)
@@ -1211,9 +1211,9 @@ namespace Velvotra.Common
             return (SendToEtpReply)CallMethod("SendContractProjectToETP", new object[] { contractId });
         }
 
-        public Guid? SendDocumentFirstPart(string belongsTo, string text, byte[] filepart, int partscount)
+        public Guid? SendDocumentFirstPart(string belongsTo, string fileName, byte[] filepart, int partscount)
         {
-            return (Guid?)CallMethod("SendDocumentFirstPart", new object[] { belongsTo, text, filepart, partscount });
+            return (Guid?)CallMethod("SendDocumentFirstPart", new object[] { belongsTo, fileName, filepart, partscount });
         }
 
         public bool SendDocumentPart(Guid value, byte[] filepart)
@@ -1221,9 +1221,9 @@ namespace Velvotra.Common
             return (bool)CallMethod("SendDocumentPart", new object[] { value, filepart });
         }
 
-        public Guid? SendDocumentToFolderFirstPart(string belongsTo, string folderName, string text, byte[] partCurrent, int partsCount)
+        public Guid? SendDocumentToFolderFirstPart(string belongsTo, string folderName, string fileName, byte[] partCurrent, int partsCount)
         {
-            return (Guid?)CallMethod("SendDocumentToFolderFirstPart", new object[] { belongsTo, folderName, text, partCurrent, partsCount });
+            return (Guid?)CallMethod("SendDocumentToFolderFirstPart", new object[] { belongsTo, folderName, fileName, partCurrent, partsCount });
         }
 
         public void SendQuotationQueryOffer(int cover_Id, byte[] rawData)
@@ -1236,9 +1236,9 @@ namespace Velvotra.Common
             return (OrderDocument)CallMethod("SetActualOrderDocument", new object[] { id });
         }
 
-        public void SetCancelSentToMediaHistory(int id, int id2)
+        public void SetCancelSentToMediaHistory(int wordDocId, int compId)
         {
-            CallMethod("SetCancelSentToMediaHistory", new object[] { id, id2 });
+            CallMethod("SetCancelSentToMediaHistory", new object[] { wordDocId, compId });
         }
 
         public DataSet SetCandidateToCompetitionDocuments(int competitionId, DataTable changes)
@@ -1421,9 +1421,9 @@ namespace Velvotra.Common
             return (Velvotra.Messages.ContractProjects.Document)CallMethod("UploadContractProjectDoc", new object[] { contractProjectId, docTypeId, userFileName, fileContent });
         }
 
-        public string UploadSubstantiationSourceFile(byte[] readBytes, string text)
+        public string UploadSubstantiationSourceFile(byte[] readBytes, string extension)
         {
-            return (string)CallMethod("UploadSubstantiationSourceFile", new object[] { readBytes, text });
+            return (string)CallMethod("UploadSubstantiationSourceFile", new object[] { readBytes, extension });
         }
 
         public DataSet getLotsAndOrderPos(int comp_id, int order_id, int aaId)

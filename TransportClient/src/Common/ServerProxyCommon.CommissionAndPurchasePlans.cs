@@ -38,8 +38,8 @@ namespace Velvotra.Common
         /// params object[], a bare reference-type array would bind as the params array itself, and
         /// its elements would be sent as separate arguments.
         /// </summary>
-        public void CompetitionOOSFields_Save(OOSFieldText[] txts)
-            => CallMethod("CompetitionOOSFields_Save", new object[] { txts });
+        public void CompetitionOOSFields_Save(OOSFieldText[] texts)
+            => CallMethod("CompetitionOOSFields_Save", new object[] { texts });
         #region Скачивание обеспечения на заявку
         /// <summary>
         /// First step of a chunked download. It fetches the file info that the part requests below

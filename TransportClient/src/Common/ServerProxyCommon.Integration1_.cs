@@ -28,7 +28,7 @@ namespace Velvotra.Common
             (SaveDogovorMessage)CallMethod("SaveDogovorData", data, dogovor, "DogovorUpdate1cIntegration");
 
         // выдача позиции плана для создания договора
-        public int GetPlanPosForDogovor1c(DogovorData dd, Dogovor d) => (int)CallMethod("GetPlanPosForDogovor1c", dd, d);
+        public int GetPlanPosForDogovor1c(DogovorData data, Dogovor dogovor) => (int)CallMethod("GetPlanPosForDogovor1c", data, dogovor);
 
         // Получение идентификатора узла ОКПД2
         public int GetOkpdNodeId1c(string Code) => (int)CallMethod("GetOkpdNodeId1c", Code);

@@ -617,9 +617,9 @@ namespace Velvotra.Common
         /// mode is passed as a plain int and must match the value the server expects for
         /// GetLotCriteriaForEdit.
         /// </summary>
-        public void SaveLotCriteria(LotCriteriaWithComment lc, int mode)
+        public void SaveLotCriteria(LotCriteriaWithComment lotCriteria, int mode)
         {
-            CallMethod("SaveLotCriteria", lc, mode);
+            CallMethod("SaveLotCriteria", lotCriteria, mode);
         }
         public string[] GetVelvotraHelpProviderTagToPage()
         {

@@ -770,11 +770,11 @@ namespace Velvotra.Common
         /// Установить/сбросить признак игнорировать "отправлен на согласование"/"отправлен на согласование на ошибки" 
         /// для заявки, чтобы не блокировать корректировку
         /// </summary>
-        public string SetIgnoringSentOrders(string orderIds, bool flag)
+        public string SetIgnoringSentOrders(string orderIds, bool ignore)
         {
             // The order ids travel as one string rather than an array. The returned string is
             // passed back to the caller unread.
-            return (string)CallMethod(nameof(SetIgnoringSentOrders), new object[] { orderIds, flag });
+            return (string)CallMethod(nameof(SetIgnoringSentOrders), new object[] { orderIds, ignore });
         }
 
         public DataTable GetOrderApprovalTemplateCatalog(int? custId)
@@ -1082,10 +1082,10 @@ namespace Velvotra.Common
         /// </summary>
         /// <param name="planRootId">Id ПМ</param>
         /// <returns></returns>
-        public CheckListData CreateCheckListFromPlanPos(int planRootId, int? agencyi)
+        public CheckListData CreateCheckListFromPlanPos(int planRootId, int? agency)
         {
-            // agencyi may be null and is sent as the second entry.
-            return (CheckListData)CallMethod(nameof(CreateCheckListFromPlanPos), new object[] { planRootId, agencyi });
+            // agency may be null and is sent as the second entry.
+            return (CheckListData)CallMethod(nameof(CreateCheckListFromPlanPos), new object[] { planRootId, agency });
         }
 
         #endregion

@@ -137,8 +137,8 @@ namespace Velvotra.Common
         /// <summary>
         /// Синхронный вариант метода <see cref="GetPositionDirectories"/>
         /// </summary>
-        public PositionDirectories GetPositionDirectories(int flag)
-        { return (PositionDirectories)CallMethod("GetPositionDirectories", flag); }
+        public PositionDirectories GetPositionDirectories(int dictionaryType)
+        { return (PositionDirectories)CallMethod("GetPositionDirectories", dictionaryType); }
 
         /// <summary>
         /// Синхронный вариант метода <see cref="GetOrderPriceSubstantiation"/>

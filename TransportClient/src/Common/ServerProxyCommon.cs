@@ -113,19 +113,19 @@ namespace Velvotra.Common
         }
 
 
-        public PerformerRelation[] GetPerformersOfGroup(UserGroup gr)
+        public PerformerRelation[] GetPerformersOfGroup(UserGroup group)
         {
-            return (PerformerRelation[])CallMethod("GetPerformersOfGroup", gr);
+            return (PerformerRelation[])CallMethod("GetPerformersOfGroup", group);
         }
 
-        public PerformerRelation[] GetPerformersOfUser(User usr)
+        public PerformerRelation[] GetPerformersOfUser(User user)
         {
-            return (PerformerRelation[])CallMethod("GetPerformersOfUser", usr);
+            return (PerformerRelation[])CallMethod("GetPerformersOfUser", user);
         }
 
-        public void SaveUserPerfomersChangedRelations(PerformerRelation[] prs)
+        public void SaveUserPerfomersChangedRelations(PerformerRelation[] relations)
         {
-            CallMethod("SaveUserPerfomersChangedRelations", prs);
+            CallMethod("SaveUserPerfomersChangedRelations", relations);
         }
 
         public UserPerfomers GetUserPerfomers()

@@ -664,11 +664,11 @@ namespace Velvotra.Common
         {
              CallMethod("SaveCoopCompTemplatePrelimNeedLotCross", templateId, lotId);
         }
-        public int GetOkpdIdFromTruId(int tru)
+        public int GetOkpdIdFromTruId(int truId)
         {
             // Unboxed to int, so a missing match on the server cannot come back as null without
             // throwing here.
-            return (int)CallMethod("GetOkpdIdFromTruId", tru);
+            return (int)CallMethod("GetOkpdIdFromTruId", truId);
         }
         public int GetOkpdIdFromMnnId(int mnnId)
         {
