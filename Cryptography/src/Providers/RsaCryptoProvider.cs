@@ -113,11 +113,11 @@ namespace Velvotra.Cryptography.Providers
 		{
 			var publicKey = (RSACryptoServiceProvider)recipientCertificate.PublicKey.Key;
 
-			var managedAlosh = new RijndaelManaged();
-			byte[] encryptedKey = publicKey.Encrypt(managedAlosh.Key, false);
-			byte[] encryptedIv = publicKey.Encrypt(managedAlosh.IV, false);
+			var managedRijndael = new RijndaelManaged();
+			byte[] encryptedKey = publicKey.Encrypt(managedRijndael.Key, false);
+			byte[] encryptedIv = publicKey.Encrypt(managedRijndael.IV, false);
 
-			var encryptedData = EncryptAes(data, managedAlosh.Key, managedAlosh.IV);
+			var encryptedData = EncryptAes(data, managedRijndael.Key, managedRijndael.IV);
 
 			return new EncryptedMessage(encryptedKey, encryptedIv, encryptedData).ToBytes();
 		}
