@@ -1062,10 +1062,7 @@ public static class StringExtensions
                 return tmp;
         }
 
-        var tmp2 = datestring.GetDateTimeDefaultParser();
-        if (tmp2 != null)
-            return tmp2;
-        return null;
+        return datestring.GetDateTimeDefaultParser();
     }
 
     /// <summary>

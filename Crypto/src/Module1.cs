@@ -334,7 +334,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe int KeepAliveCookie(void *cookie)
     {
-    GC.KeepAlive((object) int.MaxValue);
+    GC.KeepAlive(int.MaxValue);
     return 0;
     }
 
@@ -543,7 +543,7 @@ internal partial class Module1
   [DebuggerStepThrough]
   internal static unsafe StringRoot *AllocateRoot(StringRoot *b)
     {
-    IntPtr p = (IntPtr) GCHandle.Alloc((object) null);
+    IntPtr p = (IntPtr) GCHandle.Alloc(null);
     *(int *) b = (int) p;
     return b;
     }
@@ -716,7 +716,7 @@ internal partial class Module1
 
     // With a null buffer and zero length, CertNameToStrW returns the needed length in characters,
     // counting the terminating null.
-    stringSize = Module1.CertNameToStrW((uint) 65537u, name, (uint) 3u, (char *) 0, (uint) 0);
+    stringSize = Module1.CertNameToStrW(65537u, name, 3u, (char *) 0, (uint) 0);
     // Characters are two bytes, so the byte count is twice the character count, for example 40
     // characters need 80 bytes. A count above 2147483647 would wrap when doubled, so the request
     // is raised to uint.MaxValue instead of becoming a small buffer.
@@ -732,7 +732,7 @@ internal partial class Module1
     ch = (char *) Module1.@new(tmp);
     // The second call gets the character count, not the byte count, because CertNameToStrW
     // measures its buffer in characters.
-    if (Module1.CertNameToStrW((uint) 65537u, name, (uint) 3u, ch, stringSize) == 0u)
+    if (Module1.CertNameToStrW(65537u, name, 3u, ch, stringSize) == 0u)
     {
       // When the call fails, this throws before the string is built. The buffer from @new is not
       // deleted on this path.
@@ -742,8 +742,7 @@ internal partial class Module1
     s = new string(ch);
     Module1.delete((void *) ch);
 
-    string _retVal = s;
-    return _retVal;
+    return s;
     }
 
 /// <summary>
@@ -794,8 +793,7 @@ internal static sbyte get_base64_char(sbyte c)
       {
       i = 1;
       }
-    bool retValue = i != 0;
-    return retValue;
+    return i != 0;
     }
 
   /// <summary>
@@ -840,8 +838,7 @@ internal static sbyte get_base64_char(sbyte c)
       {
       num = 1;
       }
-    bool retValue = num != 0;
-    return retValue;
+    return num != 0;
   }
 
   /// <summary>
@@ -859,8 +856,7 @@ internal static sbyte get_base64_char(sbyte c)
       {
       num = (byte) ((c - 'A') + 10);
       }
-    byte retValue = num;
-    return retValue;
+    return num;
   }
 
   /// <summary>
@@ -906,8 +902,7 @@ internal static sbyte get_base64_char(sbyte c)
   /// characters written, with 0 on failure.
   /// </summary>
   internal unsafe static uint FormatMessage(uint dwFlags, void* lpSource, uint dwMessageId, uint dwLanguageId, char* lpBuffer, uint nSize, sbyte** Arguments) {
-        uint num = Module1.FormatMessageW(dwFlags, lpSource, dwMessageId, dwLanguageId, lpBuffer, nSize, Arguments);
-        return num;
+        return Module1.FormatMessageW(dwFlags, lpSource, dwMessageId, dwLanguageId, lpBuffer, nSize, Arguments);
     }
 
   /// <summary>

@@ -34,7 +34,7 @@ namespace Velvotra.Controls
 				else if (control is CheckBox)
 					((CheckBox)control).Checked = value is bool && (bool)value;
 				else if (control is ComboBox && !string.IsNullOrEmpty(((ComboBox)control).ValueMember))
-					((ComboBox)control).SelectedValue = value ?? (object)DBNull.Value;
+					((ComboBox)control).SelectedValue = value ?? DBNull.Value;
 				else
 					control.Text = value == null ? string.Empty : Convert.ToString(value);
 			}
