@@ -27,36 +27,36 @@ internal partial class Module1
   internal static uint __native_vcclrit_reason = uint.MaxValue;
   internal static __enative_startup_state __native_startup_state;
 
-  // Per-process part initialized (aq), native part initialized (at), native part initialized from the static constructor (ax).
-  internal static bool aq;
-  internal static bool at;
-  internal static bool ax;
+  // Per-process part initialized, native part initialized, native part initialized from the static constructor.
+  internal static bool initializedPerProcess;
+  internal static bool initializedNative;
+  internal static bool initializedNativeFromCctor;
   // Number of domains that use the module.
-  internal static int au;
+  internal static int domainCount;
 
   // The module's exit list: size, begin and end (encoded pointers).
-  internal static uint bb;
-  internal static unsafe delegate*<void>* bc;
-  internal static unsafe delegate*<void>* bd;
+  internal static uint __exit_list_size;
+  internal static unsafe delegate*<void>* __onexitbegin_m;
+  internal static unsafe delegate*<void>* __onexitend_m;
 
   // The module has per-process initializers.
-  internal static bool bv()
+  internal static bool HasPerProcess()
     {
     return false;
     }
 
   // The module has native initializers.
-  internal static bool bw()
+  internal static bool HasNative()
     {
     return false;
     }
 
   // Initialization in the default domain: the module has no native part to initialize there.
-  internal static void bz()
+  internal static void InitializeNativeInDefaultDomain()
     {
     }
 
-  internal static unsafe void cn(LanguageSupport *b)
+  internal static unsafe void InitializeLanguageSupport(LanguageSupport *b)
     {
     if (AppDomain.CurrentDomain.IsDefaultAppDomain())
       {
@@ -67,17 +67,17 @@ internal partial class Module1
     }
 
   // Final teardown, once the last domain has gone.
-  internal static unsafe void cq()
+  internal static unsafe void TearDownModule()
     {
     ExitCallback(null);
     }
 
-  internal static unsafe void db(object value)
+  internal static unsafe void SetDomainHandle(object value)
     {
     domainHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
     }
 
-  internal static unsafe void dd()
+  internal static unsafe void FreeDomainHandle()
     {
     if (domainHandle != null)
       {
@@ -97,10 +97,10 @@ internal partial class Module1
 
   internal static unsafe void _exit_callback()
     {
-    if (bb != 0)
+    if (__exit_list_size != 0)
       {
-      Marshal.FreeHGlobal(new IntPtr(_decode_pointer(bc)));
-      bb = 0;
+      Marshal.FreeHGlobal(new IntPtr(_decode_pointer(__onexitbegin_m)));
+      __exit_list_size = 0;
       }
     }
 

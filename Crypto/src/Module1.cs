@@ -342,7 +342,7 @@ internal partial class Module1
   internal static bool NeedsNativeInitialization()
     {
     int b;
-    if (bv() && !aq || bw() && !at && (int) __native_startup_state == 0)
+    if (HasPerProcess() && !initializedPerProcess || HasNative() && !initializedNative && (int) __native_startup_state == 0)
       {
       b = 1;
       }
@@ -389,12 +389,12 @@ internal partial class Module1
     }
 
   /// <summary>
-  /// The message is set before bz runs, so a failure inside it is reported with this text.
+  /// The message is set before InitializeNativeInDefaultDomain runs, so a failure inside it is reported with this text.
   /// </summary>
   internal static unsafe void InitializeDefaultDomain(LanguageSupport *b)
     {
     SetRootTarget((StringRoot *) b, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-    bz();
+    InitializeNativeInDefaultDomain();
     }
 
   /// <summary>
@@ -413,20 +413,20 @@ internal partial class Module1
     }
 
   /// <summary>
-  /// Runs the exit callbacks and clears the start-up flags. _cexit runs only when ax is set, and
+  /// Runs the exit callbacks and clears the start-up flags. _cexit runs only when initializedNativeFromCctor is set, and
   /// afterwards the native start-up state goes back to Uninitialized so a later load starts over.
   /// </summary>
   internal static unsafe int ExitCallback(void *cookie)
     {
     _exit_callback();
-    aq = false;
-    if (ax)
+    initializedPerProcess = false;
+    if (initializedNativeFromCctor)
       {
       _cexit();
       __native_startup_state = __enative_startup_state.Uninitialized;
-      ax = false;
+      initializedNativeFromCctor = false;
       }
-    at = false;
+    initializedNative = false;
     return 0;
     }
 
@@ -440,11 +440,11 @@ internal partial class Module1
     {
     if (appDomainInitialized != 0 && Interlocked.Exchange(ref exitStarted, 1) == 0)
       {
-      bool b = Interlocked.Decrement(ref au) == 0;
+      bool b = Interlocked.Decrement(ref domainCount) == 0;
       _app_exit_callback();
       if ((byte) (b ? 1 : 0) != 0)
         {
-        cq();
+        TearDownModule();
         }
       }
     }
@@ -459,12 +459,12 @@ internal partial class Module1
     {
     try
       {
-      // Only the caller that brings the count to zero runs the final teardown, cq.
-      bool p = (byte) (Interlocked.Decrement(ref au) == 0 ? 1 : 0) != 0;
+      // Only the caller that brings the count to zero runs the final teardown, TearDownModule.
+      bool p = (byte) (Interlocked.Decrement(ref domainCount) == 0 ? 1 : 0) != 0;
       RunAppExitCallback();
       if (p)
         {
-        cq();
+        TearDownModule();
         }
       }
     catch (Exception current)
@@ -493,16 +493,16 @@ internal partial class Module1
       SetRootTarget((StringRoot *) b, "The C++ module failed to load.\n");
       RuntimeHelpers.PrepareConstrainedRegions();
       // The increment sits in the finally block of an empty try. A finally in a constrained region
-      // cannot be interrupted by a thread abort, so au and c always change together.
+      // cannot be interrupted by a thread abort, so domainCount and c always change together.
       try
         {
         }
       finally
         {
-        Interlocked.Increment(ref au);
+        Interlocked.Increment(ref domainCount);
         c = true;
         }
-      cn(b);
+      InitializeLanguageSupport(b);
       }
     catch (Exception current)
       {
@@ -614,7 +614,7 @@ internal partial class Module1
       {
       object p = RuntimeHelpers.GetObjectValue(new object());
       domainHandle = null;
-      db(p);
+      SetDomainHandle(p);
       domainRefCount = 0;
       }
     domainRefCount = domainRefCount + 1;
@@ -629,7 +629,7 @@ internal partial class Module1
     }
 
   /// <summary>
-  /// dd runs when the count drops to zero, so each AddDomainReference must be matched by exactly
+  /// FreeDomainHandle runs when the count drops to zero, so each AddDomainReference must be matched by exactly
   /// one release.
   /// </summary>
   [DebuggerStepThrough]
@@ -638,7 +638,7 @@ internal partial class Module1
     domainRefCount = domainRefCount - 1;
     if (domainRefCount == 0)
       {
-      dd();
+      FreeDomainHandle();
       }
     }
 
@@ -655,9 +655,9 @@ internal partial class Module1
     if (EnsureDomain() == p)
       {
       IntPtr b = Marshal.AllocHGlobal(128);
-      bc = (delegate*<void>*) _encode_pointer(b.ToPointer());
-      bd = bc;
-      bb = 32u;
+      __onexitbegin_m = (delegate*<void>*) _encode_pointer(b.ToPointer());
+      __onexitend_m = __onexitbegin_m;
+      __exit_list_size = 32u;
       c = 1;
       }
     return c;
