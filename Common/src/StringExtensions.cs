@@ -160,9 +160,9 @@ public static class StringExtensions
             return false;
         if (value == "1")
             return true;
-        bool bb;
-        if (Boolean.TryParse(value.Trim(), out bb))
-            return bb;
+        bool parsed;
+        if (Boolean.TryParse(value.Trim(), out parsed))
+            return parsed;
         return null;
     }
 
@@ -170,11 +170,11 @@ public static class StringExtensions
     {
         if (string.IsNullOrEmpty(value))
             return null;
-        decimal bb;
+        decimal parsed;
         // Parses as decimal first so "3,7" is accepted; the cast truncates toward zero, giving 3.
         // Values outside the int range throw OverflowException on the cast.
-        if (decimal.TryParse(value.Replace('.', ','), out bb))
-            return (int) bb;
+        if (decimal.TryParse(value.Replace('.', ','), out parsed))
+            return (int) parsed;
         return null;
     }
 
@@ -182,9 +182,9 @@ public static class StringExtensions
     {
         if (string.IsNullOrEmpty(value))
             return null;
-        decimal bb;
-        if (decimal.TryParse(value.Replace('.', ','), out bb))
-            return bb;
+        decimal parsed;
+        if (decimal.TryParse(value.Replace('.', ','), out parsed))
+            return parsed;
         return null;
     }
 
@@ -1117,15 +1117,15 @@ public static class StringExtensions
     /// <summary>
     /// Maps each character typed on a QWERTY layout to the Cyrillic key at the same position. Only
     /// lowercase letters and a few punctuation keys are mapped. Replacements run in order and
-    /// cannot chain, because the output characters are never in qw.
+    /// cannot chain, because the output characters are never in qwertyKeys.
     /// </summary>
     public static string ToRusKeyBoard(this string input)
     {
-        var rs = "йцукенгшщзхъфывапролджэячсмитьбю";
-        var qw = "qwertyuiop[]asdfghjkl;'zxcvbnm,.";
-        for (int ii = 0; ii < qw.Length; ii++)
-            if (input.Contains(qw[ii]))
-                input = input.Replace(qw[ii], rs[ii]);
+        var russianKeys = "йцукенгшщзхъфывапролджэячсмитьбю";
+        var qwertyKeys = "qwertyuiop[]asdfghjkl;'zxcvbnm,.";
+        for (int i = 0; i < qwertyKeys.Length; i++)
+            if (input.Contains(qwertyKeys[i]))
+                input = input.Replace(qwertyKeys[i], russianKeys[i]);
         return input;
     }
 

@@ -437,17 +437,17 @@ namespace CompetitionLimitedParticipationWelteTroExtension
             CandidateCover internalCover = CandidateCover.CreateNew();
             if (_allowSetCoverDate)
                 internalCover.RegistryDate = DateTime.Now;
-            string num = string.Empty;
+            string lastRegistryNumber = string.Empty;
             if (candidateCoversData.FullCoversCollection.Count() != 0)
             {
                 // The next number is derived from the last cover in the collection, not from the
                 // highest number. It is empty when there are no covers yet.
-                num = candidateCoversData.FullCoversCollection.Last().RegistryNumber;
+                lastRegistryNumber = candidateCoversData.FullCoversCollection.Last().RegistryNumber;
             }
             // The number is generated only when auto-numbering is switched on. Otherwise the user
             // types it in the dialog.
             if (Parameters.Instance["CoversAutoNumbering"])
-                internalCover.RegistryNumber = InternalTools.CreateRegistryNumber(_regionDll, candidateCoversData.Competition.ReestrNumber, num);
+                internalCover.RegistryNumber = InternalTools.CreateRegistryNumber(_regionDll, candidateCoversData.Competition.ReestrNumber, lastRegistryNumber);
             var wnd = new Wnd_NewOrder(internalCover)
             {
                 Title = "Новое предложение",

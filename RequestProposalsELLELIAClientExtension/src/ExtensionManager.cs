@@ -209,13 +209,13 @@ namespace RequestProposalsELLELIAClientExtension
                     GroupIndex = 1
                 });
 
-                var tableVieW1 = _wndCandidateCovers.dgMain.View as TableView;
-                if (tableVieW1 != null)
+                var tableView = _wndCandidateCovers.dgMain.View as TableView;
+                if (tableView != null)
                 {
                     // The window's own cell handler is detached here so that only this class's
                     // handler, assigned through OrderLotsViewOnCellValueChanged, reacts to edits
                     // in the main grid.
-                    tableVieW1.CellValueChanged -= _wndCandidateCovers.dgOrderLotsView_OnCellValueChanged;
+                    tableView.CellValueChanged -= _wndCandidateCovers.dgOrderLotsView_OnCellValueChanged;
                 }
 
                 GridControlBand gb2 = new GridControlBand

@@ -281,9 +281,9 @@ namespace Velvotra.Common
         private static decimal GetWeightValue(DataRow[] crit)
         {
             decimal res = 0;
-            foreach (var var in crit)
+            foreach (var row in crit)
             {
-                res += decimal.Parse(var.IsNull("Weight")||var["Weight"].ToString().Equals(string.Empty) ? "0" : var["Weight"].ToString());
+                res += decimal.Parse(row.IsNull("Weight")||row["Weight"].ToString().Equals(string.Empty) ? "0" : row["Weight"].ToString());
             }
             return res;
         }
@@ -292,22 +292,22 @@ namespace Velvotra.Common
         {
             // Takes only top-level rows (Parent = 0) with Criteria = 1, grouped by FieldName. dt
             // must have the Parent, FieldName and Criteria columns, or Select throws.
-            var rows = dt.Select(string.Format("[Parent] = 0 AND FieldName = 'Price' AND Criteria = 1"));
-            var rows2 = dt.Select(string.Format("[Parent] = 0 AND FieldName = 'Description' AND Criteria = 1"));
-            var rows3 = dt.Select(string.Format("[Parent] = 0 AND FieldName = 'Quality' AND Criteria = 1"));
-            var rows4 = dt.Select(string.Format("[Parent] = 0 AND FieldName = 'Operation' AND Criteria = 1"));
-            var rows5 = dt.Select(string.Format("[Parent] = 0 AND FieldName = 'Service' AND Criteria = 1"));
-            var rows6 = dt.Select(string.Format("[Parent] = 0 AND FieldName = 'Delivery' AND Criteria = 1"));
-            var rows7 = dt.Select(string.Format("[Parent] = 0 AND FieldName = 'PeriodQuality' AND Criteria = 1"));
-            var rows8 = dt.Select(string.Format("[Parent] = 0 AND FieldName = 'CapacityQuality' AND Criteria = 1"));
-            decimal v1 = GetWeightValue(rows);
-            decimal v2 = GetWeightValue(rows2);
-            decimal v3 = GetWeightValue(rows3);
-            decimal v4 = GetWeightValue(rows4);
-            decimal v5 = GetWeightValue(rows5);
-            decimal v6 = GetWeightValue(rows6);
-            decimal v7 = GetWeightValue(rows7);
-            decimal v8 = GetWeightValue(rows8);
+            var priceRows = dt.Select(string.Format("[Parent] = 0 AND FieldName = 'Price' AND Criteria = 1"));
+            var descriptionRows = dt.Select(string.Format("[Parent] = 0 AND FieldName = 'Description' AND Criteria = 1"));
+            var qualityRows = dt.Select(string.Format("[Parent] = 0 AND FieldName = 'Quality' AND Criteria = 1"));
+            var operationRows = dt.Select(string.Format("[Parent] = 0 AND FieldName = 'Operation' AND Criteria = 1"));
+            var serviceRows = dt.Select(string.Format("[Parent] = 0 AND FieldName = 'Service' AND Criteria = 1"));
+            var deliveryRows = dt.Select(string.Format("[Parent] = 0 AND FieldName = 'Delivery' AND Criteria = 1"));
+            var periodQualityRows = dt.Select(string.Format("[Parent] = 0 AND FieldName = 'PeriodQuality' AND Criteria = 1"));
+            var capacityQualityRows = dt.Select(string.Format("[Parent] = 0 AND FieldName = 'CapacityQuality' AND Criteria = 1"));
+            decimal priceWeight = GetWeightValue(priceRows);
+            decimal descriptionWeight = GetWeightValue(descriptionRows);
+            decimal qualityWeight = GetWeightValue(qualityRows);
+            decimal operationWeight = GetWeightValue(operationRows);
+            decimal serviceWeight = GetWeightValue(serviceRows);
+            decimal deliveryWeight = GetWeightValue(deliveryRows);
+            decimal periodQualityWeight = GetWeightValue(periodQualityRows);
+            decimal capacityQualityWeight = GetWeightValue(capacityQualityRows);
 
             error = string.Empty;
             return true;

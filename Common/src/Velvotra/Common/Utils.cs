@@ -65,26 +65,26 @@ namespace Velvotra.Common
             return minute.ToString() + " минут";
         }
 
-        public static string AddSymbolToString(string str, char sumb, int len, int side)
+        public static string AddSymbolToString(string str, char symbol, int len, int side)
         {
             // side - Сторона добавляемого сивола:
             //         0 - с права
             //         1 - слева
-            string tmp_ret = str;
+            string result = str;
             // Side 0 adds the character on the right and any other value adds it on the left; a
             // string already at least len long is returned unchanged.
-            while (tmp_ret.Length < len)
+            while (result.Length < len)
             {
                 if (side == 0)
                 {
-                    tmp_ret = tmp_ret + sumb.ToString();
+                    result = result + symbol.ToString();
                 }
                 else
                 {
-                    tmp_ret = sumb.ToString() + tmp_ret;
+                    result = symbol.ToString() + result;
                 }
             }
-            return tmp_ret;
+            return result;
         }
 
         public static string ConversionStringToVarChar(string str)
