@@ -77,16 +77,16 @@ namespace Velvotra.Config
                     }
                 }
 
-                var value0 = new PopupMessage(fi.Name, color, description);
-                _popupTypes.Add(fi.Name, value0);
-                _popupShow.Add(value0, true);
+                var popupMessage = new PopupMessage(fi.Name, color, description);
+                _popupTypes.Add(fi.Name, popupMessage);
+                _popupShow.Add(popupMessage, true);
 
-                if (!this.Elements.Contains(value0.Name))
+                if (!this.Elements.Contains(popupMessage.Name))
                 {
                     _needRebuild = true;
-                    var element = new XElement(value0.Name);
-                    element.Attributes.Add(new XAttribute("AllowShow", _popupShow[value0].ToString()));
-                    element.Attributes.Add(new XAttribute("FormBGColor", ColorToString(value0.Color)));
+                    var element = new XElement(popupMessage.Name);
+                    element.Attributes.Add(new XAttribute("AllowShow", _popupShow[popupMessage].ToString()));
+                    element.Attributes.Add(new XAttribute("FormBGColor", ColorToString(popupMessage.Color)));
                     Elements.Add(element);
                 }
 

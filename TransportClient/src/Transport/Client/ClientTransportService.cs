@@ -195,14 +195,14 @@ namespace Velvotra.Transport.Client
                     ChannelFactory<ITransportService> dispatcherFactory = CreateDispatcherFactory(config);
 
                     _dispatcherServiceInvoker = ServiceInvokerFactory.Pooled(() => dispatcherFactory.CreateChannel(), 3);
-                    string message2;
-                    if (_dispatcherServiceInvoker.TryConnect(out message2))
+                    string connectError;
+                    if (_dispatcherServiceInvoker.TryConnect(out connectError))
                     {
                         Trace.WriteLine(string.Format("Connected to server {0}", config.ServerName), "[System]");
                         break;
                     }
 
-                    errorMessage.Append(config.ServerName).AppendLine().Append(message2).AppendLine();
+                    errorMessage.Append(config.ServerName).AppendLine().Append(connectError).AppendLine();
 
                     _dispatcherServiceInvoker.Dispose();
                     _dispatcherServiceInvoker = null;
@@ -398,14 +398,14 @@ namespace Velvotra.Transport.Client
                     {
                         throw new Exception("Connect");
                     }
-                    string message2 = null;
+                    string connectError = null;
                     if (_dispatcherServiceInvokerDuplex != null)
                     {
                         Trace.WriteLine(string.Format("Connected to server {0}", config.ServerName), "[System]");
                         break;
                     }
 
-                    errorMessage.Append(config.ServerName).AppendLine().Append(message2).AppendLine();
+                    errorMessage.Append(config.ServerName).AppendLine().Append(connectError).AppendLine();
 
                     _dispatcherServiceInvokerDuplex?.Dispose();
                     _dispatcherServiceInvokerDuplex = null;
