@@ -240,38 +240,38 @@ namespace Velvotra.ClientMail
 		/// <returns></returns>
 		public MailMessage CreateReply(MailMessage message)
 		{
-			MailMessage mes = new MailMessage();
-			mes.From = message.To;
-			mes.To = message.From;
+			MailMessage reply = new MailMessage();
+			reply.From = message.To;
+			reply.To = message.From;
 
 			int pos = -1;
-			int n = -1;
-			string str = message.Subject.Value;
-			if (str.Length > 2 && str.StartsWith("RE"))
+			int replyCount = -1;
+			string subject = message.Subject.Value;
+			if (subject.Length > 2 && subject.StartsWith("RE"))
 				if (message.Subject.Value[2] == ':')
 				{
 					pos = 2;
-					n = 0;
+					replyCount = 0;
 				}
 				else
 					if (message.Subject.Value[2] == '[')
 				{
-					pos = str.IndexOf(']', 3);
+					pos = subject.IndexOf(']', 3);
 					if (pos >= 0)
 					{
-						string s = str.Substring(3, pos - 3);
+						string s = subject.Substring(3, pos - 3);
 						if (Velvotra.Common.Utils.StringIsInt32(s))
-							n = int.Parse(s);
+							replyCount = int.Parse(s);
 					}
 
 				}
-			if (n < 0 || str.Length <= pos + 2)
-				str = string.Format("RE: {0}", str);
+			if (replyCount < 0 || subject.Length <= pos + 2)
+				subject = string.Format("RE: {0}", subject);
 			else
-				str = string.Format("RE[{0}]: {1}", n + 1, str.Substring(pos + 2));
-			mes.Subject = new Header(str);
-			mes.Body = string.Empty;
-			return mes;
+				subject = string.Format("RE[{0}]: {1}", replyCount + 1, subject.Substring(pos + 2));
+			reply.Subject = new Header(subject);
+			reply.Body = string.Empty;
+			return reply;
 		}
 
 		public void ViewMessageReport(MailMessage message)
