@@ -82,7 +82,7 @@ namespace OpenCompetitionELLELIAClientExtension
             {
                 switch (_competitionType)
                 {
-                    case 301:
+                    case MainCompetitionType:
                         return SessionTypeSecondPart;
                     case 317:
                         return SessionTypeSecondPart317;
