@@ -347,8 +347,7 @@ namespace Velvotra.Client.Common.WPF
 			// Only a secretary keeps the copy-signature context menu.
 			if (!this.IsSecretary)
 			{
-				ContextMenu contextMenu = null;
-				((FrameworkElement)this.lbUsers).ContextMenu = contextMenu;
+				((FrameworkElement)this.lbUsers).ContextMenu = null;
 			}
 		}
 
@@ -511,12 +510,12 @@ namespace Velvotra.Client.Common.WPF
 			{
 				y.Connected = true;
 			});
-			string text = this.CurrentUser.ComMember.IsSecretary ? "Секретарь" : "Участник";
+			string role = this.CurrentUser.ComMember.IsSecretary ? "Секретарь" : "Участник";
 			if (this.IsObserver)
 			{
-				text = "Наблюдатель";
+				role = "Наблюдатель";
 			}
-			this.wndCompetitionCommissionOperator.Title = "Онлайн заседание (" + text + " " + this.CurrentUser.UserName + ")";
+			this.wndCompetitionCommissionOperator.Title = "Онлайн заседание (" + role + " " + this.CurrentUser.UserName + ")";
 			if (this.ComCovers.Any((CompComCover x) => x.CurrentStatus == CompComCover.Status.Work))
 			{
 				CompComCover compComCover = this.ComCovers.First((CompComCover x) => x.CurrentStatus == CompComCover.Status.Work);
@@ -562,16 +561,16 @@ namespace Velvotra.Client.Common.WPF
 				});
 				return;
 			}
-			List<object> list = se.Reply as List<object>;
-			if (list == null)
+			List<object> reply = se.Reply as List<object>;
+			if (reply == null)
 			{
 				return;
 			}
-			object obj = list[0];
-			object obj2 = list[1];
-			if (obj as string == "CompComClientAdded")
+			string notice = reply[0] as string;
+			object payload = reply[1];
+			if (notice == "CompComClientAdded")
 			{
-				CompComUser compComUser = obj2 as CompComUser;
+				CompComUser compComUser = payload as CompComUser;
 				if (compComUser != null)
 				{
 					int index = this.Users.FindIndex((CompComUser x) => x.ComMember.Id == compComUser.ComMember.Id);
@@ -587,45 +586,45 @@ namespace Velvotra.Client.Common.WPF
 				}
 				return;
 			}
-			if (obj as string == "SaveCompComProtocolSign" && this.ProtokolAdded)
+			if (notice == "SaveCompComProtocolSign" && this.ProtokolAdded)
 			{
 				this.ComSession.ProtokolSigneds = ServerProxyCommon.Instance.GetComComProtokolSigned(this.Protokol.ID, this.CommissionSessionId);
 				this.OnPropertyChanged("ProtokolSigneds");
 				this.OnPropertyChanged("HasProtokolSign");
 			}
-			if (obj as string == "CompComProtokolAdded")
+			if (notice == "CompComProtokolAdded")
 			{
 				this.bbiOpenProtokol.ContentTemplate = (this.centerBarManager.Resources["contentTemlate"] as DataTemplate);
 				this.ProtokolAdded = true;
 				this.OnPropertyChanged("ProtokolAdded");
 				return;
 			}
-			if (obj as string == "CompComClosed")
+			if (notice == "CompComClosed")
 			{
-				DateTime? dateTime = obj2 as DateTime?;
-				if (dateTime != null)
+				DateTime? closeDate = payload as DateTime?;
+				if (closeDate != null)
 				{
-					this.ComSession.DateClose = new DateTime?(dateTime.Value);
+					this.ComSession.DateClose = closeDate;
 					this.OnPropertyChanged("CurrentUser");
 					this.OnPropertyChanged("ComSession");
 					this.OnPropertyChanged("ComissionCloseInverted");
 				}
 				return;
 			}
-			if (obj as string == "CompComOpen")
+			if (notice == "CompComOpen")
 			{
-				List<object> list2 = obj2 as List<object>;
-				if (list2 != null)
+				List<object> items = payload as List<object>;
+				if (items != null)
 				{
 					// Payload is [open DateTime, duration as long]. The local clock restarts from
 					// this machine's current time, and a new timer thread is started for each open
 					// notice.
-					DateTime? dateTime2 = list2[0] as DateTime?;
-					this.ComSession.Duration = (long)list2[1];
-					if (dateTime2 != null)
+					DateTime? openDate = items[0] as DateTime?;
+					this.ComSession.Duration = (long)items[1];
+					if (openDate != null)
 					{
 						this.LocalStartDateTime = DateTime.Now;
-						this.ComSession.DateOpen = new DateTime?(dateTime2.Value);
+						this.ComSession.DateOpen = openDate;
 						this.ComSession.DateClose = null;
 						this.OnPropertyChanged("CurrentUser");
 						this.OnPropertyChanged("ComSession");
@@ -635,20 +634,20 @@ namespace Velvotra.Client.Common.WPF
 				}
 				return;
 			}
-			if (obj as string == "CompComCoverOpenVote")
+			if (notice == "CompComCoverOpenVote")
 			{
-				List<object> list3 = obj2 as List<object>;
+				List<object> items = payload as List<object>;
 				// Payload is [cover id, voting id, list of votes]. The decision and comment fields
 				// are cleared for the new vote.
-				if (list3 != null && list3.Count == 3)
+				if (items != null && items.Count == 3)
 				{
-					int coverId = Convert.ToInt32(list3[0]);
+					int coverId = Convert.ToInt32(items[0]);
 					CompComCover compComCover = this.ComCovers.FirstOrDefault((CompComCover x) => x.CompCoverId == coverId);
 					if (compComCover != null)
 					{
-						compComCover.CompComVoted = (List<CompComVote>)list3[2];
+						compComCover.CompComVoted = (List<CompComVote>)items[2];
 						this.CurrentCoverId = compComCover.CompCoverId;
-						compComCover.Voiting = (int)list3[1];
+						compComCover.Voiting = (int)items[1];
 						this.OnPropertyChanged("VoteEnabled");
 					}
 					this.lbCovers.SelectedItem = compComCover;
@@ -657,51 +656,51 @@ namespace Velvotra.Client.Common.WPF
 				}
 				return;
 			}
-			if (obj as string == "CompComCoverTakeEditVote")
+			if (notice == "CompComCoverTakeEditVote")
 			{
-				List<object> list4 = obj2 as List<object>;
-				if (list4 != null && list4.Count == 3)
+				List<object> items = payload as List<object>;
+				if (items != null && items.Count == 3)
 				{
-					int coverId = Convert.ToInt32(list4[0]);
-					CompComCover compComCover2 = this.ComCovers.FirstOrDefault((CompComCover x) => x.CompCoverId == coverId);
-					CompComCover compComCover3 = this.lbCovers.SelectedItem as CompComCover;
+					int coverId = Convert.ToInt32(items[0]);
+					CompComCover cover = this.ComCovers.FirstOrDefault((CompComCover x) => x.CompCoverId == coverId);
+					CompComCover selectedCover = this.lbCovers.SelectedItem as CompComCover;
 					// Votes are replaced only while the selected cover is the one under vote.
-					if (compComCover3 != null && compComCover2 != null && compComCover3.CompCoverId == this.CurrentCoverId)
+					if (selectedCover != null && cover != null && selectedCover.CompCoverId == this.CurrentCoverId)
 					{
-						compComCover2.CompComVoted = (List<CompComVote>)list4[2];
+						cover.CompComVoted = (List<CompComVote>)items[2];
 						this.OnPropertyChanged("VoteEnabled");
 					}
 				}
 				this.OnPropertyChanged("ComCovers");
 				return;
 			}
-			if (obj as string == "CompComCoverCloseVote")
+			if (notice == "CompComCoverCloseVote")
 			{
-				int coverId = (int)obj2;
-				CompComCover compComCover4 = this.ComCovers.FirstOrDefault((CompComCover x) => x.CompCoverId == coverId);
-				if (compComCover4 != null)
+				int coverId = (int)payload;
+				CompComCover cover = this.ComCovers.FirstOrDefault((CompComCover x) => x.CompCoverId == coverId);
+				if (cover != null)
 				{
-					this.CurrentCoverId = compComCover4.CompCoverId;
+					this.CurrentCoverId = cover.CompCoverId;
 					this.OnPropertyChanged("VoteEnabled");
 				}
-				this.lbCovers.SelectedItem = compComCover4;
+				this.lbCovers.SelectedItem = cover;
 				return;
 			}
-			if (obj as string == "SendChatMessage")
+			if (notice == "SendChatMessage")
 			{
-				List<object> list5 = obj2 as List<object>;
+				List<object> items = payload as List<object>;
 				// Payload is [sender user, text]. " *" is appended to the caption only once, and
 				// focusing or selecting the panel removes it.
-				if (list5 != null && list5.Count == 2)
+				if (items != null && items.Count == 2)
 				{
-					CompComUser user = list5[0] as CompComUser;
-					string text = list5[1].ToString();
+					CompComUser user = items[0] as CompComUser;
+					string message = items[1].ToString();
 					ChatLayoutPanel chatLayoutPanel = this.ChatOpenPanel(user);
 					if (chatLayoutPanel == null)
 					{
 						return;
 					}
-					chatLayoutPanel.Text += text;
+					chatLayoutPanel.Text += message;
 					if (!chatLayoutPanel.Caption.ToString().Contains(" *"))
 					{
 						chatLayoutPanel.Caption += " *";
@@ -709,16 +708,16 @@ namespace Velvotra.Client.Common.WPF
 				}
 				return;
 			}
-			if (obj as string == "SaveVotingRezult")
+			if (notice == "SaveVotingRezult")
 			{
-				List<object> list6 = obj2 as List<object>;
-				if (list6 != null && list6.Count == 2)
+				List<object> items = payload as List<object>;
+				if (items != null && items.Count == 2)
 				{
-					int compCoverId = Convert.ToInt32(list6[0]);
-					CompComCover compComCover5 = this.ComCovers.FirstOrDefault((CompComCover x) => x.CompCoverId == compCoverId);
-					if (compComCover5 != null)
+					int compCoverId = Convert.ToInt32(items[0]);
+					CompComCover cover = this.ComCovers.FirstOrDefault((CompComCover x) => x.CompCoverId == compCoverId);
+					if (cover != null)
 					{
-						compComCover5.CompComVoted = (List<CompComVote>)list6[1];
+						cover.CompComVoted = (List<CompComVote>)items[1];
 					}
 					// Any voting result re-enables voting. VoteEnabled then decides from the
 					// recorded votes whether this user may still vote.
@@ -730,11 +729,11 @@ namespace Velvotra.Client.Common.WPF
 				}
 				return;
 			}
-			if (obj as string == "CompComClientDisconnected")
+			if (notice == "CompComClientDisconnected")
 			{
-				string user = obj2.ToString();
+				string userId = payload.ToString();
 				// Disconnects are matched by UserId, while connects are matched by ComMember.Id.
-				this.Users.Where((CompComUser x) => x.UserId == user).ForEach(delegate(CompComUser y)
+				this.Users.Where((CompComUser x) => x.UserId == userId).ForEach(delegate(CompComUser y)
 				{
 					y.Connected = false;
 				});
@@ -747,20 +746,20 @@ namespace Velvotra.Client.Common.WPF
 		{
 			FileDownloadStateBar fileDownloadStateBar = new FileDownloadStateBar();
 			string folder = Environment.CurrentDirectory + "\\Documents\\Temp\\";
-			string text = folder + document.FilePath;
+			string path = folder + document.FilePath;
 			// FilePath comes with the document, so the resolved target must stay under
 			// Documents\Temp before anything is written.
-			if (!Wnd_CompetitionCommissionOperator.IsInsideFolder(folder, text))
+			if (!Wnd_CompetitionCommissionOperator.IsInsideFolder(folder, path))
 			{
 				fileDownloadStateBar.Message("Ошибка при приёме файла!", "Приём файла");
 				fileDownloadStateBar.Close();
 				return;
 			}
-			text = this.DownloadDocument(document, fileDownloadStateBar, text);
+			path = this.DownloadDocument(document, fileDownloadStateBar, path);
 			fileDownloadStateBar.Close();
-			if (text != string.Empty)
+			if (path != string.Empty)
 			{
-				Process.Start(text);
+				Process.Start(path);
 			}
 		}
 
@@ -784,12 +783,12 @@ namespace Velvotra.Client.Common.WPF
 		private void OpenDocument(object parameters, bool open = true)
 		{
 			CompetitionDocumentInfo competitionDocumentInfo = (CompetitionDocumentInfo)parameters;
-			string text = Path.GetTempPath() + Path.GetRandomFileName() + Path.GetExtension(competitionDocumentInfo.FileName);
-			text = this.DownloadDocument(competitionDocumentInfo, text);
-			this.Protokol.TempFilePath = text;
-			if (text != string.Empty & open)
+			string path = Path.GetTempPath() + Path.GetRandomFileName() + Path.GetExtension(competitionDocumentInfo.FileName);
+			path = this.DownloadDocument(competitionDocumentInfo, path);
+			this.Protokol.TempFilePath = path;
+			if (path != string.Empty & open)
 			{
-				Process.Start(text);
+				Process.Start(path);
 			}
 		}
 
@@ -806,12 +805,12 @@ namespace Velvotra.Client.Common.WPF
 				{
 					Directory.CreateDirectory(Path.GetDirectoryName(path));
 				}
-				int num = 0;
+				int partIndex = 0;
 				using (FileStream fileStream = new FileStream(path, FileMode.Create))
 				{
 					foreach (DownloadFileInfo downloadFileInfo in competitionDocumentFileInfo.Parts)
 					{
-						byte[] competitionDocumentFilePart = ServerProxyCommon.Instance.GetCompetitionDocumentFilePart(document.ID, num++, false);
+						byte[] competitionDocumentFilePart = ServerProxyCommon.Instance.GetCompetitionDocumentFilePart(document.ID, partIndex++, false);
 						if (competitionDocumentFilePart == null)
 						{
 							fileStream.Close();
@@ -839,16 +838,16 @@ namespace Velvotra.Client.Common.WPF
 					Directory.CreateDirectory(Path.GetDirectoryName(path));
 				}
 				progressBar.DownloadName("Загрузка файла");
-				int num = 0;
+				int partIndex = 0;
 				using (FileStream fileStream = new FileStream(path, FileMode.Create))
 				{
 					foreach (DownloadFileInfo downloadFileInfo in compComCoverDocumentFileInfo.Parts)
 					{
-						byte[] compComCoverDocumentFilePart = ServerProxyCommon.Instance.GetCompComCoverDocumentFilePart(document.DocId, num++);
+						byte[] compComCoverDocumentFilePart = ServerProxyCommon.Instance.GetCompComCoverDocumentFilePart(document.DocId, partIndex++);
 						// Percent receives the number of parts requested, matching MaximumValue
 						// set to the part count. For example, it shows 3 when 3 of 10 parts have
 						// been requested.
-						progressBar.Percent(num);
+						progressBar.Percent(partIndex);
 						if (compComCoverDocumentFilePart == null)
 						{
 							fileStream.Close();
@@ -896,14 +895,14 @@ namespace Velvotra.Client.Common.WPF
 				MessageBox.Show("Выберите вариант за который хотите проголосовать", "Выберите вариант", MessageBoxButton.OK);
 				return;
 			}
-			string text = string.Empty;
-			string text2 = string.IsNullOrEmpty(this.meCoverComment.Text) ? string.Empty : ("со следующим комментарием: " + this.meCoverComment.Text);
+			string message = string.Empty;
+			string comment = string.IsNullOrEmpty(this.meCoverComment.Text) ? string.Empty : ("со следующим комментарием: " + this.meCoverComment.Text);
 			ComboBoxEditItem comboBoxEditItem = this.cbVoteItems.SelectedItem as ComboBoxEditItem;
 			if (comboBoxEditItem != null)
 			{
 				if (this.ComSession.TypeId == 12)
 				{
-					text = string.Format("Я, {0}, голосую {1} по вопросу допуска заявки: 'Допустить к аукциону № {2} заявку № {3} от {4} {5} {6}", new object[]
+					message = string.Format("Я, {0}, голосую {1} по вопросу допуска заявки: 'Допустить к аукциону № {2} заявку № {3} от {4} {5} {6}", new object[]
 					{
 						this.CurrentUser.UserName,
 						comboBoxEditItem.Content,
@@ -911,12 +910,12 @@ namespace Velvotra.Client.Common.WPF
 						this.CurrentCover.RegisterNumber,
 						this.CurrentCover.Date,
 						Environment.NewLine,
-						text2
+						comment
 					});
 				}
 				else
 				{
-					text = string.Format("Я, {0}, голосую {1} по вопросу допуска участника: Допустить к аукциону № {2} участника {3}, ИНН/КПП: {4}/{5} {6} {7}", new object[]
+					message = string.Format("Я, {0}, голосую {1} по вопросу допуска участника: Допустить к аукциону № {2} участника {3}, ИНН/КПП: {4}/{5} {6} {7}", new object[]
 					{
 						this.CurrentUser.UserName,
 						comboBoxEditItem.Content,
@@ -925,16 +924,16 @@ namespace Velvotra.Client.Common.WPF
 						this.teINNCandidate.Text,
 						this.teKPPCandidate.Text,
 						Environment.NewLine,
-						text2
+						comment
 					});
 				}
 			}
 			// The displayed text is signed as is, and its bytes travel with the vote.
-			if (new Wnd_CompetitionCommissionText(text, "Следующее сообщение будет подписано ЭЦП").ShowDialog() == true)
+			if (new Wnd_CompetitionCommissionText(message, "Следующее сообщение будет подписано ЭЦП").ShowDialog() == true)
 			{
 				try
 				{
-					byte[] bytes = Encoding.UTF8.GetBytes(text);
+					byte[] bytes = Encoding.UTF8.GetBytes(message);
 					X509Certificate2 certificateFromContainer = CryptoProProvider.GetCertificateFromContainer(CryptoProProvider.ShowSelectContainerDialog(), true);
 					byte[] signature = CryptoProProvider.CreateDetachedMessageSignature(bytes, certificateFromContainer);
 					// Index mapping follows the combo item order: 0 is "За" (yes), 2 is
@@ -974,14 +973,10 @@ namespace Velvotra.Client.Common.WPF
 			}
 			else
 			{
-				CompComCover currentCover = this.CurrentCover;
-				ServerProxyCommon instance = ServerProxyCommon.Instance;
 				int objOrderPlace = (this.ComSession.TypeId == 12) ? 4 : 2;
-				int compCoverId = compComCover.CompCoverId;
-				int? candidateId = compComCover.CandidateId;
 				// A missing CandidateId is sent as -1. The returned voting id is stored on the
 				// cover.
-				currentCover.Voiting = instance.CompComCoverOpenVote(objOrderPlace, compCoverId, (candidateId != null) ? candidateId.GetValueOrDefault() : -1, this.CommissionSessionId);
+				this.CurrentCover.Voiting = ServerProxyCommon.Instance.CompComCoverOpenVote(objOrderPlace, compComCover.CompCoverId, compComCover.CandidateId ?? -1, this.CommissionSessionId);
 			}
 			// Status becomes Work locally without waiting for a server notice. From then on
 			// OpenEnabled is false for every cover.
@@ -1123,13 +1118,13 @@ namespace Velvotra.Client.Common.WPF
 			// they are equal, the cover becomes Close; otherwise it becomes Return. For example,
 			// users [3,5,7] with votes from [3,7] give Return. Because SequenceEqual compares
 			// counts, a duplicate on either side also gives Return.
-			List<int> list = (from x in this.CurrentCover.CompComVoted
+			List<int> votedGroups = (from x in this.CurrentCover.CompComVoted
 			select x.WorkGroupId).ToList<int>();
-			list.Sort();
-			List<int> list2 = (from x in this.Users
+			votedGroups.Sort();
+			List<int> userGroups = (from x in this.Users
 			select x.WorkGroupId).ToList<int>();
-			list2.Sort();
-			this.CurrentCover.CurrentStatus = (list.SequenceEqual(list2) ? CompComCover.Status.Close : CompComCover.Status.Return);
+			userGroups.Sort();
+			this.CurrentCover.CurrentStatus = (votedGroups.SequenceEqual(userGroups) ? CompComCover.Status.Close : CompComCover.Status.Return);
 			ServerProxyCommon.Instance.CompComCoverCloseVote(this.CurrentCoverId, this.CommissionSessionId, (int)this.CurrentCover.CurrentStatus);
 			this.OnPropertyChanged("VoteEnabled");
 			// Resetting to -1 after the server call means no cover is under vote until the next
@@ -1206,13 +1201,13 @@ namespace Velvotra.Client.Common.WPF
 					Directory.CreateDirectory(System.Windows.Forms.Application.StartupPath + "\\Documents\\");
 				}
 				string fileName = Wnd_CompetitionCommissionOperator.openFileDialog.FileName;
-				string text = string.Format("{0}\\Documents\\{1}{2}", System.Windows.Forms.Application.StartupPath, Guid.NewGuid(), Path.GetExtension(fileName));
-				File.Copy(fileName, text);
+				string copyPath = string.Format("{0}\\Documents\\{1}{2}", System.Windows.Forms.Application.StartupPath, Guid.NewGuid(), Path.GetExtension(fileName));
+				File.Copy(fileName, copyPath);
 				CompetitionDocumentInfo competitionDocumentInfo = new CompetitionDocumentInfo
 				{
 					OrderDocId = -1,
 					Pattern = -1,
-					FileName = Path.GetFileName(text),
+					FileName = Path.GetFileName(copyPath),
 					DocumentState = "NEW",
 					CompId = this.CompId,
 					Type = ((this.ComSession.TypeId == 12) ? ServerProxyCommon.Instance.CompDocTypeOnDocType(18) : ServerProxyCommon.Instance.CompDocTypeOnDocType(19))
@@ -1293,26 +1288,26 @@ namespace Velvotra.Client.Common.WPF
 				GlobalOperatorInfo.ReturnedException.Add("Не удалось отрыть файл, возможно, его не существует или он занят другим процессом(уже открыт)" + Environment.NewLine + ex.Message);
 				return null;
 			}
-			int num = int.Parse(Velvotra.Common.Parameters.Instance.GetValue("FilePartLength"));
+			int partLength = int.Parse(Velvotra.Common.Parameters.Instance.GetValue("FilePartLength"));
 			// Part count is (length - 1) / FilePartLength + 1. With a part length of 1000 and a
 			// 2500-byte file this gives 3: 1000 bytes in the first part, then 1000, then 500.
-			int num2 = ((int)fileStream.Length - 1) / num + 1;
-			byte[] array = new byte[num];
+			int partCount = ((int)fileStream.Length - 1) / partLength + 1;
+			byte[] buffer = new byte[partLength];
 			// A file that fits in one part gets a buffer of its exact length, so no zero padding
 			// is sent after it.
-			if (num2 == 1)
+			if (partCount == 1)
 			{
-				array = new byte[fileStream.Length];
+				buffer = new byte[fileStream.Length];
 			}
-			fileStream.Read(array, 0, array.Length);
+			fileStream.Read(buffer, 0, buffer.Length);
 			int i = 0;
-			int num3 = int.Parse(Velvotra.Common.Parameters.Instance.GetValue("FilePartSendingAttempts"));
+			int attempts = int.Parse(Velvotra.Common.Parameters.Instance.GetValue("FilePartSendingAttempts"));
 			Guid? guid = null;
-			while (guid == null && i < num3)
+			while (guid == null && i < attempts)
 			{
 				// The first part opens the upload and returns the GUID that later parts are sent
 				// under. It is retried up to FilePartSendingAttempts times.
-				guid = ServerProxyCommon.Instance.SendDocumentFirstPart(belongsTo, fileName + ".tmp", array, num2);
+				guid = ServerProxyCommon.Instance.SendDocumentFirstPart(belongsTo, fileName + ".tmp", buffer, partCount);
 				i++;
 			}
 			if (guid == null)
@@ -1321,32 +1316,32 @@ namespace Velvotra.Client.Common.WPF
 				fileStream.Close();
 				return null;
 			}
-			GlobalOperatorInfo.MaxForProgress = new long?((long)num2);
+			GlobalOperatorInfo.MaxForProgress = partCount;
 			// Part j starts at byte part length × (j − 1), so the loop runs while that offset is
 			// still inside the file.
-			for (int j = 2; (long)(num * (j - 1)) < fileStream.Length; j++)
+			for (int j = 2; partLength * (j - 1) < fileStream.Length; j++)
 			{
-				GlobalOperatorInfo.CurForProgress = (long)j;
-				array = new byte[num];
-				int num4 = fileStream.Read(array, 0, num);
+				GlobalOperatorInfo.CurForProgress = j;
+				buffer = new byte[partLength];
+				int bytesRead = fileStream.Read(buffer, 0, partLength);
 				// A short final read is trimmed to the bytes actually read, so the server gets no
 				// trailing zeros.
-				if (num4 < num)
+				if (bytesRead < partLength)
 				{
-					byte[] array2 = new byte[num4];
-					Array.Copy(array, array2, num4);
-					array = array2;
+					byte[] lastPart = new byte[bytesRead];
+					Array.Copy(buffer, lastPart, bytesRead);
+					buffer = lastPart;
 				}
 				i = 1;
-				bool flag = ServerProxyCommon.Instance.SendDocumentPart(guid.Value, array);
-				while (!flag && i < num3)
+				bool sent = ServerProxyCommon.Instance.SendDocumentPart(guid.Value, buffer);
+				while (!sent && i < attempts)
 				{
 					i++;
-					flag = ServerProxyCommon.Instance.SendDocumentPart(guid.Value, array);
+					sent = ServerProxyCommon.Instance.SendDocumentPart(guid.Value, buffer);
 				}
 				// Once a part has used up its retries, the server-side temporary data is discarded
 				// and the whole upload fails.
-				if (!flag)
+				if (!sent)
 				{
 					GlobalOperatorInfo.ReturnedException.Add("При пересылке файла возникли проблемы");
 					fileStream.Close();
@@ -1386,7 +1381,7 @@ namespace Velvotra.Client.Common.WPF
 			string tempFilePath = this.Protokol.TempFilePath;
 			// The protocol is downloaded without opening it if it has not been fetched yet in this
 			// window.
-			if (String.IsNullOrEmpty((tempFilePath != null) ? tempFilePath : null))
+			if (String.IsNullOrEmpty(tempFilePath))
 			{
 				this.ComSession.Protokol = ServerProxyCommon.Instance.GetCompComProtokol(this.ComSession.TypeId, this.CompId);
 				this.OpenDocument(this.Protokol, false);
@@ -1394,14 +1389,14 @@ namespace Velvotra.Client.Common.WPF
 			if (this.Protokol != null)
 			{
 				tempFilePath = this.Protokol.TempFilePath;
-				if (!String.IsNullOrEmpty((tempFilePath != null) ? tempFilePath : null))
+				if (!String.IsNullOrEmpty(tempFilePath))
 				{
 					try
 					{
-						byte[] array = File.ReadAllBytes(this.Protokol.TempFilePath);
+						byte[] fileBytes = File.ReadAllBytes(this.Protokol.TempFilePath);
 						X509Certificate2 certificateFromContainer = CryptoProProvider.GetCertificateFromContainer(CryptoProProvider.ShowSelectContainerDialog(), true);
-						byte[] signature = CryptoProProvider.CreateDetachedMessageSignature(array, certificateFromContainer);
-						Guid? guid = ClientUtils.InvokeBlockFileSending(this.Protokol.DocumentName, array, "Competition");
+						byte[] signature = CryptoProProvider.CreateDetachedMessageSignature(fileBytes, certificateFromContainer);
+						Guid? guid = ClientUtils.InvokeBlockFileSending(this.Protokol.DocumentName, fileBytes, "Competition");
 						ServerProxyCommon.Instance.AddCompetitionDocSign(this.Protokol.ID, certificateFromContainer.RawData, signature, guid.Value);
 						ServerProxyCommon.Instance.SaveCompComProtocolSign(this.CommissionSessionId);
 					}
@@ -1418,7 +1413,7 @@ namespace Velvotra.Client.Common.WPF
 			{
 				return;
 			}
-			this.ComSession.DateOpen = new DateTime?(ServerProxyCommon.Instance.CompComOpen(this.CommissionSessionId));
+			this.ComSession.DateOpen = ServerProxyCommon.Instance.CompComOpen(this.CommissionSessionId);
 			this.ComSession.DateClose = null;
 			this.OnPropertyChanged("ComissionClose");
 			this.OnPropertyChanged("ComissionCloseInverted");
@@ -1435,10 +1430,10 @@ namespace Velvotra.Client.Common.WPF
 			}
 			// Collects, for each cover, the users whose work group has not voted. Confirmation is
 			// asked only when this list is not empty.
-			string vote2 = string.Empty;
+			string notVotedByCover = string.Empty;
 			foreach (CompComCover p in this.ComCovers)
 			{
-				string vote = (from user in this.Users
+				string notVoted = (from user in this.Users
 				where p.CompComVoted.All((CompComVote x) => x.WorkGroupId != user.WorkGroupId)
 				select user).Aggregate(string.Empty, (string current, CompComUser user) => string.Concat(new string[]
 				{
@@ -1446,24 +1441,24 @@ namespace Velvotra.Client.Common.WPF
 					Environment.NewLine,
 					user.UserName
 				}));
-				if (!string.IsNullOrEmpty(vote))
+				if (!string.IsNullOrEmpty(notVoted))
 				{
-					vote2 = string.Concat(new string[]
+					notVotedByCover = string.Concat(new string[]
 					{
-						vote2,
+						notVotedByCover,
 						Environment.NewLine,
 						"По голосованию для конверта № ",
 						p.RegisterNumber,
 						" не проголосовали:",
-						vote
+						notVoted
 					});
 				}
 			}
-			if (string.IsNullOrEmpty(vote2) || new Wnd_CompetitionCommissionText("Закрыть голосование?" + vote2, "Результаты заседания").ShowDialog() == true)
+			if (string.IsNullOrEmpty(notVotedByCover) || new Wnd_CompetitionCommissionText("Закрыть голосование?" + notVotedByCover, "Результаты заседания").ShowDialog() == true)
 			{
 				// The session closes only after confirmation, but the enable flags are refreshed
 				// either way.
-				this.ComSession.DateClose = new DateTime?(ServerProxyCommon.Instance.CompComClosed(this.CommissionSessionId));
+				this.ComSession.DateClose = ServerProxyCommon.Instance.CompComClosed(this.CommissionSessionId);
 			}
 			this.OnPropertyChanged("ComissionClose");
 			this.OnPropertyChanged("ComissionCloseInverted");
@@ -1527,13 +1522,13 @@ namespace Velvotra.Client.Common.WPF
 				// Uploads a GUID-named copy so the generated report file stays in place for
 				// viewing.
 				string protokolTempPath = this.ProtokolTempPath;
-				string text = string.Format("{0}\\Documents\\{1}{2}", System.Windows.Forms.Application.StartupPath, Guid.NewGuid(), Path.GetExtension(protokolTempPath));
-				File.Copy(protokolTempPath, text);
+				string copyPath = string.Format("{0}\\Documents\\{1}{2}", System.Windows.Forms.Application.StartupPath, Guid.NewGuid(), Path.GetExtension(protokolTempPath));
+				File.Copy(protokolTempPath, copyPath);
 				CompetitionDocumentInfo competitionDocumentInfo = new CompetitionDocumentInfo
 				{
 					OrderDocId = -1,
 					Pattern = -1,
-					FileName = Path.GetFileName(text),
+					FileName = Path.GetFileName(copyPath),
 					DocumentState = "NEW",
 					CompId = this.CompId,
 					Type = ((this.ComSession.TypeId == 12) ? ServerProxyCommon.Instance.CompDocTypeOnDocType(18) : ServerProxyCommon.Instance.CompDocTypeOnDocType(19))
@@ -1551,14 +1546,14 @@ namespace Velvotra.Client.Common.WPF
 			{
 				// The converter is called with the selected cover and user and the "Signed"
 				// parameter. Any failure leaves the clipboard untouched.
-				object obj = new ComissionVoteSignInfoConverter().Convert(new object[]
+				object signInfo = new ComissionVoteSignInfoConverter().Convert(new object[]
 				{
 					this.lbCovers.SelectedItem,
 					this.lbUsers.SelectedItem
 				}, typeof(object), "Signed", CultureInfo.CurrentCulture);
-				if (obj != null)
+				if (signInfo != null)
 				{
-					Clipboard.SetText(obj.ToString());
+					Clipboard.SetText(signInfo.ToString());
 				}
 			}
 			catch
