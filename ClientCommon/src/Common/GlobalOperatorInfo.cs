@@ -668,25 +668,25 @@ namespace Velvotra.Common
     {
       try
       {
-        var pp = uc.Parent as FrameworkElement;
-        if (!(pp is IKeyboardInputSite))
+        var parent = uc.Parent as FrameworkElement;
+        if (!(parent is IKeyboardInputSite))
           return;
-        var pp2 = pp as IKeyboardInputSite;
-        if (pp2 == null)
+        var inputSite = parent as IKeyboardInputSite;
+        if (inputSite == null)
           return;
-        var pp3 = pp2.Sink;
-        if (pp3 == null || !(pp3 is HwndSource))
+        var sink = inputSite.Sink;
+        if (sink == null || !(sink is HwndSource))
           return;
-        var pp4 = pp3 as HwndSource;
-        if (pp4 == null)
+        var hwndSource = sink as HwndSource;
+        if (hwndSource == null)
           return;
-        var pp5 = pp4.Handle;
-        var pp6 = Control.FromChildHandle(pp5);
-        if (pp6 == null)
+        var handle = hwndSource.Handle;
+        var control = Control.FromChildHandle(handle);
+        if (control == null)
           return;
-        var pp7 = pp6.FindForm();
-        if (pp7 != null)
-          _Owner(window, pp7);
+        var form = control.FindForm();
+        if (form != null)
+          _Owner(window, form);
       }
       catch
       {

@@ -202,15 +202,15 @@ namespace Velvotra.Common
             {
                 if (row.RowState != DataRowState.Deleted)
                 {
-                    ListViewItem item2 = new ListViewItem();
-                    item2.Text = row["Criteria_Name"].ToString();
-                    item2.SubItems.Add(row["Weighting_Factor"].ToString());
+                    ListViewItem rowItem = new ListViewItem();
+                    rowItem.Text = row["Criteria_Name"].ToString();
+                    rowItem.SubItems.Add(row["Weighting_Factor"].ToString());
                     // Select returns only current rows, so a row whose children were all deleted
                     // shows as a leaf.
-                    DataRow[] rowArray2 = this._lotCriteria.Tables["Lot_Criteria"].Select(string.Format("[Parent] = {0}", row["Lot_Criteria_Id"]));
-                    item2.ImageIndex = (rowArray2.Length > 0) ? 0 : 2;
-                    item2.Tag = row;
-                    this.lvLotCriteria.Items.Add(item2);
+                    DataRow[] children = this._lotCriteria.Tables["Lot_Criteria"].Select(string.Format("[Parent] = {0}", row["Lot_Criteria_Id"]));
+                    rowItem.ImageIndex = (children.Length > 0) ? 0 : 2;
+                    rowItem.Tag = row;
+                    this.lvLotCriteria.Items.Add(rowItem);
                 }
             }
             if (this.lvLotCriteria.Items.Count > 0)
@@ -246,25 +246,25 @@ namespace Velvotra.Common
                     else
                     {
                         int parent = 0;
-                        DataRow row2 = null;
+                        DataRow selectedRow = null;
                         // With the back item selected, the sub-criterion goes under the row
                         // being viewed.
                         if ((this.lvLotCriteria.SelectedItems.Count > 0) && (this.lvLotCriteria.SelectedItems[0].Text != "<Назад>"))
                         {
-                            row2 = (DataRow)this.lvLotCriteria.SelectedItems[0].Tag;
-                            parent = (int)row2["Lot_Criteria_Id"];
+                            selectedRow = (DataRow)this.lvLotCriteria.SelectedItems[0].Tag;
+                            parent = (int)selectedRow["Lot_Criteria_Id"];
                         }
                         else if (this.lvLotCriteria.SelectedItems.Count > 0)
                         {
                             parent = (int)this.lvLotCriteria.SelectedItems[0].Tag;
                         }
-                        DataRow row3 = this._lotCriteria.Tables["Lot_Criteria"].NewRow();
-                        row3["Lot_Id"] = this._lotId;
-                        row3["Parent"] = parent;
-                        row3["Criteria_Name"] = form.CriteriaName;
-                        row3["Weighting_Factor"] = form.CriteriaValue;
-                        row3["Criteria_Id"] = form.CriteriaId;
-                        this._lotCriteria.Tables["Lot_Criteria"].Rows.Add(row3);
+                        DataRow subRow = this._lotCriteria.Tables["Lot_Criteria"].NewRow();
+                        subRow["Lot_Id"] = this._lotId;
+                        subRow["Parent"] = parent;
+                        subRow["Criteria_Name"] = form.CriteriaName;
+                        subRow["Weighting_Factor"] = form.CriteriaValue;
+                        subRow["Criteria_Id"] = form.CriteriaId;
+                        this._lotCriteria.Tables["Lot_Criteria"].Rows.Add(subRow);
                     }
                 }
             }
@@ -292,8 +292,8 @@ namespace Velvotra.Common
             // to return to.
             if (this.lvLotCriteria.Items[0].Selected && (this.lvLotCriteria.Items[0].Text == "<Назад>"))
             {
-                int num = (int)this.lvLotCriteria.Items[0].Tag;
-                DataRow[] rowArray = this._lotCriteria.Tables["Lot_Criteria"].Select(string.Format("[Lot_Criteria_Id] = {0}", num));
+                int viewedId = (int)this.lvLotCriteria.Items[0].Tag;
+                DataRow[] rowArray = this._lotCriteria.Tables["Lot_Criteria"].Select(string.Format("[Lot_Criteria_Id] = {0}", viewedId));
                 if (rowArray.Length > 0)
                 {
                     int index = (int)rowArray[0]["Parent"];
@@ -380,10 +380,10 @@ namespace Velvotra.Common
                     this.DeleteLotCriteria((int)row["Lot_Criteria_Id"]);
                 }
             }
-            DataRow[] rowArray2 = this._lotCriteria.Tables["Lot_Criteria"].Select(string.Format("[Lot_Criteria_Id] = {0}", criteria_id));
-            if (rowArray2.Length > 0)
+            DataRow[] criteriaRows = this._lotCriteria.Tables["Lot_Criteria"].Select(string.Format("[Lot_Criteria_Id] = {0}", criteria_id));
+            if (criteriaRows.Length > 0)
             {
-                rowArray2[0].Delete();
+                criteriaRows[0].Delete();
             }
         }
 

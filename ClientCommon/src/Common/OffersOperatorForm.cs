@@ -214,8 +214,8 @@ namespace Velvotra.Common
         private bool SaveData()
         {
             //проверяем, что все значения в Rating уникальны
-            DataRow[] rows1 = _data.Tables["Offer"].Select("(Rating IS NOT NULL) AND (Rating <> 0)", "Offer_Id");
-            foreach (var row in rows1)
+            DataRow[] ratedOffers = _data.Tables["Offer"].Select("(Rating IS NOT NULL) AND (Rating <> 0)", "Offer_Id");
+            foreach (var row in ratedOffers)
             {
                 var r = (CompetitionsDS.OfferRow)row;
                 int lotID = r.Lot_Id;
@@ -230,8 +230,8 @@ namespace Velvotra.Common
 
             //проверяем на то, что выбраны причины отказа, если статус = отклонение
             // также проверяем на то, что если выбраны причины отказа, то статус = отклонение
-            DataRow[] rows2 = _data.Tables["Offer"].Select();
-            foreach (var row in rows2)
+            DataRow[] offers = _data.Tables["Offer"].Select();
+            foreach (var row in offers)
             {
                 // A REJECTED offer must carry a reason other than "0" or empty, and any other
                 // status must carry none. Either mismatch stops the save and names the bidder.

@@ -34,14 +34,14 @@ namespace Velvotra.Common
 			// InvalidCastException.
 			foreach (Order_Pos_PropRow drv in properties)
 			{
-				DataRow dr1 = wDT.NewRow();
-				dr1["Prop_Id"] = drv.Prop_Id;
-				dr1["Prop_Name"] = drv.Prop_Name;
-				dr1["Prop_Type"] = drv.Prop_Type;
+				DataRow row = wDT.NewRow();
+				row["Prop_Id"] = drv.Prop_Id;
+				row["Prop_Name"] = drv.Prop_Name;
+				row["Prop_Type"] = drv.Prop_Type;
 
-				dr1["Criteria"] = "";
-				dr1["Prop_Value"] = drv.Prop_Value;
-				wDT.Rows.Add(dr1);
+				row["Criteria"] = "";
+				row["Prop_Value"] = drv.Prop_Value;
+				wDT.Rows.Add(row);
 			}
 			// Rows are marked Unchanged so the table carries no pending additions.
 			wDT.AcceptChanges();

@@ -54,16 +54,16 @@ namespace Velvotra.Common
                     // pick within the first non-empty group. An empty list shows nothing. The
                     // lambda runs on the dispatcher because Timer fires on a pool thread.
                     Mem remind = null;
-                    var mems = dataGrid1.Items.Cast<Mem>().Where(x => x.Crit == CritInfrigement).ToArray();
-                    if (mems.Length > 0) remind = mems[rand.Next(mems.Length)];
+                    var violations = dataGrid1.Items.Cast<Mem>().Where(x => x.Crit == CritInfrigement).ToArray();
+                    if (violations.Length > 0) remind = violations[rand.Next(violations.Length)];
                     else
                     {
-                        var mems2 = dataGrid1.Items.Cast<Mem>().Where(x => x.Crit == CritWarning ).ToArray();
-                        if (mems2.Length > 0) remind = mems2[rand.Next(mems2.Length)];
+                        var warnings = dataGrid1.Items.Cast<Mem>().Where(x => x.Crit == CritWarning ).ToArray();
+                        if (warnings.Length > 0) remind = warnings[rand.Next(warnings.Length)];
                         else
                         {
-                            var mems3 = dataGrid1.Items.Cast<Mem>().Where(x => x.Crit != CritWarning && x.Crit != CritInfrigement).ToArray();
-                            if (mems3.Length > 0) remind = mems3[rand.Next(mems3.Length)];
+                            var others = dataGrid1.Items.Cast<Mem>().Where(x => x.Crit != CritWarning && x.Crit != CritInfrigement).ToArray();
+                            if (others.Length > 0) remind = others[rand.Next(others.Length)];
                         }
                     }
 

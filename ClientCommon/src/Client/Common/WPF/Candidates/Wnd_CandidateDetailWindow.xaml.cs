@@ -790,7 +790,7 @@ namespace Velvotra.Client.Common.WPF.Candidates
             System.Data.DataSet ds = GlobalOperatorInfo.ThrowNewAsyncAction(this, "получение информации о сертификатах", ServerProxyCommon_Instance_GetCandidateCertificatesInfo_Thread, this.candidateId) as System.Data.DataSet;
             if (ds != null && ds.Tables.Contains("Certificate"))
             {
-                System.Data.DataTable serialşTable = ds.Tables["Certificate"];
+                System.Data.DataTable certificateTable = ds.Tables["Certificate"];
 
                 GLColumn[] _EtalonColumns = new GLColumn[]
                         {
@@ -800,18 +800,18 @@ namespace Velvotra.Client.Common.WPF.Candidates
                             new GLColumn("candidatePost", "Должность", 200, ContentAlignment.MiddleLeft)
                         };
 
-                GLItem[] items = new GLItem[serialşTable.Rows.Count];
-                int n1 = 0;
-                foreach (System.Data.DataRow r in serialşTable.Rows)
+                GLItem[] items = new GLItem[certificateTable.Rows.Count];
+                int index = 0;
+                foreach (System.Data.DataRow r in certificateTable.Rows)
                 {
-                    items[n1] = new GLItem();
+                    items[index] = new GLItem();
                     // ValidFrom and ValidTo are cast directly to DateTime. An empty SubjectCN
                     // shows as blank, and an empty SubjectT shows a placeholder.
-                    items[n1].SubItems[0].Text = ((System.DateTime)r["ValidFrom"]).ToString("dd.MM.yyyy HH:mm");
-                    items[n1].SubItems[1].Text = ((System.DateTime)r["ValidTo"]).ToString("dd.MM.yyyy HH:mm");
-                    items[n1].SubItems[2].Text = r.IsNull("SubjectCN") ? string.Empty : (String)r["SubjectCN"];
-                    items[n1].SubItems[3].Text = r.IsNull("SubjectT") ? "(не указана)" : (String)r["SubjectT"];
-                    n1++;
+                    items[index].SubItems[0].Text = ((System.DateTime)r["ValidFrom"]).ToString("dd.MM.yyyy HH:mm");
+                    items[index].SubItems[1].Text = ((System.DateTime)r["ValidTo"]).ToString("dd.MM.yyyy HH:mm");
+                    items[index].SubItems[2].Text = r.IsNull("SubjectCN") ? string.Empty : (String)r["SubjectCN"];
+                    items[index].SubItems[3].Text = r.IsNull("SubjectT") ? "(не указана)" : (String)r["SubjectT"];
+                    index++;
                 }
 
                 using (ListViewDirectoryForm newform = new ListViewDirectoryForm())

@@ -95,12 +95,12 @@ namespace Velvotra.Client.Common.WPF.Competition.DataSource
             // Days off are not checked for null, unlike the other results.
             DayOff = _request.GetRequestNextValue<DateTime[]>();
             List<CalendarProperty> _calendar = new List<CalendarProperty>();
-            List<CompetitionDatesTable> _dates2 = _dates.ToList();
+            List<CompetitionDatesTable> _sortedDates = _dates.ToList();
             // The dates are sorted before the calendar is built, so entries follow the order
             // defined by CompetitionDatesTable's comparison.
-            _dates2.Sort();
+            _sortedDates.Sort();
             //функция для генерирования CompetitionCalendar 
-            CalendarEntityHelper.GetCalendarInfo(_calendar, Сompetition, IsEditCalendarInfo, _dates2.ToArray(),
+            CalendarEntityHelper.GetCalendarInfo(_calendar, Сompetition, IsEditCalendarInfo, _sortedDates.ToArray(),
                 new ICalendarPropertyCustom[] { new CalendarPropertyCustom(){ ElementKind = CalendarElementKind.ceCheck, 
                     PropertyName = "AvoidVerify", PropertyDesc = "Игнорирование проверок"} });
             if (_calendar == null || !_calendar.Any())
