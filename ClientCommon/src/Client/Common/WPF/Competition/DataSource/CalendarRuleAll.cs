@@ -99,8 +99,6 @@ namespace Velvotra.Client.Common.WPF.Competition.DataSource
                     "Не удалось загрузить данные по правилам календаря торгов. Обратитесь за помощью в техническую поддержку.");
             //заполнение даных в сущностях
             Entity.SetDef(_selectCalendarRule);
-            var _selectCalendarDates2 = _selectCalendarDates;
-            var _selectPlacingWay = _selectPlacingWays;
             //обновление выполняется в UI потоке
             doWordMainThread = (isSuccess) =>
             {
@@ -112,20 +110,20 @@ namespace Velvotra.Client.Common.WPF.Competition.DataSource
                     CalendarRuleType.RefreshRange(_selectCalendarRuleType, EntitySettings.SetFields);
                     //всегда доступны
                     CalendarDates.Remove(e => e.Id != DummyForLogic, true);
-                    CalendarDates.RefreshRange(_selectCalendarDates2, EntitySettings.SetFields);
+                    CalendarDates.RefreshRange(_selectCalendarDates, EntitySettings.SetFields);
                     CompetitionDates.Clear();
-                    CompetitionDates.RefreshRange(_selectCalendarDates2, EntitySettings.SetFields);
+                    CompetitionDates.RefreshRange(_selectCalendarDates, EntitySettings.SetFields);
                     CompetitionType.Clear();
                     // Only tender types that appear on at least one loaded date are offered. Dates
                     // whose type equals DummyForLogic are left out of this match.
-                    CompetitionType.RefreshRange(_selectCompetitionType.Where(t => _selectCalendarDates2.Where(x => x.CompetitionType != DummyForLogic).Any(d => d.CompetitionType == t.Competition_Type)), EntitySettings.SetFields);
+                    CompetitionType.RefreshRange(_selectCompetitionType.Where(t => _selectCalendarDates.Where(x => x.CompetitionType != DummyForLogic).Any(d => d.CompetitionType == t.Competition_Type)), EntitySettings.SetFields);
                     CompetitionStatuses.Clear();
                     CompetitionStatuses.RefreshRange(_selectCompetitionStatus, EntitySettings.SetFields);
                     PlacingWay.Clear();
                     // FillPlacingWays runs again after the clear, so the entries it adds come
                     // before the loaded placement methods.
                     FillPlacingWays();
-                    PlacingWay.RefreshRange(_selectPlacingWay, EntitySettings.SetFields);
+                    PlacingWay.RefreshRange(_selectPlacingWays, EntitySettings.SetFields);
                     // Called last, after every lookup is filled, so the rules are committed
                     // against complete reference lists.
                     Entity.CommitDef();
