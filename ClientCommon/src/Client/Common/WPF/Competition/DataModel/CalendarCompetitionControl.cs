@@ -18,7 +18,7 @@ namespace Velvotra.Client.Common.WPF.Competition.DataModel
 
         public int CompetitionId { get; protected set; }
 
-        public Dictionary<string, object> Сompetition { get; protected set; }
+        public Dictionary<string, object> Competition { get; protected set; }
 
         public bool IsEditCalendarInfo { get; protected set; }
 

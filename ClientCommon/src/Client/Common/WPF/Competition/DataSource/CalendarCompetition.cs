@@ -32,7 +32,7 @@ namespace Velvotra.Client.Common.WPF.Competition.DataSource
         {
             // Saves the edited calendar as a whole. The result counts as failed only when the
             // server returns a message of error type, so warnings alone still let it succeed.
-            ErrorMessage[] _errors = ServerProxyCommon.Instance.CompetitionCalendarSave(CompetitionId, CalendarEntityHelper.ToCompetition(Entity.ToExports(), Сompetition));
+            ErrorMessage[] _errors = ServerProxyCommon.Instance.CompetitionCalendarSave(CompetitionId, CalendarEntityHelper.ToCompetition(Entity.ToExports(), Competition));
             var _result = !_errors.Any(x => x.Type == MessageType.Error);
             //обновление выполняется в UI потоке
             doWordMainThread = (isSuccess) =>
@@ -77,8 +77,8 @@ namespace Velvotra.Client.Common.WPF.Competition.DataSource
             _request.AddRequest("CompetitionErrorCheck", CompetitionId);
             _request.AddRequest("GetDayOff");//выходные дни
             _request.Request = ServerProxyCommon.Instance.GetClientMultiRequsts(_request.Request);
-            Сompetition = _request.GetRequestNextValue<Dictionary<String, Object>>();
-            if (Сompetition == null)
+            Competition = _request.GetRequestNextValue<Dictionary<String, Object>>();
+            if (Competition == null)
                 throw new CalendarCompetitionException("Невозможно загрузить календарь торгов." + Environment.NewLine +
                     "Не удалось загрузить данные по торгам. Обратитесь за помощью в техническую поддержку.");
             CompetitionDatesTable[] _dates = _request.GetRequestNextValue<CompetitionDatesTable[]>();
@@ -100,7 +100,7 @@ namespace Velvotra.Client.Common.WPF.Competition.DataSource
             // defined by CompetitionDatesTable's comparison.
             _sortedDates.Sort();
             //функция для генерирования CompetitionCalendar 
-            CalendarEntityHelper.GetCalendarInfo(_calendar, Сompetition, IsEditCalendarInfo, _sortedDates.ToArray(),
+            CalendarEntityHelper.GetCalendarInfo(_calendar, Competition, IsEditCalendarInfo, _sortedDates.ToArray(),
                 new ICalendarPropertyCustom[] { new CalendarPropertyCustom(){ ElementKind = CalendarElementKind.ceCheck, 
                     PropertyName = "AvoidVerify", PropertyDesc = "Игнорирование проверок"} });
             if (_calendar == null || !_calendar.Any())
