@@ -420,22 +420,22 @@ namespace Velvotra.Common
                             if (_valueControls.ContainsKey(secondParameter.Name) && secondParameter.Required == true &&
                                     secondParameter.Name.ToLower() == needtocheckParameter.Value)
                             {
-                                DataGridViewCell cell = _valueControls[parameter.Name];
-                                DataGridViewCell cell2 = _valueControls[secondParameter.Name];
+                                DataGridViewCell beginCell = _valueControls[parameter.Name];
+                                DataGridViewCell endCell = _valueControls[secondParameter.Name];
 
                                 // Only required, displayed parameters whose lower-cased names
                                 // match a pair are compared, and only when both values are
                                 // DateTime. The comparison includes the time part.
-                                if (cell.Value != null && cell.Value.ToString() != "" &&
-                                        cell.Value is DateTime && cell2.Value != null && cell2.Value.ToString() != "" &&
-                                        cell2.Value is DateTime )
+                                if (beginCell.Value != null && beginCell.Value.ToString() != "" &&
+                                        beginCell.Value is DateTime && endCell.Value != null && endCell.Value.ToString() != "" &&
+                                        endCell.Value is DateTime )
                                 {
-                                    DateTime begin = (DateTime)cell.Value;
-                                    DateTime end = (DateTime)cell2.Value;
+                                    DateTime begin = (DateTime)beginCell.Value;
+                                    DateTime end = (DateTime)endCell.Value;
                                     if (begin > end)
                                     {
-                                        cell.ErrorText = "Дата начала должна быть меньше даты конца";
-                                        cell2.ErrorText = "Дата окончания должна быть больше даты начала";
+                                        beginCell.ErrorText = "Дата начала должна быть меньше даты конца";
+                                        endCell.ErrorText = "Дата окончания должна быть больше даты начала";
                                         isBadFill = true;
                                     }
                                 }
@@ -719,20 +719,20 @@ namespace Velvotra.Common
                 return;
             }
 
-            var comboBox2 = e.Control as DataGridViewComboBoxEditingControl;
-            if (comboBox2 == null)
+            var editingCombo = e.Control as DataGridViewComboBoxEditingControl;
+            if (editingCombo == null)
                 return;
-            if (comboBox2.Tag is int)
-                comboBox2.DropDownHeight = (int)comboBox2.Tag;
+            if (editingCombo.Tag is int)
+                editingCombo.DropDownHeight = (int)editingCombo.Tag;
 
             if (parameter.Searchable)
             {
-                comboBox2.DropDownStyle = ComboBoxStyle.DropDown;
-                comboBox2.Validating += ComboBoxValidating;
+                editingCombo.DropDownStyle = ComboBoxStyle.DropDown;
+                editingCombo.Validating += ComboBoxValidating;
             }
             else
             {
-                comboBox2.DropDownStyle = ComboBoxStyle.DropDownList;
+                editingCombo.DropDownStyle = ComboBoxStyle.DropDownList;
             }
         }
 

@@ -455,11 +455,11 @@ namespace Velvotra.Client.Common.WPF
 					Caption = "Все пользователи",
 					Template = (ControlTemplate)base.FindResource("ChatPanelTemplate")
 				};
-				chatLayoutPanel.GotFocus += delegate(object a, RoutedEventArgs b)
+				chatLayoutPanel.GotFocus += delegate(object sender, RoutedEventArgs e)
 				{
 					chatLayoutPanel.Caption = chatLayoutPanel.Caption.ToString().Replace(" *", "");
 				};
-				this.tgUsers.SelectedItemChanged += delegate(object a, DevExpress.Xpf.Docking.Base.SelectedItemChangedEventArgs b)
+				this.tgUsers.SelectedItemChanged += delegate(object sender, DevExpress.Xpf.Docking.Base.SelectedItemChangedEventArgs e)
 				{
 					if (object.Equals(this.tgUsers.SelectedItem, chatLayoutPanel))
 					{
@@ -467,11 +467,11 @@ namespace Velvotra.Client.Common.WPF
 					}
 				};
 				this.tgUsers.Add(chatLayoutPanel);
-				chatLayoutPanel.GotFocus += delegate(object a, RoutedEventArgs b)
+				chatLayoutPanel.GotFocus += delegate(object sender, RoutedEventArgs e)
 				{
 					chatLayoutPanel.Caption = chatLayoutPanel.Caption.ToString().Replace(" *", "");
 				};
-				this.tgUsers.SelectedItemChanged += delegate(object a, DevExpress.Xpf.Docking.Base.SelectedItemChangedEventArgs b)
+				this.tgUsers.SelectedItemChanged += delegate(object sender, DevExpress.Xpf.Docking.Base.SelectedItemChangedEventArgs e)
 				{
 					if (object.Equals(this.tgUsers.SelectedItem, chatLayoutPanel))
 					{
@@ -1036,11 +1036,11 @@ namespace Velvotra.Client.Common.WPF
 				Template = (ControlTemplate)base.FindResource("ChatPanelTemplate")
 			};
 			this.tgUsers.Add(chatLayoutPanel);
-			chatLayoutPanel.GotFocus += delegate(object a, RoutedEventArgs b)
+			chatLayoutPanel.GotFocus += delegate(object sender, RoutedEventArgs e)
 			{
 				chatLayoutPanel.Caption = chatLayoutPanel.Caption.ToString().Replace(" *", "");
 			};
-			this.tgUsers.SelectedItemChanged += delegate(object a, DevExpress.Xpf.Docking.Base.SelectedItemChangedEventArgs b)
+			this.tgUsers.SelectedItemChanged += delegate(object sender, DevExpress.Xpf.Docking.Base.SelectedItemChangedEventArgs e)
 			{
 				if (object.Equals(this.tgUsers.SelectedItem, chatLayoutPanel))
 				{
