@@ -322,12 +322,12 @@ namespace Velvotra.Common
         {
             foreach (var root in _catalogRoots)
             {
-                var nodeTree = new TreeNode(GetNameForNode(root)) { Tag = (object) root };
+                var nodeTree = new TreeNode(GetNameForNode(root)) { Tag = root };
                 catalogTreeView.Nodes.Add(nodeTree);
 
                 foreach (var child in root.Children)
                 {
-                    var childNode = new TreeNode(GetNameForNode(child)) { Tag = (object) child };
+                    var childNode = new TreeNode(GetNameForNode(child)) { Tag = child };
                     nodeTree.Nodes.Add(childNode);
                 }
             }
@@ -426,7 +426,7 @@ namespace Velvotra.Common
                 {
                     foreach (var child in ((CatalogNode) node.Tag).Children)
                     {
-                        TreeNode newNode = new TreeNode(GetNameForNode(child)) {Tag = (object) child};
+                        TreeNode newNode = new TreeNode(GetNameForNode(child)) {Tag = child};
                         node.Nodes.Add(newNode);
 
                         SetNodeCheckedState(selectedCompGroup, newNode);
