@@ -121,26 +121,26 @@ namespace Velvotra.Common
 		/// </summary>
 		public CriteriaTreeListView()
 		{
-			CheckBox c1 = new CheckBox();
-			_addTypedControl(c1, Criterias.CriteriaType.Object.ToString(), "Criteria", true);
-			_addTypedControl(c1, Criterias.CriteriaType.MainGroup.ToString(), "Criteria", true);
-			_addTypedControl(c1, Criterias.CriteriaType.Addition.ToString(), "Criteria", true);
-			_addTypedControl(c1, Criterias.CriteriaType.Position.ToString(), "Criteria", true);
-			_addTypedControl(c1, Criterias.CriteriaType.Criteria.ToString(), "Criteria", true);
-			_addTypedControl(c1, Criterias.CriteriaType.Requirements.ToString(), "Criteria", true);
-			_addTypedControl(c1, Criterias.CriteriaType.Parent.ToString(), "Criteria", true);
-			_addTypedControl(c1, Criterias.CriteriaType.ObjectProperty.ToString(), "Criteria", true);
+			CheckBox checkBox = new CheckBox();
+			_addTypedControl(checkBox, Criterias.CriteriaType.Object.ToString(), "Criteria", true);
+			_addTypedControl(checkBox, Criterias.CriteriaType.MainGroup.ToString(), "Criteria", true);
+			_addTypedControl(checkBox, Criterias.CriteriaType.Addition.ToString(), "Criteria", true);
+			_addTypedControl(checkBox, Criterias.CriteriaType.Position.ToString(), "Criteria", true);
+			_addTypedControl(checkBox, Criterias.CriteriaType.Criteria.ToString(), "Criteria", true);
+			_addTypedControl(checkBox, Criterias.CriteriaType.Requirements.ToString(), "Criteria", true);
+			_addTypedControl(checkBox, Criterias.CriteriaType.Parent.ToString(), "Criteria", true);
+			_addTypedControl(checkBox, Criterias.CriteriaType.ObjectProperty.ToString(), "Criteria", true);
 
-			TextBox b = new TextBox();
-			b.Multiline = true;
-			_addTypedControl(b, Criterias.CriteriaType.Object.ToString(), "Attrib_TextValue", true);
-			_addTypedControl(b, Criterias.CriteriaType.MainGroup.ToString(), "Attrib_TextValue", true);
-			_addTypedControl(b, Criterias.CriteriaType.Addition.ToString(), "Attrib_TextValue", true);
-			_addTypedControl(b, Criterias.CriteriaType.Position.ToString(), "Attrib_TextValue", true);
-			_addTypedControl(b, Criterias.CriteriaType.Criteria.ToString(), "Attrib_TextValue", true);
-			_addTypedControl(b, Criterias.CriteriaType.Requirements.ToString(), "Attrib_TextValue", true);
-			_addTypedControl(b, Criterias.CriteriaType.Parent.ToString(), "Attrib_TextValue", true);
-			_addTypedControl(b, Criterias.CriteriaType.ObjectProperty.ToString(), "Attrib_TextValue", true);
+			TextBox textBox = new TextBox();
+			textBox.Multiline = true;
+			_addTypedControl(textBox, Criterias.CriteriaType.Object.ToString(), "Attrib_TextValue", true);
+			_addTypedControl(textBox, Criterias.CriteriaType.MainGroup.ToString(), "Attrib_TextValue", true);
+			_addTypedControl(textBox, Criterias.CriteriaType.Addition.ToString(), "Attrib_TextValue", true);
+			_addTypedControl(textBox, Criterias.CriteriaType.Position.ToString(), "Attrib_TextValue", true);
+			_addTypedControl(textBox, Criterias.CriteriaType.Criteria.ToString(), "Attrib_TextValue", true);
+			_addTypedControl(textBox, Criterias.CriteriaType.Requirements.ToString(), "Attrib_TextValue", true);
+			_addTypedControl(textBox, Criterias.CriteriaType.Parent.ToString(), "Attrib_TextValue", true);
+			_addTypedControl(textBox, Criterias.CriteriaType.ObjectProperty.ToString(), "Attrib_TextValue", true);
 
 			InitializeComponent();
 			LargeImageList = imageList1;
@@ -572,17 +572,17 @@ namespace Velvotra.Common
 			if (AllowEditUsingKLADR())
 			{
 				if (SelectedItems.Count == 0) return;
-				Velvotra.Messages.OrderDestinationAddress a;
+				Velvotra.Messages.OrderDestinationAddress address;
 				if (dr["Attrib_TextValue"].ToString() != string.Empty && dr["Attrib_TextValue"] != null &&
 					dr["SystemData"].ToString() != string.Empty && dr["SystemData"] != null)
 				{
-					a = new Velvotra.Messages.OrderDestinationAddress(dr["SystemData"].ToString());
+					address = new Velvotra.Messages.OrderDestinationAddress(dr["SystemData"].ToString());
 				}
 				else
 				{
-					a = new Velvotra.Messages.OrderDestinationAddress();
+					address = new Velvotra.Messages.OrderDestinationAddress();
 				}
-				using (System.Windows.Forms.Form f = new OrderDestinationAddressForm(a))
+				using (System.Windows.Forms.Form f = new OrderDestinationAddressForm(address))
 				{
 					if (f.ShowDialog(this) == DialogResult.OK)
 					{

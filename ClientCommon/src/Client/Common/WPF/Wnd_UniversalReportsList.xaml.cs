@@ -163,8 +163,8 @@ namespace Velvotra.Client.Common.WPF
             {
                 // Any failure, including the lookup by Name, is shown to the user instead of
                 // propagating.
-                var n = new UniversalReportForm(ClientReport.List[report.Name]);
-                n.ShowDialog();
+                var form = new UniversalReportForm(ClientReport.List[report.Name]);
+                form.ShowDialog();
             }
             catch (Exception ex)
             {
