@@ -628,13 +628,13 @@ namespace Velvotra.Common
 
             // The pop-up shows "Name:", a line break, then the value with its unit.
             string proptext = lvLot_Head.SelectedItems[0].SubItems[0].Text + ": \r\n" + lvLot_Head.SelectedItems[0].SubItems[1].Text;
-            TextBox text = new TextBox();
-            text.Text = proptext;
-            text.ReadOnly = true;
-            text.Multiline = true;
-            text.Size = new System.Drawing.Size(500, 400);
-            text.Select(0, 0);
-            using (PopupForm frm = new PopupForm("Требование по лоту", text))
+            TextBox textBox = new TextBox();
+            textBox.Text = proptext;
+            textBox.ReadOnly = true;
+            textBox.Multiline = true;
+            textBox.Size = new System.Drawing.Size(500, 400);
+            textBox.Select(0, 0);
+            using (PopupForm frm = new PopupForm("Требование по лоту", textBox))
             {
                 frm.FormBorderStyle = FormBorderStyle.SizableToolWindow;
                 frm.bOkText = "Закрыть";

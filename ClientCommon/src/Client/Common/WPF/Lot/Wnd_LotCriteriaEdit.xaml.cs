@@ -405,11 +405,11 @@ namespace Velvotra.Client.Common.WPF.Lot
             // them first.
             if (string.IsNullOrWhiteSpace(addInfoType)) return;
 
-            foreach (object obj in cb_OperatingCosts_AddInfoType.Items)
+            foreach (object item in cb_OperatingCosts_AddInfoType.Items)
             {
                 // Index 0 of Items is the disabled ComboBoxItem header. Only the CheckBox items
                 // are reset.
-                if (obj is CheckBox) (obj as CheckBox).IsChecked = false;
+                if (item is CheckBox) (item as CheckBox).IsChecked = false;
             }
 
             string[] splittedData = addInfoType.Split(new char[] { ' ', ',' });
@@ -1342,14 +1342,14 @@ namespace Velvotra.Client.Common.WPF.Lot
                 // The string is rebuilt from scratch as "index, " for each checked type, for
                 // example "1, 3, ". parseAddInfoType reads this exact format back.
                 l_operatingCosts.CriteriaAddInfoType = string.Empty;
-                foreach (object obj in cb_OperatingCosts_AddInfoType.Items)
+                foreach (object item in cb_OperatingCosts_AddInfoType.Items)
                 {
-                    if (!(obj is CheckBox)) continue;
-                    if ((bool)(obj as CheckBox).IsChecked)
+                    if (!(item is CheckBox)) continue;
+                    if ((bool)(item as CheckBox).IsChecked)
                     {
                         // IndexOf counts the disabled header as 0, so the stored values are 1 to
                         // 3.
-                        l_operatingCosts.CriteriaAddInfoType += string.Format("{0}, ", cb_OperatingCosts_AddInfoType.Items.IndexOf(obj));
+                        l_operatingCosts.CriteriaAddInfoType += string.Format("{0}, ", cb_OperatingCosts_AddInfoType.Items.IndexOf(item));
                     }
                 }
                 l_operatingCosts.Comment = string.IsNullOrWhiteSpace(tb_OperatingCosts_Comment.Text) ? string.Empty : tb_OperatingCosts_Comment.Text;
