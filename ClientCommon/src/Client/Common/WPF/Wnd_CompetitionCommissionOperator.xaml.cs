@@ -183,9 +183,8 @@ namespace Velvotra.Client.Common.WPF
 		{
 			get
 			{
-				CompetitionDocumentInfo protokol = this.Protokol;
 				// True when either a stored protocol file or a locally generated report exists.
-				return !String.IsNullOrEmpty((protokol == null) ? null : protokol.FileName) || !String.IsNullOrEmpty(this.ProtokolTempPath);
+				return !String.IsNullOrEmpty(this.Protokol?.FileName) || !String.IsNullOrEmpty(this.ProtokolTempPath);
 			}
 		}
 
@@ -193,12 +192,7 @@ namespace Velvotra.Client.Common.WPF
 		{
 			get
 			{
-				CompComSession comSession = this.ComSession;
-				if (comSession == null)
-				{
-					return null;
-				}
-				return comSession.Protokol;
+				return this.ComSession?.Protokol;
 			}
 		}
 
@@ -996,11 +990,11 @@ namespace Velvotra.Client.Common.WPF
 				return;
 			}
 			Image image = sender as Image;
-			EditGridCellData cellData = ((image != null) ? image.DataContext : null) as EditGridCellData;
-			CompComUser compComUser = ((cellData != null) ? cellData.RowData.Row : null) as CompComUser;
+			EditGridCellData cellData = image?.DataContext as EditGridCellData;
+			CompComUser compComUser = cellData?.RowData.Row as CompComUser;
 			if (compComUser == null)
 			{
-				compComUser = ((image != null) ? image.DataContext : null) as CompComUser;
+				compComUser = image?.DataContext as CompComUser;
 				if (compComUser == null)
 				{
 					return;
@@ -1162,11 +1156,11 @@ namespace Velvotra.Client.Common.WPF
 				return;
 			}
 			Image image = sender as Image;
-			EditGridCellData cellData = ((image != null) ? image.DataContext : null) as EditGridCellData;
-			CompComUser compComUser = ((cellData != null) ? cellData.RowData.Row : null) as CompComUser;
+			EditGridCellData cellData = image?.DataContext as EditGridCellData;
+			CompComUser compComUser = cellData?.RowData.Row as CompComUser;
 			if (compComUser == null)
 			{
-				compComUser = ((image != null) ? image.DataContext : null) as CompComUser;
+				compComUser = image?.DataContext as CompComUser;
 				if (compComUser == null)
 				{
 					return;
