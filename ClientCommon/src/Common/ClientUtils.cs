@@ -100,7 +100,7 @@ namespace Velvotra.Common
 
             //Запись последующих блоков файла.
 
-            for (int i2 = 2; (partLength * (i2 - 1)) < fs.Length; i2++)
+            for (int partNumber = 2; (partLength * (partNumber - 1)) < fs.Length; partNumber++)
             {
                 partBytes = new byte[partLength];
 
@@ -129,7 +129,7 @@ namespace Velvotra.Common
                     ServerProxyCommon.Instance.CleanTempFileData(guid.Value);
                     return null;
                 }
-                progressBar.Percent(i2);
+                progressBar.Percent(partNumber);
 
             }
 
@@ -610,9 +610,9 @@ namespace Velvotra.Common
 
                     //Запись последующих блоков файла.
 
-                    for (int i2 = 2; (partLength * (i2 - 1)) < ms.Length; i2++)
+                    for (int partNumber = 2; (partLength * (partNumber - 1)) < ms.Length; partNumber++)
                     {
-                        GlobalOperatorInfo.CurForProgress = i2;
+                        GlobalOperatorInfo.CurForProgress = partNumber;
                         partBytes = new byte[partLength];
 
                         var readedReaded = ms.Read(partBytes, 0, partLength);
