@@ -967,17 +967,17 @@ namespace Velvotra.Common.OpenAuction
                 case ServerAction.Update:
                     // Only the changes since the last SaveState are sent. The summarize flag tells
                     // the server whether to recount the results in the same call.
-                    Velvotra.Messages.OpenAuction.OpenAuctionData _data2 = ServerProxyCommon.Instance.OpenAuctionUpdateData(_competitionId, _data.GetChanges(), _summarize);
-                    if (_data2 != null)
+                    Velvotra.Messages.OpenAuction.OpenAuctionData _updatedData = ServerProxyCommon.Instance.OpenAuctionUpdateData(_competitionId, _data.GetChanges(), _summarize);
+                    if (_updatedData != null)
                     {
-                        _data.Merge(_data2);
+                        _data.Merge(_updatedData);
                         _data.LinkCollections();
                         _data.SaveState();
 
                         // обновляем только нужные данные на форме (проверка на соединение)
-                        _competitionUpdated = _data2.Competition != null;
-                        _lotsUpdated = _data2.Lots.Count > 0;
-                        _candidatesUpdated = _data2.Candidates.Count > 0;
+                        _competitionUpdated = _updatedData.Competition != null;
+                        _lotsUpdated = _updatedData.Lots.Count > 0;
+                        _candidatesUpdated = _updatedData.Candidates.Count > 0;
                     }
                     else
                     {
