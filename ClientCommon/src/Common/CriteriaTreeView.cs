@@ -552,7 +552,7 @@ namespace Velvotra.Common
 
             switch (m.Msg)
             {
-                case (int)CriteriaTreeView.WM_PAINT:
+                case CriteriaTreeView.WM_PAINT:
                     node = this.SelectedNode;
                     if (node == null)
                     {
