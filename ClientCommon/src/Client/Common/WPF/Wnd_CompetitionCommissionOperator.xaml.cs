@@ -348,8 +348,8 @@ namespace Velvotra.Client.Common.WPF
 		private void GetComissionWaitReply()
 		{
 			// Each pending reply is fed through the same handler used for duplex pushes.
-			List<List<object>> list = (List<List<object>>)ServerProxyCommon.Instance.GetComissionWaitReply();
-			foreach (List<object> reply in list)
+			List<List<object>> replies = (List<List<object>>)ServerProxyCommon.Instance.GetComissionWaitReply();
+			foreach (List<object> reply in replies)
 			{
 				this.ServerDuplexReplied(new ServerDuplexReplyEventArgs(new List<object>
 				{
