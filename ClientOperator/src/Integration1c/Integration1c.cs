@@ -9980,7 +9980,7 @@ namespace Velvotra.Client.Operator.Integration1с
                 props.Add(new x1cProp());
                 props.Last().Name = "КБК";
                 props.Last().Type = "СправочникСсылка.КБК";
-                x1cLink x1cLink2 = new x1cLink();
+                x1cLink kbkLink = new x1cLink();
                 string kbkCode = string.Empty;
                 // Codes for years before 2016 are cut to 17 characters, later ones to 20. A code
                 // shorter than the limit is used whole. For example, a 25-character code for 2017
@@ -10007,12 +10007,12 @@ namespace Velvotra.Client.Operator.Integration1с
                     ServerProxyCommon.Instance.AddKBKCorrelation(kbkGuid, kbkCode);
                 }
 
-                x1cLink2.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", kbkGuid));
+                kbkLink.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", kbkGuid));
                 // npp is incremented before createKBK, which does not increment it. The КБК link
                 // and the КБК object therefore carry the same number.
                 npp++;
-                x1cLink2.Npp = npp.ToString();
-                props.Last().Link = x1cLink2;
+                kbkLink.Npp = npp.ToString();
+                props.Last().Link = kbkLink;
                 if (!string.IsNullOrEmpty(kbkCode))
                 {
                     list.Add(createKBK(kbkGuid, kbkCode, ref npp));
@@ -10025,42 +10025,42 @@ namespace Velvotra.Client.Operator.Integration1с
                 props.Add(new x1cProp());
                 props.Last().Name = "КОСГУ";
                 props.Last().Type = "СправочникСсылка.КОСГУ";
-                x1cLink x1cLink3 = new x1cLink();
+                x1cLink kosguLink = new x1cLink();
                 // КОСГУ is the last three characters of the full, untruncated code. A code of
                 // exactly three characters or fewer gets an empty КОСГУ code.
                 if (!string.IsNullOrEmpty(item.Code) && item.Code.Length > 3)
                 {
-                    x1cLink3.Props.Add(new x1cProp("Код", "Строка", item.Code.Substring(item.Code.Length - 3, 3)));
+                    kosguLink.Props.Add(new x1cProp("Код", "Строка", item.Code.Substring(item.Code.Length - 3, 3)));
                 }
                 else
                 {
-                    x1cLink3.Props.Add(new x1cProp("Код", "Строка", ""));
+                    kosguLink.Props.Add(new x1cProp("Код", "Строка", ""));
                 }
 
                 npp++;
-                x1cLink3.Npp = npp.ToString();
-                props.Last().Link = x1cLink3;
+                kosguLink.Npp = npp.ToString();
+                props.Last().Link = kosguLink;
             }
 
             props.Add(new x1cProp());
             props.Last().Name = "Регистратор";
             props.Last().Type = "ДокументСсылка.ПланФинансированияОбязательства";
-            x1cLink x1cLink4 = new x1cLink();
-            x1cLink4.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", pppGuid));
-            x1cLink4.Props.Add(new x1cProp("Код", "Строка", ""));
+            x1cLink registrarLink = new x1cLink();
+            registrarLink.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", pppGuid));
+            registrarLink.Props.Add(new x1cProp("Код", "Строка", ""));
             // A missing position date falls back to today's date, with the time dropped. The same
             // fallback is used for Период so the two dates agree.
-            x1cLink4.Props.Add(new x1cProp("Дата", "Дата", convertTo1cDate(DogPos.Date ?? DateTime.Now.Date)));
-            x1cLink4.Npp = PlanNpp.ToString();
-            props.Last().Link = x1cLink4;
+            registrarLink.Props.Add(new x1cProp("Дата", "Дата", convertTo1cDate(DogPos.Date ?? DateTime.Now.Date)));
+            registrarLink.Npp = PlanNpp.ToString();
+            props.Last().Link = registrarLink;
             props.Add(new x1cProp());
             props.Last().Name = "ИсточникСредств";
             props.Last().Type = "СправочникСсылка.ИсточникиСредств";
-            x1cLink x1cLink5 = new x1cLink();
-            x1cLink5.Props.Add(new x1cProp("Код", "Строка", "01"));
+            x1cLink fundsSourceLink = new x1cLink();
+            fundsSourceLink.Props.Add(new x1cProp("Код", "Строка", "01"));
             npp++;
-            x1cLink5.Npp = npp.ToString();
-            props.Last().Link = x1cLink5;
+            fundsSourceLink.Npp = npp.ToString();
+            props.Last().Link = fundsSourceLink;
             props.Add(new x1cProp("Период", "Дата", convertTo1cDate(DogPos.Date ?? DateTime.Now.Date)));
             props.Add(new x1cProp());
             props.Last().Name = "СуммаВРублях";
@@ -10103,7 +10103,7 @@ namespace Velvotra.Client.Operator.Integration1с
             props.Add(new x1cProp());
             props.Last().Name = "КБК";
             props.Last().Type = "СправочникСсылка.КБК";
-            x1cLink x1cLink2 = new x1cLink();
+            x1cLink kbkLink = new x1cLink();
             // Only the first 17 characters identify the КБК here, whatever the year.
             string kbkGuid = ServerProxyCommon.Instance.GetGuidKBK(kbkValue.Substring(0, 17));
             if (string.IsNullOrEmpty(kbkGuid))
@@ -10112,10 +10112,10 @@ namespace Velvotra.Client.Operator.Integration1с
                 ServerProxyCommon.Instance.AddKBKCorrelation(kbkGuid, kbkValue.Substring(0, 17));
             }
 
-            x1cLink2.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", kbkGuid));
+            kbkLink.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", kbkGuid));
             npp++;
-            x1cLink2.Npp = npp.ToString();
-            props.Last().Link = x1cLink2;
+            kbkLink.Npp = npp.ToString();
+            props.Last().Link = kbkLink;
             if (!string.IsNullOrEmpty(kbkValue))
             {
                 list.Add(createKBK(kbkGuid, kbkValue.Substring(0, 17), ref npp));
@@ -10128,39 +10128,39 @@ namespace Velvotra.Client.Operator.Integration1с
             props.Add(new x1cProp());
             props.Last().Name = "КОСГУ";
             props.Last().Type = "СправочникСсылка.КОСГУ";
-            x1cLink x1cLink3 = new x1cLink();
+            x1cLink kosguLink = new x1cLink();
             if (!string.IsNullOrEmpty(kbkValue))
             {
                 // КОСГУ is taken from the last three characters of the full kbkValue, not the
                 // truncated one.
-                x1cLink3.Props.Add(new x1cProp("Код", "Строка", kbkValue.Substring(kbkValue.Length - 3, 3)));
+                kosguLink.Props.Add(new x1cProp("Код", "Строка", kbkValue.Substring(kbkValue.Length - 3, 3)));
             }
             else
             {
-                x1cLink3.Props.Add(new x1cProp("Код", "Строка", ""));
+                kosguLink.Props.Add(new x1cProp("Код", "Строка", ""));
             }
 
             npp++;
-            x1cLink3.Npp = npp.ToString();
-            props.Last().Link = x1cLink3;
+            kosguLink.Npp = npp.ToString();
+            props.Last().Link = kosguLink;
             props.Add(new x1cProp());
             props.Last().Name = "Регистратор";
             props.Last().Type = "ДокументСсылка.ПланФинансированияОбязательства";
-            x1cLink x1cLink4 = new x1cLink();
-            x1cLink4.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", pppGuid));
+            x1cLink registrarLink = new x1cLink();
+            registrarLink.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", pppGuid));
             // TradeDate is converted with Convert.ToDateTime, so its text must parse in the
             // current culture.
-            x1cLink4.Props.Add(new x1cProp("Дата", "Дата", convertTo1cDate(Convert.ToDateTime(pp.TradeDate))));
-            x1cLink4.Npp = PlanNpp.ToString();
-            props.Last().Link = x1cLink4;
+            registrarLink.Props.Add(new x1cProp("Дата", "Дата", convertTo1cDate(Convert.ToDateTime(pp.TradeDate))));
+            registrarLink.Npp = PlanNpp.ToString();
+            props.Last().Link = registrarLink;
             props.Add(new x1cProp());
             props.Last().Name = "ИсточникСредств";
             props.Last().Type = "СправочникСсылка.ИсточникиСредств";
-            x1cLink x1cLink5 = new x1cLink();
-            x1cLink5.Props.Add(new x1cProp("Код", "Строка", "01"));
+            x1cLink fundsSourceLink = new x1cLink();
+            fundsSourceLink.Props.Add(new x1cProp("Код", "Строка", "01"));
             npp++;
-            x1cLink5.Npp = npp.ToString();
-            props.Last().Link = x1cLink5;
+            fundsSourceLink.Npp = npp.ToString();
+            props.Last().Link = fundsSourceLink;
             props.Add(new x1cProp("Период", "Дата", convertTo1cDate(Convert.ToDateTime(pp.TradeDate))));
             props.Add(new x1cProp());
             props.Last().Name = "СуммаВРублях";
@@ -10239,10 +10239,10 @@ namespace Velvotra.Client.Operator.Integration1с
             list.Add(new x1cProp());
             list.Last().Name = "Договор";
             list.Last().Type = "СправочникСсылка.Договоры";
-            x1cLink x1cLink2 = new x1cLink();
-            x1cLink2.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", DogovorGuid));
-            x1cLink2.Npp = DogovorNpp.ToString();
-            list.Last().Link = x1cLink2;
+            x1cLink dogovorLink = new x1cLink();
+            dogovorLink.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", DogovorGuid));
+            dogovorLink.Npp = DogovorNpp.ToString();
+            list.Last().Link = dogovorLink;
             list.Add(new x1cProp("Утвержден", "Булево", "true"));
             x1cObj.Elements.AddRange(list);
             x1cObj.Link = x1cLink;
@@ -10264,55 +10264,55 @@ namespace Velvotra.Client.Operator.Integration1с
             x1cObj x1cObj = new x1cObj();
             npp++;
             x1cObj.Npp = npp.ToString();
-            List<x1cProp> list2 = new List<x1cProp>();
+            List<x1cProp> props = new List<x1cProp>();
             x1cLink x1cLink = new x1cLink();
             x1cLink.Npp = npp.ToString();
             x1cLink.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", guid));
             x1cLink.Props.Add(new x1cProp("Дата", "Дата", convertTo1cDate(date ?? DateTime.Now.Date)));
             x1cLink.Props.Add(new x1cProp("Номер", "Строка", ""));
-            list2.Add(new x1cProp());
-            list2.Last().Name = "ВидОперации";
-            list2.Last().Type = "СправочникСсылка.ВидыОпераций";
-            x1cLink x1cLink2 = new x1cLink();
+            props.Add(new x1cProp());
+            props.Last().Name = "ВидОперации";
+            props.Last().Type = "СправочникСсылка.ВидыОпераций";
+            x1cLink operationKindLink = new x1cLink();
             // The operation kind is referenced by its predefined element name rather than by a
             // guid.
-            x1cLink2.Props.Add(new x1cProp("{ИмяПредопределенногоЭлемента}", "Строка", "ПринятоеБюджетноеОбязательство_ЗаСчетЛБО"));
+            operationKindLink.Props.Add(new x1cProp("{ИмяПредопределенногоЭлемента}", "Строка", "ПринятоеБюджетноеОбязательство_ЗаСчетЛБО"));
             npp++;
-            x1cLink2.Npp = npp.ToString();
-            list2.Last().Link = x1cLink2;
-            list2.Add(new x1cProp());
-            list2.Last().Name = "ЛицевойСчет";
-            list2.Last().Type = "СправочникСсылка.ЛицевыеСчета";
-            x1cLink x1cLink3 = new x1cLink();
+            operationKindLink.Npp = npp.ToString();
+            props.Last().Link = operationKindLink;
+            props.Add(new x1cProp());
+            props.Last().Name = "ЛицевойСчет";
+            props.Last().Type = "СправочникСсылка.ЛицевыеСчета";
+            x1cLink accountLink = new x1cLink();
             // The account is matched by its name "Бюджет".
-            x1cLink3.Props.Add(new x1cProp("Наименование", "Строка", "Бюджет"));
+            accountLink.Props.Add(new x1cProp("Наименование", "Строка", "Бюджет"));
             npp++;
-            x1cLink3.Npp = npp.ToString();
-            list2.Last().Link = x1cLink3;
-            list2.Add(new x1cProp());
-            list2.Last().Name = "Договор";
-            list2.Last().Type = "СправочникСсылка.Договоры";
-            x1cLink x1cLink4 = new x1cLink();
-            x1cLink4.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", dogovorGuid));
-            x1cLink4.Npp = dogovorNpp.ToString();
-            list2.Last().Link = x1cLink4;
-            list2.Add(new x1cProp("ПометкаУдаления", "Булево", "false"));
-            list2.Add(new x1cProp("Проведен", "Булево", "true"));
-            list2.Add(new x1cProp());
-            list2.Last().Name = "ПланФинансирования";
-            list2.Last().Type = "ДокументСсылка.ПланФинансированияОбязательства";
-            x1cLink x1cLink5 = new x1cLink();
-            x1cLink5.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", planGuid));
-            x1cLink5.Npp = planNpp.ToString();
-            list2.Last().Link = x1cLink5;
-            list2.Add(new x1cProp());
-            list2.Last().Name = "Контрагент";
-            list2.Last().Type = "СправочникСсылка.Контрагенты";
-            list2.Last().Link = contAgentLink;
-            list2.Add(new x1cProp());
-            list2.Last().Name = "Учреждение";
-            list2.Last().Type = "СправочникСсылка.Организации";
-            list2.Last().Link = organisationLink;
+            accountLink.Npp = npp.ToString();
+            props.Last().Link = accountLink;
+            props.Add(new x1cProp());
+            props.Last().Name = "Договор";
+            props.Last().Type = "СправочникСсылка.Договоры";
+            x1cLink dogovorLink = new x1cLink();
+            dogovorLink.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", dogovorGuid));
+            dogovorLink.Npp = dogovorNpp.ToString();
+            props.Last().Link = dogovorLink;
+            props.Add(new x1cProp("ПометкаУдаления", "Булево", "false"));
+            props.Add(new x1cProp("Проведен", "Булево", "true"));
+            props.Add(new x1cProp());
+            props.Last().Name = "ПланФинансирования";
+            props.Last().Type = "ДокументСсылка.ПланФинансированияОбязательства";
+            x1cLink planLink = new x1cLink();
+            planLink.Props.Add(new x1cProp("{УникальныйИдентификатор}", "Строка", planGuid));
+            planLink.Npp = planNpp.ToString();
+            props.Last().Link = planLink;
+            props.Add(new x1cProp());
+            props.Last().Name = "Контрагент";
+            props.Last().Type = "СправочникСсылка.Контрагенты";
+            props.Last().Link = contAgentLink;
+            props.Add(new x1cProp());
+            props.Last().Name = "Учреждение";
+            props.Last().Type = "СправочникСсылка.Организации";
+            props.Last().Link = organisationLink;
 
             // Qualifiers are read from the server for dogovorId, not passed in. They should be the
             // same set that produced kbkObjs, or КБК rows will lack links.
@@ -10388,30 +10388,30 @@ namespace Velvotra.Client.Operator.Integration1с
             summ = qualifiers.Where(q => q.Year == DateTime.Now.Year).Sum(q => q.Summ);
             if (summ > 0)
             {
-                list2.Add(new x1cProp("СуммаНаТекущийГод", "Число", summ.ToString().Replace(',', '.')));
+                props.Add(new x1cProp("СуммаНаТекущийГод", "Число", summ.ToString().Replace(',', '.')));
             }
 
             summ = qualifiers.Where(q => q.Year == DateTime.Now.Year + 1).Sum(q => q.Summ);
             if (summ > 0)
             {
-                list2.Add(new x1cProp("СуммаНаПервыйПлановыйГод", "Число", summ.ToString().Replace(',', '.')));
+                props.Add(new x1cProp("СуммаНаПервыйПлановыйГод", "Число", summ.ToString().Replace(',', '.')));
             }
 
             summ = qualifiers.Where(q => q.Year == DateTime.Now.Year + 2).Sum(q => q.Summ);
             if (summ > 0)
             {
-                list2.Add(new x1cProp("СуммаНаВторойПлановыйГод", "Число", summ.ToString().Replace(',', '.')));
+                props.Add(new x1cProp("СуммаНаВторойПлановыйГод", "Число", summ.ToString().Replace(',', '.')));
             }
 
             summ = qualifiers.Where(q => q.Year == DateTime.Now.Year + 3).Sum(q => q.Summ);
             if (summ > 0)
             {
-                list2.Add(new x1cProp("СуммаНаТретийПлановыйГод", "Число", summ.ToString().Replace(',', '.')));
+                props.Add(new x1cProp("СуммаНаТретийПлановыйГод", "Число", summ.ToString().Replace(',', '.')));
             }
 
             // The breakdown table holds the КБК, КОСГУ and amount rows in qualifier order.
             x1cTablePart tablePart = new x1cTablePart("РасшифровкаОбязательства", xListProps);
-            x1cObj.Elements.AddRange(list2);
+            x1cObj.Elements.AddRange(props);
             x1cObj.TablePart = new List<x1cTablePart>();
             x1cObj.TablePart.Add(tablePart);
             x1cObj.Link = x1cLink;
