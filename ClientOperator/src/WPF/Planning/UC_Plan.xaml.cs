@@ -180,10 +180,10 @@ namespace Velvotra.Client.Operator.WPF.Planning
 				}
 
 				var collection = gridControl.SelectedItems;
-				int valueOrDefault;
+				int selectedCount;
 				bool result;
-				valueOrDefault = ((collection != null) ? collection.Count : 0);
-				if (valueOrDefault != 1)
+				selectedCount = ((collection != null) ? collection.Count : 0);
+				if (selectedCount != 1)
 				{
 					result = false;
 				}
@@ -222,10 +222,10 @@ namespace Velvotra.Client.Operator.WPF.Planning
 				}
 
 				var collection = gridControl.SelectedItems;
-				int valueOrDefault;
+				int selectedCount;
 				string result;
-				valueOrDefault = ((collection != null) ? collection.Count : 0);
-				if (valueOrDefault != 1)
+				selectedCount = ((collection != null) ? collection.Count : 0);
+				if (selectedCount != 1)
 				{
 					result = "Отменить/Отказаться от отмены";
 				}
@@ -279,7 +279,7 @@ namespace Velvotra.Client.Operator.WPF.Planning
 
 					System.Collections.IList selectedItems = gridControl.SelectedItems;
 					bool? hasNonCooperativeRow;
-					int valueOrDefault;
+					int blockingRowFound;
 					if (selectedItems == null)
 					{
 						hasNonCooperativeRow = null;
@@ -291,14 +291,13 @@ namespace Velvotra.Client.Operator.WPF.Planning
 							// The "as bool?" cast turns DBNull into null, so an empty cell does
 							// not count as false.
 							bool? isCooperative = s["IsCooperativeCompetiton"] as bool?;
-							bool valueOrDefault2 = false;
-							return isCooperative.GetValueOrDefault() == valueOrDefault2 && isCooperative != null;
+							return isCooperative.GetValueOrDefault() == false && isCooperative != null;
 						}));
 					}
 
 					// A null selection list is treated like "no blocking row found".
-					valueOrDefault = (hasNonCooperativeRow ?? false) ? 1 : 0;
-					return valueOrDefault == 0;
+					blockingRowFound = (hasNonCooperativeRow ?? false) ? 1 : 0;
+					return blockingRowFound == 0;
 				}
 
 				return false;
