@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the WinForms handle of the tender documents screens
-// on the first commit's history window Wnd_History.
+// Written from its callers: the WinForms handle of the tender documents screens
+// on the history window Wnd_History.
 using Velvotra.Common;
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Messages.Entities;

@@ -1,4 +1,4 @@
-// Written from its caller LotParametersEditForm (declared nowhere in the first commit).
+// Written from its caller LotParametersEditForm.
 using System.IO;
 using System.Runtime.Serialization;
 using Velvotra.Common;

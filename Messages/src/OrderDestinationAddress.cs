@@ -1,4 +1,4 @@
-// Written from its callers CompLotHead, CriteriaTreeListView and AttribManager (declared nowhere in the first commit).
+// Written from its callers CompLotHead, CriteriaTreeListView and AttribManager.
 namespace Velvotra.Messages
 {
     /// <summary>

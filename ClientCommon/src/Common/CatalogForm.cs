@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the catalog tree window from which positions pick a node.
+// Written from its callers: the catalog tree window from which positions pick a node.
 using System;
 using System.ComponentModel;
 using System.Drawing;

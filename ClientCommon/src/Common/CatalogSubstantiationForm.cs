@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the kinds of initial price substantiation (main menu).
+// Written from its callers: the kinds of initial price substantiation (main menu).
 using System.Windows.Forms;
 
 namespace Velvotra.Common

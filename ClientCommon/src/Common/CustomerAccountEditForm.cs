@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): NewCustomerDetailForm's handle on the first commit's
+// Written from its callers: NewCustomerDetailForm's handle on the
 // account card Wnd_CustomerAccountEdit, which edits the account in place and restores it on Cancel.
 using Velvotra.Common.WPF.Customer;
 using Velvotra.Messages;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): edits one contact person of a customer.
+// Written from its callers: edits one contact person of a customer.
 using System.Windows.Forms;
 using Velvotra.Messages;
 

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the WinForms register of customers, used as a picker.
+// Written from its callers: the WinForms register of customers, used as a picker.
 using System;
 using System.Data;
 using System.Windows.Forms;

@@ -1,4 +1,4 @@
-// Written from its caller NewCustomerDetailForm (declared nowhere in the first commit): lists the certificates registered for a customer.
+// Written from its caller NewCustomerDetailForm: lists the certificates registered for a customer.
 using System.Windows.Forms;
 
 namespace Velvotra.Common

@@ -1,4 +1,4 @@
-// Written from its one subclass (CompetitionBreakCollection), declared nowhere in the first commit: the keyed base collection it fills.
+// Written from its one subclass (CompetitionBreakCollection): the keyed base collection it fills.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the directory of properties ("Свойства" of the main menu); in select mode
+// Written from its callers: the directory of properties ("Свойства" of the main menu); in select mode
 // (catalog editor, request properties) the rows selected on OK are handed back in SelectedProperties.
 using System.Data;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the quotation query offers register ("Реестр котировочных заявок" tab of
+// Written from its callers: the quotation query offers register ("Реестр котировочных заявок" tab of
 // the main window). Of the tab's arguments the icon is for the application cards opened from the register, then editing and a refresh button.
 // No first-commit operation gives the register's rows, so they come from GetQuotationQueryOffersRegister; a row is edited in the first
 // commit's card of one application (QuotationQueryOffer_Form), which saves it through SetQuotationQueryOffers.

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): asks the date (and the year) of data being loaded.
+// Written from its callers: asks the date (and the year) of data being loaded.
 using System;
 using System.Windows.Forms;
 

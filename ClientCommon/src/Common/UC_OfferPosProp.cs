@@ -1,4 +1,4 @@
-// Written from its caller (declared nowhere in the first commit): the properties of one offer position, shown in a popup (OfferPositionsForm).
+// Written from its caller: the properties of one offer position, shown in a popup (OfferPositionsForm).
 using System.Data;
 using System.Windows.Forms;
 using Velvotra.DataSets;

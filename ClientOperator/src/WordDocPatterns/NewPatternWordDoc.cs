@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): a new document pattern of the chosen document type; its Word file is
+// Written from its callers: a new document pattern of the chosen document type; its Word file is
 // loaded afterwards with the tab's edit button.
 using System;
 using System.Windows.Forms;

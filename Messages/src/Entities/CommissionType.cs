@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): session types of InterdepartmentalComissionSession.CommissionType.Id.
+// Written from its callers: session types of InterdepartmentalComissionSession.CommissionType.Id.
 namespace Velvotra.Messages.Entities
 {
     public enum CommissionType

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): a parameter of the document patterns integration and the rules that give
+// Written from its callers: a parameter of the document patterns integration and the rules that give
 // its value from the head attributes of a document (UC_ParametrsIntegrationElement, Wnd_ParametrsIntegrationEditor).
 using System;
 using System.Collections.Generic;

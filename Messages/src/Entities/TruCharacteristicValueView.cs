@@ -1,4 +1,4 @@
-// Written from its caller CharacteristicValueTemplateSelector (declared nowhere in the first commit).
+// Written from its caller CharacteristicValueTemplateSelector.
 namespace Velvotra.Messages.Entities
 {
     /// <summary>

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the lots of a competition with their results, as GetLotsData gives them and
+// Written from its callers: the lots of a competition with their results, as GetLotsData gives them and
 // SaveLotsData takes them back (Wnd_LotsList, LotsListForm, Wnd_LotResultsEdit, Wnd_CompetitionParametersEdit).
 using System;
 using System.Collections.Generic;

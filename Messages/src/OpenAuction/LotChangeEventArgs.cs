@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the open auction view's lot change (IOpenAuctionFormAbs.LotChange, OpenAuctionPresenter).
+// Written from its callers: the open auction view's lot change (IOpenAuctionFormAbs.LotChange, OpenAuctionPresenter).
 using System;
 
 namespace Velvotra.Messages.OpenAuction

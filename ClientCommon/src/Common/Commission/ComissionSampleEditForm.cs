@@ -1,4 +1,4 @@
-// Written from its caller (declared nowhere in the first commit): ComissionSamplesForm's handle on the first commit's
+// Written from its caller: ComissionSamplesForm's handle on the
 // template card Wnd_ComissionSampleEdit.
 using System.Data;
 using Velvotra.Client.Operator.WPF;

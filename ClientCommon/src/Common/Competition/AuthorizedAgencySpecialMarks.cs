@@ -1,4 +1,4 @@
-// Written from its caller (declared nowhere in the first commit): the special values of a competition's AuthorizedAgencyId (UC_Competitions).
+// Written from its caller: the special values of a competition's AuthorizedAgencyId (UC_Competitions).
 namespace Velvotra.Common
 {
 	public static class AuthorizedAgencySpecialMarks

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the editor of one commission session row - type, date, place (CommissionMembersForm).
+// Written from its callers: the editor of one commission session row - type, date, place (CommissionMembersForm).
 using System;
 using System.Data;
 using System.Windows.Forms;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the WinForms provision (guarantee) editor of a competition's lots (UC_Competitions).
+// Written from its callers: the WinForms provision (guarantee) editor of a competition's lots (UC_Competitions).
 using System;
 using System.Data;
 using System.Windows.Forms;

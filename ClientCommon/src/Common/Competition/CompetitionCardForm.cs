@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the competition card (UC_Competitions, UC_ContractsDirectory, AcceptedLimitsList, CandidateCoverManager).
+// Written from its callers: the competition card (UC_Competitions, UC_ContractsDirectory, AcceptedLimitsList, CandidateCoverManager).
 using System;
 using System.Data;
 using System.Linq;

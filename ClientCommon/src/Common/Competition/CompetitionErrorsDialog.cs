@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the list of errors found in one competition (UC_Competitions, UC_ZMOCompetitions: the errors image of a row).
+// Written from its callers: the list of errors found in one competition (UC_Competitions, UC_ZMOCompetitions: the errors image of a row).
 using System.Data;
 using Velvotra.Common.WPF;
 

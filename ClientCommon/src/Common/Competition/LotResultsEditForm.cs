@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the WinForms handle (LotsListForm, the tender card's
-// lots tab) on the first commit's editor of one lot's results, Wnd_LotResultsEdit, which writes them into the lot on OK.
+// Written from its callers: the WinForms handle (LotsListForm, the tender card's
+// lots tab) on the editor of one lot's results, Wnd_LotResultsEdit, which writes them into the lot on OK.
 using System.Windows.Forms;
 using Velvotra.Messages.Lots;
 

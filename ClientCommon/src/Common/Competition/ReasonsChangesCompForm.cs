@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the reason for changing a published competition notice (UC_Competitions, UC_ZMOCompetitions: status change).
+// Written from its callers: the reason for changing a published competition notice (UC_Competitions, UC_ZMOCompetitions: status change).
 using System;
 using System.Windows.Forms;
 

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the list of recipients of a competition's letters (UC_Competitions: letters about extension).
+// Written from its callers: the list of recipients of a competition's letters (UC_Competitions: letters about extension).
 using System.Windows.Forms;
 
 namespace Velvotra.Common.RecipientLetters

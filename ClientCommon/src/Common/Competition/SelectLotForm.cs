@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): choice of one lot of a competition (UC_Competitions: contract from a competition with several lots).
+// Written from its callers: choice of one lot of a competition (UC_Competitions: contract from a competition with several lots).
 using System.Linq;
 using System.Windows.Forms;
 using Velvotra.Messages.Entities;

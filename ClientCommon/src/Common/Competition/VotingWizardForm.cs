@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): a new commission session of a competition - its type, date and place (CommissionMembersForm: session wizard).
+// Written from its callers: a new commission session of a competition - its type, date and place (CommissionMembersForm: session wizard).
 using System;
 using System.Data;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Written from its caller (CompDocParamsForm; declared nowhere in the first commit): выбор документа заявки по торгам
+// Written from its caller (CompDocParamsForm): выбор документа заявки по торгам
 // (источник "Из заявки", как в Wnd_CompDocParams).
 namespace Velvotra.Common.CompetitionDocuments
 {

@@ -1,4 +1,4 @@
-// Written from its caller (CompDocParamsForm; declared nowhere in the first commit): выбор источника "Из шаблона" -
+// Written from its caller (CompDocParamsForm): выбор источника "Из шаблона" -
 // шаблон документа по типам шаблонов или отчет торгов (как в Wnd_CompDocParams: "Из шаблона" и "Из отчета").
 namespace Velvotra.Common.CompetitionDocuments
 {

@@ -1,4 +1,4 @@
-// Written from its caller ContractForm (declared nowhere in the first commit): the dialog of one contract
+// Written from its caller ContractForm: the dialog of one contract
 // position; the fields are those of the positions grid of ContractForm.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Written from its caller UC_ContractsDirectory (declared nowhere in the first commit): the list of the versions
+// Written from its caller UC_ContractsDirectory: the list of the versions
 // (changes) of a contract with one register number, as GetContractsChanges gives them.
 using System;
 using System.Windows.Forms;

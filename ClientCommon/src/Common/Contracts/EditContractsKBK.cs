@@ -1,4 +1,4 @@
-// Written from its caller ContractForm (declared nowhere in the first commit): the dialog of one budget
+// Written from its caller ContractForm: the dialog of one budget
 // classification code (КБК) row of a contract; the fields are those of the qualifier grids of ContractForm.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Written from its caller (declared nowhere in the first commit): the candidates' covers (applications) of a competition (CompetitionRequestsForm: covers button).
+// Written from its caller: the candidates' covers (applications) of a competition (CompetitionRequestsForm: covers button).
 using System;
 using System.Windows.Forms;
 using Velvotra.Messages.Covers;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the classifier of a contract position,
+// Written from its callers: the classifier of a contract position,
 // stored as DogovorPos.CatalogType (0 — ОКДП/КПГЗ code and name, 1 — ОКПД2; new positions get 1).
 namespace Velvotra.Common.Dogovors
 {

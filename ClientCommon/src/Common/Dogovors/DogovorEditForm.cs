@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the Windows Forms card of a contract (договор)
+// Written from its callers: the Windows Forms card of a contract (договор)
 // without a type, opened from the registers with a read-only flag and the place it is opened from.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the directory of measure units (main menu).
+// Written from its callers: the directory of measure units (main menu).
 using System;
 using System.Windows.Forms;
 

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the OLAP viewer's pivot grid. The cell set parser of the OLAP engine
+// Written from its callers: the OLAP viewer's pivot grid. The cell set parser of the OLAP engine
 // reports its progress here and reads a cancel request; both are shared by all grids.
 namespace Velvotra.Common.OlapData
 {

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the wizard control of the order import master —
+// Written from its callers: the wizard control of the order import master —
 // one page at a time under a header with the page's text and description, Back/Next/Finish/Cancel/Help buttons below
 // (also the competition actions wizard of the trade platform integration).
 using System;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the kind of voting (Voting.Type.Id) that Wnd_VotingLotEditor tells apart.
+// Written from its callers: the kind of voting (Voting.Type.Id) that Wnd_VotingLotEditor tells apart.
 namespace Velvotra.Common
 {
     /// <summary>

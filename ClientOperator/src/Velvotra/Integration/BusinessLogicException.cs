@@ -1,4 +1,4 @@
-// Written from its caller CompetitionWizard (declared nowhere in the first commit): an error of the server's business rules.
+// Written from its caller CompetitionWizard: an error of the server's business rules.
 using System;
 
 namespace Velvotra.Integration

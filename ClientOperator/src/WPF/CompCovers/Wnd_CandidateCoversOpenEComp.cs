@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the applications (candidate covers) of an electronic competition, types 317/318 (UC_Competitions).
+// Written from its callers: the applications (candidate covers) of an electronic competition, types 317/318 (UC_Competitions).
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the requirement attributes (Uniform_Head) of a competition (UC_Competitions, UC_ZMOCompetitions).
+// Written from its callers: the requirement attributes (Uniform_Head) of a competition (UC_Competitions, UC_ZMOCompetitions).
 using System;
 using System.Linq;
 using System.Windows;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): UC_Complains creates a complaint (new ComplainEditForm()),
+// Written from its callers: UC_Complains creates a complaint (new ComplainEditForm()),
 // edits one, views one read-only (id, false) and opens a copy; reports Changed after a save. The lot is picked in
 // LotSelectionForm; the card loads and saves by GetComplain / SaveComplain (TransportClient, ServerProxyCommon.Complains).
 using System.Windows;

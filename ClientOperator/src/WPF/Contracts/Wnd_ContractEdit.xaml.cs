@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the WPF card of a contract, opened from the
+// Written from its callers: the WPF card of a contract, opened from the
 // contracts register with the contract id and the edit/save flags.
 using System.Windows;
 using DevExpress.Xpf.Core;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the shared state of the position cards opened from a purchase template.
+// Written from its callers: the shared state of the position cards opened from a purchase template.
 using Velvotra.Common.WPF.Nomenclature;
 using Velvotra.Messages.Entities.CoopCompTemplate;
 

@@ -1,4 +1,4 @@
-// Written from its caller (declared nowhere in the first commit): "Документы" of the purchase template editor
+// Written from its caller: "Документы" of the purchase template editor
 // (new Wnd_CoopCompTemplateDocumentsList(templateId) { IsReadOnly }); the server calls are the ones TransportClient names for template documents.
 using System.Data;
 using System.Diagnostics;

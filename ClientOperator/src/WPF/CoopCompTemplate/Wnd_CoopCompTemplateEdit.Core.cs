@@ -1,4 +1,4 @@
-// Core half of Wnd_CoopCompTemplateEdit (declared by no piece in the first commit): constructors, loading and the state the pieces use.
+// Core half of Wnd_CoopCompTemplateEdit: constructors, loading and the state the pieces use.
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the documents of a contract (договор),
+// Written from its callers: the documents of a contract (договор),
 // opened from the contract register with the contract id and its supplier.
 using System.Collections.ObjectModel;
 using System.Diagnostics;

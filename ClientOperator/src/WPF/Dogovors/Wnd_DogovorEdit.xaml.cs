@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the WPF card of a contract (договор) with a type,
+// Written from its callers: the WPF card of a contract (договор) with a type,
 // opened from the contract registers and the plan with the contract and an edit flag.
 using System.Windows;
 using DevExpress.Xpf.Core;

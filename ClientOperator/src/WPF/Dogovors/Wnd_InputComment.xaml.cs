@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the comment dialog with a caller's title.
+// Written from its callers: the comment dialog with a caller's title.
 using System.Windows;
 using DevExpress.Xpf.Core;
 

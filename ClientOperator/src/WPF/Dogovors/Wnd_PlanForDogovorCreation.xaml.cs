@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): picks the plan line a new contract (договор) is created from.
+// Written from its callers: picks the plan line a new contract (договор) is created from.
 using System;
 using System.Data;
 using System.Windows;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): UC_Limits creates a limit (new Wnd_LimitEdit()),
+// Written from its callers: UC_Limits creates a limit (new Wnd_LimitEdit()),
 // edits one and makes changes to an accepted one (new Wnd_LimitEdit(limitId) with OpenType); loads by GetLimitById and
 // saves by SaveLimit / SaveLimitChanges / SaveAcceptedLimitChanges (TransportClient).
 using System;

@@ -1,4 +1,4 @@
-// Written from its caller (declared nowhere in the first commit): UC_Limits opens the documents of a limit's customer
+// Written from its caller: UC_Limits opens the documents of a limit's customer
 // (new Wnd_LimitsDocuments(custId)); the server calls GetLimitDocuments, UploadLimitDocument... are the ones TransportClient names.
 using System.Collections.ObjectModel;
 using System.Diagnostics;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): "Импорт шаблонов" of the main menu. The chosen file goes to the server,
+// Written from its callers: "Импорт шаблонов" of the main menu. The chosen file goes to the server,
 // which creates the joint purchase templates from it; a double click on a created template opens it in the templates register.
 // From a template card (ctor with its data) the templates are created by that template's pattern, and a link click closes the card too.
 using System;

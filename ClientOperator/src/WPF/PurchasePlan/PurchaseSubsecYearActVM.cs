@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): Wnd_PurchasePositionEdit lists the yearly subsection
+// Written from its callers: Wnd_PurchasePositionEdit lists the yearly subsection
 // acts of a purchase plan line through this wrapper (Act, Delete) and edits one in Wnd_PurchaseSubsecYearActEdit.
 using System;
 using System.ComponentModel;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): UC_PurchasePlan binds a purchase plan line to plan
+// Written from its callers: UC_PurchasePlan binds a purchase plan line to plan
 // lines, UC_PreliminaryOrder binds a preliminary order to a plan line (SingleRow).
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,4 +1,4 @@
-// Written from its caller (declared nowhere in the first commit): UC_PurchasePlan shows the versions of a purchase
+// Written from its caller: UC_PurchasePlan shows the versions of a purchase
 // plan line by its root id (GetPurcasePlanPosChanges) and refreshes when IsChanged.
 using System.Collections.Generic;
 using DevExpress.Xpf.Core;

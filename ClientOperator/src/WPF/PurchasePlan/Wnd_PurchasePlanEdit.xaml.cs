@@ -1,4 +1,4 @@
-// Written from its caller (declared nowhere in the first commit): UC_PurchasePlan opens the plan of the selected line
+// Written from its caller: UC_PurchasePlan opens the plan of the selected line
 // (new Wnd_PurchasePlanEdit(planId)) and refreshes when UpdateAfterClose; loads by GetPurchasePlanData and
 // GetPurchasePositionList, saves by SavePurchasePlanData.
 using System.Collections.Generic;

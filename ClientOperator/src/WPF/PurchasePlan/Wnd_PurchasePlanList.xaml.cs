@@ -1,4 +1,4 @@
-// Written from its caller (declared nowhere in the first commit): UC_PurchasePlan lets the user pick the purchase plan
+// Written from its caller: UC_PurchasePlan lets the user pick the purchase plan
 // to send to the EIS out of the table GetPurchasePlanToSend gives, and reads the chosen plan's id, customer, name, year.
 using System;
 using System.Data;

@@ -1,4 +1,4 @@
-// Core half of Wnd_PurchasePositionEdit (declared nowhere in the first commit): the constructors its callers use
+// Core half of Wnd_PurchasePositionEdit: the constructors its callers use
 // (UC_PurchasePlan: (id, asRootId); UC_Limits, UC_CoopCompTemplates: (data)), the data, directories, edit flags and
 // lists the pieces read, loading by GetPurchasePositionData/GetPurchasePositionDirectories and saving through the
 // pieces' SaveAndCheck.

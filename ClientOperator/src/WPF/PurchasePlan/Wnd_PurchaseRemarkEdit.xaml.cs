@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): UC_PurchasePlan creates a remark for plan lines
+// Written from its callers: UC_PurchasePlan creates a remark for plan lines
 // (Id -1), Wnd_PurchaseRemarks opens a saved one; types by GetPurchaseRemarkDirectories, saved by SavePurchaseRemark.
 using System.Windows;
 using DevExpress.Xpf.Core;

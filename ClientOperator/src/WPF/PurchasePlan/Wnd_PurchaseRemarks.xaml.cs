@@ -1,4 +1,4 @@
-// Written from its caller (declared nowhere in the first commit): UC_PurchasePlan shows the remarks of a purchase plan
+// Written from its caller: UC_PurchasePlan shows the remarks of a purchase plan
 // (new Wnd_PurchaseRemarks(planId)); list by GetPurchaseRemarkList, a remark opens in Wnd_PurchaseRemarkEdit.
 using System;
 using System.Data;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): Wnd_PurchasePositionEdit adds or edits a yearly
+// Written from its callers: Wnd_PurchasePositionEdit adds or edits a yearly
 // subsection act of a purchase plan line (new Wnd_PurchaseSubsecYearActEdit(vm, CustomerCodes) { AllowEdit }).
 using System.Collections.Generic;
 using System.Windows;

@@ -1,4 +1,4 @@
-// Written from its caller (declared nowhere in the first commit): Wnd_PurchasePositionEdit lets the user pick one of the
+// Written from its caller: Wnd_PurchasePositionEdit lets the user pick one of the
 // customer's yearly subsection acts (SelectedItem) and takes the list back (PurchaseSubsecYearActs).
 using System.Collections.Generic;
 using System.Windows;

@@ -1,4 +1,4 @@
-// Written from its caller Wnd_CompetitionCommissionOperator (declared nowhere in the first commit): one chat tab of the online session.
+// Written from its caller Wnd_CompetitionCommissionOperator: one chat tab of the online session.
 using System.Windows;
 using DevExpress.Xpf.Docking;
 

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): picks the commission session that the operator's commission window opens
+// Written from its callers: picks the commission session that the operator's commission window opens
 // ("Комиссия по закупке" of the main menu); a double click on a session closes it with DialogResult = true.
 using System;
 using System.Data;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the user's notifications (GlobalClientInfo.Notifications).
+// Written from its callers: the user's notifications (GlobalClientInfo.Notifications).
 using Velvotra.Common;
 using Velvotra.Common.WPF;
 using Velvotra.Messages;

@@ -1,4 +1,4 @@
-// Written from its caller Wnd_OosRobotCommand (declared nowhere in the first commit): the results of one robot command.
+// Written from its caller Wnd_OosRobotCommand: the results of one robot command.
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;

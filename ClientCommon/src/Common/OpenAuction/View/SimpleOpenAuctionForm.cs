@@ -1,4 +1,4 @@
-// Written from its caller (declared nowhere in the first commit): the operator's open auction console (OpenAuctionPresenter through IOpenAuctionForm).
+// Written from its caller: the operator's open auction console (OpenAuctionPresenter through IOpenAuctionForm).
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

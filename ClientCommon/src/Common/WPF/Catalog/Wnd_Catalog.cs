@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the catalog picker (ОКПД, ОКВЭД, ОКТМО, ТРУ ...)
-// opened from positions, filters and the main menu. The TRU catalog comes by pages from the first commit's GetTRUCatalogData.
+// Written from its callers: the catalog picker (ОКПД, ОКВЭД, ОКТМО, ТРУ ...)
+// opened from positions, filters and the main menu. The TRU catalog comes by pages from GetTRUCatalogData.
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;

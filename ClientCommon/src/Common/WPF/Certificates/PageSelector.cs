@@ -1,4 +1,4 @@
-// Written from its caller UC_Certificates (declared nowhere in the first commit): the paging model of a list.
+// Written from its caller UC_Certificates: the paging model of a list.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

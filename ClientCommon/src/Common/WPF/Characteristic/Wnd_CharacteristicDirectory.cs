@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): "Каталог характеристик по ОКПД" of the main menu; with AllowEdit the rows
+// Written from its callers: "Каталог характеристик по ОКПД" of the main menu; with AllowEdit the rows
 // can be changed, deleted and saved.
 using System.Linq;
 using Velvotra.Messages.Entities.Characteristic;

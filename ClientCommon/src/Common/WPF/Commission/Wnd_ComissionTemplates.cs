@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the name under which the main menu and the check list
-// commission manager open the first commit's ComissionSamplesForm (the organizer's commission members and templates).
+// Written from its callers: the name under which the main menu and the check list
+// commission manager open ComissionSamplesForm (the organizer's commission members and templates).
 using Velvotra.Client.Operator;
 
 namespace Velvotra.Common.WPF.Commission

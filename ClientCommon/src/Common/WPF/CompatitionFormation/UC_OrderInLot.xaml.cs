@@ -1,6 +1,6 @@
-// Written from its callers (declared nowhere in the first commit): the "Формирование торгов" tab of the main window. Left, the orders
+// Written from its callers: the "Формирование торгов" tab of the main window. Left, the orders
 // (order -> lot -> position, SqlDataProvider.GetOrdersLotsPos); right, the competitions (SqlDataProvider.GetCompsLotsPos). Checked orders,
-// lots or positions are dragged into the competitions through Helper; "Сохранить торги" saves the moves through the first commit's
+// lots or positions are dragged into the competitions through Helper; "Сохранить торги" saves the moves through the
 // operations CreateCompetition223, CopyOrderLotToComp223 and CopyOrderPosToComp223; a new competition is saved only once its type is chosen
 // on its node (Catalogs.Competition_Types, as the competition screens list them).
 using System;

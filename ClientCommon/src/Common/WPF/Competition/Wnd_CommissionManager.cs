@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the commission of a competition (UC_Competitions, Wnd_CompetitionParametersEdit).
+// Written from its callers: the commission of a competition (UC_Competitions, Wnd_CompetitionParametersEdit).
 using System;
 using Velvotra.Common.WPF;
 

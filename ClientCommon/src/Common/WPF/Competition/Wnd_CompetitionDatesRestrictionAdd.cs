@@ -1,4 +1,4 @@
-// Written from its caller (declared nowhere in the first commit): the editor of one competition dates restriction rule (Wnd_CompetitionDatesRestrictions: add, edit).
+// Written from its caller: the editor of one competition dates restriction rule (Wnd_CompetitionDatesRestrictions: add, edit).
 using System;
 using System.Collections.Generic;
 using System.Data;

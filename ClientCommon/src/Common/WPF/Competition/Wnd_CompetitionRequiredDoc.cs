@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the documents a competition requires from its candidates (UC_Competitions,
-// the order editor), shown in the first commit's CompetitionDocumentForm, which adds, edits (its card CompetitionRequiredDocEditForm) and
+// Written from its callers: the documents a competition requires from its candidates (UC_Competitions,
+// the order editor), shown in CompetitionDocumentForm, which adds, edits (its card CompetitionRequiredDocEditForm) and
 // deletes them and saves them by SaveCandidateCompetitionRequiredDocs; or those of a purchase template, which keeps them itself
 // (Wnd_CoopCompTemplateEdit: the given list is edited in the same form, nothing is saved here).
 using System;

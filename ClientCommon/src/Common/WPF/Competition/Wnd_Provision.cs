@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the provision (guarantee) editor of a competition's lots (UC_Competitions).
+// Written from its callers: the provision (guarantee) editor of a competition's lots (UC_Competitions).
 using Velvotra.Common.WPF;
 
 namespace Velvotra.Common.WPF.Provision

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the documentation window of a competition, opened
+// Written from its callers: the documentation window of a competition, opened
 // from the competitions lists, the competition card, the voting results and the covers; Wnd_CompDocParams shows the
 // new-document class, its sources and the static caches of bids and integration reports.
 using System;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the documents window of a contract and the base
+// Written from its callers: the documents window of a contract and the base
 // of Wnd_ContractProcedureDocuments, whose overrides show the members, the two data providers and the save flow.
 using System;
 using System.ComponentModel;

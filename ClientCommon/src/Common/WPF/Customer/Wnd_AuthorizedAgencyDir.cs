@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the register of authorized agencies (main menu),
+// Written from its callers: the register of authorized agencies (main menu),
 // also opened to pick an agency (AllowSelect).
 using System.Data;
 using System.Windows.Input;

@@ -1,4 +1,4 @@
-// Written for DirectoryWindow (declared nowhere in the first commit): the rows of a directory as the user changed them,
+// Written for DirectoryWindow: the rows of a directory as the user changed them,
 // told apart by their row states, in the forms the directories' save operations take.
 using System;
 using System.Collections;

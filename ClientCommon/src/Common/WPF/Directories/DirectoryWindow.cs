@@ -1,4 +1,4 @@
-// Written for the directory windows that the main window's menus open and the first commit declares nowhere:
+// Written for the directory windows that the main window's menus open:
 // one window that shows a directory's rows, fetched by the server call that each directory names, and, where the
 // directory is edited, adds, changes and deletes rows and saves them through the directory's own save call (DirectoryView).
 using System;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the directory of budget classification codes (main menu).
+// Written from its callers: the directory of budget classification codes (main menu).
 using Velvotra.Common;
 using Velvotra.Common.WPF;
 

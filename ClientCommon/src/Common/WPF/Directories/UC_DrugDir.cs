@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the register of medicines, shown in a window of the main menu
-// (in FormMode.Edit). The first commit has no operation that saves the register: in Edit mode it is saved by SaveDrugList
+// Written from its callers: the register of medicines, shown in a window of the main menu
+// (in FormMode.Edit). In Edit mode it is saved by SaveDrugList
 // (ServerProxyCommon.DirectorySave.cs).
 using System.Windows.Controls;
 using Velvotra.Messages;

@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the kinds of candidates' documents (main menu, shown under
-// CandidateDocTypes View or Edit), also opened to pick a kind (select). As in the first commit's CandidateDocTypesListForm,
+// Written from its callers: the kinds of candidates' documents (main menu, shown under
+// CandidateDocTypes View or Edit), also opened to pick a kind (select). As in CandidateDocTypesListForm,
 // the kinds are edited with CandidateDocTypes Edit, when not read-only and not picking: new and changed kinds go to
 // SaveCandidateDocumentsTypes (the form deleted none).
 using System.Linq;

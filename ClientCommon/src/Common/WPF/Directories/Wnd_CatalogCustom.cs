@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the custom classifier (main menu). The first commit's
+// Written from its callers: the custom classifier (main menu).
 // SaveCatalogCustom takes the whole classifier (what is left out is the server's to remove): the items as edited go to it.
 using System.Linq;
 using Velvotra.Messages;

@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the directory of vital and essential medicines (main menu).
-// The first commit's SaveCatalogJNVLP creates or changes records of the catalog (no deletion): the added and changed rows go
+// Written from its callers: the directory of vital and essential medicines (main menu).
+// SaveCatalogJNVLP creates or changes records of the catalog (no deletion): the added and changed rows go
 // to it as JNVLPItem, whose properties are named as the catalog's columns.
 using System;
 using System.Data;

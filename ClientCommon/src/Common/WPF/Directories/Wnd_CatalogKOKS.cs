@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the directory of capital construction objects (main menu).
+// Written from its callers: the directory of capital construction objects (main menu).
 
 namespace Velvotra.Common.WPF
 {

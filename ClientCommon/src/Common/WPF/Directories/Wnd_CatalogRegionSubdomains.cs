@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the directory of special territories (main menu),
-// edited and saved by the first commit's SaveCatalogRegionSubdomains (the changed records of the catalog).
+// Written from its callers: the directory of special territories (main menu),
+// edited and saved by SaveCatalogRegionSubdomains (the changed records of the catalog).
 
 namespace Velvotra.Common.WPF
 {

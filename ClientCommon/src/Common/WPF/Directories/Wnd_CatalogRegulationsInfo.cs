@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the directory of legal acts (main menu; picker of the purchase position).
-// Opened from the menu it is edited and saved by the first commit's AddCatalogRegulationsInfo, UpdateCatalogRegulationsInfo
+// Written from its callers: the directory of legal acts (main menu; picker of the purchase position).
+// Opened from the menu it is edited and saved by AddCatalogRegulationsInfo, UpdateCatalogRegulationsInfo
 // and DeleteCatalogRegulationsInfo.
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the register of small and medium businesses (main menu),
-// edited and saved by the first commit's SaveCatalogSMP.
+// Written from its callers: the register of small and medium businesses (main menu),
+// edited and saved by SaveCatalogSMP.
 using Velvotra.Messages;
 
 namespace Velvotra.Common.WPF

@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the directory of budget types (main menu), edited and
-// saved by the first commit's SaveTypeBudgetList (the added, changed and deleted types, told by their State).
+// Written from its callers: the directory of budget types (main menu), edited and
+// saved by SaveTypeBudgetList (the added, changed and deleted types, told by their State).
 using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common.WPF

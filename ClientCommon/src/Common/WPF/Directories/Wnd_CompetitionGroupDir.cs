@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the directory of competition groups (main menu),
-// also opened to pick a group (SelectMode). Groups are edited in the first commit's card Wnd_CompetitionGroupEdit and
+// Written from its callers: the directory of competition groups (main menu),
+// also opened to pick a group (SelectMode). Groups are edited in the card Wnd_CompetitionGroupEdit and
 // saved by its operations AddCompetitionGroup, UpdateCompetitionGroup, CheckCompetitionGroup and DeleteCompetitionGroup.
 using System.Data;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the list of mistakes found in competitions (Сервис -> Найти ошибки в торгах).
+// Written from its callers: the list of mistakes found in competitions (Сервис -> Найти ошибки в торгах).
 using System;
 using System.Data;
 using System.Windows.Input;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the departments of the operator's authorized agency (main menu).
+// Written from its callers: the departments of the operator's authorized agency (main menu).
 using Velvotra.Common;
 using Velvotra.Common.WPF;
 

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the document types (main menu). The first commit's view model
+// Written from its callers: the document types (main menu). The view model
 // DocTypeVM does this directory's job (GetCompDocTypeDictionary, CompetitionDocType Edit/Delete permissions, deletion that only
 // marks a type in use as obsolete, SaveDocumentTypes): the window shows its types and hands the user's changes to it.
 using System;

@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the kinds of expenditure in rationing (main menu), edited
-// and saved by the first commit's SaveExpendituresInRationing (the added, changed and deleted kinds, told by their State).
+// Written from its callers: the kinds of expenditure in rationing (main menu), edited
+// and saved by SaveExpendituresInRationing (the added, changed and deleted kinds, told by their State).
 using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common.WPF

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the directory of investment programmes (main menu, shown
+// Written from its callers: the directory of investment programmes (main menu, shown
 // under Catalog investProgramsView or investProgramsEdit); with investProgramsEdit it is edited and saved by the first
 // commit's SaveInvestProgramsChanges.
 using System;

@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the catalogue of medical device kinds (main menu), edited
-// and saved by the first commit's SaveMedicalDevices (the added, changed and deleted kinds, told by their RowState).
+// Written from its callers: the catalogue of medical device kinds (main menu), edited
+// and saved by SaveMedicalDevices (the added, changed and deleted kinds, told by their RowState).
 using System;
 using System.Linq;
 using Velvotra.Messages.Entities;

@@ -1,7 +1,7 @@
-// Written from its callers (declared nowhere in the first commit): the national projects (main menu; picker of the order master
+// Written from its callers: the national projects (main menu; picker of the order master
 // and plan position). The pickers pass allowEdit false; the menu's window (one argument) edits: a project is added or changed
-// in the first commit's card Wnd_NationalProjectEdit (a new one under the selected project) and saved by the first commit's
-// AddNationalProject and UpdateNationalProject (the first commit deletes no project).
+// in the card Wnd_NationalProjectEdit (a new one under the selected project) and saved by
+// AddNationalProject and UpdateNationalProject (no project is deleted).
 using System.Linq;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;

@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the order approval templates (main menu). Templates are
-// added, renamed and deleted here and saved by the first commit's SaveOrderApprovalTemplate (a changed template is fetched
+// Written from its callers: the order approval templates (main menu). Templates are
+// added, renamed and deleted here and saved by SaveOrderApprovalTemplate (a changed template is fetched
 // whole by GetOrderApprovalTemplate first) and DeleteOrderApprovalTemplateById; a new template belongs to the selected
 // authorized agency. The catalog's rows carry Id and Name, as the order approvals window reads them.
 using System;

@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the positions in rationing (main menu), edited and saved
-// by the first commit's SavePositionsInRationing (the added, changed and deleted positions, told by their State).
+// Written from its callers: the positions in rationing (main menu), edited and saved
+// by SavePositionsInRationing (the added, changed and deleted positions, told by their State).
 using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common.WPF

@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the mandatory list of goods, works and services (main menu).
-// The first commit saves one requirement at a time (SaveRationingMandatoryRequirement) and deletes none: the added and
+// Written from its callers: the mandatory list of goods, works and services (main menu).
+// The server saves one requirement at a time (SaveRationingMandatoryRequirement) and deletes none: the added and
 // changed requirements are saved one by one.
 using Velvotra.Messages.Entities;
 

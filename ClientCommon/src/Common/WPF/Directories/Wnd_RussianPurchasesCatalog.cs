@@ -1,6 +1,6 @@
-// Written from its callers (declared nowhere in the first commit): the minimum share of Russian goods (main menu). With
-// CatalogRussianPurchases Edit (the permission of the first commit's card Wnd_RussianPurchaseEdit) a record is added or changed
-// in that card and the records are saved by the first commit's SaveRussianPurchaseCatalogItems (told by their State).
+// Written from its callers: the minimum share of Russian goods (main menu). With
+// CatalogRussianPurchases Edit (the permission of the card Wnd_RussianPurchaseEdit) a record is added or changed
+// in that card and the records are saved by SaveRussianPurchaseCatalogItems (told by their State).
 using System;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities;

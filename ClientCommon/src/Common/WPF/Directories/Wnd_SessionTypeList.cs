@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the directory of session types (main menu, shown under
-// SessionTypes View or Edit); with Edit it is edited and saved by the first commit's SaveSessionTypeCatalog.
+// Written from its callers: the directory of session types (main menu, shown under
+// SessionTypes View or Edit); with Edit it is edited and saved by SaveSessionTypeCatalog.
 using Velvotra.Messages;
 using Velvotra.Security;
 

@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the ticket categories (main menu), edited and saved by the
-// first commit's SaveTicketCategory, one category at a time (a deleted one in RowState Deleted); a category is deleted only
+// Written from its callers: the ticket categories (main menu), edited and saved by
+// SaveTicketCategory, one category at a time (a deleted one in RowState Deleted); a category is deleted only
 // when CheckTicketCategoryBeforeDelete has nothing against it.
 using System;
 using System.Linq;

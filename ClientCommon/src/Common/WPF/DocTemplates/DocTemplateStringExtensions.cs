@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the string conversions of the document template editor
+// Written from its callers: the string conversions of the document template editor
 // (Wnd_DocEditTemplate) and its comparison window (Wnd_DocumentDiff).
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): "Значения по умолчанию" of the main menu.
+// Written from its callers: "Значения по умолчанию" of the main menu.
 namespace Velvotra.Common.WPF
 {
     public class Wnd_DefaultValues : DirectoryWindow

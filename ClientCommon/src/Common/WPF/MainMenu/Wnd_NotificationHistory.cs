@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): "История уведомлений" of the main menu, the notifications sent to the user
+// Written from its callers: "История уведомлений" of the main menu, the notifications sent to the user
 // (all pages of the register).
 using Velvotra.Messages;
 

@@ -1,6 +1,6 @@
-// Written from its callers (declared nowhere in the first commit): "Справочник параметров" of the main menu (shown under
-// Parameters View or Edit); with Edit it is edited and saved by SaveParametersList (ServerProxyCommon.DirectorySave.cs:
-// the first commit has no operation that saves it).
+// Written from its callers: "Справочник параметров" of the main menu (shown under
+// Parameters View or Edit); with Edit it is edited and saved by SaveParametersList
+// (ServerProxyCommon.DirectorySave.cs).
 using Velvotra.Security;
 
 namespace Velvotra.Common.WPF

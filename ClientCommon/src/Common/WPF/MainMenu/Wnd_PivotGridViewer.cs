@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): "Сводная таблица" of the main menu (hidden there).
+// Written from its callers: "Сводная таблица" of the main menu (hidden there).
 using System;
 using System.Data;
 using System.Windows;

@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): "Карточка пользователя" of the main menu (shown under
-// Customer ViewSelfUserEdit), the user's card kept by the server; the user changes it and it is saved by the first commit's
+// Written from its callers: "Карточка пользователя" of the main menu (shown under
+// Customer ViewSelfUserEdit), the user's card kept by the server; the user changes it and it is saved by
 // SaveCurrentUserData.
 using System.Linq;
 using Velvotra.Messages.Entities;

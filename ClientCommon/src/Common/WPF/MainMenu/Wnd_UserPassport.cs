@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): "Данные пользователя" of the main menu, the logged-in user as the client knows it.
+// Written from its callers: "Данные пользователя" of the main menu, the logged-in user as the client knows it.
 namespace Velvotra.Common.WPF
 {
     public class Wnd_UserPassport : DirectoryWindow

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the chart kinds offered under the OLAP viewer's pivot grid.
+// Written from its callers: the chart kinds offered under the OLAP viewer's pivot grid.
 using System;
 using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Editors;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): asks the name of a new OLAP report.
+// Written from its callers: asks the name of a new OLAP report.
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the participants' applications window (UC_Competitions, UC_CompetitiveComissionSession) over ParticipantsApplicationsVm.
+// Written from its callers: the participants' applications window (UC_Competitions, UC_CompetitiveComissionSession) over ParticipantsApplicationsVm.
 using System.Windows;
 using Velvotra.Common.WPF.ParticipantsApplications.ViewModels;
 

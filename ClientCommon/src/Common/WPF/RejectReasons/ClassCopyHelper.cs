@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): a copy of a serializable entity, so that an editor works on the copy.
+// Written from its callers: a copy of a serializable entity, so that an editor works on the copy.
 using System;
 using System.IO;
 

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the data behind the reject reasons directory (grid source and selection).
+// Written from its callers: the data behind the reject reasons directory (grid source and selection).
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;

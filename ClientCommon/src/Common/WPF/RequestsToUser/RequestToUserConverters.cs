@@ -1,4 +1,4 @@
-// Written from their caller ReqestToUserListDisplayTemplateConverter (declared nowhere in the first commit): the lines of a request to the user.
+// Written from their caller ReqestToUserListDisplayTemplateConverter: the lines of a request to the user.
 using System;
 using System.Data;
 using System.Windows;

@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the requests to the user ("Запросы исполнителю") and the requests the user
-// sent ("Отправленные запросы"), one window of each kind at a time; each request is shown as the first commit's
+// Written from its callers: the requests to the user ("Запросы исполнителю") and the requests the user
+// sent ("Отправленные запросы"), one window of each kind at a time; each request is shown as
 // ReqestToUserListDisplayTemplateConverter draws it, the search box keeps the requests holding its text and marks it;
 // a double click on a request opens its order in the orders register. The server has no operation to answer a request.
 using System;

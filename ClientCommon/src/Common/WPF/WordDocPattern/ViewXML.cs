@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): shows the data fields of a document pattern (the XML text kept with it).
+// Written from its callers: shows the data fields of a document pattern (the XML text kept with it).
 using System.Windows;
 using System.Windows.Controls;
 

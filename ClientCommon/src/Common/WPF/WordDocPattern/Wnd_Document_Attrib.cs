@@ -1,5 +1,5 @@
-// Written from its callers (declared nowhere in the first commit): the attributes of documents (main menu and the document patterns tab).
-// As the first commit's Document_Attrib form (out of the build, written for an older attribute API) did, the attributes of the
+// Written from its callers: the attributes of documents (main menu and the document patterns tab).
+// As Document_Attrib form (out of the build, written for an older attribute API) did, the attributes of the
 // authorized agency's template set (GetTemplate) are edited and saved by DeleteAttribute, AddAttribute and ChangeAttribute.
 using System.Linq;
 using Velvotra.Messages.Entities;

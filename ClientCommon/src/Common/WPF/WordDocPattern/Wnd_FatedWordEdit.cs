@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the bookmarks of document patterns and the fields that fill them
+// Written from its callers: the bookmarks of document patterns and the fields that fill them
 // (table Comp_Head_FatedWords, read by the region document builders); "Редактирование закладок" of the document patterns tab.
 namespace Velvotra.Common.WPF.WordDocPattern
 {

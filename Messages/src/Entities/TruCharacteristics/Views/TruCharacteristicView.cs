@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the position card's view of a TRU characteristic;
+// Written from its callers: the position card's view of a TRU characteristic;
 // its callers read only what TruCharacteristic already carries (IsManual).
 namespace Velvotra.Messages.Entities.TruCharacteristics.Views
 {

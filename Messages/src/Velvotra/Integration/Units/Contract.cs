@@ -1,4 +1,4 @@
-// Written from its caller CompetitionWizard (declared nowhere in the first commit): the contract project of a purchase sent to the platform.
+// Written from its caller CompetitionWizard: the contract project of a purchase sent to the platform.
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Linq;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): opens the common 2022 voting of a competition (CandidateCoversDataVmFactory), as OpenVotingCriteriaService does for criteria voting.
+// Written from its callers: opens the common 2022 voting of a competition (CandidateCoversDataVmFactory), as OpenVotingCriteriaService does for criteria voting.
 using System;
 using DevExpress.Mvvm;
 using Velvotra.Common.WPF.ParticipantsApplications.Services.Interfaces;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): a position of a preliminary order as the position rules
+// Written from its callers: a position of a preliminary order as the position rules
 // (PreliminaryOrderPositionVisibilityTools, PreliminaryOrderPositionEditTools) read it; what the position does not carry
 // (narcotic, mnn trade name, interchange, statuses) has its plainest value.
 using System.Collections.Generic;

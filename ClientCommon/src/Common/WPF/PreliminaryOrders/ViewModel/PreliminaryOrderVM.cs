@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the names of the preliminary order document in messages and titles;
+// Written from its callers: the names of the preliminary order document in messages and titles;
 // the instance half is what PreliminaryOrderVisibilityTools reads of the order being edited.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the chooser of a new substantiation method type.
+// Written from its callers: the chooser of a new substantiation method type.
 using System.Collections.Generic;
 using System.Windows;
 using DevExpress.Xpf.Core;

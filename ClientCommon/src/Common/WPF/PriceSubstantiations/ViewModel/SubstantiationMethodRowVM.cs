@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): a row of the price substantiation methods list.
+// Written from its callers: a row of the price substantiation methods list.
 using Velvotra.Common.WPF.Tools;
 using Velvotra.Messages.Entities;
 

@@ -1,4 +1,4 @@
-// Written from the window that hosts it (declared nowhere in the first commit): the view of VmReceivingOnTypeDocuments.
+// Written from the window that hosts it: the view of VmReceivingOnTypeDocuments.
 using System.Windows.Controls;
 
 namespace Velvotra.Common.WPF.ReceivingOnTypeDocuments.Control

@@ -1,4 +1,4 @@
-// Written from its caller ReceivingOnTypeDocumentsFactoryWnd (declared nowhere in the first commit).
+// Written from its caller ReceivingOnTypeDocumentsFactoryWnd.
 namespace Velvotra.Common.WPF.ReceivingOnTypeDocuments.ViewModel
 {
     /// <summary>

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the type of a header attribute (IHeadAttrib.Type).
+// Written from its callers: the type of a header attribute (IHeadAttrib.Type).
 namespace Velvotra.Common.WPF.Tools.InternalClasses
 {
     /// <summary>

@@ -1,4 +1,4 @@
-// Written from its caller (declared nowhere in the first commit): the lookup box the UpdateFilter delegate is called by.
+// Written from its caller: the lookup box the UpdateFilter delegate is called by.
 using System.Windows.Controls;
 
 namespace Velvotra.Common.WPF.Tools.InternalControls

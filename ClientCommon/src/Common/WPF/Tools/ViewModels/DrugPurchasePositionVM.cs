@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): a medicine line of a position as the position
+// Written from its callers: a medicine line of a position as the position
 // card shows it (IPositionVM.Medications, the basic-unit cell template).
 using Velvotra.Messages.Entities;
 

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the base editing rights of a position card,
+// Written from its callers: the base editing rights of a position card,
 // subclassed by MultiPositionEditTools and PreliminaryOrderPositionEditTools, which only hand it their position.
 using Velvotra.Messages.Entities;
 

@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the 2022 voting window (OpenVotingService, OpenVotingCriteriaService).
+// Written from its callers: the 2022 voting window (OpenVotingService, OpenVotingCriteriaService).
 using System.Windows;
 using Velvotra.Common.WPF.Voting.ViewModels.HolderVms;
 

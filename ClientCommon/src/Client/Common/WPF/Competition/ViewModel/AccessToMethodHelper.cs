@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit for this enum; the attached documents and ListGWS enums have their own):
+// Written from its callers (the attached documents and ListGWS enums have their own):
 // the competition register's rights for the calendar window, one flag per permission.
 using System;
 

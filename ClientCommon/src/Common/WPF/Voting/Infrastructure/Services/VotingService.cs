@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the 2022 voting service (CandidateCoversDataVmFactory, BaseVoteVm, CriteriaVoteVm) over the TransportClient voting calls.
+// Written from its callers: the 2022 voting service (CandidateCoversDataVmFactory, BaseVoteVm, CriteriaVoteVm) over the TransportClient voting calls.
 using System.Linq;
 using DevExpress.Mvvm;
 using Velvotra.Common.WPF.Voting.Infrastructure.Services.Inerfaces;

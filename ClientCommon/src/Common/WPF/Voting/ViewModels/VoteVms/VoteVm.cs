@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the common vote part of the 2022 voting window (CommonVotingVm, OpenCompetitionVoteVm).
+// Written from its callers: the common vote part of the 2022 voting window (CommonVotingVm, OpenCompetitionVoteVm).
 using System;
 using System.Collections.Generic;
 using System.Linq;

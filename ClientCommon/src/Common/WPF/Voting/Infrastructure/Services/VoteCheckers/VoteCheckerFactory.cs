@@ -1,4 +1,4 @@
-// Written from its callers (declared nowhere in the first commit): the vote data checker of the 2022 voting (BaseVoteVm, CriteriaVoteVm).
+// Written from its callers: the vote data checker of the 2022 voting (BaseVoteVm, CriteriaVoteVm).
 using DevExpress.Mvvm;
 using Velvotra.Common.WPF.Voting.Infrastructure.Services.Inerfaces;
 using Velvotra.Messages.Entities.Votings.Voting2022;
