@@ -1,4 +1,4 @@
-// Written from its callers : the operator client's settings in config.xml.
+// Written from its callers: the operator client's settings in config.xml.
 using System.Xml.Linq;
 using Velvotra.Config;
 using Velvotra.XmlConfig;

@@ -1,4 +1,4 @@
-// Written from its callers : the operator client's own page of the settings window.
+// Written from its callers: the operator client's own page of the settings window.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// Written from its callers : object model of the 1C exchange file ("ФайлОбмена").
+// Written from its callers: object model of the 1C exchange file ("ФайлОбмена").
 using System.Collections.Generic;
 
 namespace Velvotra.Client.Operator.Integration1с

@@ -1,6 +1,6 @@
 // Written from its callers: the mandatory list of goods, works and services (main menu).
-// The server saves one requirement at a time (SaveRationingMandatoryRequirement) and deletes none: the added and
-// changed requirements are saved one by one.
+// Requirements are saved one at a time (SaveRationingMandatoryRequirement), and there is no operation that deletes one:
+// the added and changed requirements are saved one by one.
 using Velvotra.Messages.Entities;
 
 namespace Velvotra.Common.WPF
