@@ -5,7 +5,7 @@ using System.Windows.Controls;
 
 namespace CompetiotionOrdersLibrary {
     /// <summary>
-    /// Interaction logic for WndEvalutionCriterias.xaml
+    /// Interaction logic for Wnd_EvalutionCriterias.xaml
     /// </summary>
     public partial class Wnd_EvalutionCriterias : DXWindow {
         /// <summary>
