@@ -465,7 +465,7 @@ namespace Velvotra.Client.Operator
                     TabIndex = 1
                 };
 
-                ucAnalyticsReestr = new UС_AnalyticsReestr();
+                ucAnalyticsReestr = new UC_AnalyticsReestr();
 
                 ucAnalyticsReestr.OrderSummCellClick += new System.EventHandler(ucAnalyticsReestr_OrderSummCellClick);
                 ucAnalyticsReestr.CompSummCellClick += new System.EventHandler(ucAnalyticsReestr_CompSummCellClick);

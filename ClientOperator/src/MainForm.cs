@@ -527,7 +527,7 @@ namespace Velvotra.Client.Operator
         private UC_CoopCompTemplates ucCoopCompTemplates;
         private UC_CoopCompTemplates ucStandardTemplates;
         private UC_PurchasePlan ucPurchasePlan;
-        private UС_AnalyticsReestr ucAnalyticsReestr;
+        private UC_AnalyticsReestr ucAnalyticsReestr;
         private UC_OfferPrice ucOfferPrice;
         private UC_CustomerNotifications ucCustomerNotifications;
         private UC_Rationing ucRationing;

@@ -52,7 +52,7 @@ namespace Velvotra.Messages
         akMultiEdit,
         AutoCompleteTextBox,
         Single,
-        // Виды фильтров реестров оператора (UC_Limits, UC_Complains, UC_PurchasePlan, UC_CustomerReports, UС_AnalyticsReestr, UC_PreliminaryOrder, UC_RequestQuotations)
+        // Виды фильтров реестров оператора (UC_Limits, UC_Complains, UC_PurchasePlan, UC_CustomerReports, UC_AnalyticsReestr, UC_PreliminaryOrder, UC_RequestQuotations)
         Value,
         EnumType,
         KBK,

@@ -17,11 +17,11 @@ namespace Velvotra.Client.Operator.WPF.AnalyticsReestr
 {
     using Common = Velvotra.Common;  // Common.WPF / Common.Parameters below, not the namespace Velvotra.Client.Common
     /// <summary>
-    /// Interaction logic for UС_AnalyticsReestr.xaml
+    /// Interaction logic for UC_AnalyticsReestr.xaml
     /// </summary>
-    public partial class UС_AnalyticsReestr : Common.WPF.Tools.InternalControls.CustomUserControl, Messages.Entities.Interfaces.ITools
+    public partial class UC_AnalyticsReestr : Common.WPF.Tools.InternalControls.CustomUserControl, Messages.Entities.Interfaces.ITools
     {
-        public UС_AnalyticsReestr()
+        public UC_AnalyticsReestr()
             : base("AnalyticsReestr")
         {
             // Must be read before InitializeComponent, which can already trigger base logic that

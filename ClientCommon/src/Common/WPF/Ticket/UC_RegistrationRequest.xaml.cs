@@ -17,9 +17,9 @@ using DevExpress.Xpf.Grid;
 namespace Velvotra.Common.WPF.Ticket
 {
     /// <summary>
-    /// Логика взаимодействия для UС_RegistrationRequest.xaml
+    /// Логика взаимодействия для UC_RegistrationRequest.xaml
     /// </summary>
-    public partial class UС_RegistrationRequest : CustomUserControl 
+    public partial class UC_RegistrationRequest : CustomUserControl 
     {
         public override GridControl dgMain
         {
@@ -102,7 +102,7 @@ namespace Velvotra.Common.WPF.Ticket
             }
         }
 
-        public UС_RegistrationRequest()
+        public UC_RegistrationRequest()
             : base("RegistrationRequest")
         {
             InitializeComponent();
