@@ -113,7 +113,7 @@ namespace Velvotra.Client.Operator
                         var xml = new XDocument(XElement.Load(path));
 
 
-                        message.СonfirmMessageNumber = Convert.ToInt32(xml.Root.XPathSelectElement("./СonfirmMessageNumber").Value);
+                        message.ConfirmMessageNumber = Convert.ToInt32(xml.Root.XPathSelectElement("./СonfirmMessageNumber").Value);
 
                         // A file with no Contract elements still sends a message with an empty
                         // list.

@@ -53,7 +53,7 @@ namespace Velvotra.Client.Operator
             this.compTypeCheckAll = new System.Windows.Forms.CheckBox();
             this.compTypeCCB = new Velvotra.Controls.UC_ComboCheckBox();
             this.groupBox5 = new System.Windows.Forms.GroupBox();
-            this.OfferConsideringDateСheckBox = new System.Windows.Forms.CheckBox();
+            this.OfferConsideringDateCheckBox = new System.Windows.Forms.CheckBox();
             this.endOfferConsideringDatePicker = new System.Windows.Forms.DateTimePicker();
             this.label3 = new System.Windows.Forms.Label();
             this.label4 = new System.Windows.Forms.Label();
@@ -72,7 +72,7 @@ namespace Velvotra.Client.Operator
             this.label1 = new System.Windows.Forms.Label();
             this.startBiddingEndDatePicker = new System.Windows.Forms.DateTimePicker();
             this.groupBox2 = new System.Windows.Forms.GroupBox();
-            this.tbСoverRegNumber = new System.Windows.Forms.TextBox();
+            this.tbCoverRegNumber = new System.Windows.Forms.TextBox();
             this.dgvQuotationQuery = new System.Windows.Forms.DataGridView();
             this.cmsChangeCandidate = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.tsmiChangeCandidate = new System.Windows.Forms.ToolStripMenuItem();
@@ -89,7 +89,7 @@ namespace Velvotra.Client.Operator
             this.CandidateNameColumn = new System.Windows.Forms.DataGridViewLinkColumn();
             this.OrganizationName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.CandidateINNColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.СoverRegNumberColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.CoverRegNumberColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.OfferDateColumn = new Velvotra.Controls.DataGridViewDateTimePickerColumn();
             this.TypeColumn = new System.Windows.Forms.DataGridViewComboBoxColumn();
             this.NumberOfPagesColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -303,7 +303,7 @@ namespace Velvotra.Client.Operator
             // 
             // groupBox5
             // 
-            this.groupBox5.Controls.Add(this.OfferConsideringDateСheckBox);
+            this.groupBox5.Controls.Add(this.OfferConsideringDateCheckBox);
             this.groupBox5.Controls.Add(this.endOfferConsideringDatePicker);
             this.groupBox5.Controls.Add(this.label3);
             this.groupBox5.Controls.Add(this.label4);
@@ -315,16 +315,16 @@ namespace Velvotra.Client.Operator
             this.groupBox5.TabStop = false;
             this.groupBox5.Text = "Дата рассмотрения заявок";
             // 
-            // OfferConsideringDateСheckBox
+            // OfferConsideringDateCheckBox
             // 
-            this.OfferConsideringDateСheckBox.AutoSize = true;
-            this.OfferConsideringDateСheckBox.Location = new System.Drawing.Point(9, 17);
-            this.OfferConsideringDateСheckBox.Name = "OfferConsideringDateСheckBox";
-            this.OfferConsideringDateСheckBox.Size = new System.Drawing.Size(149, 17);
-            this.OfferConsideringDateСheckBox.TabIndex = 0;
-            this.OfferConsideringDateСheckBox.Text = "Включить поиск по дате";
-            this.OfferConsideringDateСheckBox.UseVisualStyleBackColor = true;
-            this.OfferConsideringDateСheckBox.CheckedChanged += new System.EventHandler(this.OfferConsideringDateСheckBox_CheckedChanged);
+            this.OfferConsideringDateCheckBox.AutoSize = true;
+            this.OfferConsideringDateCheckBox.Location = new System.Drawing.Point(9, 17);
+            this.OfferConsideringDateCheckBox.Name = "OfferConsideringDateCheckBox";
+            this.OfferConsideringDateCheckBox.Size = new System.Drawing.Size(149, 17);
+            this.OfferConsideringDateCheckBox.TabIndex = 0;
+            this.OfferConsideringDateCheckBox.Text = "Включить поиск по дате";
+            this.OfferConsideringDateCheckBox.UseVisualStyleBackColor = true;
+            this.OfferConsideringDateCheckBox.CheckedChanged += new System.EventHandler(this.OfferConsideringDateCheckBox_CheckedChanged);
             // 
             // endOfferConsideringDatePicker
             // 
@@ -493,7 +493,7 @@ namespace Velvotra.Client.Operator
             // 
             // groupBox2
             // 
-            this.groupBox2.Controls.Add(this.tbСoverRegNumber);
+            this.groupBox2.Controls.Add(this.tbCoverRegNumber);
             this.groupBox2.Location = new System.Drawing.Point(615, 48);
             this.groupBox2.Name = "groupBox2";
             this.groupBox2.Size = new System.Drawing.Size(225, 45);
@@ -501,12 +501,12 @@ namespace Velvotra.Client.Operator
             this.groupBox2.TabStop = false;
             this.groupBox2.Text = "Реестровый номер заявки";
             // 
-            // tbСoverRegNumber
+            // tbCoverRegNumber
             // 
-            this.tbСoverRegNumber.Location = new System.Drawing.Point(6, 19);
-            this.tbСoverRegNumber.Name = "tbСoverRegNumber";
-            this.tbСoverRegNumber.Size = new System.Drawing.Size(213, 20);
-            this.tbСoverRegNumber.TabIndex = 0;
+            this.tbCoverRegNumber.Location = new System.Drawing.Point(6, 19);
+            this.tbCoverRegNumber.Name = "tbCoverRegNumber";
+            this.tbCoverRegNumber.Size = new System.Drawing.Size(213, 20);
+            this.tbCoverRegNumber.TabIndex = 0;
             // 
             // dgvQuotationQuery
             // 
@@ -528,7 +528,7 @@ namespace Velvotra.Client.Operator
             this.CandidateNameColumn,
             this.OrganizationName,
             this.CandidateINNColumn,
-            this.СoverRegNumberColumn,
+            this.CoverRegNumberColumn,
             this.OfferDateColumn,
             this.TypeColumn,
             this.NumberOfPagesColumn,
@@ -692,12 +692,12 @@ namespace Velvotra.Client.Operator
             this.CandidateINNColumn.Name = "CandidateINNColumn";
             this.CandidateINNColumn.Width = 101;
             // 
-            // СoverRegNumberColumn
+            // CoverRegNumberColumn
             // 
-            this.СoverRegNumberColumn.DataPropertyName = "RegNumber";
-            this.СoverRegNumberColumn.HeaderText = "Реестровый номер заявки";
-            this.СoverRegNumberColumn.Name = "СoverRegNumberColumn";
-            this.СoverRegNumberColumn.Width = 121;
+            this.CoverRegNumberColumn.DataPropertyName = "RegNumber";
+            this.CoverRegNumberColumn.HeaderText = "Реестровый номер заявки";
+            this.CoverRegNumberColumn.Name = "CoverRegNumberColumn";
+            this.CoverRegNumberColumn.Width = 121;
             // 
             // OfferDateColumn
             // 
@@ -806,7 +806,7 @@ namespace Velvotra.Client.Operator
         private System.Windows.Forms.Panel panel2;
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.DataGridView dgvQuotationQuery;
-        private System.Windows.Forms.TextBox tbСoverRegNumber;
+        private System.Windows.Forms.TextBox tbCoverRegNumber;
         private System.Windows.Forms.TextBox tbCompCode;
         private System.Windows.Forms.GroupBox groupBox3;
         private System.Windows.Forms.GroupBox groupBox2;
@@ -831,7 +831,7 @@ namespace Velvotra.Client.Operator
         private System.Windows.Forms.Label label3;
         private System.Windows.Forms.Label label4;
         private System.Windows.Forms.DateTimePicker startOfferConsideringDatePicker;
-        private System.Windows.Forms.CheckBox OfferConsideringDateСheckBox;
+        private System.Windows.Forms.CheckBox OfferConsideringDateCheckBox;
         private System.Windows.Forms.CheckBox biddingEndDateCheckBox;
         private System.Windows.Forms.Button orderHistoryButton;
         private System.Windows.Forms.DataGridViewCheckBoxColumn CheckColumn;
@@ -847,7 +847,7 @@ namespace Velvotra.Client.Operator
         private System.Windows.Forms.DataGridViewLinkColumn CandidateNameColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn OrganizationName;
         private System.Windows.Forms.DataGridViewTextBoxColumn CandidateINNColumn;
-        private System.Windows.Forms.DataGridViewTextBoxColumn СoverRegNumberColumn;
+        private System.Windows.Forms.DataGridViewTextBoxColumn CoverRegNumberColumn;
         private Controls.DataGridViewDateTimePickerColumn OfferDateColumn;
         private System.Windows.Forms.DataGridViewComboBoxColumn TypeColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn NumberOfPagesColumn;

@@ -205,13 +205,13 @@ namespace Velvotra.Client.Operator
         private void RefreshData()
         {
             var compCode = tbCompCode.Text;
-            var regNumber = tbСoverRegNumber.Text;
+            var regNumber = tbCoverRegNumber.Text;
             var startBiddingEndDate = startBiddingEndDatePicker.Value;
             var endBiddingEndDate = endBiddingEndDatePicker.Value;
             var startofferConsideringDate = startOfferConsideringDatePicker.Value;
             var endofferConsideringDate = endOfferConsideringDatePicker.Value;
             bool enableBiddingEndDate = biddingEndDateCheckBox.Checked;
-            bool enableOfferConsideringDate = OfferConsideringDateСheckBox.Checked;
+            bool enableOfferConsideringDate = OfferConsideringDateCheckBox.Checked;
             var compType = String.Empty;
 
             // When only some types are checked, their 1-based list positions are joined with
@@ -341,7 +341,7 @@ namespace Velvotra.Client.Operator
                     // same number get no error text.
                     if (duplicateRegNumbers.Contains(query.RegNumber) && query.State != UnitState.Unchanged)
                     {
-                        row.Cells["СoverRegNumberColumn"].ErrorText = "Такой номер заявки уже существует";
+                        row.Cells["CoverRegNumberColumn"].ErrorText = "Такой номер заявки уже существует";
                     }
                 }
             }
@@ -551,11 +551,11 @@ namespace Velvotra.Client.Operator
                 // value leaves the number without a suffix.
                 if (qq.Type == 0)
                 {
-                    r.Cells["СoverRegNumberColumn"].Value = qq.RegNumber + "-Б";
+                    r.Cells["CoverRegNumberColumn"].Value = qq.RegNumber + "-Б";
                 }
                 if (qq.Type == 1)
                 {
-                    r.Cells["СoverRegNumberColumn"].Value = qq.RegNumber + "-Э";
+                    r.Cells["CoverRegNumberColumn"].Value = qq.RegNumber + "-Э";
                 }
             }
 
@@ -690,9 +690,9 @@ namespace Velvotra.Client.Operator
                     row.Cells["CompCodeColumn"].ErrorText = "Выберите реестровый номер торгов";
                     result = true;
                 }
-                if (row.Cells["СoverRegNumberColumn"].Value == null || row.Cells["СoverRegNumberColumn"].Value.ToString() == string.Empty)
+                if (row.Cells["CoverRegNumberColumn"].Value == null || row.Cells["CoverRegNumberColumn"].Value.ToString() == string.Empty)
                 {
-                    row.Cells["СoverRegNumberColumn"].ErrorText = "Введите реестровый номер заявки";
+                    row.Cells["CoverRegNumberColumn"].ErrorText = "Введите реестровый номер заявки";
                     result = true;
                 }
 
@@ -1189,7 +1189,7 @@ namespace Velvotra.Client.Operator
 
             // Under the regional setting, clicking the registration number header sorts by the
             // hidden Number column instead.
-            if (column != null && column == СoverRegNumberColumn && Parameters.Instance.Contains("RegionFeaturesName") && Parameters.Instance.GetValue("RegionFeaturesName").ToLower() == "kemerovo")
+            if (column != null && column == CoverRegNumberColumn && Parameters.Instance.Contains("RegionFeaturesName") && Parameters.Instance.GetValue("RegionFeaturesName").ToLower() == "kemerovo")
             {
                 column = NumberColumn;
             }
@@ -1219,9 +1219,9 @@ namespace Velvotra.Client.Operator
             }
         }
 
-        private void OfferConsideringDateСheckBox_CheckedChanged(object sender, EventArgs e)
+        private void OfferConsideringDateCheckBox_CheckedChanged(object sender, EventArgs e)
         {
-            startOfferConsideringDatePicker.Enabled = endOfferConsideringDatePicker.Enabled = OfferConsideringDateСheckBox.Checked;
+            startOfferConsideringDatePicker.Enabled = endOfferConsideringDatePicker.Enabled = OfferConsideringDateCheckBox.Checked;
         }
 
         private void biddingEndDateCheckBox_CheckedChanged(object sender, EventArgs e)

@@ -463,7 +463,7 @@ namespace Velvotra.Messages
         #endregion
 
 
-        #region Sирializable
+        #region Serializable
         /// <summary>
         /// Reads the binary layout produced by Write, field by field in the same order. Any field
         /// added, removed or reordered in Write must be mirrored here, or every later field is read

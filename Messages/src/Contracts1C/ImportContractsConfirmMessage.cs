@@ -15,7 +15,7 @@ namespace Velvotra.Messages
         public class Root : ISerializable
         {
             [DataMember(Name = "СonfirmMessageNumber")]
-            public int СonfirmMessageNumber { get; set; }
+            public int ConfirmMessageNumber { get; set; }
 
             [DataMember(Name = "Contracts")]
             public List<Contract> Contracts { get; set; } = new List<Contract>();
@@ -27,7 +27,7 @@ namespace Velvotra.Messages
             public Root(Stream stream)
             {
                 var reader = new BinaryReader(stream);
-                СonfirmMessageNumber = reader.ReadInt32();
+                ConfirmMessageNumber = reader.ReadInt32();
                 int count = reader.ReadInt32();
                 for (int i = 0; i < count; i++)
                     Contracts.Add(new Contract { GUID = reader.ReadNullableString(), MessageNumber = reader.ReadInt32() });
@@ -36,7 +36,7 @@ namespace Velvotra.Messages
             public void Write(Stream stream)
             {
                 var writer = new BinaryWriter(stream);
-                writer.Write(СonfirmMessageNumber);
+                writer.Write(ConfirmMessageNumber);
                 writer.Write(Contracts.Count);
                 foreach (Contract contract in Contracts)
                 {

@@ -26,7 +26,7 @@ namespace Velvotra.Messages.Entities
         private string _lastName;           //фамилия
         private string _firstName;          //Имя
         private string _patronymic;     //Отчество
-        private bool _сanBeChairman;
+        private bool _canBeChairman;
         private int _postGroupId;
         private string _certificateSerialNumber;
         private System.DateTime? _validTo;
@@ -53,7 +53,7 @@ namespace Velvotra.Messages.Entities
         public string LastName { get => _lastName; set => Set(ref _lastName, value); }
         public string FirstName { get => _firstName; set => Set(ref _firstName, value); }
         public string Patronymic { get => _patronymic; set => Set(ref _patronymic, value); }
-        public bool CanBeChairman { get => _сanBeChairman; set => Set(ref _сanBeChairman, value); }
+        public bool CanBeChairman { get => _canBeChairman; set => Set(ref _canBeChairman, value); }
         public int PostGroupId { get => _postGroupId; set => Set(ref _postGroupId, value); }
         /// <summary>
         /// Сертификат

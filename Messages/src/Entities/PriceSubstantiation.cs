@@ -890,7 +890,7 @@ namespace Velvotra.Messages.Entities
 		/// <summary>
 		/// Проверяет, совпадает ли метод обоснования переданной позиции с основным методом
 		/// </summary>
-		public bool EditMainMethodМessage(int positionId, int metodId)
+		public bool EditMainMethodMessage(int positionId, int metodId)
 		{
 			var id = PositionMethodPairs.FirstOrDefault(p => p.SourcePositionId == positionId)?.SubstantiationMetodId;
 

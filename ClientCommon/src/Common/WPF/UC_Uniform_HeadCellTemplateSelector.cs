@@ -32,7 +32,7 @@ namespace Velvotra.Common.WPF
                     return (DataTemplate)ctrl.Resources["UC_Uniform_Head_AttribBooleanCellTemplate"];
 
                 if (rowHead.Document_Attrib_Type == 7)
-                    return (DataTemplate)ctrl.Resources["UC_Uniform_Head_аttribMultiSelectComboCellTemplate"];
+                    return (DataTemplate)ctrl.Resources["UC_Uniform_Head_attribMultiSelectComboCellTemplate"];
 
                 if (rowHead.Document_Attrib_Type == 8)
                         return (DataTemplate)ctrl.Resources["UC_Uniform_Head_AttribNumericCellTemplate"];

@@ -166,11 +166,11 @@ namespace Velvotra.Common.WPF
 				tabItem.Header = new TextBlock { Text = CaptionLabelText.Truncate(20, true), ToolTip = CaptionLabelText, Tag = group.Key };
 				var scrollViewer = new ScrollViewer { VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
 				tabItem.Content = scrollViewer;
-				var сontrolStack = new StackPanel { Orientation = Orientation.Vertical };
-				scrollViewer.Content = сontrolStack;
+				var controlStack = new StackPanel { Orientation = Orientation.Vertical };
+				scrollViewer.Content = controlStack;
 				foreach (var item in group)
 				{
-					CreateTemplatedGroupBox(item, сontrolStack);
+					CreateTemplatedGroupBox(item, controlStack);
 				}
 
 				mainTabControl.Items.Add(tabItem);

@@ -853,7 +853,7 @@ namespace Velvotra.Client.Operator.WPF.CheckList
                     {
                         try
                         {
-                            var errorMessages = SignСheckList(containerName, names, this);
+                            var errorMessages = SignCheckList(containerName, names, this);
                             args.Result = errorMessages;
                         }
                         catch (CryptoAPIException ex)
@@ -892,7 +892,7 @@ namespace Velvotra.Client.Operator.WPF.CheckList
         /// certificate messages. It is static so it can run without this control; the owner is used
         /// only to marshal the confirmation dialog back to the UI thread.
         /// </summary>
-        public static List<ErrorMessage> SignСheckList(string containerName, Dictionary<int, string> posIds, FrameworkElement owner)
+        public static List<ErrorMessage> SignCheckList(string containerName, Dictionary<int, string> posIds, FrameworkElement owner)
         {
             var errorMessages = new List<ErrorMessage>();
             using (var cryptoProProvider = new CryptoProProvider(containerName, false))

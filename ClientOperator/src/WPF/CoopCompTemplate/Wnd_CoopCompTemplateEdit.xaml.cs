@@ -835,7 +835,7 @@ namespace Velvotra.Client.Operator.WPF.CoopCompTemplate
         /// PostEditor commits the value while it is being typed, so the bound data changes without
         /// waiting for the cell to lose focus.
         /// </summary>
-        private void ВgHead_OnCellValueChanging(object sender, CellValueChangedEventArgs e)
+        private void BgHead_OnCellValueChanging(object sender, CellValueChangedEventArgs e)
         {
             (sender as TableView)?.PostEditor();
         }

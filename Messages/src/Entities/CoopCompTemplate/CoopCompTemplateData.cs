@@ -20,7 +20,7 @@ namespace Velvotra.Messages.Entities.CoopCompTemplate
         private string _purchaseCode;
         private string _groupingValue;
         private static readonly bool IsKemerovo = SystemUUID.IsKemerovo;
-        private string _сodeDepartment;
+        private string _codeDepartment;
         private string _owner;
 
         #endregion
@@ -40,11 +40,11 @@ namespace Velvotra.Messages.Entities.CoopCompTemplate
 
         public string CodeDepartment
         {
-            get => _сodeDepartment;
+            get => _codeDepartment;
             // Values shorter than six characters become empty. Otherwise only the first six
             // characters are kept and their dashes are dropped, so "12-345678" becomes "12345".
             set =>
-                _сodeDepartment = value == null || value.Length < 6
+                _codeDepartment = value == null || value.Length < 6
                     ? string.Empty
                     : value.Substring(0, 6).Replace("-", "");
         }
@@ -113,7 +113,7 @@ namespace Velvotra.Messages.Entities.CoopCompTemplate
                 // "123456-0324-42".
                 return IsFixIdentifier
                     ? _groupingValue
-                    : _сodeDepartment + (string.IsNullOrWhiteSpace(TradeDateByIdentifier) ? "" : "-") +
+                    : _codeDepartment + (string.IsNullOrWhiteSpace(TradeDateByIdentifier) ? "" : "-") +
                     TradeDateByIdentifier +
                     (string.IsNullOrWhiteSpace(TerritoryCode) ? "" : "-") + TerritoryCode;
             }
@@ -371,7 +371,7 @@ namespace Velvotra.Messages.Entities.CoopCompTemplate
             _writer.Write(GrbsName ?? string.Empty);
             // The backing fields are written, not the computed properties, so computed identifiers
             // are never persisted.
-            _writer.Write(_сodeDepartment ?? string.Empty);
+            _writer.Write(_codeDepartment ?? string.Empty);
             _writer.Write(_defaultAuthorizedAgency.HasValue);
             if (_defaultAuthorizedAgency.HasValue)
             {
@@ -646,7 +646,7 @@ namespace Velvotra.Messages.Entities.CoopCompTemplate
             GrbsName = _reader.ReadString();
             // The backing field is assigned directly, which skips the CodeDepartment setter that
             // would cut and strip the stored value.
-            _сodeDepartment = _reader.ReadString();
+            _codeDepartment = _reader.ReadString();
             if (_reader.ReadBoolean())
             {
                 _defaultAuthorizedAgency = _reader.ReadInt32();
@@ -900,7 +900,7 @@ namespace Velvotra.Messages.Entities.CoopCompTemplate
                    Name = Name,
                    GrbsId = GrbsId,
                    GrbsName = GrbsName,
-                   _сodeDepartment = _сodeDepartment,
+                   _codeDepartment = _codeDepartment,
                    _defaultAuthorizedAgency = _defaultAuthorizedAgency,
                    GroupId = GroupId,
                    GroupName = GroupName,

@@ -1674,7 +1674,7 @@ namespace Velvotra.Messages.Entities.Plan
         /// <summary>
         /// Признак того, что данная закупка уже была проведена
         /// </summary>
-        public bool IsСompletedTrade { get; set; }
+        public bool IsCompletedTrade { get; set; }
 
         /// <summary>
         /// Дата опубликования на сайте (только для просмотра)
@@ -1811,7 +1811,7 @@ namespace Velvotra.Messages.Entities.Plan
             if (data.ReadBoolean())
                 _deliveryWorks = data.ReadInt32();
             HasOrder = data.ReadBoolean();
-            IsСompletedTrade = data.ReadBoolean();
+            IsCompletedTrade = data.ReadBoolean();
             _prepaymentPercentage = data.ReadDecimal();
             _orderGuaranteePercentage = data.ReadDecimal();
             _contractGuaranteePercentage = data.ReadDecimal();
@@ -2001,7 +2001,7 @@ namespace Velvotra.Messages.Entities.Plan
             if(_deliveryWorks.HasValue)
                 data.Write(_deliveryWorks.Value);
             data.Write(HasOrder);
-            data.Write(IsСompletedTrade);
+            data.Write(IsCompletedTrade);
            
             data.Write(_prepaymentPercentage);
             data.Write(_orderGuaranteePercentage);
@@ -2158,7 +2158,7 @@ namespace Velvotra.Messages.Entities.Plan
                            _grbsId = this._grbsId,
                            _hasNumericAmount = this._hasNumericAmount,
                            HasOrder = this.HasOrder,
-                           IsСompletedTrade = this.IsСompletedTrade,
+                           IsCompletedTrade = this.IsCompletedTrade,
                            Level = this.Level,
                            _municipalType = this._municipalType,
                            _name = this._name,

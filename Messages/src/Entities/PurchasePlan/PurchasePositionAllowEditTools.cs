@@ -75,7 +75,7 @@ namespace Velvotra.Messages.Entities.PurchasePlan
             get { return MainAllowEdit && EditObjectData.Status.Equals("PUBLIC", StringComparison.InvariantCultureIgnoreCase) && PermissionSet.LocalPermissions["PurchasePlan", "AllowEditDataNotForOOS"]; }
         }
 
-        protected bool СonstraintQualifiers
+        protected bool ConstraintQualifiers
         {
             // A position tied to a limit keeps its qualifier codes fixed unless EditKBKFromLimit
             // is granted.
@@ -106,7 +106,7 @@ namespace Velvotra.Messages.Entities.PurchasePlan
 
         public bool QualifierCode
         {
-            get { return (AllowEditPurchasePos || EditNotEisData) && !СonstraintQualifiers; }
+            get { return (AllowEditPurchasePos || EditNotEisData) && !ConstraintQualifiers; }
         }
 
         public bool CompYear

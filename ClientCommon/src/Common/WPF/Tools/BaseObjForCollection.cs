@@ -43,16 +43,16 @@ namespace Velvotra.Common.WPF.Tools
         }
         #endregion
 
-        public event EventHandler Сhanged;
-        public virtual void OnСhanged(object sender, EventArgs e)
+        public event EventHandler Changed;
+        public virtual void OnChanged(object sender, EventArgs e)
         {
             // Subscribers receive the original sender rather than this object, and the property
             // refresh is raised before they run.
             AllPropertyChanged();
-            EventHandler сhanged = Сhanged;
-            if (сhanged != null)
+            EventHandler changed = Changed;
+            if (changed != null)
             {
-                сhanged(sender, e);
+                changed(sender, e);
             }
         }
         #region ISelectedObject Members

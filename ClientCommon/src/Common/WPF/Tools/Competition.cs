@@ -105,10 +105,10 @@ namespace Velvotra.Common.WPF.Tools
         /// <param name="lot">Добавляемый лот</param>
         public void AddLot(LotComp lot)
         {
-            lot.Сhanged += (sender, args) => { OnСhanged(null, null); };
+            lot.Changed += (sender, args) => { OnChanged(null, null); };
             lot.ParentComp = this;
             Lots.Add(lot);
-            OnСhanged(null, null);
+            OnChanged(null, null);
         }
 
         /// <summary>
@@ -120,11 +120,11 @@ namespace Velvotra.Common.WPF.Tools
             // Lots inserted here are marked new, so the tender's IsChanged becomes true; AddLot
             // does not mark lots new.
             Lots.Insert(index, lot);
-            lot.Сhanged += (sender, args) => { OnСhanged(null, null); };
+            lot.Changed += (sender, args) => { OnChanged(null, null); };
 
             lot.ParentComp = this;
             lot.IsNew = true;
-            OnСhanged(null, null);
+            OnChanged(null, null);
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace Velvotra.Common.WPF.Tools
         public void RemoveLot(LotComp lot)
         {
             Lots.Remove(lot);
-            OnСhanged(null, null);
+            OnChanged(null, null);
         }
 
         /// <summary>

@@ -11,14 +11,14 @@ namespace Velvotra.Common.WPF.Tools
     /// </summary>
     public class CompetitionCollection : ObservableCollection<Competition>, IHaveFocusedObject
     {
-        public virtual void OnСhanged(object sender, EventArgs e)
+        public virtual void OnChanged(object sender, EventArgs e)
         {
             OnPropertyChanged(new PropertyChangedEventArgs(null));
         }
         public void Add(Competition competition)
         {
             competition.Colection = this;
-            competition.Сhanged += (sender, args) => { OnСhanged(null, null); };
+            competition.Changed += (sender, args) => { OnChanged(null, null); };
             base.Add(competition);
         }
         /// <summary>
@@ -29,7 +29,7 @@ namespace Velvotra.Common.WPF.Tools
             competition.Colection = this;
             // Each call adds another handler, so an item inserted again keeps firing extra
             // notifications.
-            competition.Сhanged += (sender, args) => { OnСhanged(null, null); };
+            competition.Changed += (sender, args) => { OnChanged(null, null); };
             if (index >= Count)
             {
                 base.Add(competition);

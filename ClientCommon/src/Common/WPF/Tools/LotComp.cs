@@ -87,7 +87,7 @@ namespace Velvotra.Common.WPF.Tools
                 if (value != _isNew)
                 {
                     _isNew = value;
-                    OnСhanged(null, null);
+                    OnChanged(null, null);
                 }
             }
         }
@@ -100,9 +100,9 @@ namespace Velvotra.Common.WPF.Tools
         {
             // Unlike InsertPosition, this does not mark the position new.
             Positions.Add(position);
-            position.Сhanged += (sender, args) => { OnСhanged(null, null); };
+            position.Changed += (sender, args) => { OnChanged(null, null); };
             position.Parent = this;
-            OnСhanged(null, null);
+            OnChanged(null, null);
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace Velvotra.Common.WPF.Tools
         {
             // Inserted positions are marked new and changed, and no change event is raised here.
             Positions.Insert(index, position);
-            position.Сhanged += (sender, args) => { OnСhanged(null, null); };
+            position.Changed += (sender, args) => { OnChanged(null, null); };
             position.Parent = this;
             position.IsNew = true;
             position.IsChanged = true;
@@ -138,7 +138,7 @@ namespace Velvotra.Common.WPF.Tools
         public void RemovePosition(PositionComp position)
         {
             Positions.Remove(position);
-            OnСhanged(null, null);
+            OnChanged(null, null);
         }
 
         public override void AllPropertyChanged()

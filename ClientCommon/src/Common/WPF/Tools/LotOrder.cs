@@ -64,7 +64,7 @@ namespace Velvotra.Common.WPF.Tools
                         }
                         _isSelected = false;
                     }
-                    OnСhanged(null, null);
+                    OnChanged(null, null);
                 }
             }
         }
@@ -86,7 +86,7 @@ namespace Velvotra.Common.WPF.Tools
                         ParentOrder.RestSelection();
                     }
                     _isSelected = value;
-                    OnСhanged(null, null);
+                    OnChanged(null, null);
                 }
             }
         }
@@ -135,7 +135,7 @@ namespace Velvotra.Common.WPF.Tools
         /// <param name="pos">Добавляемая позиция</param>
         public void AddPosition(PositionOrder pos)
         {
-            pos.Сhanged += (sender, args) => { OnСhanged(null, null); };
+            pos.Changed += (sender, args) => { OnChanged(null, null); };
             pos.Parent = this;
             Positions.Add(pos);
         }
@@ -213,7 +213,7 @@ namespace Velvotra.Common.WPF.Tools
                     ParentOrder.RestSelection();
                 }
                 _isSelected = false;
-                OnСhanged(null, null);
+                OnChanged(null, null);
             }
         }
     }

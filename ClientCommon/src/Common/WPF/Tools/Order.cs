@@ -89,7 +89,7 @@ namespace Velvotra.Common.WPF.Tools
                         }
                         _isSelected = false;
                     }
-                    OnСhanged(null, null);
+                    OnChanged(null, null);
                 }
             }
         }
@@ -114,7 +114,7 @@ namespace Velvotra.Common.WPF.Tools
                         lot.SetSelected(value);
                     }
                     _isSelected = value;
-                    OnСhanged(null, null);
+                    OnChanged(null, null);
                 }
             }
         }
@@ -172,7 +172,7 @@ namespace Velvotra.Common.WPF.Tools
         public void AddLot(LotOrder lot)
         {
             // The handler forwards lot changes as changes of this order.
-            lot.Сhanged += (sender, args) => { OnСhanged(null, null); };
+            lot.Changed += (sender, args) => { OnChanged(null, null); };
             lot.ParentOrder = this;
             Lots.Add(lot);
         }
@@ -207,7 +207,7 @@ namespace Velvotra.Common.WPF.Tools
             if (_isSelected)
             {
                 _isSelected = false;
-                OnСhanged(null, null);
+                OnChanged(null, null);
             }
             
         }

@@ -11,7 +11,7 @@ namespace Velvotra.Common.WPF.Tools
     /// </summary>
     public class OrderCollection : ObservableCollection<Order>, IHaveFocusedObject
     {
-        public virtual void OnСhanged(object sender, EventArgs e)
+        public virtual void OnChanged(object sender, EventArgs e)
         {
             // A null property name tells bindings that every property of the collection may have
             // changed.
@@ -23,7 +23,7 @@ namespace Velvotra.Common.WPF.Tools
         /// </summary>
         public void Add(Order order)
         {
-            order.Сhanged += (sender, args) => { OnСhanged(null, null); };
+            order.Changed += (sender, args) => { OnChanged(null, null); };
             base.Add(order);
         }
 

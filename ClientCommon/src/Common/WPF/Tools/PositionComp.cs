@@ -60,7 +60,7 @@ namespace Velvotra.Common.WPF.Tools
                 if (value != _isNew)
                 {
                     _isNew = value;
-                    OnСhanged(null, null);
+                    OnChanged(null, null);
                 }
             }
         }
@@ -73,7 +73,7 @@ namespace Velvotra.Common.WPF.Tools
                 if (value != _isChanged)
                 {
                     _isChanged = value;
-                    OnСhanged(null, null);
+                    OnChanged(null, null);
                 }
             }
         }

@@ -37,7 +37,7 @@ namespace Velvotra.Common.WPF.Tools
                     _isDeleted = value;
                     if (_isDeleted)
                         _isSelected = false;
-                    OnСhanged(null, null);
+                    OnChanged(null, null);
                 }
             }
         }
@@ -53,7 +53,7 @@ namespace Velvotra.Common.WPF.Tools
                     if (Parent != null && value == false)
                         Parent.RestSelection();
                     _isSelected = value;
-                    OnСhanged(null, null);
+                    OnChanged(null, null);
                 }
             }
         }

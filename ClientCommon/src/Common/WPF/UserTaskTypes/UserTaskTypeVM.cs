@@ -68,7 +68,7 @@ namespace Velvotra.Common.WPF.UserTaskTypes
 
                 OnPropertyChanged(nameof(Name));
                 OnPropertyChanged(nameof(IsChanged));
-                СompareWithSource();
+                CompareWithSource();
             }
         }
 
@@ -102,7 +102,7 @@ namespace Velvotra.Common.WPF.UserTaskTypes
 
                 OnPropertyChanged(nameof(DaysQuantity));
                 OnPropertyChanged(nameof(IsChanged));
-                СompareWithSource();
+                CompareWithSource();
             }
         }
 
@@ -121,7 +121,7 @@ namespace Velvotra.Common.WPF.UserTaskTypes
 
                 OnPropertyChanged(nameof(Actual));
                 OnPropertyChanged(nameof(IsChanged));
-                СompareWithSource();
+                CompareWithSource();
             }
         }
 
@@ -140,7 +140,7 @@ namespace Velvotra.Common.WPF.UserTaskTypes
 
                 OnPropertyChanged(nameof(UseWorkday));
                 OnPropertyChanged(nameof(IsChanged));
-                СompareWithSource();
+                CompareWithSource();
             }
         }
 
@@ -166,7 +166,7 @@ namespace Velvotra.Common.WPF.UserTaskTypes
 
                 OnPropertyChanged(nameof(IndefiniteTerm));
                 OnPropertyChanged(nameof(IsChanged));
-                СompareWithSource();
+                CompareWithSource();
             }
         }
 
@@ -258,7 +258,7 @@ namespace Velvotra.Common.WPF.UserTaskTypes
         /// <summary>
         /// Если значения стали равны оригинальным, то сорс становится таким же, как и оригинал
         /// </summary>
-        private void СompareWithSource()
+        private void CompareWithSource()
         {
             if (Source.Equals(_originalSource))
             {

@@ -644,11 +644,11 @@ namespace Velvotra.Integration.Units
             // depend on the server locale.
             el.Add(new XElement("purchamount") { Value = XmlConvert.ToString(_sum) });
 
-            XElement customerCurrenсy = new XElement("currencyinfo");
+            XElement customerCurrency = new XElement("currencyinfo");
             // The currency is always sent as roubles, whatever the lot holds.
-            customerCurrenсy.Add(new XElement("currency") { Value = "RUB" });
-            customerCurrenсy.Add(new XElement("displayname") { Value = "Руб" });
-            el.Add(customerCurrenсy);
+            customerCurrency.Add(new XElement("currency") { Value = "RUB" });
+            customerCurrency.Add(new XElement("displayname") { Value = "Руб" });
+            el.Add(customerCurrency);
 
             el.Add(new XElement("quantity") { Value = XmlConvert.ToString(_quantity) });
 

@@ -110,14 +110,14 @@ namespace Velvotra.Common.WPF.ReceivingOnTypeDocuments.ViewModel
         /// <summary>
         /// Представляет текущую часть документированой информации
         /// </summary>
-        private int _сurrentOfDocumentPart;
+        private int _currentOfDocumentPart;
         /// <summary>
         /// Представляет текущую часть документированой информации
         /// </summary>
         public int CurrentOfDocumentPart
         {
-            get { return _сurrentOfDocumentPart; }
-            set { _сurrentOfDocumentPart = value; OnPropertyChanged(nameof(CurrentOfDocumentPart)); }
+            get { return _currentOfDocumentPart; }
+            set { _currentOfDocumentPart = value; OnPropertyChanged(nameof(CurrentOfDocumentPart)); }
         }
 
         /// <summary>

@@ -83,14 +83,14 @@ namespace Velvotra.Common.WPF.Voting.ViewModels.HolderVms
             }
         }
 
-        private CriteriaVoteVm _сriteriaVoteVm;
+        private CriteriaVoteVm _criteriaVoteVm;
 
         public CriteriaVoteVm CriteriaVoteVm
         {
-            get => _сriteriaVoteVm;
+            get => _criteriaVoteVm;
             set
             {
-                _сriteriaVoteVm = value;
+                _criteriaVoteVm = value;
                 OnPropertyChanged();
             }
         }
