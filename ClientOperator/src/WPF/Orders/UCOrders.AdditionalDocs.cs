@@ -20,7 +20,7 @@ using System.Windows.Markup;
 namespace Velvotra.Client.Operator.WPF.Orders
 {
     /// <summary>
-    /// Interaction logic for UC_Orders.xaml
+    /// Interaction logic for UCOrders.xaml
     /// </summary>
     public partial class UCOrders : CustomUserControl, ITools
     {
