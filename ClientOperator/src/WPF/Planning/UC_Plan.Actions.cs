@@ -223,18 +223,18 @@ namespace Velvotra.Client.Operator.WPF.Planning
                     {
                         try
                         {
-                            // Any exception is passed as the Result, and the completion handler
-                            // shows its message.
+                            // An exception is turned into an error result, which the completion
+                            // handler shows with the check results.
                             args.Result = CheckPlanPos(names, string.Empty, false);
                         }
                         catch (Exception ex)
                         {
-                            args.Result = ex;
+                            args.Result = new List<ErrorMessage> { new ErrorMessage(ex.Message, MessageType.Error) };
                         }
                     },
                     (o, args) =>
                     {
-                        ShowCheckResultsOrError(args.Result);
+                        GeneralMethods.ShowCheckResults(this, args.Result as List<ErrorMessage>, "Строка плана-графика заполнена без ошибок", "Отчёт");
                         IsMainDataLoading = false;
                     });
                 }
@@ -420,8 +420,8 @@ namespace Velvotra.Client.Operator.WPF.Planning
                     (DXMessageBox.Show(string.Format("Вы уверены что хотите отвязать от ПЗ {0} строк плана-графика?", 
                         poses.Count), "Внимание", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes))
                 {
-                    // Exceptions in the worker are passed as the result, and the completion
-                    // handler shows their message.
+                    // Exceptions in the worker are turned into an error result, which the
+                    // completion handler shows with the check results.
                     IsMainDataLoading = false;
                     _backroundWorker.UseBackgroundWorker((o, args) => 
                     {
@@ -432,11 +432,11 @@ namespace Velvotra.Client.Operator.WPF.Planning
                             args.Result = ServerProxyCommon.Instance.UnbindPlanAndPurchase(string.Join(" ",
                                     poses.Select(p => p[_positionRootIdName].ToString()).ToArray()));
                         }
-                        catch (Exception ex) { args.Result = ex; }
+                        catch (Exception ex) { args.Result = new List<ErrorMessage> { new ErrorMessage(ex.Message, MessageType.Error) }; }
                     },
                     (o, args) =>
                     {
-                        ShowCheckResultsOrError(args.Result);
+                        GeneralMethods.ShowCheckResults(this, args.Result as List<ErrorMessage>, "Строка плана-графика заполнена без ошибок", "Отчёт");
                         IsMainDataLoading = false;
                     });
                 }
@@ -538,23 +538,6 @@ namespace Velvotra.Client.Operator.WPF.Planning
                 // The result's string form is shown to the user; a null or blank result is
                 // reported as a failed import.
                 args.Result = i.import1c(this, fileName);
-            }
-        }
-
-        /// <summary>
-        /// Shows the check results, or the message of the exception that a check worker passed on
-        /// as its result.
-        /// </summary>
-        private void ShowCheckResultsOrError(object result)
-        {
-            var ex = result as Exception;
-            if (ex != null)
-            {
-                DXMessageBox.Show(this, ex.Message, "Ошибка", MessageBoxButton.OK, MessageBoxImage.Error);
-            }
-            else
-            {
-                GeneralMethods.ShowCheckResults(this, result as List<ErrorMessage>, "Строка плана-графика заполнена без ошибок", "Отчёт");
             }
         }
 
