@@ -9778,9 +9778,9 @@ namespace Velvotra.Client.Operator.Integration1с
 
             if (!String.IsNullOrEmpty(ConQual.Code))
             {
-                // The catalogue entry receives the 17 character prefix, which requires the code to
-                // have at least 17 characters; createKBK may also advance npp.
-                result.Add(createKBK(kbkGuid, ConQual.Code.Substring(0, 17), ref npp));
+                // The catalogue entry receives the 17 character prefix, or the whole code when it
+                // is shorter; createKBK may also advance npp.
+                result.Add(createKBK(kbkGuid, ConQual.Code.Length > 17 ? ConQual.Code.Substring(0, 17) : ConQual.Code, ref npp));
             }
             else
             {
@@ -9795,7 +9795,7 @@ namespace Velvotra.Client.Operator.Integration1с
             {
                 // This classification is taken from the last three characters of the code, not
                 // from a fixed position; e.g. a 20 character code gives characters 17 to 19.
-                KOSGU.Props.Add(new x1cProp("Код", "Строка", ConQual.Code.Substring(ConQual.Code.Length - 3, 3)));
+                KOSGU.Props.Add(new x1cProp("Код", "Строка", ConQual.Code.Substring(Math.Max(0, ConQual.Code.Length - 3))));
             }
             else
             {
@@ -9881,7 +9881,7 @@ namespace Velvotra.Client.Operator.Integration1с
 
             if (!String.IsNullOrEmpty(DogQual.Code))
             {
-                result.Add(createKBK(kbkGuid, DogQual.Code.Substring(0, 17), ref npp));
+                result.Add(createKBK(kbkGuid, DogQual.Code.Length > 17 ? DogQual.Code.Substring(0, 17) : DogQual.Code, ref npp));
             }
             else
             {
@@ -9894,7 +9894,7 @@ namespace Velvotra.Client.Operator.Integration1с
             x1cLink KOSGU = new x1cLink();
             if (!String.IsNullOrEmpty(DogQual.Code))
             {
-                KOSGU.Props.Add(new x1cProp("Код", "Строка", DogQual.Code.Substring(DogQual.Code.Length - 3, 3)));
+                KOSGU.Props.Add(new x1cProp("Код", "Строка", DogQual.Code.Substring(Math.Max(0, DogQual.Code.Length - 3))));
             }
             else
             {
