@@ -6608,10 +6608,7 @@ namespace Velvotra.Client.Operator.Integration1с
                 #region Оквэд
                 if (!string.IsNullOrWhiteSpace(pg.OkvedCode))
                 {
-                    // Two numbers are used but only one link object exists. Its Npp is overwritten
-                    // with the second number, so both ОКВЭД and ОКВЭД2 point at the same link,
-                    // which ends up carrying the later number. The first number is never used by
-                    // any object.
+                    // ОКВЭД and ОКВЭД2 each get their own link with the same code and their own number.
                     npp++;
                     x1CPropsPlanGrafikLotTablePartPlanningPositions.Add(new x1cProp());
                     x1CPropsPlanGrafikLotTablePartPlanningPositions.Last().Name = "ОКВЭД";
@@ -6625,7 +6622,9 @@ namespace Velvotra.Client.Operator.Integration1с
                     x1CPropsPlanGrafikLotTablePartPlanningPositions.Add(new x1cProp());
                     x1CPropsPlanGrafikLotTablePartPlanningPositions.Last().Name = "ОКВЭД2";
                     x1CPropsPlanGrafikLotTablePartPlanningPositions.Last().Type = "СправочникСсылка.ОКВЭД2";
+                    x1CLinkOKVED = new x1cLink();
                     x1CLinkOKVED.Npp = npp.ToString();
+                    x1CLinkOKVED.Props.Add((new x1cProp("Код", "Строка", pg.OkvedCode)));
                     x1CPropsPlanGrafikLotTablePartPlanningPositions.Last().Link = x1CLinkOKVED;
                 }
 
@@ -6634,8 +6633,7 @@ namespace Velvotra.Client.Operator.Integration1с
                 #region Окпд
                 if (!string.IsNullOrWhiteSpace(pg.OkpdCode))
                 {
-                    // The same single shared link is used for ОКПД and ОКПД2 as above, so the link
-                    // keeps only the second number.
+                    // ОКПД and ОКПД2 each get their own link, as above.
                     npp++;
                     x1CPropsPlanGrafikLotTablePartPlanningPositions.Add(new x1cProp());
                     x1CPropsPlanGrafikLotTablePartPlanningPositions.Last().Name = "ОКПД";
@@ -6649,7 +6647,9 @@ namespace Velvotra.Client.Operator.Integration1с
                     x1CPropsPlanGrafikLotTablePartPlanningPositions.Add(new x1cProp());
                     x1CPropsPlanGrafikLotTablePartPlanningPositions.Last().Name = "ОКПД2";
                     x1CPropsPlanGrafikLotTablePartPlanningPositions.Last().Type = "СправочникСсылка.ОКПД2";
+                    x1CLinkOKPD = new x1cLink();
                     x1CLinkOKPD.Npp = npp.ToString();
+                    x1CLinkOKPD.Props.Add((new x1cProp("Код", "Строка", pg.OkpdCode)));
                     x1CPropsPlanGrafikLotTablePartPlanningPositions.Last().Link = x1CLinkOKPD;
                 }
 
