@@ -7532,17 +7532,17 @@ namespace Velvotra.Client.Operator.Integration1с
                         if (!String.IsNullOrWhiteSpace(x.Guarantee.BankName))
                         { lot.Add(new x1cProp("РеквизитыСчетаКонтракта", "Строка", x.Guarantee.BankName)); }
                     }                    
-					
-					// The plan position identifier comes from the order's first plan row, whatever
-					// the lot.
-					var orderPlanPosInfo = order.OrderPlan.FirstOrDefault();
-					if (orderPlanPosInfo != null && orderPlanPosInfo.PlanId.HasValue && orderPlanPosInfo.PlanId.Value > 0)
-					{
-						string planPosGUID = ServerProxyCommon.Instance.Get1cPlanPosGuidById(orderPlanPosInfo.PlanId.Value);
-						if (!String.IsNullOrWhiteSpace(planPosGUID))
-						{ lot.Add(new x1cProp("ГУИДЛотПлан", "Строка", planPosGUID)); }
-					}
                 }
+				
+				// The plan position identifier comes from the order's first plan row, whatever
+				// the lot.
+				var orderPlanPosInfo = order.OrderPlan.FirstOrDefault();
+				if (orderPlanPosInfo != null && orderPlanPosInfo.PlanId.HasValue && orderPlanPosInfo.PlanId.Value > 0)
+				{
+					string planPosGUID = ServerProxyCommon.Instance.Get1cPlanPosGuidById(orderPlanPosInfo.PlanId.Value);
+					if (!String.IsNullOrWhiteSpace(planPosGUID))
+					{ lot.Add(new x1cProp("ГУИДЛотПлан", "Строка", planPosGUID)); }
+				}
 
                 lots.Add(lot);
 
@@ -8298,29 +8298,29 @@ namespace Velvotra.Client.Operator.Integration1с
 
                     }
 
-
-
-                    // Only the first placing plan of the lot is used for the plan link, and only
-                    // when it has a positive plan id and a stored identifier.
-                    PlacingPlan plan = lot.PlacingPlans.FirstOrDefault();
+                }
 
 
 
-                    if (plan != null && plan.PlanId != null && plan.PlanId > 0)
+                // Only the first placing plan of the lot is used for the plan link, and only
+                // when it has a positive plan id and a stored identifier.
+                PlacingPlan firstPlan = lot.PlacingPlans.FirstOrDefault();
+
+
+
+                if (firstPlan != null && firstPlan.PlanId != null && firstPlan.PlanId > 0)
+
+                {
+
+                    string planGuid = Velvotra.Common.ServerProxyCommon.Instance.Get1cPlanPosGuidById((int)firstPlan.PlanId);
+
+
+
+                    if (!string.IsNullOrWhiteSpace(planGuid))
 
                     {
 
-                        string planGuid = Velvotra.Common.ServerProxyCommon.Instance.Get1cPlanPosGuidById((int)plan.PlanId);
-
-
-
-                        if (!string.IsNullOrWhiteSpace(planGuid))
-
-                        {
-
-                            список_позиций.Add(new x1cProp("ГУИДЛотПлан", "Строка", planGuid));
-
-                        }
+                        список_позиций.Add(new x1cProp("ГУИДЛотПлан", "Строка", planGuid));
 
                     }
 
