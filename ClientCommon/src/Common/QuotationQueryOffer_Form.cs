@@ -766,6 +766,7 @@ namespace Velvotra.Common
             if (MessageBox.Show(this, "Подтвердить отправку заявки? После отправки изменение заявки будет не возможно.",
                 "Отправка заявки", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
             {
+                DialogResult = System.Windows.Forms.DialogResult.None;
                 return;
             }
 
