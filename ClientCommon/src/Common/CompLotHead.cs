@@ -31,6 +31,7 @@ namespace Velvotra.Common
             InitializeComponent();
             _lotId = lotId;
             _competitionType = competitionType;
+            _data = ServerProxyCommon.Instance.GetLotHeadByLot(_lotId);
             // The copy-criteria button and its separator are shown only when the competition type
             // is 3.
             copyCriteriasButton.Visible = toolStripSeparator1.Visible = _competitionType == 3;
