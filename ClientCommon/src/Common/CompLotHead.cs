@@ -331,7 +331,7 @@ namespace Velvotra.Common
             // Does nothing when Lot_Head has no pending changes.
             if (_data.Tables["Lot_Head"].GetChanges() != null)
             {
-                System.Data.DataTable result = null;
+                System.Data.DataTable result = ServerProxyCommon.Instance.UpdateLotHead(_lotId, _data.Tables["Lot_Head"].GetChanges());
                 if (result != null)
                 {
                     this.IsSave = true;
