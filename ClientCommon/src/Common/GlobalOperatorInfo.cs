@@ -485,16 +485,16 @@ namespace Velvotra.Common
       bool CanInterrupt = ThrowNewAsyncAction_CanInterrupt;
       ThrowNewAsyncAction_CanInterrupt = false;
 
+      // ThreadTimer is non-null only while a wait window is open. It is the busy marker that
+      // rejects a nested or concurrent call, before it can change the id the open call reads.
+      if (ThreadTimer != null)
+        throw new Exception("{Документация по торгам в данный момент занята другим процессом}");
+
       // Each call gets a new id from the counter. The worker and the delegates read
       // ReturnedValue_curId to find their slot, so the id must be assigned before the thread
       // starts.
       ReturnedValue_curId = ThrowNewAsyncAction_Counter++;
       var wnd = _write_this_here_;
-
-      // ThreadTimer is non-null only while a wait window is open. It is the busy marker that
-      // rejects a nested or concurrent call.
-      if (ThreadTimer != null)
-        throw new Exception("{Документация по торгам в данный момент занята другим процессом}");
 
       // Setting MaxForProgress also resets CurForProgress to 0, so a previous operation's progress
       // never shows in this window.
