@@ -337,8 +337,7 @@ namespace Velvotra.Common.WPF.Tools
                             ResetMinRequirement(model, fields);
                         }
                     }
-                    // A mismatch in indicators turns off MinRequirement as well, while the
-                    // Indicators flag itself is left set.
+                    // A mismatch in indicators clears them and turns off the Indicators flag.
                     if (fields.Indicators)
                     {
                         if (!Position.EqualIndicators(model, pos))
@@ -351,13 +350,10 @@ namespace Velvotra.Common.WPF.Tools
             return model;
         }
 
-        /// <summary>
-        /// The Indicators flag stays true, so CopyTo still commits the now-emptied indicators.
-        /// </summary>
         private static void ResetIndicators(Position position, PositionFields fields)
         {
             position.DeleteIndicators();
-            fields.MinRequirement = false;
+            fields.Indicators = false;
         }
 
         private static void ResetMinRequirement(Position position, PositionFields fields)
