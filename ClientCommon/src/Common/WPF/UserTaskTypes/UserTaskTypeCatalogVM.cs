@@ -360,13 +360,14 @@ namespace Velvotra.Common.WPF.UserTaskTypes
         /// </summary>
         protected void SetData(IEnumerable<UserTaskTypeVM> startData)
         {
-            // Null means loading or saving failed. The flag is still set so the dialog is not left
-            // locked, and the previous collections are kept.
+            // Null means loading or saving failed. The previous collections are kept, and the flag
+            // is set again only when there are any, so a failed save does not leave the dialog
+            // locked while a failed first load leaves it unloaded.
             if (startData == null)
             {
                 MessageBoxService?.ShowMessage("Произошла ошибка получения данных!", "Ошибка",
                         MessageButton.OK, MessageIcon.Error);
-                IsDataLoaded = true;
+                IsDataLoaded = GeneralUserTaskTypeVM != null;
                 return;
             }
 
