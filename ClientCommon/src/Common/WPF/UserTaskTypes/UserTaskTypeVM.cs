@@ -262,10 +262,10 @@ namespace Velvotra.Common.WPF.UserTaskTypes
         {
             if (Source.Equals(_originalSource))
             {
-                // Once every value matches the original again, Source is replaced by the original
-                // copy so the row no longer counts as changed. From then on Source and
-                // _originalSource are the same object.
-                Source = _originalSource;
+                // Once every value matches the original again, the row gets back its original
+                // state so it no longer counts as changed. Source stays the same entity.
+                Source.RowState = _originalSource.RowState;
+                OnPropertyChanged(nameof(IsChanged));
             }
         }
 
