@@ -55,7 +55,7 @@ namespace Velvotra.Messages.Votings
         public RejectReason(Stream stream)
         {
             var br = new BinaryReader(stream);
-            var formatter = new BinaryFormatter();
+            var formatter = new BinaryFormatter { Binder = new LawOfRejectBinder() };
 
             Id = null;
 
@@ -93,6 +93,19 @@ namespace Velvotra.Messages.Votings
             LawOfReject.Write(stream);
 
             bw.Dispose();
+        }
+
+        // Норму LawOfReject.Write пишет BinaryFormatter'ом: из потока создаются только она и её Id.
+        private sealed class LawOfRejectBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                if (typeName == typeof(LawOfReject).FullName)
+                    return typeof(LawOfReject);
+                if (typeName == typeof(int?).FullName)
+                    return typeof(int?);
+                throw new SerializationException("Тип " + typeName + " не является нормой закона причины отклонения");
+            }
         }
     }
 }
