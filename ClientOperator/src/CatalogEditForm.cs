@@ -837,9 +837,10 @@ namespace Velvotra.Client.Operator
                     tnr.Tag as CatalogDS.CatalogRow;
 
                 // Deletion is recorded by negating Node_Parent_Id, not by DataRow.Delete, so the
-                // rows go to the server as modified rows. For example, parent 15 becomes -15. Only
-                // entries that are already loaded as tree nodes are marked.
-                cr.Node_Parent_Id = -cr.Node_Parent_Id;
+                // rows go to the server as modified rows. For example, parent 15 becomes -15, and
+                // a top-level entry's parent 0 becomes -1. Only entries that are already loaded as
+                // tree nodes are marked.
+                cr.Node_Parent_Id = cr.Node_Parent_Id == 0 ? -1 : -cr.Node_Parent_Id;
                 tnr.Tag = cr;
             }
             
