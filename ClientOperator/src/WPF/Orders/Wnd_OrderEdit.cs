@@ -210,9 +210,9 @@ namespace Velvotra.Client.Operator.WPF.Orders
 					ForLifeCycle = (bool)this.SavedOrderData["ContractLifeCycle"] && guaranteeTypeId == 2
 				};
 
-				if (guaranteeTypeId == 3)
+				if (guaranteeTypeId == 1)
 				{
-					// Only warranty guarantees set account editing here.
+					// Only offer guarantees set account editing here.
 					wndGuaranteeEdit.AllowEditGuaranteeAccount = PermissionSet.LocalPermissions["Provision", "EditOfferGuaranteeAccountsInOrder"];
 				}
 
