@@ -27,12 +27,12 @@ namespace Velvotra.Tests.Integration1c
             "<ТабличнаяЧасть Имя='Лоты'><Запись><Свойство Имя='ГУИД' Тип='Строка'><Значение>lot-2</Значение></Свойство></Запись></ТабличнаяЧасть>" +
             "</Объект></ФайлОбмена>";
 
-        private static System.Collections.Generic.List<x1cObj> Read()
+        private static System.Collections.Generic.List<x1cObj> Read(string xml = Xml)
         {
             // 1C sums come with a dot; read on a Russian machine, whose decimal separator is a comma.
             Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
             string file = Path.GetTempFileName();
-            File.WriteAllText(file, Xml);
+            File.WriteAllText(file, xml);
             var objs = Velvotra.Client.Operator.Integration1с.Integration1c.read1cXml(file);
             File.Delete(file);
             return objs;
@@ -73,6 +73,21 @@ namespace Velvotra.Tests.Integration1c
 
             Assert.Equal(15m, Assert.Single(guarantees, x => x.Key == "lot-1|1").Value.Sum);
             Assert.False(guarantees.ContainsKey("lot-1|2"));  // empty ("Пусто") contract security
+        }
+
+        [Fact]
+        public void PlanRecordWithoutRegistrarInFileIsSkipped()
+        {
+            var dogovors = new System.Collections.Generic.Dictionary<string, Velvotra.Messages.Entities.Dogovor>();
+            var data = new Velvotra.Client.Operator.Integration1с.Integration1c().GetDogovorDataFrom1cXmlObj(Read(
+                "<ФайлОбмена><Объект Нпп='1' Тип='ДокументСсылка.ПланФинансированияОбязательства' ИмяПравила='ПланФинансированияОбязательства'>" +
+                "<Ссылка Нпп='1'><Свойство Имя='Номер' Тип='Строка'><Значение>1</Значение></Свойство></Ссылка>" +
+                "<Свойство Имя='Договор' Тип='СправочникСсылка.Договоры'><Ссылка><Свойство Имя='{УникальныйИдентификатор}' Тип='Строка'><Значение>dog-1</Значение></Свойство></Ссылка></Свойство>" +
+                "<НаборЗаписей Имя='ПланФинансированияОбязательств'><Запись>" +
+                "<Свойство Имя='Регистратор' Тип='ДокументСсылка.ПланФинансированияОбязательства'><Ссылка><Свойство Имя='{УникальныйИдентификатор}' Тип='Строка'><Значение>plan-1</Значение></Свойство></Ссылка></Свойство>" +
+                "</Запись></НаборЗаписей></Объект></ФайлОбмена>"), ref dogovors);
+
+            Assert.Empty(Assert.Single(data, x => x.Key == "dog-1").Value.DogovorPos);
         }
     }
 }

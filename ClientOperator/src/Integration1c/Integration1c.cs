@@ -1603,9 +1603,9 @@ namespace Velvotra.Client.Operator.Integration1с
                                 // Элементы из ПланФинансированияОбязательств - учетная
                                 obj.Elements = planfin.Records;
                                 var reestrNpp = obj.Elements.First(x => x.Name == "Регистратор").Link.Npp;
-                                var rObj = xmlObj.First(x => x.Npp == reestrNpp);
                                 if (!string.IsNullOrEmpty(reestrNpp))
                                 {
+                                    var rObj = xmlObj.First(x => x.Npp == reestrNpp);
                                     // Айдишник плана
                                     var planId = rObj.Link.Props.First(x => x.Name == "{УникальныйИдентификатор}").Value;
                                     // Если КВД Бюджет - выбираем КБК, иначе - анализируем разделы сметы, прикрепленные к договору - ФИ01122
@@ -1779,9 +1779,9 @@ namespace Velvotra.Client.Operator.Integration1с
                                     // Элементы из ПланФинансированияОбязательств - учетная
                                     obj.Elements = planfin.Records;
                                     var reestrNpp = obj.Elements.First(x => x.Name == "Регистратор").Link.Npp;
-                                    var rObj = xmlObj.First(x => x.Npp == reestrNpp);
                                     if (!string.IsNullOrEmpty(reestrNpp))
                                     {
+                                        var rObj = xmlObj.First(x => x.Npp == reestrNpp);
                                         // Айдишник плана
                                         var planId = rObj.Link.Props.First(x => x.Name == "{УникальныйИдентификатор}").Value;
                                         // Классификаторы
@@ -5262,11 +5262,11 @@ namespace Velvotra.Client.Operator.Integration1с
                                 // находим документ-регистратор записи по его номеру
                                 string reestrNpp = dogovorPosObj.Elements.First(x => x.Name == "Регистратор")
                                     .Link.Npp;
-                                x1cObj regReestrObj = xmlObj.First(x => x.Npp == reestrNpp);
                                 // The registrar's GUID becomes the second half of the position key
                                 // and is later kept as the plan correlation.
                                 if (!string.IsNullOrEmpty(reestrNpp))
                                 {
+                                    x1cObj regReestrObj = xmlObj.First(x => x.Npp == reestrNpp);
                                     string guid1c = regReestrObj.Link.Props.First(x => x.Name == "{УникальныйИдентификатор}").Value;
                                     DogovorPos newDogovorsPos = new DogovorPos(-1, -1, false);
                                     //код позиции
