@@ -75,6 +75,24 @@ namespace Velvotra.Tests.Integration1c
             Assert.False(guarantees.ContainsKey("lot-1|2"));  // empty ("Пусто") contract security
         }
 
+        // One version of a purchase plan; all versions share the primary document plan-0.
+        private static string PlanVersion(int change, string status) =>
+            "<Объект Нпп='" + (change + 1) + "' Тип='ДокументСсылка.ПланЗакупок' ИмяПравила='ПланЗакупок'>" +
+            "<Свойство Имя='ПервичныйДокумент' Тип='ДокументСсылка.ПланЗакупок'><Ссылка Нпп='1'><Свойство Имя='{УникальныйИдентификатор}' Тип='Строка'><Значение>plan-0</Значение></Свойство></Ссылка></Свойство>" +
+            "<Свойство Имя='НомерИзменения' Тип='Число'><Значение>" + change + "</Значение></Свойство>" +
+            "<Свойство Имя='СтатусУточнения' Тип='Строка'><Значение>" + status + "</Значение></Свойство>" +
+            "<ТабличнаяЧасть Имя='Лоты'><Запись><Свойство Имя='ГУИД' Тип='Строка'><Значение>lot-v" + change + "</Значение></Свойство>" +
+            "<Свойство Имя='ЗаказчикЛот' Тип='СправочникСсылка.Организации'><Ссылка Нпп='9'/></Свойство></Запись></ТабличнаяЧасть></Объект>";
+
+        [Fact]
+        public void FinalPlanVersionIsImportedWhenEarlierOnesAreArchived()
+        {
+            var plans = new Velvotra.Client.Operator.Integration1с.Integration1c().GetPlanFrom1cXmlObj(
+                Read("<ФайлОбмена>" + PlanVersion(0, "Архивный") + PlanVersion(1, "Утвержден") + PlanVersion(2, "Утвержден") + "</ФайлОбмена>"));
+
+            Assert.Equal("lot-v2", Assert.Single(plans).Key);
+        }
+
         [Fact]
         public void PlanRecordWithoutRegistrarInFileIsSkipped()
         {

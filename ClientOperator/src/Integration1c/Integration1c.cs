@@ -4419,11 +4419,11 @@ namespace Velvotra.Client.Operator.Integration1с
             foreach (var objectEl in objectsList)
             {
                 var pervDoc = objectEl.Elements.Find(x => x.Name == "ПервичныйДокумент").Link.Props.Find(x => x.Name == "{УникальныйИдентификатор}").Value;
-                // When several plans share one primary document, only the version whose change
-                // number equals the number of versions minus one is kept. For example, three
-                // versions numbered 0, 1 and 2 give a count of 3, so only version 2 is imported.
-                // Versions with a missing or blank change number are skipped whenever the primary
-                // document is shared.
+                // When several plans share one primary document, only the version with the
+                // highest change number among them is kept. For example, of versions 1 and 2 left
+                // after version 0 was archived, only version 2 is imported. Versions with a
+                // missing or blank change number are skipped whenever the primary document is
+                // shared.
                 int count = objectsList.Count(d => d.Elements.Find(x => x.Name == "ПервичныйДокумент").Link.Props.Find(x => x.Name == "{УникальныйИдентификатор}").Value == pervDoc);
                 if (count != 1)
                 {
@@ -4437,7 +4437,10 @@ namespace Velvotra.Client.Operator.Integration1с
                         continue;
                     }
 
-                    if (Convert.ToInt32(objectEl.Elements.Find(x => x.Name == "НомерИзменения").Value) != count - 1)
+                    if (Convert.ToInt32(objectEl.Elements.Find(x => x.Name == "НомерИзменения").Value) != objectsList
+                        .Where(d => d.Elements.Find(x => x.Name == "ПервичныйДокумент").Link.Props.Find(x => x.Name == "{УникальныйИдентификатор}").Value == pervDoc
+                            && !string.IsNullOrWhiteSpace(d.Elements.Find(x => x.Name == "НомерИзменения")?.Value))
+                        .Max(d => Convert.ToInt32(d.Elements.Find(x => x.Name == "НомерИзменения").Value)))
                     {
                         continue;
                     }
@@ -4621,11 +4624,14 @@ namespace Velvotra.Client.Operator.Integration1с
 					}
 
 					// When several current documents share one primary document, only the one
-					// whose change number equals the count minus one is kept, as the latest
-					// revision. Example: three documents for one primary document keep only the
-					// one with change number 2. A lone document is kept without checking its
-					// change number.
-					if (Convert.ToInt32(planningPositionObj.Elements.Find(x => x.Name == "НомерИзменения").Value) != countOfObjWithPervDoc - 1)
+					// with the highest change number among them is kept, as the latest revision.
+					// Example: documents with change numbers 1 and 2 for one primary document keep
+					// only the one with change number 2. A lone document is kept without checking
+					// its change number.
+					if (Convert.ToInt32(planningPositionObj.Elements.Find(x => x.Name == "НомерИзменения").Value) != actualPlanningPositionObj
+						.Where(d => d.Elements.Find(x => x.Name == "ПервичныйДокумент").Link.Props.Find(x => x.Name == "{УникальныйИдентификатор}").Value == pervDoc
+							&& !string.IsNullOrWhiteSpace(d.Elements.Find(x => x.Name == "НомерИзменения")?.Value))
+						.Max(d => Convert.ToInt32(d.Elements.Find(x => x.Name == "НомерИзменения").Value)))
 					{
 						continue;
 					}
@@ -4774,7 +4780,10 @@ namespace Velvotra.Client.Operator.Integration1с
 						continue;
 					}
 
-					if (Convert.ToInt32(planningPositionObj.Elements.Find(x => x.Name == "НомерИзменения").Value) != countOfObjWithPervDoc - 1)
+					if (Convert.ToInt32(planningPositionObj.Elements.Find(x => x.Name == "НомерИзменения").Value) != actualPlanningPositionObj
+						.Where(d => d.Elements.Find(x => x.Name == "ПервичныйДокумент").Link.Props.Find(x => x.Name == "{УникальныйИдентификатор}").Value == pervDoc
+							&& !string.IsNullOrWhiteSpace(d.Elements.Find(x => x.Name == "НомерИзменения")?.Value))
+						.Max(d => Convert.ToInt32(d.Elements.Find(x => x.Name == "НомерИзменения").Value)))
 					{
 						continue;
 					}
