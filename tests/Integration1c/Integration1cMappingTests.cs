@@ -2,6 +2,8 @@ using System.Globalization;
 using System.IO;
 using System.Threading;
 using Velvotra.Client.Operator.Integration1с;
+using Velvotra.Messages;
+using Velvotra.Tests.Server;
 using Xunit;
 
 namespace Velvotra.Tests.Integration1c
@@ -14,6 +16,7 @@ namespace Velvotra.Tests.Integration1c
             "<Объект Нпп='1' Тип='ДокументСсылка.Закупка' ИмяПравила='Закупка'>" +
             "<Ссылка Нпп='1'><Свойство Имя='{УникальныйИдентификатор}' Тип='Строка'><Значение>ord-1</Значение></Свойство></Ссылка>" +
             "<Свойство Имя='ЭтоЗаявка' Тип='Булево'><Значение>true</Значение></Свойство>" +
+            "<Свойство Имя='Заказчик' Тип='СправочникСсылка.Организации'><Ссылка Нпп='9'/></Свойство>" +
             "<ТабличнаяЧасть Имя='Лоты'><Запись>" +
             "<Свойство Имя='ГУИД' Тип='Строка'><Значение>lot-1</Значение></Свойство>" +
             "<Свойство Имя='Наименование' Тип='Строка'><Значение>Лот 1</Значение></Свойство>" +
@@ -91,6 +94,23 @@ namespace Velvotra.Tests.Integration1c
                 Read("<ФайлОбмена>" + PlanVersion(0, "Архивный") + PlanVersion(1, "Утвержден") + PlanVersion(2, "Утвержден") + "</ФайлОбмена>"));
 
             Assert.Equal("lot-v2", Assert.Single(plans).Key);
+        }
+
+        [Fact]
+        public void RequestWithoutFinancingOrItemRowsIsSaved()
+        {
+            ServerRequest saved = null;
+            string message;
+            using (new AnsweringServer(r =>
+            {
+                if (r.Method == "SaveOrderData1c")
+                    saved = r;
+                return r.Method == "GetUserOrganisation1c" ? new int[0] : null;
+            }))
+                message = new Velvotra.Client.Operator.Integration1с.Integration1c().Save1cXmlOrder(Read());
+
+            Assert.Equal("Заявок импортировано: 1", message);
+            Assert.Equal("ord-1", saved.Arguments[0]);
         }
 
         [Fact]

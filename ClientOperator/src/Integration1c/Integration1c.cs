@@ -3357,20 +3357,21 @@ namespace Velvotra.Client.Operator.Integration1с
 
             foreach (var ordersIt in orders)
             {
-                // Every order id must have entries in the plan and lot dictionaries, since these
-                // indexers throw on a missing key.
-                ordersIt.Value.OrderPlan.AddRange(plans[ordersIt.Key].Values);
+                // An order without financing rows gets no plan lines, and one without lot rows
+                // is saved with no lots.
+                if (plans.ContainsKey(ordersIt.Key))
+                    ordersIt.Value.OrderPlan.AddRange(plans[ordersIt.Key].Values);
 
-                var lots = orderLots[ordersIt.Key];
+                var lots = orderLots.ContainsKey(ordersIt.Key) ? orderLots[ordersIt.Key] : new Dictionary<string, Messages.Orders.OrderLot>();
                 var positions = new Dictionary<String, Messages.Orders.OrderPosition>();
                 var guarants = new Dictionary<string, Guarantee>();
                 // Positions and guarantees are gathered per lot of this order so that each save
                 // receives only its own lots' data.
                 foreach (var loto in lots.Keys)
                 {
-                    // Each lot key must be present in the positions dictionary, and a position key
-                    // repeated across lots throws on Add.
-                    foreach (var pos in orderPositions[loto])
+                    // A lot without item rows adds no positions; a position key repeated across
+                    // lots throws on Add.
+                    foreach (var pos in orderPositions.ContainsKey(loto) ? orderPositions[loto] : new Dictionary<string, Messages.Orders.OrderPosition>())
                     {
                         positions.Add(pos.Key, pos.Value);
                     }
@@ -3487,7 +3488,7 @@ namespace Velvotra.Client.Operator.Integration1с
 
         /// <summary>
         /// Reads lots of request documents, grouped by order id and keyed by lot GUID; the document
-        /// filter must match the one used for orders so every order has a lot group.
+        /// filter matches the one used for orders; an order without lot rows has no lot group.
         /// </summary>
         public Dictionary<string, Dictionary<string, Velvotra.Messages.Orders.OrderLot>> GetOrderLotsFrom1cXmlObj(List<x1cObj> xmlObj)
         {
