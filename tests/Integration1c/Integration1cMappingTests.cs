@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.IO;
 using System.Threading;
@@ -111,6 +112,15 @@ namespace Velvotra.Tests.Integration1c
 
             Assert.Equal("Заявок импортировано: 1", message);
             Assert.Equal("ord-1", saved.Arguments[0]);
+        }
+
+        [Fact]
+        public void YearIsReadFromPeriodNames()
+        {
+            var integration = new Velvotra.Client.Operator.Integration1с.Integration1c();
+
+            Assert.Equal(new DateTime(2014, 6, 30), integration.GetDateFromPeriod("2 квартал 2014 года"));
+            Assert.Equal(new DateTime(DateTime.Now.Year, 9, 30), integration.GetDateFromPeriod("сентябрь"));
         }
 
         [Fact]

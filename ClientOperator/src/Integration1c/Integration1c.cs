@@ -4030,14 +4030,14 @@ namespace Velvotra.Client.Operator.Integration1с
 		/// </summary>
 		public DateTime? GetDateFromPeriod(string date) {
 			int year = DateTime.Now.Year;
-			int dateLength = date.Length;
+			System.Text.RegularExpressions.Match yearMatch = System.Text.RegularExpressions.Regex.Match(date, @"\d{4}");
 
-			// The year is read from the four characters before the last three. For "2 квартал 2014
-			// года" (length 19) that is Substring(12, 4) = "2014". Shorter texts fall back to the
-			// current year.
-			if (dateLength > 6) {
+			// The year is the first four digits in the text, wherever they stand: "2 квартал 2014
+			// года" and "2 квартал 2014 г." both give 2014. Texts without a year, such as
+			// "сентябрь", fall back to the current year.
+			if (yearMatch.Success) {
 				// Для когда в 1с стави год в конце: "2 квартал 2014 года"
-				year = Convert.ToInt32(date.Substring(dateLength - 7, 4));
+				year = Convert.ToInt32(yearMatch.Value);
 			}
 
 			// The quarter or half-year number must be the first character, for example "3 квартал"
