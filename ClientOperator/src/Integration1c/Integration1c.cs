@@ -4916,7 +4916,7 @@ namespace Velvotra.Client.Operator.Integration1с
 						}
 					}
 
-					// Deleted execution records are appended after the others, so the positions
+					// Deleted execution records of this contract are appended after the others, so the positions
 					// recorded for new records stay valid in the saved list.
 					foreach (var execution in dogovorExecution)
 					{
@@ -4925,7 +4925,7 @@ namespace Velvotra.Client.Operator.Integration1с
 							dogovorData[row.Key].DogovorExecution = new List<DogovorExecution>();
 						}
 
-						if (execution.Value.State == UnitState.Deleted)
+						if (execution.Value.State == UnitState.Deleted && execution.Key.Split('|')[0] == row.Key)
 						{
 							dogovorData[row.Key].DogovorExecution.Add(execution.Value);
 						}
@@ -5129,7 +5129,7 @@ namespace Velvotra.Client.Operator.Integration1с
                     {
                         dogovorDatas[dogovor.Key].DogovorExecution = new List<DogovorExecution>();
                     }
-                    if (dogovorExecution.Value.State == UnitState.Deleted)
+                    if (dogovorExecution.Value.State == UnitState.Deleted && dogovorExecution.Key.Split('|')[0] == dogovor.Key)
                     {
                         dogovorDatas[dogovor.Key].DogovorExecution.Add(dogovorExecution.Value);
                     }
