@@ -4386,6 +4386,18 @@ namespace Velvotra.Client.Operator.Integration1с
         }
         
         /// <summary>
+        /// The highest change number among the documents of one primary document that carry one:
+        /// the plan readers keep only that latest version.
+        /// </summary>
+        private static int LatestChangeNumber(IEnumerable<x1cObj> documents, string pervDoc)
+        {
+            return documents
+                .Where(d => d.Elements.Find(x => x.Name == "ПервичныйДокумент").Link.Props.Find(x => x.Name == "{УникальныйИдентификатор}").Value == pervDoc
+                    && !string.IsNullOrWhiteSpace(d.Elements.Find(x => x.Name == "НомерИзменения")?.Value))
+                .Max(d => Convert.ToInt32(d.Elements.Find(x => x.Name == "НомерИзменения").Value));
+        }
+
+        /// <summary>
         /// Reads purchase plan positions keyed by lot refinement id. Archived plans, plans marked
         /// for deletion and plans flagged as requests are excluded. An absent element counts as not
         /// set.
@@ -4438,10 +4450,7 @@ namespace Velvotra.Client.Operator.Integration1с
                         continue;
                     }
 
-                    if (Convert.ToInt32(objectEl.Elements.Find(x => x.Name == "НомерИзменения").Value) != objectsList
-                        .Where(d => d.Elements.Find(x => x.Name == "ПервичныйДокумент").Link.Props.Find(x => x.Name == "{УникальныйИдентификатор}").Value == pervDoc
-                            && !string.IsNullOrWhiteSpace(d.Elements.Find(x => x.Name == "НомерИзменения")?.Value))
-                        .Max(d => Convert.ToInt32(d.Elements.Find(x => x.Name == "НомерИзменения").Value)))
+                    if (Convert.ToInt32(objectEl.Elements.Find(x => x.Name == "НомерИзменения").Value) != LatestChangeNumber(objectsList, pervDoc))
                     {
                         continue;
                     }
@@ -4629,10 +4638,7 @@ namespace Velvotra.Client.Operator.Integration1с
 					// Example: documents with change numbers 1 and 2 for one primary document keep
 					// only the one with change number 2. A lone document is kept without checking
 					// its change number.
-					if (Convert.ToInt32(planningPositionObj.Elements.Find(x => x.Name == "НомерИзменения").Value) != actualPlanningPositionObj
-						.Where(d => d.Elements.Find(x => x.Name == "ПервичныйДокумент").Link.Props.Find(x => x.Name == "{УникальныйИдентификатор}").Value == pervDoc
-							&& !string.IsNullOrWhiteSpace(d.Elements.Find(x => x.Name == "НомерИзменения")?.Value))
-						.Max(d => Convert.ToInt32(d.Elements.Find(x => x.Name == "НомерИзменения").Value)))
+					if (Convert.ToInt32(planningPositionObj.Elements.Find(x => x.Name == "НомерИзменения").Value) != LatestChangeNumber(actualPlanningPositionObj, pervDoc))
 					{
 						continue;
 					}
@@ -4781,10 +4787,7 @@ namespace Velvotra.Client.Operator.Integration1с
 						continue;
 					}
 
-					if (Convert.ToInt32(planningPositionObj.Elements.Find(x => x.Name == "НомерИзменения").Value) != actualPlanningPositionObj
-						.Where(d => d.Elements.Find(x => x.Name == "ПервичныйДокумент").Link.Props.Find(x => x.Name == "{УникальныйИдентификатор}").Value == pervDoc
-							&& !string.IsNullOrWhiteSpace(d.Elements.Find(x => x.Name == "НомерИзменения")?.Value))
-						.Max(d => Convert.ToInt32(d.Elements.Find(x => x.Name == "НомерИзменения").Value)))
+					if (Convert.ToInt32(planningPositionObj.Elements.Find(x => x.Name == "НомерИзменения").Value) != LatestChangeNumber(actualPlanningPositionObj, pervDoc))
 					{
 						continue;
 					}
