@@ -2386,10 +2386,9 @@ namespace Velvotra.Client.Operator.Integration1с
 						string Summ = obj.Link.Props.First(x => x.Name == "СуммаДокументаВВалюте").Value;
 						if (!string.IsNullOrEmpty(Summ))
 						{
-							// Parsed with the current culture as is; the request block parses
-							// with the invariant culture, so the two blocks may expect different
-							// separators.
-							tempDogovorExecution.Summ = Convert.ToDecimal(Summ);
+							// Parsed with the invariant culture, a comma being read as the
+							// decimal dot, as in the request block below.
+							tempDogovorExecution.Summ = Convert.ToDecimal(Summ.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 						}
 						// Unlike the request block this chain assumes the table part and both
 						// records exist; First throws, and Find yielding null throws on Value.
