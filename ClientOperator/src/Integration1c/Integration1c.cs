@@ -4891,9 +4891,8 @@ namespace Velvotra.Client.Operator.Integration1с
 					row.Value.Summ = dogovorData[row.Key].DogovorQualifiers[0].Summ;
 
 					// The index map is rebuilt for each contract; the index of each new execution
-					// record matches its position among the new records added below.
+					// record is its position in the contract's execution list built below.
 					executeGuids.Clear();
-					int i = 0;
 					foreach (var execution in dogovorExecution)
 					{
 						// Execution keys have the form contract identifier, bar, execution
@@ -4912,8 +4911,7 @@ namespace Velvotra.Client.Operator.Integration1с
 
 							if (execution.Value.State == UnitState.New)
 							{
-								executeGuids.Add(i, execution.Key.Split('|')[1]);
-								i += 1;
+								executeGuids.Add(dogovorData[row.Key].DogovorExecution.Count - 1, execution.Key.Split('|')[1]);
 							}
 						}
 					}
@@ -5043,9 +5041,10 @@ namespace Velvotra.Client.Operator.Integration1с
             //проходим по договорам
             foreach (KeyValuePair<string, Dogovor> dogovor in dogovors)
             {
-                // Each map goes from an item's place among the newly added items of one kind to
-                // its 1C GUID. The index only grows for items in the Added state, so the first
-                // added milestone is 0 even if unchanged ones come before it.
+                // Each map goes from a newly added item's place to its 1C GUID: for positions and
+                // qualifiers the place among the added items of that kind, for milestones the
+                // place in the contract's milestone list, so an added milestone after a kept one
+                // is 1.
                 Dictionary<int, string> dogovorExecutionsGuids = new Dictionary<int, string>();
                 Dictionary<int, string> dugovorCommitmentsGuids = new Dictionary<int, string>();
                 Dictionary<int, string> dugovorPlansGuids = new Dictionary<int, string>();
@@ -5101,7 +5100,6 @@ namespace Velvotra.Client.Operator.Integration1с
                     p.DogovorId = dogovor.Value.Id;
                 //расчитываем сумму по квалификаторам
                 dogovor.Value.Summ = dogovorDatas[dogovor.Key].DogovorQualifiers.Sum(q => q.Summ);
-                j = 0;
                 //проходим по вехам договора
                 foreach (KeyValuePair<string, DogovorExecution> dogovorExecution in dogovorExecutions)
                 {
@@ -5119,8 +5117,7 @@ namespace Velvotra.Client.Operator.Integration1с
                         }
                         if (dogovorExecution.Value.State == UnitState.Added)
                         {
-                            dogovorExecutionsGuids.Add(j, dogovorExecution.Key.Split('|')[1]);
-                            j++;
+                            dogovorExecutionsGuids.Add(dogovorDatas[dogovor.Key].DogovorExecution.Count - 1, dogovorExecution.Key.Split('|')[1]);
                         }
                     }
                 }
@@ -5190,9 +5187,9 @@ namespace Velvotra.Client.Operator.Integration1с
                         ServerProxyCommon.Instance.GetDogovorData(result1.Dogovor.Id);
                     foreach (KeyValuePair<int, string> executinGuid in dogovorExecutionsGuids)
                     {
-                        // The index is the item's place among this contract's added milestones, so
-                        // this lookup expects the server to return the new contract's milestones
-                        // in the order they were sent, with deleted ones after the kept ones.
+                        // The index is the item's place in the milestone list sent, so this lookup
+                        // expects the server to return the contract's milestones in the order they
+                        // were sent, with deleted ones after the kept ones.
                         ServerProxyCommon.Instance.AddExecuteDogovorCorrelation1c(executinGuid.Value,
                             newDogovorDatas.DogovorExecution[executinGuid.Key].Id);
                     }
