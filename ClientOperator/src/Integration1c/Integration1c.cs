@@ -2000,9 +2000,9 @@ namespace Velvotra.Client.Operator.Integration1с
 						}
 					}
 					// Re-stamps every position and qualifier with the contract id, covering
-					// entries that existed in contractDataDict before this loop ran. This throws
-					// if either list is still null, which happens when a contract has no positions
-					// or no qualifiers in the import.
+					// entries that existed in contractDataDict before this loop ran. Both lists
+					// start empty in ContractData, so a contract with no positions or no
+					// qualifiers in the import leaves them empty here.
 					contractDataDict[row.Key].ContractPos.ForEach(x => x.ContractId = row.Value.Id.Value);
 					contractDataDict[row.Key].ContractQualifiers.ForEach(x => x.ContractsId = row.Value.Id.Value);
 					var contractDataFromDB = ServerProxyCommon.Instance.GetContractData(row.Value);
