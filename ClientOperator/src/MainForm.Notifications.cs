@@ -740,10 +740,6 @@ namespace Velvotra.Client.Operator
                             _sb.Append("|");
                     }
                     _orderStatusesString = _sb.ToString();
-                    // The bound is reset to zero right before the query, so every pass asks with 0
-                    // and the value copied from _lastNewOrdersDate2 above has no effect on the
-                    // request. The same orders can therefore be announced again on every pass.
-                    _lastNewOrdersDate = 0;
 
                     DataTable ds = TryCheck(() => ServerProxyCommon.Instance.CheckForNewOrders(_lastNewOrdersDate, _orderStatusesString));
                     if (ds != null && ds.Rows.Count > 0)
@@ -771,8 +767,8 @@ namespace Velvotra.Client.Operator
                             }
                         }
                         _sb.Append("Для просмотра реестра новых заявок щелкните по этому сообщению.");
-                        // Same big-endian assembly as in CheckNewDocument. Only
-                        // _lastNewOrdersDate2 is updated; the query above does not read it.
+                        // Same big-endian assembly as in CheckNewDocument; the next pass starts
+                        // its query from this value.
                         _lastNewOrdersDate2 = (((long)_bytes[0]) << 56) + (((long)_bytes[1]) << 48) + (((long)_bytes[2]) << 40) + (((long)_bytes[3]) << 32) + (((long)_bytes[4]) << 24) + (((long)_bytes[5]) << 16) + ((long)_bytes[6] << 8) + (long)_bytes[7];
                         if (_isExists)
                         {
