@@ -62,15 +62,16 @@ namespace Velvotra.Cryptography.Providers
 		/// </summary>
 		/// <param name="data">Подписываемые данные.</param>
 		/// <param name="signatureMessage">Подпись.</param>
+		/// <param name="signerCertificate">Сертификат подписанта (нужен для RSA: подпись RSA его не содержит).</param>
 		/// <returns>Возвращает признак корректности подписи.</returns>
-		public static bool VerifyDetachedMessageSignature(byte[] data, byte[] signatureMessage)
+		public static bool VerifyDetachedMessageSignature(byte[] data, byte[] signatureMessage, X509Certificate2 signerCertificate = null)
 		{
 			switch (ActiveSystem)
 			{
 				case CryptoSystem.CryptoPro:
 					return CryptoProProvider.VerifyDetachedMessageSignature(data, signatureMessage);
 				case CryptoSystem.RSA:
-					return RsaCryptoProvider.VerifyDetachedMessageSignature(data, signatureMessage);
+					return RsaCryptoProvider.VerifyDetachedMessageSignature(data, signatureMessage, signerCertificate);
 				case CryptoSystem.TestXor:
 					return CryptoProProvider.VerifyDetachedMessageSignature(data, signatureMessage);
 				default:

@@ -72,11 +72,12 @@ namespace Velvotra.Cryptography.Providers
 		/// </summary>
 		/// <param name="data">Подписываемые данные.</param>
 		/// <param name="signatureMessage">Подпись.</param>
+		/// <param name="signerCertificate">Сертификат подписанта.</param>
 		/// <returns>Возвращает признак корректности подписи.</returns>
 		public
-		static bool VerifyDetachedMessageSignature(byte[] data, byte[] signatureMessage)
+		static bool VerifyDetachedMessageSignature(byte[] data, byte[] signatureMessage, X509Certificate2 signerCertificate)
 		{
-			var provider = new RSACryptoServiceProvider();
+			var provider = (RSACryptoServiceProvider)signerCertificate.PublicKey.Key;
 			return provider.VerifyData(data, new SHA1CryptoServiceProvider(), signatureMessage);
 		}
 
