@@ -68,6 +68,7 @@ namespace Velvotra.Mail.Controls
             //отображение  фильтра
             FilterNameTextBox.Text = contactsGroup.FilterName;
             FilterOrganizationTextBox.Text = contactsGroup.FilterOrganization;
+            FilterRoleTextBox.Text = contactsGroup.FilterRole;
 
             if (contextMenu != null)
             {
@@ -176,7 +177,7 @@ namespace Velvotra.Mail.Controls
             {
                 view.Filter = FilterNameAndOrganizationAndRole;
             }
-            _contactsGroup.FilterName = FilterRoleTextBox.Text.Trim();
+            _contactsGroup.FilterRole = FilterRoleTextBox.Text.Trim();
         }
 
         //фильтровать и название контакта

@@ -28,6 +28,11 @@ namespace Velvotra.Messages.Entities.MailObjects
         /// </summary>
         [DataMember(Name = "FilterOrganization")]
         public string FilterOrganization;
+        /// <summary>
+        /// Фильтр роли контакта
+        /// </summary>
+        [DataMember(Name = "FilterRole")]
+        public string FilterRole;
         #endregion
 
         #region Private variables
