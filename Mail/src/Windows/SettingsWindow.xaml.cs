@@ -36,9 +36,6 @@ namespace Velvotra.Mail.Windows
         {
             InitializeComponent();
 
-            // Example: 3,000,000,000 ticks / 10,000,000 = 300 s.
-            this.SliderGettingNewMailPeriod.Value = Convert.ToInt64(settings.Data.GettingNewMailPeriod / 10000000L);
-
             this.SliderGettingNewMailPeriod.Minimum = Convert.ToInt64(minValue / 10000000L);
             // Integer division gives whole minutes for the label, e.g. 600,000,000 ticks → "1,м".
             // A minimum under one minute shows 0.
@@ -48,6 +45,10 @@ namespace Velvotra.Mail.Windows
             this.SliderGettingNewMailPeriod.Maximum = this.SliderGettingNewMailPeriod.Minimum + 2 * 3600;
             // Example: minimum 60 s → maximum 7,260 s → 2.0167 h, shown as "2,ч".
             this.LabelMaxValue.Content = String.Format("{0},ч", Math.Round(this.SliderGettingNewMailPeriod.Maximum / 3600d, MidpointRounding.AwayFromZero));
+
+            // Set after Minimum and Maximum, so the slider's default range does not clamp it.
+            // Example: 3,000,000,000 ticks / 10,000,000 = 300 s.
+            this.SliderGettingNewMailPeriod.Value = Convert.ToInt64(settings.Data.GettingNewMailPeriod / 10000000L);
         }//SettingsWindow()
         /*===============================================================================================================*/
 
