@@ -149,8 +149,8 @@ namespace Velvotra.Messages
         }
 
         /// <summary>
-        /// The clone shares the same results list as this session, so adding missing members here
-        /// also adds them to the original.
+        /// The clone gets its own copies of the results, so adding missing members or editing votes
+        /// on it leaves the original untouched.
         /// </summary>
         public CheckListDocumentComissionSession Clone(List<CheckListWorkGroup> workGroup)
         {
@@ -161,7 +161,11 @@ namespace Velvotra.Messages
                 Date = this.Date,
                 Place = this.Place,
                 State = this.State,
-                VoitingResults = this.VoitingResults
+                VoitingResults = this.VoitingResults.Select(r => new CheckListDocumentVoitingResult
+                {
+                    State = r.State, CheckListWorkGroup_Id = r.CheckListWorkGroup_Id, WorkGroupName = r.WorkGroupName,
+                    IsPresent = r.IsPresent, Yes = r.Yes, No = r.No, Ignore = r.Ignore, Comment = r.Comment
+                }).ToList()
             };
 
             foreach (var member in workGroup)

@@ -79,5 +79,18 @@ namespace Velvotra.Tests.Messages
 
             Assert.Equal(new object[] { 9, 4, "", "" }, new object[] { copy.Id, copy.RG3, copy.RG3Comment, copy.Status });
         }
+
+        [Fact]
+        public void Check_list_session_clone_is_edited_apart_from_the_session()
+        {
+            var session = new CheckListDocumentComissionSession { CheckListDocComissionSession_Id = 4 };
+            session.VoitingResults.Add(new CheckListDocumentVoitingResult { CheckListWorkGroup_Id = 1, IsPresent = true });
+
+            var clone = session.Clone(new List<CheckListWorkGroup> { new CheckListWorkGroup { CheckListWorkGroup_Id = 2 } });
+            clone.VoitingResults[0].Yes = true;
+
+            Assert.Equal(2, clone.VoitingResults.Count);
+            Assert.False(session.VoitingResults.Single().Yes);
+        }
     }
 }
