@@ -76,6 +76,16 @@ namespace Velvotra.Tests.Dogovors
             Assert.Equal("796", pos.EnumCode);
         }
 
+        [Fact]
+        public void ContractWithoutGround_ComesBackFromTheStreamWithoutGround()
+        {
+            var stream = new System.IO.MemoryStream();
+            new Dogovor().Write(stream);
+            stream.Position = 0;
+
+            Assert.Null(new Dogovor(stream).GroundId);
+        }
+
         /// <summary>
         /// Ветвь каталога, как ее отдает LoadBranchByParentId: узлы ветви, их свойства и связь узлов со свойствами
         /// </summary>

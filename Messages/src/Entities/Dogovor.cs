@@ -593,8 +593,9 @@ namespace Velvotra.Messages.Entities
 			_statusText = reader.ReadString();
 			_dateBegin = reader.ReadBoolean() ? (DateTime?)IOUtils.ReadDateTime(reader) : (DateTime?)null;
 			_dateEnd = reader.ReadBoolean() ? (DateTime?)IOUtils.ReadDateTime(reader) : (DateTime?)null;
-			// Unlike the other ids, a zero ground id is kept as 0 rather than turned into null.
 			_groundId = reader.ReadInt32();
+			if (_groundId == 0)
+				_groundId = null;
 
 			_groundName = reader.ReadString();
 			_reestrNumber = reader.ReadString();
