@@ -124,6 +124,21 @@ namespace Velvotra.Tests.Integration1c
         }
 
         [Fact]
+        public void PlanScheduleItemKeepsItsOkved2CodeOverTheOldOkved()
+        {
+            var positions = new Velvotra.Client.Operator.Integration1с.Integration1c().GetPlanGrafikPositionsFrom1cXmlObj(Read(
+                "<ФайлОбмена><Объект Нпп='1' Тип='ДокументСсылка.ПланГрафикЛот' ИмяПравила='ПланГрафикЛот'>" +
+                "<Ссылка Нпп='1'><Свойство Имя='{УникальныйИдентификатор}' Тип='Строка'><Значение>lot-1</Значение></Свойство></Ссылка>" +
+                "<Свойство Имя='Заказчик' Тип='СправочникСсылка.Организации'><Ссылка Нпп='9'/></Свойство>" +
+                "<ТабличнаяЧасть Имя='Предметы'><Запись><Свойство Имя='ГУИД' Тип='Строка'><Значение>pos-1</Значение></Свойство>" +
+                "<Свойство Имя='ОКВЭД2' Тип='СправочникСсылка.ОКВЭД2'><Ссылка Нпп='2'><Свойство Имя='Код' Тип='Строка'><Значение>62.01</Значение></Свойство></Ссылка></Свойство>" +
+                "<Свойство Имя='ОКВЭД' Тип='СправочникСсылка.ОКВЭД'><Ссылка Нпп='3'><Свойство Имя='Код' Тип='Строка'><Значение>72.20</Значение></Свойство></Ссылка></Свойство>" +
+                "</Запись></ТабличнаяЧасть></Объект></ФайлОбмена>"));
+
+            Assert.Equal("62.01", positions["lot-1"]["pos-1"].OkvedCode);
+        }
+
+        [Fact]
         public void PlanRecordWithoutRegistrarInFileIsSkipped()
         {
             var dogovors = new System.Collections.Generic.Dictionary<string, Velvotra.Messages.Entities.Dogovor>();

@@ -227,9 +227,9 @@ namespace Velvotra.Messages.Entities.Integration1с
         //Для сохранения в базу OkvedCaN 1.00001.000003.00000020
         public string OkvedCode
         {
-            // The getter joins the Okpd codes while the setter writes the first Okved, so a value
-            // set here does not come back from the getter.
-            get => string.Join("; ", Okpds.Select(p => p.Code));
+            // The getter joins the Okved codes and the setter writes the first Okved, so a code set
+            // here comes back from the getter while it is the only Okved.
+            get => string.Join("; ", Okveds.Select(p => p.Code));
             set
             {
                 if (!Okveds.Any())
