@@ -51,5 +51,25 @@ namespace Velvotra.Tests.Messages
                 Assert.True(position.HasChanges);
             }
         }
+
+        [Fact]
+        public void Positions_committed_into_two_delivery_stages_are_deleted_apart()
+        {
+            var calendar = new DeliveryCalendar();
+            for (int id = 1; id <= 2; id++)
+            {
+                calendar.Stages.Add(new DeliveryStage { Id = id });
+                calendar.Stages.Last().StagePositions.Add(new DeliveryStagePosition { Id = id + 4 });
+            }
+            calendar.ApplyChanges();
+            var editing = calendar.CreateEditingCopy();
+            foreach (var stage in editing.Stages)
+                stage.StagePositions.Add(editing.GetNewDeliveryStagePosition(stage.Id));
+
+            calendar.CommitChanges(editing);
+            calendar.DeleteStagePosition(calendar.Stages[0].StagePositions.Single(p => p.IsNew));
+
+            Assert.Single(calendar.Stages[1].StagePositions, p => p.IsNew);
+        }
     }
 }

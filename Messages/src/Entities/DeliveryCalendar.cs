@@ -139,7 +139,7 @@ namespace Velvotra.Messages.Entities
 					if (prevPos.IsDeleted)
 						prevPos.SetChanged();
 
-					prevPos.CommitChanges(pos);
+					prevPos.CommitChanges(pos, Positions.Concat(editiongStages.SelectMany(s => s.StagePositions)));
 				}
 				else
 					prevPos.Delete();

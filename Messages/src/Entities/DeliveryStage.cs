@@ -183,7 +183,7 @@ namespace Velvotra.Messages.Entities
         /// <summary>
         /// Принять изменеия в этапе
         /// </summary>
-        public void CommitChanges(DeliveryStage editing)
+        public void CommitChanges(DeliveryStage editing, System.Collections.Generic.IEnumerable<DeliveryStagePosition> positionsInUse)
         {
             // Values are copied through the setters, so the stage state follows the edit; EntityId
             // is not taken from the edited copy.
@@ -195,12 +195,12 @@ namespace Velvotra.Messages.Entities
             // The payment stage is shared by reference with the edited copy, not cloned.
             PaymentStage = editing.PaymentStage;
 
-            CommitStagePositions(editing.StagePositions);
+            CommitStagePositions(editing.StagePositions, positionsInUse);
         }
         /// <summary>
         /// Принять изменения позиций
         /// </summary>
-        void CommitStagePositions(System.Collections.Generic.List<DeliveryStagePosition> editiongPositions)
+        void CommitStagePositions(System.Collections.Generic.List<DeliveryStagePosition> editiongPositions, System.Collections.Generic.IEnumerable<DeliveryStagePosition> positionsInUse)
         {
             // Positions are matched by Id. A live match updates the existing object, and a missing
             // one marks it deleted, so stored rows get a delete rather than disappearing.
@@ -223,7 +223,7 @@ namespace Velvotra.Messages.Entities
             // Positions whose Id is unknown here are added as copies; deleted ones in the edit are
             // ignored.
             var newPositions = editiongPositions.Where(p => StagePositions.All(e => e.Id != p.Id) && !p.IsDeleted).ToList();
-            AddStagePositions(newPositions);
+            AddStagePositions(newPositions, positionsInUse);
             // Positions that were never stored and are now deleted are simply dropped, since there
             // is nothing to delete on save.
             StagePositions.RemoveAll(p => p.IsNew && p.IsDeleted);            
@@ -231,11 +231,12 @@ namespace Velvotra.Messages.Entities
         /// <summary>
         /// Добавить новые позиции
         /// </summary>
-        void AddStagePositions(System.Collections.Generic.List<DeliveryStagePosition> tmp)
+        void AddStagePositions(System.Collections.Generic.List<DeliveryStagePosition> tmp, System.Collections.Generic.IEnumerable<DeliveryStagePosition> positionsInUse)
         {
-            // New Ids continue below the smallest existing one and never exceed -1. Ids {5, -2}
-            // give -3, -4, ...; Ids {5, 7} give -1, -2, ....
-            var minId = StagePositions.Any() ? Math.Min(-1, StagePositions.Min(p => p.Id) - 1) : -1;
+            // New Ids continue below the smallest one in use in any stage and never exceed -1, as
+            // the calendar finds and deletes positions by Id across its stages. Ids {5, -2} give
+            // -3, -4, ...; Ids {5, 7} give -1, -2, ....
+            var minId = positionsInUse.Any() ? Math.Min(-1, positionsInUse.Min(p => p.Id) - 1) : -1;
             foreach (var pos in tmp)
             {
                 // A copy is added so the edited list and this stage do not share position objects.
