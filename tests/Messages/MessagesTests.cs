@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using Velvotra.DataSets;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities.CompetitionDocuments;
 using Velvotra.Messages.Tools;
@@ -58,6 +59,17 @@ namespace Velvotra.Tests.Messages
             var value = (object[])copy.Value;
             Assert.Equal("Region", ((DataSet)value[0]).Tables["Parameters"].Rows[0]["Name"]);
             Assert.True(((PermissionSet)value[1])["Order", "ChangeOwner"]);
+        }
+
+        [Fact]
+        public void DataSet_with_rows_merged_from_a_typed_table_survives_round_trip()
+        {
+            var data = new DataSet();
+            data.Merge(new[] { new CatalogDS().Properties.Rows.Add(7, "Цвет", "S") });
+
+            var copy = Serializer.Clone(data);
+
+            Assert.Equal("Цвет", copy.Tables["Properties"].Rows[0]["Prop_Name"]);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -113,9 +114,9 @@ namespace Velvotra.Serialization
             {
                 // DataSet и DataTable со схемой и состояниями строк.
                 w.Write((byte)(value is DataSet ? Kind.DataSet : Kind.DataTable));
-                // Типизированные наборы дерева не помечены [Serializable]: уходят простым набором с той же схемой
-                // (связи, вычисляемые столбцы) и теми же строками.
-                if (value is DataSet typed && value.GetType() != typeof(DataSet))
+                // Типизированные наборы дерева и их таблицы (их даёт и Merge строк в простой набор) не помечены
+                // [Serializable]: уходят простым набором с той же схемой (связи, вычисляемые столбцы) и теми же строками.
+                if (value is DataSet typed && (value.GetType() != typeof(DataSet) || typed.Tables.Cast<DataTable>().Any(t => t.GetType() != typeof(DataTable))))
                 {
                     var plain = new DataSet(typed.DataSetName);
                     plain.ReadXmlSchema(new StringReader(typed.GetXmlSchema()));
