@@ -42,7 +42,7 @@ namespace Velvotra.Common
             epdc = new PropertyDescriptorCollection(null);
             PropertyNameDescriptor nameDesc = new PropertyNameDescriptor(this);
             // A name edit raises this handler after the row is written, and the handler then
-            // accepts the change on the row.
+            // sends the change to the server and accepts it on the row.
             nameDesc.AddValueChanged(this, PropNameChangedHandler);
             PropertyTypeDescriptor typeDesc = new PropertyTypeDescriptor(this);
             PropertyEnumValuesDescriptor enumValueDesc = new PropertyEnumValuesDescriptor(this);
@@ -476,13 +476,14 @@ namespace Velvotra.Common
         }
 
         /// <summary>
-        /// Copies the row into a new DataSet that is not kept. AcceptChanges then marks the row
-        /// unchanged, so later GetChanges calls no longer report the rename.
+        /// Copies the row into a new DataSet and sends it to the server. AcceptChanges then marks
+        /// the row unchanged, so later GetChanges calls report only later edits.
         /// </summary>
         private void PropNameChangedHandler(Object sender, EventArgs e)
         {
             DataSet modifiedTarget = new DataSet();
             modifiedTarget.Merge(new DataRow[] { _r });
+            ServerProxyCommon.Instance.UpdateCatalog(modifiedTarget);
             _r.AcceptChanges();
         }
 
@@ -506,12 +507,13 @@ namespace Velvotra.Common
             }
             DataSet modifiedTargetEr = new DataSet();
             // GetChanges takes every pending change in the whole Properties_Enum table, not only
-            // this property's rows. AcceptChanges then commits all of them and drops the deleted
-            // rows.
+            // this property's rows, and all of them are sent. AcceptChanges then commits all of
+            // them and drops the deleted rows.
             DataTable changesEr = CatalogCashDS.CatalogDS.Properties_Enum.GetChanges();
             if (changesEr != null)
             {
                 modifiedTargetEr.Merge(changesEr);
+                ServerProxyCommon.Instance.UpdateCatalog(modifiedTargetEr);
             }
             CatalogCashDS.CatalogDS.Properties_Enum.AcceptChanges();
         }
