@@ -199,9 +199,8 @@ namespace Velvotra.Common.WPF.Order
                 {
                     if(this.SaveWithoutCertificate == true)
                     {
-                        // Only a change of decision or comment triggers a save; the agreed amount
-                        // is not compared, so changing it alone sends nothing to the server.
-                        if (IsApproved != _orderApproval.BoolValue || !string.Equals(this.Comment, _orderApproval.Value))
+                        // Only a change of decision, comment or agreed amount triggers a save.
+                        if (IsApproved != _orderApproval.BoolValue || !string.Equals(this.Comment, _orderApproval.Value) || AgreedAmountIMCP != _orderApproval.DecimalValue)
                         {
                             var checkResults = ServerProxyCommon.Instance.CheckOrderApproval(this.OrderId, IsApproved.Value);
                             // The save runs only when this returns true after the server check
@@ -239,7 +238,7 @@ namespace Velvotra.Common.WPF.Order
                                         MessageBoxImage.Hand);
                                     return;
                                 }
-                                if (IsApproved != _orderApproval.BoolValue || !string.Equals(this.Comment, _orderApproval.Value))
+                                if (IsApproved != _orderApproval.BoolValue || !string.Equals(this.Comment, _orderApproval.Value) || AgreedAmountIMCP != _orderApproval.DecimalValue)
                                 {
                                     ServerProxyCommon.Instance.SaveOrderApproval(this.OrderId, this.IsApproved, this.Comment, provider.GetProviderCertificate().RawData, AgreedAmountIMCP);
                                 }
@@ -247,7 +246,7 @@ namespace Velvotra.Common.WPF.Order
                         }
                     }
                     // Reached whether or not anything was saved: after a declined check prompt, an
-                    // unchanged decision or a cancelled container choice, the dialog still closes
+                    // unchanged approval or a cancelled container choice, the dialog still closes
                     // with a true result.
                     DialogResult = true;
                     Close();
