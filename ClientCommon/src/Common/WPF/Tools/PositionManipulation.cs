@@ -310,8 +310,8 @@ namespace Velvotra.Common.WPF.Tools
 
                     if (fields.MustSpecifyDrugPackage)
                     {
-                        // This check compares IsJnvlp, not the package fields themselves.
-                        if (model.IsJnvlp != pos.IsJnvlp)
+                        if (model.MustSpecifyDrugPackage != pos.MustSpecifyDrugPackage
+                        || model.SpecifyDrugPackageReason != pos.SpecifyDrugPackageReason)
                         {
                             ResetMustSpecifyDrugPackage(model, fields);
                         }
