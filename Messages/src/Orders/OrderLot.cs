@@ -49,7 +49,7 @@ namespace Velvotra.Messages.Orders
             DECLARE @ID int; SET @ID = ?;
             DECLARE @Number int; SET @Number = ?;
             DECLARE @Name varchar(8000); SET @Name = ?;
-            DECLARE @Sum decimal; SET @Sum = ?;";
+            DECLARE @Sum decimal(20, 2); SET @Sum = ?;";
         [DataMember(Name = "_plan")]
         private List<PlacingPlan> _plan = new List<PlacingPlan>();
         [DataMember(Name = "_positions")]
