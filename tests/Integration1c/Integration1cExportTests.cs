@@ -25,5 +25,27 @@ namespace Velvotra.Tests.Integration1c
                 Assert.Equal("0701225", dogovor[0].Elements.First(e => e.Name == "Наименование").Value);
             }
         }
+
+        [Fact]
+        public void ContractCommentIsExportedAsItsOnlySummary()
+        {
+            var export = new Velvotra.Client.Operator.Integration1с.Integration1c();
+            int npp = 1;
+            System.Collections.Generic.List<Velvotra.Client.Operator.Integration1с.x1cObj> objs;
+            using (new AnsweringServer(r =>
+            {
+                switch (r.Method)
+                {
+                    case "Get1cDogovor": return new Dogovor { Id = 3, CandidateId = 7, CustomerId = 5, NamePos = "Поставка бумаги", Comment = "Срочно" };
+                    case "Get1cContragent": return new Candidate();
+                    case "GetDogovorData": return new DogovorData();
+                    case "GetDogovorQualifiers1c": return new DogovorQualifier[0];
+                }
+                return "guid-1";
+            }))
+                objs = export.CreateObjDogovorQualifier1c(3, "1", "", "", ref npp);
+
+            Assert.Equal("Срочно", Assert.Single(objs[0].Elements, e => e.Name == "КраткоеСодержание").Value);
+        }
     }
 }

@@ -6092,16 +6092,10 @@ namespace Velvotra.Client.Operator.Integration1с
             dogElements.Add(new x1cProp());
             dogElements.Last().Name = @"КраткоеСодержание";
             dogElements.Last().Type = @"Строка";
-            // КраткоеСодержание is added twice: first from Comment, then again from NamePos below.
             dogElements.Last().Value = dogovor.Comment;
 
             dogElements.Add(new x1cProp());
             dogElements.Last().Name = @"Наименование";
-            dogElements.Last().Type = @"Строка";
-            dogElements.Last().Value = dogovor.NamePos;
-
-            dogElements.Add(new x1cProp());
-            dogElements.Last().Name = @"КраткоеСодержание";
             dogElements.Last().Type = @"Строка";
             dogElements.Last().Value = dogovor.NamePos;
 
@@ -9203,13 +9197,6 @@ namespace Velvotra.Client.Operator.Integration1с
 
             elements.Add(new x1cProp());
             elements.Last().Name = "Наименование";
-            elements.Last().Type = "Строка";
-            elements.Last().Value = dogovor.NamePos;
-
-            // КраткоеСодержание appears twice, first with the comment and then with the position
-            // name, so both values end up in the output.
-            elements.Add(new x1cProp());
-            elements.Last().Name = "КраткоеСодержание";
             elements.Last().Type = "Строка";
             elements.Last().Value = dogovor.NamePos;
 
