@@ -201,10 +201,10 @@ namespace Velvotra.Client.Operator.Integration1с
             }
 
 
-            // The file name comes from the current time's default string with dots, spaces and
-            // colons replaced so it is valid as a path. Two exports within the same second share
+            // The file name comes from the current time's default string with dots, slashes, spaces
+            // and colons replaced so it is valid as a path. Two exports within the same second share
             // the name, and the later one overwrites the earlier.
-            xmlDoc.Save(Environment.CurrentDirectory + "\\1cIntegration\\1c" + DateTime.Now.ToString().Replace('.', '_').Replace(' ', 'T').Replace(':', '_') + ".xml");
+            xmlDoc.Save(Environment.CurrentDirectory + "\\1cIntegration\\1c" + DateTime.Now.ToString().Replace('.', '_').Replace('/', '_').Replace(' ', 'T').Replace(':', '_') + ".xml");
         }
     }
 }
