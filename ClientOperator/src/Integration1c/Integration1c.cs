@@ -1680,12 +1680,11 @@ namespace Velvotra.Client.Operator.Integration1с
                                     pos.Quantity = Convert.ToDecimal(obj.Elements.First(x => x.Name == "Количество").Value == string.Empty ? "0" : obj.Elements.First(x => x.Name == "Количество").Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                                     pos.NamePos = obj.Elements.Find(x => x.Name == "Наименование") == null ? "" : obj.Elements.Find(x => x.Name == "Наименование").Value;
                                     var dateBeg = obj.Link.Props.Find(x => x.Name == "Дата") == null ? "" : obj.Link.Props.Find(x => x.Name == "Дата").Value;
-                                    // СрокИсполненияИСуммаДоговоров must exist here, because Find
-                                    // returning null would throw on .Records. An absent
-                                    // СрокИсполнения gives an empty end date.
+                                    // An absent СрокИсполненияИСуммаДоговоров or СрокИсполнения
+                                    // gives an empty end date.
                                     var dateEnd = obj.RecordsSet
                                         .Find(x => x.Name == "СрокИсполненияИСуммаДоговоров")
-                                        .Records.Find(y => y.Name == "СрокИсполнения") == null
+                                        ?.Records.Find(y => y.Name == "СрокИсполнения") == null
                                         ? ""
                                         : obj.RecordsSet.Find(x => x.Name == "СрокИсполненияИСуммаДоговоров")
                                             .Records.Find(y => y.Name == "СрокИсполнения").Value;
@@ -1705,13 +1704,14 @@ namespace Velvotra.Client.Operator.Integration1с
 
                                     // Dates are written into the caller's Dogovor objects for the
                                     // matching 1C identifier. With several plan records, the last
-                                    // record's dates remain.
+                                    // record's dates remain; an empty end date is not written.
                                     foreach (var numbers in dogovors)
                                     {
                                         if (numbers.Key == dogovorId1C)
                                         {
                                             numbers.Value.DateBegin = convertDateFrom1c(dateBeg);
-                                            numbers.Value.DateEnd = convertDateFrom1c(dateEnd);
+                                            if (!string.IsNullOrWhiteSpace(dateEnd))
+                                                numbers.Value.DateEnd = convertDateFrom1c(dateEnd);
                                         }
                                     }
                                 } // Закончили использование 1-го квалификатора и 1-ой записи
@@ -5316,7 +5316,7 @@ namespace Velvotra.Client.Operator.Integration1с
                                     //дата окончания исполнения договора
                                     string dogDateEnd = dogovorPosObj.RecordsSet
                                           .Find(x => x.Name == "СрокИсполненияИСуммаДоговоров")
-                                          .Records.Find(y => y.Name == "СрокИсполнения") == null ? "" :
+                                          ?.Records.Find(y => y.Name == "СрокИсполнения") == null ? "" :
                                           dogovorPosObj.RecordsSet.Find(x => x.Name == "СрокИсполненияИСуммаДоговоров")
                                           .Records.Find(y => y.Name == "СрокИсполнения").Value;
                                     //записываем код единицы измерения в позицию договора
