@@ -198,6 +198,17 @@ namespace Velvotra.Tests.Integration1c
         }
 
         [Fact]
+        public void CashDisposalWithoutDeletionMarkIsImported()
+        {
+            System.Collections.Generic.Dictionary<string, Velvotra.Messages.Entities.ContractsExecution> executions;
+            using (new AnsweringServer(r => -1))  // no record of it yet
+                executions = new Velvotra.Client.Operator.Integration1с.Integration1c().GetContractExecutionFrom1cXmlObj(Read("<ФайлОбмена>" +
+                    CashDisposal(1, "cash-1").Replace("<Свойство Имя='ПометкаУдаления' Тип='Булево'><Значение>false</Значение></Свойство>", "") + "</ФайлОбмена>"));
+
+            Assert.Equal(1500.50m, Assert.Single(executions, x => x.Key == "dog-1|cash-1").Value.Summ);
+        }
+
+        [Fact]
         public void NewCashDisposalAfterAKnownOneIsLinkedToItsOwnSavedRecord()
         {
             // Contract dog-1, known on the server as 3, with its financing plan and two cash disposals: cash-old,

@@ -2313,9 +2313,9 @@ namespace Velvotra.Client.Operator.Integration1с
                     if (contractsExecutionId > -1)
                     {
                         contractsExecution.Id = contractsExecutionId;
-                        // Find returns null when "ПометкаУдаления" is absent, so reading Value
-                        // then throws. The flag is compared to the exact string "true".
-                        if (obj.Elements.Find(x => x.Name == "ПометкаУдаления").Value == "true")
+                        // An absent "ПометкаУдаления" counts as not marked. The flag is
+                        // compared to the exact string "true".
+                        if (obj.Elements.Find(x => x.Name == "ПометкаУдаления")?.Value == "true")
                         {
                             // A known payment marked for deletion is flagged deleted and its
                             // correlation removed, so a later import treats the same identifier as
@@ -2332,7 +2332,7 @@ namespace Velvotra.Client.Operator.Integration1с
                     }
                     else
                     {
-                        if (obj.Elements.Find(x => x.Name == "ПометкаУдаления").Value == "true")
+                        if (obj.Elements.Find(x => x.Name == "ПометкаУдаления")?.Value == "true")
                         {
                             // A new payment already marked for deletion is flagged unchanged,
                             // which keeps it in the result but apart from new entries.
@@ -2410,9 +2410,8 @@ namespace Velvotra.Client.Operator.Integration1с
 						if (ServerProxyCommon.Instance.Get1cExecDogovorIdByGuid(Guid) > -1) //Если уже есть корреляция
 						{ //Изменение записи
 							tempDogovorExecution.Id = ServerProxyCommon.Instance.Get1cExecDogovorIdByGuid(Guid);
-							// Find returns null when "ПометкаУдаления" is absent, so reading Value
-							// then throws; every exported document must carry this element.
-							if (obj.Elements.Find(x => x.Name == "ПометкаУдаления").Value == "true")
+							// An absent "ПометкаУдаления" counts as not marked.
+							if (obj.Elements.Find(x => x.Name == "ПометкаУдаления")?.Value == "true")
 							{ //Удаление
 								// The correlation is dropped right after marking for deletion, so
 								// a later import of the same Guid is no longer found and is
@@ -2423,7 +2422,7 @@ namespace Velvotra.Client.Operator.Integration1с
 							else
 								tempDogovorExecution.SetChanged();
 						}
-						else if (obj.Elements.Find(x => x.Name == "ПометкаУдаления").Value == "true")
+						else if (obj.Elements.Find(x => x.Name == "ПометкаУдаления")?.Value == "true")
 							tempDogovorExecution.SetUnchanged(); //Игнорируем удаленные
 						// Key is "contract uid|record uid"; Dictionary.Add throws if the same key
 						// comes twice, which happens when the export holds a document more than
@@ -2563,7 +2562,7 @@ namespace Velvotra.Client.Operator.Integration1с
 								if (idEntity > 0) //Если уже есть корреляция
 								{ //Изменение записи
 									tempDogovorExecution.Id = idEntity;
-									if (obj.Elements.Find(x => x.Name == "ПометкаУдаления").Value == "true")
+									if (obj.Elements.Find(x => x.Name == "ПометкаУдаления")?.Value == "true")
 									{ //Удаление
 										tempDogovorExecution.Delete();
 										ServerProxyCommon.Instance.RemoveExecuteDogovorCorrelation1c(Guid); //Удаление корреляции
@@ -2571,7 +2570,7 @@ namespace Velvotra.Client.Operator.Integration1с
 									else
 										tempDogovorExecution.SetChanged();
 								}
-								else if (obj.Elements.Find(x => x.Name == "ПометкаУдаления").Value == "true")
+								else if (obj.Elements.Find(x => x.Name == "ПометкаУдаления")?.Value == "true")
 									tempDogovorExecution.SetUnchanged(); //Игнорируем удаленные
 								// Same key format as the first block; a request whose Guid was
 								// already added as a cash disposal makes Add throw instead of
