@@ -198,6 +198,17 @@ namespace Velvotra.Tests.Integration1c
         }
 
         [Fact]
+        public void CashDisposalWithoutPaymentBreakdownIsImportedWithoutCode()
+        {
+            System.Collections.Generic.Dictionary<string, Velvotra.Messages.Entities.DogovorExecution> executions;
+            using (new AnsweringServer(r => -1))  // no record of it yet
+                executions = new Velvotra.Client.Operator.Integration1с.Integration1c().GetDogovorExecutionFrom1cXmlObj(
+                    Read("<ФайлОбмена>" + CashDisposal(1, "cash-1").Replace("РасшифровкаПлатежа", "Прочее") + "</ФайлОбмена>"));
+
+            Assert.Equal("", Assert.Single(executions, x => x.Key == "dog-1|cash-1").Value.QualifierCode);
+        }
+
+        [Fact]
         public void CashDisposalWithoutDeletionMarkIsImported()
         {
             System.Collections.Generic.Dictionary<string, Velvotra.Messages.Entities.ContractsExecution> executions;

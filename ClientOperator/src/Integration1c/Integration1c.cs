@@ -2390,14 +2390,14 @@ namespace Velvotra.Client.Operator.Integration1с
 							// decimal dot, as in the request block below.
 							tempDogovorExecution.Summ = Convert.ToDecimal(Summ.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 						}
-						// Unlike the request block this chain assumes the table part and both
-						// records exist; First throws, and Find yielding null throws on Value.
+						// A missing table part, record or property leaves the value null and
+						// the code unset.
 						string КБК = obj.TablePart.Find(x => x.Name == "РасшифровкаПлатежа")
-							.Records.First(x => x.Name == "КБКНазначениеПлатежа")
-							.Link.Props.Find(x => x.Name == "Наименование").Value;
+							?.Records.Find(x => x.Name == "КБКНазначениеПлатежа")
+							?.Link.Props.Find(x => x.Name == "Наименование")?.Value;
 						string КОСГУ = obj.TablePart.Find(x => x.Name == "РасшифровкаПлатежа")
-							.Records.First(x => x.Name == "КОСГУНазначениеПлатежа")
-							.Link.Props.Find(x => x.Name == "Код").Value;
+							?.Records.Find(x => x.Name == "КОСГУНазначениеПлатежа")
+							?.Link.Props.Find(x => x.Name == "Код")?.Value;
 						if (!string.IsNullOrEmpty(КБК) && !string.IsNullOrEmpty(КОСГУ))
 						{
 							// Code is KBK name followed by KOSGU code with no separator, set only
