@@ -204,10 +204,14 @@ namespace Velvotra.Common.WPF.Order
                         {
                             var checkResults = ServerProxyCommon.Instance.CheckOrderApproval(this.OrderId, IsApproved.Value);
                             // The save runs only when this returns true after the server check
-                            // results have been shown.
+                            // results have been shown; otherwise the dialog stays open.
                             if(GeneralMethods.ShowCheckResultsAndAsk(this, checkResults, "Принятие решения невозможно, так как имеются ошибки", "Внимание, некоторые данные внесены некорректно, продолжить?", "", false))
                             {
                                 ServerProxyCommon.Instance.SaveOrderApprovalWithoutCertificate(this.OrderId, this.IsApproved, this.Comment, this.AgreedAmountIMCP);
+                            }
+                            else
+                            {
+                                return;
                             }
                             
 
@@ -245,9 +249,8 @@ namespace Velvotra.Common.WPF.Order
                             }
                         }
                     }
-                    // Reached whether or not anything was saved: after a declined check prompt, an
-                    // unchanged approval or a cancelled container choice, the dialog still closes
-                    // with a true result.
+                    // Reached also when nothing was saved: after an unchanged approval or a
+                    // cancelled container choice, the dialog still closes with a true result.
                     DialogResult = true;
                     Close();
                 }
