@@ -184,14 +184,18 @@ namespace Velvotra.Common
 
         /// <summary>
         /// Yes saves before closing; if the save fails DialogResult is set to false and the close
-        /// is not cancelled; No and Cancel close without saving.
+        /// is not cancelled; No closes without saving; Cancel keeps the window open.
         /// </summary>
         private void wndLotsList_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             if (_data != null && _data.HasChanges)
             {
-                if (DXMessageBox.Show("Данные были изменены. Сохранить изменения перед выходом?", "Обновление", MessageBoxButton.YesNoCancel, MessageBoxImage.Question)
-                    == MessageBoxResult.Yes)
+                MessageBoxResult answer = DXMessageBox.Show("Данные были изменены. Сохранить изменения перед выходом?", "Обновление", MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
+                if (answer == MessageBoxResult.Cancel)
+                {
+                    e.Cancel = true;
+                }
+                else if (answer == MessageBoxResult.Yes)
                 {
                     if (!SaveChanges())
                     {
