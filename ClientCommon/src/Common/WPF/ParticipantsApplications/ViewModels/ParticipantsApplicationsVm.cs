@@ -376,6 +376,13 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.ViewModels
             // afterwards.
             Task.Factory.StartNew(i => LoadDataService.SetItog((int)i), CompetitionId).ContinueWith(c =>
             {
+                if (c.IsFaulted)
+                {
+                    IsDataLoaded = true;
+                    MessageBoxService?.Show(c.Exception.GetBaseException().Message, "Ошибка",
+                        MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
+                }
                 if (c.Result)
                 {
                     MessageBoxService?.Show("Подведение итогов выполнено!", "Извещение", MessageBoxButton.OK, MessageBoxImage.Information);
@@ -452,6 +459,13 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.ViewModels
             // first Load has created one.
             Task.Factory.StartNew(id => LoadDataService.GetCandidateCoversData((int)id), CompetitionId).ContinueWith(c =>
             {
+                if (c.IsFaulted)
+                {
+                    IsDataLoaded = true;
+                    MessageBoxService?.Show(c.Exception.GetBaseException().Message, "Ошибка",
+                        MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
+                }
                 SetVM(c.Result, CandidateCoversDataVm.CandidateCoverDirectories);
             }, TaskScheduler.FromCurrentSynchronizationContext());
         }
@@ -469,6 +483,13 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.ViewModels
                 return new CandidateCoversCommonData(contenerV2.Result, catalogs.Result);
             }, CompetitionId).ContinueWith(c =>
             {
+                if (c.IsFaulted)
+                {
+                    IsDataLoaded = true;
+                    MessageBoxService?.Show(c.Exception.GetBaseException().Message, "Ошибка",
+                        MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
+                }
                 SetVM(c.Result.CandidateCoversData2022, c.Result.CandidateCoverDirectories);
             }, TaskScheduler.FromCurrentSynchronizationContext());
         }
