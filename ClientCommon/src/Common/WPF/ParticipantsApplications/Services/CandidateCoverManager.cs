@@ -202,14 +202,15 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.Services
             }
         }
 
-        public void ShowDocumentsForSale()
+        public void ShowDocumentsForSale(Action save)
         {
             var answer = MessageBoxService?.Show("Перед открытием окна \"Документы на торги\" необходимо сохранить изменения. Сохранить изменения?",
                 "Внимание", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
-            // Declining the prompt leaves the documents window closed. This method itself performs
-            // no save.
+            // Declining the prompt leaves the documents window closed. Agreeing runs the caller's
+            // save before the window opens.
             if (answer)
             {
+                save?.Invoke();
                 using (var cd = new Common.CandidateToCompetitionDocuments.CandidateToCompetitionDocuments(CandidateCoversData.Competition.Id))
                 {
                     if (cd.RefreshData())

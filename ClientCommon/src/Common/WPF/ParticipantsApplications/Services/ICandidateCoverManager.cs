@@ -20,7 +20,7 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.Services
 
         void ShowHistory(CandidateCover2022 candidateCover);
 
-        void ShowDocumentsForSale();
+        void ShowDocumentsForSale(System.Action save);
 
         void ShowCompetitionParameters();
     }

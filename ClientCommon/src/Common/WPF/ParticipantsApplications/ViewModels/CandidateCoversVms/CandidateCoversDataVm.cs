@@ -426,7 +426,7 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.ViewModels.CandidateCover
 
         private void OnDocumentsForSaleCommandExecuted(object obj)
         {
-            CandidateCoverManager.ShowDocumentsForSale();
+            CandidateCoverManager.ShowDocumentsForSale(Save);
         }
 
         public bool IsHistoryVisible => PermissionSet.LocalPermissions["Competition", "ViewHistory"];
