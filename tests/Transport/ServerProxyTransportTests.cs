@@ -103,6 +103,16 @@ namespace Velvotra.Tests.Transport
         }
 
         [Fact]
+        public void ServerExceptionIsNotSentAgain()
+        {
+            int calls = 0;
+            ServerProxyCommon proxy = Connect(r => { calls++; throw new InvalidOperationException("Сбой операции"); });
+
+            Assert.ThrowsAny<Exception>(() => proxy.GetLastCoverRegNumber("01", "99"));
+            Assert.Equal(1, calls);
+        }
+
+        [Fact]
         public void AuthorizeRefusalReturnsServerText()
         {
             ServerProxyCommon proxy = Connect(r => new ServerReply(ReplyHeader.InvalidPassword, "Неверный пароль", DateTime.UtcNow));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ServiceModel;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -66,7 +67,9 @@ namespace Velvotra.Common.WcfTools
 
                 return result;
             }
-            catch (Exception e)
+            // Only a broken channel is replaced and the call repeated. A fault sent back by the
+            // service, or any other error of the call itself, reaches the caller unrepeated.
+            catch (Exception e) when (e is TimeoutException || (e is CommunicationException && !(e is FaultException)))
             {
                 Console.WriteLine(e.Message + e.StackTrace);
 
