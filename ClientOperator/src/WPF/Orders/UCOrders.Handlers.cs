@@ -644,7 +644,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
 
                     }, (o, args) =>
                     {
-                        var planPosData = args.Result as PlanPos2020Data;
+                        var planPosData = args.Error == null ? args.Result as PlanPos2020Data : null;
                         if (planPosData != null)
                         {
                             new wnd_PlanPosEdit(planPosData, false) {OwnerAny = this}.ShowDialog();
