@@ -481,7 +481,7 @@ namespace Velvotra.Client.Operator.WPF.Orders
                                 {
                                     object givenVal = null;
                                     if (customVal is System.Windows.Controls.ComboBox cb)
-                                        givenVal = ((KeyValuePair<string, string>)cb.SelectedValue).Key;
+                                        givenVal = ((KeyValuePair<string, string>?)cb.SelectedValue)?.Key;
                                     if (customVal is System.Windows.Controls.TextBox tb)
                                         givenVal = tb.Text;
                                     if (customVal is System.Windows.Controls.CheckBox ch)
