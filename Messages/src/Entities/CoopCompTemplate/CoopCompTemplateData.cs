@@ -1480,8 +1480,8 @@ namespace Velvotra.Messages.Entities.CoopCompTemplate
         }
 
         /// <summary>
-        /// Once a saved id is assigned, every child has to point to it. CatalogOkpd,
-        /// RequiredDocuments and CustomerNotifications are not updated here.
+        /// Once a saved id is assigned, every child has to point to it. RequiredDocuments and
+        /// CustomerNotifications are not updated here.
         /// </summary>
         public void ChangeId(int newId)
         {
@@ -1492,6 +1492,11 @@ namespace Velvotra.Messages.Entities.CoopCompTemplate
             }
 
             foreach (var catalogCrossLink in CatalogOkved)
+            {
+                catalogCrossLink.ParentId = Id;
+            }
+
+            foreach (var catalogCrossLink in CatalogOkpd)
             {
                 catalogCrossLink.ParentId = Id;
             }
