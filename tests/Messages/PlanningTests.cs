@@ -48,6 +48,17 @@ namespace Velvotra.Tests.Messages
         }
 
         [Fact]
+        public void A_deleted_plan_head_attribute_stays_deleted_when_its_template_position_changes()
+        {
+            var attrib = new PlanHeadAttrib { TemplatePosId = 1 };
+            attrib.Delete();
+
+            attrib.TemplatePosId = 2;
+
+            Assert.Equal(UnitState.Deleted, attrib.State);
+        }
+
+        [Fact]
         public void SystemUUID_flags_follow_the_SystemUUID_parameter()
         {
             var saved = Parameters.IsInitialized ? Parameters.Instance : null;

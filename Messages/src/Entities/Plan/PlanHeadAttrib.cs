@@ -46,8 +46,7 @@ namespace Velvotra.Messages.Entities.Plan
 			get { return _templatePosId; }
 			set
 			{
-				if (_templatePosId != value)
-					SetChanged();
+				SetState(_templatePosId, value);
 				_templatePosId = value;
 			}
 		}
@@ -58,8 +57,8 @@ namespace Velvotra.Messages.Entities.Plan
 			get { return _templateId; }
 			set
 			{
-				// Unlike TemplatePosId, these setters leave Deleted records as they are, so an
-				// edit cannot revive a deleted record.
+				// These setters leave Deleted records as they are, so an edit cannot revive a
+				// deleted record.
 				SetState(_templateId, value);
 				_templateId = value;
 			}
