@@ -4,6 +4,7 @@ using System.Data;
 using Velvotra.DataSets;
 using Velvotra.Messages;
 using Velvotra.Messages.Entities.CompetitionDocuments;
+using Velvotra.Messages.Entities.Provision;
 using Velvotra.Messages.Tools;
 using Velvotra.Security;
 using Velvotra.Serialization;
@@ -107,6 +108,18 @@ namespace Velvotra.Tests.Messages
             var sorted = customers.Sort((x, y) => x.Id - y.Id);
             Assert.Equal(new[] { 2, 5 }, new[] { sorted.CopyToArray()[0].Id, sorted.CopyToArray()[1].Id });
             Assert.Same(customers[2], sorted.Filter(x => x.Id < 3)[2]);
+        }
+
+        [Fact]
+        public void A_deleted_guarantee_is_gone_once_the_provision_changes_are_applied()
+        {
+            var provision = new CustomerProvisionDataClass { OrderGuarantee = new ProvisionGuaranteeDataClass { Summ = 500m } };
+            provision.OrderGuarantee.Delete();
+
+            provision.ApplyChanges();
+
+            Assert.False(provision.HasOrderGuarantee);
+            Assert.Equal("Добавить", provision.GetOrderGuranteeSumm);
         }
 
         private static PermissionSet Permissions()

@@ -149,16 +149,22 @@ namespace Velvotra.Messages.Entities.Provision
         /// </summary>
         public override void ApplyChanges()
         {
-            // Every existing guarantee is reset to Unchanged, including one marked Deleted. Such a
-            // guarantee then reports HasX as true again.
+            // A guarantee marked Deleted is dropped; every other existing guarantee is reset to
+            // Unchanged.
             base.ApplyChanges();
 
+            if(OrderGuarantee?.RowState == DataRowState.Deleted)
+                OrderGuarantee = null;
             if(OrderGuarantee != null)
                 OrderGuarantee.RowState = DataRowState.Unchanged;
 
+            if(ContractGuarantee?.RowState == DataRowState.Deleted)
+                ContractGuarantee = null;
             if(ContractGuarantee != null)
                 ContractGuarantee.RowState = DataRowState.Unchanged;
 
+            if(WarrantyGuarantee?.RowState == DataRowState.Deleted)
+                WarrantyGuarantee = null;
             if(WarrantyGuarantee != null)
                 WarrantyGuarantee.RowState = DataRowState.Unchanged;
 
