@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using Velvotra.DataSets;
 using Velvotra.Messages;
+using Velvotra.Messages.Entities;
 using Velvotra.Messages.Entities.CompetitionDocuments;
 using Velvotra.Messages.Entities.Provision;
 using Velvotra.Messages.Tools;
@@ -120,6 +122,19 @@ namespace Velvotra.Tests.Messages
 
             Assert.False(provision.HasOrderGuarantee);
             Assert.Equal("Добавить", provision.GetOrderGuranteeSumm);
+        }
+
+        [Fact]
+        public void A_primary_contract_keeps_its_type_after_a_round_trip()
+        {
+            var stream = new MemoryStream();
+            new Contract().Write(stream);
+            stream.Position = 0;
+
+            var copy = new Contract(stream);
+
+            Assert.Equal(0, copy.ContractsType);
+            Assert.Equal("первичный", copy.ContractsTypeText);
         }
 
         private static PermissionSet Permissions()

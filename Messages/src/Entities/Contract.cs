@@ -988,14 +988,9 @@ namespace Velvotra.Messages.Entities
             {
                 _lotSumm = null;
             }
+            // 0 is the primary type the constructors set, so unlike the fields around it, it is
+            // kept as 0 rather than read back as null.
             _contractsType = reader.ReadInt32();
-            // The constructors set _contractsType to 0 as the primary type, but on reading 0
-            // becomes null. A primary contract therefore comes back with a null ContractsType
-            // while its text still reads the same.
-            if (_contractsType == 0)
-            {
-                _contractsType = null;
-            }
             _contractsTypeText = reader.ReadString();
             _bestOfferPrice = reader.ReadDecimal();
             if (_bestOfferPrice == 0)
