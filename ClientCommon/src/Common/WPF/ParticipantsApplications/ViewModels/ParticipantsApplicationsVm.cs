@@ -376,13 +376,8 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.ViewModels
             // afterwards.
             Task.Factory.StartNew(i => LoadDataService.SetItog((int)i), CompetitionId).ContinueWith(c =>
             {
-                if (c.IsFaulted)
-                {
-                    IsDataLoaded = true;
-                    MessageBoxService?.Show(c.Exception.GetBaseException().Message, "Ошибка",
-                        MessageBoxButton.OK, MessageBoxImage.Error);
+                if (ShowLoadError(c))
                     return;
-                }
                 if (c.Result)
                 {
                     MessageBoxService?.Show("Подведение итогов выполнено!", "Извещение", MessageBoxButton.OK, MessageBoxImage.Information);
@@ -459,13 +454,8 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.ViewModels
             // first Load has created one.
             Task.Factory.StartNew(id => LoadDataService.GetCandidateCoversData((int)id), CompetitionId).ContinueWith(c =>
             {
-                if (c.IsFaulted)
-                {
-                    IsDataLoaded = true;
-                    MessageBoxService?.Show(c.Exception.GetBaseException().Message, "Ошибка",
-                        MessageBoxButton.OK, MessageBoxImage.Error);
+                if (ShowLoadError(c))
                     return;
-                }
                 SetVM(c.Result, CandidateCoversDataVm.CandidateCoverDirectories);
             }, TaskScheduler.FromCurrentSynchronizationContext());
         }
@@ -483,15 +473,23 @@ namespace Velvotra.Common.WPF.ParticipantsApplications.ViewModels
                 return new CandidateCoversCommonData(contenerV2.Result, catalogs.Result);
             }, CompetitionId).ContinueWith(c =>
             {
-                if (c.IsFaulted)
-                {
-                    IsDataLoaded = true;
-                    MessageBoxService?.Show(c.Exception.GetBaseException().Message, "Ошибка",
-                        MessageBoxButton.OK, MessageBoxImage.Error);
+                if (ShowLoadError(c))
                     return;
-                }
                 SetVM(c.Result.CandidateCoversData2022, c.Result.CandidateCoverDirectories);
             }, TaskScheduler.FromCurrentSynchronizationContext());
+        }
+
+        /// <summary>
+        /// Shows the error of a failed background task and unlocks the screen; true if it failed.
+        /// </summary>
+        private bool ShowLoadError(Task task)
+        {
+            if (!task.IsFaulted)
+                return false;
+            IsDataLoaded = true;
+            MessageBoxService?.Show(task.Exception.GetBaseException().Message, "Ошибка",
+                MessageBoxButton.OK, MessageBoxImage.Error);
+            return true;
         }
 
         protected virtual void SaveChanges()
