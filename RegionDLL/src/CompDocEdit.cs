@@ -88,15 +88,13 @@ namespace Velvotra.RegionDLL
                 oDoc.Save();                
 
             }
-            catch
-            {
-            }
             finally
             {
                 // The document is closed and Word is quit even after an error, so no Word process
-                // is left running.
-                oDoc.Close();
-                oWord.Quit();
+                // is left running; the error itself reaches the caller. A document that failed to
+                // open is not closed.
+                oDoc?.Close();
+                oWord?.Quit();
                 oDoc = null;
                 oWord = null;
             }
