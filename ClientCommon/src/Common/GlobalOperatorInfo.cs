@@ -810,10 +810,9 @@ namespace Velvotra.Common
     }
 
     /// <summary>
-    /// Builds a key made of digits from a string. Each character is masked with 42 (42 &amp; 315 is
-    /// 42) and the digit sum of the result is appended. For example, 'W' (87) gives 87 &amp; 42 =
-    /// 2, so it adds "2"; 'A' (65) gives 0. The output therefore contains only digits, and with the
-    /// "obj_" prefix it is usable as an XML element name.
+    /// Builds a key of digits and underscores from a string: each character adds "_" and its code,
+    /// so 'W' (87) adds "_87". Different strings give different keys, and with the "obj_" prefix
+    /// the key is usable as an XML element name.
     /// </summary>
     private static string myGetHash(string inp)
     {
@@ -822,7 +821,7 @@ namespace Velvotra.Common
       var bytes = inp;
 
       foreach (var b in bytes)
-        res = res + (b & 42 & 315).ToString().Select(x => int.Parse(x.ToString())).Sum().ToString();
+        res = res + "_" + (int)b;
 
       return res;
     }
