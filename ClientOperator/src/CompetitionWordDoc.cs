@@ -1609,6 +1609,8 @@ namespace Velvotra.Client.Operator
             {
                 using (Velvotra.Client.Operator.CompDoc.DocumentVersionChoise DVS = new Velvotra.Client.Operator.CompDoc.DocumentVersionChoise())
                 {
+                    DVS.PublicDoc += VersionChoise_PublicDoc;
+                    DVS.WorkDoc += VersionChoise_WorkDoc;
                     DVS.ShowDialog(this);
                 }
                 
