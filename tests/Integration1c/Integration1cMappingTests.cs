@@ -173,6 +173,31 @@ namespace Velvotra.Tests.Integration1c
             Assert.Equal(1000m, Assert.Single(Assert.Single(data, x => x.Key == "dog-1").Value.DogovorPos).Summ);
         }
 
+        // A plan document of contract dog-1 with its deletion mark and one plan record of the sum for each unit code.
+        private static string Plan(int npp, string deletionMark, int sum, params string[] units) =>
+            "<Объект Нпп='" + npp + "' Тип='ДокументСсылка.ПланФинансированияОбязательства' ИмяПравила='ПланФинансированияОбязательства'><Ссылка Нпп='" + npp + "'>" +
+            "<Свойство Имя='{УникальныйИдентификатор}' Тип='Строка'><Значение>plan-" + npp + "</Значение></Свойство>" +
+            "<Свойство Имя='Номер' Тип='Строка'><Значение>" + npp + "</Значение></Свойство></Ссылка>" +
+            "<Свойство Имя='Договор' Тип='СправочникСсылка.Договоры'><Ссылка><Свойство Имя='{УникальныйИдентификатор}' Тип='Строка'><Значение>dog-1</Значение></Свойство></Ссылка></Свойство>" +
+            "<Свойство Имя='ПометкаУдаления' Тип='Булево'><Значение>" + deletionMark + "</Значение></Свойство>" +
+            string.Concat(Array.ConvertAll(units, unit => "<НаборЗаписей Имя='ПланФинансированияОбязательств'><Запись>" +
+                "<Свойство Имя='Регистратор' Тип='ДокументСсылка.ПланФинансированияОбязательства'><Ссылка Нпп='" + npp + "'/></Свойство>" +
+                "<Свойство Имя='СуммаВРублях' Тип='Число'><Значение>" + sum + "</Значение></Свойство>" +
+                "<Свойство Имя='Количество' Тип='Число'><Значение>1</Значение></Свойство>" +
+                "<Свойство Имя='ЕдиницаИзмерения' Тип='СправочникСсылка.ЕдиницыИзмерения'><Ссылка><Свойство Имя='Код' Тип='Строка'><Значение>" + unit + "</Значение></Свойство></Ссылка></Свойство>" +
+                "</Запись></НаборЗаписей>")) +
+            "</Объект>";
+
+        [Fact]
+        public void EachPlanRecordGivesItsPositionItsOwnUnit()
+        {
+            var dogovors = new System.Collections.Generic.Dictionary<string, Velvotra.Messages.Entities.Dogovor>();
+            var data = new Velvotra.Client.Operator.Integration1с.Integration1c().GetDogovorDataFrom1cXmlObj(
+                Read("<ФайлОбмена>" + Plan(1, "false", 1000, "796", "166") + "</ФайлОбмена>"), ref dogovors);
+
+            Assert.Equal(new[] { "796", "166" }, Assert.Single(data, x => x.Key == "dog-1").Value.DogovorPos.ConvertAll(pos => pos.EnumCode));
+        }
+
         // A cash disposal of contract dog-1, as a 1C exchange file holds it.
         private static string CashDisposal(int npp, string guid) =>
             "<Объект Нпп='" + npp + "' Тип='ДокументСсылка.КассовоеВыбытие' ИмяПравила='КассовоеВыбытие'><Ссылка Нпп='" + npp + "'>" +

@@ -1688,13 +1688,12 @@ namespace Velvotra.Client.Operator.Integration1с
                                         ? ""
                                         : obj.RecordsSet.Find(x => x.Name == "СрокИсполненияИСуммаДоговоров")
                                             .Records.Find(y => y.Name == "СрокИсполнения").Value;
-                                    // The unit code is always taken from the first
-                                    // ПланФинансированияОбязательств record set, whichever planfin
-                                    // the loop is on. An empty code leaves pos.EnumCode at its
+                                    // The unit code is taken from the planfin record set the
+                                    // loop is on. An empty code leaves pos.EnumCode at its
                                     // default.
-                                    var enumCode = obj.RecordsSet.Find(x => x.Name == "ПланФинансированияОбязательств").Records.Find(y => y.Name == "ЕдиницаИзмерения").Link.Props.Find(x => x.Name == "Код") == null
+                                    var enumCode = planfin.Records.Find(y => y.Name == "ЕдиницаИзмерения").Link.Props.Find(x => x.Name == "Код") == null
                                         ? ""
-                                        : obj.RecordsSet.Find(x => x.Name == "ПланФинансированияОбязательств").Records.Find(y => y.Name == "ЕдиницаИзмерения").Link.Props.Find(x => x.Name == "Код").Value;
+                                        : planfin.Records.Find(y => y.Name == "ЕдиницаИзмерения").Link.Props.Find(x => x.Name == "Код").Value;
                                     if (!string.IsNullOrEmpty(enumCode))
                                     {
                                         pos.EnumCode = enumCode;
