@@ -198,6 +198,16 @@ namespace Velvotra.Tests.Integration1c
             Assert.Equal(new[] { "796", "166" }, Assert.Single(data, x => x.Key == "dog-1").Value.DogovorPos.ConvertAll(pos => pos.EnumCode));
         }
 
+        [Fact]
+        public void PlanMarkedForDeletionDoesNotReplaceTheValidPlanOfItsContract()
+        {
+            var dogovors = new System.Collections.Generic.Dictionary<string, Velvotra.Messages.Entities.Dogovor>();
+            var data = new Velvotra.Client.Operator.Integration1с.Integration1c().GetDogovorDataFrom1cXmlObj(
+                Read("<ФайлОбмена>" + Plan(1, "false", 1000, "796") + Plan(2, "true", 2000, "796") + "</ФайлОбмена>"), ref dogovors);
+
+            Assert.Equal(1000m, Assert.Single(Assert.Single(data, x => x.Key == "dog-1").Value.DogovorPos).Summ);
+        }
+
         // A cash disposal of contract dog-1, as a 1C exchange file holds it.
         private static string CashDisposal(int npp, string guid) =>
             "<Объект Нпп='" + npp + "' Тип='ДокументСсылка.КассовоеВыбытие' ИмяПравила='КассовоеВыбытие'><Ссылка Нпп='" + npp + "'>" +

@@ -1552,7 +1552,9 @@ namespace Velvotra.Client.Operator.Integration1с
             var clearObj = new List<x1cObj>();
 
             // Грохаем дубли документов одного договора
-            foreach (var dogovor in xmlObj.Where(x => x.Type == @"ДокументСсылка.ПланФинансированияОбязательства" && x.PravName == "ПланФинансированияОбязательства"))
+            // A plan document marked for deletion is skipped, as the other plan reader does, so
+            // it cannot replace the valid plan of its contract.
+            foreach (var dogovor in xmlObj.Where(x => x.Type == @"ДокументСсылка.ПланФинансированияОбязательства" && x.PravName == "ПланФинансированияОбязательства" && (x.Elements.Find(y => y.Name == "ПометкаУдаления") == null || x.Elements.First(y => y.Name == "ПометкаУдаления").Value != "true")))
             {
                 var nomer = dogovor.Link.Props.Find(x => x.Name == "Номер").Value;
                 var dogovorGuid1c = dogovor.Elements.Find(x => x.Name == "Договор").Link.Props.Find(x => x.Name == "{УникальныйИдентификатор}").Value;
