@@ -60,6 +60,16 @@ namespace Velvotra.Tests.Messages
             Assert.False(again.RefusalReasonsChanged);
         }
 
+        [Fact]
+        public void Cover_with_rating_stage_and_resume_reads_back_unchanged()
+        {
+            var cover = new CandidateCover(5, "7", null, "R-1", null, false, null, 3, "ООО Ромашка", "Москва", true, 0, "Допущен", 0m,
+                null, 0, null, 4, new System.DateTime(2015, 3, 1), null, new List<object> { 1 }) { StageId = 2 };
+            cover.AcceptChanges();
+
+            Assert.False(new CandidateCover(Written(cover)).HasChanges());
+        }
+
         private static MemoryStream Written(CandidateCover cover)
         {
             var stream = new MemoryStream();

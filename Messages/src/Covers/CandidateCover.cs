@@ -474,6 +474,16 @@ namespace Velvotra.Messages.Covers
 				this._originalRG3Results = this.RG3Results;
 			if (this._originalRefusalReasons is List<object> originalReasons && this.RefusalReasons is List<object> reasons && originalReasons.SequenceEqual(reasons))
 				this._originalRefusalReasons = this.RefusalReasons;
+			// The record holds no originals of these fields, so they are taken from the values read,
+			// as AcceptChanges leaves them.
+			this._originalRtsRequestsNumber = this.RtsRequestsNumber;
+			this._originalRussianProductOrigin = this.RussianProductOrigin;
+			this._originalOfferDate = this.OfferDate;
+			this._originalResume = this.Resume;
+			this._originalResume2 = this.Resume2;
+			this._originalRaiting = this.Raiting;
+			this._originalStageId = this.StageId;
+			this._ordinalRG3ResNEW = this.RG3ResultsNew;
 
 			// Количество коммерческих предложений
 			_listCount = reader.ReadInt32();
